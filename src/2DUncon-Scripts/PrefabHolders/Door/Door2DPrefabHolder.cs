@@ -1,0 +1,7 @@
+using GameEnums;
+using UnityEngine;
+using UnityEngine.Events;
+
+public class Door2DPrefabHolder : DoorPrefabHolder
+{
+}

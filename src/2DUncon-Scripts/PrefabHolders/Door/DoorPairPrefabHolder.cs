@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DoorPairPrefabHolder : MonoBehaviour
+{
+    public DoorPrefabHolder DoorAPrefabHolder;
+    public DoorPrefabHolder DoorBPrefabHolder;
+}

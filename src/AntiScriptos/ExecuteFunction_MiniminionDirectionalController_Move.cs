@@ -1,0 +1,20 @@
+using NodeCanvas.Framework;
+using ParadoxNotion.Design;
+
+[Category("AntiScriptos")]
+public class ExecuteFunction_MiniminionDirectionalController_Move : ActionTask<MiniminionDirectionalController>
+{
+	public ExecuteFunction_MiniminionDirectionalController_Move()
+	{
+	}
+
+	protected override void OnExecute()
+	{
+		base.OnExecute();
+		if (agent.State == MiniminionDirectionalController.E_State.Idle)
+		{
+			agent.Move();
+		}
+		EndAction();
+	}
+}

@@ -1,0 +1,20 @@
+using NodeCanvas.Framework;
+using ParadoxNotion.Design;
+using UnityEngine;
+
+[Category("AntiScriptos")]
+public class GetProperty_Door2D_ExitLookPosition : ActionTask<Door2D>
+{
+	public BBParameter<Vector3> value = new BBParameter<Vector3>();
+
+	public GetProperty_Door2D_ExitLookPosition()
+	{
+	}
+
+	protected override void OnExecute()
+	{
+		base.OnExecute();
+		value.value = agent.ExitLookPosition;
+		EndAction();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CreditsController : UiMenuController
+{
+    private void Start()
+    {
+        PushScreen(m_firstScreenController, true);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Assertions;
+using UnityEngine.Profiling;
+
+public class PerfAssessLevelPlayerWarpPoint : PerfAssessLevel
+{
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SnailInstruction : MonoBehaviour
+{
+    public enum InstructionType
+    {
+        None = 0,
+        TurnAround,
+    }
+
+    public InstructionType Instruction;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AudioListenerTargetTracker : TargetTracker
+{
+    public override Transform GetAsTransform()
+    {
+        return MonoBehaviourSingleton<AudioListenerSingleton>.instance.transform;
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class VisualEffectsEntryReference
+{
+	public VisualEffects VisualEffects;
+	public string Identifier;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[CreateAssetMenu(fileName = "ControllerPresetData")]
+public class ControllerPresetData : ScriptableObject
+{
+	public ControllerPresetInfo[] Data;
+}

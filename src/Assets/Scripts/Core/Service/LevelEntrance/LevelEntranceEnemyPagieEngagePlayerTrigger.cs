@@ -1,0 +1,3 @@
+public class LevelEntranceEnemyPagieEngagePlayerTriggerEventSender : TriggerEventSender<LevelEntranceEnemyPagieEngagePlayerTriggerEventSender, LevelEntranceEnemyPagieInteractionTrigger> 
+{
+}

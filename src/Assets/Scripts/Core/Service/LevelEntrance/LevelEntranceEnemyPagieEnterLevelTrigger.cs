@@ -1,0 +1,3 @@
+public class LevelEntranceEnemyPagieEnterLevelTriggerEventSender : TriggerEventSender<LevelEntranceEnemyPagieEnterLevelTriggerEventSender, LevelEntranceEnemyPagieInteractionTrigger> 
+{
+}

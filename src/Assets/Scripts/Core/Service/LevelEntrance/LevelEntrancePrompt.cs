@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LevelEntrancePrompt : MonoBehaviour
+{
+    void OnEnable()
+    {
+        EventDispatcher<LevelEntrancePromptActivated>.Dispatch();
+    }
+
+    void OnDisable()
+    {
+        EventDispatcher<LevelEntrancePromptDeactivated>.Dispatch();
+    }
+}

@@ -1,0 +1,7 @@
+using ParadoxNotion.Design;
+
+[Name("Wait For Credits Finished")]
+[Category("Scriptos/UI")]
+public class WaitForCreditsFinishedEvent : WaitForEventDispatcherEvent<CreditsFinishedEvent>
+{
+}

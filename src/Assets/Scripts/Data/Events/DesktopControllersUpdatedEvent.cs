@@ -1,0 +1,4 @@
+public class DesktopControllersUpdatedEvent : EventParams
+{
+    public DesktopControllersUpdatedEvent() { }
+}

@@ -1,0 +1,4 @@
+public class TextReloadedEvent : EventParams
+{
+    public TextReloadedEvent() { }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BossAttack : EnemyAttackModule<BossController>
+{
+    public void SetDirection(Vector3 direction)
+    {
+        base.EnemyController.LookAt.SetDirection(direction);
+    }
+}

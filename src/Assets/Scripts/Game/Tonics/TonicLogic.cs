@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public abstract class TonicLogic : ScriptableObject
+{
+	public abstract void Activate();
+
+	public abstract void Deactivate();
+}

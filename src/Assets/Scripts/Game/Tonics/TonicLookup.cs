@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "TonicLookup.asset", menuName = "Tonics/TonicLookup")]
+public class TonicLookup : ScriptableObject
+{
+	public Tonic[] Tonics;
+
+	public TonicCompatibility TonicCompatibility;
+
+	public TonicComboLookup TonicComboLookup;
+}

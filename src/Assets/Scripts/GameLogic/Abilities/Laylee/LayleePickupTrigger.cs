@@ -1,0 +1,4 @@
+public class LayleePickupTrigger : TriggerEventSender<LayleePickupTrigger, DetachedLaylee>
+{
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "OverworldAreaSetup")]
+public class OverworldAreaSetup : ScriptableObject
+{
+    public OverworldAreaData[] OverworldAreas;
+}

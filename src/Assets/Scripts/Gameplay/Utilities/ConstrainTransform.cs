@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ConstrainTransform : ConstrainTransformBase
+{
+	private void LateUpdate()
+	{
+		Constrain();
+	}
+}

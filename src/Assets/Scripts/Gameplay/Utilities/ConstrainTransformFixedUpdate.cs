@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ConstrainTransformFixedUpdate : ConstrainTransformBase
+{
+	private void FixedUpdate()
+	{
+		Constrain();
+	}
+}

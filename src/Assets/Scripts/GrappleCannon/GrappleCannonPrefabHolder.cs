@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GrappleCannonPrefabHolder : PrefabHolder
+{
+    public GrappleCannonPrefabHolder() : base()
+    {
+    }
+}

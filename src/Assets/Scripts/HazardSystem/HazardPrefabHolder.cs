@@ -1,0 +1,9 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class HazardPrefabHolder : PrefabHolder
+{
+    public HazardPrefabHolder() : base()
+    {
+    }
+}

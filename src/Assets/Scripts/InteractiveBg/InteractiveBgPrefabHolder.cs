@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class InteractiveBgPrefabHolder : PrefabHolder
+{
+    #region Constructors
+
+    public InteractiveBgPrefabHolder() : base() { }
+
+    #endregion
+}

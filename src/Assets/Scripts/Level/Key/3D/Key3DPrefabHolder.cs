@@ -1,0 +1,7 @@
+public class Key3DPrefabHolder : KeyPrefabHolder
+{
+    public Key3DPrefabHolder()
+        : base()
+    {
+    }
+}

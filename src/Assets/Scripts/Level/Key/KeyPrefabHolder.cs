@@ -1,0 +1,7 @@
+public class KeyPrefabHolder : PrefabHolder
+{
+    public KeyPrefabHolder()
+        : base()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class Lock3DPrefabHolder : LockPrefabHolder
+{
+    public Lock3DPrefabHolder()
+        : base()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class LockPrefabHolder : PrefabHolder
+{
+    public LockPrefabHolder()
+        : base()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlatformPrefabHolder : PrefabHolder
+{
+    public PlatformPrefabHolder() : base() { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class QuillLayoutPrefabHolder : PrefabHolder
+{
+    public QuillLayoutPrefabHolder() : base() { }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ZipwirePrefabHolder : PrefabHolder
+{
+    #region Constructor
+
+    public ZipwirePrefabHolder() : base() { }
+
+    #endregion Constructor
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SnappableObject : EditorOnlyMonoBehaviour
+{
+    public bool Enabled = true;
+}

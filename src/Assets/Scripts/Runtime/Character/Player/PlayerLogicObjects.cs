@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class PlayerLogicObjects
+{
+    [SerializeField]
+    public PlayerLandingShadow PlayerLandingShadow;
+}

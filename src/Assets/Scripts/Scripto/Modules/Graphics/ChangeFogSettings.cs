@@ -1,0 +1,27 @@
+using NodeCanvas.Framework;
+using ParadoxNotion.Design;
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+
+[Name("Graphics/Change Fog Settings")]
+[Category("Scriptos")]
+public class ChangeFogSettings : ActionTask
+{
+    public BBParameter<FogSetup> fogSetup;
+    public BBParameter<bool> belowWater = false;
+    public BBParameter<float> transitionTime = 0.0f;
+
+    protected override string info { get { return "change " + ((belowWater.value == false) ? "above" : "below") + " water fog" + ((transitionTime.value > 0.0f) ? " after " + transitionTime.value.ToString() + "s" : " immediately" ); } }
+
+    protected override void OnExecute()
+    {
+        base.OnExecute();
+
+        FogManager fogManager = FogManager.instance;
+
+        if (fogManager != null)
+            fogManager.ChangeFog(belowWater.value, fogSetup.value, transitionTime.value);
+
+        EndAction();
+    }
+}

@@ -1,0 +1,37 @@
+using ParadoxNotion.Design;
+using UnityEngine;
+using NodeCanvas.Framework;
+using Ash.PublicEnums;
+using ParadoxNotion;
+
+public class CheckLevelSuccessfulAttempts : ConditionTask
+{
+
+    public BBParameter<GameObject> LevelEntrance;
+    public BBParameter<LevelState> LevelState;
+    public BBParameter<CompareMethod> Operator;
+    public BBParameter<int> Value;
+
+    private LevelEntrance mLevelEntrance;
+
+    protected override string info
+    {
+        get { return LevelState.value + " Successful Attempts" + OperationTools.GetCompareString(Operator.value) + Value; }
+    }
+
+    protected override string OnInit()
+    {
+        mLevelEntrance = this.LevelEntrance.value.GetComponent<LevelEntrance>();
+        if (mLevelEntrance != null)
+            return null;
+        else
+            return "No LevelEntrance component found on " + this.LevelEntrance.value.name;
+    }
+
+    protected override bool OnCheck()
+    {
+		var worldID = mLevelEntrance.WorldID;
+        int attempts = MonoBehaviourSingleton<SavegameManager>.instance.GetLevelSuccessfulAttempts(worldID, LevelState.value);
+        return OperationTools.Compare(attempts, Value.value, Operator.value);
+    }
+}

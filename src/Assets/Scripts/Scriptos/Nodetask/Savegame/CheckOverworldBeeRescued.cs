@@ -1,0 +1,17 @@
+using ParadoxNotion.Design;
+using UnityEngine;
+using NodeCanvas.Framework;
+using Ash.PublicEnums;
+
+public class CheckOverworldBeeRescued: ConditionTask
+{
+    public BBParameter<BeeGuardData> BeeGuardData;
+
+    protected override bool OnCheck()
+    {
+        if (DestroyableMonoBehaviourSingleton<WorldInfo>.instance.IsScene2D)
+            return false;
+
+        return MonoBehaviourSingleton<SavegameManager>.instance.GetOverworldBeeGuardRescued(BeeGuardData.value);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Utils/StringSelectionValues", fileName = "StringSelectionValues")]
+public class StringSelectionValues : ScriptableObject
+{
+    public string[] Values;
+}

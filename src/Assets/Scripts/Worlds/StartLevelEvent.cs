@@ -1,0 +1,4 @@
+public class StartLevelEvent : EventParams
+{
+    public static StartLevelEvent DefaultParams;
+}

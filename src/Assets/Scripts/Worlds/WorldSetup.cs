@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class WorldSetup : ScriptableObject
+{
+    public TextData text;
+    public WorldData[] worlds;
+}

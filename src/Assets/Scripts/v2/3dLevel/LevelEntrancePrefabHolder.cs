@@ -1,0 +1,4 @@
+public class LevelEntrancePrefabHolder : PrefabHolder
+{
+    public LevelEntrance Logic;
+}

@@ -1,0 +1,6 @@
+public class NPCPrefabHolder : PrefabHolder
+{
+    public NPCPrefabHolder() : base()
+    {
+    }
+}

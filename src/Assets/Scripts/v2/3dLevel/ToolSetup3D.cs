@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+[Serializable]
+public class ToolSetup3D : ScriptableObject
+{
+
+}

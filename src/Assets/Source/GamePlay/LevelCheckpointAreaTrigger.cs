@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LevelCheckpointAreaTrigger : TriggerEventSender<LevelCheckpointAreaTrigger, LevelCheckpoint>
+{
+    protected override void Awake()
+    {
+        base.Awake();
+    }
+}

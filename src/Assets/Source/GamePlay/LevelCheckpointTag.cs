@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "LevelCheckpointTag", menuName = "Tags/LevelCheckpointTag")]
+public class LevelCheckpointTag : Tag
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "LevelLightTag", menuName = "Tags/LevelLightTag")]
+public class LevelLightTag : Tag
+{
+}

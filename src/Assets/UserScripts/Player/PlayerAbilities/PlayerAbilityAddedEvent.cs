@@ -1,0 +1,4 @@
+public class PlayerAbilityAddedEvent : EventParams
+{
+	public PlayerAbilityID AbilityID;
+}

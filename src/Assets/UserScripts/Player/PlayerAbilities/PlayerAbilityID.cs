@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "PlayerAbilityID", menuName = "PlayerAbility/PlayerAbilityID")]
+public class PlayerAbilityID : ScriptableObject
+{
+}

@@ -1,0 +1,4 @@
+public class PlayerAbilityRemovedEvent : EventParams
+{
+	public PlayerAbilityID AbilityID;
+}

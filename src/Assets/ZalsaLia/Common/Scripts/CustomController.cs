@@ -1,0 +1,6 @@
+using Rewired;
+using UnityEngine;
+
+public class CustomControllerNx : MonoBehaviourSingleton<CustomControllerNx>
+{
+}

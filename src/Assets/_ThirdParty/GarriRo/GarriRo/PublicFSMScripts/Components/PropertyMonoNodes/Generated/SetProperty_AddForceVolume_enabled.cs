@@ -1,0 +1,16 @@
+using UnityEngine;
+using NodeCanvas.Framework;
+using ParadoxNotion;
+using ParadoxNotion.Design;
+
+[Category("GarriRo")]
+public class SetProperty_AddForceVolume_enabled : ActionTask<AddForceVolume>{
+
+	public BBParameter<bool> value = new BBParameter<bool>();
+
+		protected override void OnExecute(){
+			base.OnExecute();
+			agent.enabled = value.value;
+			EndAction();
+		}
+}

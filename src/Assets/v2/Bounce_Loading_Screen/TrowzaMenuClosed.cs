@@ -1,0 +1,4 @@
+public class TrowzaMenuClosed : EventParams
+{
+    public TrowzaMenuClosed() : base() { }
+}

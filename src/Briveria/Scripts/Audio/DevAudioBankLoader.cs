@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DevAudioBankLoader : MonoBehaviourSingleton<DevAudioBankLoader>
+{
+    public AudioBankSetupData AudioBankSetupData;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "BeeGuardDataList")]
+public class BeeGuardDataList : ScriptableObject
+{
+    public BeeGuardData[] beeGuards = new BeeGuardData[64];
+}

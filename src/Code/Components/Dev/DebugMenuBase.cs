@@ -1,0 +1,3 @@
+public abstract class DebugMenuBase<T> : DestroyableMonoBehaviourSingleton<T> where T : DestroyableMonoBehaviourSingleton<T>
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DebugPrefabPreview : EditorOnlyMonoBehaviour {
+	public GameObject Prefab;
+	public bool OnlySelected = false;
+	public Color Color = Color.red;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ObjectBrokenEvent : EventParams
+{
+	public GameObject BrokenInstance;
+	public GameObject SpawnedPrefab;
+}

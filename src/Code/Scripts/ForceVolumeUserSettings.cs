@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ForceVolumeUserSettings : MonoBehaviour
+{
+    public bool IsAffectedByForce = true;
+}

@@ -1,0 +1,3 @@
+public class LayleeBellTracker : ComponentTracker<LayleeBellTracker, LayleeBell>
+{
+}

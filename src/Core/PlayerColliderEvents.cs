@@ -1,0 +1,7 @@
+public class PlayerColliderEnabledEvent : EventParams
+{
+}
+
+public class PlayerColliderDisabledEvent : EventParams
+{
+}

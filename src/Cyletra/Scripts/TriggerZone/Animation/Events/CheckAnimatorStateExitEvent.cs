@@ -1,0 +1,6 @@
+using UnityEngine;
+using ParadoxNotion.Design;
+
+[Name("Check Animator State Exit Event")]
+[Category("Scriptos/Events/Check")]
+public class CheckAnimatorStateExitEvent : CheckAnimatorStateEvent<AnimatorStateExitEvent> { }

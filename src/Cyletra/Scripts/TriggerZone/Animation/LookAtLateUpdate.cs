@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LookAtLateUpdate : MonoBehaviour
+{
+    public Transform target;
+
+    void LateUpdate()
+    {
+        transform.LookAt(target.position);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent(typeof(TriggerAreaObserver))]
+[RequireComponent(typeof(ObjectEventDispatcher))]
+public class Enemy3DPrefabHolder : EnemyPrefabHolder
+{
+}

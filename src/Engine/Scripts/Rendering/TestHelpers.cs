@@ -1,0 +1,4 @@
+public class TestHelpers
+{
+    public static bool TestsRunning { get; set; }
+}

@@ -1,0 +1,7 @@
+public class EnterSwingingRopeEvent : EventParams
+{
+}
+
+public class ExitSwingingRopeEvent : EventParams
+{
+}

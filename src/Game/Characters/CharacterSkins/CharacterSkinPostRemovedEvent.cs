@@ -1,0 +1,5 @@
+public class CharacterSkinPostRemovedEvent : EventParams
+{
+	public CharacterSkins CharacterSkins;
+	public CharacterSkinData Skin;
+}

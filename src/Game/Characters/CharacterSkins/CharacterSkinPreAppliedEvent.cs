@@ -1,0 +1,5 @@
+public class CharacterSkinPreAppliedEvent : EventParams
+{
+	public CharacterSkins CharacterSkins;
+	public CharacterSkinData Skin;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class TargetTracker : MonoBehaviour
+{
+    public abstract Transform GetAsTransform();
+}

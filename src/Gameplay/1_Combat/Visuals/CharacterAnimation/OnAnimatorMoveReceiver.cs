@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class OnAnimatorMoveReceiver : MonoBehaviour
+{
+    public virtual void ReceiveOnAnimatorMove( Vector3 rootMotionPosition, Quaternion rootMotionRotation ) { }
+}

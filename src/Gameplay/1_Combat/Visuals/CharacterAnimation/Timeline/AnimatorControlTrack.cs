@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
+
+
+[TrackColor(0.1273789f, 0.9117647f, 0.1327884f)]
+[TrackClipType(typeof(AnimatorControlClip))]
+[TrackBindingType(typeof(Animator))]
+public class AnimatorControlTrack : TrackAsset
+{
+    public override Playable CreateTrackMixer ( PlayableGraph graph, GameObject go, int inputCount )
+    {
+        return ScriptPlayable<AnimatorControlMixerBehaviour>.Create( graph, inputCount );
+    }
+}

@@ -1,0 +1,4 @@
+public class LayleeStartedFlyFromEvent : EventParams
+{
+    public float FlyTimeSeconds;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+
+public class PlayerDev : MonoBehaviour
+{
+    private PlayerAsk GetAsk()
+    {
+        PlayerLogic Logic = GetComponent<PlayerLogic>();
+        return Logic.MyPlayerAsk;
+    }
+}

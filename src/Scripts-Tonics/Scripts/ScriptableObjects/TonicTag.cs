@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "TonicTag", menuName = "Tags/TonicTag")]
+public class TonicTag : Tag
+{
+}

@@ -1,0 +1,1 @@
+public class TiltingPlatformTriggerEventSender : TriggerEventSender<TiltingPlatformTriggerEventSender, TiltingPlatform> { }

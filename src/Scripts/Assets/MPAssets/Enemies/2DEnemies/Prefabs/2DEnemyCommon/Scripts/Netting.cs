@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Netting : MonoBehaviour 
+{
+    //! just a tag for now
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using Rewired;
+
+public class NettingTrackerCollider : TriggerEventSender<NettingTrackerCollider, NettingTracker>
+{
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class ObjectShakePreset : ScriptableObject
+{
+    public ObjectShakeParams Params;
+}

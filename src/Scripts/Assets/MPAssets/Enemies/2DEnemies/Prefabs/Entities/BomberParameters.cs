@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BomberParameters : CustomizableComponentParameters<BomberController>
+{
+    public BomberController.CustomParams Params;
+
+    public override void Apply(BomberController prefabInstance)
+    {
+        prefabInstance.Params = Params;
+    }
+}

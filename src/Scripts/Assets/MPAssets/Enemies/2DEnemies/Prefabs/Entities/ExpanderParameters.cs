@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ExpanderParameters : CustomizableComponentParameters<ExpanderController>
+{
+    public ExpanderController.CustomParams Params;
+
+    public override void Apply(ExpanderController prefabInstance)
+    {
+        prefabInstance.Params = Params;
+    }
+}

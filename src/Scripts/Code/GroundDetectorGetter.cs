@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GroundDetectorGetter : MonoBehaviour
+{
+    public IGroundDetector GroundDetector { get; private set; }
+
+    private void Awake()
+    {
+        GroundDetector = this.GetComponentWithAssert<IGroundDetector>();
+    }
+}

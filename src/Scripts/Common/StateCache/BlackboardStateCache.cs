@@ -1,0 +1,7 @@
+using NodeCanvas.Framework;
+using UnityEngine;
+
+[RequireComponent(typeof(Blackboard))]
+public class BlackboardStateCache : AdditionalStateCache<BlackboardDataCacheRecord>
+{
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+public class LevelEndSequenceChallengeFinishedEvent : EventParams
+{
+    public bool Success = false;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[SharedBetweenAnimators]
+public class HudElementActivateState : StateMachineBehaviour
+{
+}

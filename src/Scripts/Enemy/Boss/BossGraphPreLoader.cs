@@ -1,0 +1,10 @@
+using FlowCanvas;
+using FlowCanvas.Variables;
+using UnityEngine;
+using ParadoxNotion;
+using ParadoxNotion.Design;
+using NodeCanvas.Tasks.Actions;
+
+public class BossGraphPreLoader : EditorOnlyMonoBehaviour {
+
+}

@@ -1,0 +1,4 @@
+public class PlayerSetCheckpointEvent : EventParams
+{
+	public SpawnPoint Checkpoint { get; set; }
+}

@@ -1,0 +1,4 @@
+public class CheckpointPreInteractionStart : EventParams
+{
+	public PlayerLogic Interactor;
+}

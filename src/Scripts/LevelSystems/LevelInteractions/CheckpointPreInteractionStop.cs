@@ -1,0 +1,4 @@
+public class CheckpointPreInteractionStop : EventParams
+{
+	public PlayerLogic Interactor;
+}

@@ -1,0 +1,4 @@
+public class EnterCheckpointInteractionTrigger : EventParams
+{
+	public LevelCheckpointInteractionTrigger InteractionTrigger;
+}

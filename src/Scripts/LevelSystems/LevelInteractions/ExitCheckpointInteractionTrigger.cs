@@ -1,0 +1,4 @@
+public class ExitCheckpointInteractionTrigger : EventParams
+{
+	public LevelCheckpointInteractionTrigger InteractionTrigger;
+}

@@ -1,0 +1,5 @@
+public class MegaQuillRunnerActivateTriggerEventSender : TriggerEventSender<MegaQuillRunnerActivateTriggerEventSender, MegaQuillRunner> {
+}
+
+public class MegaQuillRunnerCollectTriggerEventSender : TriggerEventSender<MegaQuillRunnerCollectTriggerEventSender, MegaQuillRunner> {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[DisallowMultipleComponent]
+public class ObjectSurface : MonoBehaviour
+{
+    public ObjectSurfaceSettings Settings;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using SplineMesh;
+
+public class ObjectSurfaceChangedEvent : EventParams
+{
+    public ObjectSurfaceMovementSettings SurfaceMovementSettings;
+    public ObjectSurfaceEffectsSettings SurfaceEffectsSettings;
+}

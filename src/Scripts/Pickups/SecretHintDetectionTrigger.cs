@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SecretHintDetectionTrigger : MonoBehaviour {
+
+    public OnDisableNotifier OnDisableNotifier;
+
+	void Awake () {
+	}
+	
+}

@@ -1,0 +1,9 @@
+using MIROVIO.Helpers;
+using UnityEngine;
+
+public class SingleUseThrowablePickup : ThrowablePickup {
+    protected override void OnProjectileStop() {
+        base.OnProjectileStop();
+        Disable();
+    }
+}

@@ -1,0 +1,9 @@
+namespace NodeCanvas.Framework
+{
+
+    ///<summary>An interface for things that can be updated</summary>
+    public interface IUpdatable
+    {
+        void Update();
+    }
+}

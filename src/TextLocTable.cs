@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class TextLocaleTable : ScriptableObject
+{
+    public TextLocaleData[] localeData;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(CSVReader))]
+public class AnalyticsVisualiser : MonoBehaviour
+{
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using NodeCanvas.Framework;
+public class FSMProxy : MonoBehaviour {
+    public Graph proxyFSM;
+}

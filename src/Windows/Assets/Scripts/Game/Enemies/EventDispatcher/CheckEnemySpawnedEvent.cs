@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[ParadoxNotion.Design.Name("Enemy Spawned")]
+[ParadoxNotion.Design.Category("Jalretra/Event Dispatcher")]
+public class CheckEnemySpawnedEvent : CheckEventDispatcherEvent<EnemySpawnedEvent>
+{
+
+}

@@ -1,0 +1,7 @@
+using Com.LuisPedroFonseca.ProCamera2D;
+using UnityEngine;
+
+public class ProCamera2DFocusTriggerOnTarget : MonoBehaviour
+{
+   
+}

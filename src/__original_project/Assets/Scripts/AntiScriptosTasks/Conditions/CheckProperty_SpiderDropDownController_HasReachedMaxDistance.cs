@@ -1,0 +1,20 @@
+using UnityEngine;
+using NodeCanvas.Framework;
+using ParadoxNotion;
+using ParadoxNotion.Design;
+
+
+#pragma warning disable 0168
+#pragma warning disable 0219
+
+[Category("AntiScriptos")]
+public class CheckProperty_SpiderDropDownController_HasReachedMaxDistance : ConditionTask<SpiderDropDownController>
+{
+	public CompareMethod comparison;
+
+    public BBParameter<bool> value = new BBParameter<bool>();
+    protected override bool OnCheck()
+    {
+        return agent.HasReachedMaxDistance == value.value;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Briveria/Sprite List", fileName = "SpriteList.asset", order = 1000)]
+public class SpriteList : ScriptableObject
+{
+    public Sprite[] data;
+}

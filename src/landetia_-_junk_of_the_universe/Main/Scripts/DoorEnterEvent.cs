@@ -1,0 +1,12 @@
+public class DoorEnterEvent : EventParams
+{
+    public Door Door;
+
+    public DoorEnterEvent()
+    {}
+
+    public DoorEnterEvent(Door door)
+    {
+        Door = door;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class PlatformBehaviour : MonoBehaviour
+{
+    public abstract void EnterPlatform();
+    public abstract void LeavePlatform();
+}

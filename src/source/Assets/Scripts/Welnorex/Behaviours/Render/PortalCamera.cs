@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PortalCamera : MonoBehaviour {
+
+    // Use this for initialization
+    void Awake () {
+		
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "SkinnedMeshRendererID", menuName = "ObjectID/SkinnedMeshRendererID")]
+public class SkinnedMeshRendererID : ScriptableObject
+{
+}
