@@ -1,0 +1,46 @@
+// Stand-in of the Unity engine: ScriptableObject, a data object outside the scene.
+using System;
+
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			return (T)CreateInstance(typeof(T));
+		}
+
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			so.name = "";
+			so.Enable();
+			return so;
+		}
+
+		public static ScriptableObject CreateInstance(string className)
+		{
+			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				foreach (Type t in asm.GetTypes())
+				{
+					if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t))
+						return CreateInstance(t);
+				}
+			}
+			return null;
+		}
+
+		internal void Enable()
+		{
+			Engine.CallMethod(this, "Awake", null);
+			Engine.CallMethod(this, "OnEnable", null);
+		}
+
+		internal override void OnDestroyInternal()
+		{
+			Engine.CallMethod(this, "OnDisable", null);
+			Engine.CallMethod(this, "OnDestroy", null);
+		}
+	}
+}
