@@ -13,6 +13,11 @@ namespace UnityEngine
 			return planes;
 		}
 
+		public static Plane[] CalculateFrustumPlanes(Camera camera)
+		{
+			return CalculateFrustumPlanes(camera.projectionMatrix * camera.worldToCameraMatrix);
+		}
+
 		public static void CalculateFrustumPlanes(Matrix4x4 worldToProjectionMatrix, Plane[] planes)
 		{
 			Vector4 row0 = worldToProjectionMatrix.GetRow(0);

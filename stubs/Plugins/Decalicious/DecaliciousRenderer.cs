@@ -1,0 +1,10 @@
+// Replacement of Decalicious: DecaliciousRenderer, the camera component that draws the decals (no rendering here).
+using UnityEngine;
+
+namespace ThreeEyedGames
+{
+	public class DecaliciousRenderer : MonoBehaviour
+	{
+		public bool UseInstancing = true;
+	}
+}

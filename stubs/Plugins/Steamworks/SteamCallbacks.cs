@@ -1,0 +1,91 @@
+// Replacement of Steamworks.NET: Callback<T> and CallResult<T>; with Steam not running nothing completes, so they never fire.
+using System;
+
+namespace Steamworks
+{
+	public sealed class Callback<T> : IDisposable where T : struct
+	{
+		public delegate void DispatchDelegate(T param);
+
+		DispatchDelegate m_Func;
+
+		public bool IsRegistered { get; private set; }
+
+		public Callback(DispatchDelegate func)
+		{
+			Register(func);
+		}
+
+		public static Callback<T> Create(DispatchDelegate func)
+		{
+			return new Callback<T>(func);
+		}
+
+		public void Register(DispatchDelegate func)
+		{
+			if (func == null)
+				throw new ArgumentNullException("func");
+			m_Func = func;
+			IsRegistered = true;
+		}
+
+		public void Unregister()
+		{
+			IsRegistered = false;
+		}
+
+		public void Dispose()
+		{
+			Unregister();
+			m_Func = null;
+		}
+	}
+
+	public sealed class CallResult<T> : IDisposable where T : struct
+	{
+		public delegate void APIDispatchDelegate(T param, bool bIOFailure);
+
+		APIDispatchDelegate m_Func;
+		SteamAPICall_t m_hAPICall = SteamAPICall_t.Invalid;
+
+		public CallResult(APIDispatchDelegate func = null)
+		{
+			m_Func = func;
+		}
+
+		public static CallResult<T> Create(APIDispatchDelegate func = null)
+		{
+			return new CallResult<T>(func);
+		}
+
+		public SteamAPICall_t Handle
+		{
+			get { return m_hAPICall; }
+		}
+
+		public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
+		{
+			if (func != null)
+				m_Func = func;
+			if (m_Func == null)
+				throw new Exception("CallResult function was null, you must either set it in the CallResult Constructor or via Set()");
+			m_hAPICall = hAPICall;
+		}
+
+		public bool IsActive()
+		{
+			return m_hAPICall != SteamAPICall_t.Invalid;
+		}
+
+		public void Cancel()
+		{
+			m_hAPICall = SteamAPICall_t.Invalid;
+		}
+
+		public void Dispose()
+		{
+			Cancel();
+			m_Func = null;
+		}
+	}
+}

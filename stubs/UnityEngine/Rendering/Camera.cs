@@ -1,0 +1,400 @@
+// Stand-in of the Unity engine: Camera, with real projection maths and no drawing.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Rendering;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	[Flags]
+	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+
+	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+
+
+	public enum TransparencySortMode { Default = 0, Perspective = 1, Orthographic = 2, CustomAxis = 3 }
+
+	public sealed class Camera : Behaviour
+	{
+		public enum MonoOrStereoscopicEye { Left = 0, Right = 1, Mono = 2 }
+
+		public delegate void CameraCallback(Camera cam);
+
+		public static CameraCallback onPreCull;
+		public static CameraCallback onPreRender;
+		public static CameraCallback onPostRender;
+
+		static readonly List<Camera> s_Cameras = new List<Camera>();
+
+		float m_FieldOfView = 60f;
+		bool m_Orthographic;
+		float m_OrthographicSize = 5f;
+		float m_Aspect = -1f;
+		float m_Near = 0.3f;
+		float m_Far = 1000f;
+		Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+		bool m_CustomProjection;
+		Matrix4x4 m_Projection;
+		bool m_CustomWorldToCamera;
+		Matrix4x4 m_WorldToCamera;
+
+		internal override void Attach(GameObject go)
+		{
+			base.Attach(go);
+			if (!s_Cameras.Contains(this))
+				s_Cameras.Add(this);
+		}
+
+		internal override void OnDestroyInternal()
+		{
+			s_Cameras.Remove(this);
+			base.OnDestroyInternal();
+		}
+
+		internal static void ResetAll()
+		{
+			s_Cameras.Clear();
+			onPreCull = null;
+			onPreRender = null;
+			onPostRender = null;
+		}
+
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera c in s_Cameras)
+				{
+					if (c != null && c.isActiveAndEnabled && c.CompareTag("MainCamera"))
+						return c;
+				}
+				return null;
+			}
+		}
+
+		public static Camera current
+		{
+			get { return null; }
+		}
+
+		public static Camera[] allCameras
+		{
+			get
+			{
+				List<Camera> result = new List<Camera>();
+				foreach (Camera c in s_Cameras)
+				{
+					if (c != null && c.isActiveAndEnabled)
+						result.Add(c);
+				}
+				return result.ToArray();
+			}
+		}
+
+		public static int allCamerasCount
+		{
+			get { return allCameras.Length; }
+		}
+
+		public static int GetAllCameras(Camera[] cameras)
+		{
+			Camera[] all = allCameras;
+			int n = Math.Min(all.Length, cameras.Length);
+			Array.Copy(all, cameras, n);
+			return n;
+		}
+
+		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = Mathf.Clamp(value, 0.00001f, 179f); } }
+		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
+		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
+		public float nearClipPlane { get { return m_Near; } set { m_Near = value; } }
+		public float farClipPlane { get { return m_Far; } set { m_Far = value; } }
+		public float depth { get; set; }
+		public int cullingMask { get; set; } = -1;
+		public int eventMask { get; set; } = -1;
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+		public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
+		public RenderTexture targetTexture { get; set; }
+		public int targetDisplay { get; set; }
+		public DepthTextureMode depthTextureMode { get; set; }
+		public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
+		public RenderingPath actualRenderingPath { get { return renderingPath == RenderingPath.UsePlayerSettings ? RenderingPath.Forward : renderingPath; } }
+		public bool allowHDR { get; set; } = true;
+		public bool allowMSAA { get; set; } = true;
+		public bool hdr { get { return allowHDR; } set { allowHDR = value; } }
+		public bool useOcclusionCulling { get; set; } = true;
+		public bool allowDynamicResolution { get; set; }
+		public bool forceIntoRenderTexture { get; set; }
+		public bool clearStencilAfterLightingPass { get; set; }
+		public OpaqueSortMode opaqueSortMode { get; set; }
+		public TransparencySortMode transparencySortMode { get; set; }
+		public Vector3 transparencySortAxis { get; set; } = new Vector3(0f, 0f, 1f);
+		public float[] layerCullDistances { get; set; } = new float[32];
+		public bool layerCullSpherical { get; set; }
+		public bool stereoEnabled { get { return false; } }
+		public float stereoSeparation { get; set; } = 0.022f;
+		public float stereoConvergence { get; set; } = 10f;
+		public Vector3 velocity { get { return Vector3.zero; } }
+		public bool usePhysicalProperties { get; set; }
+		public Vector2 sensorSize { get; set; } = new Vector2(36f, 24f);
+		public Vector2 lensShift { get; set; }
+		public float focalLength { get; set; } = 50f;
+
+		public Rect rect
+		{
+			get { return m_Rect; }
+			set
+			{
+				Rect r = value;
+				float xMin = Mathf.Clamp01(r.xMin), yMin = Mathf.Clamp01(r.yMin), xMax = Mathf.Clamp01(r.xMax), yMax = Mathf.Clamp01(r.yMax);
+				m_Rect = Rect.MinMaxRect(xMin, yMin, Math.Max(xMin, xMax), Math.Max(yMin, yMax));
+			}
+		}
+
+		float TargetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
+		float TargetHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
+
+		public Rect pixelRect
+		{
+			get { return new Rect(m_Rect.x * TargetWidth, m_Rect.y * TargetHeight, m_Rect.width * TargetWidth, m_Rect.height * TargetHeight); }
+			set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
+		}
+
+		public int pixelWidth { get { return (int)Math.Round(m_Rect.width * TargetWidth); } }
+		public int pixelHeight { get { return (int)Math.Round(m_Rect.height * TargetHeight); } }
+		public int scaledPixelWidth { get { return pixelWidth; } }
+		public int scaledPixelHeight { get { return pixelHeight; } }
+
+		public float aspect
+		{
+			get
+			{
+				if (m_Aspect > 0f)
+					return m_Aspect;
+				int h = pixelHeight;
+				return h == 0 ? 1f : (float)pixelWidth / h;
+			}
+			set { m_Aspect = value; }
+		}
+
+		public void ResetAspect()
+		{
+			m_Aspect = -1f;
+		}
+
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
+				if (m_CustomProjection)
+					return m_Projection;
+				if (m_Orthographic)
+				{
+					float h = m_OrthographicSize;
+					float w = h * aspect;
+					return Matrix4x4.Ortho(-w, w, -h, h, m_Near, m_Far);
+				}
+				return Matrix4x4.Perspective(m_FieldOfView, aspect, m_Near, m_Far);
+			}
+			set
+			{
+				m_CustomProjection = true;
+				m_Projection = value;
+			}
+		}
+
+		public Matrix4x4 nonJitteredProjectionMatrix
+		{
+			get { return projectionMatrix; }
+			set { projectionMatrix = value; }
+		}
+
+		public bool useJitteredProjectionMatrixForTransparentRendering { get; set; } = true;
+
+		public Matrix4x4 previousViewProjectionMatrix { get { return projectionMatrix * worldToCameraMatrix; } }
+
+		public void ResetProjectionMatrix()
+		{
+			m_CustomProjection = false;
+		}
+
+		public Matrix4x4 worldToCameraMatrix
+		{
+			get
+			{
+				if (m_CustomWorldToCamera)
+					return m_WorldToCamera;
+				return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
+			}
+			set
+			{
+				m_CustomWorldToCamera = true;
+				m_WorldToCamera = value;
+			}
+		}
+
+		public Matrix4x4 cameraToWorldMatrix
+		{
+			get { return worldToCameraMatrix.inverse; }
+		}
+
+		public void ResetWorldToCameraMatrix()
+		{
+			m_CustomWorldToCamera = false;
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 view = worldToCameraMatrix.MultiplyPoint3x4(position);
+			Vector4 clip = projectionMatrix * new Vector4(view.x, view.y, view.z, 1f);
+			float w = clip.w == 0f ? 1f : clip.w;
+			return new Vector3((clip.x / w + 1f) * 0.5f, (clip.y / w + 1f) * 0.5f, -view.z);
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position, MonoOrStereoscopicEye eye)
+		{
+			return WorldToViewportPoint(position);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			return ViewportToScreenPoint(WorldToViewportPoint(position));
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position, MonoOrStereoscopicEye eye)
+		{
+			return WorldToScreenPoint(position);
+		}
+
+		public Vector3 ViewportToScreenPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
+		}
+
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return new Vector3(r.width == 0f ? 0f : (position.x - r.x) / r.width, r.height == 0f ? 0f : (position.y - r.y) / r.height, position.z);
+		}
+
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			Vector3 view = ViewportToViewSpace(position.x, position.y, position.z);
+			return cameraToWorldMatrix.MultiplyPoint3x4(view);
+		}
+
+		public Vector3 ViewportToWorldPoint(Vector3 position, MonoOrStereoscopicEye eye)
+		{
+			return ViewportToWorldPoint(position);
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			return ViewportToWorldPoint(ScreenToViewportPoint(position));
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position, MonoOrStereoscopicEye eye)
+		{
+			return ScreenToWorldPoint(position);
+		}
+
+		Vector3 ViewportToViewSpace(float vx, float vy, float distance)
+		{
+			float nx = vx * 2f - 1f;
+			float ny = vy * 2f - 1f;
+			Matrix4x4 inverse = projectionMatrix.inverse;
+			Vector4 a = inverse * new Vector4(nx, ny, -1f, 1f);
+			Vector4 b = inverse * new Vector4(nx, ny, 1f, 1f);
+			Vector3 near = new Vector3(a.x, a.y, a.z) / (a.w == 0f ? 1f : a.w);
+			Vector3 far = new Vector3(b.x, b.y, b.z) / (b.w == 0f ? 1f : b.w);
+			float dz = far.z - near.z;
+			float t = dz == 0f ? 0f : (-distance - near.z) / dz;
+			return near + (far - near) * t;
+		}
+
+		public Ray ViewportPointToRay(Vector3 position)
+		{
+			Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, m_Near));
+			Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, m_Near + 1f));
+			return new Ray(near, far - near);
+		}
+
+		public Ray ViewportPointToRay(Vector3 position, MonoOrStereoscopicEye eye)
+		{
+			return ViewportPointToRay(position);
+		}
+
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			return ViewportPointToRay(ScreenToViewportPoint(position));
+		}
+
+		public Ray ScreenPointToRay(Vector3 position, MonoOrStereoscopicEye eye)
+		{
+			return ScreenPointToRay(position);
+		}
+
+		public void CalculateFrustumCorners(Rect viewport, float z, MonoOrStereoscopicEye eye, Vector3[] outCorners)
+		{
+			Vector2[] points = { new Vector2(viewport.xMin, viewport.yMin), new Vector2(viewport.xMin, viewport.yMax), new Vector2(viewport.xMax, viewport.yMax), new Vector2(viewport.xMax, viewport.yMin) };
+			for (int i = 0; i < 4 && i < outCorners.Length; i++)
+			{
+				Vector3 v = ViewportToViewSpace(points[i].x, points[i].y, z);
+				outCorners[i] = new Vector3(v.x, v.y, -v.z);
+			}
+		}
+
+		public void Render()
+		{
+			if (targetTexture != null && (clearFlags == CameraClearFlags.SolidColor || clearFlags == CameraClearFlags.Skybox))
+				targetTexture.m_Clear = clearFlags == CameraClearFlags.Skybox && RenderSettings.skybox == null ? Color.gray : backgroundColor;
+			if (onPreCull != null)
+				onPreCull(this);
+			if (onPreRender != null)
+				onPreRender(this);
+			if (onPostRender != null)
+				onPostRender(this);
+		}
+
+		public void RenderWithShader(Shader shader, string replacementTag)
+		{
+			Render();
+		}
+
+		public void SetReplacementShader(Shader shader, string replacementTag)
+		{
+		}
+
+		public void ResetReplacementShader()
+		{
+		}
+
+		public void CopyFrom(Camera other)
+		{
+			if (other == null)
+				return;
+			m_FieldOfView = other.m_FieldOfView;
+			m_Orthographic = other.m_Orthographic;
+			m_OrthographicSize = other.m_OrthographicSize;
+			m_Aspect = other.m_Aspect;
+			m_Near = other.m_Near;
+			m_Far = other.m_Far;
+			m_Rect = other.m_Rect;
+			m_CustomProjection = other.m_CustomProjection;
+			m_Projection = other.m_Projection;
+			depth = other.depth;
+			cullingMask = other.cullingMask;
+			clearFlags = other.clearFlags;
+			backgroundColor = other.backgroundColor;
+			targetTexture = other.targetTexture;
+			depthTextureMode = other.depthTextureMode;
+			renderingPath = other.renderingPath;
+			allowHDR = other.allowHDR;
+			allowMSAA = other.allowMSAA;
+			transform.position = other.transform.position;
+			transform.rotation = other.transform.rotation;
+		}
+	}
+}
