@@ -1,5 +1,4 @@
 using Gameplay;
-using Pathfinding;
 using UI.Dialogue;
 using UnityEngine;
 

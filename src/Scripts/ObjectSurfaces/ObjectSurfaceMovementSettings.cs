@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SplineMesh;
 
 [CreateAssetMenu(fileName = "ObjectSurfaceMovementSettings", menuName = "ObjectSurfaces/MovementSettings")]
 public class ObjectSurfaceMovementSettings : ScriptableObject

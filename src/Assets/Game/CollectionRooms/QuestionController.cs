@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Assertions;
-using TinyJSON;
 using Rewired; using NodeCanvas.Framework;
 
 using NodeCanvas.Framework;

@@ -1,5 +1,3 @@
-using FlowCanvas;
-using FlowCanvas.Variables;
 using UnityEngine;
 using ParadoxNotion;
 using ParadoxNotion.Design;

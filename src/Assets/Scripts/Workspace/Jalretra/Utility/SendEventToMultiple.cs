@@ -1,5 +1,6 @@
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
+using ParadoxNotion;
 using System.Collections.Generic;
 using ParadoxNotion.Services;
 

@@ -1,0 +1,89 @@
+// Replacement of NodeCanvas: ReflectedAction and ReflectedFunction, a method bound by reflection whose argument or result is a blackboard parameter.
+using System;
+using System.Reflection;
+
+namespace NodeCanvas.Framework.Internal
+{
+	[Serializable]
+	public abstract class ReflectedWrapper
+	{
+		public MethodInfo method;
+
+		public abstract void Init(object instance);
+
+		public abstract BBParameter[] GetVariables();
+
+		public void SetVariablesBB(IBlackboard bb)
+		{
+			foreach (BBParameter p in GetVariables())
+				p.bb = bb;
+		}
+	}
+
+	[Serializable]
+	public class ReflectedAction : ReflectedWrapper
+	{
+		Action m_Call;
+
+		public override void Init(object instance)
+		{
+			m_Call = (Action)Delegate.CreateDelegate(typeof(Action), method.IsStatic ? null : instance, method);
+		}
+
+		public override BBParameter[] GetVariables()
+		{
+			return new BBParameter[0];
+		}
+
+		public void Call()
+		{
+			m_Call();
+		}
+	}
+
+	[Serializable]
+	public class ReflectedAction<T1> : ReflectedWrapper
+	{
+		public BBParameter<T1> p1 = new BBParameter<T1>();
+
+		Action<T1> m_Call;
+
+		public override void Init(object instance)
+		{
+			m_Call = (Action<T1>)Delegate.CreateDelegate(typeof(Action<T1>), method.IsStatic ? null : instance, method);
+		}
+
+		public override BBParameter[] GetVariables()
+		{
+			return new BBParameter[] { p1 };
+		}
+
+		public void Call()
+		{
+			m_Call(p1.value);
+		}
+	}
+
+	[Serializable]
+	public class ReflectedFunction<TResult> : ReflectedWrapper
+	{
+		public BBParameter<TResult> result = new BBParameter<TResult>();
+
+		Func<TResult> m_Call;
+
+		public override void Init(object instance)
+		{
+			m_Call = (Func<TResult>)Delegate.CreateDelegate(typeof(Func<TResult>), method.IsStatic ? null : instance, method);
+		}
+
+		public override BBParameter[] GetVariables()
+		{
+			return new BBParameter[] { result };
+		}
+
+		public void Call()
+		{
+			result.value = m_Call();
+		}
+	}
+}

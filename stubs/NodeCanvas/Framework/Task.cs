@@ -1,0 +1,200 @@
+// Replacement of NodeCanvas: Task, the base of actions and conditions run by a graph on an agent with a blackboard.
+using System;
+using System.Collections;
+using System.Reflection;
+using ParadoxNotion;
+using ParadoxNotion.Design;
+using ParadoxNotion.Services;
+using UnityEngine;
+
+namespace NodeCanvas.Framework
+{
+	[Serializable]
+	public abstract class Task
+	{
+		ITaskSystem m_OwnerSystem;
+		Task m_OwningTask;
+		Component m_Agent;
+		IBlackboard m_Blackboard;
+		bool m_Initialized;
+		bool m_IsActive = true;
+
+		protected Task()
+		{
+			BBParameter.CreateMissingFields(this);
+		}
+
+		public ITaskSystem ownerSystem
+		{
+			get { return m_OwnerSystem; }
+		}
+
+		public Component ownerAgent
+		{
+			get { return m_OwnerSystem != null ? m_OwnerSystem.agent : null; }
+		}
+
+		public IBlackboard ownerBlackboard
+		{
+			get { return m_OwnerSystem != null ? m_OwnerSystem.blackboard : null; }
+		}
+
+		public Task owningTask
+		{
+			get { return m_OwningTask; }
+		}
+
+		public bool isActive
+		{
+			get { return m_IsActive; }
+			set { m_IsActive = value; }
+		}
+
+		public virtual Type agentType
+		{
+			get { return null; }
+		}
+
+		public Component agent
+		{
+			get { return m_Agent; }
+		}
+
+		public IBlackboard blackboard
+		{
+			get { return m_Blackboard; }
+			set
+			{
+				m_Blackboard = value;
+				BBParameter.SetBBFields(this, value);
+			}
+		}
+
+		public string name
+		{
+			get
+			{
+				NameAttribute attribute = GetType().GetCustomAttribute<NameAttribute>(true);
+				if (attribute != null)
+					return attribute.name;
+				string typeName = GetType().Name;
+				int tick = typeName.IndexOf('`');
+				return tick >= 0 ? typeName.Substring(0, tick) : typeName;
+			}
+		}
+
+		protected string agentInfo
+		{
+			get
+			{
+				if (m_Agent != null)
+					return m_Agent.name;
+				return agentType != null ? agentType.Name : "Owner";
+			}
+		}
+
+		protected virtual string info
+		{
+			get { return name; }
+		}
+
+		public string summaryInfo
+		{
+			get { return info; }
+		}
+
+		public void SetOwnerSystem(ITaskSystem newOwnerSystem)
+		{
+			m_OwnerSystem = newOwnerSystem;
+		}
+
+		public void SetOwningTask(Task task)
+		{
+			m_OwningTask = task;
+		}
+
+		protected virtual string OnInit()
+		{
+			return null;
+		}
+
+		protected bool Set(Component newAgent, IBlackboard newBlackboard)
+		{
+			if (!ReferenceEquals(newBlackboard, m_Blackboard))
+				blackboard = newBlackboard;
+			Component resolved = ResolveAgent(newAgent);
+			if (agentType != null && resolved == null)
+			{
+				Debug.LogError("Task '" + name + "' needs an agent of type '" + agentType.Name + "' and found none on '" + (newAgent != null ? newAgent.name : "NULL") + "'");
+				m_Initialized = false;
+				return false;
+			}
+			if (m_Initialized && ReferenceEquals(resolved, m_Agent))
+				return true;
+			m_Agent = resolved;
+			string error = OnInit();
+			if (error != null)
+			{
+				Error(error);
+				return false;
+			}
+			m_Initialized = true;
+			return true;
+		}
+
+		Component ResolveAgent(Component newAgent)
+		{
+			Type type = agentType;
+			if (type == null || newAgent == null)
+				return newAgent;
+			if (type.IsInstanceOfType(newAgent))
+				return newAgent;
+			return newAgent.GetComponent(type);
+		}
+
+		protected void Error(string error)
+		{
+			m_Initialized = false;
+			Debug.LogError("Task Error: '" + name + "': " + error);
+		}
+
+		protected void SendEvent(string eventName)
+		{
+			SendEvent(new EventData(eventName));
+		}
+
+		protected void SendEvent<T>(string eventName, T value)
+		{
+			SendEvent(new EventData<T>(eventName, value));
+		}
+
+		protected virtual void SendEvent(EventData eventData)
+		{
+			if (m_OwningTask != null)
+				m_OwningTask.SendEvent(eventData);
+			else if (m_OwnerSystem != null)
+				m_OwnerSystem.SendEvent(eventData);
+		}
+
+		protected Coroutine StartCoroutine(IEnumerator routine)
+		{
+			return MonoManager.current.StartCoroutine(routine);
+		}
+
+		protected void StopCoroutine(Coroutine routine)
+		{
+			if (routine != null && MonoManager.current != null)
+				MonoManager.current.StopCoroutine(routine);
+		}
+
+		protected float ownerElapsedTime
+		{
+			get { return m_OwnerSystem != null ? m_OwnerSystem.elapsedTime : Time.time; }
+		}
+
+		public override string ToString()
+		{
+			return info;
+		}
+	}
+}
