@@ -1,8 +1,7 @@
-using Gameplay;
 using UI.Dialogue;
 using UnityEngine;
 
-public class BossAttackScheduler : EnemyExtension<BossController>, Gameplay.IResettable
+public class BossAttackScheduler : EnemyExtension<BossController>, IResettable
 {
     public DevBool ShowSequencePatterns;
 

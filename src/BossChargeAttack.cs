@@ -1,5 +1,4 @@
 using Core;
-using Gameplay;
 using UI.Dialogue;
 using UnityEngine;
 

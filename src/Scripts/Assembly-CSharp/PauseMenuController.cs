@@ -129,7 +129,7 @@ public class PauseMenuController : PauseMenuControllerBase, IUITabSelectionDeleg
 
         if(!mPlayerEventDispatcher)
         {
-            Transform playerTransform = PlayerManager.instance.GetPlayer(PlayerType.MainPlayer).transform;
+            Transform playerTransform = PlayerManager.instance.GetPlayer((int)PlayerType.MainPlayer).transform;
             mPlayerEventDispatcher = playerTransform.GetComponent<ObjectEventDispatcher>();
             mPlayerTeleportedEvent.mGameObject = playerTransform.gameObject;
         }

@@ -229,7 +229,7 @@ public abstract class EnemyPrefabHolder : PrefabHolder
 
     private bool IsFarEnoughFromPlayer()
     {
-        float sqrDistanceToPlayer = Vector3Extensions.SquareDistance(DestroyableMonoBehaviourSingleton<PlayerManager>.instance.GetPlayer(PlayerType.MainPlayer).transform.position, mEnemyController.EnemyMain.transform.position);
+        float sqrDistanceToPlayer = Vector3Extensions.SquareDistance(DestroyableMonoBehaviourSingleton<PlayerManager>.instance.GetPlayer((int)PlayerType.MainPlayer).transform.position, mEnemyController.EnemyMain.transform.position);
 
         return sqrDistanceToPlayer > mSqrDistanceFromPlayerDestruction;
     }

@@ -1,0 +1,9 @@
+// A direction in the plane of a 2D level.
+public enum Level2DDirection
+{
+    None,
+    Left,
+    Right,
+    Up,
+    Down
+}

@@ -1,0 +1,4 @@
+// Base of every event object sent through EventDispatcher<T> and ObjectEventDispatcher.
+public class EventParams
+{
+}

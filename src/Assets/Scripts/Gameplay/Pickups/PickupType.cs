@@ -1,0 +1,7 @@
+// The kinds of pickup the PickupManager counts.
+public enum PickupType
+{
+	Quill,
+	TrowzaCoin,
+	Gem
+}

@@ -1,0 +1,6 @@
+// Which dispatcher an event task listens on: the global EventDispatcher<T>, or the agent's ObjectEventDispatcher.
+public enum EventDispatcherType
+{
+    Global,
+    Object
+}

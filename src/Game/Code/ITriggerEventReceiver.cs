@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// Receives the trigger enter and exit events of the TriggerEventSender components that point at it.
+public interface ITriggerEventReceiver<TSender, TReceiver>
+{
+    void OnTriggerEnterEvent(Collider collider, TSender sender);
+
+    void OnTriggerExitEvent(Collider collider, TSender sender);
+}

@@ -1,0 +1,5 @@
+// An object that can be put back to its starting state (level reset, respawn, return to a pool).
+public interface IResettable
+{
+    void DoReset();
+}

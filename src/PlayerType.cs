@@ -1,0 +1,7 @@
+// The input players: the main player, the player that reads any input, and the count.
+public enum PlayerType
+{
+    MainPlayer,
+    AnyInput,
+    Max
+}

@@ -1,0 +1,7 @@
+// The game's scenes; ScenesInfo looks a scene's name up by the name of its value.
+public enum EScenes
+{
+	None,
+	_LoadingScreen,
+	_Bounce_Frontend_Splash
+}
