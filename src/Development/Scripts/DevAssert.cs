@@ -5,7 +5,6 @@ using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using CSharpExtensions;
 
 public class DevAssert : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using UnityEngine;
 
-using CSharpExtensions;
 
 public static class DevDraw
 {

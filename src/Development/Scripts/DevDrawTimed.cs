@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using UnityEngine;
 
-using CSharpExtensions;
 
 public class DevDrawTimed : DestroyableMonoBehaviourSingleton<DevDrawTimed>
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using CSharpExtensions;
 
 public class DevDrawTimedItem
 {

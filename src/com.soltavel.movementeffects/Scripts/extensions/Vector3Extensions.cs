@@ -73,7 +73,7 @@ public static class Vector3Extensions
         return ((lhs + rhs) * 0.5f);
     }
 
-    public static Vector3 Abs(Vector3 v)
+    public static Vector3 Abs(this Vector3 v)
     {
         return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z));
     }

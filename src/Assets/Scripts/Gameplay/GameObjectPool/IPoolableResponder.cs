@@ -1,0 +1,4 @@
+public interface IPoolableResponder
+{
+	void OnReturnedToPool();
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+// Tools for the editor: outside it the component takes itself off its object as it wakes.
+public abstract class EditorOnlyMonoBehaviour : MonoBehaviour
+{
+    protected virtual void Awake()
+    {
+        if (!Application.isEditor)
+        {
+            Destroy(this);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IGroundDetector
+{
+    Vector3 GetGroundNormal();
+}

@@ -1,0 +1,4 @@
+public interface IComponentMatch<TComponent>
+{
+	bool Match(TComponent component);
+}

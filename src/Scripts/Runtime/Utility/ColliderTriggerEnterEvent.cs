@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ColliderTriggerEnterEvent : EventParams
+{
+    public GameObject Sender;
+    public Collider Collider;
+}

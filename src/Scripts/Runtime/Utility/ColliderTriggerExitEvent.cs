@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ColliderTriggerExitEvent : EventParams
+{
+    public GameObject Sender;
+    public Collider Collider;
+}

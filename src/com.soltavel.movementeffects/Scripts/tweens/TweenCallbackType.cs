@@ -1,0 +1,7 @@
+public enum TweenCallbackType
+{
+	Start,
+	PostStartDelay,
+	PreEndDelay,
+	Finish
+}
