@@ -1,3 +1,5 @@
+using NodeCanvas.Framework;
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +39,352 @@ namespace Game.Tests
 			Assert.InRange(frames, 30, 32);
 			Assert.False(timer.IsRunning());
 			Assert.False(timer.Update());
+		}
+
+		static Rigidbody Body(string name, Vector3 position, bool kinematic)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.position = position;
+			Rigidbody body = go.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			body.isKinematic = kinematic;
+			return body;
+		}
+
+		// One engine frame holding exactly one physics step.
+		static void FixedSteps(int count)
+		{
+			for (int i = 0; i < count; i++)
+				Engine.Tick(Time.fixedDeltaTime);
+		}
+
+		[Fact]
+		public void CORE_02_EventConditionFiresWhenItsEventArrives()
+		{
+			GameObject agent = new GameObject("Conductor");
+			agent.AddComponent<Blackboard>();
+			FSMOwner owner = agent.AddComponent<FSMOwner>();
+			owner.behaviour = ScriptableObject.CreateInstance<FSM>();
+			ActionState waiting = owner.behaviour.AddActionState("Waiting");
+			waiting.repeatStateActions = true;
+			ActionState onBeat = owner.behaviour.AddActionState("Beat");
+			onBeat.repeatStateActions = true;
+			waiting.AddTransition(onBeat, new CheckMusicSyncBeatEvent());
+
+			Frames(3);
+			EventDispatcher<AudioMusicSyncBarEvent>.Dispatch();
+			Frames(2);
+			Assert.Equal("Waiting", owner.currentRootStateName);
+
+			EventDispatcher<AudioMusicSyncBeatEvent>.Dispatch();
+			Frames(2);
+			Assert.Equal("Beat", owner.currentRootStateName);
+			owner.StopBehaviour();
+		}
+
+		[Fact]
+		public void CORE_03_PooledObjectIsHandedOutReturnedAndHandedOutAgain()
+		{
+			GameObjectPooler pooler = Add<GameObjectPooler>("Pooler");
+			GameObject prefab = new GameObject("Spark");
+			prefab.SetActive(false);
+			Frames(2);
+
+			PoolableGameObject first = pooler.GetPooledGameObject(prefab, new Vector3(1f, 2f, 3f), Quaternion.identity);
+			Assert.True(first.gameObject.activeSelf);
+			Assert.False(first.IsCurrentlyPooled);
+			Assert.Equal(new Vector3(1f, 2f, 3f), first.transform.position);
+
+			PoolableGameObject second = pooler.GetPooledGameObject(prefab, Vector3.zero, Quaternion.identity);
+			Assert.NotSame(first, second);
+
+			first.ReturnToPool();
+			Assert.False(first.gameObject.activeSelf);
+			Assert.True(first.IsCurrentlyPooled);
+
+			PoolableGameObject again = pooler.GetPooledGameObject(prefab, new Vector3(5f, 0f, 0f), Quaternion.identity);
+			Assert.Same(first, again);
+			Assert.True(again.gameObject.activeSelf);
+			Assert.Equal(new Vector3(5f, 0f, 0f), again.transform.position);
+		}
+
+		[Fact]
+		public void CORE_03_RespawningObjectComesBackWhereItStartedAfterItsDelay()
+		{
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(4f, 1f, 0f);
+			crate.AddComponent<PoolableGameObject>();
+			crate.AddComponent<ObjectRespawn>().RespawnTime = 1f;
+			crate.SetActive(true);
+			Frames(1);
+
+			crate.transform.position = new Vector3(9f, -3f, 0f);
+			crate.GetComponent<PoolableGameObject>().ReturnToPool();
+			Assert.False(crate.activeSelf);
+
+			Seconds(0.8f);
+			Assert.False(crate.activeSelf);
+			Seconds(0.4f);
+			Assert.True(crate.activeSelf);
+			Assert.Equal(new Vector3(4f, 1f, 0f), crate.transform.position);
+		}
+
+		[Fact]
+		public void CORE_04_TimeMachineStacksStatesAndReleasesThemById()
+		{
+			TimeMachine timeMachine = Add<TimeMachine>("TimeMachine");
+			Frames(1);
+
+			TimeMachineStateID frozen = timeMachine.FreezeTime();
+			TimeMachineStateID slow = timeMachine.SetTimeScale(0.5f);
+			Assert.Equal(0f, Time.timeScale);
+			Frames(2);
+			Assert.Equal(0f, Time.timeScale);
+
+			timeMachine.ResetTime(frozen);
+			Frames(1);
+			Assert.Equal(0.5f, Time.timeScale);
+			timeMachine.ResetTime(slow);
+			Assert.Equal(1f, Time.timeScale);
+
+			timeMachine.FreezeTime(0.5f);
+			Assert.Equal(0f, Time.timeScale);
+			Seconds(0.3f);
+			Assert.Equal(0f, Time.timeScale);
+			Seconds(0.3f);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void CORE_04_TimedCallbackFiresAfterItsDelayUnlessCancelled()
+		{
+			int fired = 0;
+			int cancelledFired = 0;
+			TimedCallbackManager manager = TimedCallbackManager.instance;
+			TimedCallbackManager.TimedCallbackData data = null;
+			data = manager.AddUpdateAction(() => { fired++; manager.RemoveUpdateAction(data); }, 0.25f, false);
+			TimedCallbackManager.TimedCallbackData cancelled = manager.AddUpdateAction(() => cancelledFired++, 0.25f, false);
+			manager.RemoveUpdateAction(cancelled);
+
+			Seconds(0.2f);
+			Assert.Equal(0, fired);
+			Seconds(1f);
+			Assert.Equal(1, fired);
+			Assert.Equal(0, cancelledFired);
+		}
+
+		[Fact]
+		public void CORE_06_RigidbodyMoverAppliesGatheredVelocityOncePerFixedUpdate()
+		{
+			Rigidbody body = Body("Crate", Vector3.zero, false);
+			RigidbodyMover mover = body.gameObject.AddComponent<RigidbodyMover>();
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			FixedSteps(1);
+
+			mover.AddToVelocity(new Vector3(1f, 0f, 0f));
+			mover.AddToVelocity(new Vector3(2f, 0f, 0f));
+			FixedSteps(1);
+			Assert.Equal(3f, body.velocity.x, 3);
+			Assert.Equal(3f * Time.fixedDeltaTime, body.position.x, 3);
+
+			FixedSteps(1);
+			Assert.Equal(0f, body.velocity.x, 3);
+			Assert.Equal(3f * Time.fixedDeltaTime, body.position.x, 3);
+
+			mover.TeleportToPosition(new Vector3(0f, 10f, 0f));
+			mover.AddToVelocity(new Vector3(5f, 0f, 0f));
+			FixedSteps(1);
+			Assert.Equal(new Vector3(0f, 10f, 0f), body.position);
+
+			body.velocity = new Vector3(0f, 4f, 0f);
+			mover.DoReset();
+			Assert.Equal(Vector3.zero, body.velocity);
+		}
+
+		[Fact]
+		public void CORE_07_CrateOnAMovingPlatformIsCarriedAlong()
+		{
+			Rigidbody platformBody = Body("Platform", Vector3.zero, true);
+			platformBody.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 4f);
+			GroundRigidbodyMover platform = platformBody.gameObject.AddComponent<GroundRigidbodyMover>();
+
+			Rigidbody crateBody = Body("Crate", new Vector3(0f, 1f, 0f), false);
+			crateBody.gameObject.AddComponent<ObjectEventDispatcher>();
+			crateBody.gameObject.AddComponent<RigidbodyMover>();
+			GameObject feet = new GameObject("Feet");
+			feet.transform.SetParent(crateBody.transform, false);
+			feet.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+			SphereCollider feetTrigger = feet.AddComponent<SphereCollider>();
+			feetTrigger.radius = 0.2f;
+			feetTrigger.isTrigger = true;
+			ColliderObserver observer = feet.AddComponent<ColliderObserver>();
+			MovableByGroundRigidbodyMover carried = crateBody.gameObject.AddComponent<MovableByGroundRigidbodyMover>();
+			carried.ActivateTrigger = observer;
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+
+			FixedSteps(2);
+			Assert.True(carried.HasGroundMover);
+
+			for (int i = 0; i < 10; i++)
+			{
+				platform.AddToVelocity(new Vector3(2f, 0f, 0f));
+				FixedSteps(1);
+			}
+			Assert.Equal(0.4f, platformBody.position.x, 3);
+			Assert.Equal(0.4f, crateBody.position.x, 2);
+
+			platformBody.position = new Vector3(10f, 0f, 0f);
+			FixedSteps(2);
+			Assert.False(carried.HasGroundMover);
+		}
+
+		[Fact]
+		public void CORE_07_MoverLinkedToAnotherFollowsIt()
+		{
+			Rigidbody leaderBody = Body("Leader", Vector3.zero, true);
+			RigidbodyMover leader = leaderBody.gameObject.AddComponent<RigidbodyMover>();
+			Rigidbody followerBody = Body("Follower", new Vector3(0f, 0f, 3f), true);
+			followerBody.gameObject.AddComponent<RigidbodyMover>();
+			MovableByOtherRigidbodyMover follower = followerBody.gameObject.AddComponent<MovableByOtherRigidbodyMover>();
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			follower.SetOtherRigidbodyMover(leader);
+			FixedSteps(1);
+
+			for (int i = 0; i < 5; i++)
+			{
+				leader.AddToVelocity(new Vector3(0f, 1f, 0f));
+				FixedSteps(1);
+			}
+			Assert.Equal(0.1f, leaderBody.position.y, 3);
+			Assert.Equal(new Vector3(0f, 0.1f, 3f).y, followerBody.position.y, 3);
+			Assert.Equal(3f, followerBody.position.z, 3);
+		}
+
+		[Fact]
+		public void CORE_08_TuningComponentsSetSolverIterationsAndDragTheBody()
+		{
+			Rigidbody body = Body("Boulder", Vector3.zero, false);
+			RigidbodySettings settings = body.gameObject.AddComponent<RigidbodySettings>();
+			settings.CustomSolverIterations = 12;
+			settings.CustomSolverVelocityIterations = 3;
+			body.gameObject.AddComponent<AdditionalDrag>().ExtraDrag = new Vector3(5f, 0f, 0f);
+			FixedSteps(1);
+			Assert.Equal(12, body.solverIterations);
+			Assert.Equal(3, body.solverVelocityIterations);
+
+			body.velocity = new Vector3(10f, 0f, 2f);
+			FixedSteps(1);
+			Assert.Equal(9f, body.velocity.x, 3);
+			Assert.Equal(2f, body.velocity.z, 3);
+		}
+
+		[Fact]
+		public void CORE_09_ColliderIsSwitchedOnAfterItsDelay()
+		{
+			GameObject pickup = new GameObject("Pickup");
+			pickup.SetActive(false);
+			BoxCollider box = pickup.AddComponent<BoxCollider>();
+			pickup.AddComponent<DelayColliderActivation>().Delay = 0.5f;
+			pickup.SetActive(true);
+			Assert.False(box.enabled);
+
+			Seconds(0.4f);
+			Assert.False(box.enabled);
+			Seconds(0.2f);
+			Assert.True(box.enabled);
+		}
+
+		[Fact]
+		public void CORE_10_InterceptionMeetsAMovingTarget()
+		{
+			Vector3 target = new Vector3(10f, 0f, 0f);
+			Vector3 targetVelocity = new Vector3(0f, 0f, 3f);
+			Vector3 meet;
+			float time;
+			Assert.True(Targeting.CalculateInterception(out meet, out time, Vector3.zero, 5f, target, targetVelocity));
+			Assert.Equal(target + targetVelocity * time, meet);
+			Assert.Equal(5f * time, meet.magnitude, 3);
+
+			Assert.False(Targeting.CalculateInterception(out meet, out time, Vector3.zero, 1f, target, new Vector3(4f, 0f, 0f)));
+		}
+
+		[Fact]
+		public void CORE_11_TargetIsInSightWithinRangeAngleAndClearLine()
+		{
+			GameObject player = new GameObject("Player");
+			player.layer = 8;
+			player.AddComponent<SphereCollider>().radius = 0.5f;
+			player.transform.position = new Vector3(0f, 0f, 5f);
+
+			GameObject eye = new GameObject("Eye");
+			TransformTargetTracker tracker = eye.AddComponent<TransformTargetTracker>();
+			tracker.Target = player.transform;
+			TargetInSightTracker sight = eye.AddComponent<TargetInSightTracker>();
+			sight.TrackingOrigin = eye.transform;
+			sight.Target = tracker;
+			sight.MaxDistance = 10f;
+			sight.VisionAngleDegrees = 45f;
+			sight.CheckingMask = 1;
+			Frames(1);
+
+			Assert.True(sight.IsInSight());
+
+			player.transform.position = new Vector3(0f, 0f, 12f);
+			Assert.False(sight.IsInSight());
+
+			player.transform.position = new Vector3(0f, 0f, -5f);
+			Assert.False(sight.IsInSight());
+
+			player.transform.position = new Vector3(0f, 0f, 5f);
+			GameObject wall = new GameObject("Wall");
+			wall.transform.position = new Vector3(0f, 0f, 2.5f);
+			wall.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 0.5f);
+			Frames(1);
+			Assert.False(sight.IsInSight());
+		}
+
+		[Fact]
+		public void CORE_12_ChildTriggerIsForwardedToItsReceiver()
+		{
+			GameObject group = new GameObject("WindTunnel");
+			XZAlignedWindTunnelGroup receiver = group.AddComponent<XZAlignedWindTunnelGroup>();
+			GameObject part = new GameObject("Part");
+			part.transform.SetParent(group.transform, false);
+			part.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+			BoxCollider zone = part.AddComponent<BoxCollider>();
+			zone.size = new Vector3(3f, 3f, 3f);
+			zone.isTrigger = true;
+			part.AddComponent<XZAlignedWindTunnel>();
+
+			Rigidbody body = Body("Leaf", new Vector3(0f, 0f, -6f), false);
+			body.gameObject.AddComponent<SphereCollider>().radius = 0.25f;
+			body.gameObject.AddComponent<OnDisableNotifier>();
+			RigidbodyMover mover = body.gameObject.AddComponent<RigidbodyMover>();
+			FixedSteps(1);
+			Assert.Equal(Vector3.zero, receiver.GetMovementDirectionForUser(mover));
+
+			body.position = Vector3.zero;
+			FixedSteps(2);
+			Assert.Equal(1f, receiver.GetMovementDirectionForUser(mover).x, 3);
+
+			body.position = new Vector3(0f, 0f, -6f);
+			FixedSteps(2);
+			Assert.Equal(Vector3.zero, receiver.GetMovementDirectionForUser(mover));
+		}
+
+		[Fact]
+		public void CORE_13_GridClampingSnapsToCellCentres()
+		{
+			Bounds area = new Bounds(new Vector3(5f, 0f, 5f), new Vector3(10f, 2f, 10f));
+			Vector3 snapped = GridClamping.ClampXZPositionToGrid(area, new Vector3(3.2f, 1f, 6.9f), 2f, true);
+			Assert.Equal(3f, snapped.x, 4);
+			Assert.Equal(1f, snapped.y, 4);
+			Assert.Equal(7f, snapped.z, 4);
+
+			Vector3 corner = GridClamping.ClampXZPositionToGrid(area, new Vector3(3.2f, 1f, 6.9f), 2f, false);
+			Assert.Equal(4f, corner.x, 4);
+			Assert.Equal(6f, corner.z, 4);
 		}
 	}
 }
