@@ -1,0 +1,10 @@
+public interface IUIAnimEventHandler
+{
+	void OnUIAnimEventStateShown();
+
+	void OnUIAnimEventStateHidden();
+
+	void OnUIAnimEventStateUpdateIdle();
+
+	void OnUIAnimEventStateUpdatingExit();
+}
