@@ -309,6 +309,7 @@ namespace UnityEngine.SceneManagement
 				Time.levelLoadTime = Time.time;
 				ChangeActive(scene);
 			}
+			Debug.Log("Scene '" + sceneName + "' loaded (" + mode + ")");
 			if (sceneLoaded != null)
 				sceneLoaded(new Scene(scene), mode);
 			return scene;
@@ -328,6 +329,7 @@ namespace UnityEngine.SceneManagement
 			SceneData.loaded.Remove(scene);
 			if (pickNewActive && SceneData.active == scene && SceneData.loaded.Count > 0)
 				ChangeActive(SceneData.loaded[0]);
+			Debug.Log("Scene '" + scene.name + "' unloaded");
 			if (sceneUnloaded != null)
 				sceneUnloaded(new Scene(scene));
 		}
