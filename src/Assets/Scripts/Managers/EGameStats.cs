@@ -1,0 +1,10 @@
+public enum EGameStats
+{
+	MetVendi,
+	FoundMapClue,
+	UnlockedFourthSlot,
+	UnlockedPermanentFourthSlot,
+	TonicFirstUse,
+	PlayTimeSecondsLastSave,
+	DebugUnlockFullMenu
+}

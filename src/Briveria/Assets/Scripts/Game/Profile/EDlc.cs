@@ -1,0 +1,4 @@
+public enum EDlc
+{
+	Invalid = -1
+}

@@ -1,0 +1,9 @@
+public enum EStats
+{
+	Invalid = -1,
+	STAT_COINS,
+	STAT_QUILLS,
+	STAT_BEES,
+	STAT_TONICS,
+	STAT_BADDIEROOM
+}
