@@ -5,6 +5,7 @@ namespace Steamworks
 	{
 		public static bool RestartAppIfNecessary(AppId_t unOwnAppID)
 		{
+			UnityEngine.Debug.Log("[S_API] SteamAPI_RestartAppIfNecessary: not launched through Steam; Steam relaunches app " + unOwnAppID.m_AppId);
 			return true;
 		}
 

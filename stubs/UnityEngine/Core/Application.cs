@@ -95,6 +95,7 @@ namespace UnityEngine
 			if (isQuitting)
 				return;
 			isQuitting = true;
+			Debug.Log("Application.Quit(" + exitCode + ")");
 			if (quitting != null)
 				quitting();
 			Engine.OnQuit();
