@@ -10,6 +10,8 @@ namespace NodeCanvas.Framework
 		Status m_Status = Status.Resting;
 		float m_TimeStarted;
 		bool m_IsPaused;
+		bool m_Executing;
+		bool m_Latched;
 
 		public Status status
 		{
@@ -26,6 +28,11 @@ namespace NodeCanvas.Framework
 			get { return m_IsPaused; }
 		}
 
+		protected override bool isListening
+		{
+			get { return m_Status == Status.Running; }
+		}
+
 		public float elapsedTime
 		{
 			get { return isRunning ? ownerElapsedTime - m_TimeStarted : 0f; }
@@ -35,23 +42,36 @@ namespace NodeCanvas.Framework
 		{
 			if (!isActive)
 				return Status.Optional;
-			if (m_Status == Status.Running)
+			if (m_Latched)
 			{
-				if (m_IsPaused)
-				{
-					m_IsPaused = false;
-					OnResume();
-				}
-				OnUpdate();
+				m_Latched = false;
 				return m_Status;
 			}
-			if (!Set(agent, blackboard))
-				return Status.Failure;
-			m_TimeStarted = ownerElapsedTime;
-			m_IsPaused = false;
-			m_Status = Status.Running;
-			OnExecute();
-			return m_Status;
+			m_Executing = true;
+			try
+			{
+				if (m_Status == Status.Running)
+				{
+					if (m_IsPaused)
+					{
+						m_IsPaused = false;
+						OnResume();
+					}
+					OnUpdate();
+					return m_Status;
+				}
+				if (!Set(agent, blackboard))
+					return Status.Failure;
+				m_TimeStarted = ownerElapsedTime;
+				m_IsPaused = false;
+				m_Status = Status.Running;
+				OnExecute();
+				return m_Status;
+			}
+			finally
+			{
+				m_Executing = false;
+			}
 		}
 
 		public void EndAction()
@@ -70,6 +90,7 @@ namespace NodeCanvas.Framework
 				return;
 			m_IsPaused = false;
 			m_Status = success == true ? Status.Success : success == false ? Status.Failure : Status.Resting;
+			m_Latched = success != null && !m_Executing;
 			if (success == null)
 				OnInterrupt();
 			OnStop();

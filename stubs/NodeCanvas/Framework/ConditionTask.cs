@@ -17,6 +17,11 @@ namespace NodeCanvas.Framework
 			get { return m_Enabled; }
 		}
 
+		protected override bool isListening
+		{
+			get { return m_Enabled; }
+		}
+
 		public bool CheckCondition(Component agent, IBlackboard blackboard)
 		{
 			if (!isActive)

@@ -18,6 +18,8 @@ namespace NodeCanvas.Framework
 		IBlackboard m_Blackboard;
 		bool m_Initialized;
 		bool m_IsActive = true;
+		Graph m_EventGraph;
+		MethodInfo m_OnCustomEvent;
 
 		protected Task()
 		{
@@ -130,7 +132,10 @@ namespace NodeCanvas.Framework
 				return false;
 			}
 			if (m_Initialized && ReferenceEquals(resolved, m_Agent))
+			{
+				RegisterEventReceiver();
 				return true;
+			}
 			m_Agent = resolved;
 			string error = OnInit();
 			if (error != null)
@@ -139,7 +144,37 @@ namespace NodeCanvas.Framework
 				return false;
 			}
 			m_Initialized = true;
+			RegisterEventReceiver();
 			return true;
+		}
+
+		void RegisterEventReceiver()
+		{
+			Graph graph = m_OwnerSystem as Graph;
+			if (ReferenceEquals(graph, m_EventGraph))
+				return;
+			if (m_EventGraph != null)
+				m_EventGraph.onCustomEvent -= OnGraphEvent;
+			m_EventGraph = null;
+			EventReceiverAttribute receiver = GetType().GetCustomAttribute<EventReceiverAttribute>(true);
+			if (graph == null || receiver == null || Array.IndexOf(receiver.eventMessages, "OnCustomEvent") < 0)
+				return;
+			m_OnCustomEvent = GetType().GetMethod("OnCustomEvent", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[] { typeof(EventData) }, null);
+			if (m_OnCustomEvent == null)
+				return;
+			m_EventGraph = graph;
+			graph.onCustomEvent += OnGraphEvent;
+		}
+
+		void OnGraphEvent(EventData eventData)
+		{
+			if (isListening)
+				m_OnCustomEvent.Invoke(this, new object[] { eventData });
+		}
+
+		protected virtual bool isListening
+		{
+			get { return true; }
 		}
 
 		Component ResolveAgent(Component newAgent)

@@ -75,7 +75,7 @@ namespace UnityEngine
 		public static int reflectionBounces { get; set; }
 		public static DefaultReflectionMode defaultReflectionMode { get; set; }
 		public static int defaultReflectionResolution { get; set; }
-		public static Texture customReflection { get; set; }
+		public static Cubemap customReflection { get; set; }
 		public static Material skybox { get; set; }
 		public static Light sun { get; set; }
 		public static float haloStrength { get; set; }

@@ -7,22 +7,6 @@ namespace NodeCanvas.Tasks.Conditions
 {
 	public abstract class GraphEventCondition : ConditionTask
 	{
-		Graph m_Graph;
-
-		protected override void OnEnable()
-		{
-			m_Graph = ownerSystem as Graph;
-			if (m_Graph != null)
-				m_Graph.onCustomEvent += OnCustomEvent;
-		}
-
-		protected override void OnDisable()
-		{
-			if (m_Graph != null)
-				m_Graph.onCustomEvent -= OnCustomEvent;
-			m_Graph = null;
-		}
-
 		protected override bool OnCheck()
 		{
 			return false;
