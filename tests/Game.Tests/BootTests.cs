@@ -53,6 +53,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BOOT_02_SplashLoadsTheNextSceneWhenItsAnimationEnds()
+		{
+			EScenes frontend = (EScenes)14;
+			AddScenes((frontend, "_Bounce_Frontend"));
+			Add<SceneLoader>("SceneLoader");
+			SplashScreenController splash = Add<SplashScreenController>("Splash");
+			splash.SceneToLoad = frontend;
+
+			Frames(60);
+			Assert.True(SceneLoader.instance.IsRunningTasks);
+			Assert.False(SceneManager.GetSceneByName("_Bounce_Frontend").isLoaded);
+
+			splash.AnimationEnd();
+			RunUntil(() => !SceneLoader.instance.IsRunningTasks);
+			Assert.Equal("_Bounce_Frontend", SceneManager.GetActiveScene().name);
+			Assert.False(splash);
+		}
+
+		[Fact]
 		public void BOOT_04_SceneLoaderRunsItsTasks()
 		{
 			AddScenes((Level, "Level_01"));
