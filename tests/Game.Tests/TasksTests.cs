@@ -86,8 +86,14 @@ namespace Game.Tests
 				new ExecuteStaticFunction_Vector3_Lerp { aValue = Vector3.zero, bValue = new Vector3(8f, 0f, 0f), tValue = 0.25f, returnValue = Var<Vector3>("Midway") },
 				new ExecuteStaticFunction_MathHelpers_RoundToNextMultiple { inputValue = 7.2f, factorValue = 2.5f, returnValue = Var<float>("Snapped") });
 
+			ObjectReset reset = crate.gameObject.AddComponent<ObjectReset>();
+			int resets = 0;
+			crate.gameObject.AddComponent<ObjectEventDispatcher>().Subscribe<PostObjectResetEvent>(e => resets++);
+			((ActionState)owner.behaviour.startState).AddAction(new ExecuteFunction_ObjectReset_ResetGameObject());
+
 			Frames(2);
 
+			Assert.Equal(1, resets);
 			Assert.Equal(4f, crate.velocity.z, 3);
 			Assert.True(crate.position.z > 0f);
 			Assert.Equal(new Vector3(2f, 0f, 0f), Value<Vector3>(owner, "Midway"));
@@ -129,6 +135,19 @@ namespace Game.Tests
 			Assert.False(animator.enabled);
 			Assert.Equal(0f, body.position.y, 4);
 			Assert.True(Mathf.Abs(body.rotation.eulerAngles.y) > 1f);
+
+			SimpleRotate spinner = Add<SimpleRotate>("Spinner");
+			spinner.spinspeedy = 90f;
+			ObjectBob bob = spinner.gameObject.AddComponent<ObjectBob>();
+			Frames(10);
+			Graph(spinner.gameObject, new SetProperty_SimpleRotate_enabled { value = false }, new SetProperty_ObjectBob_enabled { value = false });
+			Frames(1);
+			float stoppedAt = spinner.transform.eulerAngles.y;
+			Seconds(0.25f);
+			Assert.True(stoppedAt > 1f);
+			Assert.Equal(stoppedAt, spinner.transform.eulerAngles.y, 3);
+			Assert.False(bob.enabled);
+			Assert.Equal(Vector3.zero, spinner.transform.localPosition);
 
 			Rigidbody frozen = Add<Rigidbody>("Frozen");
 			Graph(frozen.gameObject, new SetProperty_Rigidbody_isKinematic { value = true });
@@ -266,6 +285,12 @@ namespace Game.Tests
 			Assert.Same(near.transform, Value<Transform>(owner, "Nearest"));
 			Assert.Equal(3f, Value<float>(owner, "NearestDistance"), 4);
 			Assert.Same(far.transform, Value<Transform>(owner, "Furthest"));
+
+			GameObject walker = new GameObject("Walker");
+			FSMOwner walk = Graph(walker, new MoveInDirection { Direction = Vector3.forward, Speed = 2f, Duration = 0.5f });
+			Seconds(0.75f);
+			Assert.False(walk.isRunning);
+			Assert.InRange(walker.transform.position.z, 0.95f, 1.1f);
 
 			GameObject tilted = new GameObject("Tilted");
 			Graph(tilted, new SetAxisRotation { RotateZ = true, ZRotation = 45f, Local = true });

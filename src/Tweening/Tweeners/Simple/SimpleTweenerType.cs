@@ -1,0 +1,6 @@
+public enum SimpleTweenerType
+{
+    Position,
+    Rotation,
+    Scale
+}
