@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class LocalisedTextObject
+{
+	public TextData TextData;
+	public int LocalisedTextIndex;
+}

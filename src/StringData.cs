@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class StringData : ScriptableObject
+{
+    public string[] data;
+}
