@@ -1,0 +1,4 @@
+public class GameStatUpdatedEvent : EventParams
+{
+	public EGameStats mGameStat;
+}
