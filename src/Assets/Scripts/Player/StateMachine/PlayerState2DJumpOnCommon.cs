@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Weedle;
 
 [Serializable]
 public class PlayerState2DJumpOnCommon : PlayerStateJumpOnCommon

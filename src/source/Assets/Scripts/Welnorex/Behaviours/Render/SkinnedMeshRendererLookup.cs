@@ -1,4 +1,3 @@
-using SeldeRio;
 using UnityEngine;
 
 [DisallowMultipleComponent]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SeldeRio;
 
 [CreateAssetMenu(fileName = "MeshSwapList", menuName = "Briveria/MeshSwapList")]
 public class SkinnedMeshSwapList : ScriptableObject

@@ -1,0 +1,4 @@
+public interface IAnimationEventListener
+{
+	void SetEnabled(bool enable);
+}

@@ -1,0 +1,4 @@
+public interface IObjectSurfaceDetector
+{
+    ObjectSurfaceSettings GetObjectSurfaceSettings();
+}

@@ -1,0 +1,6 @@
+public enum SurfaceType
+{
+    Default,
+    Sticky,
+    Slippery
+}

@@ -1,0 +1,7 @@
+public enum EAttackables
+{
+	Player,
+	Enemy,
+	Boss,
+	BossOnlyHiveMind
+}
