@@ -83,5 +83,47 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal("Lowered", owner.currentRootStateName);
 		}
+
+		[Fact]
+		public void LVL_41_Portal()
+		{
+			Camera view = Add<Camera>("Main Camera");
+			view.tag = "MainCamera";
+			view.transform.position = new Vector3(0f, 1f, -10f);
+			GameObject exit = new GameObject("Portal exit");
+			exit.transform.position = new Vector3(50f, 0f, 0f);
+			exit.AddComponent<MeshRenderer>();
+			GameObject door = new GameObject("Portal");
+			door.transform.localScale = new Vector3(2f, 3f, 1f);
+			door.AddComponent<MeshRenderer>();
+			door.AddComponent<BoxCollider>().isTrigger = true;
+			Portal portal = door.AddComponent<Portal>();
+			portal.target = exit.transform;
+			portal.sourceDir = new Vector3(0f, 0f, -1f);
+			portal.sourceQuat = portal.sourceQuatInv = Quaternion.identity;
+			portal.destQuat = portal.destQuatInv = Quaternion.identity;
+			portal.destPos = exit.transform.position;
+			Frames(1);
+
+			Camera portalView = door.transform.Find("PortalCamera").GetComponent<Camera>();
+			Assert.Same(portalView.targetTexture, door.GetComponent<Renderer>().material.mainTexture);
+			Assert.True(portalView.gameObject.activeSelf);
+			Assert.True(Vector3.Distance(new Vector3(50f, 1f, 10f), portalView.transform.position) < 0.001f);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 180f, 0f), portalView.transform.rotation) < 0.01f);
+			view.transform.position = new Vector3(0f, 1f, 10f);
+			Frames(1);
+			Assert.False(portalView.gameObject.activeSelf);
+
+			GameObject ball = new GameObject("Ball");
+			ball.transform.position = new Vector3(0.5f, 0.5f, -3f);
+			ball.AddComponent<SphereCollider>().radius = 0.25f;
+			Rigidbody body = ball.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			body.velocity = new Vector3(0f, 0f, 6f);
+			Seconds(0.5f);
+			Assert.Equal(49.5f, ball.transform.position.x, 3);
+			Assert.Equal(0.5f, ball.transform.position.y, 3);
+			Assert.InRange(ball.transform.position.z, 0f, 1.5f);
+		}
 	}
 }
