@@ -125,5 +125,65 @@ namespace Game.Tests
 			Assert.Equal(0.5f, ball.transform.position.y, 3);
 			Assert.InRange(ball.transform.position.z, 0f, 1.5f);
 		}
+
+		[Fact]
+		public void LVL_22_ConveyorBelts()
+		{
+			ConveyorSettings settings = ScriptableObject.CreateInstance<ConveyorSettings>();
+			settings.SpeedToUVScrollScalar = 0.5f;
+			settings.BeltScrollingMaterial = new Material(Shader.Find("Conveyor/Belt")) { name = "Belt" };
+			settings.RollerRotatingMaterial = new Material(Shader.Find("Conveyor/Roller")) { name = "Roller" };
+			settings.ConveyorLCDForwardMaterial = new Material(Shader.Find("Unlit")) { name = "Forward" };
+			settings.ConveyorLCDBackwardMaterial = new Material(Shader.Find("Unlit")) { name = "Backward" };
+			settings.ConveyorLCDStopMaterial = new Material(Shader.Find("Unlit")) { name = "Stop" };
+
+			GameObject group = new GameObject("Conveyor group");
+			group.SetActive(false);
+			group.AddComponent<ObjectEventDispatcher>();
+			ConveyorGroup conveyors = group.AddComponent<ConveyorGroup>();
+			group.AddComponent<ConveyorGroupVisuals>().CommonSettings = settings;
+			GameObject part = new GameObject("Belt");
+			part.transform.SetParent(group.transform, false);
+			BoxCollider area = part.AddComponent<BoxCollider>();
+			area.size = new Vector3(10f, 2f, 2f);
+			area.isTrigger = true;
+			Conveyor belt = part.AddComponent<Conveyor>();
+			belt.BeltMeshRenderer = part.AddComponent<MeshRenderer>();
+			belt.BeltMeshRenderer.sharedMaterials = new[] { settings.BeltScrollingMaterial };
+			belt.RollerMeshRenderers = new MeshRenderer[0];
+			GameObject lcd = new GameObject("LCD");
+			lcd.transform.SetParent(part.transform, false);
+			belt.LCDMeshRenderer = lcd.AddComponent<MeshRenderer>();
+			group.SetActive(true);
+
+			GameObject crate = new GameObject("Crate");
+			crate.transform.position = new Vector3(-3f, 0f, 0f);
+			crate.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+			crate.AddComponent<Rigidbody>().useGravity = false;
+			crate.AddComponent<RigidbodyMover>();
+			crate.AddComponent<OnDisableNotifier>();
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Frames(1);
+			conveyors.SetSpeed(3f);
+			Assert.Equal("Forward", belt.LCDMeshRenderer.sharedMaterial.name);
+			Assert.Equal(1.5f, belt.BeltMeshRenderer.sharedMaterial.GetVector("_ScrollSpeed").y, 4);
+			Assert.NotSame(settings.BeltScrollingMaterial, belt.BeltMeshRenderer.sharedMaterial);
+
+			Seconds(1f);
+			Assert.InRange(crate.transform.position.x, -0.2f, 0.2f);
+			conveyors.SetSpeed(-2f);
+			Assert.Equal("Backward", belt.LCDMeshRenderer.sharedMaterial.name);
+			Seconds(0.5f);
+			Assert.InRange(crate.transform.position.x, -1.2f, -0.8f);
+
+			conveyors.SetSpeed(0f);
+			Assert.Equal("Stop", belt.LCDMeshRenderer.sharedMaterial.name);
+			conveyors.DoReset();
+			Assert.False(conveyors.enabled);
+			Vector3 stopped = crate.transform.position;
+			conveyors.SetSpeed(3f);
+			Seconds(0.5f);
+			Assert.Equal(stopped, crate.transform.position);
+		}
 	}
 }
