@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using UnityEngine;
@@ -184,6 +185,38 @@ namespace Game.Tests
 			conveyors.SetSpeed(3f);
 			Seconds(0.5f);
 			Assert.Equal(stopped, crate.transform.position);
+		}
+
+		[Fact]
+		public void LVL_40_TaggedLevelLights()
+		{
+			LevelLightTag cave = ScriptableObject.CreateInstance<LevelLightTag>();
+			LevelLightTag boss = ScriptableObject.CreateInstance<LevelLightTag>();
+			Add<LevelLightTracker>("Level light tracker");
+			LevelLight torch = Add<LevelLight>("Cave torch");
+			torch.Tags = new[] { cave };
+			LevelLight spot = Add<LevelLight>("Boss spotlight");
+			spot.Tags = new[] { boss, cave };
+			Add<LevelLight>("Sun").Tags = new LevelLightTag[0];
+
+			FSMOwner owner = Add<FSMOwner>("Cave lighting");
+			Blackboard blackboard = owner.gameObject.AddComponent<Blackboard>();
+			blackboard.AddVariable("CaveLights", new List<LevelLight>());
+			FSM fsm = new FSM();
+			ActionState find = fsm.AddActionState("Find");
+			find.AddAction(new GetAllLightsWithTag { SaveAs = new BBParameter<List<LevelLight>> { name = "CaveLights" }, Tags = new List<LevelLightTag> { cave } });
+			find.AddTransition(fsm.AddActionState("Found"));
+			owner.behaviour = fsm;
+			Frames(1);
+			List<LevelLight> found = blackboard.GetVariable<List<LevelLight>>("CaveLights").value;
+			Assert.Equal(2, found.Count);
+			Assert.Contains(torch, found);
+			Assert.Contains(spot, found);
+
+			Object.Destroy(torch.gameObject);
+			Frames(1);
+			owner.StartBehaviour();
+			Assert.Equal(new[] { spot }, found);
 		}
 	}
 }
