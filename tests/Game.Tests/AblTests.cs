@@ -1,0 +1,64 @@
+using NodeCanvas.Framework;
+using NodeCanvas.StateMachines;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class AblTests : TestScene
+	{
+		[Fact]
+		public void ABL_13_TonicGraphTasks()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject puffPrefab = new GameObject("Tonic puff");
+			puffPrefab.AddComponent<PoolableGameObject>();
+			puffPrefab.SetActive(false);
+			GameObject eyesPrefab = new GameObject("Googly eyes");
+
+			GameObject player = new GameObject("Player");
+			GameObject head = new GameObject("Head");
+			head.transform.SetParent(player.transform, false);
+			head.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+			TonicPoolableGameObjectTracker tracker = player.AddComponent<TonicPoolableGameObjectTracker>();
+			tracker.Prefab = puffPrefab.GetComponent<PoolableGameObject>();
+			tracker.MaxInstances = 1;
+			FSMOwner owner = player.AddComponent<FSMOwner>();
+			Blackboard blackboard = player.AddComponent<Blackboard>();
+			blackboard.AddVariable("Head", head.transform);
+			blackboard.AddVariable<GameObject>("Eyes", null);
+			blackboard.AddVariable<PoolableGameObject>("Puff", null);
+
+			FSM fsm = new FSM();
+			ActionState apply = fsm.AddActionState("Apply");
+			apply.AddAction(new TonicGameObjectInstantiate { Prefab = eyesPrefab, Parent = new BBParameter<Transform> { name = "Head" }, SaveAs = new BBParameter<GameObject> { name = "Eyes" } });
+			apply.AddAction(new TonicPoolableGameObjectTrackerGetInstance { SaveAs = new BBParameter<PoolableGameObject> { name = "Puff" } });
+			ActionState worn = fsm.AddActionState("Worn");
+			worn.AddAction(new WaitForLevelResetEvent());
+			ActionState removed = fsm.AddActionState("Removed");
+			removed.AddAction(new TonicSetGameObjectStartActive { GameObject = puffPrefab, Activate = true });
+			removed.AddAction(new TonicGameObjectDestroy { Destroy = new BBParameter<GameObject> { name = "Eyes" } });
+			apply.AddTransition(worn);
+			worn.AddTransition(removed);
+			owner.behaviour = fsm;
+			Frames(1);
+
+			GameObject eyes = blackboard.GetVariable<GameObject>("Eyes").value;
+			Assert.NotNull(eyes);
+			Assert.NotSame(eyesPrefab, eyes);
+			Assert.Same(head.transform, eyes.transform.parent);
+			Assert.Equal(new Vector3(0f, 1.5f, 0f), eyes.transform.position);
+			PoolableGameObject puff = blackboard.GetVariable<PoolableGameObject>("Puff").value;
+			Assert.NotNull(puff);
+			Assert.NotSame(puffPrefab, puff.gameObject);
+			Assert.True(puff.gameObject.activeSelf);
+			Assert.Equal("Worn", owner.currentRootStateName);
+
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Frames(2);
+			Assert.True(eyes == null);
+			Assert.True(puffPrefab.activeSelf);
+			Assert.False(owner.isRunning);
+		}
+	}
+}
