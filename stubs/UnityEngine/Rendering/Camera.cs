@@ -352,10 +352,22 @@ namespace UnityEngine
 				targetTexture.m_Clear = clearFlags == CameraClearFlags.Skybox && RenderSettings.skybox == null ? Color.gray : backgroundColor;
 			if (onPreCull != null)
 				onPreCull(this);
+			SendRenderMessage("OnPreCull");
 			if (onPreRender != null)
 				onPreRender(this);
+			SendRenderMessage("OnPreRender");
 			if (onPostRender != null)
 				onPostRender(this);
+			SendRenderMessage("OnPostRender");
+		}
+
+		void SendRenderMessage(string message)
+		{
+			foreach (Component c in gameObject.m_Components.ToArray())
+			{
+				if (c is MonoBehaviour && !c.m_Destroyed && ((MonoBehaviour)c).isActiveAndEnabled)
+					Engine.InvokeMessage(c, message, null, false);
+			}
 		}
 
 		public void RenderWithShader(Shader shader, string replacementTag)

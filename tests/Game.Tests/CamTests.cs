@@ -1,0 +1,39 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class CamTests : TestScene
+	{
+		[Fact]
+		public void CAM_06_ScreenScaleModifiers()
+		{
+			Camera view = Add<Camera>("Main Camera");
+			CameraScreenScale screenScale = view.gameObject.AddComponent<CameraScreenScale>();
+			Matrix4x4 plain = view.projectionMatrix;
+			CameraScreenScaleModifier mirror = ScriptableObject.CreateInstance<CameraScreenScaleModifier>();
+			mirror.Scale = new Vector3(-1f, 1f, 1f);
+			CameraScreenScaleModifier zoom = ScriptableObject.CreateInstance<CameraScreenScaleModifier>();
+			zoom.Scale = new Vector3(1.5f, 1.5f, 1f);
+			Frames(1);
+
+			screenScale.Apply(mirror);
+			screenScale.Apply(zoom);
+			bool invertedWhileRendering = false;
+			Camera.onPostRender += cam => invertedWhileRendering = GL.invertCulling;
+			view.Render();
+			Assert.Equal(-1.5f * plain.m00, view.projectionMatrix.m00, 4);
+			Assert.Equal(1.5f * plain.m11, view.projectionMatrix.m11, 4);
+			Assert.True(invertedWhileRendering);
+			Assert.False(GL.invertCulling);
+
+			screenScale.Remove(mirror);
+			view.Render();
+			Assert.Equal(1.5f * plain.m00, view.projectionMatrix.m00, 4);
+			Assert.False(invertedWhileRendering);
+			Assert.True(screenScale.enabled);
+			screenScale.Remove(zoom);
+			Assert.False(screenScale.enabled);
+		}
+	}
+}
