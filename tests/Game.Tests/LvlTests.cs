@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using UnityEngine;
@@ -82,6 +83,140 @@ namespace Game.Tests
 			EventDispatcher<LevelResetEvent>.Dispatch();
 			Frames(1);
 			Assert.Equal("Lowered", owner.currentRootStateName);
+		}
+
+		[Fact]
+		public void LVL_41_Portal()
+		{
+			Camera view = Add<Camera>("Main Camera");
+			view.tag = "MainCamera";
+			view.transform.position = new Vector3(0f, 1f, -10f);
+			GameObject exit = new GameObject("Portal exit");
+			exit.transform.position = new Vector3(50f, 0f, 0f);
+			exit.AddComponent<MeshRenderer>();
+			GameObject door = new GameObject("Portal");
+			door.transform.localScale = new Vector3(2f, 3f, 1f);
+			door.AddComponent<MeshRenderer>();
+			door.AddComponent<BoxCollider>().isTrigger = true;
+			Portal portal = door.AddComponent<Portal>();
+			portal.target = exit.transform;
+			portal.sourceDir = new Vector3(0f, 0f, -1f);
+			portal.sourceQuat = portal.sourceQuatInv = Quaternion.identity;
+			portal.destQuat = portal.destQuatInv = Quaternion.identity;
+			portal.destPos = exit.transform.position;
+			Frames(1);
+
+			Camera portalView = door.transform.Find("PortalCamera").GetComponent<Camera>();
+			Assert.Same(portalView.targetTexture, door.GetComponent<Renderer>().material.mainTexture);
+			Assert.True(portalView.gameObject.activeSelf);
+			Assert.True(Vector3.Distance(new Vector3(50f, 1f, 10f), portalView.transform.position) < 0.001f);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 180f, 0f), portalView.transform.rotation) < 0.01f);
+			view.transform.position = new Vector3(0f, 1f, 10f);
+			Frames(1);
+			Assert.False(portalView.gameObject.activeSelf);
+
+			GameObject ball = new GameObject("Ball");
+			ball.transform.position = new Vector3(0.5f, 0.5f, -3f);
+			ball.AddComponent<SphereCollider>().radius = 0.25f;
+			Rigidbody body = ball.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			body.velocity = new Vector3(0f, 0f, 6f);
+			Seconds(0.5f);
+			Assert.Equal(49.5f, ball.transform.position.x, 3);
+			Assert.Equal(0.5f, ball.transform.position.y, 3);
+			Assert.InRange(ball.transform.position.z, 0f, 1.5f);
+		}
+
+		[Fact]
+		public void LVL_22_ConveyorBelts()
+		{
+			ConveyorSettings settings = ScriptableObject.CreateInstance<ConveyorSettings>();
+			settings.SpeedToUVScrollScalar = 0.5f;
+			settings.BeltScrollingMaterial = new Material(Shader.Find("Conveyor/Belt")) { name = "Belt" };
+			settings.RollerRotatingMaterial = new Material(Shader.Find("Conveyor/Roller")) { name = "Roller" };
+			settings.ConveyorLCDForwardMaterial = new Material(Shader.Find("Unlit")) { name = "Forward" };
+			settings.ConveyorLCDBackwardMaterial = new Material(Shader.Find("Unlit")) { name = "Backward" };
+			settings.ConveyorLCDStopMaterial = new Material(Shader.Find("Unlit")) { name = "Stop" };
+
+			GameObject group = new GameObject("Conveyor group");
+			group.SetActive(false);
+			group.AddComponent<ObjectEventDispatcher>();
+			ConveyorGroup conveyors = group.AddComponent<ConveyorGroup>();
+			group.AddComponent<ConveyorGroupVisuals>().CommonSettings = settings;
+			GameObject part = new GameObject("Belt");
+			part.transform.SetParent(group.transform, false);
+			BoxCollider area = part.AddComponent<BoxCollider>();
+			area.size = new Vector3(10f, 2f, 2f);
+			area.isTrigger = true;
+			Conveyor belt = part.AddComponent<Conveyor>();
+			belt.BeltMeshRenderer = part.AddComponent<MeshRenderer>();
+			belt.BeltMeshRenderer.sharedMaterials = new[] { settings.BeltScrollingMaterial };
+			belt.RollerMeshRenderers = new MeshRenderer[0];
+			GameObject lcd = new GameObject("LCD");
+			lcd.transform.SetParent(part.transform, false);
+			belt.LCDMeshRenderer = lcd.AddComponent<MeshRenderer>();
+			group.SetActive(true);
+
+			GameObject crate = new GameObject("Crate");
+			crate.transform.position = new Vector3(-3f, 0f, 0f);
+			crate.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+			crate.AddComponent<Rigidbody>().useGravity = false;
+			crate.AddComponent<RigidbodyMover>();
+			crate.AddComponent<OnDisableNotifier>();
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Frames(1);
+			conveyors.SetSpeed(3f);
+			Assert.Equal("Forward", belt.LCDMeshRenderer.sharedMaterial.name);
+			Assert.Equal(1.5f, belt.BeltMeshRenderer.sharedMaterial.GetVector("_ScrollSpeed").y, 4);
+			Assert.NotSame(settings.BeltScrollingMaterial, belt.BeltMeshRenderer.sharedMaterial);
+
+			Seconds(1f);
+			Assert.InRange(crate.transform.position.x, -0.2f, 0.2f);
+			conveyors.SetSpeed(-2f);
+			Assert.Equal("Backward", belt.LCDMeshRenderer.sharedMaterial.name);
+			Seconds(0.5f);
+			Assert.InRange(crate.transform.position.x, -1.2f, -0.8f);
+
+			conveyors.SetSpeed(0f);
+			Assert.Equal("Stop", belt.LCDMeshRenderer.sharedMaterial.name);
+			conveyors.DoReset();
+			Assert.False(conveyors.enabled);
+			Vector3 stopped = crate.transform.position;
+			conveyors.SetSpeed(3f);
+			Seconds(0.5f);
+			Assert.Equal(stopped, crate.transform.position);
+		}
+
+		[Fact]
+		public void LVL_40_TaggedLevelLights()
+		{
+			LevelLightTag cave = ScriptableObject.CreateInstance<LevelLightTag>();
+			LevelLightTag boss = ScriptableObject.CreateInstance<LevelLightTag>();
+			Add<LevelLightTracker>("Level light tracker");
+			LevelLight torch = Add<LevelLight>("Cave torch");
+			torch.Tags = new[] { cave };
+			LevelLight spot = Add<LevelLight>("Boss spotlight");
+			spot.Tags = new[] { boss, cave };
+			Add<LevelLight>("Sun").Tags = new LevelLightTag[0];
+
+			FSMOwner owner = Add<FSMOwner>("Cave lighting");
+			Blackboard blackboard = owner.gameObject.AddComponent<Blackboard>();
+			blackboard.AddVariable("CaveLights", new List<LevelLight>());
+			FSM fsm = new FSM();
+			ActionState find = fsm.AddActionState("Find");
+			find.AddAction(new GetAllLightsWithTag { SaveAs = new BBParameter<List<LevelLight>> { name = "CaveLights" }, Tags = new List<LevelLightTag> { cave } });
+			find.AddTransition(fsm.AddActionState("Found"));
+			owner.behaviour = fsm;
+			Frames(1);
+			List<LevelLight> found = blackboard.GetVariable<List<LevelLight>>("CaveLights").value;
+			Assert.Equal(2, found.Count);
+			Assert.Contains(torch, found);
+			Assert.Contains(spot, found);
+
+			Object.Destroy(torch.gameObject);
+			Frames(1);
+			owner.StartBehaviour();
+			Assert.Equal(new[] { spot }, found);
 		}
 	}
 }
