@@ -55,5 +55,126 @@ namespace Game.Tests
 			Frames(1);
 			Assert.False(owner.isRunning);
 		}
+
+		static AkPostedEvent LastPosted()
+		{
+			return AkSoundEngine.PostedEvents[AkSoundEngine.PostedEvents.Count - 1];
+		}
+
+		[Fact]
+		public void AUD_01_WwiseAudioCore()
+		{
+			AkSoundEngine.ClearRecords();
+			GameObject frog = new GameObject("Frog");
+			AudioEngine.PostEvent("Play_Jump", frog);
+			AudioEngine.SetSwitch("Surface", "Grass", frog);
+			AudioEngine.SetRTPCValue("Speed", 0.5f, frog);
+			AudioEngine.SetState("Music", "Boss");
+			AudioEngine.LoadBank("Level1", false);
+			Assert.Equal("Play_Jump", LastPosted().eventName);
+			Assert.Same(frog, LastPosted().gameObject);
+			Assert.Equal(AkSoundEngine.GetIDFromString("Grass"), AkSoundEngine.GetSwitch("Surface", frog));
+			Assert.Equal(0.5f, AkSoundEngine.GetRTPCValue("Speed", frog));
+			Assert.Equal(AkSoundEngine.GetIDFromString("Boss"), AkSoundEngine.GetState("Music"));
+			Assert.True(AkSoundEngine.IsBankLoaded("Level1"));
+			AudioEngine.UnloadBank("Level1");
+			Frames(1);
+			Assert.False(AkSoundEngine.IsBankLoaded("Level1"));
+
+			string marker = null;
+			EventDispatcher<AudioMarkerEvent>.EventCallback onMarker = e => marker = e.MarkerHash.HashString;
+			EventDispatcher<AudioMarkerEvent>.Subscribe(onMarker);
+			Callback(new AudioCallbackHandler(), AkCallbackType.AK_Marker, new AkMarkerCallbackInfo { strLabel = "Drop" });
+			EventDispatcher<AudioMarkerEvent>.Unsubscribe(onMarker);
+			Assert.Equal("Drop", marker);
+
+			AudioListenerSingleton listener = Add<AudioListenerSingleton>("Listener");
+			AudioListenerPositioner camera = Add<AudioListenerPositioner>("Camera");
+			camera.transform.position = new Vector3(0f, 5f, -10f);
+			Frames(1);
+			Assert.Equal(camera.transform.position, listener.transform.position);
+			AudioListenerPositioner player = Add<AudioListenerPositioner>("Player");
+			player.transform.position = new Vector3(3f, 0f, 0f);
+			Frames(1);
+			Assert.Equal(player.transform.position, listener.transform.position);
+			player.gameObject.SetActive(false);
+			Frames(1);
+			Assert.Equal(camera.transform.position, listener.transform.position);
+			camera.gameObject.SetActive(false);
+			Assert.False(listener.enabled);
+		}
+
+		[Fact]
+		public void AUD_03_SoundEffectsPlayOnTheObjectOrADetachedOne()
+		{
+			AkSoundEngine.ClearRecords();
+			Add<GameObjectPooler>("Pooler");
+			GameObject splash = new GameObject("Splash sound");
+			splash.SetActive(false);
+			GameObject frog = new GameObject("Frog");
+			frog.transform.position = new Vector3(2f, 0f, 0f);
+			Animator animator = frog.AddComponent<Animator>();
+			SoundEffects sounds = frog.AddComponent<SoundEffects>();
+			sounds.DetachedSoundObject = splash;
+			AnimationClip croak = new AnimationClip();
+			croak.AddEvent(new AnimationEvent { functionName = "AkEvent", stringParameter = "Play_Croak", time = 0.1f });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Croak", croak);
+			controller.SetDefaultState("Croak");
+			animator.runtimeAnimatorController = controller;
+			Seconds(0.2f);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Croak"));
+			Assert.Same(frog, LastPosted().gameObject);
+
+			sounds.AkEventDetached("Play_Splash");
+			GameObject detached = LastPosted().gameObject;
+			Assert.Equal("Play_Splash", LastPosted().eventName);
+			Assert.NotSame(frog, detached);
+			Assert.True(detached.activeSelf);
+			Assert.Equal(frog.transform.position, detached.transform.position);
+
+			sounds.AkEventNotRecent("Play_Step");
+			sounds.AkEventNotRecent("Play_Step");
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Step"));
+			Seconds(0.25f);
+			sounds.AkEventNotRecent("Play_Step");
+			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Step").Count);
+
+			sounds.SetEnabled(false);
+			sounds.AkEvent("Play_Croak");
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Croak"));
+		}
+
+		[Fact]
+		public void AUD_05_TweenerSoundsAtEachEndAndSpeedParameter()
+		{
+			AkSoundEngine.ClearRecords();
+			GameObject door = new GameObject("Door");
+			door.AddComponent<ObjectEventDispatcher>();
+			SimpleTweener tweener = door.AddComponent<SimpleTweener>();
+			tweener.TweenerType = SimpleTweenerType.Position;
+			tweener.Target = new Vector3(0f, 2f, 0f);
+			tweener.Params = new TweenParams { Mode = TweenMode.PingPong, Ease = ETweens.Linear, Duration = 0.5f };
+			SimpleTweenerSoundEffects sounds = door.AddComponent<SimpleTweenerSoundEffects>();
+			sounds.OnMovementStartAtA = new SerialisedWwiseID { Name = "Play_Door_Open" };
+			sounds.OnMovementFinishAtB = new SerialisedWwiseID { Name = "Play_Door_Opened" };
+			sounds.OnMovementStartAtB = new SerialisedWwiseID { Name = "Play_Door_Close" };
+			sounds.OnMovementFinishAtA = new SerialisedWwiseID { Name = "Play_Door_Closed" };
+			sounds.SpeedToParameter = new SerialisedWwiseID { Name = "Door_Speed" };
+
+			Frames(2);
+			Assert.Equal("Play_Door_Open", LastPosted().eventName);
+			Assert.Same(door, LastPosted().gameObject);
+			Assert.True(sounds.enabled);
+			Assert.True(AkSoundEngine.GetRTPCValue("Door_Speed", door) > 0f);
+
+			Seconds(0.5f);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Door_Opened"));
+			Seconds(0.1f);
+			Assert.Equal("Play_Door_Close", LastPosted().eventName);
+			Seconds(0.5f);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Door_Closed"));
+			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Door_Open").Count);
+		}
 	}
 }

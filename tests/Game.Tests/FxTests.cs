@@ -79,6 +79,60 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FX_03_SimpleTweeners()
+		{
+			GameObject lift = new GameObject("Lift");
+			lift.transform.position = new Vector3(1f, 0f, 0f);
+			ObjectEventDispatcher events = lift.AddComponent<ObjectEventDispatcher>();
+			int started = 0;
+			int finished = 0;
+			events.Subscribe<SimpleTweenerTweenStartEvent>(e => started++);
+			events.Subscribe<SimpleTweenerTweenFinishEvent>(e => finished++);
+			SimpleTweener tweener = lift.AddComponent<SimpleTweener>();
+			tweener.TweenerType = SimpleTweenerType.Position;
+			tweener.Target = new Vector3(0f, 3f, 0f);
+			tweener.Params = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 1f };
+			Seconds(0.5f);
+			Assert.Equal(1.5f, lift.transform.position.y, 1);
+			Assert.Equal(1, started);
+			Seconds(0.6f);
+			Assert.Equal(new Vector3(1f, 3f, 0f), lift.transform.position);
+			Assert.False(tweener.enabled);
+			Assert.Equal(1, finished);
+
+			GameObject gate = new GameObject("Gate");
+			gate.SetActive(false);
+			SteppedSimpleTweener stepped = gate.AddComponent<SteppedSimpleTweener>();
+			stepped.TweenerType = SimpleTweenerType.Position;
+			stepped.Mode = TweenMode.Once;
+			stepped.StepEase = ETweens.Linear;
+			stepped.StepDuration = 0.5f;
+			stepped.StepEndDelay = 0.25f;
+			stepped.NumberOfSteps = 2;
+			stepped.Target = new Vector3(4f, 0f, 0f);
+			gate.SetActive(true);
+			Seconds(0.6f);
+			Assert.Equal(2f, gate.transform.position.x, 3);
+			Seconds(1f);
+			Assert.Equal(4f, gate.transform.position.x, 3);
+			Assert.False(stepped.enabled);
+
+			Rigidbody platform = new GameObject("Platform").AddComponent<Rigidbody>();
+			platform.useGravity = false;
+			platform.isKinematic = true;
+			platform.gameObject.AddComponent<RigidbodyMover>();
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			SimpleTweenerFixedUpdate fixedTweener = platform.gameObject.AddComponent<SimpleTweenerFixedUpdate>();
+			fixedTweener.TweenerType = SimpleTweenerType.Position;
+			fixedTweener.Target = new Vector3(0f, 0f, 2f);
+			fixedTweener.Params = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.InOutSine, Duration = 0.5f };
+			for (int i = 0; i < 40; i++)
+				Engine.Tick(Time.fixedDeltaTime);
+			Assert.Equal(2f, platform.position.z, 2);
+			Assert.False(fixedTweener.enabled);
+		}
+
+		[Fact]
 		public void FX_20_AnimatorUtilities()
 		{
 			Animator player = Add<Animator>("Player model");
