@@ -188,6 +188,49 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_30_WindTunnel()
+		{
+			GameObject group = new GameObject("Wind tunnel");
+			group.SetActive(false);
+			XZAlignedWindTunnelGroup tunnel = group.AddComponent<XZAlignedWindTunnelGroup>();
+			GameObject part = new GameObject("Tunnel part");
+			part.transform.SetParent(group.transform, false);
+			BoxCollider area = part.AddComponent<BoxCollider>();
+			area.size = new Vector3(6f, 3f, 12f);
+			area.isTrigger = true;
+			part.AddComponent<XZAlignedWindTunnel>();
+			group.SetActive(true);
+
+			GameObject ball = new GameObject("Player");
+			ball.transform.position = new Vector3(0.9f, 0f, -5f);
+			ball.AddComponent<SphereCollider>().radius = 0.25f;
+			Rigidbody body = ball.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			ball.AddComponent<RigidbodyMover>();
+			ball.AddComponent<OnDisableNotifier>();
+			ObjectEventDispatcher events = ball.AddComponent<ObjectEventDispatcher>();
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			int entered = 0;
+			int exited = 0;
+			events.Subscribe<EnterWindTunnelEvent>(e => { if (e.WindTunnelGroup == tunnel) entered++; });
+			events.Subscribe<ExitWindTunnelEvent>(e => { if (e.WindTunnelGroup == tunnel) exited++; });
+
+			Seconds(1f);
+			Assert.Equal(1, entered);
+			Assert.True(tunnel.enabled);
+			Assert.Equal(1.5f, body.position.x, 2);
+			Assert.InRange(body.position.z, -2.2f, -1.8f);
+
+			for (int i = 0; i < 240 && exited == 0; i++)
+				Frames(1);
+			Assert.Equal(1, exited);
+			Assert.False(tunnel.enabled);
+			float exitZ = body.position.z;
+			Frames(3);
+			Assert.Equal(exitZ + tunnel.Force * tunnel.ExitForceVelocityScalar * Time.fixedDeltaTime, body.position.z, 3);
+		}
+
+		[Fact]
 		public void LVL_40_TaggedLevelLights()
 		{
 			LevelLightTag cave = ScriptableObject.CreateInstance<LevelLightTag>();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +69,48 @@ namespace Game.Tests
 			Frames(3);
 			Assert.False(shallowTracker.IsInShallowWater());
 			Assert.False(shallowTracker.enabled);
+		}
+
+		[Fact]
+		public void PLC_30_ModelTransformScale()
+		{
+			GameObject character = new GameObject("Character");
+			character.SetActive(false);
+			GameObject head = new GameObject("Head");
+			head.transform.SetParent(character.transform, false);
+			ModelHookID headHook = ScriptableObject.CreateInstance<ModelHookID>();
+			ModelHookLookup lookup = character.AddComponent<ModelHookLookup>();
+			lookup.Hooks.Add(new ModelHookLookup.ModelHook { HookID = headHook, Transform = head.transform });
+			ModelTransformScaleOverrider overrider = character.AddComponent<ModelTransformScaleOverrider>();
+			character.SetActive(true);
+			ModelTransformScale bigHead = ScriptableObject.CreateInstance<ModelTransformScale>();
+			JsonUtility.FromJsonOverwrite("{\"mUniformScale\":2.0}", bigHead);
+			ModelTransformScale squash = ScriptableObject.CreateInstance<ModelTransformScale>();
+			JsonUtility.FromJsonOverwrite("{\"UseUniformScale\":false,\"mNonUniformScale\":{\"x\":1.0,\"y\":0.5,\"z\":1.0}}", squash);
+			List<ModelTransformScale> added = new List<ModelTransformScale>();
+			int removed = 0;
+			EventDispatcher<ModelTransformScaleAddedEvent>.EventCallback onAdded = e => added.Add(e.ModelTransformScale);
+			EventDispatcher<ModelTransformScaleRemovedEvent>.EventCallback onRemoved = e => removed++;
+			EventDispatcher<ModelTransformScaleAddedEvent>.Subscribe(onAdded);
+			EventDispatcher<ModelTransformScaleRemovedEvent>.Subscribe(onRemoved);
+			Frames(1);
+			Assert.False(overrider.enabled);
+
+			overrider.AddScaleModifier(headHook, bigHead);
+			overrider.AddScaleModifier(headHook, squash);
+			Frames(2);
+			Assert.Equal(new Vector3(2f, 1f, 2f), head.transform.localScale);
+			overrider.RemoveScaleModifier(headHook, bigHead);
+			Frames(1);
+			Assert.Equal(new Vector3(1f, 0.5f, 1f), head.transform.localScale);
+			overrider.RemoveScaleModifier(headHook, squash);
+			Frames(1);
+			EventDispatcher<ModelTransformScaleAddedEvent>.Unsubscribe(onAdded);
+			EventDispatcher<ModelTransformScaleRemovedEvent>.Unsubscribe(onRemoved);
+			Assert.Equal(Vector3.one, head.transform.localScale);
+			Assert.False(overrider.enabled);
+			Assert.Equal(new[] { bigHead, squash }, added);
+			Assert.Equal(2, removed);
 		}
 	}
 }
