@@ -11,4 +11,19 @@ public static class GameObjectExtensions
         }
         return component;
     }
+
+    public static T GetComponentWithAssert<T>(this GameObject gameObject)
+    {
+        return gameObject.transform.GetComponentWithAssert<T>();
+    }
+
+    public static T[] GetComponentsWithAssert<T>(this GameObject gameObject)
+    {
+        return gameObject.transform.GetComponentsWithAssert<T>();
+    }
+
+    public static T GetComponentInChildrenWithAssert<T>(this GameObject gameObject, bool includeInactive = false)
+    {
+        return gameObject.transform.GetComponentInChildrenWithAssert<T>(includeInactive);
+    }
 }
