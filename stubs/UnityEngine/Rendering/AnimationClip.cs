@@ -244,6 +244,17 @@ namespace UnityEngine
 		internal List<AnimatorControllerParameter> m_Parameters = new List<AnimatorControllerParameter>();
 		internal List<StateDef> m_States = new List<StateDef>();
 		internal List<AnimationClip> m_Clips = new List<AnimationClip>();
+		internal List<TransitionDef> m_Transitions = new List<TransitionDef>();
+
+		internal class TransitionDef
+		{
+			public int layer;
+			public string from;
+			public string to;
+			public int condition;
+			public float exitTime;
+			public float duration;
+		}
 
 		public RuntimeAnimatorController()
 		{
@@ -296,6 +307,20 @@ namespace UnityEngine
 			for (int i = 0; i < m_States.Count; i++)
 				if (m_States[i].layer == layer && m_States[i].name == stateName)
 					m_Layers[layer].defaultState = i;
+		}
+
+		// A transition of the controller's graph: from a state (null: any state) when a trigger or bool parameter is set
+		// (null: no condition) and, with exitTime >= 0, once the state's normalised time reaches it; duration in seconds.
+		public void AddTransition(string fromState, string toState, string condition = null, float exitTime = -1f, float duration = 0f, int layer = 0)
+		{
+			TransitionDef t = new TransitionDef();
+			t.layer = layer;
+			t.from = fromState;
+			t.to = toState;
+			t.condition = condition == null ? 0 : Animator.StringToHash(condition);
+			t.exitTime = exitTime;
+			t.duration = duration;
+			m_Transitions.Add(t);
 		}
 
 		internal virtual AnimationClip MapClip(AnimationClip clip)

@@ -635,6 +635,12 @@ namespace UnityEngine
 				State current = layer.current;
 				if (current != null)
 					Advance(current, step, i);
+				if (current != null && layer.next == null && TakeTransition(i, current))
+				{
+					if (m_Destroyed)
+						return;
+					current = layer.current;
+				}
 				State next = layer.next;
 				if (next != null)
 				{
@@ -656,6 +662,28 @@ namespace UnityEngine
 				if (m_Destroyed)
 					return;
 			}
+		}
+
+		bool TakeTransition(int layerIndex, State current)
+		{
+			if (m_Controller == null)
+				return false;
+			foreach (RuntimeAnimatorController.TransitionDef t in m_Controller.Definition.m_Transitions)
+			{
+				if (t.layer != layerIndex || (t.from == null ? current.name == t.to : current.name != t.from))
+					continue;
+				if (t.exitTime >= 0f && current.normalizedTime < t.exitTime)
+					continue;
+				Parameter p = t.condition == 0 ? null : FindParameter(t.condition);
+				if (t.condition != 0 && (p == null || p.value == 0f))
+					continue;
+				if (p != null && p.type == AnimatorControllerParameterType.Trigger)
+					p.value = 0f;
+				int layer = layerIndex;
+				GoTo(layerIndex, FindState(StringToHash(t.to), ref layer), 0f, t.duration, DurationUnit.Fixed, true);
+				return true;
+			}
+			return false;
 		}
 
 		void Advance(State state, float step, int layerIndex)

@@ -1,0 +1,114 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class UiTests : TestScene
+	{
+		// A view as the UI prefabs hold it: UIViewController with the show/hide animator controller, whose Shown and
+		// Hidden states carry the UIAnimState behaviours. The object starts inactive so its fields can be set before Awake.
+		internal static UIViewController View(string name, Transform parent = null)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			go.transform.SetParent(parent, false);
+			CanvasGroup group = go.AddComponent<CanvasGroup>();
+			AnimationClip fadeIn = new AnimationClip { name = "FadeIn" };
+			fadeIn.SetCurve("", typeof(CanvasGroup), "m_Alpha", AnimationCurve.Linear(0f, 0f, 0.5f, 1f));
+			AnimationClip fadeOut = new AnimationClip { name = "FadeOut" };
+			fadeOut.SetCurve("", typeof(CanvasGroup), "m_Alpha", AnimationCurve.Linear(0f, 1f, 0.5f, 0f));
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Init");
+			controller.AddState("Hidden");
+			controller.AddState("Showing", fadeIn);
+			controller.AddState("Shown");
+			controller.AddState("Hiding", fadeOut);
+			controller.AddTransition(null, "Hidden", "hideImmediate");
+			controller.AddTransition(null, "Shown", "showImmediate");
+			controller.AddTransition(null, "Showing", "show");
+			controller.AddTransition(null, "Hiding", "hide");
+			controller.AddTransition("Showing", "Shown", null, 1f);
+			controller.AddTransition("Hiding", "Hidden", null, 1f);
+			Animator animator = go.AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			animator.AddBehaviour<UIAnimStateHiddenBehaviour>("Hidden");
+			animator.AddBehaviour<UIAnimStateShownBehaviour>("Shown");
+			return go.AddComponent<UIViewController>();
+		}
+
+		[Fact]
+		public void UI_02_UIElementHelpers()
+		{
+			GameObject menu = new GameObject("Menu");
+			menu.SetActive(false);
+			Canvas canvas = menu.AddComponent<Canvas>();
+			canvas.sortingOrder = 2;
+			menu.AddComponent<UICanvasSortOrderOverride>();
+			UIViewController options = View("Options", menu.transform);
+			UIViewController credits = View("Credits", menu.transform);
+			UIViewControllerContainer container = menu.AddComponent<UIViewControllerContainer>();
+			container.ContainerSectionList = new[] { new UIViewControllerContainer.ContainerSection { Canvas = canvas, ViewControllers = new[] { options, credits } } };
+			menu.SetActive(true);
+			options.gameObject.SetActive(true);
+			credits.gameObject.SetActive(true);
+			Frames(3);
+			Assert.False(options.gameObject.activeSelf);
+			Assert.False(canvas.enabled);
+
+			options.Show();
+			Assert.True(canvas.enabled);
+			Assert.True(options.IsTransitioning);
+			Seconds(0.6f);
+			Assert.True(options.IsShowing);
+			Assert.False(options.IsTransitioning);
+			credits.Show();
+			options.Hide();
+			Seconds(0.6f);
+			Assert.False(options.gameObject.activeSelf);
+			Assert.True(canvas.enabled);
+			credits.Hide();
+			Seconds(0.6f);
+			Assert.False(credits.IsVisible);
+			Assert.False(canvas.enabled);
+
+			GameObject pause = new GameObject("Pause");
+			pause.AddComponent<Canvas>().sortingOrder = 7;
+			UICanvasSortOrderOverride sortOrder = menu.GetComponent<UICanvasSortOrderOverride>();
+			sortOrder.SetCanvasSortOrderOverride(pause.GetComponent<Canvas>());
+			Assert.Equal(8, canvas.sortingOrder);
+			sortOrder.ResetCanvasSortOrderOverride();
+			Assert.Equal(2, canvas.sortingOrder);
+
+			EventSystem events = Add<EventSystem>("EventSystem");
+			GameObject highlight = new GameObject("Highlight");
+			highlight.SetActive(false);
+			GameObject button = new GameObject("Button");
+			button.AddComponent<UIActivateObjectOnSelection>().ObjectToActivate = highlight;
+			events.SetSelectedGameObject(button);
+			Assert.True(highlight.activeSelf);
+			events.SetSelectedGameObject(null);
+			Assert.False(highlight.activeSelf);
+
+			GameObject title = new GameObject("Title");
+			title.SetActive(false);
+			title.transform.localPosition = new Vector3(0f, 10f, 0f);
+			title.AddComponent<TextMeshProUGUI>();
+			SimpleTweener slide = title.AddComponent<SimpleTweener>();
+			slide.TweenerType = SimpleTweenerType.Position;
+			slide.Target = new Vector3(0f, -10f, 0f);
+			slide.Params = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.OutQuad, Duration = 0.25f };
+			UITextController text = title.AddComponent<UITextController>();
+			Frames(1);
+			text.PlayAnimation();
+			Assert.True(text.Visible);
+			Seconds(0.5f);
+			Assert.Equal(0f, title.transform.localPosition.y, 3);
+			text.PlayAnimation();
+			Assert.Equal(10f, title.transform.localPosition.y, 3);
+			Seconds(0.5f);
+			Assert.Equal(0f, title.transform.localPosition.y, 3);
+		}
+	}
+}
