@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.Json;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using UnityEngine;
@@ -79,6 +84,34 @@ namespace Game.Tests
 			EventDispatcher<AudioMusicSyncBeatEvent>.Dispatch();
 			Frames(2);
 			Assert.Equal("Beat", owner.currentRootStateName);
+			owner.StopBehaviour();
+		}
+
+		[Fact]
+		public void CORE_02_WaitActionFinishesWhenItsObjectsEventArrives()
+		{
+			GameObject agent = new GameObject("Lever");
+			agent.AddComponent<Blackboard>();
+			ObjectEventDispatcher dispatcher = agent.AddComponent<ObjectEventDispatcher>();
+			GameObject other = new GameObject("OtherLever");
+			ObjectEventDispatcher otherDispatcher = other.AddComponent<ObjectEventDispatcher>();
+			FSMOwner owner = agent.AddComponent<FSMOwner>();
+			owner.behaviour = ScriptableObject.CreateInstance<FSM>();
+			ActionState waiting = owner.behaviour.AddActionState("Waiting");
+			waiting.AddAction(new WaitForLevelResetEvent { EventDispatcher = EventDispatcherType.Object });
+			ActionState reset = owner.behaviour.AddActionState("Reset");
+			reset.repeatStateActions = true;
+			waiting.AddTransition(reset);
+
+			Frames(3);
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			otherDispatcher.Dispatch<LevelResetEvent>();
+			Frames(2);
+			Assert.Equal("Waiting", owner.currentRootStateName);
+
+			dispatcher.Dispatch<LevelResetEvent>();
+			Frames(2);
+			Assert.Equal("Reset", owner.currentRootStateName);
 			owner.StopBehaviour();
 		}
 
@@ -385,6 +418,120 @@ namespace Game.Tests
 			Vector3 corner = GridClamping.ClampXZPositionToGrid(area, new Vector3(3.2f, 1f, 6.9f), 2f, false);
 			Assert.Equal(4f, corner.x, 4);
 			Assert.Equal(6f, corner.z, 4);
+		}
+
+		[Fact]
+		public void CORE_14_LightsAreFoundByTagAndNamesHashAlike()
+		{
+			Add<LevelLightTracker>("LevelLightTracker");
+			LevelLightTag cave = ScriptableObject.CreateInstance<LevelLightTag>();
+			LevelLightTag boss = ScriptableObject.CreateInstance<LevelLightTag>();
+			LevelLight torch = Add<LevelLight>("Torch");
+			torch.Tags = new[] { cave };
+			LevelLight spot = Add<LevelLight>("Spot");
+			spot.Tags = new[] { cave, boss };
+			LevelLight sun = Add<LevelLight>("Sun");
+			sun.Tags = new LevelLightTag[0];
+
+			List<LevelLight> found = new List<LevelLight>();
+			LevelLightTracker.instance.GetLightsWithTag(found, new List<LevelLightTag> { boss });
+			Assert.Equal(new[] { spot }, found);
+			found.Clear();
+			LevelLightTracker.instance.GetLightsWithTag(found, new List<LevelLightTag> { cave });
+			Assert.Equal(2, found.Count);
+			Assert.DoesNotContain(sun, found);
+
+			Assert.True(new StringHash("Marker_Drop") == new StringHash("Marker_Drop"));
+			Assert.False(new StringHash("Marker_Drop") == new StringHash("Marker_Rise"));
+			Assert.False(new StringHash("").IsValid());
+
+			Assert.True(Layers.IsInLayerMask(Layers.LayerEnemy.ID, Layers.LayerPlayer.Mask | Layers.LayerEnemy.Mask));
+			Assert.False(Layers.IsInLayerMask(Layers.LayerWater.ID, Layers.LayerPlayer.Mask | Layers.LayerEnemy.Mask));
+		}
+
+		[Fact]
+		public void CORE_15_BuildLoggerWritesEngineLogsToBuildJson()
+		{
+			string previous = Directory.GetCurrentDirectory();
+			string folder = Path.Combine(Path.GetTempPath(), "buildlog-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				Directory.SetCurrentDirectory(folder);
+				BuildLogger.instance.StartLog();
+				UnityEngine.Debug.LogWarning("Crate \"7\" fell out of the level");
+				Debug.Log("stripped from builds");
+				BuildLogger.instance.StopLog();
+
+				using (JsonDocument json = JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, "build.json"))))
+				{
+					JsonElement log = json.RootElement.GetProperty("log");
+					Assert.Equal(2, log.GetArrayLength());
+					Assert.Equal("Crate \"7\" fell out of the level", log[0].GetProperty("msg").GetString());
+					Assert.Equal("Warning", log[0].GetProperty("type").GetString());
+					Assert.Equal("Boot", log[0].GetProperty("activeScene").GetString());
+					Assert.Equal(JsonValueKind.Null, log[1].ValueKind);
+				}
+			}
+			finally
+			{
+				BuildLogger.instance.StopLog();
+				Directory.SetCurrentDirectory(previous);
+				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void CORE_16_TestRunFlagSkipsCutscenes()
+		{
+			GameObject director = new GameObject("Cutscene");
+			director.AddComponent<Blackboard>();
+			FSMOwner owner = director.AddComponent<FSMOwner>();
+			owner.behaviour = ScriptableObject.CreateInstance<FSM>();
+			ActionState playing = owner.behaviour.AddActionState("Playing");
+			playing.repeatStateActions = true;
+			ActionState skipped = owner.behaviour.AddActionState("Skipped");
+			skipped.repeatStateActions = true;
+			playing.AddTransition(skipped, new CheckSkipCutscene());
+			try
+			{
+				Frames(3);
+				Assert.Equal("Playing", owner.currentRootStateName);
+
+				TestHelpers.TestsRunning = true;
+				Frames(2);
+				Assert.Equal("Skipped", owner.currentRootStateName);
+			}
+			finally
+			{
+				TestHelpers.TestsRunning = false;
+				owner.StopBehaviour();
+			}
+		}
+
+		[Fact]
+		public void CORE_17_DesignLayerBuildsTheLevelHierarchyOnce()
+		{
+			GameObject level = new GameObject("Level2D");
+			DesignLayer2D layer = level.AddComponent<DesignLayer2D>();
+			layer.Content = new GameObject("Content").transform;
+			layer.Content.SetParent(level.transform, false);
+			Assert.NotNull(level.GetComponent<StateToggled>());
+
+			MethodInfo createNodes = typeof(DesignLayer2D).GetMethod("CreateNonExistentNodes", BindingFlags.Instance | BindingFlags.NonPublic);
+			createNodes.Invoke(layer, null);
+			Assert.Equal("[WHITEBOX]", layer.Whitebox.name);
+			Assert.Same(layer.Content, layer.Whitebox.parent);
+			Assert.Same(layer.Collectibles, layer.Quills.parent);
+			Assert.Same(layer.Background, layer.Hazards.parent);
+			Assert.Same(layer.Dev, layer.Labels.parent);
+			Assert.Equal(9, layer.Content.childCount);
+
+			Transform quills = layer.Quills;
+			createNodes.Invoke(layer, null);
+			Assert.Same(quills, layer.Quills);
+			Assert.Equal(9, layer.Content.childCount);
+			Assert.Equal(3, layer.Collectibles.childCount);
 		}
 	}
 }
