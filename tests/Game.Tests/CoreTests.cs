@@ -533,5 +533,94 @@ namespace Game.Tests
 			Assert.Equal(9, layer.Content.childCount);
 			Assert.Equal(3, layer.Collectibles.childCount);
 		}
+
+		[Fact]
+		public void EventSubscribersChangedDuringADispatchTakeEffectAtOnce()
+		{
+			List<string> told = new List<string>();
+			EventDispatcher<TestEvent>.EventCallback c = e => told.Add("c");
+			EventDispatcher<TestEvent>.EventCallback d = e => told.Add("d");
+			EventDispatcher<TestEvent>.EventCallback b = null;
+			b = e => { told.Add("b"); EventDispatcher<TestEvent>.Unsubscribe(b); };
+			EventDispatcher<TestEvent>.EventCallback a = e =>
+			{
+				told.Add("a" + e.EventId);
+				EventDispatcher<TestEvent>.Unsubscribe(c);
+				EventDispatcher<TestEvent>.Subscribe(d);
+			};
+			try
+			{
+				EventDispatcher<TestEvent>.Subscribe(a);
+				EventDispatcher<TestEvent>.Subscribe(a);
+				EventDispatcher<TestEvent>.Subscribe(b);
+				EventDispatcher<TestEvent>.Subscribe(c);
+
+				EventDispatcher<TestEvent>.Dispatch(new TestEvent { EventId = 1 });
+				Assert.Equal(new[] { "a1", "b" }, told);
+
+				told.Clear();
+				EventDispatcher<TestEvent>.Dispatch(new TestEvent { EventId = 2 });
+				Assert.Equal(new[] { "a2", "d" }, told);
+			}
+			finally
+			{
+				EventDispatcher<TestEvent>.Unsubscribe(a);
+				EventDispatcher<TestEvent>.Unsubscribe(d);
+			}
+		}
+
+		[Fact]
+		public void TimeStatesBeyondThePoolMultiplyAndAreReleasedInAnyOrder()
+		{
+			TimeMachine timeMachine = Add<TimeMachine>("TimeMachine");
+			Frames(1);
+
+			TimeMachineStateID half = timeMachine.SetTimeScale(0.5f);
+			TimeMachineStateID audioHalf = timeMachine.SetTimeScale(0.5f, TimeStateFlag.InfluenceAudio);
+			TimeMachineStateID quarter = timeMachine.SetTimeScale(0.25f);
+			TimeMachineStateID frozen = timeMachine.FreezeTime();
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(0.5f, timeMachine.GetTimeScaleForFlags(TimeStateFlag.InfluenceAudio));
+
+			timeMachine.ResetTime(frozen);
+			timeMachine.ResetTime(half);
+			timeMachine.ResetTime(frozen);
+			Frames(1);
+			Assert.Equal(0.125f, Time.timeScale, 4);
+
+			TimeMachineStateID tween = timeMachine.SetTimeScale(1f, ETweens.Linear, 0f, 1f);
+			Assert.Equal(0f, Time.timeScale);
+			Frames(30);
+			Assert.InRange(Time.timeScale, 0.05f, 0.075f);
+			Frames(40);
+			Assert.Equal(0.125f, Time.timeScale, 4);
+
+			timeMachine.ResetTime(audioHalf);
+			timeMachine.ResetTime(tween);
+			Frames(1);
+			Assert.Equal(0.25f, Time.timeScale, 4);
+			Assert.Equal(1f, timeMachine.GetTimeScaleForFlags(TimeStateFlag.InfluenceAudio));
+			timeMachine.ResetTime(quarter);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.False(timeMachine.enabled);
+		}
+
+		[Fact]
+		public void EmptyPoolGrowsByHalfItsSizeAndResetsWhatComesBack()
+		{
+			ObjectPool<List<int>> pool = new ObjectPool<List<int>>(4, list => list.Clear());
+			List<List<int>> taken = new List<List<int>>();
+			for (int i = 0; i < 5; i++)
+				taken.Add(pool.GetFromPool());
+			Assert.Equal(5, new HashSet<List<int>>(taken).Count);
+			Assert.Equal(1, pool.GetAvailableInPoolCount());
+
+			taken[2].Add(7);
+			pool.ReturnToPool(taken[2]);
+			pool.ReturnToPool(new List<int> { 9 });
+			Assert.Empty(taken[2]);
+			Assert.Equal(2, pool.GetAvailableInPoolCount());
+			Assert.Same(taken[2], pool.GetFromPool());
+		}
 	}
 }
