@@ -240,9 +240,9 @@ public class PlayerLogic : MonoBehaviour, IResettable, IGroundDetector
 
         MyObjectEventDispatcher.Subscribe<HealthDepletedEvent>(OnHealthDepletedEvent);
         PlayerManager.instance.RegisterPlayer(this);
-        StartLevelEvent.Subscribe(OnStartLevelEvent);
-        PlayerResetToCheckpointEvent.Subscribe(OnPlayerResetToCheckpointEvent);
-        FadeOutStart.Subscribe(OnFadeOutStart);
+        EventDispatcher<StartLevelEvent>.Subscribe(OnStartLevelEvent);
+        EventDispatcher<PlayerResetToCheckpointEvent>.Subscribe(OnPlayerResetToCheckpointEvent);
+        EventDispatcher<FadeOutStart>.Subscribe(OnFadeOutStart);
     }
 
 
@@ -304,7 +304,7 @@ public class PlayerLogic : MonoBehaviour, IResettable, IGroundDetector
         // don't update following level initialisation as we wait until back in our playing state
         enabled = false;
 
-        PlayerLogicPostStartEvent.Dispatch(mPlayerLogicPostStartEvent);
+        EventDispatcher<PlayerLogicPostStartEvent>.Dispatch(mPlayerLogicPostStartEvent);
     }
     private void OnEnable()
     {
@@ -327,12 +327,12 @@ public class PlayerLogic : MonoBehaviour, IResettable, IGroundDetector
     private void OnFadeOutStart(FadeOutStart ev)
     {
         RegisterDisableMovementAndActionsRequest();
-        FadeInEnd.Subscribe(OnFadeInEnd);
+        EventDispatcher<FadeInEnd>.Subscribe(OnFadeInEnd);
     }
 
     private void OnFadeInEnd(FadeInEnd eventParams)
     {
-        FadeInEnd.Unsubscribe(OnFadeInEnd);
+        EventDispatcher<FadeInEnd>.Unsubscribe(OnFadeInEnd);
         UnregisterDisableMovementAndActionsRequest();
     }
 
@@ -443,7 +443,7 @@ public class PlayerLogic : MonoBehaviour, IResettable, IGroundDetector
         if (HudSilhouetteController.instance.IsFadeOut)
         {
             RegisterDisableMovementAndActionsRequest();
-            FadeInEnd.Subscribe(OnFadeInEnd);
+            EventDispatcher<FadeInEnd>.Subscribe(OnFadeInEnd);
         }
     }
 
@@ -560,7 +560,7 @@ public class PlayerLogic : MonoBehaviour, IResettable, IGroundDetector
             }
         }
 
-        PlayerSpawnedEvent.Dispatch(mPlayerSpawnedEvent);
+        EventDispatcher<PlayerSpawnedEvent>.Dispatch(mPlayerSpawnedEvent);
         MyPlayerSpawnEffect.ShowSpawnEffect(!PlayerSpawnPoint.exists ? 0 : PlayerSpawnPoint.instance.SpawnEffectDuration);
 
         OnSpawnedAtSpawnpoint();
@@ -739,7 +739,7 @@ public class PlayerLogic : MonoBehaviour, IResettable, IGroundDetector
             }
             StateLogic.SetState(States.State3DIdle);
         }
-        mPlayerSetControlDimensionsEvent.ControlDimensions = mIs2DControl ? PlayerSetControlDimensionsEvent.DimensionsType.Scene2D : PlayerSetControlDimensionsEvent.DimensionsType.Scene3D;
+        mPlayerSetControlDimensionsEvent.ControlDimensions = mIs2DControl ? PlayerSetControlDimensionsEvent.DimensionsType.Control2D : PlayerSetControlDimensionsEvent.DimensionsType.Control3D;
         MyObjectEventDispatcher.Dispatch(mPlayerSetControlDimensionsEvent);
     }
 
@@ -777,9 +777,9 @@ public class PlayerLogic : MonoBehaviour, IResettable, IGroundDetector
 
         MyObjectEventDispatcher.Unsubscribe<HealthDepletedEvent>(OnHealthDepletedEvent);
 
-        StartLevelEvent.Unsubscribe(OnStartLevelEvent);
-        PlayerResetToCheckpointEvent.Unsubscribe(OnPlayerResetToCheckpointEvent);
-        FadeOutStart.Unsubscribe(OnFadeOutStart);
+        EventDispatcher<StartLevelEvent>.Unsubscribe(OnStartLevelEvent);
+        EventDispatcher<PlayerResetToCheckpointEvent>.Unsubscribe(OnPlayerResetToCheckpointEvent);
+        EventDispatcher<FadeOutStart>.Unsubscribe(OnFadeOutStart);
     }
 
     public PlayerState GetCurrentPlayerState()
@@ -803,7 +803,7 @@ public class PlayerLogic : MonoBehaviour, IResettable, IGroundDetector
             StateLogic.SetState(States.State2DDead);
         }
 
-        PlayerKilledEvent.Dispatch();
+        EventDispatcher<PlayerKilledEvent>.Dispatch();
     }
 
 }

@@ -15,7 +15,7 @@ public class Projectile : MonoBehaviour, IResettable
 	// The audio event to play when the projectil hits an enemy.
 	public 			SerialisedWwiseID					AudioEventHit;
 
-	public			ProjectileParams			Params = null;
+	public			ProjectileParams			Params;
 
 	// a particle prefab to spawn when the projectile gets destroyed
 	public 			GameObject					OnHitEffect = null;

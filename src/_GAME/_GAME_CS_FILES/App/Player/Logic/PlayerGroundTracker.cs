@@ -98,7 +98,7 @@ public class PlayerGroundTracker : IObjectSurfaceDetector
 
         mObjectEventDispatcher.Dispatch(mEnterSubmergedInWaterEvent);
 
-        EnterSubmergedInWaterEvent.Dispatch(mEnterSubmergedInWaterEvent);
+        EventDispatcher<EnterSubmergedInWaterEvent>.Dispatch(mEnterSubmergedInWaterEvent);
 
         mGroundSurfaceSettings = null;
     }
@@ -108,7 +108,7 @@ public class PlayerGroundTracker : IObjectSurfaceDetector
         mIsSubmergedInWater = false;
 
         mObjectEventDispatcher.Dispatch(mExitSubmergedInWaterEvent);
-        ExitSubmergedInWaterEvent.Dispatch(mExitSubmergedInWaterEvent);
+        EventDispatcher<ExitSubmergedInWaterEvent>.Dispatch(mExitSubmergedInWaterEvent);
 
         CheckForGrounded();
     }

@@ -1,0 +1,6 @@
+public enum ThrowableType
+{
+    Untagged,
+    None = Untagged,
+    Key
+}

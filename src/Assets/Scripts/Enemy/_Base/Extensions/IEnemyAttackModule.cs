@@ -1,0 +1,5 @@
+public interface IEnemyAttackModule
+{
+    void StartAttack();
+    void StopAttack();
+}

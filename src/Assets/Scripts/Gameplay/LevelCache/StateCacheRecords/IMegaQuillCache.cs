@@ -1,0 +1,5 @@
+public interface IMegaQuillCache
+{
+	void SetHasBeenUsed(bool hasBeenUsed);
+	bool GetHasBeenUsed();
+}

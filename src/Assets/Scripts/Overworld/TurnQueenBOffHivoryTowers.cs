@@ -1,0 +1,4 @@
+public class TurnQueenBOffHivoryTowers : EventParams
+{
+	public bool TurnOff;
+}

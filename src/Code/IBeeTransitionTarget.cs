@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IBeeTransitionTarget
+{
+	Vector3 GetPosition();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct TriggerHitInfo
+{
+	public Collider trigger;
+	public Collider other;
+}

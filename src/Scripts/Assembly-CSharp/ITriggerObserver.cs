@@ -1,0 +1,4 @@
+public interface ITriggerObserver {
+    void OnTriggerAreaEnter();
+    void OnTriggerAreaExit();
+}

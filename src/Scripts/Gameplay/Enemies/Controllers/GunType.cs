@@ -1,0 +1,6 @@
+public enum GunType
+{
+    Static,
+    Tracking,
+    Triggered
+}

@@ -1,0 +1,5 @@
+public enum LevelSecretExit
+{
+    None,
+    SecretExit1
+}
