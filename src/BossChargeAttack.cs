@@ -1,4 +1,3 @@
-using Core;
 using UI.Dialogue;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MIROVIO.Helpers;
 using UnityEngine;
 
 public class QuillExplosion : MonoBehaviour, IResettable {

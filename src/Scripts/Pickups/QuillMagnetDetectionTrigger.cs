@@ -1,5 +1,4 @@
 using UnityEngine;
-using MIROVIO.Helpers;
 
 public class QuillMagnetDetectionTrigger : MonoBehaviour {
 

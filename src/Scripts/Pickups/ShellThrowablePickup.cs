@@ -1,4 +1,3 @@
-using MIROVIO.Helpers;
 using UnityEngine;
 
 [RequireComponent(typeof(DestroySelf))]

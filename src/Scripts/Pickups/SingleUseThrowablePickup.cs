@@ -1,4 +1,3 @@
-using MIROVIO.Helpers;
 using UnityEngine;
 
 public class SingleUseThrowablePickup : ThrowablePickup {

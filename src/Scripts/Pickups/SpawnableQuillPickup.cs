@@ -1,4 +1,3 @@
-using MIROVIO.Helpers;
 using UnityEngine;
 
 [System.Obsolete("Class is deprecated, please use QuillPickup instead", true)]

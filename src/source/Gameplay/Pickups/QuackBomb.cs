@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using CustomComponents.Events;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,4 +1,3 @@
-using CustomizableEditor;
 using System;
 using UnityEngine;
 

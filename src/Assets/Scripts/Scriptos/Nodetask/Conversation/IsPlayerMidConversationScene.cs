@@ -1,7 +1,6 @@
 using ParadoxNotion.Design;
 using UnityEngine;
 using NodeCanvas.Framework;
-using Ash.PublicEnums;
 
 [Name("Is Player Mid Conversation Scene?")]
 [Category("Scriptos/Conversation")]

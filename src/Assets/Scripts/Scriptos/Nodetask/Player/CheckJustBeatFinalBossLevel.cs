@@ -1,7 +1,6 @@
 using ParadoxNotion.Design;
 using UnityEngine;
 using NodeCanvas.Framework;
-using Ash.PublicEnums;
 
 public class CheckJustBeatFinalBossLevel : ConditionTask
 {

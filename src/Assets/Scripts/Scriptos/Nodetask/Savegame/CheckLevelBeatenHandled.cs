@@ -1,7 +1,6 @@
 using ParadoxNotion.Design;
 using UnityEngine;
 using NodeCanvas.Framework;
-using Ash.PublicEnums;
 using ParadoxNotion;
 
 public class CheckLevelBeatenHandled : ConditionTask

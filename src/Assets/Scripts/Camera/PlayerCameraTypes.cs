@@ -1,0 +1,6 @@
+public enum PlayerCameraTypes
+{
+    Default,
+    Scene2D,
+    Scene3D
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class VisibilityData : ScriptableObject
+{
+	public int meshCount;
+}

@@ -1,0 +1,5 @@
+public enum MaterialPropertyType
+{
+	ColourRGB,
+	Float
+}

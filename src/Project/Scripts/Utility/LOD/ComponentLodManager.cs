@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ComponentLodManager : DestroyableMonoBehaviourSingleton<ComponentLodManager>
+{
+	public GameObject PlayerObjectForComponentLOD;
+}

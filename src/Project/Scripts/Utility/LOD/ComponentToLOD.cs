@@ -1,0 +1,5 @@
+public enum ComponentToLOD
+{
+	LightFader,
+	FadeShadows
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "MaterialLookupID", menuName = "Briveria/MaterialLookupID")]
+public class MaterialLookupID : ScriptableObject {
+}

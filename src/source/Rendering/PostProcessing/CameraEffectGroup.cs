@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CameraEffectGroup : MonoBehaviour
+{
+    public List<CameraEffectApplyMaterial> Effects = new List<CameraEffectApplyMaterial>();
+}
