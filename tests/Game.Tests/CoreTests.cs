@@ -386,5 +386,29 @@ namespace Game.Tests
 			Assert.Equal(4f, corner.x, 4);
 			Assert.Equal(6f, corner.z, 4);
 		}
+
+		[Fact]
+		public void CORE_13_ViewportBoundsComeFromTheManagedCamera()
+		{
+			GameObject go = new GameObject("MainCamera");
+			go.SetActive(false);
+			go.transform.position = new Vector3(0f, 0f, -10f);
+			Camera camera = go.AddComponent<Camera>();
+			camera.fieldOfView = 60f;
+			go.AddComponent<CameraShakeManager>().ShakePresets = new System.Collections.Generic.List<CameraShakeManager.CameraShakeParams>();
+			go.AddComponent<CameraScreenScale>();
+			go.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
+			go.AddComponent<CameraManager>();
+			go.SetActive(true);
+
+			Bounds bounds = ViewportUtils.GetWorldViewportBounds(0f, 4f);
+			float halfHeight = 12f * Mathf.Tan(30f * Mathf.Deg2Rad);
+			Assert.Equal(0f, bounds.center.x, 3);
+			Assert.Equal(0f, bounds.center.y, 3);
+			Assert.Equal(0f, bounds.center.z, 3);
+			Assert.Equal(halfHeight, bounds.extents.y, 3);
+			Assert.Equal(halfHeight * camera.aspect, bounds.extents.x, 3);
+			Assert.Equal(2f, bounds.extents.z, 3);
+		}
 	}
 }

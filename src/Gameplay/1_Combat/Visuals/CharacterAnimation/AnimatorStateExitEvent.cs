@@ -1,10 +1,6 @@
 using UnityEngine;
 
-public class AnimatorStateExitEvent : EventParams
+public class AnimatorStateExitEvent : AnimatorStateEvent
 {
     public static readonly AnimatorStateExitEvent DefaultEventParams = new AnimatorStateExitEvent();
-
-    public Animator Animator;
-    public AnimatorStateInfo StateInfo;
-    public int LayerIndex;
 }

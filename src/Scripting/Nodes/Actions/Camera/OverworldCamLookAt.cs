@@ -60,7 +60,7 @@ namespace NodeCanvas.Tasks.Actions
         protected override void OnUpdate()
         {
             base.OnUpdate();
-            if (mRemainingTime.CountdownToZero())
+            if (MoveMath.CountdownToZero(ref mRemainingTime))
             {
                 EndAction();
             }

@@ -33,9 +33,9 @@ public class SpriteMaterialUpdate : MonoBehaviour
 	{
 		Vector3 cameraRight = CameraManager.Instance.transform.right;
 
-		frame = (frame + speed * Time.deltaTime) % sprite.Length;
+		frame = (frame + speed * Time.deltaTime) % this.sprite.Length;
 
-		int frameIndex = Mathf.FloorToInt(frame) % sprite.Length;
+		int frameIndex = Mathf.FloorToInt(frame) % this.sprite.Length;
 		Sprite sprite = this.sprite[frameIndex];
 
 		Vector2 size = sprite.bounds.size * scale;

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerHiddenAreaRevealer : MonoBehaviour
+{
+    public Collider TonicActiveTrigger;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public interface IAkStateSetter
+{
+    void AddAkStatesToList(List<AK.Wwise.State> states);
+}

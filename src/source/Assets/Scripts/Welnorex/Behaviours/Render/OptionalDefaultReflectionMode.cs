@@ -1,0 +1,7 @@
+using System;
+using UnityEngine.Rendering;
+
+[Serializable]
+public class OptionalDefaultReflectionMode : Optional<DefaultReflectionMode>
+{
+}
