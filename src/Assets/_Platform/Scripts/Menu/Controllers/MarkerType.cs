@@ -1,0 +1,11 @@
+public enum MarkerType
+{
+    None,
+    Level,
+    Paywalls,
+    NPC,
+    Boss,
+    Player,
+    Secret,
+    Unselectable
+}

@@ -1,0 +1,4 @@
+public interface IUITonicMenuNotificationDelegate
+{
+    void OnTonicContainerNotificationChange(int notificationCount);
+}

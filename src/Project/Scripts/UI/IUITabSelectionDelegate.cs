@@ -1,0 +1,4 @@
+public interface IUITabSelectionDelegate
+{
+	void OnTabChange(int tabIndex);
+}

@@ -1,0 +1,6 @@
+public interface IUIBeeTweenDelegate
+{
+	void OnTweenFinished();
+
+	void OnRotationFinished(int targetNumber);
+}

@@ -1,0 +1,10 @@
+public interface IUITonicSlotDelegate
+{
+    void OnTonicSlotSelected(Tonic tonic);
+
+    void OnTonicSlotSubmit(Tonic tonic);
+
+    void OnTonicSlotRemove(Tonic tonic);
+
+    void OnTonicSlotCancel();
+}

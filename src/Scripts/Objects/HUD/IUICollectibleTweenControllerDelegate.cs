@@ -1,0 +1,4 @@
+public interface IUICollectibleTweenControllerDelegate
+{
+    void OnTweenFinish();
+}

@@ -1,0 +1,4 @@
+public interface IUIHudTweenLocation
+{
+    void SetVisible(bool shouldShow);
+}

@@ -1,0 +1,6 @@
+public interface IUITweenControllerDelegate
+{
+    void OnTweenStart(UIElementTween elementTween);
+
+    void OnTweenFinished(UIElementTween elementTween);
+}

@@ -1,0 +1,7 @@
+public enum LevelEndSequenceStage
+{
+    QuillTotal,
+    CoinDrop,
+    RescueBee,
+    Results
+}

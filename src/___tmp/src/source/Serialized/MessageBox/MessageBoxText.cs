@@ -1,0 +1,6 @@
+public enum MessageBoxText
+{
+	QuitToFrontend,
+	QuitToHub,
+	RestartLevel
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IUICanvasSortOrderOverride
+{
+	void SetCanvasSortOrderOverride(Canvas canvasToDrawInFrontOf);
+
+	void ResetCanvasSortOrderOverride();
+}

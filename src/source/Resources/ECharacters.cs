@@ -1,0 +1,5 @@
+public enum ECharacters
+{
+    QueenB,
+    Vendi
+}
