@@ -200,7 +200,7 @@ public class UITonicMenuContainer : UIViewController, IUITonicSelectionDelegate,
 		UpdateExtraTonic();
 		TonicDescriptionController.UpdateDesciption(tonic);
         UpdateTonicImcompatibilityList(tonic);
-        TonicListController.UpdateAllTonicListInfo();
+        TonicListController.UpdateAllTonicListInfo(tonic);
 		TonicSlotController.UpdateAllTonicSlotInfo();
 		UpdateLegend(tonic);
 		mSelectedTonic = tonic;

@@ -108,13 +108,13 @@ public class MessageBoxController : DestroyableMonoBehaviourSingleton<MessageBox
 			Rewired.Player input = SystemManager.instance.GetInput(topMessage.parameters.inputPlayer);
 			if (input != null)
 			{
-				m_submitPressed = input.GetButtonDown((int)InputButton.UiSubmit);
-				m_cancelPressed = input.GetButtonDown((int)InputButton.UiCancel);
+				m_submitPressed = input.GetButtonDown(RewiredConsts.Action.MenuSubmit);
+				m_cancelPressed = input.GetButtonDown(RewiredConsts.Action.MenuCancel);
 			}
 		}
 	}
 
-    public void Show(MessageBoxText text, UnityAction yesAction, UnityAction noAction, MessageBoxParams parameters = null)
+    public void Show(MessageBoxText text, UnityAction yesAction, UnityAction noAction = null, MessageBoxParams parameters = null)
     {
         if (mConversationUtility == null)
         {
@@ -134,7 +134,7 @@ public class MessageBoxController : DestroyableMonoBehaviourSingleton<MessageBox
         Show(mConversationUtility.GetText(messageIndex, PlayerType.MainPlayer), yesAction, noAction, parameters);
     }
 
-	public void Show(string text, UnityAction yesAction, UnityAction noAction, MessageBoxParams parameters = null)
+	public void Show(string text, UnityAction yesAction, UnityAction noAction = null, MessageBoxParams parameters = null)
 	{
         EventDispatcher<MessageBoxShownEvent>.Dispatch();
 

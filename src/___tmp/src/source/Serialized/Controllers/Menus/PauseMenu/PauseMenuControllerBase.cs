@@ -263,7 +263,7 @@ public class PauseMenuControllerBase : UiMenuController
 	{
 		SystemManager systemManager = SystemManager.instance;
 		Rewired.Player player = systemManager.GetInput(PlayerType.MainPlayer);
-		bool isPausePressed = player.GetButtonDown((int)InputButton.Pause);
+		bool isPausePressed = player.GetButtonDown(RewiredConsts.Action.Pause);
 
 		if (isPausePressed)
 		{
