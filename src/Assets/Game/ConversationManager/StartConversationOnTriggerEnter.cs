@@ -1,5 +1,5 @@
 using System.Collections;
-using ConversationManager;
+using static ConversationManager;
 using NodeCanvas.Tasks.Actions;
 using Rewired;
 using UnityEngine;
@@ -60,7 +60,7 @@ public class StartConversationOnTriggerEnter : MonoBehaviour
 
         if (Delay.Value <= 0f)
         {
-            mConversationProgress = DestroyableMonoBehaviourSingleton<ConversationManager.ConversationManager>.instance.StartConversation(ConversationData, mActorControllerManager, Progression, Priority, KeepDialogVisible, null);
+            mConversationProgress = DestroyableMonoBehaviourSingleton<ConversationManager>.instance.StartConversation(ConversationData, mActorControllerManager, Progression, Priority, KeepDialogVisible, null);
         }
         else
         {
@@ -72,7 +72,7 @@ public class StartConversationOnTriggerEnter : MonoBehaviour
     {
         yield return Yielders.Seconds(delay);
 
-        mConversationProgress = DestroyableMonoBehaviourSingleton<ConversationManager.ConversationManager>.instance.StartConversation(ConversationData, mActorControllerManager, Progression, Priority, KeepDialogVisible, null);
+        mConversationProgress = DestroyableMonoBehaviourSingleton<ConversationManager>.instance.StartConversation(ConversationData, mActorControllerManager, Progression, Priority, KeepDialogVisible, null);
     }
     private void OnTriggerExit(Collider other)
     {
