@@ -621,6 +621,9 @@ namespace Game.Tests
 			Assert.Empty(taken[2]);
 			Assert.Equal(2, pool.GetAvailableInPoolCount());
 			Assert.Same(taken[2], pool.GetFromPool());
+		}
+
+		[Fact]
 		public void CORE_13_ViewportBoundsComeFromTheManagedCamera()
 		{
 			GameObject go = new GameObject("MainCamera");
