@@ -95,7 +95,7 @@ public class PlayerState2DRollRebound : PlayerState
 
         MoveMath.CountdownToZero(ref this.mMinimumCountdown);
 
-        if (this.velocityCache.GetVelocityY() < 0f && this.jump.isJumpTriggered(jumpFromAnyGround: false))
+        if (this.velocityCache.GetVelocityY() < 0f && this.jump.isJumpTriggered(false))
         {
             this.stateLogic.SetState(this.states.State2DJump);
         }

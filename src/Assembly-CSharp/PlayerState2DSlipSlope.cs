@@ -33,7 +33,7 @@ public class PlayerState2DSlipSlope : PlayerState
     public override void StateUpdate()
     {
         bool canRise = !this.logic.Headroom.IsAvailableHeadroomLimited();
-        if (this.jump.isJumpTriggered(jumpFromAnyGround: false)
+        if (this.jump.isJumpTriggered(false)
             && canRise)
         {
             this.EnterJumpState();

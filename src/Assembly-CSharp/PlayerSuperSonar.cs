@@ -11,8 +11,8 @@ public class PlayerSuperSonar : MonoBehaviour, IResettable
 
     void    Awake()
     {
-        mAttackCollider = this.GetComponentWithAssert<BoxCollider>(SuperSonarAttack);
-        SuperSonarAttack.AttackOwner = DestroyableMonoBehaviourSingleton<PlayerManager>.instance.GetPlayer((int)ePlayerIds.P1).MyPlayerAttacker;
+        mAttackCollider = SuperSonarAttack.GetComponentWithAssert<BoxCollider>();
+        SuperSonarAttack.AttackOwner = DestroyableMonoBehaviourSingleton<PlayerManager>.instance.GetPlayer((int)PlayerType.MainPlayer).MyPlayerAttacker;
     }
 
     void    Start()
@@ -31,7 +31,7 @@ public class PlayerSuperSonar : MonoBehaviour, IResettable
 
     public void     Activate()
     {
-        transform.position = DestroyableMonoBehaviourSingleton<PlayerManager>.instance.GetPlayer((int)ePlayerIds.P1).transform.position;
+        transform.position = DestroyableMonoBehaviourSingleton<PlayerManager>.instance.GetPlayer((int)PlayerType.MainPlayer).transform.position;
 
         SuperSonarFX.gameObject.SetActive(true);
 

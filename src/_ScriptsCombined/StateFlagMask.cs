@@ -23,6 +23,10 @@ public class StateFlagMask
         /// Setting this on a state does not restrict movement.  It only can be observed by other flags.  
         /// </summary>
         IsWaterSurface                              = 1 << 3,
+        HasHorizontalControl                        = 1 << 4,
+        CanTwirlJump                                = 1 << 5,
+        IsTwirlJumpState                            = 1 << 6,
+        IsImmuneToKnockback                         = 1 << 7,
 
         /// <summary>
         /// Used in floating and water checks
@@ -93,7 +97,17 @@ public class StateFlagMask
         /// <summary>
         /// Interaction toggled active.
         /// </summary>
-        CanBeInteractedWith                         = 1 << 30
+        CanBeInteractedWith                         = 1 << 30,
+
+        IsSwimUnderwaterState                       = IsUnderwaterSwimming,
+        IsScrewThisState                            = IsScrewThis,
+        IsDeadState                                 = IsDead,
+        IsNettingState                              = Is2DNetting,
+        IsSwingingRopeState                         = Is2DSwingingRopeState,
+        IsZipwireState                              = Is2DZipwire,
+        IsZipwireKnockbackState                     = Is2DZipwireKnockback,
+        IsSlipSlopeState                            = Is2DSlipSlope,
+        IsGrappleCannonState                        = IsGrappleCannon
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using Rewired;
 using System;
+using UnityEngine;
 
 [Serializable]
 public abstract class PlayerStateJumpOnCommon

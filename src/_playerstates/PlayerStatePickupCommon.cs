@@ -29,7 +29,7 @@ public abstract class PlayerStatePickupCommon
 
         if (mPlayerLogic.MyPlayerTongue.IsTonguePickupActive())
         {
-            mPlayerLogic.MyPlayerTongue.UpdateTonguePickup();
+            mPlayerLogic.MyPlayerTongue.UpdateTonguePickup(true);
         }
     }
 

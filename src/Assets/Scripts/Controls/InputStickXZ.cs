@@ -221,7 +221,7 @@ public class InputStickXZ
         {
             float angle = Mathf.Atan2(direction.y, direction.x);
             int index = Mathf.RoundToInt(8.0f * angle / (2.0f * Mathf.PI) + 8.0f) % 8;
-            clamped = direction.Project(L3DClamp8WayDirectionalSettings.Directions[index]);
+            clamped = Vector3.Project(direction, L3DClamp8WayDirectionalSettings.Directions[index]);
         }
         return clamped;
     }

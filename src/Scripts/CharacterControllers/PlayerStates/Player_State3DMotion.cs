@@ -296,7 +296,7 @@ public DevBool IsLoggingAnimationSpeedChoice;
 		//Just wait
 		case SubStates.DefaultMotion:
 			//Wait for the player to change direction enough to do a flip 180
-			if (PlayerStateHelper.Flip180Check(this) )
+			if (PlayerStateHelper.Flip180Check(this, false) )
 			{
 				SetSubState(SubStates.Flip180InertiaWhilstRotatingToTargetYaw);
 			}

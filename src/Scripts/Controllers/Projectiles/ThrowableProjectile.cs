@@ -39,7 +39,7 @@ public class ThrowableProjectile : Projectile
 	{
 		base.Awake();	
 
-		mObjectEventDispatcher = GetComponentWithAssert<ObjectEventDispatcher>();
+		mObjectEventDispatcher = this.GetComponentWithAssert<ObjectEventDispatcher>();
 		mObjectEventDispatcher.Subscribe<AttackSuccessfulEvent>(OnAttackSuccessful);
 	}
 

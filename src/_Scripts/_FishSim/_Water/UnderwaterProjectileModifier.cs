@@ -57,7 +57,7 @@ public class UnderwaterProjectileModifier : MonoBehaviour, IResettable
 
     private void Awake()
     {
-        mProjectile = GetComponentInParentWithAssert<Projectile>();
+        mProjectile = this.GetComponentInParentWithAssert<Projectile>();
         mDestroyOnHit = GetComponentInParent<DestroyOnHit>();
         mDestroySelfAttacker = GetComponentInParent<DestroySelfAttacker>();
         mDestroySelfAttackable = GetComponentInParent<DestroySelfAttackable>();
@@ -65,7 +65,7 @@ public class UnderwaterProjectileModifier : MonoBehaviour, IResettable
 
         if(!ObjEventDispatcher)
         {
-            ObjEventDispatcher = GetComponentWithAssert<ObjectEventDispatcher>();
+            ObjEventDispatcher = this.GetComponentWithAssert<ObjectEventDispatcher>();
         }
     }
 

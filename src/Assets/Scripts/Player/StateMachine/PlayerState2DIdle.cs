@@ -70,7 +70,7 @@ public class PlayerState2DIdle : PlayerState
     {
         if (IsSubStateLoggingEnabled)
         {
-            NLog.Debug("Sub-state change: {0} -> {1}", mSubState, newState);
+            Debug.LogFormat("Sub-state change: {0} -> {1}", mSubState, newState);
         }
 
         switch (mSubState)

@@ -157,11 +157,11 @@ public class PlayerSwingingRope
 
         if (weight > 0f)
         {
-            mPlayerAnimatorLayerOverride.RequestSetSubStateAndWeight(isActive: true, ProximityGrabPoseBlendingSubStateIndex, weight);
+            mPlayerAnimatorLayerOverride.RequestSetSubStateAndWeight(isRequestingActive: true, ProximityGrabPoseBlendingSubStateIndex, weight);
         }
         else
         {
-            mPlayerAnimatorLayerOverride.RequestSetSubStateAndWeight(isActive: false, ProximityGrabPoseBlendingSubStateIndex, 0f);
+            mPlayerAnimatorLayerOverride.RequestSetSubStateAndWeight(isRequestingActive: false, ProximityGrabPoseBlendingSubStateIndex, 0f);
         }
     }
 
@@ -284,7 +284,7 @@ public class PlayerSwingingRope
                 closestRope.SetGrabbedStatus(true);
                 closestRope.PlayShimmerAnim(mCalculateLengthAlongRopeResults.Closest.SegmentIndex);
 
-                mPlayerAnimatorLayerOverride.RequestSetSubStateAndWeight(isActive: false, ProximityGrabPoseBlendingSubStateIndex, 0f);
+                mPlayerAnimatorLayerOverride.RequestSetSubStateAndWeight(isRequestingActive: false, ProximityGrabPoseBlendingSubStateIndex, 0f);
                 break;
 
             default:

@@ -160,9 +160,8 @@ public class PlayerState2DMotionSkidTurn : PlayerState
                 {
                     if (IsLoggingPlayerIdleOrMotionStateChangeReason)
                     {
-                        logger.LogWarning(
-                                $"2DMotionSkidTurn[{frame.CurrentFrameNumber}]: No x input, idle zone = {wantedMotionZone}. Set Idle.",
-                                logger.LoggingLevelVerbose);
+                        Debug.LogWarning(
+                                $"2DMotionSkidTurn[{Time.frameCount}]: No x input, idle zone = {wantedMotionZone}. Set Idle.");
                     }
 
                     stateLogic.SetState(states.State2DIdle);
@@ -178,9 +177,8 @@ public class PlayerState2DMotionSkidTurn : PlayerState
                 {
                     if (IsLoggingPlayerIdleOrMotionStateChangeReason)
                     {
-                        logger.LogWarning(
-                                $"2DMotionSkidTurn[{frame.CurrentFrameNumber}]: We're pulling against the skid direction, and the player has finished travelling in that direction. Set motion.",
-                                logger.LoggingLevelVerbose);
+                        Debug.LogWarning(
+                                $"2DMotionSkidTurn[{Time.frameCount}]: We're pulling against the skid direction, and the player has finished travelling in that direction. Set motion.");
                     }
 
                     // We've stopped in the skidded direction - now set to the opposite direction.

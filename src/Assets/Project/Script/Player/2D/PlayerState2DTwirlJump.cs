@@ -50,9 +50,7 @@ public class PlayerState2DTwirlJump : PlayerState
     {
         mFallUpdateFlags = PlayerStateFallCommon.UpdateFlags.GetFlags(
             PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D,
-            PlayerStateFallCommon.UpdateFlags.Flags.SetAir2DHeightAboveWall |
-            PlayerStateFallCommon.UpdateFlags.Flags.Grounded2DAnimMotionRope |
-            PlayerStateFallCommon.UpdateFlags.Flags.ApplyCollectableEntryVelocityXZ);
+            PlayerStateFallCommon.UpdateFlags.Flags.NONE);
         
         mCurrentJumpCount = 0;
         mPlayerAnimationEventHandler = logic.MyPlayerXFModels.GetPlayerAnimationEventHandlerCurrent();

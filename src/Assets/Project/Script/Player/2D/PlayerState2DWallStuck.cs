@@ -229,6 +229,6 @@ public class PlayerState2DWallStuck : PlayerState
     public void GetState2DJumpEnterJumpStats(ref PlayerJumpStatsSets.PlayerJumpStats outStats)
     {
         PlayerJumpStatsSets.PlayerJumpStats srcJumpStats = logic.JumpStatSets.L2DJumpFromWallStuck;
-        logic.States.State2DJump.CalculateDynamicJumpStats(srcJumpStats, ref outStats);
+        logic.States.State2DJump.CalculateDynamicJumpStats(srcJumpStats, ref outStats, 0f);
     }
 }

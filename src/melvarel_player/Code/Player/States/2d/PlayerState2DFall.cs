@@ -26,7 +26,7 @@ public class PlayerState2DFall : PlayerState
 	public override void StateEnter( CharState fromState )
 	{
 		states.Common.Common2DMain.StateEnterCheck( fromState, this );
-		states.Common.Common2DJumpOn.StateEnterCheck( fromState, this, isEnteringFromJump: false );
+		states.Common.Common2DJumpOn.StateEnterCheck( fromState, this, false );
 		states.Common.CommonFall.StateEnterCheck( this );
 
 		mFallUpdateFlagsCurrent			= mFallUpdateFlagsDefault;

@@ -29,7 +29,7 @@ public class PlayerState2DFlapFall : PlayerState
 
 	public override void StateStart()
 	{
-		mFallUpdateFlags = PlayerStateFallCommon.UpdateFlags.GetFlags( PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D, PlayerStateFallCommon.UpdateFlags.Flags.ENTER_CEILING_SLIDE | PlayerStateFallCommon.UpdateFlags.Flags.ENTER_FREEFALL | PlayerStateFallCommon.UpdateFlags.Flags.WALL_JUMP | PlayerStateFallCommon.UpdateFlags.Flags.ENTER_GLIDE_DIVE );
+		mFallUpdateFlags = PlayerStateFallCommon.UpdateFlags.GetFlags( PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D, PlayerStateFallCommon.UpdateFlags.Flags.ENTER_FREEFALL );
 		mCurrentFlapCount = 0;
 
 		logic.MyObjectEventDispatcher.Subscribe<EnterAirEvent>( OnEnterAirEvent );
@@ -43,7 +43,7 @@ public class PlayerState2DFlapFall : PlayerState
 	public override void StateEnter( CharState fromState )
 	{
 		states.Common.Common2DMain.StateEnterCheck( fromState, this );
-		states.Common.Common2DJumpOn.StateEnterCheck( fromState, this, isEnteringFromJump: false );
+		states.Common.Common2DJumpOn.StateEnterCheck( fromState, this, false );
 		states.Common.CommonFall.StateEnterCheck( this );
 		logic.GravitySets.Push( logic.GravitySets.Gravity2DFlapFloat );
 
