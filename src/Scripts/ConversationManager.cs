@@ -57,6 +57,12 @@ public class ConversationManager : DestroyableMonoBehaviourSingleton<Conversatio
             TimelineChange, // Change the timeline data
             TimelineIdle, // Wait for timeline start/stop event
         }
+
+        public enum DialogOption
+        {
+            Accept,
+            Decline,
+        }
         public Progression m_lineProgression = Progression.Automatic;
         public Priority m_priority = Priority.Conversation; // can override existing conversation priorities to display important information
         

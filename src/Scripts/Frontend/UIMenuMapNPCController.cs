@@ -8,7 +8,7 @@ public class UIMenuMapNPCController : UIMenuMapItemController, ISelectHandler, I
 
 	public bool HasInteracted()
 	{
-		if (NPCInfo.NPCInteractionStat == GameStatID.NONE)
+		if (NPCInfo.NPCInteractionStat == EGameStats.NONE)
 		{
 			return true;
 		}

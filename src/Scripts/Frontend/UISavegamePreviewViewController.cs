@@ -27,7 +27,7 @@ public class UISavegamePreviewViewController : UIViewController
 			CoinCount.Text = $"{savegamePreview.totalCoinsCollected:000}/{collectiblesTotals.TrowzaTokenMaximum}";
 			BeeguardCount.Text = $"{savegamePreview.beeGuardsRescued:00}/{collectiblesTotals.BeeGuardMaximum}";
 			TonicCount.Text = $"{savegamePreview.tonicsUnlocked:00}/{savegamePreview.tonicMaximum}";
-			mPreviewContentToggle.TurnObjectOn(status: true);
+			mPreviewContentToggle.TurnObjectOn(true);
 		}
 		else
 		{
@@ -35,7 +35,7 @@ public class UISavegamePreviewViewController : UIViewController
 			CoinCount.Text = string.Empty;
 			BeeguardCount.Text = string.Empty;
 			TonicCount.Text = string.Empty;
-			mPreviewContentToggle.TurnObjectOn(status: false);
+			mPreviewContentToggle.TurnObjectOn(false);
 		}
 	}
 }

@@ -439,7 +439,7 @@ public class TonicManager : DestroyableMonoBehaviourSingleton<TonicManager>
     private void OnLevelEndSequenceStarted(LevelEndSequenceStartedEvent ev)
     {
         WorldInfo worldInfo = DestroyableMonoBehaviourSingleton<WorldInfo>.instance;
-        if (worldInfo.IsScene2D && worldInfo.worldData.challengeType == Enum_Common.CHALLENGE_TYPE.NONE)
+        if (worldInfo.IsScene2D && worldInfo.worldData.challengeType == WorldData.ChallengeType.None)
         {
             CheckTonicSlotAchievements();
         }

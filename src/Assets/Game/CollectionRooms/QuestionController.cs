@@ -1,4 +1,5 @@
 using UnityEngine;
+using static ConversationManager;
 using UnityEngine.Assertions;
 using Rewired; using NodeCanvas.Framework;
 

@@ -1,5 +1,6 @@
 public enum EGameStats
 {
+	NONE,
 	MetVendi,
 	FoundMapClue,
 	UnlockedFourthSlot,

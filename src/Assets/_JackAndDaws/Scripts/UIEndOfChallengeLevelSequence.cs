@@ -86,7 +86,7 @@ public class UIEndOfChallengeLevelSequence : UIViewController
 
         while (isWaitingForInput)
         {
-            if (player.GetButtonDown((int)RewiredConsts.Action.GenericPrimary))
+            if (player.GetButtonDown((int)RewiredConsts.Action.MenuSubmit))
             {
                 isWaitingForInput = false;
                 ReturnToHub();
@@ -118,7 +118,7 @@ public class UIEndOfChallengeLevelSequence : UIViewController
 
         while (isWaitingForInput)
         {
-            if (player.GetButtonDown((int)RewiredConsts.Action.GenericPrimary))
+            if (player.GetButtonDown((int)RewiredConsts.Action.MenuSubmit))
             {
                 isWaitingForInput = false;
 
@@ -134,7 +134,7 @@ public class UIEndOfChallengeLevelSequence : UIViewController
                 }
             }
             // The player never gets this option in boss levels. They must go back to the start and try again.
-            else if (!isBossLevel && player.GetButtonDown((int)RewiredConsts.Action.GenericSecondary))
+            else if (!isBossLevel && player.GetButtonDown((int)RewiredConsts.Action.MenuCancel))
             {
                 isWaitingForInput = false;
 

@@ -194,7 +194,7 @@ public class PushOutVolume : MonoBehaviour
             force = normForceDir * finalForce;
             if (IsDrawPushOutCylinderEnabled == true)
             {
-                DebugUtils.DrawLine(position, position + force, Color.blue);
+                Debug.DrawLine(position, position + force, Color.blue);
             }
         }
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
-using ConversationManager;
+using static ConversationManager;
 
 [Name("Hide Conversation"), Category("Scriptos/Hide Conversation")]
 public class HideConversation : ActionTask
@@ -22,7 +22,7 @@ public class HideConversation : ActionTask
     protected override void OnExecute()
     {
         base.OnExecute();
-        ConversationManager.ConversationManager manager = DestroyableMonoBehaviourSingleton<ConversationManager.ConversationManager>.instance;
+        ConversationManager manager = DestroyableMonoBehaviourSingleton<ConversationManager>.instance;
         TextData data = Data.value;
         if(data != null)
         {

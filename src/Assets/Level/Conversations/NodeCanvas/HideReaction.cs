@@ -32,7 +32,7 @@ public class HideReaction : ActionTask
 		ActorControllerManager actorManager = agent.GetComponent<ActorControllerManager>();
         if (actorManager != null)
         {
-			ConversationManager.ConversationManager manager = DestroyableMonoBehaviourSingleton<ConversationManager.ConversationManager>.instance;
+			ConversationManager manager = DestroyableMonoBehaviourSingleton<ConversationManager>.instance;
 			manager.HideReaction(actor, actorManager);
 		}
 

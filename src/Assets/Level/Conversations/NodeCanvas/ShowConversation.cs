@@ -2,7 +2,7 @@ using System.Collections;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
-using ConversationManager;
+using static ConversationManager;
 
 [Name("Show Conversation"), Category("Scriptos/Show Conversation")]
 public class ShowConversation : ActionTask
@@ -36,16 +36,16 @@ public class ShowConversation : ActionTask
     {
         base.OnExecute();
         TextData data = Data.value;
-        ConversationManager.ConversationManager manager = DestroyableMonoBehaviourSingleton<ConversationManager.ConversationManager>.instance;
+        ConversationManager manager = DestroyableMonoBehaviourSingleton<ConversationManager>.instance;
         if(UseRectTransform.value != null)
         {
             GameObject container = GameObject.Find(UseRectTransform.value);
             RectTransform rectTransform = container.transform as RectTransform;
-            conversationProgress = manager.StartConversation(data, mActorControllerManager, ProgressLinesAutomatically.value ? ConversationManager.Conversation.Progression.Automatic : ConversationManager.Conversation.Progression.Manual, priority.value, KeepDialogVisible.value, rectTransform);
+            conversationProgress = manager.StartConversation(data, mActorControllerManager, ProgressLinesAutomatically.value ? ConversationManager.Conversation.Progression.Automatic : ConversationManager.Conversation.Progression.Button, priority.value, KeepDialogVisible.value, rectTransform);
         }
         else
         {
-            conversationProgress = manager.StartConversation(data, mActorControllerManager, ProgressLinesAutomatically.value ? ConversationManager.Conversation.Progression.Automatic : ConversationManager.Conversation.Progression.Manual, priority.value, KeepDialogVisible.value, (RectTransform)null);
+            conversationProgress = manager.StartConversation(data, mActorControllerManager, ProgressLinesAutomatically.value ? ConversationManager.Conversation.Progression.Automatic : ConversationManager.Conversation.Progression.Button, priority.value, KeepDialogVisible.value, (RectTransform)null);
         }
         StartCoroutine(WrapCoroutine(conversationProgress));
     }

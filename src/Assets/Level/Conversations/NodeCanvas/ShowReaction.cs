@@ -37,7 +37,7 @@ public class ShowReaction : ActionTask
         if (actorManager != null)
         {
 
-			ConversationManager.ConversationManager manager = DestroyableMonoBehaviourSingleton<ConversationManager.ConversationManager>.instance;
+			ConversationManager manager = DestroyableMonoBehaviourSingleton<ConversationManager>.instance;
 			if (string.IsNullOrEmpty(reaction))
 			{
 				manager.HideReaction(actor, actorManager);

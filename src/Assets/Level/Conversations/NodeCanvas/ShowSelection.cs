@@ -2,7 +2,7 @@ using System.Collections;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using UnityEngine;
-using ConversationManager;
+using static ConversationManager;
 
 [Name("Show Selection"), Category("Scriptos/Show Selection")]
 public class ShowSelection : ActionTask
@@ -32,7 +32,7 @@ public class ShowSelection : ActionTask
     protected override void OnExecute()
     {
         base.OnExecute();
-        ConversationManager.ConversationManager manager = DestroyableMonoBehaviourSingleton<ConversationManager.ConversationManager>.instance;
+        ConversationManager manager = DestroyableMonoBehaviourSingleton<ConversationManager>.instance;
         conversationProgress = manager.StartConversation(Data.value, mSpeechAnchorManager, ConversationManager.Conversation.Progression.Selection, ConversationManager.Conversation.Priority.Conversation, false, null);
         StartCoroutine(WrapCoroutine(conversationProgress));
     }

@@ -41,7 +41,7 @@ public class ShowRandomConversation : ActionTask
         base.OnExecute();
         int randomIndex = mRandomHelper.SelectIndex(0, Data.Count, ExcludeLastChoice.value);
         TextData data = Data[randomIndex];
-        conversationProgress = DestroyableMonoBehaviourSingleton<ConversationManager.ConversationManager>.instance.StartConversation(data, mSpeechAnchorManager, ProgressLinesAutomatically.value ? ConversationManager.Conversation.Progression.Automatic : ConversationManager.Conversation.Progression.Manual, priority.value, KeepDialogVisible.value, null);
+        conversationProgress = DestroyableMonoBehaviourSingleton<ConversationManager>.instance.StartConversation(data, mSpeechAnchorManager, ProgressLinesAutomatically.value ? ConversationManager.Conversation.Progression.Automatic : ConversationManager.Conversation.Progression.Button, priority.value, KeepDialogVisible.value, null);
         StartCoroutine(WrapCoroutine(conversationProgress));
     }
 

@@ -86,7 +86,7 @@ public class BeeRescuedHandler : DestroyableMonoBehaviourSingleton<BeeRescuedHan
         SystemManager.instance.EnableAllInputMaps(false);
         PauseMenuControllerBase.DisablePause();
         //Update Tent Array FSM so new Bee Tent activates
-        mBeeTentsFSM.StopBehaviour(stopPlayingGraph: true);
+        mBeeTentsFSM.StopBehaviour(true);
         mBeeTentsFSM.StartBehaviour();
 
         EventDispatcher<FadeInEnd>.Subscribe(OnFadeInComplete);
@@ -98,7 +98,7 @@ public class BeeRescuedHandler : DestroyableMonoBehaviourSingleton<BeeRescuedHan
 
         //Spawn Bee cutscene graphics
         Vector3 beeWorldPosition = DestroyableMonoBehaviourSingleton<PlayerManager>.instance.GetPlayer().transform.position;
-        DestroyableMonoBehaviourSingleton<GameObjectPooler>.instance.GetPooledGameObject(BeeRescuedPrefab, beeWorldPosition);
+        DestroyableMonoBehaviourSingleton<GameObjectPooler>.instance.GetPooledGameObject(BeeRescuedPrefab, null, beeWorldPosition);
 
         yield return Yielders.Seconds(WaitForBeeAnimSeconds);
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static ConversationManager;
 
 public class QuestionController : MonoBehaviour
 {

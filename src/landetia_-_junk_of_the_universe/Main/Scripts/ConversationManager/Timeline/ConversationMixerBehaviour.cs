@@ -49,7 +49,7 @@ public class ConversationMixerBehaviour : PlayableBehaviour
                 {
                     conversation = DestroyableMonoBehaviourSingleton<ConversationManager>.instance.StartConversation(null, trackBinding,
                         ConversationManager.Conversation.Progression.Timeline,
-                        ConversationManager.Conversation.Priority.Cutscene);
+                        ConversationManager.Conversation.Priority.Cutscene, false);
                 }
 
                 conversation.ChangeText(bestData, bestTextIndex);

@@ -1,0 +1,9 @@
+public class ConversationOptionPicked : EventParams
+{
+    public ConversationManager.Conversation.DialogOption mOption;
+
+    public ConversationOptionPicked(ConversationManager.Conversation.DialogOption option)
+    {
+        mOption = option;
+    }
+}
