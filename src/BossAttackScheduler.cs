@@ -1,4 +1,3 @@
-using UI.Dialogue;
 using UnityEngine;
 
 public class BossAttackScheduler : EnemyExtension<BossController>, IResettable
@@ -15,7 +14,7 @@ public class BossAttackScheduler : EnemyExtension<BossController>, IResettable
     {
         base.Awake();
         
-        mPatternFSMOwner = GetComponentInParentWithAssert<NodeCanvas.StateMachines.FSMOwner>();
+        mPatternFSMOwner = this.GetComponentInParentWithAssert<NodeCanvas.StateMachines.FSMOwner>();
     }
 
     public void DoReset()

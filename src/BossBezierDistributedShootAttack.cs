@@ -31,8 +31,8 @@ public class BossBezierDistributedShootAttack : EnemyAttackModule<BossController
     {
         base.Awake();
         
-        mBezierDistributedItemEnabler = GetComponentWithAssert<BezierDistributedItemEnabler>();
-        mBezierDistributor = GetComponentWithAssert<BezierDistributor>();
+        mBezierDistributedItemEnabler = this.GetComponentWithAssert<BezierDistributedItemEnabler>();
+        mBezierDistributor = this.GetComponentWithAssert<BezierDistributor>();
 
         mBezierDistributedItemEnabler.enabled = false;
         mBezierDistributedItemEnabler.OnDistributedItemActiveToggled += OnDistributedItemActiveToggled;

@@ -1,4 +1,3 @@
-using UI.Dialogue;
 using UnityEngine;
 
 public class BossChargeAttack : BossAttack, IResettable
@@ -116,7 +115,7 @@ public class BossChargeAttack : BossAttack, IResettable
     {
         if (EnemyController.PathFollowerAgent.PathFollower.IsRunning)
         {
-            float t = EnemyController.PathFollowerAgent.Direction == PathFollower.EMovementDirection.Forward ? 1.0f : 0.0f;
+            float t = EnemyController.PathFollowerAgent.Direction == PathFollower.DirectionType.Forward ? 1.0f : 0.0f;
             Vector3 point       = EnemyController.PathFollowerAgent.Params.Path.GetPoint(t);
             float sqrDistance   = (point - EnemyController.PathFollowerAgent.transform.position).sqrMagnitude;
             

@@ -41,7 +41,7 @@ public class TimedCallbackManager : MonoBehaviourSingleton<TimedCallbackManager>
     // Public
     public TimedCallbackManager() { }
 
-    public TimedCallbackData AddUpdateAction(System.Action action, float time, bool unscaledTime)
+    public TimedCallbackData AddUpdateAction(System.Action action, float time = 0.0f, bool unscaledTime = false)
     {
         // Grab a new callback data and set its params
         TimedCallbackData data = mTimedCallbackDataPool.GetFromPool();

@@ -16,7 +16,7 @@ public class PlayerManager : DestroyableMonoBehaviourSingleton<PlayerManager>
 		mPlayers.Remove(player);
 	}
 
-	public PlayerLogic GetPlayer(int playerId)
+	public PlayerLogic GetPlayer(int playerId = 0)
 	{
 		if (mPlayers.Count > 0) {
 			return mPlayers[playerId];

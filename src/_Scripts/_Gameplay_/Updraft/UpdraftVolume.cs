@@ -37,7 +37,7 @@ public class UpdraftVolume : MonoBehaviour
 
 	private void Awake()
 	{
-		mCollider = GetComponentWithAssert<BoxCollider>();	
+		mCollider = this.GetComponentWithAssert<BoxCollider>();	
 		mInterpolator = TweenInterpolator.CreateInterpolator(InterpolatorType);
 		mOnDisableNotifierCallback = OnUserDisabled;
 		//NB: Keep disabled until we are enabled by a mover

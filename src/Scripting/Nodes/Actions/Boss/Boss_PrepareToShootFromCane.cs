@@ -41,7 +41,7 @@ namespace NodeCanvas.Tasks.Actions
 			protected override void OnUpdate()
 			{
 				base.OnUpdate();
-				if (mCurrentDelay.CountdownToZero())
+				if (MoveMath.CountdownToZero(ref mCurrentDelay))
 				{
 						EndAction();
 				}

@@ -9,7 +9,7 @@ public class GhostChaserController : ChaserController
     protected override void Awake()
     {
         base.Awake();
-        mObjectFade = GetComponentWithAssert<ObjectFade>();
+        mObjectFade = this.GetComponentWithAssert<ObjectFade>();
     }
 
     protected override void OnEnable()

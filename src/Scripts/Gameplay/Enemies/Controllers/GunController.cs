@@ -64,8 +64,8 @@ public class GunController : EnemyController, ICustomizableComponent
         base.Awake();
 
         mOnPlayerDisabled = new System.Action<OnDisableNotifier>(OnPlayerDisabled);
-        mPlayerInSightTracker = GetComponentWithAssert<TargetInSightTracker>();
-        mDynamicMaterial = GetComponentWithAssert<DynamicMaterial>();
+        mPlayerInSightTracker = this.GetComponentWithAssert<TargetInSightTracker>();
+        mDynamicMaterial = this.GetComponentWithAssert<DynamicMaterial>();
         mBarrelUnlockDelayTimer.TimeLimit = BarrelUnlockDelaySeconds;
         mBarrelUnlockDelayTimer.StopTimer();
     }

@@ -10,7 +10,7 @@ public class JetpackController : MobileEnemyController
     protected override void Awake()
     {
         base.Awake();
-        mLeaning = GetComponentWithAssert<EnemyLeaning>();
+        mLeaning = this.GetComponentWithAssert<EnemyLeaning>();
     }
 
     void Update()

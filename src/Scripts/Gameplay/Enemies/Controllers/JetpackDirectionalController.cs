@@ -19,8 +19,8 @@ public class JetpackDirectionalController : EnemyController, ICustomizableCompon
     protected override void Awake()
     {
         base.Awake();
-        mRigidbodyMover = GetComponentWithAssert<RigidbodyMover>();
-        mLeaning = GetComponentWithAssert<EnemyLeaning>();
+        mRigidbodyMover = this.GetComponentWithAssert<RigidbodyMover>();
+        mLeaning = this.GetComponentWithAssert<EnemyLeaning>();
     }
 
     protected override void OnEnable()

@@ -69,12 +69,12 @@ public class FloorDetection : MonoBehaviour
             return false;
         }
 
-        return raycastHit.collider.gameObject.layer.IsInLayerMask(mask);
+        return Layers.IsInLayerMask(raycastHit.collider.gameObject.layer, mask);
     }
 
     private bool HasHitEdge(RaycastHit raycastHit)
     {
-        if (!raycastHit.collider || raycastHit.collider.gameObject.layer.IsInLayerMask(HazardCheckLayerMask))
+        if (!raycastHit.collider || Layers.IsInLayerMask(raycastHit.collider.gameObject.layer, HazardCheckLayerMask))
         {
             return false;
         }

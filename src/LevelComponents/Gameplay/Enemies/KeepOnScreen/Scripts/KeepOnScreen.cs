@@ -14,7 +14,7 @@ public class KeepOnScreen : MonoBehaviour, IResettable
 
     void Awake()
     {
-        mRigidbodyMover = GetComponentWithAssert<RigidbodyMover>();
+        mRigidbodyMover = this.GetComponentWithAssert<RigidbodyMover>();
     }
 
     public void FixedUpdate()

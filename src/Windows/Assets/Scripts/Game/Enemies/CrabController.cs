@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class CrabController : MobileEnemyController, ICustomizableComponent
+public partial class CrabController : MobileEnemyController, ICustomizableComponent
 {
 	static readonly int sSpeedHash = Animator.StringToHash("Speed");
 

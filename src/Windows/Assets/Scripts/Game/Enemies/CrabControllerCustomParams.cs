@@ -1,0 +1,9 @@
+using System;
+
+public partial class CrabController
+{
+    [Serializable]
+    public struct CustomParams
+    {
+    }
+}
