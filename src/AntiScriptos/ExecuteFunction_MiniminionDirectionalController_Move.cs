@@ -11,7 +11,7 @@ public class ExecuteFunction_MiniminionDirectionalController_Move : ActionTask<M
 	protected override void OnExecute()
 	{
 		base.OnExecute();
-		if (agent.State == MiniminionDirectionalController.E_State.Idle)
+		if (agent.State == MiniminionDirectionalController.MovementStateEnum.Stopped)
 		{
 			agent.Move();
 		}

@@ -38,6 +38,12 @@ public class BezierSpline : MonoBehaviour
         mArcLengthsDirty = true;
     }
 
+    public void SetControlPointX(int index, float x)
+    {
+        mPoints[index].x = x;
+        mArcLengthsDirty = true;
+    }
+
     public void SetControlPointY(int index, float y)
     {
         mPoints[index].y = y;

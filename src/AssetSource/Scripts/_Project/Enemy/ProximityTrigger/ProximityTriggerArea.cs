@@ -19,7 +19,7 @@ public class ProximityTriggerArea : TriggerArea
         if (PlayerIsInTriggerCollider)
             return false;
 
-        Player player = PlayerManager.instance.GetPlayer();
+        PlayerLogic player = PlayerManager.instance.GetPlayer();
         return transform.position.SquareDistance(player.transform.position) > mDeactivationDistance*mDeactivationDistance;
     }
 

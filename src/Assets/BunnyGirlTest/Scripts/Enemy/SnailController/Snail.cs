@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-[RequireComponent(typeof(SnailTracker), typeof(SnailSurfaceWalk), typeof(SnailFalling), typeof(RigidbodyMover))]
+[RequireComponent(typeof(SnailTracker), typeof(SnailSurfaceWalk), typeof(SnailFalling))][RequireComponent(typeof(RigidbodyMover))]
 public class SnailController : EnemyController, ICustomizableComponent
 {
     [Serializable]
