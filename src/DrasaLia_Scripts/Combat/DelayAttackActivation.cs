@@ -18,7 +18,7 @@ public class DelayAttackActivation : MonoBehaviour
             return;
 
         mAttacker.StopAttack(Type);
-        this.Invoke(ReenableAttack, Delay);
+        this.Invoke(nameof(ReenableAttack), Delay);
     }
 
     private void ReenableAttack()

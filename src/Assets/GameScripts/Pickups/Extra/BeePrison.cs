@@ -62,7 +62,7 @@ public class BeePrison : MonoBehaviour, IResettable
 
     public void UpdateLock(int identifier)
     {
-        Gems[identifier].TurnObjectOn(adjustActive: true);
+        Gems[identifier].TurnObjectOn(true);
 
         LockCounter -= 1;
         if (LockCounter == 0)

@@ -40,7 +40,7 @@ public class ButterflyPickup : BasePickup
         // update currencies ui
         if (DestroyableMonoBehaviourSingleton<HudController>.exists)
         {
-            DestroyableMonoBehaviourSingleton<HudController>.instance.UpdateButterflyCounter(spawn: true);
+            DestroyableMonoBehaviourSingleton<HudController>.instance.UpdateButterflyCounter(true);
         }
     }
 }

@@ -11,7 +11,7 @@ public class TonicGooglyEyeSpawner : MonoBehaviour
 
 	private void Awake()
 	{
-		this.mPoolableGameObjectTracker = base.GetComponentWithAssert<TonicPoolableGameObjectTracker>();
+		this.mPoolableGameObjectTracker = this.GetComponentWithAssert<TonicPoolableGameObjectTracker>();
 		EventDispatcher<EnemySpawnedEvent>.Subscribe(OnEnemySpawnedEvent);
 		EnemyController[] array = UnityEngine.Object.FindObjectsOfType<EnemyController>();
 		foreach (EnemyController enemyController in array)
