@@ -19,11 +19,7 @@ public class ProximityTriggerArea : TriggerArea
         if (PlayerIsInTriggerCollider)
             return false;
 
-<<<<<<< HEAD
-        PlayerLogic player = PlayerManager.instance.GetPlayer(0);
-=======
         PlayerLogic player = PlayerManager.instance.GetPlayer();
->>>>>>> fixlevel
         return transform.position.SquareDistance(player.transform.position) > mDeactivationDistance*mDeactivationDistance;
     }
 
