@@ -60,7 +60,7 @@ public class FloaterMultipoint : MonoBehaviour
             float num2 = (1f - (position.y - waterLevel) * oneOverFloatHeight) * num;
             if (num2 > 0f)
             {
-                Vector3 force = (0f - Physics.gravity) * upliftforce * (num2 - mRigidbody.velocity.y * (bounceDamp * num * Time.deltaTime));
+                Vector3 force = (-Physics.gravity) * upliftforce * (num2 - mRigidbody.velocity.y * (bounceDamp * num * Time.deltaTime));
                 mRigidbody.AddForceAtPosition(force, position);
             }
         }

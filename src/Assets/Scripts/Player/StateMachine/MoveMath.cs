@@ -130,6 +130,11 @@ public static class MoveMath
         return angle >= 360f ? 0f : angle;
     }
 
+    public static Vector3 DegClamp0To360(Vector3 angles)
+    {
+        return new Vector3(DegClamp0To360(angles.x), DegClamp0To360(angles.y), DegClamp0To360(angles.z));
+    }
+
     // Wraps an angle into [-180, 180).
     public static float DegClampMinus180To180(float angle)
     {
