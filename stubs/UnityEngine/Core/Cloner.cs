@@ -103,6 +103,33 @@ namespace UnityEngine
 			return go;
 		}
 
+		// Unity's serializer never leaves a serialized field of a serializable class, array, list or string null.
+		internal static void FillSerializedDefaults(object target, int depth = 0)
+		{
+			if (depth > 7 || IsEngineType(target.GetType()))
+				return;
+			foreach (FieldInfo f in GetFields(target.GetType()))
+			{
+				if (f.GetValue(target) != null || IsEngineType(f.DeclaringType))
+					continue;
+				Type ft = f.FieldType;
+				object value = null;
+				if (ft == typeof(string))
+					value = "";
+				else if (ft.IsArray)
+					value = Array.CreateInstance(ft.GetElementType(), 0);
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					value = Activator.CreateInstance(ft);
+				else if (!ft.IsValueType && !typeof(Object).IsAssignableFrom(ft) && !IsEngineType(ft) && IsSerializableType(ft) && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				{
+					value = Activator.CreateInstance(ft, true);
+					FillSerializedDefaults(value, depth + 1);
+				}
+				if (value != null)
+					f.SetValue(target, value);
+			}
+		}
+
 		static bool IsEngineType(Type t)
 		{
 			return t.Assembly == typeof(Object).Assembly;

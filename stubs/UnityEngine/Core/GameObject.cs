@@ -167,6 +167,7 @@ namespace UnityEngine
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
+			Cloner.FillSerializedDefaults(c);
 			c.Attach(this);
 			m_Components.Add(c);
 			Engine.OnComponentAdded(c);

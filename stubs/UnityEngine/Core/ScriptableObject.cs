@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			Cloner.FillSerializedDefaults(so);
 			so.name = "";
 			so.Enable();
 			return so;
