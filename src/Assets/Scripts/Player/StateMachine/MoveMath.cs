@@ -43,6 +43,19 @@ public static class MoveMath
         return false;
     }
 
+    // Counts down by one (a physics update or a frame) and stops at zero. True only on the call that reaches zero.
+    public static bool CountdownToZero(ref int countdown)
+    {
+        if (countdown <= 0)
+        {
+            countdown = 0;
+            return false;
+        }
+
+        countdown--;
+        return countdown == 0;
+    }
+
     public static bool UnscaledCountdownToZero(ref float countdown)
     {
         return CountdownToZero(ref countdown, Time.unscaledDeltaTime);

@@ -159,7 +159,7 @@ public class PlayerLayleeHandler : MonoBehaviour, IResettable
 
         if (OnCollectedEvent.IsValid())
         {
-            SoundEffects.PlaySoundEffect(OnCollectedEvent.ID);
+            SoundEffects.PlaySoundEffect(OnCollectedEvent.ID, false);
         }
     }
 
