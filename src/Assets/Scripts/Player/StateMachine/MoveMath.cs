@@ -130,6 +130,11 @@ public static class MoveMath
         return angle >= 360f ? 0f : angle;
     }
 
+    public static Vector3 DegClamp0To360(Vector3 eulers)
+    {
+        return new Vector3(DegClamp0To360(eulers.x), DegClamp0To360(eulers.y), DegClamp0To360(eulers.z));
+    }
+
     // Wraps an angle into [-180, 180).
     public static float DegClampMinus180To180(float angle)
     {
