@@ -623,8 +623,7 @@ namespace Game.Tests
 			Assert.Same(taken[2], pool.GetFromPool());
 		}
 
-		[Fact]
-		public void CORE_13_ViewportBoundsComeFromTheManagedCamera()
+		static CameraManager MainCamera()
 		{
 			GameObject go = new GameObject("MainCamera");
 			go.SetActive(false);
@@ -634,8 +633,208 @@ namespace Game.Tests
 			go.AddComponent<CameraShakeManager>().ShakePresets = new System.Collections.Generic.List<CameraShakeManager.CameraShakeParams>();
 			go.AddComponent<CameraScreenScale>();
 			go.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
-			go.AddComponent<CameraManager>();
+			CameraManager manager = go.AddComponent<CameraManager>();
 			go.SetActive(true);
+			return manager;
+		}
+
+		static HudTimerController TimerHud()
+		{
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			HudController controller = hud.AddComponent<HudController>();
+			GameObject timer = new GameObject("GenericTimer");
+			timer.transform.SetParent(hud.transform, false);
+			timer.AddComponent<CanvasGroup>();
+			timer.AddComponent<Animator>();
+			HudTimerController timerController = timer.AddComponent<HudTimerController>();
+			GameObject text = new GameObject("TimerText");
+			text.transform.SetParent(timer.transform, false);
+			text.AddComponent<TMPro.TextMeshProUGUI>();
+			timerController.TimerText = text.AddComponent<UITextController>();
+			controller.timerController = timerController;
+			hud.SetActive(true);
+			return timerController;
+		}
+
+		[Fact]
+		public void CORE_05_TimerControllerShowsItsHudAndDingsWhenItExpires()
+		{
+			MainCamera();
+			HudTimerController hud = TimerHud();
+			GameObject race = new GameObject("RaceTimer");
+			race.SetActive(false);
+			ObjectEventDispatcher dispatcher = race.AddComponent<ObjectEventDispatcher>();
+			TimerController timer = race.AddComponent<TimerController>();
+			timer.TimeLimit = 2f;
+			timer.ShowTimerHUD = true;
+			timer.PlayTimerLoop = new SerialisedWwiseID { Name = "Play_Timer_Loop" };
+			timer.StopTimerLoop = new SerialisedWwiseID { Name = "Stop_Timer_Loop" };
+			timer.TimerDingSound = new SerialisedWwiseID { Name = "Play_Timer_Ding" };
+			race.SetActive(true);
+			int expiries = 0;
+			dispatcher.Subscribe<TimerControllerTimerExpiredEvent>(e => expiries++);
+			Frames(2);
+			AkSoundEngine.ClearRecords();
+
+			timer.StartTimer();
+			Frames(2);
+			Animator hudAnimator = hud.GetComponent<Animator>();
+			Assert.True(hudAnimator.GetBool("show"));
+			hud.OnUIAnimEventStateShown();
+			Frames(2);
+			Assert.True(hud.IsShowing);
+			Assert.Equal("00:01", hud.GetComponentInChildren<TMPro.TMP_Text>().text);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Timer_Loop"));
+
+			Seconds(2.1f);
+			Assert.Equal(1, expiries);
+			Assert.False(timer.enabled);
+			Assert.False(hud.IsShowing);
+			Assert.True(hudAnimator.GetBool("hide"));
+			Assert.Single(AkSoundEngine.GetPostedEvents("Stop_Timer_Loop"));
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Timer_Ding"));
+			Seconds(1f);
+			Assert.Equal(1, expiries);
+		}
+
+		[Fact]
+		public void CORE_05_WaitTaskFinishesWhenItsTimerControllerExpires()
+		{
+			GameObject agent = new GameObject("Challenge");
+			agent.SetActive(false);
+			agent.AddComponent<Blackboard>();
+			agent.AddComponent<ObjectEventDispatcher>();
+			TimerController timer = agent.AddComponent<TimerController>();
+			timer.TimeLimit = 1f;
+			FSMOwner owner = agent.AddComponent<FSMOwner>();
+			owner.behaviour = ScriptableObject.CreateInstance<FSM>();
+			ActionState running = owner.behaviour.AddActionState("Running");
+			running.AddAction(new WaitForTimerControllerTimerExpiredEvent { EventDispatcher = EventDispatcherType.Object });
+			ActionState failed = owner.behaviour.AddActionState("Failed");
+			failed.repeatStateActions = true;
+			running.AddTransition(failed);
+			agent.SetActive(true);
+
+			Frames(2);
+			timer.StartTimer();
+			Seconds(0.5f);
+			EventDispatcher<TimerControllerTimerExpiredEvent>.Dispatch();
+			Frames(2);
+			Assert.Equal("Running", owner.currentRootStateName);
+
+			Seconds(0.6f);
+			Assert.Equal("Failed", owner.currentRootStateName);
+			owner.StopBehaviour();
+		}
+
+		static GameObject Block(string name, Vector3 position, Vector3 scale)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.position = position;
+			go.transform.localScale = scale;
+			go.AddComponent<BoxCollider>();
+			return go;
+		}
+
+		[Fact]
+		public void CORE_10_SortedRayHitsGiveTheNearestGroundAndItsCachedSurface()
+		{
+			GameObject ledge = Block("Ledge", new Vector3(0f, 2f, 0f), Vector3.one);
+			ObjectSurface mud = ledge.AddComponent<ObjectSurface>();
+			Rigidbody lift = ledge.AddComponent<Rigidbody>();
+			lift.isKinematic = true;
+			GameObject floor = Block("Floor", Vector3.zero, new Vector3(10f, 1f, 10f));
+
+			RaycastHit[] hits = new RaycastHit[4];
+			int count = Physics.RaycastNonAlloc(new Ray(new Vector3(0f, 5f, 0f), Vector3.down), hits, 10f);
+			Array.Sort(hits, 0, count, new RayHitDistanceComparer());
+			Assert.Equal(2, count);
+			Assert.Same(ledge, hits[0].collider.gameObject);
+			Assert.Same(floor, hits[1].collider.gameObject);
+
+			RaycastHitResults results = new RaycastHitResults();
+			results.MadeContact(hits[0]);
+			Assert.True(results.isRaycastHit);
+			Assert.Equal(2.5f, results.distance, 3);
+			Assert.Same(mud, results.objectSurface);
+			Assert.Same(lift, results.attachedRigidbody);
+
+			results.MadeContact(hits[1]);
+			Assert.Null(results.attachedRigidbody);
+			Assert.Null(results.objectSurface);
+			ObjectSurface grass = floor.AddComponent<ObjectSurface>();
+			results.MadeContact(hits[1]);
+			Assert.Null(results.objectSurface);
+			results.DevIsCacheEnabled = false;
+			results.MadeContact(hits[1]);
+			Assert.Same(grass, results.objectSurface);
+
+			results.NoContact(10f);
+			Assert.False(results.isRaycastHit);
+			Assert.Equal(10f, results.distance);
+		}
+
+		[Fact]
+		public void CORE_10_GroundTrackerFindsGroundOnItsMaskOnly()
+		{
+			GameObject floor = Block("Floor", Vector3.zero, Vector3.one);
+			floor.layer = 8;
+			GroundTracker tracker = Add<GroundTracker>("Snail");
+			tracker.transform.position = new Vector3(0f, 1.2f, 0f);
+			tracker.GroundMask = 1 << 8;
+
+			bool found;
+			RaycastHit hit = tracker.GetSurfaceHit(Vector3.zero, Vector3.down, out found);
+			Assert.True(found);
+			Assert.Same(floor, hit.collider.gameObject);
+			Assert.Equal(0.5f, hit.point.y, 3);
+
+			tracker.GetSurfaceHit(Vector3.up, Vector3.down, out found);
+			Assert.False(found);
+			tracker.GroundMask = 1 << 9;
+			tracker.GetSurfaceHit(Vector3.zero, Vector3.down, out found);
+			Assert.False(found);
+		}
+
+		[Fact]
+		public void CORE_11_PlayerTargetTrackerGivesTheRegisteredPlayersTransform()
+		{
+			Add<PlayerManager>("PlayerManager");
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			PlayerLogic logic = player.AddComponent<PlayerLogic>();
+			PlayerManager.instance.RegisterPlayer(logic);
+
+			PlayerTargetTracker tracker = Add<PlayerTargetTracker>("SpitterTarget");
+			Frames(1);
+			Assert.Same(player.transform, tracker.GetAsTransform());
+			Assert.Same(logic, tracker.Logic);
+		}
+
+		[Fact]
+		public void CORE_15_ABTestOverridesPlayerFieldsByPropertyPath()
+		{
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			PlayerLogic logic = player.AddComponent<PlayerLogic>();
+			logic.Jump = new PlayerJump();
+			PlayerABTest abTest = player.AddComponent<PlayerABTest>();
+
+			abTest.SetPropertyModification(new PlayerABTest.PlayerSetting.SerialisedPropertyModification { PropertyPath = "PlayerScale3D", Value = "2" }, logic);
+			abTest.SetPropertyModification(new PlayerABTest.PlayerSetting.SerialisedPropertyModification { PropertyPath = "Jump.InputPreJumpToleranceTime", Value = "0.35" }, logic);
+			abTest.SetPropertyModification(new PlayerABTest.PlayerSetting.SerialisedPropertyModification { PropertyPath = "Jump.DisableUpdates", Value = "True" }, logic);
+
+			Assert.Equal(2f, logic.PlayerScale3D);
+			Assert.Equal(0.35f, logic.Jump.InputPreJumpToleranceTime);
+			Assert.True(logic.Jump.DisableUpdates);
+			Assert.Equal(1.25f, logic.PlayerScale2D);
+		}
+
+		[Fact]
+		public void CORE_13_ViewportBoundsComeFromTheManagedCamera()
+		{
+			Camera camera = MainCamera().Camera;
 
 			Bounds bounds = ViewportUtils.GetWorldViewportBounds(0f, 4f);
 			float halfHeight = 12f * Mathf.Tan(30f * Mathf.Deg2Rad);
