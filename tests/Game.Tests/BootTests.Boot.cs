@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+	public partial class BootTests : TestScene
+	{
+		[Fact]
+		public void BOOT_01_FirstLaunchGoesFullscreenThenCompletesStartup()
+		{
+			PlayerPrefs.DeleteKey(ProfileBase.PrefFirstLaunch);
+			Screen.SetResolution(1280, 720, false);
+			Add<ApplicationSettings>("ApplicationSettings");
+			Add<AsyncLoader>("AsyncLoader");
+			int completed = 0;
+			EventDispatcher<StartupCompletedEvent>.EventCallback onCompleted = ev => completed++;
+			EventDispatcher<StartupCompletedEvent>.Subscribe(onCompleted);
+			Add<Startup>("Startup");
+			Frames(1);
+			Assert.Equal(0, completed);
+			RunUntil(() => completed > 0);
+			Frames(1);
+			EventDispatcher<StartupCompletedEvent>.Unsubscribe(onCompleted);
+
+			Assert.Equal(1, completed);
+			Assert.True(Screen.fullScreen);
+			Assert.Equal(0, PlayerPrefs.GetInt(ProfileBase.PrefFirstLaunch, 1));
+			Assert.Equal(1, PlayerPrefs.GetInt(ProfileBase.PrefFullscreen, 0));
+		}
+
+		[Fact]
+		public void BOOT_03_StartupLoadsTheSplashSceneThroughTheTransitionController()
+		{
+			AddScenes((EScenes._Bounce_Frontend_Splash, "_Bounce_Frontend_Splash"), (Level, "Level_01"));
+			Add<SceneLoader>("SceneLoader");
+			GameObject holder = new GameObject("SceneTransitionController");
+			holder.SetActive(false);
+			SceneTransitionController transitions = holder.AddComponent<SceneTransitionController>();
+			transitions.LoadingSplashScene = EScenes._Bounce_Frontend_Splash;
+			transitions.MainHubScene = Hub;
+			transitions.TutorialScene = (EScenes)15;
+			transitions.CommonScene = (EScenes)16;
+			transitions.AudioBankSetupData = Banks(EScenes._Bounce_Frontend_Splash, "Frontend");
+			holder.SetActive(true);
+
+			EventDispatcher<StartupCompletedEvent>.Dispatch();
+			Assert.True(SceneLoader.instance.IsRunningTasks);
+			transitions.LoadScene(Level);
+			RunUntil(() => !SceneLoader.instance.IsRunningTasks);
+
+			Assert.Equal("_Bounce_Frontend_Splash", SceneManager.GetActiveScene().name);
+			Assert.True(SceneManager.GetSceneByName("_Bounce_Frontend_Splash").isLoaded);
+			Assert.False(SceneManager.GetSceneByName("Level_01").isLoaded);
+			Assert.True(AkSoundEngine.IsBankLoaded("Frontend"));
+		}
+
+		[Fact]
+		public void BOOT_19_LevelStartOutsideA2DLevelIsTheOverworld()
+		{
+			AnalyticsEngine engine = Add<AnalyticsEngine>("AnalyticsEngine");
+			AnalyticsHelper helper = Add<AnalyticsHelper>("AnalyticsHelper");
+			engine.SetLevelDetails(true, "Level_01", LevelState.State2, 3);
+
+			helper.LevelStartAttempt();
+			engine.GetLevelDetails(out string name, out LevelState state);
+
+			Assert.Equal("[Overworld]", name);
+			Assert.Equal(LevelState.None, state);
+		}
+	}
+}
