@@ -35,15 +35,7 @@ namespace Game.Tests
 		{
 			AddScenes((EScenes._Bounce_Frontend_Splash, "_Bounce_Frontend_Splash"), (Level, "Level_01"));
 			Add<SceneLoader>("SceneLoader");
-			GameObject holder = new GameObject("SceneTransitionController");
-			holder.SetActive(false);
-			SceneTransitionController transitions = holder.AddComponent<SceneTransitionController>();
-			transitions.LoadingSplashScene = EScenes._Bounce_Frontend_Splash;
-			transitions.MainHubScene = Hub;
-			transitions.TutorialScene = (EScenes)15;
-			transitions.CommonScene = (EScenes)16;
-			transitions.AudioBankSetupData = Banks(EScenes._Bounce_Frontend_Splash, "Frontend");
-			holder.SetActive(true);
+			SceneTransitionController transitions = AddSceneTransitionController();
 
 			EventDispatcher<StartupCompletedEvent>.Dispatch();
 			Assert.True(SceneLoader.instance.IsRunningTasks);
@@ -54,6 +46,78 @@ namespace Game.Tests
 			Assert.True(SceneManager.GetSceneByName("_Bounce_Frontend_Splash").isLoaded);
 			Assert.False(SceneManager.GetSceneByName("Level_01").isLoaded);
 			Assert.True(AkSoundEngine.IsBankLoaded("Frontend"));
+		}
+
+		[Fact]
+		public void BOOT_06_ListenersSwitchBetweenHubAnd2DLevel()
+		{
+			AddScenes((EScenes._LoadingScreen, "_LoadingScreen"), (Hub, "Hub"), (Level, "Level_01"));
+			SceneManager.sceneContentBuilder = scene =>
+			{
+				if (scene.name == "_LoadingScreen")
+					AddLoadingScreen();
+			};
+			Add<SceneLoader>("SceneLoader");
+			Add<CoroutineHelper>("CoroutineHelper");
+			Add<TimeMachine>("TimeMachine");
+			AddSaveServices().NewGame(0);
+			SceneTransitionController transitions = AddSceneTransitionController();
+			GameObject levelHud = AddListener("LevelHud", false, true);
+			GameObject hubMap = AddListener("HubMap", true, false);
+			Frames(1);
+			Assert.False(levelHud.activeSelf);
+			Assert.True(hubMap.activeSelf);
+
+			int started = 0;
+			EventDispatcher<StartLevelEvent>.EventCallback onStart = ev => started++;
+			EventDispatcher<StartLevelEvent>.Subscribe(onStart);
+			transitions.LoadScene(Level);
+			RunUntil(() => !SceneLoader.instance.IsRunningTasks);
+			EventDispatcher<StartLevelEvent>.Unsubscribe(onStart);
+
+			Assert.True(levelHud.activeSelf);
+			Assert.False(hubMap.activeSelf);
+			Assert.Equal(1, started);
+			Assert.True(SceneManager.GetSceneByName("Level_01").isLoaded);
+			Assert.False(SceneManager.GetSceneByName("_LoadingScreen").isLoaded);
+		}
+
+		static GameObject AddListener(string name, bool inHub, bool in2DLevel)
+		{
+			GameObject holder = new GameObject(name);
+			holder.SetActive(false);
+			SceneTransitionListener listener = holder.AddComponent<SceneTransitionListener>();
+			listener.ActiveInHubWorld = inHub;
+			listener.ActiveIn2DLevel = in2DLevel;
+			holder.SetActive(true);
+			return holder;
+		}
+
+		static SceneTransitionController AddSceneTransitionController()
+		{
+			GameObject holder = new GameObject("SceneTransitionController");
+			holder.SetActive(false);
+			SceneTransitionController transitions = holder.AddComponent<SceneTransitionController>();
+			transitions.LoadingSplashScene = EScenes._Bounce_Frontend_Splash;
+			transitions.MainHubScene = Hub;
+			transitions.TutorialScene = (EScenes)15;
+			transitions.CommonScene = (EScenes)16;
+			transitions.AudioBankSetupData = Banks(EScenes._Bounce_Frontend_Splash, "Frontend");
+			holder.SetActive(true);
+			return transitions;
+		}
+
+		// The loading screen scene's objects: its controller with the spinning icon and the tip box.
+		static void AddLoadingScreen()
+		{
+			GameObject holder = new GameObject("LoadingScreen");
+			holder.SetActive(false);
+			LoadingScreenController screen = holder.AddComponent<LoadingScreenController>();
+			screen.LoadingIcon = new GameObject("LoadingIcon");
+			LoadingScreenTipController tips = new GameObject("Tips").AddComponent<LoadingScreenTipController>();
+			tips.TipText = new GameObject("TipText").AddComponent<UITextController>();
+			SetInspectorField(screen, "m_tipController", tips);
+			holder.SetActive(true);
 		}
 
 		[Fact]

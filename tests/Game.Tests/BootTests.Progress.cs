@@ -33,6 +33,20 @@ namespace Game.Tests
 			return saves;
 		}
 
+		// The boot scene's save services on the PC build: the system manager with the game's own Steam storage, the stat and tonic managers.
+		static SavegameManager AddSaveServices()
+		{
+			Add<SystemManager>("SystemManager");
+			Add<GameStatManager>("GameStatManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SavegameManager saves = AddSavegameManager();
+			GameObject tonics = new GameObject("TonicManager");
+			tonics.SetActive(false);
+			tonics.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
+			tonics.SetActive(true);
+			return saves;
+		}
+
 		static WorldSetup Worlds(params WorldData[] worlds)
 		{
 			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
@@ -79,14 +93,7 @@ namespace Game.Tests
 		[Fact]
 		public void BOOT_09_SlotSavedOutsideSteamLoadsBackAsANewGame()
 		{
-			Add<SystemManager>("SystemManager");
-			Add<GameStatManager>("GameStatManager");
-			SystemManager.Storage = new SteamStorageImpl();
-			SavegameManager saves = AddSavegameManager();
-			GameObject tonics = new GameObject("TonicManager");
-			tonics.SetActive(false);
-			tonics.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
-			tonics.SetActive(true);
+			SavegameManager saves = AddSaveServices();
 			saves.NewGame(1);
 			saves.CollectOverworldQuills(40);
 
