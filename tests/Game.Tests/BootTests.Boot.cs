@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using AssetBundles;
+using NodeCanvas.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -117,6 +119,59 @@ namespace Game.Tests
 			LoadingScreenTipController tips = new GameObject("Tips").AddComponent<LoadingScreenTipController>();
 			tips.TipText = new GameObject("TipText").AddComponent<UITextController>();
 			SetInspectorField(screen, "m_tipController", tips);
+			holder.SetActive(true);
+		}
+
+		[Fact]
+		public void BOOT_07_LevelLoaderLoadsALevelWithItsBundleAndReturnsToTheHub()
+		{
+			AddScenes((EScenes._LoadingScreen, "_LoadingScreen"), (Hub, "Hub"), (Level, "Level_01"));
+			SavegameManager saves = AddSaveServices();
+			saves.NewGame(0);
+			WorldData world = saves.WorldSetup2DLevels.worlds[0];
+			world.scene = Level;
+			SceneManager.sceneContentBuilder = scene =>
+			{
+				if (scene.name == "_LoadingScreen")
+					AddLoadingScreen();
+				else
+					AddWorldInfo(saves.WorldSetup2DLevels, scene.name == "Level_01");
+			};
+			Add<SceneLoader>("SceneLoader");
+			Add<CoroutineHelper>("CoroutineHelper");
+			Add<TimeMachine>("TimeMachine");
+			SceneStartParameters start = Add<SceneStartParameters>("SceneStartParameters");
+			start.WorldData = world;
+			start.LevelState = LevelState.State1;
+			AddSceneTransitionController();
+			LevelLoader levels = Add<LevelLoader>("LevelLoader");
+			levels.MainHubScene = Hub;
+			Frames(1);
+
+			levels.LoadLevel(Level);
+			Assert.False(levels.enabled);
+			RunUntil(() => !SceneLoader.instance.IsRunningTasks);
+
+			Assert.True(levels.enabled);
+			Assert.Equal("Level_01", SceneManager.GetActiveScene().name);
+			Assert.True(AssetBundleManager.IsAssetBundleLoaded("level_01"));
+
+			Assert.Equal(Status.Success, new ReturnToHub().ExecuteAction(levels, null));
+			RunUntil(() => !SceneLoader.instance.IsRunningTasks);
+
+			Assert.Equal("Hub", SceneManager.GetActiveScene().name);
+			Assert.False(SceneManager.GetSceneByName("Level_01").isLoaded);
+			Assert.True(levels.enabled);
+		}
+
+		static void AddWorldInfo(WorldSetup worlds, bool is2DLevel)
+		{
+			GameObject holder = new GameObject("WorldInfo");
+			holder.SetActive(false);
+			WorldInfo info = holder.AddComponent<WorldInfo>();
+			info.IsScene2D = is2DLevel;
+			info.worldID.worldSetup = is2DLevel ? worlds : null;
+			info.showWorldSplash = false;
 			holder.SetActive(true);
 		}
 
