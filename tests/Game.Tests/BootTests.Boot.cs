@@ -164,6 +164,22 @@ namespace Game.Tests
 			Assert.True(levels.enabled);
 		}
 
+		[Fact]
+		public void BOOT_07_LevelOutcomeAndSecretExitAreRemembered()
+		{
+			AddWorldInfo(null, true);
+			LevelInstanceInfo info = Add<LevelInstanceInfo>("LevelInstanceInfo");
+
+			EventDispatcher<SecretExitTakenEvent>.Dispatch(new SecretExitTakenEvent { SecretExit = LevelSecretExit.SecretExit1 });
+			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State2 });
+			Assert.Equal(LevelState.State2, info.CompletedLevelState);
+			Assert.Equal(LevelSecretExit.SecretExit1, info.SecretExitTaken);
+
+			EventDispatcher<EnterLevelEntranceEvent>.Dispatch(new EnterLevelEntranceEvent());
+			Assert.Equal(LevelState.None, info.CompletedLevelState);
+			Assert.Equal(LevelSecretExit.None, info.SecretExitTaken);
+		}
+
 		static void AddWorldInfo(WorldSetup worlds, bool is2DLevel)
 		{
 			GameObject holder = new GameObject("WorldInfo");
