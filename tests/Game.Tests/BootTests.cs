@@ -1,55 +1,39 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using AssetBundles;
+using NodeCanvas.Framework;
+using Rewired;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
 {
-	public partial class BootTests : TestScene
+	public class BootTests : TestScene
 	{
-		// Scenes the project's data names (the code names only the loading screen and the splash): values without a name in code.
-		static readonly EScenes Hub = (EScenes)10;
-		static readonly EScenes Level = (EScenes)11;
-
-		// The build's scenes, each in its asset bundle, as ScenesInfo's SceneData lists them; AsyncLoader readies the bundles.
-		static ScenesInfo AddScenes(params (EScenes scene, string name)[] scenes)
+		[Fact]
+		public void BOOT_01_FirstLaunchGoesFullscreenThenCompletesStartup()
 		{
-			SceneData data = ScriptableObject.CreateInstance<SceneData>();
-			data.LookupTable = new SceneInfo[scenes.Length];
-			List<string> names = new List<string>();
-			for (int i = 0; i < scenes.Length; i++)
-			{
-				data.LookupTable[i] = new SceneInfo { HashID = scenes[i].scene.ToString().GetHashCode(), SceneName = scenes[i].name };
-				AssetBundle bundle = new AssetBundle(scenes[i].name.ToLowerInvariant());
-				bundle.AddScene(scenes[i].name);
-				AssetBundleManager.RegisterBuiltBundle(scenes[i].name.ToLowerInvariant(), bundle);
-				names.Add(scenes[i].name);
-			}
-			SceneManager.SetBuildScenes(names.ToArray());
-			ScenesInfo info = Add<ScenesInfo>("ScenesInfo");
-			info.ScenesData = data;
-			AsyncLoader loader = Add<AsyncLoader>("AsyncLoader");
-			RunUntil(() => loader.IsReadyToLoadAssetBundles);
-			return info;
-		}
+			PlayerPrefs.DeleteKey(ProfileBase.PrefFirstLaunch);
+			Screen.SetResolution(1280, 720, false);
+			Add<ApplicationSettings>("ApplicationSettings");
+			Add<AsyncLoader>("AsyncLoader");
+			int completed = 0;
+			EventDispatcher<StartupCompletedEvent>.EventCallback onCompleted = ev => completed++;
+			EventDispatcher<StartupCompletedEvent>.Subscribe(onCompleted);
+			Add<Startup>("Startup");
+			Frames(1);
+			Assert.Equal(0, completed);
+			RunUntil(() => completed > 0);
+			Frames(1);
+			EventDispatcher<StartupCompletedEvent>.Unsubscribe(onCompleted);
 
-		static AudioBankSetupData Banks(EScenes scene, params string[] bankNames)
-		{
-			AudioBankSetupData data = ScriptableObject.CreateInstance<AudioBankSetupData>();
-			AK.Wwise.Bank[] banks = new AK.Wwise.Bank[bankNames.Length];
-			for (int i = 0; i < banks.Length; i++)
-				banks[i] = new AK.Wwise.Bank { Name = bankNames[i] };
-			data.SceneBankDataList = new[] { new AudioBankSetupData.SceneBankData { Scene = scene, Banks = banks } };
-			return data;
-		}
-
-		static void RunUntil(Func<bool> done, int maxFrames = 600)
-		{
-			for (int i = 0; i < maxFrames && !done(); i++)
-				Engine.Tick();
-			Assert.True(done());
+			Assert.Equal(1, completed);
+			Assert.True(Screen.fullScreen);
+			Assert.Equal(0, PlayerPrefs.GetInt(ProfileBase.PrefFirstLaunch, 1));
+			Assert.Equal(1, PlayerPrefs.GetInt(ProfileBase.PrefFullscreen, 0));
 		}
 
 		[Fact]
@@ -69,6 +53,24 @@ namespace Game.Tests
 			RunUntil(() => !SceneLoader.instance.IsRunningTasks);
 			Assert.Equal("_Bounce_Frontend", SceneManager.GetActiveScene().name);
 			Assert.False(splash);
+		}
+
+		[Fact]
+		public void BOOT_03_StartupLoadsTheSplashSceneThroughTheTransitionController()
+		{
+			AddScenes((EScenes._Bounce_Frontend_Splash, "_Bounce_Frontend_Splash"), (Level, "Level_01"));
+			Add<SceneLoader>("SceneLoader");
+			SceneTransitionController transitions = AddSceneTransitionController();
+
+			EventDispatcher<StartupCompletedEvent>.Dispatch();
+			Assert.True(SceneLoader.instance.IsRunningTasks);
+			transitions.LoadScene(Level);
+			RunUntil(() => !SceneLoader.instance.IsRunningTasks);
+
+			Assert.Equal("_Bounce_Frontend_Splash", SceneManager.GetActiveScene().name);
+			Assert.True(SceneManager.GetSceneByName("_Bounce_Frontend_Splash").isLoaded);
+			Assert.False(SceneManager.GetSceneByName("Level_01").isLoaded);
+			Assert.True(AkSoundEngine.IsBankLoaded("Frontend"));
 		}
 
 		[Fact]
@@ -160,6 +162,98 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BOOT_06_ListenersSwitchBetweenHubAnd2DLevel()
+		{
+			AddScenes((EScenes._LoadingScreen, "_LoadingScreen"), (Hub, "Hub"), (Level, "Level_01"));
+			SceneManager.sceneContentBuilder = scene =>
+			{
+				if (scene.name == "_LoadingScreen")
+					AddLoadingScreen();
+			};
+			Add<SceneLoader>("SceneLoader");
+			Add<CoroutineHelper>("CoroutineHelper");
+			Add<TimeMachine>("TimeMachine");
+			AddSaveServices().NewGame(0);
+			SceneTransitionController transitions = AddSceneTransitionController();
+			GameObject levelHud = AddListener("LevelHud", false, true);
+			GameObject hubMap = AddListener("HubMap", true, false);
+			Frames(1);
+			Assert.False(levelHud.activeSelf);
+			Assert.True(hubMap.activeSelf);
+
+			int started = 0;
+			EventDispatcher<StartLevelEvent>.EventCallback onStart = ev => started++;
+			EventDispatcher<StartLevelEvent>.Subscribe(onStart);
+			transitions.LoadScene(Level);
+			RunUntil(() => !SceneLoader.instance.IsRunningTasks);
+			EventDispatcher<StartLevelEvent>.Unsubscribe(onStart);
+
+			Assert.True(levelHud.activeSelf);
+			Assert.False(hubMap.activeSelf);
+			Assert.Equal(1, started);
+			Assert.True(SceneManager.GetSceneByName("Level_01").isLoaded);
+			Assert.False(SceneManager.GetSceneByName("_LoadingScreen").isLoaded);
+		}
+
+		[Fact]
+		public void BOOT_07_LevelLoaderLoadsALevelWithItsBundleAndReturnsToTheHub()
+		{
+			AddScenes((EScenes._LoadingScreen, "_LoadingScreen"), (Hub, "Hub"), (Level, "Level_01"));
+			SavegameManager saves = AddSaveServices();
+			saves.NewGame(0);
+			WorldData world = saves.WorldSetup2DLevels.worlds[0];
+			world.scene = Level;
+			SceneManager.sceneContentBuilder = scene =>
+			{
+				if (scene.name == "_LoadingScreen")
+					AddLoadingScreen();
+				else
+					AddWorldInfo(saves.WorldSetup2DLevels, scene.name == "Level_01");
+			};
+			Add<SceneLoader>("SceneLoader");
+			Add<CoroutineHelper>("CoroutineHelper");
+			Add<TimeMachine>("TimeMachine");
+			SceneStartParameters start = Add<SceneStartParameters>("SceneStartParameters");
+			start.WorldData = world;
+			start.LevelState = LevelState.State1;
+			AddSceneTransitionController();
+			LevelLoader levels = Add<LevelLoader>("LevelLoader");
+			levels.MainHubScene = Hub;
+			Frames(1);
+
+			levels.LoadLevel(Level);
+			Assert.False(levels.enabled);
+			RunUntil(() => !SceneLoader.instance.IsRunningTasks);
+
+			Assert.True(levels.enabled);
+			Assert.Equal("Level_01", SceneManager.GetActiveScene().name);
+			Assert.True(AssetBundleManager.IsAssetBundleLoaded("level_01"));
+
+			Assert.Equal(Status.Success, new ReturnToHub().ExecuteAction(levels, null));
+			RunUntil(() => !SceneLoader.instance.IsRunningTasks);
+
+			Assert.Equal("Hub", SceneManager.GetActiveScene().name);
+			Assert.False(SceneManager.GetSceneByName("Level_01").isLoaded);
+			Assert.True(levels.enabled);
+		}
+
+		[Fact]
+		public void BOOT_07_LevelOutcomeAndSecretExitAreRemembered()
+		{
+			AddWorldInfo(null, true);
+			LevelInstanceInfo info = Add<LevelInstanceInfo>("LevelInstanceInfo");
+
+			EventDispatcher<SecretExitTakenEvent>.Dispatch(new SecretExitTakenEvent { SecretExit = LevelSecretExit.SecretExit1 });
+			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State2 });
+			Assert.Equal(LevelState.State2, info.CompletedLevelState);
+			Assert.Equal(LevelSecretExit.SecretExit1, info.SecretExitTaken);
+
+			EventDispatcher<EnterLevelEntranceEvent>.Dispatch(new EnterLevelEntranceEvent());
+			Assert.Equal(LevelState.None, info.CompletedLevelState);
+			Assert.Equal(LevelSecretExit.None, info.SecretExitTaken);
+		}
+
+		[Fact]
 		public void BOOT_08_AsyncLoaderCountsBundleAndBankUsers()
 		{
 			AddScenes((Level, "Level_01"));
@@ -182,6 +276,514 @@ namespace Game.Tests
 			loader.RemoveRequiredAssetBundle("level_01");
 			RunUntil(() => !loader.IsLoading);
 			Assert.False(AssetBundleManager.IsAssetBundleLoaded("level_01"));
+		}
+
+		[Fact]
+		public void BOOT_09_SavegameRoundTripsItsProgress()
+		{
+			SavegameManager saves = AddSavegameManager();
+			saves.NewGame(2);
+			WorldID world = new WorldID { worldSetup = saves.WorldSetup2DLevels };
+			saves.CollectOverworldQuills(40);
+			saves.CollectButterfly(7);
+			saves.IncrementLevelAttempts(world, LevelState.State2);
+			saves.SetWorldLocked(0, WorldData.ChallengeType.None, false);
+			saves.EquipTonic(0, "tonic-guid");
+
+			byte[] data = saves.savegame.SaveToString();
+			Savegame loaded = Savegame.LoadFromString(data);
+
+			Assert.Equal(0x8b1f, System.BitConverter.ToUInt16(data, 0));
+			Assert.Equal(40, loaded.player.QuillCount);
+			Assert.Equal(40, loaded.OverWorldData.TotalQuills);
+			Assert.Equal(7, loaded.player.ButterflyCount);
+			Assert.Equal(1, loaded.Worlds2D[0].Levels[1].CommonData.Attempts);
+			Assert.False(loaded.Worlds2D[0].IsLocked);
+			Assert.Equal("tonic-guid", loaded.player.EquippedTonicGuids[0]);
+			Assert.True(saves.CheckCachedSlot(2));
+			Assert.False(saves.CheckCachedSlot(1));
+			Assert.Null(Savegame.LoadFromString(new byte[0]));
+		}
+
+		[Fact]
+		public void BOOT_09_SlotSavedOutsideSteamLoadsBackAsANewGame()
+		{
+			SavegameManager saves = AddSaveServices();
+			saves.NewGame(1);
+			saves.CollectOverworldQuills(40);
+
+			Run(saves.SaveSlot());
+			Run(saves.CacheSaveSlotsState());
+			Assert.False(saves.CheckCachedSlot(1));
+			Run(saves.LoadSlot(1));
+
+			Assert.Equal(1, saves.CurrentSlot);
+			Assert.Equal(40, saves.GetAllQuillCount());
+			saves.UnloadGame();
+			Run(saves.LoadSlot(1));
+			Assert.Equal(0, saves.GetAllQuillCount());
+			Assert.Equal(1, SystemManager.instance.profile.saveSlot);
+		}
+
+		[Fact]
+		public void BOOT_10_ProgressApiCountsAndSpends()
+		{
+			SavegameManager saves = AddSavegameManager();
+			saves.NewGame(0);
+			WorldID world = new WorldID { worldSetup = saves.WorldSetup2DLevels };
+
+			saves.CollectOverworldQuills(10);
+			saves.SpendQuills(4);
+			saves.SpendQuills(100);
+			saves.CollectButterfly(5);
+			saves.DropButterflies(2);
+			saves.IncrementLevelAttempts(world, LevelState.State1);
+			saves.IncrementLevelAttempts(world, LevelState.State1);
+			saves.SetLevelUnlocked(world, LevelState.State1 | LevelState.State2);
+			saves.SetOverworldBeeGuardViewed(saves.BeeGuardDataListOverworld.beeGuards[3]);
+
+			Assert.Equal(6, saves.GetAllQuillCount());
+			Assert.Equal(3, saves.GetAllButterflyCount());
+			Assert.Equal(2, saves.GetLevelAttempts(world, LevelState.State1));
+			Assert.Equal(0, saves.GetLevelAttempts(world, LevelState.State2));
+			Assert.True(saves.IsLevelUnlocked(world, LevelState.State2));
+			Assert.False(saves.IsWorldUnlocked(world));
+			Assert.False(saves.IsPaywallUnlocked(0));
+			Assert.True(saves.GetOverworldBeeGuardViewed(saves.BeeGuardDataListOverworld.beeGuards[3]));
+			Assert.False(saves.GetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[3]));
+			Assert.Equal(0f, saves.GetGameProgress());
+		}
+
+		[Fact]
+		public void BOOT_11_SteamStorageAnswersFalseWithSteamNotRunning()
+		{
+			SteamStorageImpl storage = new SteamStorageImpl();
+			bool? found = null, saved = null, loaded = null, deleted = null;
+			byte[] data = new byte[1];
+
+			Run(storage.CheckData(0, false, r => found = r));
+			Run(storage.SaveData(0, new byte[] { 1, 2, 3 }, r => saved = r));
+			Run(storage.LoadData(0, false, (r, d) => { loaded = r; data = d; }));
+			Run(storage.DeleteData(0, false, r => deleted = r));
+
+			Assert.False(SteamSystemManager.Initialized);
+			Assert.False(found);
+			Assert.False(saved);
+			Assert.False(loaded);
+			Assert.Null(data);
+			Assert.False(deleted);
+			Assert.False(storage.IsBusy());
+		}
+
+		[Fact]
+		public void BOOT_12_SavedObjectStateIsRestoredOnLoad()
+		{
+			SavegameManager saves = AddSavegameManager();
+			saves.NewGame(0);
+			GameObject gate = new GameObject("Gate");
+			SerialisedObjectState state = gate.AddComponent<SerialisedObjectState>();
+			typeof(SerialisedDataComponentBase<SerialisedObjectStateData>).GetField("mID", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(state, "gate-1");
+			SerialisedDataComponentManager manager = Add<SerialisedDataComponentManager>("SerialisedDataComponentManager");
+			manager.SerialisedObjectStateList = new[] { state };
+			EventDispatcher<SceneLoaderFinishedLoadingEvent>.Dispatch();
+			Assert.True(manager.SerialisedDataCanBeRead);
+
+			gate.transform.localPosition = new Vector3(4f, 2f, 0f);
+			gate.SetActive(false);
+			EventDispatcher<SavegameWillSaveEvent>.Dispatch();
+			gate.transform.localPosition = Vector3.zero;
+			gate.SetActive(true);
+			EventDispatcher<SavegameLoadedEvent>.Dispatch();
+
+			Assert.False(gate.activeSelf);
+			Assert.Equal(new Vector3(4f, 2f, 0f), gate.transform.localPosition);
+		}
+
+		[Fact]
+		public void BOOT_13_KeyboardAndJoystickBindToPlayers()
+		{
+			GenericPlayerBindings bindings = new GenericPlayerBindings();
+			bindings.Initialize();
+			Assert.Equal(PlayerType.Max, bindings.GetKeyboardBinding());
+
+			Assert.True(bindings.BindKeyboard(PlayerType.MainPlayer));
+			Assert.True(bindings.BindJoystick(PlayerType.AnyInput, 2));
+			Assert.False(bindings.BindJoystick(PlayerType.MainPlayer, 3));
+
+			Assert.Equal(PlayerType.MainPlayer, bindings.GetKeyboardBinding());
+			Assert.True(bindings.IsBoundToKeyboard(PlayerType.MainPlayer));
+			Assert.False(bindings.IsBoundToJoystick(PlayerType.MainPlayer));
+			Assert.Equal(new List<PlayerType> { PlayerType.AnyInput }, bindings.GetBoundPlayers(2));
+			Assert.Empty(bindings.GetBoundPlayers(3));
+
+			bindings.ClearBinding(PlayerType.MainPlayer);
+			Assert.False(bindings.IsBound(PlayerType.MainPlayer));
+			Assert.True(bindings.BindJoystick(PlayerType.MainPlayer, 3));
+			Assert.Equal(new List<PlayerType> { PlayerType.MainPlayer }, bindings.GetBoundPlayers(3));
+		}
+
+		[Fact]
+		public void BOOT_13_NoPlayerTypeIsNeverBound()
+		{
+			GenericPlayerBindings bindings = new GenericPlayerBindings();
+			bindings.Initialize();
+
+			Assert.False(bindings.BindKeyboard(PlayerType.Max));
+			Assert.False(bindings.BindJoystick(PlayerType.Max, 0));
+			Assert.False(bindings.IsBound(PlayerType.Max));
+			Assert.Empty(bindings.GetBoundPlayers(-1));
+		}
+
+		[Fact]
+		public void BOOT_14_SteamLaunchCheckQuitsOutsideSteam()
+		{
+			SteamSystemManager system = Add<SteamSystemManager>("SystemManager");
+
+			Assert.True(Application.isQuitting);
+			Assert.False(SteamSystemManager.Initialized);
+			Assert.Null(SystemManager.Stats);
+			Assert.Null(SystemManager.Storage);
+			Assert.Null(SystemManager.userEngagement);
+			Assert.False(system.HasDLC(EDlc.Invalid));
+			Assert.Equal(SystemLanguage.English, system.GetSystemLanguage());
+		}
+
+		[Fact]
+		public void BOOT_14_PlayersAndInGameInputMaps()
+		{
+			SystemManager system = Add<SystemManager>("SystemManager");
+			Player main = system.GetInput(PlayerType.MainPlayer);
+			Player any = system.GetInput(PlayerType.AnyInput);
+			Assert.Same(ReInput.players.GetPlayer(0), main);
+			Assert.Same(ReInput.players.GetSystemPlayer(), any);
+			Assert.Null(system.GetInput(PlayerType.Max));
+
+			ControllerMap game = new ControllerMap(ControllerType.Joystick, 0, RewiredConsts.Category.Default, 0);
+			ControllerMap menu = new ControllerMap(ControllerType.Joystick, 0, RewiredConsts.Category.Menu, 0);
+			main.controllers.maps.AddMap(game);
+			main.controllers.maps.AddMap(menu);
+			system.EnableInGameInputMaps(false);
+			Assert.False(game.enabled);
+			Assert.True(menu.enabled);
+			system.EnableAllInputMaps(true);
+			Assert.True(game.enabled);
+
+			Joystick pad = ReInput.ConnectJoystick("Pad");
+			main.controllers.AddController(pad, false);
+			any.controllers.AddController(pad, false);
+			system.RemoveAllPlayers();
+			Assert.Equal(0, main.controllers.joystickCount);
+			Assert.Equal(1, any.controllers.joystickCount);
+			Assert.False(system.RemovePlayer(PlayerType.AnyInput));
+		}
+
+		[Fact]
+		public void BOOT_14_ConnectedPadJoinsTheKeyboardPlayer()
+		{
+			SystemManager system = Add<SystemManager>("SystemManager");
+			Player main = system.GetInput(PlayerType.MainPlayer);
+			GenericPlayerBindings bindings = new GenericPlayerBindings();
+			bindings.Initialize();
+			new UserEngagementSteam(bindings);
+
+			Joystick first = ReInput.ConnectJoystick("Pad 1");
+			Assert.False(main.controllers.ContainsController(first));
+			Assert.True(system.GetInput(PlayerType.AnyInput).controllers.ContainsController(first));
+
+			bindings.BindKeyboard(PlayerType.MainPlayer);
+			Joystick second = ReInput.ConnectJoystick("Pad 2");
+			Assert.True(main.controllers.ContainsController(second));
+		}
+
+		[Fact]
+		public void BOOT_15_SteamStatsWaitForSteam()
+		{
+			SystemManager system = Add<SystemManager>("SystemManager");
+			system.NewProfile();
+			system.RichPresenceSetup = ScriptableObject.CreateInstance<RichPresenceSetup>();
+			system.RichPresenceSetup.data = new[] { new RichPresenceSetup.Setup { SteamIdentifier = "#Hub" } };
+			SteamStatsImpl stats = new SteamStatsImpl();
+			SystemManager.Stats = stats;
+
+			Assert.False(stats.SetAchievement(EAchievements.ACHIEVEMENT_TONIC_EQUIP));
+			Assert.False(stats.SetStat(EStats.STAT_COINS, 10));
+			Assert.False(stats.DownloadStatsAndAchievements().MoveNext());
+			Assert.True(stats.SetPresence((ERichPresence)0));
+			Frames(2);
+
+			Assert.False(stats.StatsInitialised);
+			Assert.All(system.profile.achievements, a => Assert.False(a.unlocked));
+		}
+
+		[Fact]
+		public void BOOT_16_PcShowsItsOwnObjectsAndHidesTheCursor()
+		{
+			GameObject consolePrompt = new GameObject("ConsolePrompt");
+			GameObject keyboardPrompt = new GameObject("KeyboardPrompt");
+			keyboardPrompt.SetActive(false);
+
+			GameObject holder = new GameObject("PlatformSetup");
+			holder.SetActive(false);
+			PlatformDependentSetEnabled setEnabled = holder.AddComponent<PlatformDependentSetEnabled>();
+			SetInspectorField(setEnabled, "m_platform", PlatformDependentSetEnabled.EPlatform.PS4_And_XboxOne);
+			SetInspectorField(setEnabled, "m_enabledOnPlatform", new[] { consolePrompt });
+			SetInspectorField(setEnabled, "m_disabledOnPlatform", new[] { keyboardPrompt });
+			holder.AddComponent<HideMouseCursor>();
+			holder.SetActive(true);
+			Frames(1);
+
+			Assert.False(consolePrompt.activeSelf);
+			Assert.True(keyboardPrompt.activeSelf);
+			Assert.False(Cursor.visible);
+		}
+
+		[Fact]
+		public void BOOT_17_SettingsApplyAndShadowsRestore()
+		{
+			ApplicationSettings settings = Add<ApplicationSettings>("ApplicationSettings");
+			Frames(1);
+			ShadowQuality shadows = QualitySettings.shadows;
+			float distance = QualitySettings.shadowDistance;
+			int cascades = QualitySettings.shadowCascades;
+			int lights = QualitySettings.pixelLightCount;
+			ScreenResolutionChangedEvent changed = null;
+			EventDispatcher<ScreenResolutionChangedEvent>.EventCallback onChanged = e => changed = e;
+			EventDispatcher<ScreenResolutionChangedEvent>.Subscribe(onChanged);
+
+			settings.SetVSyncCount(0);
+			settings.SetTargetFPS(30);
+			settings.SetResolution(1280, 720, false);
+			settings.SetShadows(ShadowQuality.Disable);
+			settings.SetShadowDistance(5f);
+			settings.SetShadowCascades(1);
+			settings.SetPixelLightCount(0);
+			EventDispatcher<ScreenResolutionChangedEvent>.Unsubscribe(onChanged);
+
+			Assert.Equal(0, QualitySettings.vSyncCount);
+			Assert.Equal(30, Application.targetFrameRate);
+			Assert.Equal(1280, Screen.width);
+			Assert.False(Screen.fullScreen);
+			Assert.Equal(720, changed.mNewHeight);
+			Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+
+			settings.RestoreOriginalShadows();
+			settings.RestoreOriginalPixelLightCount();
+
+			Assert.Equal(shadows, QualitySettings.shadows);
+			Assert.Equal(distance, QualitySettings.shadowDistance);
+			Assert.Equal(cascades, QualitySettings.shadowCascades);
+			Assert.Equal(lights, QualitySettings.pixelLightCount);
+		}
+
+		[Fact]
+		public void BOOT_18_TextLookedUpInTheProfileLanguage()
+		{
+			SystemManager system = Add<SystemManager>("SystemManager");
+			system.NewProfile();
+			system.SetProfileLanguage(SystemLanguage.French);
+
+			GameObject textObject = new GameObject("TextManager");
+			textObject.SetActive(false);
+			TextManager text = textObject.AddComponent<TextManager>();
+			text.languageSetup = ScriptableObject.CreateInstance<LanguageSetup>();
+			text.languageSetup.data = new[]
+			{
+				new LanguageSetup.Setup { language = SystemLanguage.English, locale = "en_gb" },
+				new LanguageSetup.Setup { language = SystemLanguage.French, locale = "fr_fr" },
+			};
+			text.locStringsForPlatform = ScriptableObject.CreateInstance<TextLocaleTable>();
+			text.locStringsForPlatform.localeData = new[]
+			{
+				new TextLocaleData { Locale = "en_gb", StringData = Strings("Start", "Quit") },
+				new TextLocaleData { Locale = "fr_fr", StringData = Strings("Jouer", "Quitter", "{Title:Plumes}") },
+			};
+			textObject.SetActive(true);
+			Frames(1);
+
+			TextData menu = ScriptableObject.CreateInstance<TextData>();
+			menu.data = new[] { new TextData.Item { index = 1 }, new TextData.Item { index = 2 } };
+			LocalisationGameUtility lines = new LocalisationGameUtility(menu, false);
+			Assert.Equal("Quitter", lines.GetText(0));
+			Assert.Equal("<style=\"Title\">Plumes</style>", lines.GetText(1));
+
+			system.SetProfileLanguage(SystemLanguage.English);
+			system.ReloadText();
+			Assert.Equal("Quit", lines.GetText(0));
+		}
+
+		[Fact]
+		public void BOOT_19_LevelStartOutsideA2DLevelIsTheOverworld()
+		{
+			AnalyticsEngine engine = Add<AnalyticsEngine>("AnalyticsEngine");
+			AnalyticsHelper helper = Add<AnalyticsHelper>("AnalyticsHelper");
+			engine.SetLevelDetails(true, "Level_01", LevelState.State2, 3);
+
+			helper.LevelStartAttempt();
+			engine.GetLevelDetails(out string name, out LevelState state);
+
+			Assert.Equal("[Overworld]", name);
+			Assert.Equal(LevelState.None, state);
+		}
+
+		// Scenes the project's data names (the code names only the loading screen and the splash): values without a name in code.
+		static readonly EScenes Hub = (EScenes)10;
+
+		static readonly EScenes Level = (EScenes)11;
+
+		static GameObject AddListener(string name, bool inHub, bool in2DLevel)
+		{
+			GameObject holder = new GameObject(name);
+			holder.SetActive(false);
+			SceneTransitionListener listener = holder.AddComponent<SceneTransitionListener>();
+			listener.ActiveInHubWorld = inHub;
+			listener.ActiveIn2DLevel = in2DLevel;
+			holder.SetActive(true);
+			return holder;
+		}
+
+		static SceneTransitionController AddSceneTransitionController()
+		{
+			GameObject holder = new GameObject("SceneTransitionController");
+			holder.SetActive(false);
+			SceneTransitionController transitions = holder.AddComponent<SceneTransitionController>();
+			transitions.LoadingSplashScene = EScenes._Bounce_Frontend_Splash;
+			transitions.MainHubScene = Hub;
+			transitions.TutorialScene = (EScenes)15;
+			transitions.CommonScene = (EScenes)16;
+			transitions.AudioBankSetupData = Banks(EScenes._Bounce_Frontend_Splash, "Frontend");
+			holder.SetActive(true);
+			return transitions;
+		}
+
+		// The loading screen scene's objects: its controller with the spinning icon and the tip box.
+		static void AddLoadingScreen()
+		{
+			GameObject holder = new GameObject("LoadingScreen");
+			holder.SetActive(false);
+			LoadingScreenController screen = holder.AddComponent<LoadingScreenController>();
+			screen.LoadingIcon = new GameObject("LoadingIcon");
+			LoadingScreenTipController tips = new GameObject("Tips").AddComponent<LoadingScreenTipController>();
+			tips.TipText = new GameObject("TipText").AddComponent<UITextController>();
+			SetInspectorField(screen, "m_tipController", tips);
+			holder.SetActive(true);
+		}
+
+		static void AddWorldInfo(WorldSetup worlds, bool is2DLevel)
+		{
+			GameObject holder = new GameObject("WorldInfo");
+			holder.SetActive(false);
+			WorldInfo info = holder.AddComponent<WorldInfo>();
+			info.IsScene2D = is2DLevel;
+			info.worldID.worldSetup = is2DLevel ? worlds : null;
+			info.showWorldSplash = false;
+			holder.SetActive(true);
+		}
+
+		static StringData Strings(params string[] lines)
+		{
+			StringData data = ScriptableObject.CreateInstance<StringData>();
+			data.data = lines;
+			return data;
+		}
+
+		static void SetInspectorField(object target, string name, object value)
+		{
+			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		}
+
+		// The boot scene's SavegameManager with its setup assets: one world of two levels, the overworld's bee guards, no tonics.
+		static SavegameManager AddSavegameManager()
+		{
+			GameObject holder = new GameObject("SavegameManager");
+			holder.SetActive(false);
+			SavegameManager saves = holder.AddComponent<SavegameManager>();
+			WorldData world = ScriptableObject.CreateInstance<WorldData>();
+			world.levels = new[] { new LevelData { trowzaTokenMaximum = 3 }, new LevelData { trowzaTokenMaximum = 3 } };
+			saves.WorldSetup2DLevels = Worlds(world);
+			saves.WorldSetupKillBaddies = Worlds();
+			saves.WorldSetupEscapePuzzles = Worlds();
+			saves.WorldSetupCollection = Worlds();
+			saves.WorldSetupFinalBoss = Worlds();
+			saves.BeeGuardDataListOverworld = ScriptableObject.CreateInstance<BeeGuardDataList>();
+			for (int i = 0; i < BeeGuardData.MaxOverworldBees; i++)
+			{
+				BeeGuardData bee = ScriptableObject.CreateInstance<BeeGuardData>();
+				bee.name = "Bee" + i;
+				saves.BeeGuardDataListOverworld.beeGuards[i] = bee;
+			}
+			saves.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
+			saves.TonicLookup.Tonics = new Tonic[0];
+			holder.SetActive(true);
+			return saves;
+		}
+
+		// The boot scene's save services on the PC build: the system manager with the game's own Steam storage, the stat and tonic managers.
+		static SavegameManager AddSaveServices()
+		{
+			Add<SystemManager>("SystemManager");
+			Add<GameStatManager>("GameStatManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SavegameManager saves = AddSavegameManager();
+			GameObject tonics = new GameObject("TonicManager");
+			tonics.SetActive(false);
+			tonics.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
+			tonics.SetActive(true);
+			return saves;
+		}
+
+		static WorldSetup Worlds(params WorldData[] worlds)
+		{
+			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
+			setup.worlds = worlds;
+			return setup;
+		}
+
+		static void Run(IEnumerator routine)
+		{
+			while (routine != null && routine.MoveNext())
+			{
+				if (routine.Current is IEnumerator inner)
+					Run(inner);
+			}
+		}
+
+		// The build's scenes, each in its asset bundle, as ScenesInfo's SceneData lists them; AsyncLoader readies the bundles.
+		static ScenesInfo AddScenes(params (EScenes scene, string name)[] scenes)
+		{
+			SceneData data = ScriptableObject.CreateInstance<SceneData>();
+			data.LookupTable = new SceneInfo[scenes.Length];
+			List<string> names = new List<string>();
+			for (int i = 0; i < scenes.Length; i++)
+			{
+				data.LookupTable[i] = new SceneInfo { HashID = scenes[i].scene.ToString().GetHashCode(), SceneName = scenes[i].name };
+				AssetBundle bundle = new AssetBundle(scenes[i].name.ToLowerInvariant());
+				bundle.AddScene(scenes[i].name);
+				AssetBundleManager.RegisterBuiltBundle(scenes[i].name.ToLowerInvariant(), bundle);
+				names.Add(scenes[i].name);
+			}
+			SceneManager.SetBuildScenes(names.ToArray());
+			ScenesInfo info = Add<ScenesInfo>("ScenesInfo");
+			info.ScenesData = data;
+			AsyncLoader loader = Add<AsyncLoader>("AsyncLoader");
+			RunUntil(() => loader.IsReadyToLoadAssetBundles);
+			return info;
+		}
+
+		static AudioBankSetupData Banks(EScenes scene, params string[] bankNames)
+		{
+			AudioBankSetupData data = ScriptableObject.CreateInstance<AudioBankSetupData>();
+			AK.Wwise.Bank[] banks = new AK.Wwise.Bank[bankNames.Length];
+			for (int i = 0; i < banks.Length; i++)
+				banks[i] = new AK.Wwise.Bank { Name = bankNames[i] };
+			data.SceneBankDataList = new[] { new AudioBankSetupData.SceneBankData { Scene = scene, Banks = banks } };
+			return data;
+		}
+
+		static void RunUntil(Func<bool> done, int maxFrames = 600)
+		{
+			for (int i = 0; i < maxFrames && !done(); i++)
+				Engine.Tick();
+			Assert.True(done());
 		}
 	}
 }
