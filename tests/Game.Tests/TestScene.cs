@@ -12,11 +12,39 @@ namespace Game.Tests
 	public abstract class TestScene
 	{
 		static List<FieldInfo> s_SingletonStatics;
+		static List<System.Collections.IList> s_EventSubscribers;
+		static List<KeyValuePair<FieldInfo, Type>> s_PlainSingletons;
 
 		protected TestScene()
 		{
 			Engine.Reset();
 			ResetSingletonStatics();
+			ResetGlobalEvents();
+		}
+
+		// A new run starts with no global event subscribers and fresh plain C# singletons (the pause count among them).
+		static void ResetGlobalEvents()
+		{
+			if (s_EventSubscribers == null)
+			{
+				s_EventSubscribers = new List<System.Collections.IList>();
+				s_PlainSingletons = new List<KeyValuePair<FieldInfo, Type>>();
+				foreach (Type t in typeof(EventParams).Assembly.GetTypes())
+				{
+					if (typeof(EventParams).IsAssignableFrom(t) && !t.ContainsGenericParameters)
+					{
+						FieldInfo f = typeof(EventDispatcher<>).MakeGenericType(t).GetField("mSubscribers", BindingFlags.Static | BindingFlags.NonPublic);
+						s_EventSubscribers.Add((System.Collections.IList)f.GetValue(null));
+					}
+					Type b = t.BaseType;
+					if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>) && !t.IsAbstract)
+						s_PlainSingletons.Add(new KeyValuePair<FieldInfo, Type>(b.GetField("mInstance", BindingFlags.Static | BindingFlags.NonPublic), t));
+				}
+			}
+			foreach (System.Collections.IList subscribers in s_EventSubscribers)
+				subscribers.Clear();
+			foreach (KeyValuePair<FieldInfo, Type> singleton in s_PlainSingletons)
+				singleton.Key.SetValue(null, Activator.CreateInstance(singleton.Value));
 		}
 
 		// The scene singletons remember their instance (and that it was destroyed) in statics, which a new run starts without.
