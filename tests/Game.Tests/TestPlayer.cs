@@ -1,0 +1,66 @@
+using UnityEngine;
+
+namespace Game.Tests
+{
+	// The player as its prefab holds it: the body, the components PlayerLogic gets in Awake, the model under it.
+	public static class TestPlayer
+	{
+		public static PlayerLogic Build(Vector3 position)
+		{
+			new GameObject("PlayerManager").AddComponent<PlayerManager>();
+			new GameObject("ComponentLodManager").AddComponent<ComponentLodManager>();
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			player.transform.position = position;
+			player.AddComponent<Rigidbody>();
+			player.AddComponent<CapsuleCollider>();
+			PlayerLogic logic = player.AddComponent<PlayerLogic>();
+			GameObject modelsObject = new GameObject("Models");
+			modelsObject.transform.SetParent(player.transform, false);
+			PlayerXFModels models = modelsObject.AddComponent<PlayerXFModels>();
+			foreach (PlayerXFModels.Item item in new[] { models.YookaLaylee, models.XFBush, models.XFPlough, models.XFShoal, models.XFCasino, models.XFSpaceship, models.XFYookaSolo, models.YL })
+			{
+				item.XFModel = new GameObject("XFModel");
+				item.XFModel.transform.SetParent(models.transform, false);
+				item.XFAnimator = item.XFModel.AddComponent<Animator>();
+			}
+			player.AddComponent<CapsuleController>();
+			player.AddComponent<RigidbodyMover>();
+			player.AddComponent<ObjectEventDispatcher>();
+			player.AddComponent<PlayerAsk>();
+			player.AddComponent<Health>();
+			player.AddComponent<PlayerMaterial>();
+			player.AddComponent<OnDisableNotifier>();
+			player.AddComponent<ObjectSurfaceTracker>();
+			player.AddComponent<PathFollowerAgent>();
+			player.AddComponent<PlayerPathFollowerAgentLookAt>();
+			player.AddComponent<QuillDropper>();
+			player.AddComponent<ForceVolumeTracker>();
+			player.AddComponent<PlayerLevelCheckpointInteractor>();
+			player.AddComponent<ForceVolumeUserSettings>();
+			player.AddComponent<StatusEffects>();
+			PlayerAttackable attackable = player.AddComponent<PlayerAttackable>();
+			attackable.Type = EAttackables.Player;
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(player.transform, false);
+			model.AddComponent<ModelHookLookup>();
+			model.AddComponent<ModelTransformScaleOverrider>();
+			model.AddComponent<CharacterSkins>();
+			logic.enabled = false;
+			attackable.PlayerLogic = logic;
+			player.SetActive(true);
+			new PlayerAnimationHash().MyStart();
+			logic.LerpSets.MyStart();
+			logic.LerpSetsOverrideController.MyStart(logic.LerpSets, logic.Motion);
+			logic.Transition.MyStart(logic.MyPlayerXFModels);
+			logic.VelocityCache.MyStart(logic, logic.MyRigidbody, logic.TickLog, logic.Ground);
+			logic.Motion.MyStart(logic);
+			logic.Rotate.MyStart(logic);
+			logic.RotationFaceLastInput.MyStart(logic.InputStore, logic.Rotate, player.transform);
+			logic.States.AddStart();
+			logic.States.AddNext(player, "State3DIdle", logic.States.State3DIdle, PlayerAnimationHash.AnimatorState3DIdleDefault, StateFlagMask.Flags.CanBeInteractedWith | StateFlagMask.Flags.IsIdleState);
+			logic.StateLogic.MyStart(logic.States.State3DIdle, logic.MyObjectEventDispatcher);
+			return logic;
+		}
+	}
+}
