@@ -6,6 +6,37 @@ namespace Game.Tests
 	public class StatusEffectTests : TestScene
 	{
 		[Fact]
+		public void ABL_07_PlayerKnockback_PushesTheHitPlayerAwayFromTheAttack()
+		{
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			logic.States.AddNext(logic.gameObject, "State3DKnockback", logic.States.State3DKnockback, PlayerAnimationHash.AnimatorState3DKnockback, StateFlagMask.Flags.Default);
+			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
+			knockback.StatusEffectType = StatusEffectType.Knockback;
+			knockback.Duration = 0.1f;
+			knockback.VelocityYAddition = 4f;
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.transform.position = new Vector3(0f, 0f, -2f);
+			spikes.AddComponent<BoxCollider>();
+			spikes.AddComponent<Attacker>();
+			Attack attack = spikes.AddComponent<Attack>();
+			Frames(1);
+
+			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+
+			Assert.True(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Knockback));
+			Assert.Same(logic.States.State3DKnockback, logic.StateLogic.GetNewOrCurrentState());
+			Frames(1);
+			Vector3 velocity = logic.VelocityCache.GetVelocity();
+			Assert.Equal(knockback.Strength, velocity.z, 3);
+			Assert.Equal(4f, velocity.y, 3);
+			Seconds(0.2f);
+			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Knockback));
+		}
+
+		[Fact]
 		public void ABL_08_PlayerStun_PutsThePlayerInTheFallStunState()
 		{
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);

@@ -41,6 +41,7 @@ namespace Game.Tests
 			player.AddComponent<StatusEffects>();
 			PlayerAttackable attackable = player.AddComponent<PlayerAttackable>();
 			attackable.Type = EAttackables.Player;
+			player.AddComponent<AttackableCollider>();
 			GameObject model = new GameObject("Model");
 			model.transform.SetParent(player.transform, false);
 			model.AddComponent<ModelHookLookup>();
@@ -57,6 +58,7 @@ namespace Game.Tests
 			logic.Motion.MyStart(logic);
 			logic.Rotate.MyStart(logic);
 			logic.RotationFaceLastInput.MyStart(logic.InputStore, logic.Rotate, player.transform);
+			logic.States.Common.MyStart(logic);
 			logic.States.AddStart();
 			logic.States.AddNext(player, "State3DIdle", logic.States.State3DIdle, PlayerAnimationHash.AnimatorState3DIdleDefault, StateFlagMask.Flags.CanBeInteractedWith | StateFlagMask.Flags.IsIdleState);
 			logic.StateLogic.MyStart(logic.States.State3DIdle, logic.MyObjectEventDispatcher);

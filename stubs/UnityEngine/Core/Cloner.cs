@@ -110,9 +110,15 @@ namespace UnityEngine
 				return;
 			foreach (FieldInfo f in GetFields(target.GetType()))
 			{
+				Type ft = f.FieldType;
+				if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && !IsEngineType(ft) && !IsEngineType(f.DeclaringType) && ft.IsDefined(typeof(SerializableAttribute), false))
+				{
+					object boxed = f.GetValue(target);
+					FillSerializedDefaults(boxed, depth + 1);
+					f.SetValue(target, boxed);
+				}
 				if (f.GetValue(target) != null || IsEngineType(f.DeclaringType))
 					continue;
-				Type ft = f.FieldType;
 				object value = null;
 				if (ft == typeof(string))
 					value = "";

@@ -6,5 +6,6 @@ public enum StatusEffectType
     Shield,
     Boost,
     AccelerationScalar,
-    ResetToStartState
+    ResetToStartState,
+    Knockback
 }
