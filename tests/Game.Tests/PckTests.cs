@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class PckTests : TestScene
+	{
+		static PlayerLogic AwakePlayer(Vector3 position)
+		{
+			Add<ComponentLodManager>("Component LOD manager");
+			Add<PlayerManager>("Player manager");
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			player.transform.position = position;
+			player.AddComponent<PathFollowerAgent>();
+			player.AddComponent<PlayerPathFollowerAgentLookAt>();
+			player.AddComponent<ObjectEventDispatcher>();
+			PlayerLogic logic = player.GetComponent<PlayerLogic>();
+			logic.enabled = false;
+			GameObject collector = new GameObject("Pickup collector");
+			collector.transform.SetParent(player.transform, false);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<Rigidbody>().isKinematic = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			player.SetActive(true);
+			return logic;
+		}
+
+		static BasePickup Quill(Vector3 position, int value)
+		{
+			GameObject go = new GameObject("Quill");
+			go.SetActive(false);
+			go.transform.position = position;
+			BasePickup pickup = go.AddComponent<BasePickup>();
+			pickup.GetComponent<PickupData>().Value = value;
+			pickup.Static = new GameObject("Static");
+			pickup.Static.transform.SetParent(go.transform, false);
+			GameObject trigger = new GameObject("Collect trigger");
+			trigger.transform.SetParent(go.transform, false);
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
+			go.SetActive(true);
+			return pickup;
+		}
+
+		[Fact]
+		public void PCK_02_PickupsAreCountedAndComeBackOnLevelReset()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			PickupManager manager = Add<PickupManager>("Pickup manager");
+			BasePickup first = Quill(new Vector3(2f, 0f, 0f), 1);
+			BasePickup second = Quill(new Vector3(4f, 0f, 0f), 5);
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.Equal(0, manager.GetAmountCollected(PickupType.Quill));
+
+			player.transform.position = first.transform.position;
+			Frames(2);
+			Assert.False(first.gameObject.activeSelf);
+			Assert.Equal(1, manager.GetAmountCollected(PickupType.Quill));
+			EventDispatcher<PlayerSetCheckpointEvent>.Dispatch(new PlayerSetCheckpointEvent());
+
+			player.transform.position = second.transform.position;
+			Frames(2);
+			Assert.Equal(6, manager.GetAmountCollected(PickupType.Quill));
+			Assert.Equal(5, manager.GetAmountCollectedSinceLastCheckpoint(PickupType.Quill));
+
+			player.transform.position = new Vector3(-5f, 0f, 0f);
+			Frames(2);
+			EventDispatcher<LevelResetEvent>.Dispatch(new LevelResetEvent());
+			Frames(1);
+			Assert.Equal(0, manager.GetAmountCollected(PickupType.Quill));
+			Assert.True(first.gameObject.activeSelf);
+			Assert.True(second.gameObject.activeSelf);
+		}
+	}
+}
