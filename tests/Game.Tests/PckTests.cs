@@ -27,10 +27,11 @@ namespace Game.Tests
 			return logic;
 		}
 
-		static BasePickup Quill(Vector3 position, int value)
+		static BasePickup Quill(Vector3 position, int value, Transform parent = null)
 		{
 			GameObject go = new GameObject("Quill");
 			go.SetActive(false);
+			go.transform.SetParent(parent, false);
 			go.transform.position = position;
 			BasePickup pickup = go.AddComponent<BasePickup>();
 			pickup.GetComponent<PickupData>().Value = value;
@@ -73,6 +74,39 @@ namespace Game.Tests
 			Assert.Equal(0, manager.GetAmountCollected(PickupType.Quill));
 			Assert.True(first.gameObject.activeSelf);
 			Assert.True(second.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void PCK_09_CollectingTheWholeGroupRevealsItsReward()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			GameObject chest = new GameObject("Hidden chest");
+			chest.transform.position = new Vector3(9f, 3f, 0f);
+			SpawnReward reward = Add<SpawnReward>("Reward spawner");
+			reward.RewardToEnable = chest;
+			GameObject ring = new GameObject("Quill ring");
+			ring.SetActive(false);
+			PickupGroup group = ring.AddComponent<PickupGroup>();
+			group.OnCollectAllReward = reward;
+			BasePickup[] quills = { Quill(new Vector3(2f, 0f, 0f), 1, ring.transform), Quill(new Vector3(4f, 0f, 0f), 1, ring.transform), Quill(new Vector3(6f, 0f, 0f), 1, ring.transform) };
+			List<BasePickup> heard = new List<BasePickup>();
+			group.OnPickupCollectedEvent += p => heard.Add(p);
+			ring.SetActive(true);
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.False(chest.activeSelf);
+
+			player.transform.position = quills[0].transform.position;
+			Frames(2);
+			player.transform.position = quills[2].transform.position;
+			Frames(2);
+			Assert.False(chest.activeSelf);
+			player.transform.position = quills[1].transform.position;
+			Frames(2);
+			Assert.Equal(new[] { quills[0], quills[2], quills[1] }, heard);
+			Assert.True(chest.activeSelf);
+			Assert.Equal(new Vector3(9f, 3f, 0f), chest.transform.position);
 		}
 	}
 }
