@@ -1,12 +1,31 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	public class PckTests : TestScene
+	public class PckTests : TestScene, IDisposable
 	{
-		static PlayerLogic AwakePlayer(Vector3 position)
+		readonly List<PlayerLogic> mPlayers = new List<PlayerLogic>();
+
+		// The collector's player is awake but never started, so its OnDestroy cannot take back its global subscriptions.
+		public void Dispose()
+		{
+			foreach (PlayerLogic player in mPlayers)
+			{
+				EventDispatcher<StartLevelEvent>.Unsubscribe(Callback<StartLevelEvent>(player, "OnStartLevelEvent"));
+				EventDispatcher<PlayerResetToCheckpointEvent>.Unsubscribe(Callback<PlayerResetToCheckpointEvent>(player, "OnPlayerResetToCheckpointEvent"));
+				EventDispatcher<FadeOutStart>.Unsubscribe(Callback<FadeOutStart>(player, "OnFadeOutStart"));
+			}
+		}
+
+		static EventDispatcher<T>.EventCallback Callback<T>(PlayerLogic player, string method) where T : EventParams
+		{
+			return (EventDispatcher<T>.EventCallback)Delegate.CreateDelegate(typeof(EventDispatcher<T>.EventCallback), player, method);
+		}
+
+		PlayerLogic AwakePlayer(Vector3 position)
 		{
 			Add<ComponentLodManager>("Component LOD manager");
 			Add<PlayerManager>("Player manager");
@@ -24,6 +43,7 @@ namespace Game.Tests
 			collector.AddComponent<Rigidbody>().isKinematic = true;
 			collector.AddComponent<PickupCollectTrigger>();
 			player.SetActive(true);
+			mPlayers.Add(logic);
 			return logic;
 		}
 
