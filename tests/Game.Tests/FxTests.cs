@@ -156,5 +156,26 @@ namespace Game.Tests
 			Assert.Equal(player.GetCurrentAnimatorStateInfo(0).normalizedTime, stand.GetCurrentAnimatorStateInfo(0).normalizedTime, 3);
 			Assert.Equal(player.transform.localPosition, stand.transform.localPosition);
 		}
+
+		[Fact]
+		public void FX_05_ObjectRocksAboutItsPresetAxisThenStops()
+		{
+			ObjectShakePreset preset = ScriptableObject.CreateInstance<ObjectShakePreset>();
+			preset.Params.ShakeAxis = Vector3.forward;
+			preset.Params.ShakeMaxAngle = 20f;
+			preset.Params.ShakeStrengthCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f));
+			GameObject sign = new GameObject("Hit sign");
+			sign.SetActive(false);
+			sign.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+			ObjectShake shake = sign.AddComponent<ObjectShake>();
+			shake.Preset = preset;
+			sign.SetActive(true);
+
+			Seconds(0.5f);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 90f, 0f) * Quaternion.Euler(0f, 0f, 20f), sign.transform.rotation) < 0.5f);
+			Seconds(0.6f);
+			Assert.False(shake.enabled);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 90f, 0f), sign.transform.rotation) < 0.5f);
+		}
 	}
 }
