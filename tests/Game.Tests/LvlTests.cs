@@ -261,5 +261,42 @@ namespace Game.Tests
 			owner.StartBehaviour();
 			Assert.Equal(new[] { spot }, found);
 		}
+
+		[Fact]
+		public void LVL_12_PressureSwitchDrivesItsFsmWhileWeighted()
+		{
+			Add<SerialisedDataComponentManager>("Serialised data");
+			GameObject crate = new GameObject("Crate");
+			crate.transform.position = new Vector3(10f, 0f, 0f);
+			crate.AddComponent<BoxCollider>();
+			crate.AddComponent<Rigidbody>().useGravity = false;
+			GameObject plate = new GameObject("Pressure plate");
+			plate.SetActive(false);
+			plate.AddComponent<BoxCollider>().isTrigger = true;
+			FSMOwner owner = plate.AddComponent<FSMOwner>();
+			FSM fsm = new FSM();
+			ActionState deactivated = fsm.AddActionState("Deactivate");
+			ActionState startActivated = fsm.AddActionState("StartActivated");
+			ActionState activated = fsm.AddActionState("Activate");
+			deactivated.AddTransition(startActivated, new CheckLevelResetEvent());
+			startActivated.AddTransition(deactivated, new CheckLevelResetEvent());
+			activated.AddTransition(deactivated, new CheckLevelResetEvent());
+			owner.behaviour = fsm;
+			PressureSwitch pressureSwitch = plate.AddComponent<PressureSwitch>();
+			pressureSwitch.ActivatedBy = new List<GameObject> { crate };
+			pressureSwitch.ActivatedSFX = new AK.Wwise.Event();
+			pressureSwitch.DeactivatedSFX = new AK.Wwise.Event();
+			plate.SetActive(true);
+			EventDispatcher<SceneLoaderFinishedLoadingEvent>.Dispatch(new SceneLoaderFinishedLoadingEvent());
+			Frames(25);
+			Assert.Equal("Deactivate", owner.currentRootStateName);
+
+			crate.transform.position = Vector3.zero;
+			Frames(3);
+			Assert.Equal("Activate", owner.currentRootStateName);
+			crate.transform.position = new Vector3(10f, 0f, 0f);
+			Frames(3);
+			Assert.Equal("Deactivate", owner.currentRootStateName);
+		}
 	}
 }
