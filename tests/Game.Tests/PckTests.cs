@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class PckTests : TestScene, IDisposable
+	{
+		readonly List<PlayerLogic> mPlayers = new List<PlayerLogic>();
+
+		// The collector's player is awake but never started, so its OnDestroy cannot take back its global subscriptions.
+		public void Dispose()
+		{
+			foreach (PlayerLogic player in mPlayers)
+			{
+				EventDispatcher<StartLevelEvent>.Unsubscribe(Callback<StartLevelEvent>(player, "OnStartLevelEvent"));
+				EventDispatcher<PlayerResetToCheckpointEvent>.Unsubscribe(Callback<PlayerResetToCheckpointEvent>(player, "OnPlayerResetToCheckpointEvent"));
+				EventDispatcher<FadeOutStart>.Unsubscribe(Callback<FadeOutStart>(player, "OnFadeOutStart"));
+			}
+		}
+
+		static EventDispatcher<T>.EventCallback Callback<T>(PlayerLogic player, string method) where T : EventParams
+		{
+			return (EventDispatcher<T>.EventCallback)Delegate.CreateDelegate(typeof(EventDispatcher<T>.EventCallback), player, method);
+		}
+
+		PlayerLogic AwakePlayer(Vector3 position)
+		{
+			Add<ComponentLodManager>("Component LOD manager");
+			Add<PlayerManager>("Player manager");
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			player.transform.position = position;
+			player.AddComponent<PathFollowerAgent>();
+			player.AddComponent<PlayerPathFollowerAgentLookAt>();
+			player.AddComponent<ObjectEventDispatcher>();
+			PlayerLogic logic = player.GetComponent<PlayerLogic>();
+			logic.enabled = false;
+			GameObject collector = new GameObject("Pickup collector");
+			collector.transform.SetParent(player.transform, false);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<Rigidbody>().isKinematic = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			player.SetActive(true);
+			mPlayers.Add(logic);
+			return logic;
+		}
+
+		static BasePickup Quill(Vector3 position, int value, Transform parent = null)
+		{
+			GameObject go = new GameObject("Quill");
+			go.SetActive(false);
+			go.transform.SetParent(parent, false);
+			go.transform.position = position;
+			BasePickup pickup = go.AddComponent<BasePickup>();
+			pickup.GetComponent<PickupData>().Value = value;
+			pickup.Static = new GameObject("Static");
+			pickup.Static.transform.SetParent(go.transform, false);
+			GameObject trigger = new GameObject("Collect trigger");
+			trigger.transform.SetParent(go.transform, false);
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
+			go.SetActive(true);
+			return pickup;
+		}
+
+		[Fact]
+		public void PCK_02_PickupsAreCountedAndComeBackOnLevelReset()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			PickupManager manager = Add<PickupManager>("Pickup manager");
+			BasePickup first = Quill(new Vector3(2f, 0f, 0f), 1);
+			BasePickup second = Quill(new Vector3(4f, 0f, 0f), 5);
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.Equal(0, manager.GetAmountCollected(PickupType.Quill));
+
+			player.transform.position = first.transform.position;
+			Frames(2);
+			Assert.False(first.gameObject.activeSelf);
+			Assert.Equal(1, manager.GetAmountCollected(PickupType.Quill));
+			EventDispatcher<PlayerSetCheckpointEvent>.Dispatch(new PlayerSetCheckpointEvent());
+
+			player.transform.position = second.transform.position;
+			Frames(2);
+			Assert.Equal(6, manager.GetAmountCollected(PickupType.Quill));
+			Assert.Equal(5, manager.GetAmountCollectedSinceLastCheckpoint(PickupType.Quill));
+
+			player.transform.position = new Vector3(-5f, 0f, 0f);
+			Frames(2);
+			EventDispatcher<LevelResetEvent>.Dispatch(new LevelResetEvent());
+			Frames(1);
+			Assert.Equal(0, manager.GetAmountCollected(PickupType.Quill));
+			Assert.True(first.gameObject.activeSelf);
+			Assert.True(second.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void PCK_09_CollectingTheWholeGroupRevealsItsReward()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			GameObject chest = new GameObject("Hidden chest");
+			chest.transform.position = new Vector3(9f, 3f, 0f);
+			SpawnReward reward = Add<SpawnReward>("Reward spawner");
+			reward.RewardToEnable = chest;
+			GameObject ring = new GameObject("Quill ring");
+			ring.SetActive(false);
+			PickupGroup group = ring.AddComponent<PickupGroup>();
+			group.OnCollectAllReward = reward;
+			BasePickup[] quills = { Quill(new Vector3(2f, 0f, 0f), 1, ring.transform), Quill(new Vector3(4f, 0f, 0f), 1, ring.transform), Quill(new Vector3(6f, 0f, 0f), 1, ring.transform) };
+			List<BasePickup> heard = new List<BasePickup>();
+			group.OnPickupCollectedEvent += p => heard.Add(p);
+			ring.SetActive(true);
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.False(chest.activeSelf);
+
+			player.transform.position = quills[0].transform.position;
+			Frames(2);
+			player.transform.position = quills[2].transform.position;
+			Frames(2);
+			Assert.False(chest.activeSelf);
+			player.transform.position = quills[1].transform.position;
+			Frames(2);
+			Assert.Equal(new[] { quills[0], quills[2], quills[1] }, heard);
+			Assert.True(chest.activeSelf);
+			Assert.Equal(new Vector3(9f, 3f, 0f), chest.transform.position);
+		}
+	}
+}
