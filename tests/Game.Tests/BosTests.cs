@@ -1,0 +1,53 @@
+using NodeCanvas.StateMachines;
+using NodeCanvas.Tasks.Actions;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BosTests : TestScene
+	{
+		static FSM Pattern(string name, bool interruptible)
+		{
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			fsm.name = name;
+			fsm.AddActionState("Attack").AddAction(new WaitForNextFrame());
+			if (interruptible)
+				fsm.AddActionState("Interrupted").AddAction(new WaitForNextFrame());
+			return fsm;
+		}
+
+		static int NextPattern(BossAttackPatternSequence sequence)
+		{
+			int current = sequence.CurrentPattern;
+			for (int i = 0; i < 10 && sequence.CurrentPattern == current; i++)
+				Frames(1);
+			return sequence.CurrentPattern;
+		}
+
+		[Fact]
+		public void BOS_02_PatternSequenceRunsPatternsInTurn()
+		{
+			FSMOwner owner = Add<FSMOwner>("Boss patterns");
+			BossAttackPatternSequence sequence = ScriptableObject.CreateInstance<BossAttackPatternSequence>();
+			sequence.AttackPatterns = new[] { Pattern("Shots", false), Pattern("Charge", true), Pattern("Bombs", false) };
+			Frames(1);
+			sequence.Init(owner);
+			sequence.StartNextAttackPattern();
+			Assert.Equal(0, sequence.CurrentPattern);
+			Assert.Same(sequence.AttackPatterns[0], owner.behaviour);
+
+			Assert.Equal(1, NextPattern(sequence));
+			Assert.True(owner.isRunning);
+
+			Assert.False(sequence.Interrupt());
+			sequence.SetInterruptable(true);
+			Assert.True(sequence.Interrupt());
+			Assert.Equal("Interrupted", owner.currentRootStateName);
+			sequence.SetInterruptable(false);
+
+			Assert.Equal(2, NextPattern(sequence));
+			Assert.Equal(0, NextPattern(sequence));
+		}
+	}
+}
