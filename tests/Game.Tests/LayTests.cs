@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using NodeCanvas.Framework;
+using NodeCanvas.StateMachines;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class LayTests : TestScene
+	{
+		static FSMOwner Bell(string name, Vector3 position)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.position = position;
+			go.AddComponent<ObjectEventDispatcher>();
+			SphereCollider zone = go.AddComponent<SphereCollider>();
+			zone.radius = 1f;
+			zone.isTrigger = true;
+			go.AddComponent<LayleeBell>();
+			FSMOwner owner = go.AddComponent<FSMOwner>();
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState waiting = fsm.AddActionState("Waiting");
+			waiting.repeatStateActions = true;
+			ActionState rung = fsm.AddActionState("Rung");
+			rung.repeatStateActions = true;
+			waiting.AddTransition(rung, new LayleeBell.CheckLayleeBellTriggeredEvent { EventDispatcher = EventDispatcherType.Object });
+			owner.behaviour = fsm;
+			return owner;
+		}
+
+		[Fact]
+		public void LAY_05_BellRingsWhenTheCollectTriggerTouchesIt()
+		{
+			Add<LayleeBellTracker>("Bell tracker");
+			FSMOwner near = Bell("Bell near", new Vector3(4f, 0f, 0f));
+			FSMOwner far = Bell("Bell far", new Vector3(40f, 0f, 0f));
+			FSMOwner hidden = Bell("Bell hidden", new Vector3(-40f, 0f, 0f));
+			GameObject collect = new GameObject("Laylee collect trigger");
+			Rigidbody body = collect.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			collect.AddComponent<SphereCollider>().isTrigger = true;
+			collect.AddComponent<PickupCollectTrigger>();
+			Frames(2);
+			hidden.gameObject.SetActive(false);
+
+			body.position = new Vector3(4f, 0.5f, 0f);
+			Frames(3);
+			Assert.Equal("Rung", near.currentRootStateName);
+			Assert.NotEqual("Rung", far.currentRootStateName);
+
+			Blackboard blackboard = new GameObject("Bell puzzle").AddComponent<Blackboard>();
+			GetAllActiveLayleeBells task = new GetAllActiveLayleeBells { SaveAs = new BBParameter<List<LayleeBell>>(new List<LayleeBell>()) };
+			ActionState list = new ActionState("List");
+			list.AddAction(task);
+			FSMOwner puzzle = blackboard.gameObject.AddComponent<FSMOwner>();
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			fsm.AddState(list);
+			puzzle.behaviour = fsm;
+			Frames(2);
+			Assert.Equal(new[] { near.GetComponent<LayleeBell>(), far.GetComponent<LayleeBell>() }, task.SaveAs.value);
+		}
+	}
+}
