@@ -49,5 +49,40 @@ namespace Game.Tests
 			Assert.Equal(2, NextPattern(sequence));
 			Assert.Equal(0, NextPattern(sequence));
 		}
+
+		[Fact]
+		public void BOS_01_HitFlashTweensTheBossMaterials()
+		{
+			GameObject body = new GameObject("Boss body");
+			body.SetActive(false);
+			MeshRenderer renderer = body.AddComponent<MeshRenderer>();
+			renderer.material = new Material(Shader.Find("Standard"));
+			TweenRendererMaterialColor tween = body.AddComponent<TweenRendererMaterialColor>();
+			tween.Start = Color.white;
+			tween.Params.Ease = ETweens.Linear;
+			tween.enabled = false;
+			body.SetActive(true);
+			BossFlash flash = Add<BossFlash>("Boss");
+			flash.MaterialTweens = new[] { tween };
+			flash.Duration = 0.5f;
+			Frames(1);
+			Assert.Equal(Color.white, renderer.material.GetColor("_Color"));
+
+			flash.StartFlash(Color.red);
+			Seconds(0.25f);
+			Color halfway = renderer.material.GetColor("_Color");
+			Assert.Equal(1f, halfway.r, 3);
+			Assert.InRange(halfway.g, 0.3f, 0.7f);
+			Assert.True(tween.enabled);
+
+			Seconds(0.5f);
+			Assert.Equal(Color.red, renderer.material.GetColor("_Color"));
+			Assert.False(tween.enabled);
+
+			flash.StartFlash(Color.yellow);
+			flash.DoReset();
+			Frames(2);
+			Assert.Equal(Color.white, renderer.material.GetColor("_Color"));
+		}
 	}
 }
