@@ -1,3 +1,4 @@
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +42,31 @@ namespace Game.Tests
 			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
 			dry.gameObject.SetActive(true);
 			Assert.True(dry.IsToggled());
+		}
+
+		[Fact]
+		public void WLD_14_SecretExitTakenIsNotifiedAndRemembered()
+		{
+			LevelInstanceInfo info = MonoBehaviourSingleton<LevelInstanceInfo>.instance;
+			FSMOwner level = Add<FSMOwner>("Level flow");
+			FSM flow = ScriptableObject.CreateInstance<FSM>();
+			ActionState playing = flow.AddActionState("Playing");
+			playing.repeatStateActions = true;
+			ActionState secret = flow.AddActionState("SecretExit");
+			secret.repeatStateActions = true;
+			playing.AddTransition(secret, new CheckScrenExitTakenEvent());
+			level.behaviour = flow;
+			Frames(2);
+			Assert.Equal("Playing", level.currentRootStateName);
+			Assert.Equal(LevelSecretExit.None, info.SecretExitTaken);
+
+			FSMOwner exit = Add<FSMOwner>("Secret exit");
+			FSM notify = ScriptableObject.CreateInstance<FSM>();
+			notify.AddActionState("Taken").AddAction(new NotifySecretExitTaken());
+			exit.behaviour = notify;
+			Frames(2);
+			Assert.Equal(LevelSecretExit.SecretExit1, info.SecretExitTaken);
+			Assert.Equal("SecretExit", level.currentRootStateName);
 		}
 	}
 }
