@@ -1,0 +1,88 @@
+using NodeCanvas.StateMachines;
+using NodeCanvas.Tasks.Actions;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BosTests : TestScene
+	{
+		static FSM Pattern(string name, bool interruptible)
+		{
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			fsm.name = name;
+			fsm.AddActionState("Attack").AddAction(new WaitForNextFrame());
+			if (interruptible)
+				fsm.AddActionState("Interrupted").AddAction(new WaitForNextFrame());
+			return fsm;
+		}
+
+		static int NextPattern(BossAttackPatternSequence sequence)
+		{
+			int current = sequence.CurrentPattern;
+			for (int i = 0; i < 10 && sequence.CurrentPattern == current; i++)
+				Frames(1);
+			return sequence.CurrentPattern;
+		}
+
+		[Fact]
+		public void BOS_02_PatternSequenceRunsPatternsInTurn()
+		{
+			FSMOwner owner = Add<FSMOwner>("Boss patterns");
+			BossAttackPatternSequence sequence = ScriptableObject.CreateInstance<BossAttackPatternSequence>();
+			sequence.AttackPatterns = new[] { Pattern("Shots", false), Pattern("Charge", true), Pattern("Bombs", false) };
+			Frames(1);
+			sequence.Init(owner);
+			sequence.StartNextAttackPattern();
+			Assert.Equal(0, sequence.CurrentPattern);
+			Assert.Same(sequence.AttackPatterns[0], owner.behaviour);
+
+			Assert.Equal(1, NextPattern(sequence));
+			Assert.True(owner.isRunning);
+
+			Assert.False(sequence.Interrupt());
+			sequence.SetInterruptable(true);
+			Assert.True(sequence.Interrupt());
+			Assert.Equal("Interrupted", owner.currentRootStateName);
+			sequence.SetInterruptable(false);
+
+			Assert.Equal(2, NextPattern(sequence));
+			Assert.Equal(0, NextPattern(sequence));
+		}
+
+		[Fact]
+		public void BOS_01_HitFlashTweensTheBossMaterials()
+		{
+			GameObject body = new GameObject("Boss body");
+			body.SetActive(false);
+			MeshRenderer renderer = body.AddComponent<MeshRenderer>();
+			renderer.material = new Material(Shader.Find("Standard"));
+			TweenRendererMaterialColor tween = body.AddComponent<TweenRendererMaterialColor>();
+			tween.Start = Color.white;
+			tween.Params.Ease = ETweens.Linear;
+			tween.enabled = false;
+			body.SetActive(true);
+			BossFlash flash = Add<BossFlash>("Boss");
+			flash.MaterialTweens = new[] { tween };
+			flash.Duration = 0.5f;
+			Frames(1);
+			Assert.Equal(Color.white, renderer.material.GetColor("_Color"));
+
+			flash.StartFlash(Color.red);
+			Seconds(0.25f);
+			Color halfway = renderer.material.GetColor("_Color");
+			Assert.Equal(1f, halfway.r, 3);
+			Assert.InRange(halfway.g, 0.3f, 0.7f);
+			Assert.True(tween.enabled);
+
+			Seconds(0.5f);
+			Assert.Equal(Color.red, renderer.material.GetColor("_Color"));
+			Assert.False(tween.enabled);
+
+			flash.StartFlash(Color.yellow);
+			flash.DoReset();
+			Frames(2);
+			Assert.Equal(Color.white, renderer.material.GetColor("_Color"));
+		}
+	}
+}
