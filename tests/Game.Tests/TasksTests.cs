@@ -77,6 +77,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TSK_01_CheckGameStatGatesATransition()
+		{
+			GameStatManager stats = Add<GameStatManager>("Game Stats");
+			FSMOwner owner = Graph(new GameObject("Vendor Door"));
+			((ActionState)owner.behaviour.startState).repeatStateActions = true;
+			ActionState open = State(owner, "Open");
+			open.repeatStateActions = true;
+			owner.behaviour.startState.AddTransition(open, new CheckGameStat { GameStat = EGameStats.MetVendi, Operator = CompareMethod.GreaterOrEqualTo, Value = 2 });
+
+			Frames(2);
+			stats.SetGameStat(EGameStats.MetVendi, 1);
+			Frames(2);
+			Assert.Equal("Run", owner.currentRootStateName);
+			stats.IncrementGameStat(EGameStats.MetVendi);
+			Frames(2);
+			Assert.Equal("Open", owner.currentRootStateName);
+		}
+
+		[Fact]
 		public void TSK_02_RigidbodyAddForceChangesItsAgentsVelocity()
 		{
 			Rigidbody crate = Add<Rigidbody>("Crate");
@@ -321,6 +340,29 @@ namespace Game.Tests
 			Assert.True(Value<bool>(owner, "Ready"));
 			Assert.Equal(new Vector3(0f, 1f, 2f), Value<Vector3>(owner, "Offset"));
 			Assert.Equal(new Color(1f, 0.5f, 0f, 1f), Value<Color>(owner, "Tint"));
+		}
+
+		[Fact]
+		public void TSK_09_GameStatTasksSetIncrementAndRead()
+		{
+			GameStatManager stats = Add<GameStatManager>("Game Stats");
+			int updates = 0;
+			EventDispatcher<GameStatUpdatedEvent>.EventCallback counted = e => updates++;
+			EventDispatcher<GameStatUpdatedEvent>.Subscribe(counted);
+			GameObject go = new GameObject("Stat Keeper");
+			FSMOwner owner = Graph(go,
+				new SetGameStat { Stat = EGameStats.FoundMapClue, Change = SetGameStat.EStatChange.Set, NewValue = 4 },
+				new SetGameStat { Stat = EGameStats.TonicFirstUse, Change = SetGameStat.EStatChange.Increment });
+			State(owner, "Read", new GetGameStatValue { GameStat = EGameStats.FoundMapClue, SaveAs = Var<int>("Clues") });
+			owner.behaviour.startState.AddTransition(owner.behaviour.GetStateWithName("Read"));
+
+			Frames(3);
+			EventDispatcher<GameStatUpdatedEvent>.Unsubscribe(counted);
+
+			Assert.Equal(4, stats.GetCurrentValue(EGameStats.FoundMapClue));
+			Assert.Equal(1, stats.GetCurrentValue(EGameStats.TonicFirstUse));
+			Assert.Equal(2, updates);
+			Assert.Equal(4, Value<int>(owner, "Clues"));
 		}
 
 		[Fact]
