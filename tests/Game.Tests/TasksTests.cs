@@ -435,6 +435,40 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void TSK_11_InputTasksWaitForAnyInputAndTheTonicButton()
+		{
+			Add<SystemManager>("System");
+			Add<PlayerManager>("PlayerManager");
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			PlayerLogic logic = player.AddComponent<PlayerLogic>();
+			logic.InputStore.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
+			PlayerManager.instance.RegisterPlayer(logic);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+
+			FSMOwner owner = Graph(new GameObject("Title"), new WaitForAnyInput { playerType = PlayerType.MainPlayer });
+			ActionState ready = State(owner, "Ready");
+			ready.repeatStateActions = true;
+			ActionState drank = State(owner, "Drank");
+			drank.repeatStateActions = true;
+			owner.behaviour.startState.AddTransition(ready);
+			ready.AddTransition(drank, new CheckTonicButtonPressed());
+
+			Frames(3);
+			Assert.Equal("Run", owner.currentRootStateName);
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(2);
+			pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			Assert.Equal("Ready", owner.currentRootStateName);
+
+			pad.SetButtonState(RewiredConsts.Action.TonicAction, true);
+			Frames(1);
+			logic.InputStore.TonicAction.Update(pad, true);
+			Frames(2);
+			Assert.Equal("Drank", owner.currentRootStateName);
+		}
+
 		static FSMOwner Listener(string name, string eventName)
 		{
 			FSMOwner owner = Graph(new GameObject(name));
