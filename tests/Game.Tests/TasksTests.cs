@@ -500,6 +500,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TSK_12_SceneToBlackWaitsForTheFade()
+		{
+			GameObject hud = new GameObject("HUD silhouette");
+			hud.SetActive(false);
+			Canvas canvas = hud.AddComponent<Canvas>();
+			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
+			HudSilhouetteController fade = hud.AddComponent<HudSilhouetteController>();
+			fade.Canvas = canvas;
+			hud.SetActive(true);
+			Frames(3);
+
+			FSMOwner owner = Graph(new GameObject("Cutscene"), new SceneToBlack { Animation = SceneToBlack.EAnimations.SceneToBlack });
+			ActionState black = State(owner, "Black");
+			black.repeatStateActions = true;
+			ActionState back = State(owner, "Back", new SceneToBlack { Animation = SceneToBlack.EAnimations.BlackToScene });
+			back.repeatStateActions = true;
+			owner.behaviour.startState.AddTransition(black);
+			black.AddTransition(back, new CheckEvent { eventName = "Return" });
+
+			Frames(2);
+			Assert.True(fade.IsAnimating);
+			Assert.Equal("Run", owner.currentRootStateName);
+			Seconds(1f);
+			Assert.True(fade.IsFadeOut);
+			Assert.True(canvas.enabled);
+			Assert.Equal("Black", owner.currentRootStateName);
+
+			owner.SendEvent("Return");
+			Seconds(1f);
+			Assert.True(fade.IsFadeIn);
+			Assert.False(canvas.enabled);
+		}
+
+		[Fact]
 		public void TSK_12_ShowVideoPlaysToTheEnd()
 		{
 			VideoController screen = Add<VideoController>("Video Screen");
