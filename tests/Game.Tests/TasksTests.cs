@@ -5,6 +5,7 @@ using NodeCanvas.Tasks.Actions;
 using NodeCanvas.Tasks.Conditions;
 using ParadoxNotion;
 using UnityEngine;
+using UnityEngine.Rendering;
 using UnityEngine.Rendering.PostProcessing;
 using Xunit;
 
@@ -204,6 +205,34 @@ namespace Game.Tests
 			Graph(new GameObject("Reset"), new ResetFogSettings());
 			Frames(2);
 			Assert.Equal(fog.AboveWaterFog.Colour, RenderSettings.fogColor);
+		}
+
+		[Fact]
+		public void TSK_05_TweenEnvironmentLightingGradient()
+		{
+			RenderSettings.ambientSkyColor = Color.black;
+			RenderSettings.ambientEquatorColor = Color.black;
+			RenderSettings.ambientGroundColor = Color.black;
+			TweenParams overOneSecond = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 1f };
+			FSMOwner owner = Graph(new GameObject("Dawn"),
+				new TweenEnvironmentLightingGradient { TweenParams = overOneSecond, SkyColor = Color.white, EquatorColor = Color.red, GroundColor = Color.blue });
+
+			Seconds(0.5f);
+			Assert.Equal(AmbientMode.Trilight, RenderSettings.ambientMode);
+			Assert.InRange(RenderSettings.ambientSkyColor.r, 0.3f, 0.7f);
+			Assert.True(owner.isRunning);
+			Seconds(0.6f);
+			Assert.False(owner.isRunning);
+			Assert.Equal(Color.white, RenderSettings.ambientSkyColor);
+			Assert.Equal(Color.red, RenderSettings.ambientEquatorColor);
+			Assert.Equal(Color.blue, RenderSettings.ambientGroundColor);
+
+			FSMOwner dusk = Graph(new GameObject("Dusk"),
+				new TweenEnvironmentLightingGradient { TweenParams = overOneSecond, SkyColor = Color.black, EquatorColor = Color.black, GroundColor = Color.black, WaitActionFinish = false });
+			Frames(2);
+			Assert.False(dusk.isRunning);
+			Seconds(1.1f);
+			Assert.Equal(Color.black, RenderSettings.ambientSkyColor);
 		}
 
 		static MaterialManager FadeableMaterial(GameObject go, out Material shared)
