@@ -121,6 +121,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TSK_02_WrapperTasksUpdateAPathSetRecoveryAndDestroy()
+		{
+			Transform a = new GameObject("A").transform;
+			Transform b = new GameObject("B").transform;
+			b.position = new Vector3(3f, 0f, 0f);
+			Transform c = new GameObject("C").transform;
+			c.position = new Vector3(3f, 4f, 0f);
+			GameObject rail = new GameObject("Rail");
+			rail.SetActive(false);
+			PointsPath path = rail.AddComponent<PointsPath>();
+			path.Points = new List<Transform> { a, b, c };
+			rail.SetActive(true);
+			Graph(path.gameObject, new ExecuteFunction_PointsPath_UpdatePath());
+
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			PlayerAttackable attackable = player.AddComponent<PlayerAttackable>();
+			player.SetActive(true);
+			Graph(player, new ExecuteFunction_PlayerAttackable_SetRecoveryWindowDuration { newDefaultRecoveryDuration = 0.5f, newExtendedRecoveryDuration = 3f });
+
+			Destroy smoke = Add<Destroy>("Smoke");
+			smoke.Delay = 0.5f;
+			Graph(smoke.gameObject, new ExecuteFunction_Destroy_DestroyObject());
+
+			Frames(2);
+			Assert.Equal(7f, path.PathLength, 4);
+			Assert.Equal(new Vector3(3f, 0.5f, 0f), path.GetPoint(0.5f));
+			Assert.Equal(0.5f, attackable.GetRecoveryWindowDurationCurrent());
+			attackable.SetRecoveryWindowModeExtended(true);
+			Assert.Equal(3f, attackable.GetRecoveryWindowDurationCurrent());
+			Assert.True(smoke.IsDestroying());
+			Assert.True(smoke != null);
+			Seconds(0.5f);
+			Assert.True(smoke == null);
+		}
+
+		[Fact]
 		public void TSK_03_GeneratedSettersMoveTurnAndDisable()
 		{
 			SphereCollider sphere = Add<SphereCollider>("Bubble");
