@@ -5,6 +5,7 @@ using NodeCanvas.Tasks.Actions;
 using NodeCanvas.Tasks.Conditions;
 using ParadoxNotion;
 using UnityEngine;
+using UnityEngine.Rendering;
 using UnityEngine.Rendering.PostProcessing;
 using Xunit;
 
@@ -77,6 +78,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TSK_01_CheckGameStatGatesATransition()
+		{
+			GameStatManager stats = Add<GameStatManager>("Game Stats");
+			FSMOwner owner = Graph(new GameObject("Vendor Door"));
+			((ActionState)owner.behaviour.startState).repeatStateActions = true;
+			ActionState open = State(owner, "Open");
+			open.repeatStateActions = true;
+			owner.behaviour.startState.AddTransition(open, new CheckGameStat { GameStat = EGameStats.MetVendi, Operator = CompareMethod.GreaterOrEqualTo, Value = 2 });
+
+			Frames(2);
+			stats.SetGameStat(EGameStats.MetVendi, 1);
+			Frames(2);
+			Assert.Equal("Run", owner.currentRootStateName);
+			stats.IncrementGameStat(EGameStats.MetVendi);
+			Frames(2);
+			Assert.Equal("Open", owner.currentRootStateName);
+		}
+
+		[Fact]
 		public void TSK_02_RigidbodyAddForceChangesItsAgentsVelocity()
 		{
 			Rigidbody crate = Add<Rigidbody>("Crate");
@@ -101,6 +121,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TSK_02_WrapperTasksUpdateAPathSetRecoveryAndDestroy()
+		{
+			Transform a = new GameObject("A").transform;
+			Transform b = new GameObject("B").transform;
+			b.position = new Vector3(3f, 0f, 0f);
+			Transform c = new GameObject("C").transform;
+			c.position = new Vector3(3f, 4f, 0f);
+			GameObject rail = new GameObject("Rail");
+			rail.SetActive(false);
+			PointsPath path = rail.AddComponent<PointsPath>();
+			path.Points = new List<Transform> { a, b, c };
+			rail.SetActive(true);
+			Graph(path.gameObject, new ExecuteFunction_PointsPath_UpdatePath());
+
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			PlayerAttackable attackable = player.AddComponent<PlayerAttackable>();
+			player.SetActive(true);
+			Graph(player, new ExecuteFunction_PlayerAttackable_SetRecoveryWindowDuration { newDefaultRecoveryDuration = 0.5f, newExtendedRecoveryDuration = 3f });
+
+			Destroy smoke = Add<Destroy>("Smoke");
+			smoke.Delay = 0.5f;
+			Graph(smoke.gameObject, new ExecuteFunction_Destroy_DestroyObject());
+
+			Frames(2);
+			Assert.Equal(7f, path.PathLength, 4);
+			Assert.Equal(new Vector3(3f, 0.5f, 0f), path.GetPoint(0.5f));
+			Assert.Equal(0.5f, attackable.GetRecoveryWindowDurationCurrent());
+			attackable.SetRecoveryWindowModeExtended(true);
+			Assert.Equal(3f, attackable.GetRecoveryWindowDurationCurrent());
+			Assert.True(smoke.IsDestroying());
+			Assert.True(smoke != null);
+			Seconds(0.5f);
+			Assert.True(smoke == null);
+		}
+
+		[Fact]
 		public void TSK_03_GeneratedSettersMoveTurnAndDisable()
 		{
 			SphereCollider sphere = Add<SphereCollider>("Bubble");
@@ -115,6 +172,29 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(1f, 2f, 3f), sphere.transform.position);
 			Assert.Equal(90f, sphere.transform.localEulerAngles.y, 3);
 			Assert.False(owner.isRunning);
+		}
+
+		[Fact]
+		public void TSK_03_EnablingAMaterialTweenerRunsItsTween()
+		{
+			GameObject boss = new GameObject("Boss");
+			boss.SetActive(false);
+			MeshRenderer body = boss.AddComponent<MeshRenderer>();
+			body.material = new Material(Shader.Find("Standard"));
+			TweenRendererMaterialColor flush = boss.AddComponent<TweenRendererMaterialColor>();
+			flush.End = Color.red;
+			flush.Params = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.5f };
+			flush.enabled = false;
+			boss.SetActive(true);
+
+			Frames(5);
+			Assert.Equal(Color.black, body.material.GetColor("_Color"));
+			Graph(boss, new SetProperty_TweenRendererMaterialColor_enabled { value = true });
+			Seconds(0.25f);
+			Assert.InRange(body.material.GetColor("_Color").r, 0.2f, 0.8f);
+			Seconds(0.4f);
+			Assert.Equal(Color.red, body.material.GetColor("_Color"));
+			Assert.False(flush.enabled);
 		}
 
 		[Fact]
@@ -185,6 +265,34 @@ namespace Game.Tests
 			Graph(new GameObject("Reset"), new ResetFogSettings());
 			Frames(2);
 			Assert.Equal(fog.AboveWaterFog.Colour, RenderSettings.fogColor);
+		}
+
+		[Fact]
+		public void TSK_05_TweenEnvironmentLightingGradient()
+		{
+			RenderSettings.ambientSkyColor = Color.black;
+			RenderSettings.ambientEquatorColor = Color.black;
+			RenderSettings.ambientGroundColor = Color.black;
+			TweenParams overOneSecond = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 1f };
+			FSMOwner owner = Graph(new GameObject("Dawn"),
+				new TweenEnvironmentLightingGradient { TweenParams = overOneSecond, SkyColor = Color.white, EquatorColor = Color.red, GroundColor = Color.blue });
+
+			Seconds(0.5f);
+			Assert.Equal(AmbientMode.Trilight, RenderSettings.ambientMode);
+			Assert.InRange(RenderSettings.ambientSkyColor.r, 0.3f, 0.7f);
+			Assert.True(owner.isRunning);
+			Seconds(0.6f);
+			Assert.False(owner.isRunning);
+			Assert.Equal(Color.white, RenderSettings.ambientSkyColor);
+			Assert.Equal(Color.red, RenderSettings.ambientEquatorColor);
+			Assert.Equal(Color.blue, RenderSettings.ambientGroundColor);
+
+			FSMOwner dusk = Graph(new GameObject("Dusk"),
+				new TweenEnvironmentLightingGradient { TweenParams = overOneSecond, SkyColor = Color.black, EquatorColor = Color.black, GroundColor = Color.black, WaitActionFinish = false });
+			Frames(2);
+			Assert.False(dusk.isRunning);
+			Seconds(1.1f);
+			Assert.Equal(Color.black, RenderSettings.ambientSkyColor);
 		}
 
 		static MaterialManager FadeableMaterial(GameObject go, out Material shared)
@@ -324,6 +432,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TSK_09_GameStatTasksSetIncrementAndRead()
+		{
+			GameStatManager stats = Add<GameStatManager>("Game Stats");
+			int updates = 0;
+			EventDispatcher<GameStatUpdatedEvent>.EventCallback counted = e => updates++;
+			EventDispatcher<GameStatUpdatedEvent>.Subscribe(counted);
+			GameObject go = new GameObject("Stat Keeper");
+			FSMOwner owner = Graph(go,
+				new SetGameStat { Stat = EGameStats.FoundMapClue, Change = SetGameStat.EStatChange.Set, NewValue = 4 },
+				new SetGameStat { Stat = EGameStats.TonicFirstUse, Change = SetGameStat.EStatChange.Increment });
+			State(owner, "Read", new GetGameStatValue { GameStat = EGameStats.FoundMapClue, SaveAs = Var<int>("Clues") });
+			owner.behaviour.startState.AddTransition(owner.behaviour.GetStateWithName("Read"));
+
+			Frames(3);
+			EventDispatcher<GameStatUpdatedEvent>.Unsubscribe(counted);
+
+			Assert.Equal(4, stats.GetCurrentValue(EGameStats.FoundMapClue));
+			Assert.Equal(1, stats.GetCurrentValue(EGameStats.TonicFirstUse));
+			Assert.Equal(2, updates);
+			Assert.Equal(4, Value<int>(owner, "Clues"));
+		}
+
+		[Fact]
 		public void TSK_10_BlackboardMathsTasksChangeVariables()
 		{
 			GameObject go = new GameObject("Blackboard Maths");
@@ -393,6 +524,40 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void TSK_11_InputTasksWaitForAnyInputAndTheTonicButton()
+		{
+			Add<SystemManager>("System");
+			Add<PlayerManager>("PlayerManager");
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			PlayerLogic logic = player.AddComponent<PlayerLogic>();
+			logic.InputStore.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
+			PlayerManager.instance.RegisterPlayer(logic);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+
+			FSMOwner owner = Graph(new GameObject("Title"), new WaitForAnyInput { playerType = PlayerType.MainPlayer });
+			ActionState ready = State(owner, "Ready");
+			ready.repeatStateActions = true;
+			ActionState drank = State(owner, "Drank");
+			drank.repeatStateActions = true;
+			owner.behaviour.startState.AddTransition(ready);
+			ready.AddTransition(drank, new CheckTonicButtonPressed());
+
+			Frames(3);
+			Assert.Equal("Run", owner.currentRootStateName);
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(2);
+			pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			Assert.Equal("Ready", owner.currentRootStateName);
+
+			pad.SetButtonState(RewiredConsts.Action.TonicAction, true);
+			Frames(1);
+			logic.InputStore.TonicAction.Update(pad, true);
+			Frames(2);
+			Assert.Equal("Drank", owner.currentRootStateName);
+		}
+
 		static FSMOwner Listener(string name, string eventName)
 		{
 			FSMOwner owner = Graph(new GameObject(name));
@@ -421,6 +586,40 @@ namespace Game.Tests
 			Assert.Equal("Heard", second.currentRootStateName);
 			Assert.False(third.isRunning);
 			Assert.False(owner.enabled);
+		}
+
+		[Fact]
+		public void TSK_12_SceneToBlackWaitsForTheFade()
+		{
+			GameObject hud = new GameObject("HUD silhouette");
+			hud.SetActive(false);
+			Canvas canvas = hud.AddComponent<Canvas>();
+			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
+			HudSilhouetteController fade = hud.AddComponent<HudSilhouetteController>();
+			fade.Canvas = canvas;
+			hud.SetActive(true);
+			Frames(3);
+
+			FSMOwner owner = Graph(new GameObject("Cutscene"), new SceneToBlack { Animation = SceneToBlack.EAnimations.SceneToBlack });
+			ActionState black = State(owner, "Black");
+			black.repeatStateActions = true;
+			ActionState back = State(owner, "Back", new SceneToBlack { Animation = SceneToBlack.EAnimations.BlackToScene });
+			back.repeatStateActions = true;
+			owner.behaviour.startState.AddTransition(black);
+			black.AddTransition(back, new CheckEvent { eventName = "Return" });
+
+			Frames(2);
+			Assert.True(fade.IsAnimating);
+			Assert.Equal("Run", owner.currentRootStateName);
+			Seconds(1f);
+			Assert.True(fade.IsFadeOut);
+			Assert.True(canvas.enabled);
+			Assert.Equal("Black", owner.currentRootStateName);
+
+			owner.SendEvent("Return");
+			Seconds(1f);
+			Assert.True(fade.IsFadeIn);
+			Assert.False(canvas.enabled);
 		}
 
 		[Fact]
