@@ -49,5 +49,24 @@ namespace Game.Tests
 			Assert.Same(logic.States.State3DFallStun, logic.StateLogic.GetNewOrCurrentState());
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
 		}
+
+		[Fact]
+		public void ABL_08_ResetToStartStateStatusEffect_PutsTheOwnerBackAtItsStartState()
+		{
+			GameObject enemy = new GameObject("Enemy");
+			enemy.transform.position = new Vector3(1f, 0f, 0f);
+			enemy.AddComponent<GameObjectDataCache>();
+			enemy.AddComponent<ObjectStateCacheStart>();
+			StatusEffects statusEffects = enemy.AddComponent<StatusEffects>();
+			ResetToStartStateStatusEffectData reset = ScriptableObject.CreateInstance<ResetToStartStateStatusEffectData>();
+			Frames(1);
+			enemy.transform.position = new Vector3(5f, 2f, 0f);
+
+			Assert.True(statusEffects.ApplyStatusEffect(reset));
+
+			Assert.Equal(new Vector3(1f, 0f, 0f), enemy.transform.position);
+			Assert.True(enemy.activeSelf);
+			Assert.False(statusEffects.IsStatusEffectActive(StatusEffectType.ResetToStartState));
+		}
 	}
 }
