@@ -68,5 +68,28 @@ namespace Game.Tests
 			Assert.True(enemy.activeSelf);
 			Assert.False(statusEffects.IsStatusEffectActive(StatusEffectType.ResetToStartState));
 		}
+
+		[Fact]
+		public void ABL_08_PlayerOverrideInAirLerpSet_OverridesTheLerpSetUntilThePlayerLands()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			logic.AerialTracker.MyStart(logic.Ground, logic.MyObjectEventDispatcher);
+			PlayerLerpSet inAir = ScriptableObject.CreateInstance<PlayerLerpSet>();
+			PlayerLerpSet slippery = ScriptableObject.CreateInstance<PlayerLerpSet>();
+			logic.LerpSets.Push(inAir);
+			PlayerOverrideInAirLerpSetData overrideData = ScriptableObject.CreateInstance<PlayerOverrideInAirLerpSetData>();
+			overrideData.Original = inAir;
+			overrideData.Override = slippery;
+
+			Assert.True(logic.MyStatusEffects.ApplyStatusEffect(overrideData));
+			Frames(2);
+
+			Assert.Same(slippery, logic.LerpSets.GetCurrentLerpSet());
+			Assert.True(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.AccelerationScalar));
+			logic.MyObjectEventDispatcher.Dispatch(new EnterGroundedEvent());
+			Frames(1);
+			Assert.Same(inAir, logic.LerpSets.GetCurrentLerpSet());
+			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.AccelerationScalar));
+		}
 	}
 }
