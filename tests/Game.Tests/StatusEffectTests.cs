@@ -91,5 +91,29 @@ namespace Game.Tests
 			Assert.Same(inAir, logic.LerpSets.GetCurrentLerpSet());
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.AccelerationScalar));
 		}
+
+		[Fact]
+		public void ABL_08_PlayerApplyAccelerationScalar_ScalesThePlayersAccelerationForItsDuration()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			TestPlayer.StartMotion(logic, 8f, 10f);
+			logic.Motion.SetInputCalculationMode(PlayerMotion.InputCalculationModes.ModeUseXZInputOverride);
+			logic.Motion.SetIdleInputXZOverride(Vector3.right);
+			PlayerApplyAccelerationScalarData scalar = ScriptableObject.CreateInstance<PlayerApplyAccelerationScalarData>();
+			scalar.ScalarOverTimeCurve = AnimationCurve.Constant(0f, 1f, 0.5f);
+			scalar.Duration = 0.5f;
+
+			Assert.True(logic.MyStatusEffects.ApplyStatusEffect(scalar));
+			Frames(2);
+			logic.Motion.MyFixedUpdate();
+
+			Assert.Equal(10f * 0.5f * Time.deltaTime, logic.VelocityCache.GetVelocityX(), 4);
+			Seconds(0.6f);
+			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.AccelerationScalar));
+			logic.VelocityCache.ResetVelocity();
+			logic.Motion.ModeLerping.VelocityCurrent = Vector3.zero;
+			logic.Motion.MyFixedUpdate();
+			Assert.Equal(10f * Time.deltaTime, logic.VelocityCache.GetVelocityX(), 4);
+		}
 	}
 }

@@ -64,5 +64,22 @@ namespace Game.Tests
 			logic.StateLogic.MyStart(logic.States.State3DIdle, logic.MyObjectEventDispatcher);
 			return logic;
 		}
+
+		// The speed set the player starts with (its Speed3DDefault) and the lerp set that it moves by, started as PlayerLogic.Start does.
+		public static void StartMotion(PlayerLogic logic, float maxSpeed, float acceleration)
+		{
+			logic.SpeedSets.Speed3DDefault = ScriptableObject.CreateInstance<SpeedSet>();
+			logic.SpeedSets.Speed3DDefault.AddMaxSpeedModifier(maxSpeed);
+			logic.MyPlayerNavMeshAgent = logic.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
+			logic.MyPlayerNavMeshAgent.enabled = false;
+			logic.GravitySets.MyStart();
+			logic.SpeedSets.MyStart(logic.ObjectSurfaceTracker, logic);
+			MoveLerp moveLerp = ScriptableObject.CreateInstance<MoveLerp>();
+			moveLerp.Acceleration = acceleration;
+			PlayerLerpSet lerpSet = ScriptableObject.CreateInstance<PlayerLerpSet>();
+			lerpSet.Accel = new PlayerLerpSet.PlayerLerp { Move = moveLerp };
+			lerpSet.Decel = new PlayerLerpSet.PlayerLerp { Move = moveLerp };
+			logic.LerpSets.Push(lerpSet);
+		}
 	}
 }
