@@ -115,5 +115,29 @@ namespace Game.Tests
 			logic.Motion.MyFixedUpdate();
 			Assert.Equal(10f * Time.deltaTime, logic.VelocityCache.GetVelocityX(), 4);
 		}
+
+		[Fact]
+		public void ABL_08_PlayerBoost_RaisesThe2DMaxSpeedUntilThePlayerTurnsAround()
+		{
+			Add<WorldInfo>("WorldInfo").IsScene2D = true;
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			TestPlayer.StartMotion(logic, 8f, 10f);
+			logic.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+			logic.Motion.ModeLerping.VelocityCurrent = new Vector3(12f, 0f, 0f);
+			PlayerBoostData boost = ScriptableObject.CreateInstance<PlayerBoostData>();
+			boost.BoostCurve = AnimationCurve.Constant(0f, 1f, 3f);
+
+			Assert.True(logic.MyStatusEffects.ApplyStatusEffect(boost, true));
+			Frames(2);
+
+			Assert.True(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Boost));
+			Assert.Equal(11f, logic.Motion.GetCurrentMaxSpeedIncorporatingAnyBoost(), 4);
+			logic.transform.rotation = Quaternion.Euler(0f, 270f, 0f);
+			Frames(2);
+			logic.Motion.MyFixedUpdate();
+			Frames(1);
+			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Boost));
+			Assert.Equal(8f, logic.Motion.GetCurrentMaxSpeedIncorporatingAnyBoost(), 4);
+		}
 	}
 }
