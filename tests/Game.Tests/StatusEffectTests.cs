@@ -49,5 +49,32 @@ namespace Game.Tests
 			Assert.Same(logic.States.State3DFallStun, logic.StateLogic.GetNewOrCurrentState());
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
 		}
+
+		[Fact]
+		public void ABL_08_PlayerBounceOff_SendsTheHitPlayerIntoTheJumpBounceOffState()
+		{
+			GameObject world = new GameObject("WorldInfo");
+			world.SetActive(false);
+			world.AddComponent<WorldInfo>().IsScene2D = false;
+			world.SetActive(true);
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			logic.States.AddNext(logic.gameObject, "State3DJumpBounceOff", logic.States.State3DJumpBounceOff, PlayerAnimationHash.AnimatorState3DJumpBounceOff, StateFlagMask.Flags.Default);
+			PlayerBounceOffData bounceOff = ScriptableObject.CreateInstance<PlayerBounceOffData>();
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(bounceOff);
+			GameObject bumper = new GameObject("Bumper");
+			bumper.transform.position = new Vector3(0f, -1f, 0f);
+			bumper.AddComponent<BoxCollider>();
+			bumper.AddComponent<Attacker>();
+			bumper.AddComponent<JumpBounceOffSettings>();
+			Attack attack = bumper.AddComponent<Attack>();
+			Frames(1);
+
+			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+
+			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+			Assert.Same(logic.States.State3DJumpBounceOff, logic.StateLogic.GetNewOrCurrentState());
+		}
 	}
 }
