@@ -76,5 +76,78 @@ namespace Game.Tests
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
 			Assert.Same(logic.States.State3DJumpBounceOff, logic.StateLogic.GetNewOrCurrentState());
 		}
+
+		[Fact]
+		public void ABL_08_PlayerDropQuills_DropsABurstOfOverworldQuills()
+		{
+			GameObject world = new GameObject("WorldInfo");
+			world.SetActive(false);
+			world.AddComponent<WorldInfo>().IsScene2D = false;
+			world.SetActive(true);
+			SavegameManager saves = AddSavegameManager();
+			saves.NewGame(0);
+			saves.CollectOverworldQuills(10);
+			Add<GameObjectPooler>("Pooler");
+			PlayerLogic logic = TestPlayer.Build(new Vector3(5f, 0f, 0f));
+			QuillDropper dropper = logic.GetComponent<QuillDropper>();
+			dropper.Offset = Vector3.up;
+			dropper.DropPrefab2D = QuillBurstPrefab("QuillBurst2D");
+			dropper.DropPrefabOW = QuillBurstPrefab("QuillBurstOW");
+			PlayerDropQuillsData dropQuills = ScriptableObject.CreateInstance<PlayerDropQuillsData>();
+			dropQuills.StatusEffectType = StatusEffectType.Stun;
+			dropQuills.QuillsDroppedMin = 3;
+			dropQuills.QuillsDroppedMax = 3;
+			Frames(1);
+
+			Assert.True(logic.MyStatusEffects.ApplyStatusEffect(dropQuills));
+
+			Assert.Equal(7, saves.GetAllQuillCount());
+			RewardBurstController burst = Object.FindObjectOfType<RewardBurstController>();
+			Assert.NotSame(dropper.DropPrefabOW, burst.gameObject);
+			Assert.Equal("QuillBurstOW", burst.name.Replace("(Clone)", ""));
+			Assert.True(burst.gameObject.activeSelf);
+			Assert.Equal(3, burst.RewardCount);
+			Assert.Equal(new Vector3(5f, 1f, 0f), burst.transform.position);
+			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+		}
+
+		static GameObject QuillBurstPrefab(string name)
+		{
+			GameObject prefab = new GameObject(name);
+			prefab.SetActive(false);
+			prefab.AddComponent<PoolableGameObject>();
+			prefab.AddComponent<RewardBurstController>().Reward = ScriptableObject.CreateInstance<Reward>();
+			return prefab;
+		}
+
+		static SavegameManager AddSavegameManager()
+		{
+			GameObject holder = new GameObject("SavegameManager");
+			holder.SetActive(false);
+			SavegameManager saves = holder.AddComponent<SavegameManager>();
+			saves.WorldSetup2DLevels = NoWorlds();
+			saves.WorldSetupKillBaddies = NoWorlds();
+			saves.WorldSetupEscapePuzzles = NoWorlds();
+			saves.WorldSetupCollection = NoWorlds();
+			saves.WorldSetupFinalBoss = NoWorlds();
+			saves.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
+			saves.TonicLookup.Tonics = new Tonic[0];
+			saves.BeeGuardDataListOverworld = ScriptableObject.CreateInstance<BeeGuardDataList>();
+			for (int i = 0; i < BeeGuardData.MaxOverworldBees; i++)
+			{
+				BeeGuardData bee = ScriptableObject.CreateInstance<BeeGuardData>();
+				bee.name = "Bee" + i;
+				saves.BeeGuardDataListOverworld.beeGuards[i] = bee;
+			}
+			holder.SetActive(true);
+			return saves;
+		}
+
+		static WorldSetup NoWorlds()
+		{
+			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
+			setup.worlds = new WorldData[0];
+			return setup;
+		}
 	}
 }
