@@ -111,6 +111,56 @@ namespace Game.Tests
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
 		}
 
+		[Fact]
+		public void ABL_07_EnemyKnockback_PushesTheHitEnemyAwayFromTheAttack()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			EnemyKnockbackData knockback = ScriptableObject.CreateInstance<EnemyKnockbackData>();
+			knockback.StatusEffectType = StatusEffectType.Knockback;
+			knockback.Duration = 0.1f;
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			GameObject enemy = new GameObject("Enemy");
+			enemy.SetActive(false);
+			Rigidbody body = enemy.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			enemy.AddComponent<RigidbodyMover>();
+			enemy.AddComponent<ObjectEventDispatcher>();
+			enemy.AddComponent<Health>();
+			enemy.AddComponent<HealthArmour>();
+			enemy.AddComponent<StatusEffects>();
+			enemy.AddComponent<Attackable>().Type = EAttackables.Enemy;
+			enemy.AddComponent<SphereCollider>();
+			enemy.AddComponent<AttackableCollider>();
+			GameObject main = new GameObject("EnemyMain");
+			main.transform.SetParent(enemy.transform, false);
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(main.transform, false);
+			model.AddComponent<Animator>();
+			model.AddComponent<ModelHookLookup>();
+			EnemyController controller = enemy.AddComponent<EnemyController>();
+			controller.EnemyMain = main;
+			controller.Colliders = new System.Collections.Generic.List<Collider>();
+			controller.DeactivateOnDeath = new System.Collections.Generic.List<GameObject>();
+			enemy.SetActive(true);
+			GameObject tailSpin = new GameObject("TailSpin");
+			tailSpin.transform.position = new Vector3(-2f, 0f, 0f);
+			tailSpin.AddComponent<BoxCollider>();
+			tailSpin.AddComponent<Attacker>();
+			Attack attack = tailSpin.AddComponent<Attack>();
+			Frames(1);
+
+			AttackableCollider hit = enemy.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			Assert.True(enemy.GetComponent<StatusEffects>().IsStatusEffectActive(StatusEffectType.Knockback));
+			Frames(2);
+
+			Assert.Equal(knockback.Strength, body.velocity.x, 3);
+			Assert.True(enemy.transform.position.x > 0f);
+			Seconds(0.2f);
+			Assert.False(enemy.GetComponent<StatusEffects>().IsStatusEffectActive(StatusEffectType.Knockback));
+		}
+
 		static GameObject QuillBurstPrefab(string name)
 		{
 			GameObject prefab = new GameObject(name);
