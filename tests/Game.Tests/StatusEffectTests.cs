@@ -161,6 +161,28 @@ namespace Game.Tests
 			Assert.False(enemy.GetComponent<StatusEffects>().IsStatusEffectActive(StatusEffectType.Knockback));
 		}
 
+		[Fact]
+		public void ABL_08_Luminous_LightsThePlayersLuminousEffectWhileActive()
+		{
+			Add<GameObjectPooler>("Pooler");
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			GameObject glow = new GameObject("LuminousGlow");
+			glow.SetActive(false);
+			glow.AddComponent<PoolableGameObject>();
+			logic.PlayerFX.LuminousEffect = glow;
+			logic.PlayerFX.LuminousTransform = logic.transform.Find("Model");
+			Luminous luminous = new Luminous(ScriptableObject.CreateInstance<StatusEffectData>());
+
+			Assert.True(luminous.Activate(logic.MyStatusEffects, null));
+
+			PoolableGameObject instance = logic.PlayerFX.LuminousTransform.GetComponentInChildren<PoolableGameObject>();
+			Assert.NotNull(instance);
+			Assert.NotSame(glow, instance.gameObject);
+			Assert.True(instance.gameObject.activeSelf);
+			Assert.True(luminous.Deactivate());
+			Assert.False(instance.gameObject.activeSelf);
+		}
+
 		static GameObject QuillBurstPrefab(string name)
 		{
 			GameObject prefab = new GameObject(name);
