@@ -139,5 +139,177 @@ namespace Game.Tests
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Boost));
 			Assert.Equal(8f, logic.Motion.GetCurrentMaxSpeedIncorporatingAnyBoost(), 4);
 		}
+
+		[Fact]
+		public void ABL_08_PlayerBounceOff_SendsTheHitPlayerIntoTheJumpBounceOffState()
+		{
+			GameObject world = new GameObject("WorldInfo");
+			world.SetActive(false);
+			world.AddComponent<WorldInfo>().IsScene2D = false;
+			world.SetActive(true);
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			logic.States.AddNext(logic.gameObject, "State3DJumpBounceOff", logic.States.State3DJumpBounceOff, PlayerAnimationHash.AnimatorState3DJumpBounceOff, StateFlagMask.Flags.Default);
+			PlayerBounceOffData bounceOff = ScriptableObject.CreateInstance<PlayerBounceOffData>();
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(bounceOff);
+			GameObject bumper = new GameObject("Bumper");
+			bumper.transform.position = new Vector3(0f, -1f, 0f);
+			bumper.AddComponent<BoxCollider>();
+			bumper.AddComponent<Attacker>();
+			bumper.AddComponent<JumpBounceOffSettings>();
+			Attack attack = bumper.AddComponent<Attack>();
+			Frames(1);
+
+			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+
+			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+			Assert.Same(logic.States.State3DJumpBounceOff, logic.StateLogic.GetNewOrCurrentState());
+		}
+
+		[Fact]
+		public void ABL_08_PlayerDropQuills_DropsABurstOfOverworldQuills()
+		{
+			GameObject world = new GameObject("WorldInfo");
+			world.SetActive(false);
+			world.AddComponent<WorldInfo>().IsScene2D = false;
+			world.SetActive(true);
+			SavegameManager saves = AddSavegameManager();
+			saves.NewGame(0);
+			saves.CollectOverworldQuills(10);
+			Add<GameObjectPooler>("Pooler");
+			PlayerLogic logic = TestPlayer.Build(new Vector3(5f, 0f, 0f));
+			QuillDropper dropper = logic.GetComponent<QuillDropper>();
+			dropper.Offset = Vector3.up;
+			dropper.DropPrefab2D = QuillBurstPrefab("QuillBurst2D");
+			dropper.DropPrefabOW = QuillBurstPrefab("QuillBurstOW");
+			PlayerDropQuillsData dropQuills = ScriptableObject.CreateInstance<PlayerDropQuillsData>();
+			dropQuills.StatusEffectType = StatusEffectType.Stun;
+			dropQuills.QuillsDroppedMin = 3;
+			dropQuills.QuillsDroppedMax = 3;
+			Frames(1);
+
+			Assert.True(logic.MyStatusEffects.ApplyStatusEffect(dropQuills));
+
+			Assert.Equal(7, saves.GetAllQuillCount());
+			RewardBurstController burst = Object.FindObjectOfType<RewardBurstController>();
+			Assert.NotSame(dropper.DropPrefabOW, burst.gameObject);
+			Assert.Equal("QuillBurstOW", burst.name.Replace("(Clone)", ""));
+			Assert.True(burst.gameObject.activeSelf);
+			Assert.Equal(3, burst.RewardCount);
+			Assert.Equal(new Vector3(5f, 1f, 0f), burst.transform.position);
+			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+		}
+
+		[Fact]
+		public void ABL_07_EnemyKnockback_PushesTheHitEnemyAwayFromTheAttack()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			EnemyKnockbackData knockback = ScriptableObject.CreateInstance<EnemyKnockbackData>();
+			knockback.StatusEffectType = StatusEffectType.Knockback;
+			knockback.Duration = 0.1f;
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			GameObject enemy = new GameObject("Enemy");
+			enemy.SetActive(false);
+			Rigidbody body = enemy.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			enemy.AddComponent<RigidbodyMover>();
+			enemy.AddComponent<ObjectEventDispatcher>();
+			enemy.AddComponent<Health>();
+			enemy.AddComponent<HealthArmour>();
+			enemy.AddComponent<StatusEffects>();
+			enemy.AddComponent<Attackable>().Type = EAttackables.Enemy;
+			enemy.AddComponent<SphereCollider>();
+			enemy.AddComponent<AttackableCollider>();
+			GameObject main = new GameObject("EnemyMain");
+			main.transform.SetParent(enemy.transform, false);
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(main.transform, false);
+			model.AddComponent<Animator>();
+			model.AddComponent<ModelHookLookup>();
+			EnemyController controller = enemy.AddComponent<EnemyController>();
+			controller.EnemyMain = main;
+			controller.Colliders = new System.Collections.Generic.List<Collider>();
+			controller.DeactivateOnDeath = new System.Collections.Generic.List<GameObject>();
+			enemy.SetActive(true);
+			GameObject tailSpin = new GameObject("TailSpin");
+			tailSpin.transform.position = new Vector3(-2f, 0f, 0f);
+			tailSpin.AddComponent<BoxCollider>();
+			tailSpin.AddComponent<Attacker>();
+			Attack attack = tailSpin.AddComponent<Attack>();
+			Frames(1);
+
+			AttackableCollider hit = enemy.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			Assert.True(enemy.GetComponent<StatusEffects>().IsStatusEffectActive(StatusEffectType.Knockback));
+			Frames(2);
+
+			Assert.Equal(knockback.Strength, body.velocity.x, 3);
+			Assert.True(enemy.transform.position.x > 0f);
+			Seconds(0.2f);
+			Assert.False(enemy.GetComponent<StatusEffects>().IsStatusEffectActive(StatusEffectType.Knockback));
+		}
+
+		[Fact]
+		public void ABL_08_Luminous_LightsThePlayersLuminousEffectWhileActive()
+		{
+			Add<GameObjectPooler>("Pooler");
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			GameObject glow = new GameObject("LuminousGlow");
+			glow.SetActive(false);
+			glow.AddComponent<PoolableGameObject>();
+			logic.PlayerFX.LuminousEffect = glow;
+			logic.PlayerFX.LuminousTransform = logic.transform.Find("Model");
+			Luminous luminous = new Luminous(ScriptableObject.CreateInstance<StatusEffectData>());
+
+			Assert.True(luminous.Activate(logic.MyStatusEffects, null));
+
+			PoolableGameObject instance = logic.PlayerFX.LuminousTransform.GetComponentInChildren<PoolableGameObject>();
+			Assert.NotNull(instance);
+			Assert.NotSame(glow, instance.gameObject);
+			Assert.True(instance.gameObject.activeSelf);
+			Assert.True(luminous.Deactivate());
+			Assert.False(instance.gameObject.activeSelf);
+		}
+
+		static GameObject QuillBurstPrefab(string name)
+		{
+			GameObject prefab = new GameObject(name);
+			prefab.SetActive(false);
+			prefab.AddComponent<PoolableGameObject>();
+			prefab.AddComponent<RewardBurstController>().Reward = ScriptableObject.CreateInstance<Reward>();
+			return prefab;
+		}
+
+		static SavegameManager AddSavegameManager()
+		{
+			GameObject holder = new GameObject("SavegameManager");
+			holder.SetActive(false);
+			SavegameManager saves = holder.AddComponent<SavegameManager>();
+			saves.WorldSetup2DLevels = NoWorlds();
+			saves.WorldSetupKillBaddies = NoWorlds();
+			saves.WorldSetupEscapePuzzles = NoWorlds();
+			saves.WorldSetupCollection = NoWorlds();
+			saves.WorldSetupFinalBoss = NoWorlds();
+			saves.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
+			saves.TonicLookup.Tonics = new Tonic[0];
+			saves.BeeGuardDataListOverworld = ScriptableObject.CreateInstance<BeeGuardDataList>();
+			for (int i = 0; i < BeeGuardData.MaxOverworldBees; i++)
+			{
+				BeeGuardData bee = ScriptableObject.CreateInstance<BeeGuardData>();
+				bee.name = "Bee" + i;
+				saves.BeeGuardDataListOverworld.beeGuards[i] = bee;
+			}
+			holder.SetActive(true);
+			return saves;
+		}
+
+		static WorldSetup NoWorlds()
+		{
+			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
+			setup.worlds = new WorldData[0];
+			return setup;
+		}
 	}
 }
