@@ -49,5 +49,58 @@ namespace Game.Tests
 			Assert.Single(copies);
 			Assert.Equal(new Vector3(4f, 1f, 0f), copies[0].transform.position);
 		}
+
+		[Fact]
+		public void ENM_30_LauncherFiresABurstOfPooledProjectilesThatExpire()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject shot = new GameObject("Spit");
+			shot.SetActive(false);
+			shot.AddComponent<Rigidbody>().useGravity = false;
+			shot.AddComponent<PoolableGameObject>();
+			shot.AddComponent<Destroy>();
+			shot.AddComponent<RigidbodyMover>();
+			Projectile prefab = shot.AddComponent<Projectile>();
+			prefab.MaxLifeTime = 0.5f;
+			prefab.Params.Speed = 10f;
+
+			GameObject turret = new GameObject("Turret");
+			turret.SetActive(false);
+			turret.transform.rotation = Quaternion.LookRotation(Vector3.right);
+			ObjectEventDispatcher events = turret.AddComponent<ObjectEventDispatcher>();
+			ProjectileLauncher launcher = turret.AddComponent<ProjectileLauncher>();
+			launcher.Owner = turret;
+			launcher.ObjEventDispatcher = events;
+			launcher.Projectile = shot;
+			launcher.BurstMode = true;
+			launcher.BurstProjectilesNumber = 3;
+			launcher.BurstProjectilesDelay = 0.1f;
+			launcher.TimeBetweenShots = 1f;
+			List<Projectile> fired = new List<Projectile>();
+			int starts = 0;
+			int ends = 0;
+			events.Subscribe<ProjectileFiredEvent>(e => fired.Add(e.Projectile));
+			events.Subscribe<ProjectileLauncherBurstStart>(e => starts++);
+			events.Subscribe<ProjectileLauncherBurstEnd>(e => ends++);
+			turret.SetActive(true);
+			Frames(1);
+
+			launcher.StartShooting();
+			Frames(1);
+			Assert.Single(fired);
+			Assert.Equal(1, starts);
+			Seconds(0.3f);
+			Assert.Equal(3, fired.Count);
+			Assert.Equal(1, ends);
+			Assert.False(launcher.IsShooting);
+			Assert.True(fired[0].transform.position.x > 2f);
+			Assert.Equal(0f, fired[0].transform.position.z, 3);
+
+			Seconds(0.5f);
+			Assert.Equal(3, fired.Count);
+			Assert.All(fired, p => Assert.False(p.gameObject.activeSelf));
+			Assert.True(fired[0].PoolableGameObject.IsCurrentlyPooled);
+		}
 	}
 }
