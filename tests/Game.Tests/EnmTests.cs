@@ -6,6 +6,31 @@ namespace Game.Tests
 {
 	public class EnmTests : TestScene
 	{
+		static GameObject Enemy(string name, int maxHealth)
+		{
+			GameObject enemy = new GameObject(name);
+			enemy.SetActive(false);
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(enemy.transform, false);
+			model.AddComponent<Animator>();
+			model.AddComponent<ModelHookLookup>();
+			enemy.AddComponent<ObjectEventDispatcher>();
+			enemy.AddComponent<HealthArmour>();
+			enemy.AddComponent<Health>().MaxHealth = maxHealth;
+			enemy.AddComponent<Rigidbody>().useGravity = false;
+			enemy.AddComponent<RigidbodyMover>();
+			return enemy;
+		}
+
+		static T Controller<T>(GameObject enemy) where T : EnemyController
+		{
+			T controller = enemy.AddComponent<T>();
+			controller.EnemyMain = enemy;
+			controller.Colliders = new List<Collider>();
+			controller.DeactivateOnDeath = new List<GameObject>();
+			controller.TriggerableComponents = new List<Behaviour>();
+			return controller;
+		}
 		[Fact]
 		public void ENM_28_ArmourAbsorbsFirstAndDeathSpawnsItsPrefab()
 		{
@@ -101,6 +126,70 @@ namespace Game.Tests
 			Assert.Equal(3, fired.Count);
 			Assert.All(fired, p => Assert.False(p.gameObject.activeSelf));
 			Assert.True(fired[0].PoolableGameObject.IsCurrentlyPooled);
+		}
+
+		[Fact]
+		public void ENM_01_EnemyDiesAtZeroHealthAndComesBackOnReset()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject enemy = Enemy("Minion", 2);
+			BoxCollider body = enemy.AddComponent<BoxCollider>();
+			GameObject eyes = new GameObject("Eyes");
+			eyes.transform.SetParent(enemy.transform, false);
+			EnemyController controller = Controller<EnemyController>(enemy);
+			controller.Colliders.Add(body);
+			controller.DeactivateOnDeath.Add(eyes);
+			List<EnemyController> killed = new List<EnemyController>();
+			int killedHere = 0;
+			EventDispatcher<EnemyKilledEvent>.Subscribe(e => killed.Add(e.Enemy));
+			enemy.GetComponent<ObjectEventDispatcher>().Subscribe<EnemyKilledEvent>(e => killedHere++);
+			enemy.SetActive(true);
+			Frames(1);
+
+			enemy.GetComponent<Health>().SubtractHealth(1);
+			Assert.Empty(killed);
+			controller.Kill();
+			Assert.True(controller.IsDead);
+			Assert.Equal(new[] { controller }, killed);
+			Assert.Equal(1, killedHere);
+			Assert.False(body.enabled);
+			Assert.False(eyes.activeSelf);
+
+			controller.DoReset();
+			Assert.True(body.enabled);
+			Assert.True(eyes.activeSelf);
+			Assert.Single(killed);
+		}
+
+		[Fact]
+		public void ENM_21_DirectionalJetpackFliesOneWayAndLeansIntoIt()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject enemy = Enemy("Jetpack", 1);
+			EnemyLeaning leaning = enemy.AddComponent<EnemyLeaning>();
+			leaning.RotationDrag = 0.5f;
+			JetpackDirectionalController jetpack = Controller<JetpackDirectionalController>(enemy);
+			jetpack.MovementSpeed = 2f;
+			jetpack.Params.Direction = Level2DDirection.Up;
+			enemy.SetActive(true);
+			Frames(1);
+
+			Seconds(1f);
+			Vector3 position = enemy.transform.position;
+			Assert.InRange(position.y, 1.8f, 2.2f);
+			Assert.Equal(0f, position.x, 3);
+			Assert.True(leaning.YRotation > 0f);
+			Assert.Equal(0f, leaning.XRotation, 3);
+			Assert.Equal(leaning.YRotation, enemy.GetComponentInChildren<Animator>().GetFloat("Y"), 3);
+
+			GameObject idle = Enemy("Jetpack without a direction", 1);
+			idle.AddComponent<EnemyLeaning>();
+			JetpackDirectionalController parked = Controller<JetpackDirectionalController>(idle);
+			parked.MovementSpeed = 2f;
+			idle.SetActive(true);
+			Seconds(0.5f);
+			Assert.False(parked.enabled);
+			Assert.Equal(Vector3.zero, idle.transform.position);
 		}
 	}
 }
