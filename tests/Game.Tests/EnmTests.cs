@@ -191,5 +191,36 @@ namespace Game.Tests
 			Assert.False(parked.enabled);
 			Assert.Equal(Vector3.zero, idle.transform.position);
 		}
+
+		[Fact]
+		public void ENM_06_FaceDirectionTurnsToFaceRightThenLeft()
+		{
+			GameObject frog = new GameObject("Frog");
+			frog.SetActive(false);
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(frog.transform, false);
+			FaceDirectionTransform face = frog.AddComponent<FaceDirectionTransform>();
+			face.TransformToRotate = model.transform;
+			face.Direction = Level2DDirection.Right;
+			face.RotationSpeed = 180f;
+			face.ForwardInfluece = 0f;
+			frog.SetActive(true);
+			Frames(1);
+			Assert.True(face.IsRotating);
+
+			Seconds(0.25f);
+			Assert.InRange(Quaternion.Angle(Quaternion.identity, model.transform.localRotation), 35f, 55f);
+			Seconds(0.35f);
+			Assert.False(face.IsRotating);
+			Assert.False(face.enabled);
+			Assert.Equal(1f, model.transform.forward.x, 3);
+
+			face.RotateToDirection(Level2DDirection.Left);
+			Assert.True(face.enabled);
+			Assert.Equal(Level2DDirection.Left, face.RotatingToDirection);
+			Seconds(1.1f);
+			Assert.False(face.IsRotating);
+			Assert.Equal(-1f, model.transform.forward.x, 3);
+		}
 	}
 }
