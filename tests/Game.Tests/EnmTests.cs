@@ -222,5 +222,58 @@ namespace Game.Tests
 			Assert.False(face.IsRotating);
 			Assert.Equal(-1f, model.transform.forward.x, 3);
 		}
+
+		[Fact]
+		public void ENM_25_SelfDestroyingAttackerGoesAfterItsFirstSuccessfulHit()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject managers = new GameObject("AttackDataManager");
+			managers.SetActive(false);
+			AttackDataManager attackData = managers.AddComponent<AttackDataManager>();
+			attackData.AttackDataList = new List<AttackDataManager.AttackData>
+			{
+				new AttackDataManager.AttackData { AttackType = AttackTypes.SpikeySnailNoRoll, ReceivingAttackerType = EAttackables.Player, Damage = 2, AttackedStatusEffectsData = new List<StatusEffectData>(), AttackerStatusEffectsData = new List<StatusEffectData>() }
+			};
+			managers.SetActive(true);
+			GameObject puff = new GameObject("Puff");
+			puff.SetActive(false);
+
+			GameObject target = new GameObject("Target");
+			target.SetActive(false);
+			target.AddComponent<Health>().MaxHealth = 3;
+			target.AddComponent<Attackable>().Type = EAttackables.Player;
+			target.AddComponent<BoxCollider>();
+			AttackableCollider hitbox = target.AddComponent<AttackableCollider>();
+			target.SetActive(true);
+
+			GameObject spikeBall = new GameObject("Spike ball");
+			spikeBall.SetActive(false);
+			spikeBall.transform.position = new Vector3(2f, 1f, 0f);
+			ObjectEventDispatcher events = spikeBall.AddComponent<ObjectEventDispatcher>();
+			spikeBall.AddComponent<Destroy>();
+			DestroySelfAttacker attacker = spikeBall.AddComponent<DestroySelfAttacker>();
+			attacker.DestroyEffectPrefab = puff;
+			attacker.Immediate = true;
+			GameObject spikes = new GameObject("Spikes");
+			spikes.transform.SetParent(spikeBall.transform, false);
+			spikes.AddComponent<SphereCollider>().isTrigger = true;
+			Attack attack = spikes.AddComponent<Attack>();
+			attack.AttackType = AttackTypes.SpikeySnailNoRoll;
+			int successes = 0;
+			events.Subscribe<AttackSuccessfulEvent>(e => successes++);
+			spikeBall.SetActive(true);
+			Frames(1);
+			Assert.True(attacker.IsAttackActive(AttackTypes.SpikeySnailNoRoll));
+
+			attack.PerformAttack(hitbox.GetComponent<Collider>());
+			Frames(1);
+
+			Assert.Equal(1, target.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(1, successes);
+			Assert.True(spikeBall == null);
+			GameObject[] puffs = System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), g => g != puff && g.name.StartsWith("Puff"));
+			Assert.Single(puffs);
+			Assert.Equal(new Vector3(2f, 1f, 0f), puffs[0].transform.position);
+		}
 	}
 }
