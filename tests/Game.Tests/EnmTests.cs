@@ -31,6 +31,30 @@ namespace Game.Tests
 			controller.TriggerableComponents = new List<Behaviour>();
 			return controller;
 		}
+
+		static void AttackData(AttackTypes attack, EAttackables receiver, int damage)
+		{
+			GameObject managers = new GameObject("AttackDataManager");
+			managers.SetActive(false);
+			AttackDataManager attackData = managers.AddComponent<AttackDataManager>();
+			attackData.AttackDataList = new List<AttackDataManager.AttackData>
+			{
+				new AttackDataManager.AttackData { AttackType = attack, ReceivingAttackerType = receiver, Damage = damage, AttackedStatusEffectsData = new List<StatusEffectData>(), AttackerStatusEffectsData = new List<StatusEffectData>() }
+			};
+			managers.SetActive(true);
+		}
+
+		static AttackableCollider Target(string name, int maxHealth)
+		{
+			GameObject target = new GameObject(name);
+			target.SetActive(false);
+			target.AddComponent<Health>().MaxHealth = maxHealth;
+			target.AddComponent<Attackable>().Type = EAttackables.Player;
+			target.AddComponent<BoxCollider>();
+			AttackableCollider hitbox = target.AddComponent<AttackableCollider>();
+			target.SetActive(true);
+			return hitbox;
+		}
 		[Fact]
 		public void ENM_28_ArmourAbsorbsFirstAndDeathSpawnsItsPrefab()
 		{
@@ -227,24 +251,11 @@ namespace Game.Tests
 		public void ENM_25_SelfDestroyingAttackerGoesAfterItsFirstSuccessfulHit()
 		{
 			Add<GameObjectPooler>("Pooler");
-			GameObject managers = new GameObject("AttackDataManager");
-			managers.SetActive(false);
-			AttackDataManager attackData = managers.AddComponent<AttackDataManager>();
-			attackData.AttackDataList = new List<AttackDataManager.AttackData>
-			{
-				new AttackDataManager.AttackData { AttackType = AttackTypes.SpikeySnailNoRoll, ReceivingAttackerType = EAttackables.Player, Damage = 2, AttackedStatusEffectsData = new List<StatusEffectData>(), AttackerStatusEffectsData = new List<StatusEffectData>() }
-			};
-			managers.SetActive(true);
+			AttackData(AttackTypes.SpikeySnailNoRoll, EAttackables.Player, 2);
 			GameObject puff = new GameObject("Puff");
 			puff.SetActive(false);
 
-			GameObject target = new GameObject("Target");
-			target.SetActive(false);
-			target.AddComponent<Health>().MaxHealth = 3;
-			target.AddComponent<Attackable>().Type = EAttackables.Player;
-			target.AddComponent<BoxCollider>();
-			AttackableCollider hitbox = target.AddComponent<AttackableCollider>();
-			target.SetActive(true);
+			AttackableCollider hitbox = Target("Target", 3);
 
 			GameObject spikeBall = new GameObject("Spike ball");
 			spikeBall.SetActive(false);
@@ -268,12 +279,44 @@ namespace Game.Tests
 			attack.PerformAttack(hitbox.GetComponent<Collider>());
 			Frames(1);
 
-			Assert.Equal(1, target.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(1, hitbox.GetComponent<Health>().CurrentHealth);
 			Assert.Equal(1, successes);
 			Assert.True(spikeBall == null);
 			GameObject[] puffs = System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), g => g != puff && g.name.StartsWith("Puff"));
 			Assert.Single(puffs);
 			Assert.Equal(new Vector3(2f, 1f, 0f), puffs[0].transform.position);
+		}
+
+		[Fact]
+		public void ENM_29_ExpandingExplosionHitsEachTargetOnceThenGoes()
+		{
+			AttackData(AttackTypes.BossGeneric, EAttackables.Player, 1);
+			AttackableCollider near = Target("Near", 3);
+			AttackableCollider far = Target("Far", 3);
+			GameObject blast = new GameObject("Depth charge blast");
+			blast.SetActive(false);
+			SphereCollider range = blast.AddComponent<SphereCollider>();
+			range.isTrigger = true;
+			range.radius = 3f;
+			blast.AddComponent<Destroy>();
+			ExplosionAttack explosion = blast.AddComponent<ExplosionAttack>();
+			explosion.AttackType = AttackTypes.BossGeneric;
+			explosion.ExpansionTime = 0.5f;
+			blast.SetActive(true);
+			explosion.StartAttack();
+			Frames(1);
+			Assert.True(range.radius > 0f && range.radius < 0.2f);
+
+			blast.SendMessage("OnTriggerEnter", near.GetComponent<Collider>());
+			Seconds(0.25f);
+			Assert.InRange(range.radius, 1.3f, 1.8f);
+			blast.SendMessage("OnTriggerEnter", near.GetComponent<Collider>());
+			blast.SendMessage("OnTriggerEnter", far.GetComponent<Collider>());
+			Assert.Equal(2, near.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(2, far.GetComponent<Health>().CurrentHealth);
+
+			Seconds(0.4f);
+			Assert.True(blast == null);
 		}
 	}
 }
