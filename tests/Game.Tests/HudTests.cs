@@ -54,5 +54,70 @@ namespace Game.Tests
 			Assert.False(canvas.enabled);
 			Assert.True(fade.IsFadeIn);
 		}
+
+		static HudCounterController Counter(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			go.AddComponent<CanvasGroup>();
+			AnimationClip updating = new AnimationClip { name = "Updating" };
+			updating.SetCurve("", typeof(RectTransform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 0.2f, 1f));
+			updating.AddEvent(new AnimationEvent { time = 0.1f, functionName = "OnUIAnimEventUpdateContentEvent" });
+			updating.AddEvent(new AnimationEvent { time = 0.19f, functionName = "OnUIAnimEventHudCounterCheckTarget" });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Hidden");
+			controller.AddState("Showing", new AnimationClip { name = "FadeIn" });
+			controller.AddState("Shown");
+			controller.AddState("Hiding");
+			controller.AddTransition(null, "Hidden", "hideImmediate");
+			controller.AddTransition(null, "Shown", "showImmediate");
+			controller.AddTransition(null, "Showing", "show");
+			controller.AddTransition(null, "Hiding", "hide");
+			controller.AddTransition("Showing", "Shown", null, 1f);
+			controller.AddTransition("Hiding", "Hidden", null, 1f);
+			int update = controller.AddLayer("Update", 1f);
+			controller.AddState("UpdateIdle", null, update);
+			controller.AddState("Updating", updating, update);
+			controller.AddTransition(null, "Updating", "update", -1f, 0f, update);
+			controller.AddTransition("Updating", "UpdateIdle", null, 1f, 0f, update);
+			Animator animator = go.AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			animator.AddBehaviour<UIAnimStateHiddenBehaviour>("Hidden");
+			animator.AddBehaviour<UIAnimStateShownBehaviour>("Shown");
+			animator.AddBehaviour<UIAnimStateUpdateIdleBehaviour>("UpdateIdle", update);
+			animator.AddBehaviour<UIAnimStateUpdatingBehaviour>("Updating", update);
+			GameObject text = new GameObject("Count");
+			text.transform.SetParent(go.transform, false);
+			text.AddComponent<TMPro.TextMeshProUGUI>();
+			HudCounterController counter = go.AddComponent<HudCounterController>();
+			counter.counterText = text.AddComponent<UITextController>();
+			return counter;
+		}
+
+		[Fact]
+		public void HUD_03_CounterCountsUpToItsTarget()
+		{
+			HudCounterController counter = Counter("Quill counter");
+			TMPro.TMP_Text text = counter.GetComponentInChildren<TMPro.TMP_Text>(true);
+			counter.gameObject.SetActive(true);
+			Frames(3);
+			Assert.False(counter.gameObject.activeSelf);
+			counter.SetCounter(3, false);
+			Assert.Equal("3", text.text);
+
+			counter.AddValueToCounter(2);
+			Assert.True(counter.gameObject.activeSelf);
+			List<string> shown = new List<string>();
+			for (int i = 0; i < 120 && counter.gameObject.activeSelf; i++)
+			{
+				Frames(1);
+				if (shown.Count == 0 || shown[shown.Count - 1] != text.text)
+				{
+					shown.Add(text.text);
+				}
+			}
+			Assert.Equal(new[] { "3", "4", "5" }, shown);
+			Assert.False(counter.gameObject.activeSelf);
+		}
 	}
 }
