@@ -49,10 +49,17 @@ namespace Game.Tests
 
 		static BasePickup Quill(Vector3 position, int value, Transform parent = null)
 		{
+			BasePickup pickup = QuillPrefab(value);
+			pickup.transform.SetParent(parent, false);
+			pickup.transform.position = position;
+			pickup.gameObject.SetActive(true);
+			return pickup;
+		}
+
+		static BasePickup QuillPrefab(int value)
+		{
 			GameObject go = new GameObject("Quill");
 			go.SetActive(false);
-			go.transform.SetParent(parent, false);
-			go.transform.position = position;
 			BasePickup pickup = go.AddComponent<BasePickup>();
 			pickup.GetComponent<PickupData>().Value = value;
 			pickup.Static = new GameObject("Static");
@@ -61,7 +68,6 @@ namespace Game.Tests
 			trigger.transform.SetParent(go.transform, false);
 			trigger.AddComponent<SphereCollider>().isTrigger = true;
 			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
-			go.SetActive(true);
 			return pickup;
 		}
 
@@ -127,6 +133,50 @@ namespace Game.Tests
 			Assert.Equal(new[] { quills[0], quills[2], quills[1] }, heard);
 			Assert.True(chest.activeSelf);
 			Assert.Equal(new Vector3(9f, 3f, 0f), chest.transform.position);
+		}
+
+		[Fact]
+		public void PCK_08_RewardBurstLaunchesPooledQuillsThatAreAutoCollected()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			PickupManager manager = Add<PickupManager>("Pickup manager");
+			Add<GameObjectPooler>("Pooler");
+			Add<SceneStartParameters>("Scene start parameters");
+			AwakePlayer(new Vector3(-5f, 0f, 0f));
+			BasePickup prefab = QuillPrefab(1);
+			prefab.gameObject.AddComponent<PoolableGameObject>();
+			prefab.Dynamic = new GameObject("Dynamic");
+			prefab.Dynamic.transform.SetParent(prefab.transform, false);
+			prefab.Dynamic.AddComponent<Rigidbody>();
+			Reward reward = ScriptableObject.CreateInstance<Reward>();
+			reward.RewardPrefab = prefab.gameObject;
+			reward.AutoCollect = true;
+			reward.AutoCollectStartDelay = 0.5f;
+			reward.AutoCollectBetweenDelay = 0.1f;
+			reward.AutoCollectMaxDistance = 100f;
+			GameObject chest = new GameObject("Chest burst");
+			chest.SetActive(false);
+			RewardBurstController burst = chest.AddComponent<RewardBurstController>();
+			burst.RewardCount = 3;
+			burst.Reward = reward;
+			Frames(1);
+
+			chest.SetActive(true);
+			Frames(2);
+			BasePickup[] quills = UnityEngine.Object.FindObjectsOfType<BasePickup>();
+			Assert.Equal(3, quills.Length);
+			foreach (BasePickup quill in quills)
+			{
+				Assert.NotSame(prefab, quill);
+				Assert.True(quill.Dynamic.activeSelf);
+				Assert.True(quill.Rigidbody.useGravity);
+				Assert.Equal(0f, quill.Rigidbody.velocity.z);
+			}
+			Assert.Equal(0, manager.GetAmountCollected(PickupType.Quill));
+
+			Seconds(1f);
+			Assert.Equal(3, manager.GetAmountCollected(PickupType.Quill));
+			Assert.All(quills, q => Assert.False(q.gameObject.activeSelf));
 		}
 	}
 }
