@@ -178,5 +178,69 @@ namespace Game.Tests
 			Assert.Equal(3, manager.GetAmountCollected(PickupType.Quill));
 			Assert.All(quills, q => Assert.False(q.gameObject.activeSelf));
 		}
+
+		[Fact]
+		public void PCK_05_LayoutMarkersBecomeQuillsWhoseSpinCanBePaused()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			Add<RigidbodyMoverManager>("Rigidbody mover manager");
+			GameObject assets = new GameObject("Assets");
+			assets.SetActive(false);
+			GameObject prefab = new GameObject("Quill prefab");
+			prefab.transform.SetParent(assets.transform, false);
+			QuillPickup quill = prefab.AddComponent<QuillPickup>();
+			quill.PickupData.Value = 5;
+			quill.Static = new GameObject("Static");
+			quill.Static.transform.SetParent(prefab.transform, false);
+			quill.Dynamic = new GameObject("Dynamic");
+			quill.Dynamic.transform.SetParent(prefab.transform, false);
+			quill.Dynamic.AddComponent<Rigidbody>();
+			GameObject trigger = new GameObject("Collect trigger");
+			trigger.transform.SetParent(prefab.transform, false);
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
+
+			GameObject layoutObject = new GameObject("Quill layout");
+			layoutObject.SetActive(false);
+			Transform[] markers = new Transform[2];
+			for (int i = 0; i < markers.Length; i++)
+			{
+				GameObject marker = new GameObject("Marker");
+				marker.transform.SetParent(layoutObject.transform, false);
+				marker.transform.position = new Vector3(3f * i, 1f, 0f);
+				PickupData data = marker.AddComponent<PickupData>();
+				data.Identifier = 10 + i;
+				data.LevelState = LevelState.State2;
+				marker.AddComponent<Rigidbody>().isKinematic = true;
+				marker.AddComponent<SimpleRotateFixedUpdate>().spinspeedy = 90f;
+				markers[i] = marker.transform;
+			}
+			QuillLayout layout = layoutObject.AddComponent<QuillLayout>();
+			layout.QuillPrefab = quill;
+			layoutObject.SetActive(true);
+			Frames(2);
+
+			for (int i = 0; i < markers.Length; i++)
+			{
+				QuillPickup made = markers[i].GetComponentInChildren<QuillPickup>();
+				Assert.NotSame(quill, made);
+				Assert.Equal(10 + i, made.PickupData.Identifier);
+				Assert.Equal(LevelState.State2, made.PickupData.LevelState);
+				Assert.Equal(5, made.PickupData.Value);
+				Assert.Equal(markers[i].position, made.transform.position);
+			}
+			Seconds(0.5f);
+			Assert.NotEqual(Quaternion.identity, markers[0].rotation);
+
+			layout.StopTweeners();
+			Frames(2);
+			Quaternion spun = markers[0].rotation;
+			Seconds(0.5f);
+			Assert.Equal(spun, markers[0].rotation);
+			layout.ResumeTweeners();
+			Seconds(0.5f);
+			Assert.NotEqual(spun, markers[0].rotation);
+		}
 	}
 }
