@@ -49,10 +49,17 @@ namespace Game.Tests
 
 		static BasePickup Quill(Vector3 position, int value, Transform parent = null)
 		{
+			BasePickup pickup = QuillPrefab(value);
+			pickup.transform.SetParent(parent, false);
+			pickup.transform.position = position;
+			pickup.gameObject.SetActive(true);
+			return pickup;
+		}
+
+		static BasePickup QuillPrefab(int value)
+		{
 			GameObject go = new GameObject("Quill");
 			go.SetActive(false);
-			go.transform.SetParent(parent, false);
-			go.transform.position = position;
 			BasePickup pickup = go.AddComponent<BasePickup>();
 			pickup.GetComponent<PickupData>().Value = value;
 			pickup.Static = new GameObject("Static");
@@ -61,7 +68,6 @@ namespace Game.Tests
 			trigger.transform.SetParent(go.transform, false);
 			trigger.AddComponent<SphereCollider>().isTrigger = true;
 			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
-			go.SetActive(true);
 			return pickup;
 		}
 
@@ -127,6 +133,114 @@ namespace Game.Tests
 			Assert.Equal(new[] { quills[0], quills[2], quills[1] }, heard);
 			Assert.True(chest.activeSelf);
 			Assert.Equal(new Vector3(9f, 3f, 0f), chest.transform.position);
+		}
+
+		[Fact]
+		public void PCK_08_RewardBurstLaunchesPooledQuillsThatAreAutoCollected()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			PickupManager manager = Add<PickupManager>("Pickup manager");
+			Add<GameObjectPooler>("Pooler");
+			Add<SceneStartParameters>("Scene start parameters");
+			AwakePlayer(new Vector3(-5f, 0f, 0f));
+			BasePickup prefab = QuillPrefab(1);
+			prefab.gameObject.AddComponent<PoolableGameObject>();
+			prefab.Dynamic = new GameObject("Dynamic");
+			prefab.Dynamic.transform.SetParent(prefab.transform, false);
+			prefab.Dynamic.AddComponent<Rigidbody>();
+			Reward reward = ScriptableObject.CreateInstance<Reward>();
+			reward.RewardPrefab = prefab.gameObject;
+			reward.AutoCollect = true;
+			reward.AutoCollectStartDelay = 0.5f;
+			reward.AutoCollectBetweenDelay = 0.1f;
+			reward.AutoCollectMaxDistance = 100f;
+			GameObject chest = new GameObject("Chest burst");
+			chest.SetActive(false);
+			RewardBurstController burst = chest.AddComponent<RewardBurstController>();
+			burst.RewardCount = 3;
+			burst.Reward = reward;
+			Frames(1);
+
+			chest.SetActive(true);
+			Frames(2);
+			BasePickup[] quills = UnityEngine.Object.FindObjectsOfType<BasePickup>();
+			Assert.Equal(3, quills.Length);
+			foreach (BasePickup quill in quills)
+			{
+				Assert.NotSame(prefab, quill);
+				Assert.True(quill.Dynamic.activeSelf);
+				Assert.True(quill.Rigidbody.useGravity);
+				Assert.Equal(0f, quill.Rigidbody.velocity.z);
+			}
+			Assert.Equal(0, manager.GetAmountCollected(PickupType.Quill));
+
+			Seconds(1f);
+			Assert.Equal(3, manager.GetAmountCollected(PickupType.Quill));
+			Assert.All(quills, q => Assert.False(q.gameObject.activeSelf));
+		}
+
+		[Fact]
+		public void PCK_05_LayoutMarkersBecomeQuillsWhoseSpinCanBePaused()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			Add<RigidbodyMoverManager>("Rigidbody mover manager");
+			GameObject assets = new GameObject("Assets");
+			assets.SetActive(false);
+			GameObject prefab = new GameObject("Quill prefab");
+			prefab.transform.SetParent(assets.transform, false);
+			QuillPickup quill = prefab.AddComponent<QuillPickup>();
+			quill.PickupData.Value = 5;
+			quill.Static = new GameObject("Static");
+			quill.Static.transform.SetParent(prefab.transform, false);
+			quill.Dynamic = new GameObject("Dynamic");
+			quill.Dynamic.transform.SetParent(prefab.transform, false);
+			quill.Dynamic.AddComponent<Rigidbody>();
+			GameObject trigger = new GameObject("Collect trigger");
+			trigger.transform.SetParent(prefab.transform, false);
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
+
+			GameObject layoutObject = new GameObject("Quill layout");
+			layoutObject.SetActive(false);
+			Transform[] markers = new Transform[2];
+			for (int i = 0; i < markers.Length; i++)
+			{
+				GameObject marker = new GameObject("Marker");
+				marker.transform.SetParent(layoutObject.transform, false);
+				marker.transform.position = new Vector3(3f * i, 1f, 0f);
+				PickupData data = marker.AddComponent<PickupData>();
+				data.Identifier = 10 + i;
+				data.LevelState = LevelState.State2;
+				marker.AddComponent<Rigidbody>().isKinematic = true;
+				marker.AddComponent<SimpleRotateFixedUpdate>().spinspeedy = 90f;
+				markers[i] = marker.transform;
+			}
+			QuillLayout layout = layoutObject.AddComponent<QuillLayout>();
+			layout.QuillPrefab = quill;
+			layoutObject.SetActive(true);
+			Frames(2);
+
+			for (int i = 0; i < markers.Length; i++)
+			{
+				QuillPickup made = markers[i].GetComponentInChildren<QuillPickup>();
+				Assert.NotSame(quill, made);
+				Assert.Equal(10 + i, made.PickupData.Identifier);
+				Assert.Equal(LevelState.State2, made.PickupData.LevelState);
+				Assert.Equal(5, made.PickupData.Value);
+				Assert.Equal(markers[i].position, made.transform.position);
+			}
+			Seconds(0.5f);
+			Assert.NotEqual(Quaternion.identity, markers[0].rotation);
+
+			layout.StopTweeners();
+			Frames(2);
+			Quaternion spun = markers[0].rotation;
+			Seconds(0.5f);
+			Assert.Equal(spun, markers[0].rotation);
+			layout.ResumeTweeners();
+			Seconds(0.5f);
+			Assert.NotEqual(spun, markers[0].rotation);
 		}
 	}
 }
