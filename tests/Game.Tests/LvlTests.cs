@@ -298,5 +298,73 @@ namespace Game.Tests
 			Frames(3);
 			Assert.Equal("Deactivate", owner.currentRootStateName);
 		}
+		[Fact]
+		public void LVL_13_LockSendsUnlockedEventOnce()
+		{
+			GameObject lockObject = new GameObject("Gate lock");
+			lockObject.SetActive(false);
+			lockObject.AddComponent<ObjectEventDispatcher>();
+			Lock gateLock = lockObject.AddComponent<Lock>();
+			FSMOwner onUnlock = lockObject.AddComponent<FSMOwner>();
+			onUnlock.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM fsm = new FSM();
+			fsm.AddActionState("Opened").AddAction(new WaitForGemCollected { GemId = 1 });
+			onUnlock.behaviour = fsm;
+			gateLock.OnUnlockFSM = onUnlock;
+			GameObject gate = new GameObject("Gate");
+			gate.SetActive(false);
+			ObjectEventDispatcher gateEvents = gate.AddComponent<ObjectEventDispatcher>();
+			gate.AddComponent<UnlockListener>().Lock = gateLock;
+			lockObject.SetActive(true);
+			gate.SetActive(true);
+			int unlocked = 0;
+			gateEvents.Subscribe<UnlockedEvent>(e => unlocked++);
+			Frames(1);
+			Assert.True(gateLock.Locked);
+			Assert.Null(onUnlock.currentRootStateName);
+
+			gateLock.SetLocked(false);
+			gateLock.SetLocked(false);
+			Frames(1);
+			Assert.Equal(1, unlocked);
+			Assert.False(gateLock.Locked);
+			Assert.Equal("Opened", onUnlock.currentRootStateName);
+		}
+
+		[Fact]
+		public void LVL_21_WeightScaleSumsWeightsResting()
+		{
+			GameObject scale = new GameObject("Scale");
+			BoxCollider pan = scale.AddComponent<BoxCollider>();
+			pan.size = new Vector3(4f, 1f, 4f);
+			pan.isTrigger = true;
+			WeightScale weightScale = scale.AddComponent<WeightScale>();
+			Weight heavy = AddWeight("Heavy crate", 3f, new Vector3(-1f, 0f, 0f));
+			Weight light = AddWeight("Light crate", 1.5f, new Vector3(1f, 0f, 0f));
+			GameObject untagged = new GameObject("Untagged crate");
+			untagged.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+			untagged.AddComponent<Rigidbody>().useGravity = false;
+			untagged.AddComponent<Weight>().Value = 10f;
+			Frames(2);
+			Assert.Equal(4.5f, weightScale.CurrentWeight, 3);
+
+			light.transform.position = new Vector3(20f, 0f, 0f);
+			Frames(2);
+			Assert.Equal(3f, weightScale.CurrentWeight, 3);
+			heavy.gameObject.SetActive(false);
+			Assert.Equal(0f, weightScale.CurrentWeight, 3);
+		}
+
+		static Weight AddWeight(string name, float value, Vector3 position)
+		{
+			GameObject crate = new GameObject(name);
+			crate.tag = Tags.TagWeight;
+			crate.transform.position = position;
+			crate.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+			crate.AddComponent<Rigidbody>().useGravity = false;
+			Weight weight = crate.AddComponent<Weight>();
+			weight.Value = value;
+			return weight;
+		}
 	}
 }
