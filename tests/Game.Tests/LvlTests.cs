@@ -299,6 +299,34 @@ namespace Game.Tests
 			Assert.Equal("Deactivate", owner.currentRootStateName);
 		}
 		[Fact]
+		public void LVL_06_LevelResetRestoresStartStateAndDestroysSpawned()
+		{
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(2f, 1f, 0f);
+			crate.AddComponent<ObjectReset>();
+			crate.AddComponent<GameObjectDataCache>();
+			crate.AddComponent<ObjectStateCacheStart>();
+			crate.SetActive(true);
+			GameObject spawned = new GameObject("Spawned bomb");
+			spawned.SetActive(false);
+			spawned.AddComponent<Destroy>();
+			spawned.AddComponent<DestroyOnReset>();
+			spawned.SetActive(true);
+			Frames(1);
+
+			crate.transform.position = new Vector3(8f, -3f, 0f);
+			crate.transform.localScale = new Vector3(2f, 2f, 2f);
+			crate.SetActive(false);
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Frames(1);
+			Assert.True(crate.activeSelf);
+			Assert.Equal(new Vector3(2f, 1f, 0f), crate.transform.position);
+			Assert.Equal(Vector3.one, crate.transform.localScale);
+			Assert.True(spawned == null);
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
