@@ -327,6 +327,41 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_38_TimedSpawnerSpawnsUpToItsMax()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject prefab = new GameObject("Bomb");
+			prefab.SetActive(false);
+			GameObject spawnerObject = new GameObject("Bomb spawner");
+			spawnerObject.SetActive(false);
+			spawnerObject.transform.position = new Vector3(3f, 4f, 0f);
+			ObjectEventDispatcher events = spawnerObject.AddComponent<ObjectEventDispatcher>();
+			TimedObjectSpawner spawner = spawnerObject.AddComponent<TimedObjectSpawner>();
+			spawner.ObjectPrefab = prefab;
+			spawner.MaxToSpawn = 2;
+			spawner.SpawnDelaySeconds = 1f;
+			spawnerObject.SetActive(true);
+			List<GameObject> spawned = new List<GameObject>();
+			events.Subscribe<ObjectSpawnedEvent>(e => spawned.Add(e.SpawnedObject));
+
+			Seconds(0.9f);
+			Assert.Empty(spawned);
+			Seconds(0.2f);
+			Assert.Single(spawned);
+			Assert.Equal(new Vector3(3f, 4f, 0f), spawned[0].transform.position);
+			Seconds(3f);
+			Assert.Equal(2, spawned.Count);
+			Assert.False(spawner.enabled);
+
+			spawned[0].GetComponent<PoolableGameObject>().ReturnToPool();
+			Seconds(0.9f);
+			Assert.Equal(2, spawned.Count);
+			Seconds(0.2f);
+			Assert.Equal(3, spawned.Count);
+			Assert.Same(spawned[0], spawned[2]);
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
