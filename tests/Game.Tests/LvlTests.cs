@@ -362,6 +362,42 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_29_EnteringVelocityIsPassedOnAsImpulse()
+		{
+			GameObject plank = new GameObject("Bridge plank");
+			plank.SetActive(false);
+			BoxCollider area = plank.AddComponent<BoxCollider>();
+			area.size = new Vector3(2f, 2f, 1f);
+			area.isTrigger = true;
+			Rigidbody plankBody = plank.AddComponent<Rigidbody>();
+			plankBody.useGravity = false;
+			plankBody.mass = 2f;
+			plank.AddComponent<ApplyForceOnTriggerEnter>().CooldownSeconds = 1f;
+			plank.SetActive(true);
+
+			Rigidbody first = AddBall("Ball", new Vector3(0f, 0f, -2f), new Vector3(0f, 0f, 6f));
+			Seconds(0.5f);
+			Assert.Equal(3f, plankBody.velocity.z, 3);
+			Assert.Equal(0f, plankBody.velocity.x, 3);
+
+			Object.Destroy(first.gameObject);
+			AddBall("Second ball", plank.transform.position + new Vector3(0f, 0f, -2f), new Vector3(0f, 0f, 6f));
+			Seconds(0.5f);
+			Assert.Equal(3f, plankBody.velocity.z, 3);
+		}
+
+		static Rigidbody AddBall(string name, Vector3 position, Vector3 velocity)
+		{
+			GameObject ball = new GameObject(name);
+			ball.transform.position = position;
+			ball.AddComponent<SphereCollider>().radius = 0.25f;
+			Rigidbody body = ball.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			body.velocity = velocity;
+			return body;
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
