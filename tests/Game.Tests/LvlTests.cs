@@ -298,5 +298,172 @@ namespace Game.Tests
 			Frames(3);
 			Assert.Equal("Deactivate", owner.currentRootStateName);
 		}
+		[Fact]
+		public void LVL_06_LevelResetRestoresStartStateAndDestroysSpawned()
+		{
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(2f, 1f, 0f);
+			crate.AddComponent<ObjectReset>();
+			crate.AddComponent<GameObjectDataCache>();
+			crate.AddComponent<ObjectStateCacheStart>();
+			crate.SetActive(true);
+			GameObject spawned = new GameObject("Spawned bomb");
+			spawned.SetActive(false);
+			spawned.AddComponent<Destroy>();
+			spawned.AddComponent<DestroyOnReset>();
+			spawned.SetActive(true);
+			Frames(1);
+
+			crate.transform.position = new Vector3(8f, -3f, 0f);
+			crate.transform.localScale = new Vector3(2f, 2f, 2f);
+			crate.SetActive(false);
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Frames(1);
+			Assert.True(crate.activeSelf);
+			Assert.Equal(new Vector3(2f, 1f, 0f), crate.transform.position);
+			Assert.Equal(Vector3.one, crate.transform.localScale);
+			Assert.True(spawned == null);
+		}
+
+		[Fact]
+		public void LVL_38_TimedSpawnerSpawnsUpToItsMax()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject prefab = new GameObject("Bomb");
+			prefab.SetActive(false);
+			GameObject spawnerObject = new GameObject("Bomb spawner");
+			spawnerObject.SetActive(false);
+			spawnerObject.transform.position = new Vector3(3f, 4f, 0f);
+			ObjectEventDispatcher events = spawnerObject.AddComponent<ObjectEventDispatcher>();
+			TimedObjectSpawner spawner = spawnerObject.AddComponent<TimedObjectSpawner>();
+			spawner.ObjectPrefab = prefab;
+			spawner.MaxToSpawn = 2;
+			spawner.SpawnDelaySeconds = 1f;
+			spawnerObject.SetActive(true);
+			List<GameObject> spawned = new List<GameObject>();
+			events.Subscribe<ObjectSpawnedEvent>(e => spawned.Add(e.SpawnedObject));
+
+			Seconds(0.9f);
+			Assert.Empty(spawned);
+			Seconds(0.2f);
+			Assert.Single(spawned);
+			Assert.Equal(new Vector3(3f, 4f, 0f), spawned[0].transform.position);
+			Seconds(3f);
+			Assert.Equal(2, spawned.Count);
+			Assert.False(spawner.enabled);
+
+			spawned[0].GetComponent<PoolableGameObject>().ReturnToPool();
+			Seconds(0.9f);
+			Assert.Equal(2, spawned.Count);
+			Seconds(0.2f);
+			Assert.Equal(3, spawned.Count);
+			Assert.Same(spawned[0], spawned[2]);
+		}
+
+		[Fact]
+		public void LVL_29_EnteringVelocityIsPassedOnAsImpulse()
+		{
+			GameObject plank = new GameObject("Bridge plank");
+			plank.SetActive(false);
+			BoxCollider area = plank.AddComponent<BoxCollider>();
+			area.size = new Vector3(2f, 2f, 1f);
+			area.isTrigger = true;
+			Rigidbody plankBody = plank.AddComponent<Rigidbody>();
+			plankBody.useGravity = false;
+			plankBody.mass = 2f;
+			plank.AddComponent<ApplyForceOnTriggerEnter>().CooldownSeconds = 1f;
+			plank.SetActive(true);
+
+			Rigidbody first = AddBall("Ball", new Vector3(0f, 0f, -2f), new Vector3(0f, 0f, 6f));
+			Seconds(0.5f);
+			Assert.Equal(3f, plankBody.velocity.z, 3);
+			Assert.Equal(0f, plankBody.velocity.x, 3);
+
+			Object.Destroy(first.gameObject);
+			AddBall("Second ball", plank.transform.position + new Vector3(0f, 0f, -2f), new Vector3(0f, 0f, 6f));
+			Seconds(0.5f);
+			Assert.Equal(3f, plankBody.velocity.z, 3);
+		}
+
+		static Rigidbody AddBall(string name, Vector3 position, Vector3 velocity)
+		{
+			GameObject ball = new GameObject(name);
+			ball.transform.position = position;
+			ball.AddComponent<SphereCollider>().radius = 0.25f;
+			Rigidbody body = ball.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			body.velocity = velocity;
+			return body;
+		}
+
+		[Fact]
+		public void LVL_13_LockSendsUnlockedEventOnce()
+		{
+			GameObject lockObject = new GameObject("Gate lock");
+			lockObject.SetActive(false);
+			lockObject.AddComponent<ObjectEventDispatcher>();
+			Lock gateLock = lockObject.AddComponent<Lock>();
+			FSMOwner onUnlock = lockObject.AddComponent<FSMOwner>();
+			onUnlock.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM fsm = new FSM();
+			fsm.AddActionState("Opened").AddAction(new WaitForGemCollected { GemId = 1 });
+			onUnlock.behaviour = fsm;
+			gateLock.OnUnlockFSM = onUnlock;
+			GameObject gate = new GameObject("Gate");
+			gate.SetActive(false);
+			ObjectEventDispatcher gateEvents = gate.AddComponent<ObjectEventDispatcher>();
+			gate.AddComponent<UnlockListener>().Lock = gateLock;
+			lockObject.SetActive(true);
+			gate.SetActive(true);
+			int unlocked = 0;
+			gateEvents.Subscribe<UnlockedEvent>(e => unlocked++);
+			Frames(1);
+			Assert.True(gateLock.Locked);
+			Assert.Null(onUnlock.currentRootStateName);
+
+			gateLock.SetLocked(false);
+			gateLock.SetLocked(false);
+			Frames(1);
+			Assert.Equal(1, unlocked);
+			Assert.False(gateLock.Locked);
+			Assert.Equal("Opened", onUnlock.currentRootStateName);
+		}
+
+		[Fact]
+		public void LVL_21_WeightScaleSumsWeightsResting()
+		{
+			GameObject scale = new GameObject("Scale");
+			BoxCollider pan = scale.AddComponent<BoxCollider>();
+			pan.size = new Vector3(4f, 1f, 4f);
+			pan.isTrigger = true;
+			WeightScale weightScale = scale.AddComponent<WeightScale>();
+			Weight heavy = AddWeight("Heavy crate", 3f, new Vector3(-1f, 0f, 0f));
+			Weight light = AddWeight("Light crate", 1.5f, new Vector3(1f, 0f, 0f));
+			GameObject untagged = new GameObject("Untagged crate");
+			untagged.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+			untagged.AddComponent<Rigidbody>().useGravity = false;
+			untagged.AddComponent<Weight>().Value = 10f;
+			Frames(2);
+			Assert.Equal(4.5f, weightScale.CurrentWeight, 3);
+
+			light.transform.position = new Vector3(20f, 0f, 0f);
+			Frames(2);
+			Assert.Equal(3f, weightScale.CurrentWeight, 3);
+			heavy.gameObject.SetActive(false);
+			Assert.Equal(0f, weightScale.CurrentWeight, 3);
+		}
+
+		static Weight AddWeight(string name, float value, Vector3 position)
+		{
+			GameObject crate = new GameObject(name);
+			crate.tag = Tags.TagWeight;
+			crate.transform.position = position;
+			crate.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+			crate.AddComponent<Rigidbody>().useGravity = false;
+			Weight weight = crate.AddComponent<Weight>();
+			weight.Value = value;
+			return weight;
+		}
 	}
 }
