@@ -35,5 +35,17 @@ namespace Game.Tests
 			screenScale.Remove(zoom);
 			Assert.False(screenScale.enabled);
 		}
+
+		[Fact]
+		public void CAM_08_ObjectKeptAtItsParentWithAFixedZ()
+		{
+			Transform player = new GameObject("Player").transform;
+			GameObject shadow = new GameObject("Shadow");
+			shadow.transform.SetParent(player);
+			shadow.AddComponent<FixedZPosition>().ZPosition = 5f;
+			player.position = new Vector3(3f, 2f, -1f);
+			Frames(1);
+			Assert.Equal(new Vector3(3f, 2f, 5f), shadow.transform.position);
+		}
 	}
 }

@@ -177,5 +177,45 @@ namespace Game.Tests
 			Assert.False(shake.enabled);
 			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 90f, 0f), sign.transform.rotation) < 0.5f);
 		}
+
+		[Fact]
+		public void FX_04_SpinForASetTimeThenStop()
+		{
+			GameObject fan = new GameObject("Fan");
+			fan.SetActive(false);
+			SimpleRotate rotate = fan.AddComponent<SimpleRotate>();
+			rotate.spinspeedy = 90f;
+			rotate.spinTime = 1f;
+			fan.SetActive(true);
+			Seconds(0.5f);
+			Assert.Equal(45f, fan.transform.eulerAngles.y, 0);
+			Seconds(1f);
+			Assert.Equal(90f, fan.transform.eulerAngles.y, 1);
+		}
+
+		[Fact]
+		public void FX_06_RigidbodyFollowsTargetClampedToCollider()
+		{
+			Transform target = new GameObject("Player").transform;
+			target.position = new Vector3(10f, 0f, 0f);
+			BoxCollider zone = Add<BoxCollider>("Zone");
+			zone.size = new Vector3(4f, 4f, 4f);
+			GameObject fish = new GameObject("Fish");
+			fish.SetActive(false);
+			Rigidbody body = fish.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			body.isKinematic = true;
+			fish.AddComponent<RigidbodyMover>();
+			fish.AddComponent<TransformTargetTracker>().Target = target;
+			RigidbodyFollowTargetClampToCollider follow = fish.AddComponent<RigidbodyFollowTargetClampToCollider>();
+			follow.MovementSpeed = 2f;
+			follow.Collider = zone;
+			fish.SetActive(true);
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			Seconds(0.5f);
+			Assert.Equal(1f, body.position.x, 1);
+			Seconds(2f);
+			Assert.Equal(new Vector3(2f, 0f, 0f), body.position);
+		}
 	}
 }
