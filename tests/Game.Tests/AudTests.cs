@@ -176,5 +176,28 @@ namespace Game.Tests
 			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Door_Closed"));
 			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Door_Open").Count);
 		}
+
+		[Fact]
+		public void AUD_02_EventOnEnableAndFrozenTimeState()
+		{
+			AkSoundEngine.ClearRecords();
+			GameObject torch = new GameObject("Torch");
+			torch.SetActive(false);
+			torch.AddComponent<AudioEventPoster>().EventName = "Play_Torch";
+			torch.SetActive(true);
+			Assert.Equal("Play_Torch", LastPosted().eventName);
+			Assert.Same(torch, LastPosted().gameObject);
+			torch.SetActive(false);
+			torch.SetActive(true);
+			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Torch").Count);
+
+			Time.timeScale = 0f;
+			SetTimeScaleRTPC rtpc = Add<SetTimeScaleRTPC>("Time scale RTPC");
+			Assert.Equal(AK.STATES.FREEZE_TIME.STATE.ACTIVE, AkSoundEngine.GetState(AK.STATES.FREEZE_TIME.GROUP));
+			Time.timeScale = 1f;
+			Object.Destroy(rtpc.gameObject);
+			Frames(1);
+			Assert.NotEqual(AK.STATES.FREEZE_TIME.STATE.ACTIVE, AkSoundEngine.GetState(AK.STATES.FREEZE_TIME.GROUP));
+		}
 	}
 }

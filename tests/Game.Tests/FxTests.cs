@@ -217,5 +217,41 @@ namespace Game.Tests
 			Seconds(2f);
 			Assert.Equal(new Vector3(2f, 0f, 0f), body.position);
 		}
+
+		[Fact]
+		public void FX_16_FallDistanceFromWhereTheFallBegan()
+		{
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(0f, 10f, 0f);
+			crate.AddComponent<Rigidbody>();
+			FallTracker tracker = crate.AddComponent<FallTracker>();
+			crate.SetActive(true);
+			Seconds(0.5f);
+			Assert.True(tracker.IsFalling);
+			Assert.Equal(10f, tracker.StartedFallingYPosition, 1);
+			Assert.Equal(tracker.StartedFallingYPosition - crate.transform.position.y, tracker.GetFallDistance(), 4);
+			Assert.InRange(tracker.GetFallDistance(), 1f, 1.4f);
+		}
+
+		[Fact]
+		public void FX_19_RandomBlinksAndLookAt()
+		{
+			GameObject face = new GameObject("Face");
+			face.SetActive(false);
+			Animator animator = face.AddComponent<Animator>();
+			CharacterBlink blink = face.AddComponent<CharacterBlink>();
+			blink.MinBlinkInterval = 0.2f;
+			blink.MaxBlinkInterval = 0.2f;
+			Transform target = new GameObject("Target").transform;
+			target.position = new Vector3(5f, 0f, 0f);
+			face.AddComponent<LookAt>().target = target;
+			face.SetActive(true);
+			Seconds(0.1f);
+			Assert.False(animator.GetBool("Blink"));
+			Assert.True(Vector3.Angle(Vector3.right, face.transform.forward) < 0.1f);
+			Seconds(0.15f);
+			Assert.True(animator.GetBool("Blink"));
+		}
 	}
 }
