@@ -199,5 +199,27 @@ namespace Game.Tests
 			Frames(1);
 			Assert.NotEqual(AK.STATES.FREEZE_TIME.STATE.ACTIVE, AkSoundEngine.GetState(AK.STATES.FREEZE_TIME.GROUP));
 		}
+
+		[Fact]
+		public void AUD_04_FalloffToRTPCFromTargetDistance()
+		{
+			AkSoundEngine.ClearRecords();
+			Transform player = new GameObject("Player").transform;
+			player.position = new Vector3(5f, 0f, 0f);
+			GameObject waterfall = new GameObject("Waterfall");
+			waterfall.SetActive(false);
+			waterfall.AddComponent<SphereCollider>().radius = 10f;
+			waterfall.AddComponent<TransformTargetTracker>().Target = player;
+			FalloffToRTPC falloff = waterfall.AddComponent<FalloffToRTPC>();
+			falloff.RTPC = new AK.Wwise.RTPC { Name = "Waterfall_Volume" };
+			falloff.FalloffCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+			falloff.Volume = 2f;
+			waterfall.SetActive(true);
+			Frames(1);
+			Assert.Equal(1f, AkSoundEngine.GetRTPCValue("Waterfall_Volume", waterfall), 3);
+			player.position = new Vector3(0f, 0f, 8f);
+			Frames(1);
+			Assert.Equal(0.4f, AkSoundEngine.GetRTPCValue("Waterfall_Volume", waterfall), 3);
+		}
 	}
 }
