@@ -253,5 +253,30 @@ namespace Game.Tests
 			Seconds(0.15f);
 			Assert.True(animator.GetBool("Blink"));
 		}
+
+		[Fact]
+		public void FX_09_MeshShownBetweenFixedSteps()
+		{
+			Add<InterpolationController>("InterpolationController");
+			GameObject ball = new GameObject("Ball");
+			ball.SetActive(false);
+			Rigidbody body = ball.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			InterpolatedMesh mesh = ball.AddComponent<InterpolatedMesh>();
+			ball.SetActive(true);
+			body.velocity = new Vector3(10f, 0f, 0f);
+			for (int i = 0; i < 3; i++)
+			{
+				Engine.Tick(Time.fixedDeltaTime);
+				mesh.WillRenderObject();
+			}
+			float stepped = ball.transform.position.x;
+			Engine.Tick(Time.fixedDeltaTime * 0.5f);
+			mesh.WillRenderObject();
+			Assert.Equal(stepped + 10f * Time.fixedDeltaTime * 0.5f, ball.transform.position.x, 3);
+			Engine.Tick(Time.fixedDeltaTime * 0.5f);
+			mesh.WillRenderObject();
+			Assert.Equal(stepped + 10f * Time.fixedDeltaTime, ball.transform.position.x, 3);
+		}
 	}
 }
