@@ -278,5 +278,34 @@ namespace Game.Tests
 			mesh.WillRenderObject();
 			Assert.Equal(stepped + 10f * Time.fixedDeltaTime, ball.transform.position.x, 3);
 		}
+
+		[Fact]
+		public void FX_07_NamedEffectPlayedUntilEveryPlayerStopsIt()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject dustPrefab = new GameObject("Dust");
+			dustPrefab.SetActive(false);
+			dustPrefab.AddComponent<Destroy>().Delay = 0.2f;
+			GameObject frog = new GameObject("Frog");
+			frog.SetActive(false);
+			frog.transform.position = new Vector3(3f, 1f, 0f);
+			VisualEffects effects = frog.AddComponent<VisualEffects>();
+			effects.AnimationEffects.Add(new VisualEffects.AnimationEffect { EffectIdentifier = "Dust", EffectPrefab = dustPrefab });
+			frog.SetActive(true);
+
+			effects.PlayEffect("Dust");
+			Transform dust = frog.transform.GetChild(0);
+			Assert.True(dust.gameObject.activeInHierarchy);
+			Assert.Equal(frog.transform.position, dust.position);
+			effects.PlayEffect("Dust");
+			effects.StopEffect("Dust");
+			Seconds(0.5f);
+			Assert.True(dust.gameObject.activeInHierarchy);
+			effects.StopEffect("Dust");
+			Assert.Null(dust.parent);
+			Assert.True(dust.gameObject.activeSelf);
+			Seconds(0.3f);
+			Assert.False(dust.gameObject.activeSelf);
+		}
 	}
 }
