@@ -307,5 +307,34 @@ namespace Game.Tests
 			Seconds(0.3f);
 			Assert.False(dust.gameObject.activeSelf);
 		}
+
+		[Fact]
+		public void FX_11_ObjectFadesOutThroughItsManagedMaterial()
+		{
+			Material paint = new Material(Shader.Find("Standard")) { color = Color.white };
+			GameObject ghost = new GameObject("Ghost");
+			ghost.SetActive(false);
+			MeshRenderer body = ghost.AddComponent<MeshRenderer>();
+			body.sharedMaterials = new[] { paint };
+			MaterialManager materials = ghost.AddComponent<MaterialManager>();
+			materials.sharedMaterials = new[] { paint };
+			materials.rendererMaps = new[] { new MaterialManager.RendererMap { renderer = body, materials = new[] { 0 } } };
+			ObjectFade fade = ghost.AddComponent<ObjectFade>();
+			fade.StartFadingIn = false;
+			fade.MaterialManager = materials;
+			ghost.SetActive(true);
+			int finished = 0;
+			fade.AddFinishCallback(() => finished++);
+
+			fade.StartFadeOut();
+			Seconds(0.5f);
+			Assert.NotSame(paint, body.sharedMaterial);
+			Assert.Equal(0.5f, body.sharedMaterial.color.a, 1);
+			Assert.Equal((int)UnityEngine.Rendering.RenderQueue.Transparent, body.sharedMaterial.renderQueue);
+			Assert.Equal(1f, paint.color.a);
+			Seconds(0.6f);
+			Assert.Equal(0f, body.sharedMaterial.color.a);
+			Assert.Equal(1, finished);
+		}
 	}
 }
