@@ -176,5 +176,50 @@ namespace Game.Tests
 			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Door_Closed"));
 			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Door_Open").Count);
 		}
+
+		[Fact]
+		public void AUD_02_EventOnEnableAndFrozenTimeState()
+		{
+			AkSoundEngine.ClearRecords();
+			GameObject torch = new GameObject("Torch");
+			torch.SetActive(false);
+			torch.AddComponent<AudioEventPoster>().EventName = "Play_Torch";
+			torch.SetActive(true);
+			Assert.Equal("Play_Torch", LastPosted().eventName);
+			Assert.Same(torch, LastPosted().gameObject);
+			torch.SetActive(false);
+			torch.SetActive(true);
+			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Torch").Count);
+
+			Time.timeScale = 0f;
+			SetTimeScaleRTPC rtpc = Add<SetTimeScaleRTPC>("Time scale RTPC");
+			Assert.Equal(AK.STATES.FREEZE_TIME.STATE.ACTIVE, AkSoundEngine.GetState(AK.STATES.FREEZE_TIME.GROUP));
+			Time.timeScale = 1f;
+			Object.Destroy(rtpc.gameObject);
+			Frames(1);
+			Assert.NotEqual(AK.STATES.FREEZE_TIME.STATE.ACTIVE, AkSoundEngine.GetState(AK.STATES.FREEZE_TIME.GROUP));
+		}
+
+		[Fact]
+		public void AUD_04_FalloffToRTPCFromTargetDistance()
+		{
+			AkSoundEngine.ClearRecords();
+			Transform player = new GameObject("Player").transform;
+			player.position = new Vector3(5f, 0f, 0f);
+			GameObject waterfall = new GameObject("Waterfall");
+			waterfall.SetActive(false);
+			waterfall.AddComponent<SphereCollider>().radius = 10f;
+			waterfall.AddComponent<TransformTargetTracker>().Target = player;
+			FalloffToRTPC falloff = waterfall.AddComponent<FalloffToRTPC>();
+			falloff.RTPC = new AK.Wwise.RTPC { Name = "Waterfall_Volume" };
+			falloff.FalloffCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+			falloff.Volume = 2f;
+			waterfall.SetActive(true);
+			Frames(1);
+			Assert.Equal(1f, AkSoundEngine.GetRTPCValue("Waterfall_Volume", waterfall), 3);
+			player.position = new Vector3(0f, 0f, 8f);
+			Frames(1);
+			Assert.Equal(0.4f, AkSoundEngine.GetRTPCValue("Waterfall_Volume", waterfall), 3);
+		}
 	}
 }

@@ -177,5 +177,164 @@ namespace Game.Tests
 			Assert.False(shake.enabled);
 			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 90f, 0f), sign.transform.rotation) < 0.5f);
 		}
+
+		[Fact]
+		public void FX_04_SpinForASetTimeThenStop()
+		{
+			GameObject fan = new GameObject("Fan");
+			fan.SetActive(false);
+			SimpleRotate rotate = fan.AddComponent<SimpleRotate>();
+			rotate.spinspeedy = 90f;
+			rotate.spinTime = 1f;
+			fan.SetActive(true);
+			Seconds(0.5f);
+			Assert.Equal(45f, fan.transform.eulerAngles.y, 0);
+			Seconds(1f);
+			Assert.Equal(90f, fan.transform.eulerAngles.y, 1);
+		}
+
+		[Fact]
+		public void FX_06_RigidbodyFollowsTargetClampedToCollider()
+		{
+			Transform target = new GameObject("Player").transform;
+			target.position = new Vector3(10f, 0f, 0f);
+			BoxCollider zone = Add<BoxCollider>("Zone");
+			zone.size = new Vector3(4f, 4f, 4f);
+			GameObject fish = new GameObject("Fish");
+			fish.SetActive(false);
+			Rigidbody body = fish.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			body.isKinematic = true;
+			fish.AddComponent<RigidbodyMover>();
+			fish.AddComponent<TransformTargetTracker>().Target = target;
+			RigidbodyFollowTargetClampToCollider follow = fish.AddComponent<RigidbodyFollowTargetClampToCollider>();
+			follow.MovementSpeed = 2f;
+			follow.Collider = zone;
+			fish.SetActive(true);
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			Seconds(0.5f);
+			Assert.Equal(1f, body.position.x, 1);
+			Seconds(2f);
+			Assert.Equal(new Vector3(2f, 0f, 0f), body.position);
+		}
+
+		[Fact]
+		public void FX_16_FallDistanceFromWhereTheFallBegan()
+		{
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(0f, 10f, 0f);
+			crate.AddComponent<Rigidbody>();
+			FallTracker tracker = crate.AddComponent<FallTracker>();
+			crate.SetActive(true);
+			Seconds(0.5f);
+			Assert.True(tracker.IsFalling);
+			Assert.Equal(10f, tracker.StartedFallingYPosition, 1);
+			Assert.Equal(tracker.StartedFallingYPosition - crate.transform.position.y, tracker.GetFallDistance(), 4);
+			Assert.InRange(tracker.GetFallDistance(), 1f, 1.4f);
+		}
+
+		[Fact]
+		public void FX_19_RandomBlinksAndLookAt()
+		{
+			GameObject face = new GameObject("Face");
+			face.SetActive(false);
+			Animator animator = face.AddComponent<Animator>();
+			CharacterBlink blink = face.AddComponent<CharacterBlink>();
+			blink.MinBlinkInterval = 0.2f;
+			blink.MaxBlinkInterval = 0.2f;
+			Transform target = new GameObject("Target").transform;
+			target.position = new Vector3(5f, 0f, 0f);
+			face.AddComponent<LookAt>().target = target;
+			face.SetActive(true);
+			Seconds(0.1f);
+			Assert.False(animator.GetBool("Blink"));
+			Assert.True(Vector3.Angle(Vector3.right, face.transform.forward) < 0.1f);
+			Seconds(0.15f);
+			Assert.True(animator.GetBool("Blink"));
+		}
+
+		[Fact]
+		public void FX_09_MeshShownBetweenFixedSteps()
+		{
+			Add<InterpolationController>("InterpolationController");
+			GameObject ball = new GameObject("Ball");
+			ball.SetActive(false);
+			Rigidbody body = ball.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			InterpolatedMesh mesh = ball.AddComponent<InterpolatedMesh>();
+			ball.SetActive(true);
+			body.velocity = new Vector3(10f, 0f, 0f);
+			for (int i = 0; i < 3; i++)
+			{
+				Engine.Tick(Time.fixedDeltaTime);
+				mesh.WillRenderObject();
+			}
+			float stepped = ball.transform.position.x;
+			Engine.Tick(Time.fixedDeltaTime * 0.5f);
+			mesh.WillRenderObject();
+			Assert.Equal(stepped + 10f * Time.fixedDeltaTime * 0.5f, ball.transform.position.x, 3);
+			Engine.Tick(Time.fixedDeltaTime * 0.5f);
+			mesh.WillRenderObject();
+			Assert.Equal(stepped + 10f * Time.fixedDeltaTime, ball.transform.position.x, 3);
+		}
+
+		[Fact]
+		public void FX_07_NamedEffectPlayedUntilEveryPlayerStopsIt()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject dustPrefab = new GameObject("Dust");
+			dustPrefab.SetActive(false);
+			dustPrefab.AddComponent<Destroy>().Delay = 0.2f;
+			GameObject frog = new GameObject("Frog");
+			frog.SetActive(false);
+			frog.transform.position = new Vector3(3f, 1f, 0f);
+			VisualEffects effects = frog.AddComponent<VisualEffects>();
+			effects.AnimationEffects.Add(new VisualEffects.AnimationEffect { EffectIdentifier = "Dust", EffectPrefab = dustPrefab });
+			frog.SetActive(true);
+
+			effects.PlayEffect("Dust");
+			Transform dust = frog.transform.GetChild(0);
+			Assert.True(dust.gameObject.activeInHierarchy);
+			Assert.Equal(frog.transform.position, dust.position);
+			effects.PlayEffect("Dust");
+			effects.StopEffect("Dust");
+			Seconds(0.5f);
+			Assert.True(dust.gameObject.activeInHierarchy);
+			effects.StopEffect("Dust");
+			Assert.Null(dust.parent);
+			Assert.True(dust.gameObject.activeSelf);
+			Seconds(0.3f);
+			Assert.False(dust.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void FX_11_ObjectFadesOutThroughItsManagedMaterial()
+		{
+			Material paint = new Material(Shader.Find("Standard")) { color = Color.white };
+			GameObject ghost = new GameObject("Ghost");
+			ghost.SetActive(false);
+			MeshRenderer body = ghost.AddComponent<MeshRenderer>();
+			body.sharedMaterials = new[] { paint };
+			MaterialManager materials = ghost.AddComponent<MaterialManager>();
+			materials.sharedMaterials = new[] { paint };
+			materials.rendererMaps = new[] { new MaterialManager.RendererMap { renderer = body, materials = new[] { 0 } } };
+			ObjectFade fade = ghost.AddComponent<ObjectFade>();
+			fade.StartFadingIn = false;
+			fade.MaterialManager = materials;
+			ghost.SetActive(true);
+			int finished = 0;
+			fade.AddFinishCallback(() => finished++);
+
+			fade.StartFadeOut();
+			Seconds(0.5f);
+			Assert.NotSame(paint, body.sharedMaterial);
+			Assert.Equal(0.5f, body.sharedMaterial.color.a, 1);
+			Assert.Equal((int)UnityEngine.Rendering.RenderQueue.Transparent, body.sharedMaterial.renderQueue);
+			Assert.Equal(1f, paint.color.a);
+			Seconds(0.6f);
+			Assert.Equal(0f, body.sharedMaterial.color.a);
+			Assert.Equal(1, finished);
+		}
 	}
 }
