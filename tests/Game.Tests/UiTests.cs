@@ -110,5 +110,57 @@ namespace Game.Tests
 			Seconds(0.5f);
 			Assert.Equal(0f, title.transform.localPosition.y, 3);
 		}
+
+		[Fact]
+		public void UI_05_MessageBoxAnswersTheHighestPriorityQuestionFirst()
+		{
+			Add<SystemManager>("System");
+			Add<EventSystem>("EventSystem");
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			GameObject root = new GameObject("MessageBox");
+			root.SetActive(false);
+			Canvas canvas = root.AddComponent<Canvas>();
+			GameObject question = new GameObject("Question");
+			question.transform.SetParent(root.transform, false);
+			TextMeshProUGUI questionText = question.AddComponent<TextMeshProUGUI>();
+			MessageBoxController box = root.AddComponent<MessageBoxController>();
+			box.m_questionText = question.AddComponent<UITextController>();
+			box.AKMessgaeBoxOpen = new AK.Wwise.Event();
+			box.AKMessgaeBoxClose = new AK.Wwise.Event();
+			box.AKMessgaeBoxUpdate = new AK.Wwise.Event();
+			UIViewController view = View("Dialog", root.transform);
+			view.gameObject.SetActive(true);
+			root.SetActive(true);
+			Frames(3);
+			Assert.False(canvas.enabled);
+
+			int shown = 0, hidden = 0;
+			EventDispatcher<MessageBoxShownEvent>.Subscribe(e => shown++);
+			EventDispatcher<MessageBoxHiddenEvent>.Subscribe(e => hidden++);
+			string answers = "";
+			box.Show("Quit to hub?", () => answers += "quit", () => answers += "stay");
+			box.Show("Restart level?", () => answers += "restart", null, new MessageBoxParams { priority = 10 });
+			Assert.Equal(2, shown);
+			Assert.True(canvas.enabled);
+			Assert.Equal("Quit to hub?", questionText.text);
+			Seconds(0.6f);
+			Assert.True(view.IsShowing);
+
+			pad.SetButtonState(RewiredConsts.Action.MenuCancel, true);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.MenuCancel, false);
+			Assert.Equal("stay", answers);
+			Assert.False(box.isEmpty);
+
+			pad.SetButtonState(RewiredConsts.Action.MenuSubmit, true);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.MenuSubmit, false);
+			Assert.Equal("stayrestart", answers);
+			Assert.True(box.isEmpty);
+			Seconds(0.6f);
+			Assert.Equal(1, hidden);
+			Assert.False(canvas.enabled);
+			Assert.False(view.gameObject.activeSelf);
+		}
 	}
 }
