@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -161,6 +163,76 @@ namespace Game.Tests
 			Assert.Equal(1, hidden);
 			Assert.False(canvas.enabled);
 			Assert.False(view.gameObject.activeSelf);
+		}
+
+		class TabSelection : IUITabSelectionDelegate
+		{
+			public readonly List<int> Tabs = new List<int>();
+
+			public void OnTabChange(int tabIndex)
+			{
+				Tabs.Add(tabIndex);
+			}
+		}
+
+		static UIImageController TabImage(string name, Transform parent)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+			go.AddComponent<Image>();
+			return go.AddComponent<UIImageController>();
+		}
+
+		[Fact]
+		public void UI_01_TabBarSkipsLockedTabsAndShowsBadges()
+		{
+			Add<SystemManager>("System");
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.AnyInput);
+			GameObject bar = new GameObject("Tabs");
+			bar.SetActive(false);
+			bar.AddComponent<CanvasGroup>();
+			UITabController tabs = bar.AddComponent<UITabController>();
+			tabs.HideOnStart = false;
+			tabs.AKTabLeft = new AK.Wwise.Event();
+			tabs.AKTabRight = new AK.Wwise.Event();
+			TabSelection selection = new TabSelection();
+			tabs.TabDelegate = selection;
+			foreach (string name in new[] { "Map", "Bees", "Options" })
+			{
+				GameObject tab = new GameObject(name);
+				tab.transform.SetParent(bar.transform, false);
+				UITabItemController item = tab.AddComponent<UITabItemController>();
+				item.TabSelectImage = TabImage(name + " selected", tab.transform);
+				item.TabNotificationImage = TabImage(name + " badge", tab.transform);
+				item.Active = name != "Bees";
+				tabs.UITabs.Add(item);
+			}
+			bar.SetActive(true);
+			Frames(2);
+			tabs.SetInitialTab(0);
+			tabs.SetTabNotificationImages(2, 3);
+			tabs.SetTabNotificationImages(0, 0);
+
+			pad.SetButtonState(RewiredConsts.Action.MenuTabRight, true);
+			Frames(1);
+			pad.SetButtonState(RewiredConsts.Action.MenuTabRight, false);
+			Frames(1);
+			Assert.Equal(new[] { 0, 2 }, selection.Tabs);
+			Assert.Equal(0f, tabs.UITabs[0].TabSelectImage.GetComponent<Image>().color.a);
+			Assert.Equal(1f, tabs.UITabs[2].TabSelectImage.GetComponent<Image>().color.a);
+			Assert.Equal(1f, tabs.UITabs[2].TabNotificationImage.GetComponent<Image>().color.a);
+			Assert.Equal(0f, tabs.UITabs[0].TabNotificationImage.GetComponent<Image>().color.a);
+
+			EventDispatcher<MessageBoxShownEvent>.Dispatch();
+			pad.SetButtonState(RewiredConsts.Action.MenuTabLeft, true);
+			Frames(1);
+			pad.SetButtonState(RewiredConsts.Action.MenuTabLeft, false);
+			Frames(1);
+			Assert.Equal(2, selection.Tabs.Count);
+			EventDispatcher<MessageBoxHiddenEvent>.Dispatch();
+			pad.SetButtonState(RewiredConsts.Action.MenuTabRight, true);
+			Frames(1);
+			Assert.Equal(new[] { 0, 2, 0 }, selection.Tabs);
 		}
 	}
 }
