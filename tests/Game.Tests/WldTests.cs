@@ -68,5 +68,85 @@ namespace Game.Tests
 			Assert.Equal(LevelSecretExit.SecretExit1, info.SecretExitTaken);
 			Assert.Equal("SecretExit", level.currentRootStateName);
 		}
+
+		static WorldSetup Worlds(int count)
+		{
+			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
+			setup.worlds = new WorldData[count];
+			for (int i = 0; i < count; i++)
+			{
+				setup.worlds[i] = ScriptableObject.CreateInstance<WorldData>();
+				setup.worlds[i].levels = new[] { new LevelData { trowzaTokenMaximum = 3 } };
+			}
+			return setup;
+		}
+
+		// The boot scene's SavegameManager with two 2D worlds, the first one open, and a new game started.
+		static SavegameManager NewGame()
+		{
+			GameObject holder = new GameObject("SavegameManager");
+			holder.SetActive(false);
+			SavegameManager saves = holder.AddComponent<SavegameManager>();
+			saves.WorldSetup2DLevels = Worlds(2);
+			saves.WorldSetupKillBaddies = Worlds(0);
+			saves.WorldSetupEscapePuzzles = Worlds(0);
+			saves.WorldSetupCollection = Worlds(0);
+			saves.WorldSetupFinalBoss = Worlds(0);
+			saves.BeeGuardDataListOverworld = ScriptableObject.CreateInstance<BeeGuardDataList>();
+			for (int i = 0; i < BeeGuardData.MaxOverworldBees; i++)
+			{
+				BeeGuardData bee = ScriptableObject.CreateInstance<BeeGuardData>();
+				bee.name = "Bee" + i;
+				saves.BeeGuardDataListOverworld.beeGuards[i] = bee;
+			}
+			saves.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
+			saves.TonicLookup.Tonics = new Tonic[0];
+			holder.SetActive(true);
+			saves.NewGame(0);
+			saves.SetWorldLocked(0, WorldData.ChallengeType.None, false);
+			return saves;
+		}
+
+		[Fact]
+		public void WLD_15_HubInfoHoldsEachWorldsUnlocksFromTheSave()
+		{
+			NewGame();
+			HubInfo hub = Add<HubInfo>("HubInfo");
+			Frames(1);
+			string world = WorldUnlockState.WorldUnlockVarNames[(int)WorldUnlockState.WorldUnlockType.World];
+			string extension = WorldUnlockState.WorldUnlockVarNames[(int)WorldUnlockState.WorldUnlockType.WorldExtension];
+			Assert.Same(hub, HubInfo.Instance);
+			Assert.True(hub.HasUnlocked(world, 0));
+			Assert.False(hub.HasUnlocked(world, 1));
+			Assert.False(hub.HasUnlocked(extension, 0));
+
+			hub.PerformUnlock(extension, 0);
+			Assert.True(hub.HasUnlocked(extension, 0));
+			Assert.False(hub.HasUnlocked(extension, 1));
+			Assert.Contains(extension, hub.GetBBDataForWorld(0));
+			Assert.Equal(string.Empty, hub.GetBBDataForWorld(2));
+		}
+
+		[Fact]
+		public void WLD_07_PerformUnlockOpensTheWorldInTheSaveAndTheHub()
+		{
+			SavegameManager saves = NewGame();
+			HubInfo hub = Add<HubInfo>("HubInfo");
+			GameObject gate = new GameObject("World 2 gate");
+			gate.SetActive(false);
+			gate.AddComponent<UnlockHelper>().WorldIndex = 1;
+			FSMOwner owner = gate.AddComponent<FSMOwner>();
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState unlock = fsm.AddActionState("Unlock");
+			unlock.AddAction(new PerformUnlock { UnlockType = WorldUnlockState.WorldUnlockType.World, Cost = 50 });
+			owner.behaviour = fsm;
+			Frames(1);
+			Assert.True(saves.savegame.Worlds2D[1].IsLocked);
+
+			gate.SetActive(true);
+			Frames(2);
+			Assert.False(saves.savegame.Worlds2D[1].IsLocked);
+			Assert.True(hub.HasUnlocked(WorldUnlockState.WorldUnlockVarNames[0], 1));
+		}
 	}
 }
