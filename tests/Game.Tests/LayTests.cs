@@ -59,5 +59,59 @@ namespace Game.Tests
 			Frames(2);
 			Assert.Equal(new[] { near.GetComponent<LayleeBell>(), far.GetComponent<LayleeBell>() }, task.SaveAs.value);
 		}
+
+		static TransformsBeeSwarm Swarm(string name, Vector3 position, GameObject beePrefab, int initialBees)
+		{
+			GameObject anchor = new GameObject(name + " anchor");
+			anchor.transform.position = position;
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			go.AddComponent<TransformTargetTracker>().Target = anchor.transform;
+			TransformsBeeSwarm swarm = go.AddComponent<TransformsBeeSwarm>();
+			swarm.BeePrefab = beePrefab;
+			swarm.InitialBees = initialBees;
+			swarm.Hooks = new List<Transform>();
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject hook = new GameObject(name + " hook " + i);
+				hook.transform.SetParent(go.transform, false);
+				hook.transform.localPosition = new Vector3(i, 1f, 0f);
+				swarm.Hooks.Add(hook.transform);
+			}
+			go.SetActive(true);
+			return swarm;
+		}
+
+		[Fact]
+		public void LAY_06_BeesFlyFromOneSwarmToTheOtherAndJoinIt()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject beePrefab = new GameObject("Bee");
+			beePrefab.SetActive(false);
+			beePrefab.AddComponent<TrailRenderer>();
+			beePrefab.AddComponent<PoolableGameObject>();
+			beePrefab.AddComponent<PathFollowerAgent>();
+			beePrefab.AddComponent<ObjectEventDispatcher>();
+			beePrefab.AddComponent<Bee>();
+			Frames(1);
+			TransformsBeeSwarm hive = Swarm("Hive", new Vector3(-10f, 0f, 0f), beePrefab, 2);
+			TransformsBeeSwarm guard = Swarm("Guard", new Vector3(10f, 0f, 0f), beePrefab, 0);
+			Frames(1);
+			Assert.Equal(2, hive.BeeCount);
+			Assert.Equal(0, guard.BeeCount);
+
+			BeeSwarm.TransferBees(hive, guard, 2, new TweenParams { Mode = TweenMode.Once, Ease = ETweens.OutQuad, Duration = 0.5f });
+			Assert.Equal(0, hive.BeeCount);
+			Seconds(0.25f);
+			Assert.Equal(0, guard.BeeCount);
+			Seconds(0.5f);
+			Assert.Equal(2, guard.BeeCount);
+			foreach (Transform hook in guard.Hooks)
+			{
+				Bee bee = hook.GetComponentInChildren<Bee>();
+				Assert.NotNull(bee);
+				Assert.Equal(hook.position, bee.transform.position);
+			}
+		}
 	}
 }
