@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -109,6 +111,128 @@ namespace Game.Tests
 			Assert.Equal(10f, title.transform.localPosition.y, 3);
 			Seconds(0.5f);
 			Assert.Equal(0f, title.transform.localPosition.y, 3);
+		}
+
+		[Fact]
+		public void UI_05_MessageBoxAnswersTheHighestPriorityQuestionFirst()
+		{
+			Add<SystemManager>("System");
+			Add<EventSystem>("EventSystem");
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			GameObject root = new GameObject("MessageBox");
+			root.SetActive(false);
+			Canvas canvas = root.AddComponent<Canvas>();
+			GameObject question = new GameObject("Question");
+			question.transform.SetParent(root.transform, false);
+			TextMeshProUGUI questionText = question.AddComponent<TextMeshProUGUI>();
+			MessageBoxController box = root.AddComponent<MessageBoxController>();
+			box.m_questionText = question.AddComponent<UITextController>();
+			box.AKMessgaeBoxOpen = new AK.Wwise.Event();
+			box.AKMessgaeBoxClose = new AK.Wwise.Event();
+			box.AKMessgaeBoxUpdate = new AK.Wwise.Event();
+			UIViewController view = View("Dialog", root.transform);
+			view.gameObject.SetActive(true);
+			root.SetActive(true);
+			Frames(3);
+			Assert.False(canvas.enabled);
+
+			int shown = 0, hidden = 0;
+			EventDispatcher<MessageBoxShownEvent>.Subscribe(e => shown++);
+			EventDispatcher<MessageBoxHiddenEvent>.Subscribe(e => hidden++);
+			string answers = "";
+			box.Show("Quit to hub?", () => answers += "quit", () => answers += "stay");
+			box.Show("Restart level?", () => answers += "restart", null, new MessageBoxParams { priority = 10 });
+			Assert.Equal(2, shown);
+			Assert.True(canvas.enabled);
+			Assert.Equal("Quit to hub?", questionText.text);
+			Seconds(0.6f);
+			Assert.True(view.IsShowing);
+
+			pad.SetButtonState(RewiredConsts.Action.MenuCancel, true);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.MenuCancel, false);
+			Assert.Equal("stay", answers);
+			Assert.False(box.isEmpty);
+
+			pad.SetButtonState(RewiredConsts.Action.MenuSubmit, true);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.MenuSubmit, false);
+			Assert.Equal("stayrestart", answers);
+			Assert.True(box.isEmpty);
+			Seconds(0.6f);
+			Assert.Equal(1, hidden);
+			Assert.False(canvas.enabled);
+			Assert.False(view.gameObject.activeSelf);
+		}
+
+		class TabSelection : IUITabSelectionDelegate
+		{
+			public readonly List<int> Tabs = new List<int>();
+
+			public void OnTabChange(int tabIndex)
+			{
+				Tabs.Add(tabIndex);
+			}
+		}
+
+		static UIImageController TabImage(string name, Transform parent)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+			go.AddComponent<Image>();
+			return go.AddComponent<UIImageController>();
+		}
+
+		[Fact]
+		public void UI_01_TabBarSkipsLockedTabsAndShowsBadges()
+		{
+			Add<SystemManager>("System");
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.AnyInput);
+			GameObject bar = new GameObject("Tabs");
+			bar.SetActive(false);
+			bar.AddComponent<CanvasGroup>();
+			UITabController tabs = bar.AddComponent<UITabController>();
+			tabs.HideOnStart = false;
+			tabs.AKTabLeft = new AK.Wwise.Event();
+			tabs.AKTabRight = new AK.Wwise.Event();
+			TabSelection selection = new TabSelection();
+			tabs.TabDelegate = selection;
+			foreach (string name in new[] { "Map", "Bees", "Options" })
+			{
+				GameObject tab = new GameObject(name);
+				tab.transform.SetParent(bar.transform, false);
+				UITabItemController item = tab.AddComponent<UITabItemController>();
+				item.TabSelectImage = TabImage(name + " selected", tab.transform);
+				item.TabNotificationImage = TabImage(name + " badge", tab.transform);
+				item.Active = name != "Bees";
+				tabs.UITabs.Add(item);
+			}
+			bar.SetActive(true);
+			Frames(2);
+			tabs.SetInitialTab(0);
+			tabs.SetTabNotificationImages(2, 3);
+			tabs.SetTabNotificationImages(0, 0);
+
+			pad.SetButtonState(RewiredConsts.Action.MenuTabRight, true);
+			Frames(1);
+			pad.SetButtonState(RewiredConsts.Action.MenuTabRight, false);
+			Frames(1);
+			Assert.Equal(new[] { 0, 2 }, selection.Tabs);
+			Assert.Equal(0f, tabs.UITabs[0].TabSelectImage.GetComponent<Image>().color.a);
+			Assert.Equal(1f, tabs.UITabs[2].TabSelectImage.GetComponent<Image>().color.a);
+			Assert.Equal(1f, tabs.UITabs[2].TabNotificationImage.GetComponent<Image>().color.a);
+			Assert.Equal(0f, tabs.UITabs[0].TabNotificationImage.GetComponent<Image>().color.a);
+
+			EventDispatcher<MessageBoxShownEvent>.Dispatch();
+			pad.SetButtonState(RewiredConsts.Action.MenuTabLeft, true);
+			Frames(1);
+			pad.SetButtonState(RewiredConsts.Action.MenuTabLeft, false);
+			Frames(1);
+			Assert.Equal(2, selection.Tabs.Count);
+			EventDispatcher<MessageBoxHiddenEvent>.Dispatch();
+			pad.SetButtonState(RewiredConsts.Action.MenuTabRight, true);
+			Frames(1);
+			Assert.Equal(new[] { 0, 2, 0 }, selection.Tabs);
 		}
 	}
 }
