@@ -112,5 +112,69 @@ namespace Game.Tests
 			Assert.Equal(new[] { bigHead, squash }, added);
 			Assert.Equal(2, removed);
 		}
+
+		[Fact]
+		public void PLC_20_InputStoreTurnsRewiredButtonsIntoTimedInputButtons()
+		{
+			Add<SystemManager>("System");
+			Add<Camera>("Main Camera").tag = "MainCamera";
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			PlayerInputStore store = player.AddComponent<PlayerLogic>().InputStore;
+			store.Jump.RewiredAction = RewiredConsts.Action.Jump;
+			store.Flap.RewiredAction = RewiredConsts.Action.Flap;
+			store.LevelEnter.RewiredAction = RewiredConsts.Action.LevelEnter;
+			store.Context.RewiredAction = RewiredConsts.Action.Interact;
+			store.Crouch.RewiredAction = RewiredConsts.Action.Crouch;
+			store.PushPull.RewiredAction = RewiredConsts.Action.PushPull;
+			store.BasicAttack.RewiredAction = RewiredConsts.Action.Attack;
+			store.Pickup.RewiredAction = RewiredConsts.Action.Pickup;
+			store.GroundPound.RewiredAction = RewiredConsts.Action.GroundPound;
+			store.TwirlJump.RewiredAction = RewiredConsts.Action.TwirlJump;
+			store.LayleeThrow.RewiredAction = RewiredConsts.Action.LayleeThrow;
+			store.EnterClimb2D.RewiredAction = RewiredConsts.Action.EnterClimb2D;
+			store.EnterDoor2D.RewiredAction = RewiredConsts.Action.EnterDoor2D;
+			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
+			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
+			store.MyStart(player.transform);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			InputButton jump = store.GetInputButton(RewiredConsts.Action.Jump);
+			Assert.Same(store.Jump, jump);
+			int presses = 0;
+			jump.RegisterOnPressedCallback(() => presses++);
+
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(1);
+			store.MyUpdate();
+			Assert.True(jump.isPressedDown);
+			Assert.True(jump.isHeld);
+			Frames(1);
+			store.MyUpdate();
+			Assert.False(jump.isPressedDown);
+			Assert.True(jump.isHeld);
+			Assert.True(jump.IsPressedDownRecently(0.1f));
+			for (int i = 0; i < 30; i++)
+			{
+				Frames(1);
+				store.MyUpdate();
+			}
+			Assert.False(jump.IsPressedDownRecently(0.1f));
+			Assert.True(jump.IsPressedDownLongerThan(0.3f));
+			pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			Frames(1);
+			store.MyUpdate();
+			Assert.False(jump.isHeld);
+			Assert.Equal(1, presses);
+			Assert.Equal(1u, jump.InputPressedID);
+
+			store.SetFakedInputAllButtons(true);
+			store.Crouch.SetFakedInput(true, true);
+			store.MyUpdate();
+			Assert.True(store.Crouch.isPressedDown);
+			store.IsPlayerMovementAndActionInputEnabled = false;
+			store.MyUpdate();
+			Assert.False(store.Crouch.isHeld);
+			Assert.Null(store.GetInputButton(RewiredConsts.Action.Pause));
+		}
 	}
 }
