@@ -176,5 +176,53 @@ namespace Game.Tests
 			Assert.False(store.Crouch.isHeld);
 			Assert.Null(store.GetInputButton(RewiredConsts.Action.Pause));
 		}
+
+		[Fact]
+		public void PLC_04_StateMachineChangesStateOnItsNextUpdateAndTellsTheObject()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			PlayerStates states = logic.States;
+			states.AddNext(logic.gameObject, "StateNoReentry", states.StateNone, StateFlagMask.Flags.Default, false);
+			List<string> changes = new List<string>();
+			logic.MyObjectEventDispatcher.Subscribe<CharStateChangedEvent>(e => changes.Add(e.FromState.Name + ">" + e.ToState.Name));
+
+			logic.StateLogic.SetState(states.StateNone);
+			Assert.True(logic.StateLogic.IsWaitingToChangeState());
+			Assert.Same(states.State3DIdle, logic.StateLogic.GetState());
+			Assert.Same(states.StateNone, logic.StateLogic.GetNewOrCurrentState());
+			Assert.Empty(changes);
+			logic.StateLogic.MyUpdate();
+			Assert.False(logic.StateLogic.IsWaitingToChangeState());
+			Assert.Same(states.StateNone, logic.StateLogic.GetState());
+			Assert.Equal("StateNoReentry", logic.StateLogic.Inspect.currentStateName);
+			logic.StateLogic.SetState(states.StateNone);
+			Assert.False(logic.StateLogic.IsWaitingToChangeState());
+			logic.StateLogic.SetState(states.State3DIdle);
+			logic.StateLogic.FlushStateChange();
+			logic.StateLogic.SetState(states.State3DIdle);
+			Assert.True(logic.StateLogic.IsWaitingToChangeState());
+			Assert.Equal(new[] { "State3DIdle>StateNoReentry", "StateNoReentry>State3DIdle" }, changes);
+		}
+
+		[Fact]
+		public void PLC_05_PlayAnimStateHoldsStickAndRotationUntilItExits()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			logic.States.AddNext(logic.gameObject, "StatePlayAnim", logic.States.StatePlayAnim, StateFlagMask.Flags.Default);
+			logic.InputStore.MoveStick.InputVectorXZCameraAdjusted = Vector3.forward;
+
+			logic.StateLogic.SetState(logic.States.StatePlayAnim);
+			logic.StateLogic.MyUpdate();
+			Assert.True(logic.Motion.IsXZInputDisabled);
+			Assert.Equal(Vector3.zero, logic.InputStore.MoveStick.InputVectorXZCameraAdjusted);
+			Assert.False(logic.Rotate.GetRotationWriteEnabled());
+			Assert.False(logic.States.StatePlayAnim.StateFlags.IsMaskFlagAllSet(StateFlagMask.Flags.IsIdleState));
+			Assert.True(logic.States.State3DIdle.StateFlags.IsMaskFlagAllSet(StateFlagMask.Flags.IsIdleState | StateFlagMask.Flags.CanBeInteractedWith));
+
+			logic.StateLogic.SetState(logic.States.State3DIdle);
+			logic.StateLogic.FlushStateChange();
+			Assert.False(logic.Motion.IsXZInputDisabled);
+			Assert.True(logic.Rotate.GetRotationWriteEnabled());
+		}
 	}
 }
