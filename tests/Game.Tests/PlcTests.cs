@@ -224,5 +224,33 @@ namespace Game.Tests
 			Assert.False(logic.Motion.IsXZInputDisabled);
 			Assert.True(logic.Rotate.GetRotationWriteEnabled());
 		}
+
+		[Fact]
+		public void PLC_06_PlayerAskSuspendsWarpsAndKillsThePlayer()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			logic.States.AddNext(logic.gameObject, "StatePlayAnim", logic.States.StatePlayAnim, StateFlagMask.Flags.Default);
+			TestPlayer.AddDeadStates(logic);
+			PlayerAsk ask = logic.GetComponent<PlayerAsk>();
+			Frames(1);
+			Assert.False(ask.IsDead());
+			Assert.True(ask.IsCurrentStateMaskFlag(StateFlagMask.Flags.IsIdleState));
+
+			ask.SetSuspended(true);
+			Assert.True(logic.MyRigidbody.isKinematic);
+			Assert.False(logic.IsMovementEnabled());
+			ask.SetSuspended(false);
+			Assert.False(logic.MyRigidbody.isKinematic);
+			Assert.True(logic.IsMovementEnabled());
+
+			ask.ForcePosition(new Vector3(3f, 1f, 2f), 90f);
+			Assert.Equal(new Vector3(3f, 1f, 2f), logic.transform.position);
+			ask.SetAppropriatePlayAnimState();
+			Assert.Same(logic.States.StatePlayAnim, logic.StateLogic.GetNewOrCurrentState());
+
+			ask.KillYourself();
+			Assert.True(ask.IsDead());
+			Assert.Same(logic.States.State2DDead, logic.StateLogic.GetNewOrCurrentState());
+		}
 	}
 }

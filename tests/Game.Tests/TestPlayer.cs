@@ -81,5 +81,16 @@ namespace Game.Tests
 			lerpSet.Decel = new PlayerLerpSet.PlayerLerp { Move = moveLerp };
 			logic.LerpSets.Push(lerpSet);
 		}
+
+		// The water monitor the prefab holds and the dead states the player picks from when its health runs out.
+		public static void AddDeadStates(PlayerLogic logic)
+		{
+			WaterStateMonitor monitor = logic.gameObject.AddComponent<WaterStateMonitor>();
+			monitor.WaterDepthSettings = new WaterDepth();
+			monitor.MyWaterTracker = new WaterTracker();
+			logic.MyWaterStateMonitor = monitor;
+			logic.States.AddNext(logic.gameObject, "State2DDead", logic.States.State2DDead, PlayerAnimationHash.AnimatorState2DDead, StateFlagMask.Flags.Is2DState | StateFlagMask.Flags.IsDeadState);
+			logic.States.AddNext(logic.gameObject, "State2DSwimUnderwaterDie", logic.States.State2DSwimUnderwaterDie, PlayerAnimationHash.AnimatorState2DSwimUnderwaterDie, StateFlagMask.Flags.Is2DState | StateFlagMask.Flags.IsDeadState | StateFlagMask.Flags.IsSwimUnderwaterState);
+		}
 	}
 }
