@@ -112,5 +112,145 @@ namespace Game.Tests
 			Assert.Equal(new[] { bigHead, squash }, added);
 			Assert.Equal(2, removed);
 		}
+
+		[Fact]
+		public void PLC_20_InputStoreTurnsRewiredButtonsIntoTimedInputButtons()
+		{
+			Add<SystemManager>("System");
+			Add<Camera>("Main Camera").tag = "MainCamera";
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			PlayerInputStore store = player.AddComponent<PlayerLogic>().InputStore;
+			store.Jump.RewiredAction = RewiredConsts.Action.Jump;
+			store.Flap.RewiredAction = RewiredConsts.Action.Flap;
+			store.LevelEnter.RewiredAction = RewiredConsts.Action.LevelEnter;
+			store.Context.RewiredAction = RewiredConsts.Action.Interact;
+			store.Crouch.RewiredAction = RewiredConsts.Action.Crouch;
+			store.PushPull.RewiredAction = RewiredConsts.Action.PushPull;
+			store.BasicAttack.RewiredAction = RewiredConsts.Action.Attack;
+			store.Pickup.RewiredAction = RewiredConsts.Action.Pickup;
+			store.GroundPound.RewiredAction = RewiredConsts.Action.GroundPound;
+			store.TwirlJump.RewiredAction = RewiredConsts.Action.TwirlJump;
+			store.LayleeThrow.RewiredAction = RewiredConsts.Action.LayleeThrow;
+			store.EnterClimb2D.RewiredAction = RewiredConsts.Action.EnterClimb2D;
+			store.EnterDoor2D.RewiredAction = RewiredConsts.Action.EnterDoor2D;
+			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
+			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
+			store.MyStart(player.transform);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			InputButton jump = store.GetInputButton(RewiredConsts.Action.Jump);
+			Assert.Same(store.Jump, jump);
+			int presses = 0;
+			jump.RegisterOnPressedCallback(() => presses++);
+
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(1);
+			store.MyUpdate();
+			Assert.True(jump.isPressedDown);
+			Assert.True(jump.isHeld);
+			Frames(1);
+			store.MyUpdate();
+			Assert.False(jump.isPressedDown);
+			Assert.True(jump.isHeld);
+			Assert.True(jump.IsPressedDownRecently(0.1f));
+			for (int i = 0; i < 30; i++)
+			{
+				Frames(1);
+				store.MyUpdate();
+			}
+			Assert.False(jump.IsPressedDownRecently(0.1f));
+			Assert.True(jump.IsPressedDownLongerThan(0.3f));
+			pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			Frames(1);
+			store.MyUpdate();
+			Assert.False(jump.isHeld);
+			Assert.Equal(1, presses);
+			Assert.Equal(1u, jump.InputPressedID);
+
+			store.SetFakedInputAllButtons(true);
+			store.Crouch.SetFakedInput(true, true);
+			store.MyUpdate();
+			Assert.True(store.Crouch.isPressedDown);
+			store.IsPlayerMovementAndActionInputEnabled = false;
+			store.MyUpdate();
+			Assert.False(store.Crouch.isHeld);
+			Assert.Null(store.GetInputButton(RewiredConsts.Action.Pause));
+		}
+
+		[Fact]
+		public void PLC_04_StateMachineChangesStateOnItsNextUpdateAndTellsTheObject()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			PlayerStates states = logic.States;
+			states.AddNext(logic.gameObject, "StateNoReentry", states.StateNone, StateFlagMask.Flags.Default, false);
+			List<string> changes = new List<string>();
+			logic.MyObjectEventDispatcher.Subscribe<CharStateChangedEvent>(e => changes.Add(e.FromState.Name + ">" + e.ToState.Name));
+
+			logic.StateLogic.SetState(states.StateNone);
+			Assert.True(logic.StateLogic.IsWaitingToChangeState());
+			Assert.Same(states.State3DIdle, logic.StateLogic.GetState());
+			Assert.Same(states.StateNone, logic.StateLogic.GetNewOrCurrentState());
+			Assert.Empty(changes);
+			logic.StateLogic.MyUpdate();
+			Assert.False(logic.StateLogic.IsWaitingToChangeState());
+			Assert.Same(states.StateNone, logic.StateLogic.GetState());
+			Assert.Equal("StateNoReentry", logic.StateLogic.Inspect.currentStateName);
+			logic.StateLogic.SetState(states.StateNone);
+			Assert.False(logic.StateLogic.IsWaitingToChangeState());
+			logic.StateLogic.SetState(states.State3DIdle);
+			logic.StateLogic.FlushStateChange();
+			logic.StateLogic.SetState(states.State3DIdle);
+			Assert.True(logic.StateLogic.IsWaitingToChangeState());
+			Assert.Equal(new[] { "State3DIdle>StateNoReentry", "StateNoReentry>State3DIdle" }, changes);
+		}
+
+		[Fact]
+		public void PLC_05_PlayAnimStateHoldsStickAndRotationUntilItExits()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			logic.States.AddNext(logic.gameObject, "StatePlayAnim", logic.States.StatePlayAnim, StateFlagMask.Flags.Default);
+			logic.InputStore.MoveStick.InputVectorXZCameraAdjusted = Vector3.forward;
+
+			logic.StateLogic.SetState(logic.States.StatePlayAnim);
+			logic.StateLogic.MyUpdate();
+			Assert.True(logic.Motion.IsXZInputDisabled);
+			Assert.Equal(Vector3.zero, logic.InputStore.MoveStick.InputVectorXZCameraAdjusted);
+			Assert.False(logic.Rotate.GetRotationWriteEnabled());
+			Assert.False(logic.States.StatePlayAnim.StateFlags.IsMaskFlagAllSet(StateFlagMask.Flags.IsIdleState));
+			Assert.True(logic.States.State3DIdle.StateFlags.IsMaskFlagAllSet(StateFlagMask.Flags.IsIdleState | StateFlagMask.Flags.CanBeInteractedWith));
+
+			logic.StateLogic.SetState(logic.States.State3DIdle);
+			logic.StateLogic.FlushStateChange();
+			Assert.False(logic.Motion.IsXZInputDisabled);
+			Assert.True(logic.Rotate.GetRotationWriteEnabled());
+		}
+
+		[Fact]
+		public void PLC_06_PlayerAskSuspendsWarpsAndKillsThePlayer()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			logic.States.AddNext(logic.gameObject, "StatePlayAnim", logic.States.StatePlayAnim, StateFlagMask.Flags.Default);
+			TestPlayer.AddDeadStates(logic);
+			PlayerAsk ask = logic.GetComponent<PlayerAsk>();
+			Frames(1);
+			Assert.False(ask.IsDead());
+			Assert.True(ask.IsCurrentStateMaskFlag(StateFlagMask.Flags.IsIdleState));
+
+			ask.SetSuspended(true);
+			Assert.True(logic.MyRigidbody.isKinematic);
+			Assert.False(logic.IsMovementEnabled());
+			ask.SetSuspended(false);
+			Assert.False(logic.MyRigidbody.isKinematic);
+			Assert.True(logic.IsMovementEnabled());
+
+			ask.ForcePosition(new Vector3(3f, 1f, 2f), 90f);
+			Assert.Equal(new Vector3(3f, 1f, 2f), logic.transform.position);
+			ask.SetAppropriatePlayAnimState();
+			Assert.Same(logic.States.StatePlayAnim, logic.StateLogic.GetNewOrCurrentState());
+
+			ask.KillYourself();
+			Assert.True(ask.IsDead());
+			Assert.Same(logic.States.State2DDead, logic.StateLogic.GetNewOrCurrentState());
+		}
 	}
 }
