@@ -318,5 +318,33 @@ namespace Game.Tests
 			Seconds(0.4f);
 			Assert.True(blast == null);
 		}
+
+		[Fact]
+		public void ENM_20_IneptipusSensesThePlayerOnlyWithinItsRadius()
+		{
+			GameObject enemy = Enemy("Ineptipus", 1);
+			GameObject sense = new GameObject("Sense");
+			sense.transform.SetParent(enemy.transform, false);
+			sense.AddComponent<SphereCollider>().isTrigger = true;
+			sense.AddComponent<EnemyControllerTriggerEventSender>();
+			IneptipusController ineptipus = Controller<IneptipusController>(enemy);
+			ineptipus.Params.DetectionRange = 3f;
+			enemy.SetActive(true);
+			GameObject crate = new GameObject("Crate");
+			crate.transform.position = new Vector3(1f, 0f, 0f);
+			Collider crateCollider = crate.AddComponent<BoxCollider>();
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(0f, 2f, 0f);
+			Collider playerCollider = player.AddComponent<CapsuleCollider>();
+			Frames(1);
+
+			sense.SendMessage("OnTriggerEnter", crateCollider);
+			Assert.False(ineptipus.PlayerDetected);
+			sense.SendMessage("OnTriggerEnter", playerCollider);
+			Assert.True(ineptipus.PlayerDetected);
+			player.transform.position = new Vector3(0f, 3.5f, 0f);
+			Assert.False(ineptipus.PlayerDetected);
+		}
 	}
 }
