@@ -32,6 +32,20 @@ namespace Game.Tests
 			return controller;
 		}
 
+		static GameObject Shot(string name)
+		{
+			GameObject shot = new GameObject(name);
+			shot.SetActive(false);
+			shot.AddComponent<Rigidbody>().useGravity = false;
+			shot.AddComponent<PoolableGameObject>();
+			shot.AddComponent<Destroy>();
+			shot.AddComponent<RigidbodyMover>();
+			Projectile projectile = shot.AddComponent<Projectile>();
+			projectile.MaxLifeTime = 0.5f;
+			projectile.Params.Speed = 10f;
+			return shot;
+		}
+
 		static void AttackData(AttackTypes attack, EAttackables receiver, int damage)
 		{
 			GameObject managers = new GameObject("AttackDataManager");
@@ -104,15 +118,7 @@ namespace Game.Tests
 		{
 			Add<GameObjectPooler>("Pooler");
 			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
-			GameObject shot = new GameObject("Spit");
-			shot.SetActive(false);
-			shot.AddComponent<Rigidbody>().useGravity = false;
-			shot.AddComponent<PoolableGameObject>();
-			shot.AddComponent<Destroy>();
-			shot.AddComponent<RigidbodyMover>();
-			Projectile prefab = shot.AddComponent<Projectile>();
-			prefab.MaxLifeTime = 0.5f;
-			prefab.Params.Speed = 10f;
+			GameObject shot = Shot("Spit");
 
 			GameObject turret = new GameObject("Turret");
 			turret.SetActive(false);
@@ -325,26 +331,77 @@ namespace Game.Tests
 			GameObject enemy = Enemy("Ineptipus", 1);
 			GameObject sense = new GameObject("Sense");
 			sense.transform.SetParent(enemy.transform, false);
-			sense.AddComponent<SphereCollider>().isTrigger = true;
+			SphereCollider senseArea = sense.AddComponent<SphereCollider>();
+			senseArea.isTrigger = true;
+			senseArea.radius = 3f;
 			sense.AddComponent<EnemyControllerTriggerEventSender>();
 			IneptipusController ineptipus = Controller<IneptipusController>(enemy);
 			ineptipus.Params.DetectionRange = 3f;
 			enemy.SetActive(true);
 			GameObject crate = new GameObject("Crate");
 			crate.transform.position = new Vector3(1f, 0f, 0f);
-			Collider crateCollider = crate.AddComponent<BoxCollider>();
+			crate.AddComponent<BoxCollider>();
 			GameObject player = new GameObject("Player");
 			player.tag = Tags.TagPlayer;
-			player.transform.position = new Vector3(0f, 2f, 0f);
-			Collider playerCollider = player.AddComponent<CapsuleCollider>();
-			Frames(1);
+			player.transform.position = new Vector3(0f, 10f, 0f);
+			player.AddComponent<CapsuleCollider>();
+			Frames(2);
+			Assert.False(ineptipus.PlayerDetected);
 
-			sense.SendMessage("OnTriggerEnter", crateCollider);
-			Assert.False(ineptipus.PlayerDetected);
-			sense.SendMessage("OnTriggerEnter", playerCollider);
+			player.transform.position = new Vector3(0f, 2f, 0f);
+			Frames(2);
 			Assert.True(ineptipus.PlayerDetected);
-			player.transform.position = new Vector3(0f, 3.5f, 0f);
+			player.transform.position = new Vector3(0f, 3.2f, 0f);
 			Assert.False(ineptipus.PlayerDetected);
+		}
+
+		[Fact]
+		public void ENM_19_TriggeredGunFiresBurstsWhileThePlayerIsInItsArea()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic player = TestPlayer.Build(new Vector3(30f, 0f, 0f));
+			player.gameObject.tag = Tags.TagPlayer;
+			player.GetComponent<Rigidbody>().useGravity = false;
+			GameObject enemy = Enemy("Gun", 1);
+			enemy.AddComponent<DynamicMaterial>();
+			enemy.AddComponent<TargetInSightTracker>();
+			GameObject barrel = new GameObject("Barrel");
+			barrel.transform.SetParent(enemy.transform, false);
+			ProjectileLauncher launcher = barrel.AddComponent<ProjectileLauncher>();
+			launcher.Owner = enemy;
+			launcher.ObjEventDispatcher = enemy.GetComponent<ObjectEventDispatcher>();
+			GameObject area = new GameObject("Player trigger");
+			area.transform.SetParent(enemy.transform, false);
+			BoxCollider trigger = area.AddComponent<BoxCollider>();
+			trigger.isTrigger = true;
+			area.AddComponent<EnemyControllerTriggerEventSender>();
+			GunController gun = Controller<GunController>(enemy);
+			gun.Launcher = launcher;
+			gun.RotatingElements = new[] { barrel.transform };
+			gun.PlayerTrigger = trigger;
+			gun.Params.TypeParams = ScriptableObject.CreateInstance<GunTypeParams>();
+			gun.Params.TypeParams.Type = GunType.Triggered;
+			gun.Params.TypeParams.LauncherParams = new ProjectileLauncherParams { Projectile = Shot("Bullet"), BurstMode = true, BurstProjectilesNumber = 2, BurstProjectilesDelay = 0.1f, TimeBetweenShots = 0.5f, ShootContinuously = true };
+			int shots = 0;
+			enemy.GetComponent<ObjectEventDispatcher>().Subscribe<ProjectileFiredEvent>(e => shots++);
+			enemy.SetActive(true);
+			Frames(1);
+			Assert.Equal(new Vector3(40f, 40f, 10f), trigger.size);
+
+			Seconds(1f);
+			Assert.Equal(0, shots);
+			player.transform.position = new Vector3(6f, 0f, 0f);
+			Seconds(0.2f);
+			Assert.Equal(2, shots);
+			Seconds(0.6f);
+			Assert.Equal(4, shots);
+
+			player.transform.position = new Vector3(30f, 0f, 0f);
+			Frames(2);
+			Assert.False(launcher.IsShooting);
+			Seconds(1f);
+			Assert.Equal(4, shots);
 		}
 	}
 }
