@@ -403,5 +403,47 @@ namespace Game.Tests
 			Seconds(1f);
 			Assert.Equal(4, shots);
 		}
+
+		[Fact]
+		public void ENM_05_DirectionalAttackIsActiveOnlyWhileTheTargetIsInFront()
+		{
+			AttackData(AttackTypes.BossGeneric, EAttackables.Player, 1);
+			GameObject player = new GameObject("Player");
+			player.transform.position = new Vector3(3f, 0f, 0f);
+			GameObject crab = new GameObject("Crab");
+			crab.SetActive(false);
+			crab.transform.rotation = Quaternion.LookRotation(Vector3.right);
+			Attacker attacker = crab.AddComponent<Attacker>();
+			GameObject claws = new GameObject("Claws");
+			claws.transform.SetParent(crab.transform, false);
+			claws.AddComponent<BoxCollider>().isTrigger = true;
+			Attack attack = claws.AddComponent<Attack>();
+			attack.AttackType = AttackTypes.BossGeneric;
+			attack.enabled = false;
+			TransformTargetTracker tracker = crab.AddComponent<TransformTargetTracker>();
+			tracker.Target = player.transform;
+			DirectionalAttackActivator activator = crab.AddComponent<DirectionalAttackActivator>();
+			activator.Target = tracker;
+			activator.AttackType = AttackTypes.BossGeneric;
+			activator.enabled = false;
+			crab.SetActive(true);
+			Frames(1);
+			Assert.False(attack.IsActive());
+
+			activator.StartAttack();
+			Assert.True(attacker.IsAttackActive(AttackTypes.BossGeneric));
+			Assert.True(attack.IsActive());
+			player.transform.position = new Vector3(-3f, 0f, 0f);
+			Frames(1);
+			Assert.False(attack.IsActive());
+			crab.transform.rotation = Quaternion.LookRotation(Vector3.left);
+			Frames(1);
+			Assert.True(attack.IsActive());
+
+			activator.StopAttack();
+			Frames(1);
+			Assert.False(attack.IsActive());
+			Assert.False(activator.enabled);
+		}
 	}
 }
