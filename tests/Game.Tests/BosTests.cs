@@ -84,5 +84,30 @@ namespace Game.Tests
 			Frames(2);
 			Assert.Equal(Color.white, renderer.material.GetColor("_Color"));
 		}
+
+		[Fact]
+		public void BOS_03_BombStretchesItsDecalDownToTheGround()
+		{
+			GameObject ground = new GameObject("Ground");
+			ground.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 20f);
+			GameObject bombObject = new GameObject("Bomb");
+			bombObject.SetActive(false);
+			bombObject.transform.position = new Vector3(2f, 6.5f, 0f);
+			GameObject decal = new GameObject("Decal");
+			decal.transform.SetParent(bombObject.transform, false);
+			BossBomb bomb = bombObject.AddComponent<BossBomb>();
+			bomb.HitMask = ~0;
+			bomb.Decal = decal.transform;
+			bombObject.SetActive(true);
+			Frames(2);
+			Assert.Equal(3.25f, decal.transform.localScale.y, 3);
+			Assert.Equal(-1.5f, decal.transform.localPosition.z, 3);
+			Assert.Equal(1f, decal.transform.localScale.x, 3);
+
+			bombObject.transform.position = new Vector3(2f, 2.5f, 0f);
+			Frames(2);
+			Assert.Equal(1.25f, decal.transform.localScale.y, 3);
+			Assert.Equal(-0.5f, decal.transform.localPosition.z, 3);
+		}
 	}
 }
