@@ -109,5 +109,35 @@ namespace Game.Tests
 			Assert.Equal(1.25f, decal.transform.localScale.y, 3);
 			Assert.Equal(-0.5f, decal.transform.localPosition.z, 3);
 		}
+
+		[Fact]
+		public void BOS_05_ShieldRefillsItsBrokenSegmentsWhenActivated()
+		{
+			GameObject shieldObject = new GameObject("Shield");
+			shieldObject.SetActive(false);
+			GameObject[] segments = new GameObject[3];
+			for (int i = 0; i < segments.Length; i++)
+			{
+				segments[i] = new GameObject("Segment " + i);
+				segments[i].transform.SetParent(shieldObject.transform, false);
+				segments[i].AddComponent<Health>().MaxHealth = 1;
+				segments[i].AddComponent<Attackable>().Type = EAttackables.Boss;
+			}
+			BossShield shield = shieldObject.AddComponent<BossShield>();
+			shieldObject.SetActive(true);
+			Frames(1);
+
+			segments[0].SetActive(false);
+			segments[2].SetActive(false);
+			shield.Activate();
+			Assert.All(segments, s => Assert.True(s.activeSelf));
+
+			shield.Deactivate();
+			Assert.False(shieldObject.activeSelf);
+			segments[1].SetActive(false);
+			shield.Activate();
+			Assert.True(shieldObject.activeSelf);
+			Assert.All(segments, s => Assert.True(s.activeSelf));
+		}
 	}
 }
