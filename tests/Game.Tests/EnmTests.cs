@@ -445,5 +445,33 @@ namespace Game.Tests
 			Assert.False(attack.IsActive());
 			Assert.False(activator.enabled);
 		}
+
+		[Fact]
+		public void ENM_26_DetectorTracksOnlyAttackablesItsAttackCanHurt()
+		{
+			AttackData(AttackTypes.SpikeySnailRoll, EAttackables.Player, 1);
+			GameObject snail = new GameObject("Snail sense");
+			snail.SetActive(false);
+			snail.AddComponent<Rigidbody>().isKinematic = true;
+			SphereCollider sense = snail.AddComponent<SphereCollider>();
+			sense.isTrigger = true;
+			sense.radius = 2f;
+			AttackDetector detector = snail.AddComponent<AttackDetector>();
+			detector.AttackType = AttackTypes.SpikeySnailRoll;
+			snail.SetActive(true);
+			AttackableCollider player = Target("Player", 3);
+			player.transform.position = new Vector3(10f, 0f, 0f);
+			AttackableCollider otherEnemy = Target("Crab", 3);
+			otherEnemy.Owner.Type = EAttackables.Enemy;
+			otherEnemy.transform.position = new Vector3(1f, 0f, 0f);
+			Frames(2);
+			Assert.False(detector.IsDetectingAnyColliderVulnerableToAttack());
+
+			player.transform.position = new Vector3(-1f, 0f, 0f);
+			Frames(2);
+			Assert.True(detector.IsDetectingAnyColliderVulnerableToAttack());
+			player.gameObject.SetActive(false);
+			Assert.False(detector.IsDetectingAnyColliderVulnerableToAttack());
+		}
 	}
 }
