@@ -473,5 +473,37 @@ namespace Game.Tests
 			player.gameObject.SetActive(false);
 			Assert.False(detector.IsDetectingAnyColliderVulnerableToAttack());
 		}
+
+		[Fact]
+		public void ENM_24_AttackHitsEachTargetOncePerCooldown()
+		{
+			AttackData(AttackTypes.SpikeySnailNoRoll, EAttackables.Player, 1);
+			AttackableCollider player = Target("Player", 5);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<BoxCollider>().isTrigger = true;
+			Attack attack = spikes.AddComponent<Attack>();
+			attack.AttackType = AttackTypes.SpikeySnailNoRoll;
+			attack.AttackCooldown = 0.5f;
+			spikes.SetActive(true);
+			Frames(1);
+			Health health = player.GetComponent<Health>();
+
+			attack.PerformAttack(player.GetComponent<Collider>());
+			attack.PerformAttack(player.GetComponent<Collider>());
+			Assert.Equal(4, health.CurrentHealth);
+			Seconds(0.3f);
+			attack.PerformAttack(player.GetComponent<Collider>());
+			Assert.Equal(4, health.CurrentHealth);
+			Seconds(0.3f);
+			attack.PerformAttack(player.GetComponent<Collider>());
+			Assert.Equal(3, health.CurrentHealth);
+
+			Seconds(0.6f);
+			player.Owner.IsInvulnerable = true;
+			attack.PerformAttack(player.GetComponent<Collider>());
+			Assert.Equal(3, health.CurrentHealth);
+		}
 	}
 }
