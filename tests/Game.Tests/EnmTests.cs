@@ -32,6 +32,20 @@ namespace Game.Tests
 			return controller;
 		}
 
+		static GameObject Shot(string name)
+		{
+			GameObject shot = new GameObject(name);
+			shot.SetActive(false);
+			shot.AddComponent<Rigidbody>().useGravity = false;
+			shot.AddComponent<PoolableGameObject>();
+			shot.AddComponent<Destroy>();
+			shot.AddComponent<RigidbodyMover>();
+			Projectile projectile = shot.AddComponent<Projectile>();
+			projectile.MaxLifeTime = 0.5f;
+			projectile.Params.Speed = 10f;
+			return shot;
+		}
+
 		static void AttackData(AttackTypes attack, EAttackables receiver, int damage)
 		{
 			GameObject managers = new GameObject("AttackDataManager");
@@ -104,15 +118,7 @@ namespace Game.Tests
 		{
 			Add<GameObjectPooler>("Pooler");
 			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
-			GameObject shot = new GameObject("Spit");
-			shot.SetActive(false);
-			shot.AddComponent<Rigidbody>().useGravity = false;
-			shot.AddComponent<PoolableGameObject>();
-			shot.AddComponent<Destroy>();
-			shot.AddComponent<RigidbodyMover>();
-			Projectile prefab = shot.AddComponent<Projectile>();
-			prefab.MaxLifeTime = 0.5f;
-			prefab.Params.Speed = 10f;
+			GameObject shot = Shot("Spit");
 
 			GameObject turret = new GameObject("Turret");
 			turret.SetActive(false);
@@ -317,6 +323,187 @@ namespace Game.Tests
 
 			Seconds(0.4f);
 			Assert.True(blast == null);
+		}
+
+		[Fact]
+		public void ENM_20_IneptipusSensesThePlayerOnlyWithinItsRadius()
+		{
+			GameObject enemy = Enemy("Ineptipus", 1);
+			GameObject sense = new GameObject("Sense");
+			sense.transform.SetParent(enemy.transform, false);
+			SphereCollider senseArea = sense.AddComponent<SphereCollider>();
+			senseArea.isTrigger = true;
+			senseArea.radius = 3f;
+			sense.AddComponent<EnemyControllerTriggerEventSender>();
+			IneptipusController ineptipus = Controller<IneptipusController>(enemy);
+			ineptipus.Params.DetectionRange = 3f;
+			enemy.SetActive(true);
+			GameObject crate = new GameObject("Crate");
+			crate.transform.position = new Vector3(1f, 0f, 0f);
+			crate.AddComponent<BoxCollider>();
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(0f, 10f, 0f);
+			player.AddComponent<CapsuleCollider>();
+			Frames(2);
+			Assert.False(ineptipus.PlayerDetected);
+
+			player.transform.position = new Vector3(0f, 2f, 0f);
+			Frames(2);
+			Assert.True(ineptipus.PlayerDetected);
+			player.transform.position = new Vector3(0f, 3.2f, 0f);
+			Assert.False(ineptipus.PlayerDetected);
+		}
+
+		[Fact]
+		public void ENM_19_TriggeredGunFiresBurstsWhileThePlayerIsInItsArea()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic player = TestPlayer.Build(new Vector3(30f, 0f, 0f));
+			player.gameObject.tag = Tags.TagPlayer;
+			player.GetComponent<Rigidbody>().useGravity = false;
+			GameObject enemy = Enemy("Gun", 1);
+			enemy.AddComponent<DynamicMaterial>();
+			enemy.AddComponent<TargetInSightTracker>();
+			GameObject barrel = new GameObject("Barrel");
+			barrel.transform.SetParent(enemy.transform, false);
+			ProjectileLauncher launcher = barrel.AddComponent<ProjectileLauncher>();
+			launcher.Owner = enemy;
+			launcher.ObjEventDispatcher = enemy.GetComponent<ObjectEventDispatcher>();
+			GameObject area = new GameObject("Player trigger");
+			area.transform.SetParent(enemy.transform, false);
+			BoxCollider trigger = area.AddComponent<BoxCollider>();
+			trigger.isTrigger = true;
+			area.AddComponent<EnemyControllerTriggerEventSender>();
+			GunController gun = Controller<GunController>(enemy);
+			gun.Launcher = launcher;
+			gun.RotatingElements = new[] { barrel.transform };
+			gun.PlayerTrigger = trigger;
+			gun.Params.TypeParams = ScriptableObject.CreateInstance<GunTypeParams>();
+			gun.Params.TypeParams.Type = GunType.Triggered;
+			gun.Params.TypeParams.LauncherParams = new ProjectileLauncherParams { Projectile = Shot("Bullet"), BurstMode = true, BurstProjectilesNumber = 2, BurstProjectilesDelay = 0.1f, TimeBetweenShots = 0.5f, ShootContinuously = true };
+			int shots = 0;
+			enemy.GetComponent<ObjectEventDispatcher>().Subscribe<ProjectileFiredEvent>(e => shots++);
+			enemy.SetActive(true);
+			Frames(1);
+			Assert.Equal(new Vector3(40f, 40f, 10f), trigger.size);
+
+			Seconds(1f);
+			Assert.Equal(0, shots);
+			player.transform.position = new Vector3(6f, 0f, 0f);
+			Seconds(0.2f);
+			Assert.Equal(2, shots);
+			Seconds(0.6f);
+			Assert.Equal(4, shots);
+
+			player.transform.position = new Vector3(30f, 0f, 0f);
+			Frames(2);
+			Assert.False(launcher.IsShooting);
+			Seconds(1f);
+			Assert.Equal(4, shots);
+		}
+
+		[Fact]
+		public void ENM_05_DirectionalAttackIsActiveOnlyWhileTheTargetIsInFront()
+		{
+			AttackData(AttackTypes.BossGeneric, EAttackables.Player, 1);
+			GameObject player = new GameObject("Player");
+			player.transform.position = new Vector3(3f, 0f, 0f);
+			GameObject crab = new GameObject("Crab");
+			crab.SetActive(false);
+			crab.transform.rotation = Quaternion.LookRotation(Vector3.right);
+			Attacker attacker = crab.AddComponent<Attacker>();
+			GameObject claws = new GameObject("Claws");
+			claws.transform.SetParent(crab.transform, false);
+			claws.AddComponent<BoxCollider>().isTrigger = true;
+			Attack attack = claws.AddComponent<Attack>();
+			attack.AttackType = AttackTypes.BossGeneric;
+			attack.enabled = false;
+			TransformTargetTracker tracker = crab.AddComponent<TransformTargetTracker>();
+			tracker.Target = player.transform;
+			DirectionalAttackActivator activator = crab.AddComponent<DirectionalAttackActivator>();
+			activator.Target = tracker;
+			activator.AttackType = AttackTypes.BossGeneric;
+			activator.enabled = false;
+			crab.SetActive(true);
+			Frames(1);
+			Assert.False(attack.IsActive());
+
+			activator.StartAttack();
+			Assert.True(attacker.IsAttackActive(AttackTypes.BossGeneric));
+			Assert.True(attack.IsActive());
+			player.transform.position = new Vector3(-3f, 0f, 0f);
+			Frames(1);
+			Assert.False(attack.IsActive());
+			crab.transform.rotation = Quaternion.LookRotation(Vector3.left);
+			Frames(1);
+			Assert.True(attack.IsActive());
+
+			activator.StopAttack();
+			Frames(1);
+			Assert.False(attack.IsActive());
+			Assert.False(activator.enabled);
+		}
+
+		[Fact]
+		public void ENM_26_DetectorTracksOnlyAttackablesItsAttackCanHurt()
+		{
+			AttackData(AttackTypes.SpikeySnailRoll, EAttackables.Player, 1);
+			GameObject snail = new GameObject("Snail sense");
+			snail.SetActive(false);
+			snail.AddComponent<Rigidbody>().isKinematic = true;
+			SphereCollider sense = snail.AddComponent<SphereCollider>();
+			sense.isTrigger = true;
+			sense.radius = 2f;
+			AttackDetector detector = snail.AddComponent<AttackDetector>();
+			detector.AttackType = AttackTypes.SpikeySnailRoll;
+			snail.SetActive(true);
+			AttackableCollider player = Target("Player", 3);
+			player.transform.position = new Vector3(10f, 0f, 0f);
+			AttackableCollider otherEnemy = Target("Crab", 3);
+			otherEnemy.Owner.Type = EAttackables.Enemy;
+			otherEnemy.transform.position = new Vector3(1f, 0f, 0f);
+			Frames(2);
+			Assert.False(detector.IsDetectingAnyColliderVulnerableToAttack());
+
+			player.transform.position = new Vector3(-1f, 0f, 0f);
+			Frames(2);
+			Assert.True(detector.IsDetectingAnyColliderVulnerableToAttack());
+			player.gameObject.SetActive(false);
+			Assert.False(detector.IsDetectingAnyColliderVulnerableToAttack());
+		}
+
+		[Fact]
+		public void ENM_24_AttackHitsEachTargetOncePerCooldown()
+		{
+			AttackData(AttackTypes.SpikeySnailNoRoll, EAttackables.Player, 1);
+			AttackableCollider player = Target("Player", 5);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<BoxCollider>().isTrigger = true;
+			Attack attack = spikes.AddComponent<Attack>();
+			attack.AttackType = AttackTypes.SpikeySnailNoRoll;
+			attack.AttackCooldown = 0.5f;
+			spikes.SetActive(true);
+			Frames(1);
+			Health health = player.GetComponent<Health>();
+
+			attack.PerformAttack(player.GetComponent<Collider>());
+			attack.PerformAttack(player.GetComponent<Collider>());
+			Assert.Equal(4, health.CurrentHealth);
+			Seconds(0.3f);
+			attack.PerformAttack(player.GetComponent<Collider>());
+			Assert.Equal(4, health.CurrentHealth);
+			Seconds(0.3f);
+			attack.PerformAttack(player.GetComponent<Collider>());
+			Assert.Equal(3, health.CurrentHealth);
+
+			Seconds(0.6f);
+			player.Owner.IsInvulnerable = true;
+			attack.PerformAttack(player.GetComponent<Collider>());
+			Assert.Equal(3, health.CurrentHealth);
 		}
 	}
 }
