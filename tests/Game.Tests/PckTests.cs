@@ -49,21 +49,27 @@ namespace Game.Tests
 
 		static BasePickup Quill(Vector3 position, int value, Transform parent = null)
 		{
-			BasePickup pickup = QuillPrefab(value);
+			BasePickup pickup = QuillPrefab<BasePickup>(value, false);
 			pickup.transform.SetParent(parent, false);
 			pickup.transform.position = position;
 			pickup.gameObject.SetActive(true);
 			return pickup;
 		}
 
-		static BasePickup QuillPrefab(int value)
+		static T QuillPrefab<T>(int value, bool dynamic) where T : BasePickup
 		{
 			GameObject go = new GameObject("Quill");
 			go.SetActive(false);
-			BasePickup pickup = go.AddComponent<BasePickup>();
+			T pickup = go.AddComponent<T>();
 			pickup.GetComponent<PickupData>().Value = value;
 			pickup.Static = new GameObject("Static");
 			pickup.Static.transform.SetParent(go.transform, false);
+			if (dynamic)
+			{
+				pickup.Dynamic = new GameObject("Dynamic");
+				pickup.Dynamic.transform.SetParent(go.transform, false);
+				pickup.Dynamic.AddComponent<Rigidbody>();
+			}
 			GameObject trigger = new GameObject("Collect trigger");
 			trigger.transform.SetParent(go.transform, false);
 			trigger.AddComponent<SphereCollider>().isTrigger = true;
@@ -143,11 +149,8 @@ namespace Game.Tests
 			Add<GameObjectPooler>("Pooler");
 			Add<SceneStartParameters>("Scene start parameters");
 			AwakePlayer(new Vector3(-5f, 0f, 0f));
-			BasePickup prefab = QuillPrefab(1);
+			BasePickup prefab = QuillPrefab<BasePickup>(1, true);
 			prefab.gameObject.AddComponent<PoolableGameObject>();
-			prefab.Dynamic = new GameObject("Dynamic");
-			prefab.Dynamic.transform.SetParent(prefab.transform, false);
-			prefab.Dynamic.AddComponent<Rigidbody>();
 			Reward reward = ScriptableObject.CreateInstance<Reward>();
 			reward.RewardPrefab = prefab.gameObject;
 			reward.AutoCollect = true;
@@ -187,19 +190,9 @@ namespace Game.Tests
 			Add<RigidbodyMoverManager>("Rigidbody mover manager");
 			GameObject assets = new GameObject("Assets");
 			assets.SetActive(false);
-			GameObject prefab = new GameObject("Quill prefab");
-			prefab.transform.SetParent(assets.transform, false);
-			QuillPickup quill = prefab.AddComponent<QuillPickup>();
-			quill.PickupData.Value = 5;
-			quill.Static = new GameObject("Static");
-			quill.Static.transform.SetParent(prefab.transform, false);
-			quill.Dynamic = new GameObject("Dynamic");
-			quill.Dynamic.transform.SetParent(prefab.transform, false);
-			quill.Dynamic.AddComponent<Rigidbody>();
-			GameObject trigger = new GameObject("Collect trigger");
-			trigger.transform.SetParent(prefab.transform, false);
-			trigger.AddComponent<SphereCollider>().isTrigger = true;
-			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
+			QuillPickup quill = QuillPrefab<QuillPickup>(5, true);
+			quill.transform.SetParent(assets.transform, false);
+			quill.gameObject.SetActive(true);
 
 			GameObject layoutObject = new GameObject("Quill layout");
 			layoutObject.SetActive(false);
@@ -241,6 +234,49 @@ namespace Game.Tests
 			layout.ResumeTweeners();
 			Seconds(0.5f);
 			Assert.NotEqual(spun, markers[0].rotation);
+		}
+
+		[Fact]
+		public void PCK_06_QuillExplosionFiresItsQuillsStaggeredThenFlashesThemOut()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			Add<GameObjectPooler>("Pooler");
+			QuillPickup prefab = QuillPrefab<QuillPickup>(1, true);
+			prefab.gameObject.AddComponent<PoolableGameObject>();
+			GameObject boss = new GameObject("Exploding boss");
+			boss.SetActive(false);
+			boss.transform.position = new Vector3(0f, 2f, 0f);
+			GameObject quills = new GameObject("Quills");
+			quills.transform.SetParent(boss.transform, false);
+			QuillieFlash flash = quills.AddComponent<QuillieFlash>();
+			flash.FlashOutDelay = 1f;
+			flash.FlashOutDuration = 0.5f;
+			QuillExplosion explosion = boss.AddComponent<QuillExplosion>();
+			explosion.QuillsParentTransform = quills.transform;
+			explosion.Params = ScriptableObject.CreateInstance<QuillExplosionParams>();
+			explosion.Params.QuillPrefab = prefab.gameObject;
+			explosion.Params.QuillsToSpawn = 4;
+			explosion.Params.StaggeredFireInterval = 0.1f;
+			boss.SetActive(true);
+			Frames(2);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<QuillPickup>());
+
+			explosion.SpawnQuillExplosion();
+			Frames(1);
+			QuillPickup first = Assert.Single(UnityEngine.Object.FindObjectsOfType<QuillPickup>());
+			Frames(1);
+			Assert.True(first.Rigidbody.velocity.y > 0f);
+			Assert.True(first.Dynamic.activeSelf);
+			Seconds(0.5f);
+			QuillPickup[] fired = UnityEngine.Object.FindObjectsOfType<QuillPickup>();
+			Assert.Equal(4, fired.Length);
+			Assert.All(fired, q => Assert.Equal(new Vector3(0f, 2f, 0f), q.transform.position));
+			Assert.All(fired, q => Assert.True(q.Dynamic.transform.position.y > 2f));
+
+			Seconds(2f);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<QuillPickup>());
+			Assert.All(fired, q => Assert.True(q.GetComponent<PoolableGameObject>().IsCurrentlyPooled));
 		}
 	}
 }
