@@ -119,5 +119,42 @@ namespace Game.Tests
 			Assert.Equal(new[] { "3", "4", "5" }, shown);
 			Assert.False(counter.gameObject.activeSelf);
 		}
+
+		[Fact]
+		public void HUD_05_QuillMultiplierShowsTheEquippedTonicsBonusIn2DLevels()
+		{
+			WorldInfo world = Add<WorldInfo>("World info");
+			world.IsScene2D = true;
+			Tonic tonic = ScriptableObject.CreateInstance<Tonic>();
+			tonic.QuillMultiplier = 0.5f;
+			GameObject tonicsObject = new GameObject("TonicManager");
+			tonicsObject.SetActive(false);
+			TonicManager tonics = tonicsObject.AddComponent<TonicManager>();
+			tonics.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
+			tonics.TonicLookup.Tonics = new[] { tonic };
+			tonicsObject.SetActive(true);
+			GameObject label = new GameObject("Quill multiplier");
+			label.SetActive(false);
+			TMPro.TMP_Text text = label.AddComponent<TMPro.TextMeshProUGUI>();
+			label.AddComponent<UITextController>();
+			label.AddComponent<HudQuillCounterMultiplierController>();
+			label.SetActive(true);
+			Frames(2);
+
+			tonics.EquipTonics[0] = tonic;
+			EventDispatcher<StartLevelEvent>.Dispatch(new StartLevelEvent());
+			Assert.True(label.activeSelf);
+			Assert.Equal("1.5x", text.text);
+
+			tonics.EquipTonics[0] = null;
+			EventDispatcher<CancelTonicMenuContainerEvent>.Dispatch(new CancelTonicMenuContainerEvent());
+			Assert.False(label.activeSelf);
+			Assert.Equal(string.Empty, text.text);
+
+			tonics.EquipTonics[0] = tonic;
+			world.IsScene2D = false;
+			EventDispatcher<StartLevelEvent>.Dispatch(new StartLevelEvent());
+			Assert.False(label.activeSelf);
+		}
 	}
 }
