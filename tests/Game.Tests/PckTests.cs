@@ -278,5 +278,51 @@ namespace Game.Tests
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType<QuillPickup>());
 			Assert.All(fired, q => Assert.True(q.GetComponent<PoolableGameObject>().IsCurrentlyPooled));
 		}
+
+		[Fact]
+		public void PCK_04_MagnetWakesAStaticQuillAndPullsItIn()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			Add<RigidbodyMoverManager>("Rigidbody mover manager");
+			QuillPickup quill = QuillPrefab<QuillPickup>(1, true);
+			quill.gameObject.AddComponent<OnDisableNotifier>();
+			quill.transform.position = new Vector3(3f, 0f, 0f);
+			quill.Dynamic.GetComponent<Rigidbody>().useGravity = false;
+			quill.Dynamic.AddComponent<RigidbodyMover>();
+			GameObject detection = new GameObject("Magnet detection");
+			detection.transform.SetParent(quill.Dynamic.transform, false);
+			detection.AddComponent<SphereCollider>().isTrigger = true;
+			QuillMagnetDetectionTrigger moving = detection.AddComponent<QuillMagnetDetectionTrigger>();
+			moving.QuillPickup = quill;
+			moving.RigidbodyMover = quill.Dynamic.GetComponent<RigidbodyMover>();
+			quill.Static.AddComponent<SphereCollider>().isTrigger = true;
+			quill.Static.AddComponent<StaticQuillMagnetDetectionTrigger>().QuillPickup = quill;
+			GameObject player = new GameObject("Player");
+			player.transform.position = new Vector3(-10f, 0f, 0f);
+			player.AddComponent<Rigidbody>().isKinematic = true;
+			GameObject magnetObject = new GameObject("Quill magnet");
+			magnetObject.SetActive(false);
+			magnetObject.transform.SetParent(player.transform, false);
+			magnetObject.AddComponent<SphereCollider>().radius = 4f;
+			magnetObject.GetComponent<SphereCollider>().isTrigger = true;
+			PlayerQuillMagnet magnet = magnetObject.AddComponent<PlayerQuillMagnet>();
+			magnet.OnQuillAttractedEvent = new AK.Wwise.Event();
+			magnetObject.AddComponent<PlayerQuillMagnetTriggerEventSender>();
+			magnetObject.SetActive(true);
+			quill.gameObject.SetActive(true);
+			Frames(3);
+			Assert.True(quill.Static.activeSelf);
+			Assert.False(quill.Dynamic.activeSelf);
+
+			player.transform.position = new Vector3(0f, 0f, 0f);
+			Frames(3);
+			Assert.True(quill.Dynamic.activeSelf);
+			Assert.False(quill.Static.activeSelf);
+			Assert.True(magnet.enabled);
+			float start = Vector3.Distance(quill.Dynamic.transform.position, player.transform.position);
+			Frames(5);
+			Assert.True(Vector3.Distance(quill.Dynamic.transform.position, player.transform.position) < start);
+		}
 	}
 }
