@@ -324,5 +324,43 @@ namespace Game.Tests
 			Frames(5);
 			Assert.True(Vector3.Distance(quill.Dynamic.transform.position, player.transform.position) < start);
 		}
+
+		[Fact]
+		public void PCK_14_SecretHintShowsOnlyWhileItsPickupIsUncollected()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			SecretHintTracker tracker = Add<SecretHintTracker>("Secret hint tracker");
+			BasePickup quill = QuillPrefab<BasePickup>(1, false);
+			quill.gameObject.AddComponent<ObjectEventDispatcher>();
+			quill.transform.position = new Vector3(3f, 0f, 0f);
+			GameObject hint = new GameObject("Hint");
+			hint.SetActive(false);
+			hint.transform.SetParent(quill.transform, false);
+			PickupSecretHint secret = hint.AddComponent<PickupSecretHint>();
+			secret.Pickup = quill;
+			secret.AKStopEvent = new AK.Wwise.Event();
+			hint.SetActive(true);
+			quill.gameObject.SetActive(true);
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.False(hint.activeSelf);
+			Assert.Null(hint.transform.parent);
+
+			tracker.ActivateAll();
+			Assert.True(hint.activeSelf);
+			player.transform.position = quill.transform.position;
+			Frames(2);
+			Assert.False(quill.gameObject.activeSelf);
+			Assert.False(hint.activeSelf);
+			tracker.ActivateAll();
+			Assert.False(hint.activeSelf);
+
+			quill.GetComponent<ObjectReset>().ResetGameObject();
+			Assert.False(quill.HasBeenCollected);
+			Assert.True(hint.activeSelf);
+			tracker.DeactivateAll();
+			Assert.False(hint.activeSelf);
+		}
 	}
 }
