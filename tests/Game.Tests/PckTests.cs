@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using NodeCanvas.Framework;
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -361,6 +363,37 @@ namespace Game.Tests
 			Assert.True(hint.activeSelf);
 			tracker.DeactivateAll();
 			Assert.False(hint.activeSelf);
+		}
+
+		[Fact]
+		public void PCK_10_GraphPopsOutAHubCollectibleCollectableAfterADelay()
+		{
+			GameObject collectible = new GameObject("Hub collectible");
+			collectible.SetActive(false);
+			collectible.transform.position = new Vector3(0f, 1f, 0f);
+			collectible.AddComponent<Rigidbody>();
+			collectible.AddComponent<ObjectEventDispatcher>();
+			GameObject trigger = new GameObject("Collect trigger");
+			trigger.transform.SetParent(collectible.transform, false);
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			OWCollectibleSpawnable spawnable = collectible.AddComponent<OWCollectibleSpawnable>();
+			spawnable.CollectTrigger = trigger;
+			spawnable.CollectibleTweenScale = collectible.AddComponent<SimpleScale>();
+			spawnable.CollectibleForceUp = 300f;
+			spawnable.CollectTriggerEnableWait = 0.5f;
+			FSMOwner owner = Add<FSMOwner>("Chest graph");
+			FSM fsm = new FSM();
+			fsm.AddActionState("Open").AddAction(new SpawnOWCollectibleSpawnable { OWCollectible = new BBParameter<OWCollectibleSpawnable> { value = spawnable } });
+			owner.behaviour = fsm;
+			Frames(3);
+
+			Assert.True(collectible.activeSelf);
+			Assert.False(trigger.activeSelf);
+			Assert.True(collectible.GetComponent<Rigidbody>().velocity.y > 0f);
+			Assert.True(collectible.transform.localScale.x < 1f);
+			Seconds(0.6f);
+			Assert.True(trigger.activeSelf);
+			Assert.Equal(Vector3.one, collectible.transform.localScale);
 		}
 	}
 }
