@@ -55,7 +55,7 @@ namespace Game.Tests
 			Assert.True(fade.IsFadeIn);
 		}
 
-		static HudCounterController Counter(string name)
+		static T Counter<T>(string name) where T : HudCounterController
 		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);
@@ -89,7 +89,7 @@ namespace Game.Tests
 			GameObject text = new GameObject("Count");
 			text.transform.SetParent(go.transform, false);
 			text.AddComponent<TMPro.TextMeshProUGUI>();
-			HudCounterController counter = go.AddComponent<HudCounterController>();
+			T counter = go.AddComponent<T>();
 			counter.counterText = text.AddComponent<UITextController>();
 			return counter;
 		}
@@ -97,7 +97,7 @@ namespace Game.Tests
 		[Fact]
 		public void HUD_03_CounterCountsUpToItsTarget()
 		{
-			HudCounterController counter = Counter("Quill counter");
+			HudCounterController counter = Counter<HudCounterController>("Quill counter");
 			TMPro.TMP_Text text = counter.GetComponentInChildren<TMPro.TMP_Text>(true);
 			counter.gameObject.SetActive(true);
 			Frames(3);
@@ -155,6 +155,27 @@ namespace Game.Tests
 			world.IsScene2D = false;
 			EventDispatcher<StartLevelEvent>.Dispatch(new StartLevelEvent());
 			Assert.False(label.activeSelf);
+		}
+
+		[Fact]
+		public void HUD_07_ChallengeCounterShowsProgressOutOfItsMaximum()
+		{
+			HudChallengeProgressController counter = Counter<HudChallengeProgressController>("Challenge counter");
+			GameObject icon = new GameObject("Icon");
+			icon.transform.SetParent(counter.transform, false);
+			UnityEngine.UI.Image image = icon.AddComponent<UnityEngine.UI.Image>();
+			counter.ChallengeIcon = icon.AddComponent<UIImageController>();
+			TMPro.TMP_Text text = counter.GetComponentInChildren<TMPro.TMP_Text>(true);
+			counter.gameObject.SetActive(true);
+			Frames(3);
+			Sprite sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), Vector2.zero);
+
+			counter.Init(5, sprite);
+			Assert.Equal("0/5", text.text);
+			Assert.Same(sprite, image.sprite);
+			counter.AddValueToCounter(1);
+			Seconds(0.5f);
+			Assert.Equal("1/5", text.text);
 		}
 	}
 }
