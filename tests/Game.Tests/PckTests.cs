@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using NodeCanvas.Framework;
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -49,21 +51,27 @@ namespace Game.Tests
 
 		static BasePickup Quill(Vector3 position, int value, Transform parent = null)
 		{
-			BasePickup pickup = QuillPrefab(value);
+			BasePickup pickup = QuillPrefab<BasePickup>(value, false);
 			pickup.transform.SetParent(parent, false);
 			pickup.transform.position = position;
 			pickup.gameObject.SetActive(true);
 			return pickup;
 		}
 
-		static BasePickup QuillPrefab(int value)
+		static T QuillPrefab<T>(int value, bool dynamic) where T : BasePickup
 		{
 			GameObject go = new GameObject("Quill");
 			go.SetActive(false);
-			BasePickup pickup = go.AddComponent<BasePickup>();
+			T pickup = go.AddComponent<T>();
 			pickup.GetComponent<PickupData>().Value = value;
 			pickup.Static = new GameObject("Static");
 			pickup.Static.transform.SetParent(go.transform, false);
+			if (dynamic)
+			{
+				pickup.Dynamic = new GameObject("Dynamic");
+				pickup.Dynamic.transform.SetParent(go.transform, false);
+				pickup.Dynamic.AddComponent<Rigidbody>();
+			}
 			GameObject trigger = new GameObject("Collect trigger");
 			trigger.transform.SetParent(go.transform, false);
 			trigger.AddComponent<SphereCollider>().isTrigger = true;
@@ -143,11 +151,8 @@ namespace Game.Tests
 			Add<GameObjectPooler>("Pooler");
 			Add<SceneStartParameters>("Scene start parameters");
 			AwakePlayer(new Vector3(-5f, 0f, 0f));
-			BasePickup prefab = QuillPrefab(1);
+			BasePickup prefab = QuillPrefab<BasePickup>(1, true);
 			prefab.gameObject.AddComponent<PoolableGameObject>();
-			prefab.Dynamic = new GameObject("Dynamic");
-			prefab.Dynamic.transform.SetParent(prefab.transform, false);
-			prefab.Dynamic.AddComponent<Rigidbody>();
 			Reward reward = ScriptableObject.CreateInstance<Reward>();
 			reward.RewardPrefab = prefab.gameObject;
 			reward.AutoCollect = true;
@@ -187,19 +192,9 @@ namespace Game.Tests
 			Add<RigidbodyMoverManager>("Rigidbody mover manager");
 			GameObject assets = new GameObject("Assets");
 			assets.SetActive(false);
-			GameObject prefab = new GameObject("Quill prefab");
-			prefab.transform.SetParent(assets.transform, false);
-			QuillPickup quill = prefab.AddComponent<QuillPickup>();
-			quill.PickupData.Value = 5;
-			quill.Static = new GameObject("Static");
-			quill.Static.transform.SetParent(prefab.transform, false);
-			quill.Dynamic = new GameObject("Dynamic");
-			quill.Dynamic.transform.SetParent(prefab.transform, false);
-			quill.Dynamic.AddComponent<Rigidbody>();
-			GameObject trigger = new GameObject("Collect trigger");
-			trigger.transform.SetParent(prefab.transform, false);
-			trigger.AddComponent<SphereCollider>().isTrigger = true;
-			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
+			QuillPickup quill = QuillPrefab<QuillPickup>(5, true);
+			quill.transform.SetParent(assets.transform, false);
+			quill.gameObject.SetActive(true);
 
 			GameObject layoutObject = new GameObject("Quill layout");
 			layoutObject.SetActive(false);
@@ -241,6 +236,164 @@ namespace Game.Tests
 			layout.ResumeTweeners();
 			Seconds(0.5f);
 			Assert.NotEqual(spun, markers[0].rotation);
+		}
+
+		[Fact]
+		public void PCK_06_QuillExplosionFiresItsQuillsStaggeredThenFlashesThemOut()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			Add<GameObjectPooler>("Pooler");
+			QuillPickup prefab = QuillPrefab<QuillPickup>(1, true);
+			prefab.gameObject.AddComponent<PoolableGameObject>();
+			GameObject boss = new GameObject("Exploding boss");
+			boss.SetActive(false);
+			boss.transform.position = new Vector3(0f, 2f, 0f);
+			GameObject quills = new GameObject("Quills");
+			quills.transform.SetParent(boss.transform, false);
+			QuillieFlash flash = quills.AddComponent<QuillieFlash>();
+			flash.FlashOutDelay = 1f;
+			flash.FlashOutDuration = 0.5f;
+			QuillExplosion explosion = boss.AddComponent<QuillExplosion>();
+			explosion.QuillsParentTransform = quills.transform;
+			explosion.Params = ScriptableObject.CreateInstance<QuillExplosionParams>();
+			explosion.Params.QuillPrefab = prefab.gameObject;
+			explosion.Params.QuillsToSpawn = 4;
+			explosion.Params.StaggeredFireInterval = 0.1f;
+			boss.SetActive(true);
+			Frames(2);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<QuillPickup>());
+
+			explosion.SpawnQuillExplosion();
+			Frames(1);
+			QuillPickup first = Assert.Single(UnityEngine.Object.FindObjectsOfType<QuillPickup>());
+			Frames(1);
+			Assert.True(first.Rigidbody.velocity.y > 0f);
+			Assert.True(first.Dynamic.activeSelf);
+			Seconds(0.5f);
+			QuillPickup[] fired = UnityEngine.Object.FindObjectsOfType<QuillPickup>();
+			Assert.Equal(4, fired.Length);
+			Assert.All(fired, q => Assert.Equal(new Vector3(0f, 2f, 0f), q.transform.position));
+			Assert.All(fired, q => Assert.True(q.Dynamic.transform.position.y > 2f));
+
+			Seconds(2f);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<QuillPickup>());
+			Assert.All(fired, q => Assert.True(q.GetComponent<PoolableGameObject>().IsCurrentlyPooled));
+		}
+
+		[Fact]
+		public void PCK_04_MagnetWakesAStaticQuillAndPullsItIn()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			Add<RigidbodyMoverManager>("Rigidbody mover manager");
+			QuillPickup quill = QuillPrefab<QuillPickup>(1, true);
+			quill.gameObject.AddComponent<OnDisableNotifier>();
+			quill.transform.position = new Vector3(3f, 0f, 0f);
+			quill.Dynamic.GetComponent<Rigidbody>().useGravity = false;
+			quill.Dynamic.AddComponent<RigidbodyMover>();
+			GameObject detection = new GameObject("Magnet detection");
+			detection.transform.SetParent(quill.Dynamic.transform, false);
+			detection.AddComponent<SphereCollider>().isTrigger = true;
+			QuillMagnetDetectionTrigger moving = detection.AddComponent<QuillMagnetDetectionTrigger>();
+			moving.QuillPickup = quill;
+			moving.RigidbodyMover = quill.Dynamic.GetComponent<RigidbodyMover>();
+			quill.Static.AddComponent<SphereCollider>().isTrigger = true;
+			quill.Static.AddComponent<StaticQuillMagnetDetectionTrigger>().QuillPickup = quill;
+			GameObject player = new GameObject("Player");
+			player.transform.position = new Vector3(-10f, 0f, 0f);
+			player.AddComponent<Rigidbody>().isKinematic = true;
+			GameObject magnetObject = new GameObject("Quill magnet");
+			magnetObject.SetActive(false);
+			magnetObject.transform.SetParent(player.transform, false);
+			magnetObject.AddComponent<SphereCollider>().radius = 4f;
+			magnetObject.GetComponent<SphereCollider>().isTrigger = true;
+			PlayerQuillMagnet magnet = magnetObject.AddComponent<PlayerQuillMagnet>();
+			magnet.OnQuillAttractedEvent = new AK.Wwise.Event();
+			magnetObject.AddComponent<PlayerQuillMagnetTriggerEventSender>();
+			magnetObject.SetActive(true);
+			quill.gameObject.SetActive(true);
+			Frames(3);
+			Assert.True(quill.Static.activeSelf);
+			Assert.False(quill.Dynamic.activeSelf);
+
+			player.transform.position = new Vector3(0f, 0f, 0f);
+			Frames(3);
+			Assert.True(quill.Dynamic.activeSelf);
+			Assert.False(quill.Static.activeSelf);
+			Assert.True(magnet.enabled);
+			float start = Vector3.Distance(quill.Dynamic.transform.position, player.transform.position);
+			Frames(5);
+			Assert.True(Vector3.Distance(quill.Dynamic.transform.position, player.transform.position) < start);
+		}
+
+		[Fact]
+		public void PCK_14_SecretHintShowsOnlyWhileItsPickupIsUncollected()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			SecretHintTracker tracker = Add<SecretHintTracker>("Secret hint tracker");
+			BasePickup quill = QuillPrefab<BasePickup>(1, false);
+			quill.gameObject.AddComponent<ObjectEventDispatcher>();
+			quill.transform.position = new Vector3(3f, 0f, 0f);
+			GameObject hint = new GameObject("Hint");
+			hint.SetActive(false);
+			hint.transform.SetParent(quill.transform, false);
+			PickupSecretHint secret = hint.AddComponent<PickupSecretHint>();
+			secret.Pickup = quill;
+			secret.AKStopEvent = new AK.Wwise.Event();
+			hint.SetActive(true);
+			quill.gameObject.SetActive(true);
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.False(hint.activeSelf);
+			Assert.Null(hint.transform.parent);
+
+			tracker.ActivateAll();
+			Assert.True(hint.activeSelf);
+			player.transform.position = quill.transform.position;
+			Frames(2);
+			Assert.False(quill.gameObject.activeSelf);
+			Assert.False(hint.activeSelf);
+			tracker.ActivateAll();
+			Assert.False(hint.activeSelf);
+
+			quill.GetComponent<ObjectReset>().ResetGameObject();
+			Assert.False(quill.HasBeenCollected);
+			Assert.True(hint.activeSelf);
+			tracker.DeactivateAll();
+			Assert.False(hint.activeSelf);
+		}
+
+		[Fact]
+		public void PCK_10_GraphPopsOutAHubCollectibleCollectableAfterADelay()
+		{
+			GameObject collectible = new GameObject("Hub collectible");
+			collectible.SetActive(false);
+			collectible.transform.position = new Vector3(0f, 1f, 0f);
+			collectible.AddComponent<Rigidbody>();
+			collectible.AddComponent<ObjectEventDispatcher>();
+			GameObject trigger = new GameObject("Collect trigger");
+			trigger.transform.SetParent(collectible.transform, false);
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			OWCollectibleSpawnable spawnable = collectible.AddComponent<OWCollectibleSpawnable>();
+			spawnable.CollectTrigger = trigger;
+			spawnable.CollectibleTweenScale = collectible.AddComponent<SimpleScale>();
+			spawnable.CollectibleForceUp = 300f;
+			spawnable.CollectTriggerEnableWait = 0.5f;
+			FSMOwner owner = Add<FSMOwner>("Chest graph");
+			FSM fsm = new FSM();
+			fsm.AddActionState("Open").AddAction(new SpawnOWCollectibleSpawnable { OWCollectible = new BBParameter<OWCollectibleSpawnable> { value = spawnable } });
+			owner.behaviour = fsm;
+			Frames(3);
+
+			Assert.True(collectible.activeSelf);
+			Assert.False(trigger.activeSelf);
+			Assert.True(collectible.GetComponent<Rigidbody>().velocity.y > 0f);
+			Assert.True(collectible.transform.localScale.x < 1f);
+			Seconds(0.6f);
+			Assert.True(trigger.activeSelf);
+			Assert.Equal(Vector3.one, collectible.transform.localScale);
 		}
 	}
 }
