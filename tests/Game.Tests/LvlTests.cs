@@ -398,6 +398,47 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_27_PushOutCylinderPushesTowardsTarget()
+		{
+			GameObject target = new GameObject("Push target");
+			target.transform.position = new Vector3(10f, 0f, 0f);
+			GameObject volume = new GameObject("Push out volume");
+			volume.SetActive(false);
+			volume.AddComponent<BoxCollider>().isTrigger = true;
+			PushOutVolume pushOut = volume.AddComponent<PushOutVolume>();
+			pushOut.ForceStrength = 10f;
+			pushOut.ForceCylinderRadius = 4f;
+			pushOut.ForceCylinderHeight = 2f;
+			pushOut.ForceTowardsTransforms = new[] { target.transform };
+			pushOut.Interpolator = new TweenCurve { TweenType = ETweens.Linear };
+			volume.SetActive(true);
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Rigidbody pushed = AddMover("Pushed", new Vector3(1f, 1f, 0f));
+			Rigidbody optedOut = AddMover("Opted out", new Vector3(0f, 1f, -1f));
+			optedOut.gameObject.AddComponent<ForceVolumeUserSettings>().IsAffectedByForce = false;
+
+			Frames(2);
+			Assert.True(pushOut.enabled);
+			Seconds(1f);
+			Assert.InRange(pushed.position.x, 3f, 4f);
+			Assert.Equal(1f, pushed.position.y, 3);
+			Assert.Equal(0f, pushed.position.z, 3);
+			Assert.Equal(new Vector3(0f, 1f, -1f), optedOut.position);
+		}
+
+		static Rigidbody AddMover(string name, Vector3 position)
+		{
+			GameObject mover = new GameObject(name);
+			mover.transform.position = position;
+			mover.AddComponent<SphereCollider>().radius = 0.25f;
+			Rigidbody body = mover.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			mover.AddComponent<RigidbodyMover>();
+			mover.AddComponent<OnDisableNotifier>();
+			return body;
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
