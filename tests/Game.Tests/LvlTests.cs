@@ -460,6 +460,42 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_31_ZipwireSizesItsTriggerAndTellsThePlayer()
+		{
+			GameObject wire = new GameObject("Zipwire");
+			wire.SetActive(false);
+			wire.transform.position = new Vector3(20f, 0f, 0f);
+			BoxCollider area = wire.AddComponent<BoxCollider>();
+			area.size = new Vector3(1f, 1f, 1f);
+			area.isTrigger = true;
+			Zipwire zipwire = wire.AddComponent<Zipwire>();
+			zipwire.StartObject = new GameObject("Start");
+			zipwire.StartObject.transform.SetParent(wire.transform, false);
+			zipwire.StartObject.transform.localPosition = new Vector3(6f, 3f, 0f);
+			zipwire.EndObject = new GameObject("End");
+			zipwire.EndObject.transform.SetParent(wire.transform, false);
+			zipwire.EndObject.transform.localPosition = new Vector3(-4f, 3f, 0f);
+			wire.SetActive(true);
+			Frames(1);
+			Assert.Equal(new Vector3(1f, 3f, 0f), area.center);
+			Assert.Equal(10f, area.size.x, 4);
+			Assert.Equal(10f, zipwire.ZipwireLength, 4);
+			Assert.Equal(Vector3.left, zipwire.GetDirectionVector());
+
+			Rigidbody player = AddBall("Player", new Vector3(14f, 3f, 0f), new Vector3(0f, 0f, 0f));
+			player.tag = Tags.TagPlayer;
+			ObjectEventDispatcher events = player.gameObject.AddComponent<ObjectEventDispatcher>();
+			List<string> told = new List<string>();
+			events.Subscribe<EnterZipwireEvent>(e => told.Add("enter " + e.Zipwire.name));
+			events.Subscribe<ExitZipwireEvent>(e => told.Add("exit " + e.Zipwire.name));
+			player.velocity = new Vector3(10f, 0f, 0f);
+			Seconds(0.5f);
+			Assert.Equal(new[] { "enter Zipwire" }, told);
+			Seconds(1f);
+			Assert.Equal(new[] { "enter Zipwire", "exit Zipwire" }, told);
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
