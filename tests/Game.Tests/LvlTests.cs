@@ -496,6 +496,46 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_17_SinkingPlatformSinksWhileStoodOnAndRises()
+		{
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			GameObject platform = new GameObject("Sinking platform");
+			platform.SetActive(false);
+			Rigidbody body = platform.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			platform.AddComponent<BoxCollider>().size = new Vector3(4f, 0.5f, 4f);
+			platform.AddComponent<RigidbodyMover>();
+			platform.AddComponent<OnDisableNotifier>();
+			SinkingPlatform sinking = platform.AddComponent<SinkingPlatform>();
+			sinking.SinkSpeed = 1f;
+			sinking.RiseSpeed = 2f;
+			sinking.DisplacementRTPC = new AK.Wwise.RTPC { Name = "Platform_Sink" };
+			GameObject top = new GameObject("Top");
+			top.transform.SetParent(platform.transform, false);
+			BoxCollider standArea = top.AddComponent<BoxCollider>();
+			standArea.center = new Vector3(0f, 1f, 0f);
+			standArea.size = new Vector3(4f, 2f, 4f);
+			standArea.isTrigger = true;
+			top.AddComponent<PlatformController>();
+			platform.SetActive(true);
+			Frames(1);
+
+			Rigidbody player = AddBall("Player", new Vector3(0f, 0.5f, 0f), Vector3.zero);
+			player.tag = Tags.TagPlayer;
+			Seconds(1f);
+			Assert.InRange(platform.transform.position.y, -1.05f, -0.9f);
+			Assert.InRange(sinking.DisplacementRTPC.GetValue(platform), 0.9f, 1.05f);
+
+			player.position = new Vector3(10f, 0.5f, 0f);
+			Seconds(0.3f);
+			Assert.InRange(platform.transform.position.y, -0.5f, -0.3f);
+			Seconds(0.5f);
+			Assert.Equal(0f, platform.transform.position.y, 4);
+			Assert.False(sinking.enabled);
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
