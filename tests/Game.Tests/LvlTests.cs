@@ -536,6 +536,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_28_UpdraftBoostIsInterpolatedOverHeight()
+		{
+			GameObject updraft = new GameObject("Updraft");
+			updraft.SetActive(false);
+			updraft.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+			BoxCollider column = updraft.AddComponent<BoxCollider>();
+			column.size = new Vector3(4f, 4f, 10f);
+			column.isTrigger = true;
+			UpdraftVolume volume = updraft.AddComponent<UpdraftVolume>();
+			volume.UpdraftVolumeSettings = new UpdraftVolumeSettings { BoostStart = 30f, BoostEnd = 10f, Gravity = -12f };
+			updraft.SetActive(true);
+
+			Rigidbody body = AddMover("Player", new Vector3(0f, 2.5f, 0f));
+			UpdraftVolumeMover mover = body.gameObject.AddComponent<UpdraftVolumeMover>();
+			mover.UpdraftVolumeSettings = new UpdraftVolumeSettings();
+			Frames(4);
+			Assert.True(mover.IsUpdraftActive());
+			Assert.True(volume.enabled);
+			Assert.Equal(15f, mover.UpdraftVolumeSettings.BoostStart, 3);
+			Assert.Equal(15f, mover.UpdraftVolumeSettings.BoostEnd, 3);
+			Assert.Equal(-12f, mover.UpdraftVolumeSettings.Gravity);
+
+			body.position = new Vector3(0f, -2.5f, 0f);
+			Frames(4);
+			Assert.Equal(25f, mover.UpdraftVolumeSettings.BoostStart, 3);
+			body.gameObject.SetActive(false);
+			Assert.False(mover.IsUpdraftActive());
+			Assert.False(volume.enabled);
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
