@@ -567,6 +567,61 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_36_BreakableBreaksOnAttack()
+		{
+			Add<GameObjectPooler>("Pooler");
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.Damage = 1;
+			GameObject brokenPrefab = new GameObject("Broken crate");
+			brokenPrefab.SetActive(false);
+			GameObject plank = new GameObject("Plank");
+			plank.transform.SetParent(brokenPrefab.transform, false);
+			plank.transform.localPosition = new Vector3(0.5f, 0f, 0f);
+			plank.AddComponent<Rigidbody>().useGravity = false;
+
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(4f, 0f, 0f);
+			ObjectEventDispatcher events = crate.AddComponent<ObjectEventDispatcher>();
+			crate.AddComponent<Attackable>().Type = EAttackables.Enemy;
+			crate.AddComponent<SphereCollider>();
+			crate.AddComponent<AttackableCollider>();
+			crate.AddComponent<Destroy>();
+			GameObject solid = new GameObject("Solid");
+			solid.transform.SetParent(crate.transform, false);
+			GameObject reward = new GameObject("Reward");
+			reward.transform.SetParent(crate.transform, false);
+			BreakableObject breakable = crate.AddComponent<BreakableObject>();
+			breakable.Solid = solid;
+			breakable.BrokenPrefab = brokenPrefab;
+			breakable.ObjectToEnable = reward;
+			breakable.SoundEffect = "Play_Crate_Break";
+			crate.SetActive(true);
+			ObjectBrokenEvent broken = null;
+			events.Subscribe<ObjectBrokenEvent>(e => broken = e);
+			GameObject tailSpin = new GameObject("TailSpin");
+			tailSpin.transform.position = new Vector3(2f, 0f, 0f);
+			tailSpin.AddComponent<BoxCollider>();
+			tailSpin.AddComponent<Attacker>();
+			Attack attack = tailSpin.AddComponent<Attack>();
+			Frames(1);
+			Assert.True(solid.activeSelf);
+			Assert.False(reward.activeSelf);
+
+			AttackableCollider hit = crate.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			Assert.NotNull(broken);
+			Assert.False(solid.activeSelf);
+			Assert.True(reward.activeSelf);
+			Assert.Equal("Play_Crate_Break", AkSoundEngine.PostedEvents[AkSoundEngine.PostedEvents.Count - 1].eventName);
+			Assert.Equal(new Vector3(4f, 0f, 0f), broken.BrokenInstance.transform.position);
+			Rigidbody piece = broken.BrokenInstance.transform.GetChild(0).GetComponent<Rigidbody>();
+			Frames(2);
+			Assert.True(crate == null);
+			Assert.True(piece.velocity.x > 0f);
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
