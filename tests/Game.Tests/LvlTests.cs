@@ -622,6 +622,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_09_ProximityAreaEnablesContentUntilPlayerIsOutAndFar()
+		{
+			PlayerLogic player = TestPlayer.Build(new Vector3(50f, 0f, 0f));
+			player.tag = Tags.TagPlayer;
+			player.MyRigidbody.useGravity = false;
+			GameObject areaObject = new GameObject("Proximity area");
+			areaObject.SetActive(false);
+			BoxCollider box = areaObject.AddComponent<BoxCollider>();
+			box.size = new Vector3(20f, 10f, 10f);
+			box.isTrigger = true;
+			ProximityTriggerArea area = areaObject.AddComponent<ProximityTriggerArea>();
+			areaObject.SetActive(true);
+			GameObject content = new GameObject("Enemies");
+			content.SetActive(false);
+			ObjectEventDispatcher events = content.AddComponent<ObjectEventDispatcher>();
+			content.AddComponent<ToggleEnableOnTriggerAreaEvent>();
+			GameObject observerObject = new GameObject("Observer");
+			observerObject.transform.SetParent(content.transform, false);
+			TriggerAreaObserver observer = observerObject.AddComponent<TriggerAreaObserver>();
+			observer.ObjEventDispatcher = events;
+			observer.Trigger = area;
+			content.SetActive(true);
+			Frames(2);
+			Assert.False(content.activeSelf);
+
+			player.MyRigidbody.position = Vector3.zero;
+			Frames(3);
+			Assert.True(content.activeSelf);
+			player.MyRigidbody.position = new Vector3(15f, 0f, 0f);
+			Frames(3);
+			Assert.True(content.activeSelf);
+			player.MyRigidbody.position = new Vector3(30f, 0f, 0f);
+			Frames(3);
+			Assert.False(content.activeSelf);
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
