@@ -659,6 +659,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_18_PlayerPassesUpThroughPlatformFromBelow()
+		{
+			PlayerLogic player = TestPlayer.Build(new Vector3(0f, -3f, 0f));
+			player.MyRigidbody.useGravity = false;
+			GameObject platform = new GameObject("Jump-through platform");
+			platform.SetActive(false);
+			platform.layer = 0;
+			platform.AddComponent<BoxCollider>().size = new Vector3(4f, 0.5f, 4f);
+			platform.AddComponent<PlayerJumpThrough>();
+			platform.SetActive(true);
+			Frames(6);
+			Assert.Equal(Layers.LayerDoesntCollideWithPlayer.ID, platform.layer);
+
+			player.MyRigidbody.position = new Vector3(0f, 1f, 0f);
+			Frames(3);
+			Assert.Equal(0, platform.layer);
+			EventDispatcher<PlayerGlobalPassThroughEnable>.Dispatch(new PlayerGlobalPassThroughEnable());
+			Frames(3);
+			Assert.Equal(Layers.LayerDoesntCollideWithPlayer.ID, platform.layer);
+			EventDispatcher<PlayerGlobalPassThroughDisable>.Dispatch(new PlayerGlobalPassThroughDisable());
+			Assert.Equal(0, platform.layer);
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
