@@ -398,6 +398,291 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_27_PushOutCylinderPushesTowardsTarget()
+		{
+			GameObject target = new GameObject("Push target");
+			target.transform.position = new Vector3(10f, 0f, 0f);
+			GameObject volume = new GameObject("Push out volume");
+			volume.SetActive(false);
+			volume.AddComponent<BoxCollider>().isTrigger = true;
+			PushOutVolume pushOut = volume.AddComponent<PushOutVolume>();
+			pushOut.ForceStrength = 10f;
+			pushOut.ForceCylinderRadius = 4f;
+			pushOut.ForceCylinderHeight = 2f;
+			pushOut.ForceTowardsTransforms = new[] { target.transform };
+			pushOut.Interpolator = new TweenCurve { TweenType = ETweens.Linear };
+			volume.SetActive(true);
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Rigidbody pushed = AddMover("Pushed", new Vector3(1f, 1f, 0f));
+			Rigidbody optedOut = AddMover("Opted out", new Vector3(0f, 1f, -1f));
+			optedOut.gameObject.AddComponent<ForceVolumeUserSettings>().IsAffectedByForce = false;
+
+			Frames(2);
+			Assert.True(pushOut.enabled);
+			Seconds(1f);
+			Assert.InRange(pushed.position.x, 3f, 4f);
+			Assert.Equal(1f, pushed.position.y, 3);
+			Assert.Equal(0f, pushed.position.z, 3);
+			Assert.Equal(new Vector3(0f, 1f, -1f), optedOut.position);
+		}
+
+		static Rigidbody AddMover(string name, Vector3 position)
+		{
+			GameObject mover = new GameObject(name);
+			mover.transform.position = position;
+			mover.AddComponent<SphereCollider>().radius = 0.25f;
+			Rigidbody body = mover.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			mover.AddComponent<RigidbodyMover>();
+			mover.AddComponent<OnDisableNotifier>();
+			return body;
+		}
+
+		[Fact]
+		public void LVL_35_FloorSpikePullsThePlayerTowardsIt()
+		{
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			AttractForce spike = Add<AttractForce>("Floor spike");
+			spike.transform.position = new Vector3(3f, 0f, 4f);
+			Frames(1);
+			Assert.False(spike.enabled);
+
+			spike.SetForce(5f);
+			Frames(1);
+			Vector3 pull = player.VelocityCache.GetExternalVelocity();
+			Assert.Equal(3f, pull.x, 3);
+			Assert.Equal(4f, pull.z, 3);
+
+			spike.SetForce(0f);
+			Frames(1);
+			Assert.False(spike.enabled);
+			Assert.Equal(pull, player.VelocityCache.GetExternalVelocity());
+		}
+
+		[Fact]
+		public void LVL_31_ZipwireSizesItsTriggerAndTellsThePlayer()
+		{
+			GameObject wire = new GameObject("Zipwire");
+			wire.SetActive(false);
+			wire.transform.position = new Vector3(20f, 0f, 0f);
+			BoxCollider area = wire.AddComponent<BoxCollider>();
+			area.size = new Vector3(1f, 1f, 1f);
+			area.isTrigger = true;
+			Zipwire zipwire = wire.AddComponent<Zipwire>();
+			zipwire.StartObject = new GameObject("Start");
+			zipwire.StartObject.transform.SetParent(wire.transform, false);
+			zipwire.StartObject.transform.localPosition = new Vector3(6f, 3f, 0f);
+			zipwire.EndObject = new GameObject("End");
+			zipwire.EndObject.transform.SetParent(wire.transform, false);
+			zipwire.EndObject.transform.localPosition = new Vector3(-4f, 3f, 0f);
+			wire.SetActive(true);
+			Frames(1);
+			Assert.Equal(new Vector3(1f, 3f, 0f), area.center);
+			Assert.Equal(10f, area.size.x, 4);
+			Assert.Equal(10f, zipwire.ZipwireLength, 4);
+			Assert.Equal(Vector3.left, zipwire.GetDirectionVector());
+
+			Rigidbody player = AddBall("Player", new Vector3(14f, 3f, 0f), new Vector3(0f, 0f, 0f));
+			player.tag = Tags.TagPlayer;
+			ObjectEventDispatcher events = player.gameObject.AddComponent<ObjectEventDispatcher>();
+			List<string> told = new List<string>();
+			events.Subscribe<EnterZipwireEvent>(e => told.Add("enter " + e.Zipwire.name));
+			events.Subscribe<ExitZipwireEvent>(e => told.Add("exit " + e.Zipwire.name));
+			player.velocity = new Vector3(10f, 0f, 0f);
+			Seconds(0.5f);
+			Assert.Equal(new[] { "enter Zipwire" }, told);
+			Seconds(1f);
+			Assert.Equal(new[] { "enter Zipwire", "exit Zipwire" }, told);
+		}
+
+		[Fact]
+		public void LVL_17_SinkingPlatformSinksWhileStoodOnAndRises()
+		{
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			GameObject platform = new GameObject("Sinking platform");
+			platform.SetActive(false);
+			Rigidbody body = platform.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			platform.AddComponent<BoxCollider>().size = new Vector3(4f, 0.5f, 4f);
+			platform.AddComponent<RigidbodyMover>();
+			platform.AddComponent<OnDisableNotifier>();
+			SinkingPlatform sinking = platform.AddComponent<SinkingPlatform>();
+			sinking.SinkSpeed = 1f;
+			sinking.RiseSpeed = 2f;
+			sinking.DisplacementRTPC = new AK.Wwise.RTPC { Name = "Platform_Sink" };
+			GameObject top = new GameObject("Top");
+			top.transform.SetParent(platform.transform, false);
+			BoxCollider standArea = top.AddComponent<BoxCollider>();
+			standArea.center = new Vector3(0f, 1f, 0f);
+			standArea.size = new Vector3(4f, 2f, 4f);
+			standArea.isTrigger = true;
+			top.AddComponent<PlatformController>();
+			platform.SetActive(true);
+			Frames(1);
+
+			Rigidbody player = AddBall("Player", new Vector3(0f, 0.5f, 0f), Vector3.zero);
+			player.tag = Tags.TagPlayer;
+			Seconds(1f);
+			Assert.InRange(platform.transform.position.y, -1.05f, -0.9f);
+			Assert.InRange(sinking.DisplacementRTPC.GetValue(platform), 0.9f, 1.05f);
+
+			player.position = new Vector3(10f, 0.5f, 0f);
+			Seconds(0.3f);
+			Assert.InRange(platform.transform.position.y, -0.5f, -0.3f);
+			Seconds(0.5f);
+			Assert.Equal(0f, platform.transform.position.y, 4);
+			Assert.False(sinking.enabled);
+		}
+
+		[Fact]
+		public void LVL_28_UpdraftBoostIsInterpolatedOverHeight()
+		{
+			GameObject updraft = new GameObject("Updraft");
+			updraft.SetActive(false);
+			updraft.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+			BoxCollider column = updraft.AddComponent<BoxCollider>();
+			column.size = new Vector3(4f, 4f, 10f);
+			column.isTrigger = true;
+			UpdraftVolume volume = updraft.AddComponent<UpdraftVolume>();
+			volume.UpdraftVolumeSettings = new UpdraftVolumeSettings { BoostStart = 30f, BoostEnd = 10f, Gravity = -12f };
+			updraft.SetActive(true);
+
+			Rigidbody body = AddMover("Player", new Vector3(0f, 2.5f, 0f));
+			UpdraftVolumeMover mover = body.gameObject.AddComponent<UpdraftVolumeMover>();
+			mover.UpdraftVolumeSettings = new UpdraftVolumeSettings();
+			Frames(4);
+			Assert.True(mover.IsUpdraftActive());
+			Assert.True(volume.enabled);
+			Assert.Equal(15f, mover.UpdraftVolumeSettings.BoostStart, 3);
+			Assert.Equal(15f, mover.UpdraftVolumeSettings.BoostEnd, 3);
+			Assert.Equal(-12f, mover.UpdraftVolumeSettings.Gravity);
+
+			body.position = new Vector3(0f, -2.5f, 0f);
+			Frames(4);
+			Assert.Equal(25f, mover.UpdraftVolumeSettings.BoostStart, 3);
+			body.gameObject.SetActive(false);
+			Assert.False(mover.IsUpdraftActive());
+			Assert.False(volume.enabled);
+		}
+
+		[Fact]
+		public void LVL_36_BreakableBreaksOnAttack()
+		{
+			Add<GameObjectPooler>("Pooler");
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.Damage = 1;
+			GameObject brokenPrefab = new GameObject("Broken crate");
+			brokenPrefab.SetActive(false);
+			GameObject plank = new GameObject("Plank");
+			plank.transform.SetParent(brokenPrefab.transform, false);
+			plank.transform.localPosition = new Vector3(0.5f, 0f, 0f);
+			plank.AddComponent<Rigidbody>().useGravity = false;
+
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(4f, 0f, 0f);
+			ObjectEventDispatcher events = crate.AddComponent<ObjectEventDispatcher>();
+			crate.AddComponent<Attackable>().Type = EAttackables.Enemy;
+			crate.AddComponent<SphereCollider>();
+			crate.AddComponent<AttackableCollider>();
+			crate.AddComponent<Destroy>();
+			GameObject solid = new GameObject("Solid");
+			solid.transform.SetParent(crate.transform, false);
+			GameObject reward = new GameObject("Reward");
+			reward.transform.SetParent(crate.transform, false);
+			BreakableObject breakable = crate.AddComponent<BreakableObject>();
+			breakable.Solid = solid;
+			breakable.BrokenPrefab = brokenPrefab;
+			breakable.ObjectToEnable = reward;
+			breakable.SoundEffect = "Play_Crate_Break";
+			crate.SetActive(true);
+			ObjectBrokenEvent broken = null;
+			events.Subscribe<ObjectBrokenEvent>(e => broken = e);
+			GameObject tailSpin = new GameObject("TailSpin");
+			tailSpin.transform.position = new Vector3(2f, 0f, 0f);
+			tailSpin.AddComponent<BoxCollider>();
+			tailSpin.AddComponent<Attacker>();
+			Attack attack = tailSpin.AddComponent<Attack>();
+			Frames(1);
+			Assert.True(solid.activeSelf);
+			Assert.False(reward.activeSelf);
+
+			AttackableCollider hit = crate.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			Assert.NotNull(broken);
+			Assert.False(solid.activeSelf);
+			Assert.True(reward.activeSelf);
+			Assert.Equal("Play_Crate_Break", AkSoundEngine.PostedEvents[AkSoundEngine.PostedEvents.Count - 1].eventName);
+			Assert.Equal(new Vector3(4f, 0f, 0f), broken.BrokenInstance.transform.position);
+			Rigidbody piece = broken.BrokenInstance.transform.GetChild(0).GetComponent<Rigidbody>();
+			Frames(2);
+			Assert.True(crate == null);
+			Assert.True(piece.velocity.x > 0f);
+		}
+
+		[Fact]
+		public void LVL_09_ProximityAreaEnablesContentUntilPlayerIsOutAndFar()
+		{
+			PlayerLogic player = TestPlayer.Build(new Vector3(50f, 0f, 0f));
+			player.tag = Tags.TagPlayer;
+			player.MyRigidbody.useGravity = false;
+			GameObject areaObject = new GameObject("Proximity area");
+			areaObject.SetActive(false);
+			BoxCollider box = areaObject.AddComponent<BoxCollider>();
+			box.size = new Vector3(20f, 10f, 10f);
+			box.isTrigger = true;
+			ProximityTriggerArea area = areaObject.AddComponent<ProximityTriggerArea>();
+			areaObject.SetActive(true);
+			GameObject content = new GameObject("Enemies");
+			content.SetActive(false);
+			ObjectEventDispatcher events = content.AddComponent<ObjectEventDispatcher>();
+			content.AddComponent<ToggleEnableOnTriggerAreaEvent>();
+			GameObject observerObject = new GameObject("Observer");
+			observerObject.transform.SetParent(content.transform, false);
+			TriggerAreaObserver observer = observerObject.AddComponent<TriggerAreaObserver>();
+			observer.ObjEventDispatcher = events;
+			observer.Trigger = area;
+			content.SetActive(true);
+			Frames(2);
+			Assert.False(content.activeSelf);
+
+			player.MyRigidbody.position = Vector3.zero;
+			Frames(3);
+			Assert.True(content.activeSelf);
+			player.MyRigidbody.position = new Vector3(15f, 0f, 0f);
+			Frames(3);
+			Assert.True(content.activeSelf);
+			player.MyRigidbody.position = new Vector3(30f, 0f, 0f);
+			Frames(3);
+			Assert.False(content.activeSelf);
+		}
+
+		[Fact]
+		public void LVL_18_PlayerPassesUpThroughPlatformFromBelow()
+		{
+			PlayerLogic player = TestPlayer.Build(new Vector3(0f, -3f, 0f));
+			player.MyRigidbody.useGravity = false;
+			GameObject platform = new GameObject("Jump-through platform");
+			platform.SetActive(false);
+			platform.layer = 0;
+			platform.AddComponent<BoxCollider>().size = new Vector3(4f, 0.5f, 4f);
+			platform.AddComponent<PlayerJumpThrough>();
+			platform.SetActive(true);
+			Frames(6);
+			Assert.Equal(Layers.LayerDoesntCollideWithPlayer.ID, platform.layer);
+
+			player.MyRigidbody.position = new Vector3(0f, 1f, 0f);
+			Frames(3);
+			Assert.Equal(0, platform.layer);
+			EventDispatcher<PlayerGlobalPassThroughEnable>.Dispatch(new PlayerGlobalPassThroughEnable());
+			Frames(3);
+			Assert.Equal(Layers.LayerDoesntCollideWithPlayer.ID, platform.layer);
+			EventDispatcher<PlayerGlobalPassThroughDisable>.Dispatch(new PlayerGlobalPassThroughDisable());
+			Assert.Equal(0, platform.layer);
+		}
+
+		[Fact]
 		public void LVL_13_LockSendsUnlockedEventOnce()
 		{
 			GameObject lockObject = new GameObject("Gate lock");
