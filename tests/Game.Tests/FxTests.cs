@@ -336,5 +336,28 @@ namespace Game.Tests
 			Assert.Equal(0f, body.sharedMaterial.color.a);
 			Assert.Equal(1, finished);
 		}
+
+		[Fact]
+		public void FX_17_SoundOnStateEnterAndDestroyOnStateExit()
+		{
+			AkSoundEngine.ClearRecords();
+			GameObject spark = new GameObject("Spark");
+			spark.SetActive(false);
+			Animator animator = spark.AddComponent<Animator>();
+			spark.AddComponent<SoundEffects>();
+			spark.AddComponent<Destroy>();
+			animator.AddBehaviour<PlaySoundEffectOnStateEnter>("Burst").Event = new AK.Wwise.Event { Name = "Play_Spark" };
+			animator.AddBehaviour<DestroyOnStateExit>("Burst");
+			spark.SetActive(true);
+
+			animator.Play("Burst");
+			Frames(1);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Spark"));
+			Assert.Same(spark, AkSoundEngine.PostedEvents[0].gameObject);
+			Assert.True(spark != null);
+			animator.Play("Fade");
+			Frames(2);
+			Assert.True(spark == null);
+		}
 	}
 }
