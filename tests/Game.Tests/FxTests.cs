@@ -1,4 +1,5 @@
 using DG.Tweening;
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -358,6 +359,36 @@ namespace Game.Tests
 			animator.Play("Fade");
 			Frames(2);
 			Assert.True(spark == null);
+		}
+
+		[Fact]
+		public void FX_18_GraphWaitsForANamedStateExit()
+		{
+			GameObject boss = new GameObject("Boss");
+			boss.SetActive(false);
+			boss.AddComponent<ObjectEventDispatcher>();
+			Animator animator = boss.AddComponent<Animator>();
+			animator.AddBehaviour<SendObjectEventForStateExit>();
+			FSMOwner owner = boss.AddComponent<FSMOwner>();
+			FSM fsm = new FSM();
+			ActionState roaring = fsm.AddActionState("Roaring");
+			WaitForAnimatorStateExitEvent wait = new WaitForAnimatorStateExitEvent { EventDispatcher = EventDispatcherType.Object };
+			wait.StateName.value = "Roar";
+			roaring.AddAction(wait);
+			ActionState charge = fsm.AddActionState("Charge");
+			charge.AddAction(new WaitForAnimatorStateExitEvent { EventDispatcher = EventDispatcherType.Object });
+			roaring.AddTransition(charge);
+			owner.behaviour = fsm;
+			boss.SetActive(true);
+			animator.Play("Idle");
+			Frames(1);
+
+			animator.Play("Roar");
+			Frames(2);
+			Assert.Equal("Roaring", owner.currentRootStateName);
+			animator.Play("Walk");
+			Frames(2);
+			Assert.Equal("Charge", owner.currentRootStateName);
 		}
 	}
 }
