@@ -390,5 +390,54 @@ namespace Game.Tests
 			Frames(2);
 			Assert.Equal("Charge", owner.currentRootStateName);
 		}
+
+		[Fact]
+		public void FX_10_MaterialSwapListAppliedAndRemoved()
+		{
+			Material skin = new Material(Shader.Find("Standard")) { color = Color.red };
+			Material gold = new Material(Shader.Find("Standard")) { color = Color.yellow };
+			Material ghost = new Material(Shader.Find("Standard")) { color = Color.blue };
+			MaterialLookupID body = ScriptableObject.CreateInstance<MaterialLookupID>();
+			GameObject frog = new GameObject("Frog");
+			frog.SetActive(false);
+			MeshRenderer renderer = frog.AddComponent<MeshRenderer>();
+			renderer.sharedMaterials = new[] { skin };
+			MaterialManager materials = frog.AddComponent<MaterialManager>();
+			materials.sharedMaterials = new[] { skin };
+			materials.rendererMaps = new[] { new MaterialManager.RendererMap { renderer = renderer, materials = new[] { 0 } } };
+			MaterialLookup lookup = frog.AddComponent<MaterialLookup>();
+			lookup.MaterialDatas = new[] { new MaterialLookup.MaterialData { ID = body, MaterialReference = new RendererMaterialReference { MaterialManager = materials, MaterialIndex = 0 } } };
+			MaterialSwapper swapper = frog.AddComponent<MaterialSwapper>();
+			frog.SetActive(true);
+			MaterialSwapList golden = ScriptableObject.CreateInstance<MaterialSwapList>();
+			golden.MaterialSwaps = new[] { new MaterialSwapList.MaterialSwap(body, gold) };
+			MaterialSwapList ghostly = ScriptableObject.CreateInstance<MaterialSwapList>();
+			ghostly.MaterialSwaps = new[] { new MaterialSwapList.MaterialSwap(body, ghost) };
+
+			swapper.ApplyMaterialSwap(golden);
+			Assert.Equal(Color.yellow, renderer.sharedMaterial.color);
+			swapper.ApplyMaterialSwap(ghostly);
+			Assert.Equal(Color.yellow, renderer.sharedMaterial.color);
+			swapper.RemoveMaterialSwap(ghostly);
+			Assert.Same(golden, swapper.GetCurrentMaterialSwap());
+			swapper.RemoveMaterialSwap(golden);
+			Assert.Equal(Color.red, renderer.sharedMaterial.color);
+			Assert.Null(swapper.GetCurrentMaterialSwap());
+		}
+
+		[Fact]
+		public void FX_15_UnscaledTimeReachesShadersWhileSlowed()
+		{
+			Add<ShaderUnscaledTime>("Shader time");
+			Time.timeScale = 0.25f;
+			for (int i = 0; i < 10; i++)
+				Engine.Tick(0.05f);
+			Vector4 time = Shader.GetGlobalVector("_UnscaledTime");
+			Time.timeScale = 1f;
+			Assert.Equal(Time.unscaledTime, time.y, 3);
+			Assert.InRange(time.y, 0.49f, 0.51f);
+			Assert.Equal(time.y / 20f, time.x, 4);
+			Assert.Equal(time.y * 3f, time.w, 4);
+		}
 	}
 }
