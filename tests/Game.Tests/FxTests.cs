@@ -439,5 +439,31 @@ namespace Game.Tests
 			Assert.Equal(time.y / 20f, time.x, 4);
 			Assert.Equal(time.y * 3f, time.w, 4);
 		}
+
+		[Fact]
+		public void FX_14_SceneRenderSettingsAppliedWhenItsSceneIsActive()
+		{
+			RenderSettings.fog = false;
+			RenderSettingsData data = ScriptableObject.CreateInstance<RenderSettingsData>();
+			data.Fog.IsUsed = true;
+			data.Fog.Value = true;
+			data.FogColor.IsUsed = true;
+			data.FogColor.Value = Color.grey;
+			data.AmbientIntensity.Value = 3f;
+			GameObject settings = new GameObject("Render settings");
+			settings.SetActive(false);
+			RenderSettingsModifier modifier = settings.AddComponent<RenderSettingsModifier>();
+			modifier.Scene = EScenes._Bounce_Frontend_Splash;
+			modifier.Settings = data;
+			settings.SetActive(true);
+			float ambient = RenderSettings.ambientIntensity;
+
+			EventDispatcher<SceneLoaderFinishedSetActiveSceneEvent>.Dispatch(new SceneLoaderFinishedSetActiveSceneEvent { Scene = EScenes._LoadingScreen });
+			Assert.False(RenderSettings.fog);
+			EventDispatcher<SceneLoaderFinishedSetActiveSceneEvent>.Dispatch(new SceneLoaderFinishedSetActiveSceneEvent { Scene = EScenes._Bounce_Frontend_Splash });
+			Assert.True(RenderSettings.fog);
+			Assert.Equal(Color.grey, RenderSettings.fogColor);
+			Assert.Equal(ambient, RenderSettings.ambientIntensity);
+		}
 	}
 }
