@@ -465,5 +465,43 @@ namespace Game.Tests
 			Assert.Equal(Color.grey, RenderSettings.fogColor);
 			Assert.Equal(ambient, RenderSettings.ambientIntensity);
 		}
+
+		[Fact]
+		public void FX_12_MaterialSpecAppliedToItsGroupAndRemovedOnDestroy()
+		{
+			Material rock = new Material(Shader.Find("Standard")) { color = new Color(0.5f, 0.5f, 0.5f, 1f) };
+			rock.SetFloat("_Glossiness", 0.4f);
+			Material water = new Material(Shader.Find("Standard")) { color = new Color(0.5f, 0.5f, 0.5f, 1f) };
+			MaterialModMaterialLookupInfo lookup = ScriptableObject.CreateInstance<MaterialModMaterialLookupInfo>();
+			MaterialModProperty colour = ScriptableObject.CreateInstance<MaterialModProperty>();
+			colour.Name = "_Color";
+			colour.Type = MaterialPropertyType.ColourRGB;
+			MaterialModProperty gloss = ScriptableObject.CreateInstance<MaterialModProperty>();
+			gloss.Name = "_Glossiness";
+			gloss.Type = MaterialPropertyType.Float;
+			MaterialModSpecification dusk = ScriptableObject.CreateInstance<MaterialModSpecification>();
+			dusk.MaterialLookupInfo = lookup;
+			dusk.MaterialMods = new[] { new MaterialModSpecification.MaterialMod { AssetLabel = "Rock", PropertyMods = new[] {
+				new MaterialModSpecification.PropertyMod { Property = colour, Scalar = 0.5f },
+				new MaterialModSpecification.PropertyMod { Property = gloss, Scalar = 2f } } } };
+			GameObject level = new GameObject("Material modifier");
+			level.SetActive(false);
+			MaterialPropertyModifier modifier = level.AddComponent<MaterialPropertyModifier>();
+			modifier.MaterialLookupInfo = lookup;
+			modifier.MaterialGroups = new[] {
+				new MaterialPropertyModifier.MaterialGroup { Label = "Rock", Materials = new[] { rock } },
+				new MaterialPropertyModifier.MaterialGroup { Label = "Water", Materials = new[] { water } } };
+			level.SetActive(true);
+
+			MaterialPropertyModifier.instance.ApplyModificationsToAllMaterials(dusk);
+			Assert.Equal(0.25f, rock.color.r, 4);
+			Assert.Equal(1f, rock.color.a);
+			Assert.Equal(0.8f, rock.GetFloat("_Glossiness"), 4);
+			Assert.Equal(0.5f, water.color.r);
+			Object.Destroy(level);
+			Frames(1);
+			Assert.Equal(0.5f, rock.color.r, 4);
+			Assert.Equal(0.4f, rock.GetFloat("_Glossiness"), 4);
+		}
 	}
 }
