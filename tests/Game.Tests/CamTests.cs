@@ -47,5 +47,36 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal(new Vector3(3f, 2f, 5f), shadow.transform.position);
 		}
+
+		[Fact]
+		public void CAM_01_SituationalCameraAndPresetShake()
+		{
+			GameObject main = new GameObject("Main Camera");
+			main.SetActive(false);
+			main.AddComponent<Camera>();
+			main.AddComponent<CameraScreenScale>();
+			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
+			CameraShakeManager shake = main.AddComponent<CameraShakeManager>();
+			shake.ShakePresets = new System.Collections.Generic.List<CameraShakeManager.CameraShakeParams> {
+				new CameraShakeManager.CameraShakeParams("Default", AnimationCurve.Constant(0f, 1f, 1f), 0.5f, 0.5f) };
+			CameraManager manager = main.AddComponent<CameraManager>();
+			manager.DefaultTransitionIn = Add<TransitionCamera>("Cut");
+			main.SetActive(true);
+			GameCamera boss = Add<GameCamera>("Boss camera");
+			boss.transform.position = new Vector3(0f, 10f, -5f);
+			Frames(1);
+
+			manager.ActivateCamera(boss);
+			Frames(1);
+			Assert.Contains(boss, manager.ActiveSituationalCameras);
+			Assert.Equal(boss.transform.position, main.transform.position);
+
+			manager.TriggerCameraShake(ECameraShakePreset.Default);
+			Frames(1);
+			Assert.Equal(10.5f, main.transform.position.y, 3);
+			Seconds(0.6f);
+			Assert.False(shake.IsActive());
+			Assert.Equal(boss.transform.position, main.transform.position);
+		}
 	}
 }
