@@ -1,3 +1,4 @@
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -48,8 +49,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(3f, 2f, 5f), shadow.transform.position);
 		}
 
-		[Fact]
-		public void CAM_01_SituationalCameraAndPresetShake()
+		static CameraManager MainCamera()
 		{
 			GameObject main = new GameObject("Main Camera");
 			main.SetActive(false);
@@ -62,6 +62,15 @@ namespace Game.Tests
 			CameraManager manager = main.AddComponent<CameraManager>();
 			manager.DefaultTransitionIn = Add<TransitionCamera>("Cut");
 			main.SetActive(true);
+			return manager;
+		}
+
+		[Fact]
+		public void CAM_01_SituationalCameraAndPresetShake()
+		{
+			CameraManager manager = MainCamera();
+			GameObject main = manager.gameObject;
+			CameraShakeManager shake = manager.ShakeManager;
 			GameCamera boss = Add<GameCamera>("Boss camera");
 			boss.transform.position = new Vector3(0f, 10f, -5f);
 			Frames(1);
@@ -77,6 +86,26 @@ namespace Game.Tests
 			Seconds(0.6f);
 			Assert.False(shake.IsActive());
 			Assert.Equal(boss.transform.position, main.transform.position);
+		}
+
+		[Fact]
+		public void CAM_07_GraphLimitsTheViewToUIAndPlayerThenRestoresIt()
+		{
+			CameraManager manager = MainCamera();
+			manager.Camera.cullingMask = ~0;
+			FSMOwner show = Add<FSMOwner>("Cutscene start");
+			FSM start = new FSM();
+			start.AddActionState("UI only").AddAction(new NodeCanvas.Tasks.Actions.SetFullscreenUICameraCullingMask { Enabled = true });
+			show.behaviour = start;
+			Frames(2);
+			Assert.Equal(Layers.LayerUI.Mask | Layers.LayerPlayer.Mask, manager.Camera.cullingMask);
+
+			FSMOwner hide = Add<FSMOwner>("Cutscene end");
+			FSM end = new FSM();
+			end.AddActionState("Everything").AddAction(new NodeCanvas.Tasks.Actions.SetFullscreenUICameraCullingMask { Enabled = false });
+			hide.behaviour = end;
+			Frames(2);
+			Assert.Equal(~0, manager.Camera.cullingMask);
 		}
 	}
 }
