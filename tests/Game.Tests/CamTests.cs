@@ -1,3 +1,4 @@
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -46,6 +47,65 @@ namespace Game.Tests
 			player.position = new Vector3(3f, 2f, -1f);
 			Frames(1);
 			Assert.Equal(new Vector3(3f, 2f, 5f), shadow.transform.position);
+		}
+
+		static CameraManager MainCamera()
+		{
+			GameObject main = new GameObject("Main Camera");
+			main.SetActive(false);
+			main.AddComponent<Camera>();
+			main.AddComponent<CameraScreenScale>();
+			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
+			CameraShakeManager shake = main.AddComponent<CameraShakeManager>();
+			shake.ShakePresets = new System.Collections.Generic.List<CameraShakeManager.CameraShakeParams> {
+				new CameraShakeManager.CameraShakeParams("Default", AnimationCurve.Constant(0f, 1f, 1f), 0.5f, 0.5f) };
+			CameraManager manager = main.AddComponent<CameraManager>();
+			manager.DefaultTransitionIn = Add<TransitionCamera>("Cut");
+			main.SetActive(true);
+			return manager;
+		}
+
+		[Fact]
+		public void CAM_01_SituationalCameraAndPresetShake()
+		{
+			CameraManager manager = MainCamera();
+			GameObject main = manager.gameObject;
+			CameraShakeManager shake = manager.ShakeManager;
+			GameCamera boss = Add<GameCamera>("Boss camera");
+			boss.transform.position = new Vector3(0f, 10f, -5f);
+			Frames(1);
+
+			manager.ActivateCamera(boss);
+			Frames(1);
+			Assert.Contains(boss, manager.ActiveSituationalCameras);
+			Assert.Equal(boss.transform.position, main.transform.position);
+
+			manager.TriggerCameraShake(ECameraShakePreset.Default);
+			Frames(1);
+			Assert.Equal(10.5f, main.transform.position.y, 3);
+			Seconds(0.6f);
+			Assert.False(shake.IsActive());
+			Assert.Equal(boss.transform.position, main.transform.position);
+		}
+
+		[Fact]
+		public void CAM_07_GraphLimitsTheViewToUIAndPlayerThenRestoresIt()
+		{
+			CameraManager manager = MainCamera();
+			manager.Camera.cullingMask = ~0;
+			FSMOwner show = Add<FSMOwner>("Cutscene start");
+			FSM start = new FSM();
+			start.AddActionState("UI only").AddAction(new NodeCanvas.Tasks.Actions.SetFullscreenUICameraCullingMask { Enabled = true });
+			show.behaviour = start;
+			Frames(2);
+			Assert.Equal(Layers.LayerUI.Mask | Layers.LayerPlayer.Mask, manager.Camera.cullingMask);
+
+			FSMOwner hide = Add<FSMOwner>("Cutscene end");
+			FSM end = new FSM();
+			end.AddActionState("Everything").AddAction(new NodeCanvas.Tasks.Actions.SetFullscreenUICameraCullingMask { Enabled = false });
+			hide.behaviour = end;
+			Frames(2);
+			Assert.Equal(~0, manager.Camera.cullingMask);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using DG.Tweening;
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -335,6 +336,172 @@ namespace Game.Tests
 			Seconds(0.6f);
 			Assert.Equal(0f, body.sharedMaterial.color.a);
 			Assert.Equal(1, finished);
+		}
+
+		[Fact]
+		public void FX_17_SoundOnStateEnterAndDestroyOnStateExit()
+		{
+			AkSoundEngine.ClearRecords();
+			GameObject spark = new GameObject("Spark");
+			spark.SetActive(false);
+			Animator animator = spark.AddComponent<Animator>();
+			spark.AddComponent<SoundEffects>();
+			spark.AddComponent<Destroy>();
+			animator.AddBehaviour<PlaySoundEffectOnStateEnter>("Burst").Event = new AK.Wwise.Event { Name = "Play_Spark" };
+			animator.AddBehaviour<DestroyOnStateExit>("Burst");
+			spark.SetActive(true);
+
+			animator.Play("Burst");
+			Frames(1);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Spark"));
+			Assert.Same(spark, AkSoundEngine.PostedEvents[0].gameObject);
+			Assert.True(spark != null);
+			animator.Play("Fade");
+			Frames(2);
+			Assert.True(spark == null);
+		}
+
+		[Fact]
+		public void FX_18_GraphWaitsForANamedStateExit()
+		{
+			GameObject boss = new GameObject("Boss");
+			boss.SetActive(false);
+			boss.AddComponent<ObjectEventDispatcher>();
+			Animator animator = boss.AddComponent<Animator>();
+			animator.AddBehaviour<SendObjectEventForStateExit>();
+			FSMOwner owner = boss.AddComponent<FSMOwner>();
+			FSM fsm = new FSM();
+			ActionState roaring = fsm.AddActionState("Roaring");
+			WaitForAnimatorStateExitEvent wait = new WaitForAnimatorStateExitEvent { EventDispatcher = EventDispatcherType.Object };
+			wait.StateName.value = "Roar";
+			roaring.AddAction(wait);
+			ActionState charge = fsm.AddActionState("Charge");
+			charge.AddAction(new WaitForAnimatorStateExitEvent { EventDispatcher = EventDispatcherType.Object });
+			roaring.AddTransition(charge);
+			owner.behaviour = fsm;
+			boss.SetActive(true);
+			animator.Play("Idle");
+			Frames(1);
+
+			animator.Play("Roar");
+			Frames(2);
+			Assert.Equal("Roaring", owner.currentRootStateName);
+			animator.Play("Walk");
+			Frames(2);
+			Assert.Equal("Charge", owner.currentRootStateName);
+		}
+
+		[Fact]
+		public void FX_10_MaterialSwapListAppliedAndRemoved()
+		{
+			Material skin = new Material(Shader.Find("Standard")) { color = Color.red };
+			Material gold = new Material(Shader.Find("Standard")) { color = Color.yellow };
+			Material ghost = new Material(Shader.Find("Standard")) { color = Color.blue };
+			MaterialLookupID body = ScriptableObject.CreateInstance<MaterialLookupID>();
+			GameObject frog = new GameObject("Frog");
+			frog.SetActive(false);
+			MeshRenderer renderer = frog.AddComponent<MeshRenderer>();
+			renderer.sharedMaterials = new[] { skin };
+			MaterialManager materials = frog.AddComponent<MaterialManager>();
+			materials.sharedMaterials = new[] { skin };
+			materials.rendererMaps = new[] { new MaterialManager.RendererMap { renderer = renderer, materials = new[] { 0 } } };
+			MaterialLookup lookup = frog.AddComponent<MaterialLookup>();
+			lookup.MaterialDatas = new[] { new MaterialLookup.MaterialData { ID = body, MaterialReference = new RendererMaterialReference { MaterialManager = materials, MaterialIndex = 0 } } };
+			MaterialSwapper swapper = frog.AddComponent<MaterialSwapper>();
+			frog.SetActive(true);
+			MaterialSwapList golden = ScriptableObject.CreateInstance<MaterialSwapList>();
+			golden.MaterialSwaps = new[] { new MaterialSwapList.MaterialSwap(body, gold) };
+			MaterialSwapList ghostly = ScriptableObject.CreateInstance<MaterialSwapList>();
+			ghostly.MaterialSwaps = new[] { new MaterialSwapList.MaterialSwap(body, ghost) };
+
+			swapper.ApplyMaterialSwap(golden);
+			Assert.Equal(Color.yellow, renderer.sharedMaterial.color);
+			swapper.ApplyMaterialSwap(ghostly);
+			Assert.Equal(Color.yellow, renderer.sharedMaterial.color);
+			swapper.RemoveMaterialSwap(ghostly);
+			Assert.Same(golden, swapper.GetCurrentMaterialSwap());
+			swapper.RemoveMaterialSwap(golden);
+			Assert.Equal(Color.red, renderer.sharedMaterial.color);
+			Assert.Null(swapper.GetCurrentMaterialSwap());
+		}
+
+		[Fact]
+		public void FX_15_UnscaledTimeReachesShadersWhileSlowed()
+		{
+			Add<ShaderUnscaledTime>("Shader time");
+			Time.timeScale = 0.25f;
+			for (int i = 0; i < 10; i++)
+				Engine.Tick(0.05f);
+			Vector4 time = Shader.GetGlobalVector("_UnscaledTime");
+			Time.timeScale = 1f;
+			Assert.Equal(Time.unscaledTime, time.y, 3);
+			Assert.InRange(time.y, 0.49f, 0.51f);
+			Assert.Equal(time.y / 20f, time.x, 4);
+			Assert.Equal(time.y * 3f, time.w, 4);
+		}
+
+		[Fact]
+		public void FX_14_SceneRenderSettingsAppliedWhenItsSceneIsActive()
+		{
+			RenderSettings.fog = false;
+			RenderSettingsData data = ScriptableObject.CreateInstance<RenderSettingsData>();
+			data.Fog.IsUsed = true;
+			data.Fog.Value = true;
+			data.FogColor.IsUsed = true;
+			data.FogColor.Value = Color.grey;
+			data.AmbientIntensity.Value = 3f;
+			GameObject settings = new GameObject("Render settings");
+			settings.SetActive(false);
+			RenderSettingsModifier modifier = settings.AddComponent<RenderSettingsModifier>();
+			modifier.Scene = EScenes._Bounce_Frontend_Splash;
+			modifier.Settings = data;
+			settings.SetActive(true);
+			float ambient = RenderSettings.ambientIntensity;
+
+			EventDispatcher<SceneLoaderFinishedSetActiveSceneEvent>.Dispatch(new SceneLoaderFinishedSetActiveSceneEvent { Scene = EScenes._LoadingScreen });
+			Assert.False(RenderSettings.fog);
+			EventDispatcher<SceneLoaderFinishedSetActiveSceneEvent>.Dispatch(new SceneLoaderFinishedSetActiveSceneEvent { Scene = EScenes._Bounce_Frontend_Splash });
+			Assert.True(RenderSettings.fog);
+			Assert.Equal(Color.grey, RenderSettings.fogColor);
+			Assert.Equal(ambient, RenderSettings.ambientIntensity);
+		}
+
+		[Fact]
+		public void FX_12_MaterialSpecAppliedToItsGroupAndRemovedOnDestroy()
+		{
+			Material rock = new Material(Shader.Find("Standard")) { color = new Color(0.5f, 0.5f, 0.5f, 1f) };
+			rock.SetFloat("_Glossiness", 0.4f);
+			Material water = new Material(Shader.Find("Standard")) { color = new Color(0.5f, 0.5f, 0.5f, 1f) };
+			MaterialModMaterialLookupInfo lookup = ScriptableObject.CreateInstance<MaterialModMaterialLookupInfo>();
+			MaterialModProperty colour = ScriptableObject.CreateInstance<MaterialModProperty>();
+			colour.Name = "_Color";
+			colour.Type = MaterialPropertyType.ColourRGB;
+			MaterialModProperty gloss = ScriptableObject.CreateInstance<MaterialModProperty>();
+			gloss.Name = "_Glossiness";
+			gloss.Type = MaterialPropertyType.Float;
+			MaterialModSpecification dusk = ScriptableObject.CreateInstance<MaterialModSpecification>();
+			dusk.MaterialLookupInfo = lookup;
+			dusk.MaterialMods = new[] { new MaterialModSpecification.MaterialMod { AssetLabel = "Rock", PropertyMods = new[] {
+				new MaterialModSpecification.PropertyMod { Property = colour, Scalar = 0.5f },
+				new MaterialModSpecification.PropertyMod { Property = gloss, Scalar = 2f } } } };
+			GameObject level = new GameObject("Material modifier");
+			level.SetActive(false);
+			MaterialPropertyModifier modifier = level.AddComponent<MaterialPropertyModifier>();
+			modifier.MaterialLookupInfo = lookup;
+			modifier.MaterialGroups = new[] {
+				new MaterialPropertyModifier.MaterialGroup { Label = "Rock", Materials = new[] { rock } },
+				new MaterialPropertyModifier.MaterialGroup { Label = "Water", Materials = new[] { water } } };
+			level.SetActive(true);
+
+			MaterialPropertyModifier.instance.ApplyModificationsToAllMaterials(dusk);
+			Assert.Equal(0.25f, rock.color.r, 4);
+			Assert.Equal(1f, rock.color.a);
+			Assert.Equal(0.8f, rock.GetFloat("_Glossiness"), 4);
+			Assert.Equal(0.5f, water.color.r);
+			Object.Destroy(level);
+			Frames(1);
+			Assert.Equal(0.5f, rock.color.r, 4);
+			Assert.Equal(0.4f, rock.GetFloat("_Glossiness"), 4);
 		}
 	}
 }
