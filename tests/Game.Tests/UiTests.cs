@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -12,6 +13,11 @@ namespace Game.Tests
 		// A view as the UI prefabs hold it: UIViewController with the show/hide animator controller, whose Shown and
 		// Hidden states carry the UIAnimState behaviours. The object starts inactive so its fields can be set before Awake.
 		internal static UIViewController View(string name, Transform parent = null)
+		{
+			return View<UIViewController>(name, parent);
+		}
+
+		internal static T View<T>(string name, Transform parent = null) where T : UIViewController
 		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);
@@ -37,7 +43,7 @@ namespace Game.Tests
 			animator.runtimeAnimatorController = controller;
 			animator.AddBehaviour<UIAnimStateHiddenBehaviour>("Hidden");
 			animator.AddBehaviour<UIAnimStateShownBehaviour>("Shown");
-			return go.AddComponent<UIViewController>();
+			return go.AddComponent<T>();
 		}
 
 		[Fact]
@@ -233,6 +239,68 @@ namespace Game.Tests
 			pad.SetButtonState(RewiredConsts.Action.MenuTabRight, true);
 			Frames(1);
 			Assert.Equal(new[] { 0, 2, 0 }, selection.Tabs);
+		}
+
+		static GameObject Button(string name, Transform parent)
+		{
+			GameObject button = new GameObject(name);
+			button.transform.SetParent(parent, false);
+			return button;
+		}
+
+		static void FirstSelected(UiMenuScreenControllerBase screen, GameObject item)
+		{
+			typeof(UiMenuScreenControllerBase).GetField("m_firstSelected", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, item);
+		}
+
+		[Fact]
+		public void UI_07_OptionsScreenPushedOverMainAndPoppedBack()
+		{
+			EventSystem events = Add<EventSystem>("EventSystem");
+			GameObject menuObject = new GameObject("PauseMenu");
+			menuObject.SetActive(false);
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			UiMenuScreenController main = View<UiMenuScreenController>("Main", menuObject.transform);
+			GameObject resume = Button("Continue", main.transform);
+			GameObject optionsItem = Button("Options", main.transform);
+			FirstSelected(main, resume);
+			PauseOptionsScreenController options = View<PauseOptionsScreenController>("Options", menuObject.transform);
+			GameObject creditsItem = Button("Credits", options.transform);
+			FirstSelected(options, creditsItem);
+			main.gameObject.SetActive(true);
+			options.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+			int creditsShown = 0, creditsHidden = 0;
+			EventDispatcher<CreditsShowEvent>.Subscribe(e => creditsShown++);
+			EventDispatcher<CreditsHideEvent>.Subscribe(e => creditsHidden++);
+
+			menu.PushScreen(main, true);
+			Frames(2);
+			Assert.True(main.IsShowing);
+			Assert.Same(resume, events.currentSelectedGameObject);
+
+			events.SetSelectedGameObject(optionsItem);
+			menu.PushScreen(options);
+			Seconds(0.6f);
+			Assert.Same(options, menu.GetTopOfStack());
+			Assert.True(options.IsShowing);
+			Assert.False(main.gameObject.activeSelf);
+			Assert.Same(creditsItem, events.currentSelectedGameObject);
+			options.OnShowCredits();
+			Assert.Equal(1, creditsShown);
+
+			menu.PopScreen(options);
+			Frames(2);
+			Assert.Equal(1, creditsHidden);
+			Assert.False(options.gameObject.activeSelf);
+			Assert.True(main.IsShowing);
+			Assert.Same(optionsItem, events.currentSelectedGameObject);
+
+			menu.PopScreen(main);
+			Frames(2);
+			Assert.True(menu.IsEmpty());
+			Assert.False(main.gameObject.activeSelf);
 		}
 	}
 }
