@@ -302,5 +302,70 @@ namespace Game.Tests
 			Assert.True(menu.IsEmpty());
 			Assert.False(main.gameObject.activeSelf);
 		}
+
+		class ListSelection : IUIMultiListSelectionDelegate
+		{
+			public readonly List<string> Calls = new List<string>();
+
+			public void OnSelectionChange(int itemIndex, int listIndex)
+			{
+				Calls.Add("select " + listIndex + ":" + itemIndex);
+			}
+
+			public void OnSelectionSubmit(int itemIndex, int listIndex)
+			{
+				Calls.Add("submit " + listIndex + ":" + itemIndex);
+			}
+
+			public void OnSelectionCancel(int listIndex)
+			{
+				Calls.Add("cancel " + listIndex);
+			}
+		}
+
+		static UIMenuMultiListController List(string name, int count, ListSelection selection)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			UIMenuMultiListController list = go.AddComponent<UIMenuMultiListController>();
+			list.Contents = go.transform;
+			list.selectDelegate = selection;
+			for (int i = 0; i < count; i++)
+			{
+				GameObject item = Button(name + " " + i, go.transform);
+				item.AddComponent<Button>();
+				UIMenuListItemController controller = item.AddComponent<UIMenuListItemController>();
+				list.ListItems.Add(controller);
+			}
+			go.SetActive(true);
+			for (int i = 0; i < count; i++)
+				list.ListItems[i].SetItem(i, null, name + " " + i);
+			return list;
+		}
+
+		[Fact]
+		public void UI_04_LinkedListsNavigateAroundHiddenItemsAndRememberTheSelection()
+		{
+			EventSystem events = Add<EventSystem>("EventSystem");
+			ListSelection selection = new ListSelection();
+			UIMenuMultiListController tonics = List("Tonics", 3, selection);
+			UIMenuMultiListController slots = List("Slots", 2, selection);
+			tonics.NextListSelectionController = slots;
+			slots.PreviousListSelectionController = tonics;
+			tonics.ListItems[1].gameObject.SetActive(false);
+			slots.SetListNavigation(1);
+			tonics.SetListNavigation(0);
+			Assert.Same(tonics.ListItems[2].Selectable, tonics.ListItems[0].Selectable.navigation.selectOnDown);
+			Assert.Same(tonics.ListItems[0].Selectable, tonics.ListItems[2].Selectable.navigation.selectOnUp);
+			Assert.Same(slots.ListItems[0].Selectable, tonics.ListItems[0].Selectable.navigation.selectOnRight);
+
+			events.SetSelectedGameObject(slots.ListItems[1].gameObject);
+			events.SetSelectedGameObject(tonics.ListItems[2].gameObject);
+			Assert.Same(slots.ListItems[1].Selectable, tonics.ListItems[2].Selectable.navigation.selectOnRight);
+			Assert.Same(tonics.ListItems[0].Selectable, slots.ListItems[1].Selectable.navigation.selectOnLeft);
+			ExecuteEvents.Execute(tonics.ListItems[2].gameObject, new BaseEventData(events), ExecuteEvents.submitHandler);
+			ExecuteEvents.Execute(tonics.ListItems[2].gameObject, new BaseEventData(events), ExecuteEvents.cancelHandler);
+			Assert.Equal(new[] { "select 1:0", "select 0:0", "select 1:1", "select 0:2", "submit 0:2", "cancel 0" }, selection.Calls);
+		}
 	}
 }
