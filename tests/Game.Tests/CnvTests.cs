@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;
@@ -37,6 +38,49 @@ namespace Game.Tests
 			Seconds(0.5f);
 			Assert.False(animator.GetBool(sitting));
 			Assert.True(animator.GetBool(waving));
+		}
+
+		static void Press(Rewired.Player pad, int action)
+		{
+			pad.SetButtonState(action, true);
+			Frames(2);
+			pad.SetButtonState(action, false);
+			Frames(1);
+		}
+
+		[Fact]
+		public void CNV_02_QuestionPicksAcceptOrDeclineAfterItsSelectionDelay()
+		{
+			Add<SystemManager>("System");
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.AnyInput);
+			GameObject go = new GameObject("Question");
+			go.SetActive(false);
+			GameObject root = new GameObject("Question root");
+			root.transform.SetParent(go.transform, false);
+			QuestionController question = go.AddComponent<QuestionController>();
+			question.root = root;
+			question.canvas = go.AddComponent<Canvas>();
+			question.selectionDelay = 0.5f;
+			go.SetActive(true);
+			Frames(1);
+			Assert.False(question.IsQuestionVisible());
+			List<ConversationManager.Conversation.DialogOption> picked = new List<ConversationManager.Conversation.DialogOption>();
+			EventDispatcher<ConversationOptionPicked>.Subscribe(e => picked.Add(e.mOption));
+
+			question.EnableDialog(true);
+			Assert.True(question.IsQuestionVisible());
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.Empty(picked);
+			Seconds(0.5f);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.Equal(new[] { ConversationManager.Conversation.DialogOption.Accept }, picked);
+			Assert.False(question.IsQuestionVisible());
+
+			question.EnableDialog(true);
+			Seconds(0.6f);
+			Press(pad, RewiredConsts.Action.MenuCancel);
+			Assert.Equal(ConversationManager.Conversation.DialogOption.Decline, picked[1]);
+			Assert.False(question.IsQuestionVisible());
 		}
 	}
 }
