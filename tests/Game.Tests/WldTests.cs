@@ -148,5 +148,38 @@ namespace Game.Tests
 			Assert.False(saves.savegame.Worlds2D[1].IsLocked);
 			Assert.True(hub.HasUnlocked(WorldUnlockState.WorldUnlockVarNames[0], 1));
 		}
+
+		[Fact]
+		public void WLD_08_OverworldBeeRescuedIsCheckedFromTheSave()
+		{
+			SavegameManager saves = NewGame();
+			GameObject hub = new GameObject("WorldInfo");
+			hub.SetActive(false);
+			WorldInfo info = hub.AddComponent<WorldInfo>();
+			info.IsScene2D = false;
+			info.showWorldSplash = false;
+			hub.SetActive(true);
+			BeeGuardData bee = saves.BeeGuardDataListOverworld.beeGuards[3];
+
+			FSMOwner npc = Add<FSMOwner>("Queen B");
+			FSM talk = ScriptableObject.CreateInstance<FSM>();
+			ActionState waiting = talk.AddActionState("Waiting");
+			waiting.repeatStateActions = true;
+			ActionState thanks = talk.AddActionState("Thanks");
+			thanks.repeatStateActions = true;
+			waiting.AddTransition(thanks, new CheckOverworldBeeRescued { BeeGuardData = bee });
+			npc.behaviour = talk;
+			Frames(3);
+			Assert.Equal("Waiting", npc.currentRootStateName);
+
+			FSMOwner cage = Add<FSMOwner>("Bee cage");
+			FSM open = ScriptableObject.CreateInstance<FSM>();
+			open.AddActionState("Open").AddAction(new SetOverworldBeeRescued { BeeGuardData = bee });
+			cage.behaviour = open;
+			Frames(3);
+			Assert.True(saves.GetOverworldBeeGuardRescued(bee));
+			Assert.False(saves.GetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[2]));
+			Assert.Equal("Thanks", npc.currentRootStateName);
+		}
 	}
 }
