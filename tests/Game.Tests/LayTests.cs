@@ -113,5 +113,63 @@ namespace Game.Tests
 				Assert.Equal(hook.position, bee.transform.position);
 			}
 		}
+
+		[Fact]
+		public void LAY_07_RescuedBeesAreExtraHitsInA2DLevel()
+		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			GameObject savesHolder = new GameObject("SavegameManager");
+			savesHolder.SetActive(false);
+			SavegameManager saves = savesHolder.AddComponent<SavegameManager>();
+			WorldSetup worlds = ScriptableObject.CreateInstance<WorldSetup>();
+			worlds.worlds = new[] { ScriptableObject.CreateInstance<WorldData>() };
+			worlds.worlds[0].levels = new[] { new LevelData { trowzaTokenMaximum = 3 } };
+			saves.WorldSetup2DLevels = worlds;
+			foreach (string other in new[] { "KillBaddies", "EscapePuzzles", "Collection", "FinalBoss" })
+			{
+				WorldSetup none = ScriptableObject.CreateInstance<WorldSetup>();
+				none.worlds = new WorldData[0];
+				typeof(SavegameManager).GetField("WorldSetup" + other).SetValue(saves, none);
+			}
+			saves.BeeGuardDataListOverworld = ScriptableObject.CreateInstance<BeeGuardDataList>();
+			for (int i = 0; i < BeeGuardData.MaxOverworldBees; i++)
+			{
+				BeeGuardData data = ScriptableObject.CreateInstance<BeeGuardData>();
+				data.name = "Bee" + i;
+				saves.BeeGuardDataListOverworld.beeGuards[i] = data;
+			}
+			saves.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
+			saves.TonicLookup.Tonics = new Tonic[0];
+			savesHolder.SetActive(true);
+			saves.NewGame(0);
+			for (int i = 0; i < 3; i++)
+				saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[i]);
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = worlds;
+			info.UseBeeGuards = true;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			PlayerBeeGuardArmour armour = player.gameObject.AddComponent<PlayerBeeGuardArmour>();
+			Frames(2);
+			int depleted = 0;
+			player.GetComponent<ObjectEventDispatcher>().Subscribe<PlayerBeeGuardArmourDepletedEvent>(e => depleted++);
+			Assert.Equal(3, armour.CurrentArmour);
+
+			Assert.Equal(0, armour.SubtractFromArmour(1));
+			Assert.Equal(2, armour.CurrentArmour);
+			Assert.True(armour.IsProtecting);
+			Assert.Equal(1, armour.SubtractFromArmour(3));
+			Assert.Equal(0, armour.CurrentArmour);
+			Assert.False(armour.IsProtecting);
+			Assert.Equal(1, depleted);
+			Assert.Equal(1, armour.SubtractFromArmour(1));
+		}
 	}
 }

@@ -81,9 +81,12 @@ namespace Game.Tests
 			return setup;
 		}
 
-		// The boot scene's SavegameManager with two 2D worlds, the first one open, and a new game started.
+		// The boot scene's save services on the PC build with two 2D worlds, the first one open, and a new game started.
 		static SavegameManager NewGame()
 		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
 			GameObject holder = new GameObject("SavegameManager");
 			holder.SetActive(false);
 			SavegameManager saves = holder.AddComponent<SavegameManager>();
