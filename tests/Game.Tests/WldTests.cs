@@ -81,9 +81,12 @@ namespace Game.Tests
 			return setup;
 		}
 
-		// The boot scene's SavegameManager with two 2D worlds, the first one open, and a new game started.
+		// The boot scene's save services on the PC build with two 2D worlds, the first one open, and a new game started.
 		static SavegameManager NewGame()
 		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
 			GameObject holder = new GameObject("SavegameManager");
 			holder.SetActive(false);
 			SavegameManager saves = holder.AddComponent<SavegameManager>();
@@ -147,6 +150,39 @@ namespace Game.Tests
 			Frames(2);
 			Assert.False(saves.savegame.Worlds2D[1].IsLocked);
 			Assert.True(hub.HasUnlocked(WorldUnlockState.WorldUnlockVarNames[0], 1));
+		}
+
+		[Fact]
+		public void WLD_08_OverworldBeeRescuedIsCheckedFromTheSave()
+		{
+			SavegameManager saves = NewGame();
+			GameObject hub = new GameObject("WorldInfo");
+			hub.SetActive(false);
+			WorldInfo info = hub.AddComponent<WorldInfo>();
+			info.IsScene2D = false;
+			info.showWorldSplash = false;
+			hub.SetActive(true);
+			BeeGuardData bee = saves.BeeGuardDataListOverworld.beeGuards[3];
+
+			FSMOwner npc = Add<FSMOwner>("Queen B");
+			FSM talk = ScriptableObject.CreateInstance<FSM>();
+			ActionState waiting = talk.AddActionState("Waiting");
+			waiting.repeatStateActions = true;
+			ActionState thanks = talk.AddActionState("Thanks");
+			thanks.repeatStateActions = true;
+			waiting.AddTransition(thanks, new CheckOverworldBeeRescued { BeeGuardData = bee });
+			npc.behaviour = talk;
+			Frames(3);
+			Assert.Equal("Waiting", npc.currentRootStateName);
+
+			FSMOwner cage = Add<FSMOwner>("Bee cage");
+			FSM open = ScriptableObject.CreateInstance<FSM>();
+			open.AddActionState("Open").AddAction(new SetOverworldBeeRescued { BeeGuardData = bee });
+			cage.behaviour = open;
+			Frames(3);
+			Assert.True(saves.GetOverworldBeeGuardRescued(bee));
+			Assert.False(saves.GetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[2]));
+			Assert.Equal("Thanks", npc.currentRootStateName);
 		}
 	}
 }
