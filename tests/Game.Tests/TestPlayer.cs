@@ -92,5 +92,28 @@ namespace Game.Tests
 			logic.States.AddNext(logic.gameObject, "State2DDead", logic.States.State2DDead, PlayerAnimationHash.AnimatorState2DDead, StateFlagMask.Flags.Is2DState | StateFlagMask.Flags.IsDeadState);
 			logic.States.AddNext(logic.gameObject, "State2DSwimUnderwaterDie", logic.States.State2DSwimUnderwaterDie, PlayerAnimationHash.AnimatorState2DSwimUnderwaterDie, StateFlagMask.Flags.Is2DState | StateFlagMask.Flags.IsDeadState | StateFlagMask.Flags.IsSwimUnderwaterState);
 		}
+
+		// The Rewired actions the prefab's input store names for each of its buttons, started as PlayerLogic.Start does.
+		public static PlayerInputStore StartInput(PlayerLogic logic)
+		{
+			PlayerInputStore store = logic.InputStore;
+			store.Jump.RewiredAction = RewiredConsts.Action.Jump;
+			store.Flap.RewiredAction = RewiredConsts.Action.Flap;
+			store.LevelEnter.RewiredAction = RewiredConsts.Action.LevelEnter;
+			store.Context.RewiredAction = RewiredConsts.Action.Interact;
+			store.Crouch.RewiredAction = RewiredConsts.Action.Crouch;
+			store.PushPull.RewiredAction = RewiredConsts.Action.PushPull;
+			store.BasicAttack.RewiredAction = RewiredConsts.Action.Attack;
+			store.Pickup.RewiredAction = RewiredConsts.Action.Pickup;
+			store.GroundPound.RewiredAction = RewiredConsts.Action.GroundPound;
+			store.TwirlJump.RewiredAction = RewiredConsts.Action.TwirlJump;
+			store.LayleeThrow.RewiredAction = RewiredConsts.Action.LayleeThrow;
+			store.EnterClimb2D.RewiredAction = RewiredConsts.Action.EnterClimb2D;
+			store.EnterDoor2D.RewiredAction = RewiredConsts.Action.EnterDoor2D;
+			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
+			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
+			store.MyStart(logic.transform);
+			return store;
+		}
 	}
 }

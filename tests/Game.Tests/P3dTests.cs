@@ -1,0 +1,34 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class P3dTests : TestScene
+	{
+		[Fact]
+		public void P3D_01_JumpFromIdleRisesAtTheSpeedOfItsDesignedHeight()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			TestPlayer.StartMotion(logic, 8f, 10f);
+			logic.Ground.MyStart(logic, logic.TickLog, logic.GravitySets);
+			TestPlayer.StartInput(logic);
+			logic.Jump.MyStart(logic);
+			GameObject jumpOn = new GameObject("JumpOnAttack");
+			jumpOn.transform.SetParent(logic.transform, false);
+			jumpOn.AddComponent<SphereCollider>().isTrigger = true;
+			jumpOn.AddComponent<Attack>().AttackType = AttackTypes.JumpOn;
+			logic.MyPlayerAttacker = logic.gameObject.AddComponent<PlayerAttacker>();
+			logic.States.AddNext(logic.gameObject, "State3DJump", logic.States.State3DJump, PlayerAnimationHash.AnimatorState3DJump, StateFlagMask.Flags.EnterIdleWithCurrentAnimation);
+
+			logic.JumpStatSets.L3DJump.HeightNoBoost = 2f;
+
+			logic.StateLogic.SetState(logic.States.State3DJump);
+			logic.StateLogic.FlushStateChange();
+
+			Assert.Same(logic.States.State3DJump, logic.StateLogic.GetState());
+			float gravity = Mathf.Abs(logic.Motion.MotionY.GetGravity());
+			Assert.True(gravity > 0f);
+			Assert.Equal(Mathf.Sqrt(2f * gravity * 2f) + Time.fixedDeltaTime * gravity * 0.5f, logic.VelocityCache.GetVelocityY(), 3);
+		}
+	}
+}
