@@ -10,14 +10,7 @@ namespace Game.Tests
 		{
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
 			TestPlayer.StartMotion(logic, 8f, 10f);
-			logic.Ground.MyStart(logic, logic.TickLog, logic.GravitySets);
-			TestPlayer.StartInput(logic);
-			logic.Jump.MyStart(logic);
-			GameObject jumpOn = new GameObject("JumpOnAttack");
-			jumpOn.transform.SetParent(logic.transform, false);
-			jumpOn.AddComponent<SphereCollider>().isTrigger = true;
-			jumpOn.AddComponent<Attack>().AttackType = AttackTypes.JumpOn;
-			logic.MyPlayerAttacker = logic.gameObject.AddComponent<PlayerAttacker>();
+			TestPlayer.StartJump(logic);
 			logic.States.AddNext(logic.gameObject, "State3DJump", logic.States.State3DJump, PlayerAnimationHash.AnimatorState3DJump, StateFlagMask.Flags.EnterIdleWithCurrentAnimation);
 
 			logic.JumpStatSets.L3DJump.HeightNoBoost = 2f;

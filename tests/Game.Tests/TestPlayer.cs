@@ -115,5 +115,21 @@ namespace Game.Tests
 			store.MyStart(logic.transform);
 			return store;
 		}
+
+		// The ground, input and jump started as PlayerLogic.Start does, and the player's attacker with the attacks the jump states start.
+		public static void StartJump(PlayerLogic logic)
+		{
+			logic.Ground.MyStart(logic, logic.TickLog, logic.GravitySets);
+			StartInput(logic);
+			logic.Jump.MyStart(logic);
+			foreach (AttackTypes type in new[] { AttackTypes.JumpOn, AttackTypes.SharpHead })
+			{
+				GameObject attack = new GameObject(type + "Attack");
+				attack.transform.SetParent(logic.transform, false);
+				attack.AddComponent<SphereCollider>().isTrigger = true;
+				attack.AddComponent<Attack>().AttackType = type;
+			}
+			logic.MyPlayerAttacker = logic.gameObject.AddComponent<PlayerAttacker>();
+		}
 	}
 }
