@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using UnityEngine;
@@ -59,6 +60,51 @@ namespace Game.Tests
 			Assert.True(eyes == null);
 			Assert.True(puffPrefab.activeSelf);
 			Assert.False(owner.isRunning);
+		}
+
+		[Fact]
+		public void ABL_01_AbilityGrantsAnExtraAttackWhileActive()
+		{
+			GameObject groundPoundUpgrade = new GameObject("GroundPoundUpgrade");
+			groundPoundUpgrade.AddComponent<SphereCollider>().isTrigger = true;
+			groundPoundUpgrade.AddComponent<Attack>().AttackType = AttackTypes.GroundPoundUpgrade;
+			PlayerAbilityAttack chargedPound = ScriptableObject.CreateInstance<PlayerAbilityAttack>();
+			chargedPound.AttackHolder = groundPoundUpgrade;
+			PlayerAbilityID chargedPoundID = ScriptableObject.CreateInstance<PlayerAbilityID>();
+
+			GameObject player = new GameObject("Player");
+			player.SetActive(false);
+			ObjectEventDispatcher events = player.AddComponent<ObjectEventDispatcher>();
+			PlayerAttacker attacker = player.AddComponent<PlayerAttacker>();
+			GameObject attacks = new GameObject("Attacks");
+			attacks.transform.SetParent(player.transform, false);
+			PlayerAbilities abilities = player.AddComponent<PlayerAbilities>();
+			abilities.DefaultAttackParent = attacks.transform;
+			abilities.DefaultAbilities = new PlayerAbilities.DefaultAbility[0];
+			player.SetActive(true);
+			List<PlayerAbilityID> added = new List<PlayerAbilityID>();
+			List<PlayerAbilityID> removed = new List<PlayerAbilityID>();
+			events.Subscribe<PlayerAbilityAddedEvent>(e => added.Add(e.AbilityID));
+			events.Subscribe<PlayerAbilityRemovedEvent>(e => removed.Add(e.AbilityID));
+			Frames(1);
+
+			abilities.AddAbility(chargedPoundID, chargedPound);
+			abilities.AddAbility(chargedPoundID, chargedPound);
+			Assert.True(abilities.HasAbility(chargedPoundID));
+			Assert.Equal(new[] { chargedPoundID }, added);
+			Attack granted = attacks.GetComponentInChildren<Attack>(true);
+			Assert.NotNull(granted);
+			Assert.False(attacker.IsAttackActive(AttackTypes.GroundPoundUpgrade));
+			abilities.ActivateAbility(chargedPoundID);
+			Assert.True(abilities.IsAbilityActive(chargedPoundID));
+			Assert.True(attacker.IsAttackActive(AttackTypes.GroundPoundUpgrade));
+
+			abilities.RemoveAbility(chargedPoundID);
+			Frames(1);
+			Assert.False(attacker.IsAttackActive(AttackTypes.GroundPoundUpgrade));
+			Assert.False(abilities.HasAbility(chargedPoundID));
+			Assert.Equal(new[] { chargedPoundID }, removed);
+			Assert.True(granted == null);
 		}
 	}
 }
