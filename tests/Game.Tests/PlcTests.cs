@@ -236,5 +236,34 @@ namespace Game.Tests
 			Assert.True(ask.IsDead());
 			Assert.Same(logic.States.State2DDead, logic.StateLogic.GetNewOrCurrentState());
 		}
+
+		[Fact]
+		public void PLC_03_PlayersRegisterAndTheLatestSpawnPointWins()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			Assert.Same(logic, PlayerManager.instance.GetPlayer(0));
+			Assert.Same(logic, PlayerManager.instance.GetPlayer());
+
+			PlayerSpawnPoint levelStart = AddSpawnPoint("LevelStart");
+			Assert.True(PlayerSpawnPoint.exists);
+			Assert.Same(levelStart.GetComponent<SpawnPoint>(), PlayerSpawnPoint.instance.SpawnPoint);
+			PlayerSpawnPoint subLevelStart = AddSpawnPoint("SubLevelStart");
+			Assert.Same(subLevelStart, PlayerSpawnPoint.instance);
+			subLevelStart.gameObject.SetActive(false);
+			Assert.False(PlayerSpawnPoint.exists);
+
+			PlayerManager.instance.UnregisterPlayer(logic);
+			Assert.Null(PlayerManager.instance.GetPlayer(0));
+		}
+
+		static PlayerSpawnPoint AddSpawnPoint(string name)
+		{
+			GameObject spawn = new GameObject(name);
+			spawn.SetActive(false);
+			spawn.AddComponent<SpawnPoint>();
+			PlayerSpawnPoint spawnPoint = spawn.AddComponent<PlayerSpawnPoint>();
+			spawn.SetActive(true);
+			return spawnPoint;
+		}
 	}
 }
