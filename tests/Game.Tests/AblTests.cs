@@ -106,5 +106,45 @@ namespace Game.Tests
 			Assert.Equal(new[] { chargedPoundID }, removed);
 			Assert.True(granted == null);
 		}
+
+		[Fact]
+		public void ABL_06_TimedStatusEffectIncapacitatesUntilItsExtendedDurationRunsOut()
+		{
+			GameObject snail = new GameObject("Snail");
+			ObjectEventDispatcher events = snail.AddComponent<ObjectEventDispatcher>();
+			StatusEffects statusEffects = snail.AddComponent<StatusEffects>();
+			StatusEffectData stun = ScriptableObject.CreateInstance<StatusEffectData>();
+			stun.StatusEffectType = StatusEffectType.Stun;
+			stun.Incapacitate = true;
+			stun.Duration = 0.3f;
+			List<bool> changes = new List<bool>();
+			events.Subscribe<StatusEffectStateChangedEvent>(e => changes.Add(e.mActivated));
+			Frames(1);
+
+			Assert.True(statusEffects.ApplyStatusEffect(stun));
+			Assert.False(statusEffects.ApplyStatusEffect(stun));
+			Assert.True(statusEffects.IsOwnerIncapacitated());
+			Assert.True(statusEffects.ExtendStatusEffect(StatusEffectType.Stun, 0.3f));
+			Seconds(0.4f);
+			Assert.True(statusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+			statusEffects.PauseEffect(StatusEffectType.Stun);
+			Seconds(0.4f);
+			Assert.True(statusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+			statusEffects.UnpauseEffect(StatusEffectType.Stun);
+			Seconds(0.3f);
+			Assert.False(statusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+			Assert.False(statusEffects.IsOwnerIncapacitated());
+			Assert.Equal(new[] { false }, changes);
+
+			stun.Duration = -1f;
+			Assert.True(statusEffects.ApplyStatusEffect(stun));
+			Seconds(0.5f);
+			Assert.True(statusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+			statusEffects.InterruptEffect(StatusEffectType.Stun);
+			Frames(1);
+			Assert.False(statusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+			Assert.False(statusEffects.IsOwnerIncapacitated());
+			Assert.Equal(new[] { false, false }, changes);
+		}
 	}
 }

@@ -156,7 +156,7 @@ public class StatusEffects : MonoBehaviour, IPoolableResponder
 			StatusEffect statusEffect = mStatusEffects[i];
 			if (statusEffect.GetEffectType() == statusEffectType)
 			{
-				if (isPauseWantEnabled != !statusEffect.IsPaused)
+				if (isPauseWantEnabled != statusEffect.IsPaused)
 				{
 					statusEffect.IsPaused = isPauseWantEnabled;
 				}
