@@ -265,5 +265,35 @@ namespace Game.Tests
 			spawn.SetActive(true);
 			return spawnPoint;
 		}
+
+		[Fact]
+		public void PLC_31_PlayerTakesAHitThenHoldsFurtherHitsUntilItsRecoveryWindowEnds()
+		{
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.Damage = 1;
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.AddComponent<BoxCollider>();
+			spikes.AddComponent<Attacker>();
+			Attack attack = spikes.AddComponent<Attack>();
+			PlayerAttackable attackable = logic.GetComponent<PlayerAttackable>();
+			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
+			int attacked = 0;
+			logic.MyObjectEventDispatcher.Subscribe<PlayerAttackedEvent>(e => attacked++);
+			Frames(1);
+			int fullHealth = logic.MyHealth.CurrentHealth;
+
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
+			Assert.True(attackable.RecoveryWindowIsActive);
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 2));
+			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
+			Assert.Equal(1, attacked);
+
+			Seconds(attackable.RecoveryWindowModeDefaultDuration + 0.1f);
+			Assert.Equal(fullHealth - 2, logic.MyHealth.CurrentHealth);
+			Assert.Equal(2, attacked);
+			Assert.True(attackable.RecoveryWindowIsActive);
+		}
 	}
 }
