@@ -295,5 +295,29 @@ namespace Game.Tests
 			Assert.Equal(2, attacked);
 			Assert.True(attackable.RecoveryWindowIsActive);
 		}
+
+		[Fact]
+		public void PLC_13_GravitySetsStackAndBlendUnderTheMotionsGravity()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			TestPlayer.StartMotion(logic, 8f, 10f);
+			PlayerGravitySets gravity = logic.GravitySets;
+			gravity.Gravity2DFlapFloat.Gravity = -20f;
+			gravity.Gravity2DFlapFloat.LimitYDownwards = -5f;
+			Assert.Equal(-85f, logic.Motion.MotionY.GetGravity());
+
+			gravity.Push(gravity.Gravity2DFlapFloat);
+			Assert.Equal(-20f, logic.Motion.MotionY.GetGravity());
+			Assert.Equal(-5f, gravity.GetCurrentLimitYDownwards());
+			gravity.BlendDynamic(gravity.GravityDefault, gravity.Gravity2DFlapFloat, 0.5f);
+			gravity.Pop(gravity.Gravity2DFlapFloat);
+			Assert.Equal(-52.5f, logic.Motion.MotionY.GetGravity(), 3);
+			logic.Motion.MotionY.GravityOverride = 0f;
+			logic.Motion.MotionY.IsGravityOverriden = true;
+			Assert.Equal(0f, logic.Motion.MotionY.GetGravity());
+			logic.Motion.MotionY.IsGravityOverriden = false;
+			gravity.ResetDynamicGravitySet();
+			Assert.Equal(-85f, logic.Motion.MotionY.GetGravity());
+		}
 	}
 }
