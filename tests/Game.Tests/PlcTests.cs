@@ -120,23 +120,7 @@ namespace Game.Tests
 			Add<Camera>("Main Camera").tag = "MainCamera";
 			GameObject player = new GameObject("Player");
 			player.SetActive(false);
-			PlayerInputStore store = player.AddComponent<PlayerLogic>().InputStore;
-			store.Jump.RewiredAction = RewiredConsts.Action.Jump;
-			store.Flap.RewiredAction = RewiredConsts.Action.Flap;
-			store.LevelEnter.RewiredAction = RewiredConsts.Action.LevelEnter;
-			store.Context.RewiredAction = RewiredConsts.Action.Interact;
-			store.Crouch.RewiredAction = RewiredConsts.Action.Crouch;
-			store.PushPull.RewiredAction = RewiredConsts.Action.PushPull;
-			store.BasicAttack.RewiredAction = RewiredConsts.Action.Attack;
-			store.Pickup.RewiredAction = RewiredConsts.Action.Pickup;
-			store.GroundPound.RewiredAction = RewiredConsts.Action.GroundPound;
-			store.TwirlJump.RewiredAction = RewiredConsts.Action.TwirlJump;
-			store.LayleeThrow.RewiredAction = RewiredConsts.Action.LayleeThrow;
-			store.EnterClimb2D.RewiredAction = RewiredConsts.Action.EnterClimb2D;
-			store.EnterDoor2D.RewiredAction = RewiredConsts.Action.EnterDoor2D;
-			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
-			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
-			store.MyStart(player.transform);
+			PlayerInputStore store = TestPlayer.StartInput(player.AddComponent<PlayerLogic>());
 			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
 			InputButton jump = store.GetInputButton(RewiredConsts.Action.Jump);
 			Assert.Same(store.Jump, jump);
@@ -251,6 +235,89 @@ namespace Game.Tests
 			ask.KillYourself();
 			Assert.True(ask.IsDead());
 			Assert.Same(logic.States.State2DDead, logic.StateLogic.GetNewOrCurrentState());
+		}
+
+		[Fact]
+		public void PLC_03_PlayersRegisterAndTheLatestSpawnPointWins()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			Assert.Same(logic, PlayerManager.instance.GetPlayer(0));
+			Assert.Same(logic, PlayerManager.instance.GetPlayer());
+
+			PlayerSpawnPoint levelStart = AddSpawnPoint("LevelStart");
+			Assert.True(PlayerSpawnPoint.exists);
+			Assert.Same(levelStart.GetComponent<SpawnPoint>(), PlayerSpawnPoint.instance.SpawnPoint);
+			PlayerSpawnPoint subLevelStart = AddSpawnPoint("SubLevelStart");
+			Assert.Same(subLevelStart, PlayerSpawnPoint.instance);
+			subLevelStart.gameObject.SetActive(false);
+			Assert.False(PlayerSpawnPoint.exists);
+
+			PlayerManager.instance.UnregisterPlayer(logic);
+			Assert.Null(PlayerManager.instance.GetPlayer(0));
+		}
+
+		static PlayerSpawnPoint AddSpawnPoint(string name)
+		{
+			GameObject spawn = new GameObject(name);
+			spawn.SetActive(false);
+			spawn.AddComponent<SpawnPoint>();
+			PlayerSpawnPoint spawnPoint = spawn.AddComponent<PlayerSpawnPoint>();
+			spawn.SetActive(true);
+			return spawnPoint;
+		}
+
+		[Fact]
+		public void PLC_31_PlayerTakesAHitThenHoldsFurtherHitsUntilItsRecoveryWindowEnds()
+		{
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.Damage = 1;
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.AddComponent<BoxCollider>();
+			spikes.AddComponent<Attacker>();
+			Attack attack = spikes.AddComponent<Attack>();
+			PlayerAttackable attackable = logic.GetComponent<PlayerAttackable>();
+			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
+			int attacked = 0;
+			logic.MyObjectEventDispatcher.Subscribe<PlayerAttackedEvent>(e => attacked++);
+			Frames(1);
+			int fullHealth = logic.MyHealth.CurrentHealth;
+
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
+			Assert.True(attackable.RecoveryWindowIsActive);
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 2));
+			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
+			Assert.Equal(1, attacked);
+
+			Seconds(attackable.RecoveryWindowModeDefaultDuration + 0.1f);
+			Assert.Equal(fullHealth - 2, logic.MyHealth.CurrentHealth);
+			Assert.Equal(2, attacked);
+			Assert.True(attackable.RecoveryWindowIsActive);
+		}
+
+		[Fact]
+		public void PLC_13_GravitySetsStackAndBlendUnderTheMotionsGravity()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			TestPlayer.StartMotion(logic, 8f, 10f);
+			PlayerGravitySets gravity = logic.GravitySets;
+			gravity.Gravity2DFlapFloat.Gravity = -20f;
+			gravity.Gravity2DFlapFloat.LimitYDownwards = -5f;
+			Assert.Equal(-85f, logic.Motion.MotionY.GetGravity());
+
+			gravity.Push(gravity.Gravity2DFlapFloat);
+			Assert.Equal(-20f, logic.Motion.MotionY.GetGravity());
+			Assert.Equal(-5f, gravity.GetCurrentLimitYDownwards());
+			gravity.BlendDynamic(gravity.GravityDefault, gravity.Gravity2DFlapFloat, 0.5f);
+			gravity.Pop(gravity.Gravity2DFlapFloat);
+			Assert.Equal(-52.5f, logic.Motion.MotionY.GetGravity(), 3);
+			logic.Motion.MotionY.GravityOverride = 0f;
+			logic.Motion.MotionY.IsGravityOverriden = true;
+			Assert.Equal(0f, logic.Motion.MotionY.GetGravity());
+			logic.Motion.MotionY.IsGravityOverriden = false;
+			gravity.ResetDynamicGravitySet();
+			Assert.Equal(-85f, logic.Motion.MotionY.GetGravity());
 		}
 	}
 }
