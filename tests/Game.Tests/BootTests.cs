@@ -694,27 +694,7 @@ namespace Game.Tests
 		// The boot scene's SavegameManager with its setup assets: one world of two levels, the overworld's bee guards, no tonics.
 		static SavegameManager AddSavegameManager()
 		{
-			GameObject holder = new GameObject("SavegameManager");
-			holder.SetActive(false);
-			SavegameManager saves = holder.AddComponent<SavegameManager>();
-			WorldData world = ScriptableObject.CreateInstance<WorldData>();
-			world.levels = new[] { new LevelData { trowzaTokenMaximum = 3 }, new LevelData { trowzaTokenMaximum = 3 } };
-			saves.WorldSetup2DLevels = Worlds(world);
-			saves.WorldSetupKillBaddies = Worlds();
-			saves.WorldSetupEscapePuzzles = Worlds();
-			saves.WorldSetupCollection = Worlds();
-			saves.WorldSetupFinalBoss = Worlds();
-			saves.BeeGuardDataListOverworld = ScriptableObject.CreateInstance<BeeGuardDataList>();
-			for (int i = 0; i < BeeGuardData.MaxOverworldBees; i++)
-			{
-				BeeGuardData bee = ScriptableObject.CreateInstance<BeeGuardData>();
-				bee.name = "Bee" + i;
-				saves.BeeGuardDataListOverworld.beeGuards[i] = bee;
-			}
-			saves.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
-			saves.TonicLookup.Tonics = new Tonic[0];
-			holder.SetActive(true);
-			return saves;
+			return TestSaves.Manager(TestSaves.World(2));
 		}
 
 		// The boot scene's save services on the PC build: the system manager with the game's own Steam storage, the stat and tonic managers.
@@ -729,13 +709,6 @@ namespace Game.Tests
 			tonics.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
 			tonics.SetActive(true);
 			return saves;
-		}
-
-		static WorldSetup Worlds(params WorldData[] worlds)
-		{
-			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
-			setup.worlds = worlds;
-			return setup;
 		}
 
 		static void Run(IEnumerator routine)

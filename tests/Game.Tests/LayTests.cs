@@ -120,29 +120,8 @@ namespace Game.Tests
 			Add<SystemManager>("SystemManager");
 			SystemManager.Storage = new SteamStorageImpl();
 			SystemManager.Stats = new SteamStatsImpl();
-			GameObject savesHolder = new GameObject("SavegameManager");
-			savesHolder.SetActive(false);
-			SavegameManager saves = savesHolder.AddComponent<SavegameManager>();
-			WorldSetup worlds = ScriptableObject.CreateInstance<WorldSetup>();
-			worlds.worlds = new[] { ScriptableObject.CreateInstance<WorldData>() };
-			worlds.worlds[0].levels = new[] { new LevelData { trowzaTokenMaximum = 3 } };
-			saves.WorldSetup2DLevels = worlds;
-			foreach (string other in new[] { "KillBaddies", "EscapePuzzles", "Collection", "FinalBoss" })
-			{
-				WorldSetup none = ScriptableObject.CreateInstance<WorldSetup>();
-				none.worlds = new WorldData[0];
-				typeof(SavegameManager).GetField("WorldSetup" + other).SetValue(saves, none);
-			}
-			saves.BeeGuardDataListOverworld = ScriptableObject.CreateInstance<BeeGuardDataList>();
-			for (int i = 0; i < BeeGuardData.MaxOverworldBees; i++)
-			{
-				BeeGuardData data = ScriptableObject.CreateInstance<BeeGuardData>();
-				data.name = "Bee" + i;
-				saves.BeeGuardDataListOverworld.beeGuards[i] = data;
-			}
-			saves.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
-			saves.TonicLookup.Tonics = new Tonic[0];
-			savesHolder.SetActive(true);
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
+			WorldSetup worlds = saves.WorldSetup2DLevels;
 			saves.NewGame(0);
 			for (int i = 0; i < 3; i++)
 				saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[i]);

@@ -284,32 +284,8 @@ namespace Game.Tests
 
 		static SavegameManager AddSavegameManager()
 		{
-			GameObject holder = new GameObject("SavegameManager");
-			holder.SetActive(false);
-			SavegameManager saves = holder.AddComponent<SavegameManager>();
-			saves.WorldSetup2DLevels = NoWorlds();
-			saves.WorldSetupKillBaddies = NoWorlds();
-			saves.WorldSetupEscapePuzzles = NoWorlds();
-			saves.WorldSetupCollection = NoWorlds();
-			saves.WorldSetupFinalBoss = NoWorlds();
-			saves.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
-			saves.TonicLookup.Tonics = new Tonic[0];
-			saves.BeeGuardDataListOverworld = ScriptableObject.CreateInstance<BeeGuardDataList>();
-			for (int i = 0; i < BeeGuardData.MaxOverworldBees; i++)
-			{
-				BeeGuardData bee = ScriptableObject.CreateInstance<BeeGuardData>();
-				bee.name = "Bee" + i;
-				saves.BeeGuardDataListOverworld.beeGuards[i] = bee;
-			}
-			holder.SetActive(true);
-			return saves;
+			return TestSaves.Manager();
 		}
 
-		static WorldSetup NoWorlds()
-		{
-			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
-			setup.worlds = new WorldData[0];
-			return setup;
-		}
 	}
 }

@@ -69,42 +69,13 @@ namespace Game.Tests
 			Assert.Equal("SecretExit", level.currentRootStateName);
 		}
 
-		static WorldSetup Worlds(int count)
-		{
-			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
-			setup.worlds = new WorldData[count];
-			for (int i = 0; i < count; i++)
-			{
-				setup.worlds[i] = ScriptableObject.CreateInstance<WorldData>();
-				setup.worlds[i].levels = new[] { new LevelData { trowzaTokenMaximum = 3 } };
-			}
-			return setup;
-		}
-
 		// The boot scene's save services on the PC build with two 2D worlds, the first one open, and a new game started.
 		static SavegameManager NewGame()
 		{
 			Add<SystemManager>("SystemManager");
 			SystemManager.Storage = new SteamStorageImpl();
 			SystemManager.Stats = new SteamStatsImpl();
-			GameObject holder = new GameObject("SavegameManager");
-			holder.SetActive(false);
-			SavegameManager saves = holder.AddComponent<SavegameManager>();
-			saves.WorldSetup2DLevels = Worlds(2);
-			saves.WorldSetupKillBaddies = Worlds(0);
-			saves.WorldSetupEscapePuzzles = Worlds(0);
-			saves.WorldSetupCollection = Worlds(0);
-			saves.WorldSetupFinalBoss = Worlds(0);
-			saves.BeeGuardDataListOverworld = ScriptableObject.CreateInstance<BeeGuardDataList>();
-			for (int i = 0; i < BeeGuardData.MaxOverworldBees; i++)
-			{
-				BeeGuardData bee = ScriptableObject.CreateInstance<BeeGuardData>();
-				bee.name = "Bee" + i;
-				saves.BeeGuardDataListOverworld.beeGuards[i] = bee;
-			}
-			saves.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
-			saves.TonicLookup.Tonics = new Tonic[0];
-			holder.SetActive(true);
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(1), TestSaves.World(1));
 			saves.NewGame(0);
 			saves.SetWorldLocked(0, WorldData.ChallengeType.None, false);
 			return saves;
