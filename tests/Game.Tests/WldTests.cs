@@ -155,5 +155,28 @@ namespace Game.Tests
 			Assert.False(saves.GetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[2]));
 			Assert.Equal("Thanks", npc.currentRootStateName);
 		}
+
+		[Fact]
+		public void WLD_09_LevelStatsHelperCountsTheCurrent2DLevel()
+		{
+			SavegameManager saves = NewGame();
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.showWorldSplash = false;
+			LevelStatsHelper stats = level.AddComponent<LevelStatsHelper>();
+			level.SetActive(true);
+
+			stats.LevelAttempts = 1;
+			stats.LevelAttempts = 1;
+			stats.LevelSuccessfulAttempts = 1;
+			Assert.Equal(2, stats.LevelAttempts);
+			Assert.Equal(1, stats.LevelSuccessfulAttempts);
+			Assert.Equal(2, saves.GetLevelAttempts(WorldData.ChallengeType.None, 0, 0));
+			Assert.True(stats.IsNormal2DLevel);
+			Assert.False(stats.IsChallengeLevel);
+		}
 	}
 }
