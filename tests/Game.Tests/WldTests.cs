@@ -1,3 +1,4 @@
+using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
@@ -177,6 +178,31 @@ namespace Game.Tests
 			Assert.Equal(2, saves.GetLevelAttempts(WorldData.ChallengeType.None, 0, 0));
 			Assert.True(stats.IsNormal2DLevel);
 			Assert.False(stats.IsChallengeLevel);
+		}
+		[Fact]
+		public void WLD_04_LevelGraphCountsASuccessAndReadsTheStrengthTest()
+		{
+			SavegameManager saves = NewGame();
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+			saves.savegame.Worlds2D[0].IsStrengthTestDefeated = true;
+
+			FSMOwner owner = Add<FSMOwner>("Level end");
+			Blackboard blackboard = owner.gameObject.AddComponent<Blackboard>();
+			blackboard.AddVariable("Beaten", false);
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState won = fsm.AddActionState("Won");
+			won.AddAction(new IncrementLevelSuccessfulAttempts { LevelState = new BBParameter<LevelState> { value = LevelState.State1 } });
+			won.AddAction(new GetWorldStrengthTestDefeated { SaveAs = new BBParameter<bool> { name = "Beaten" } });
+			won.AddTransition(fsm.AddActionState("Done"));
+			owner.behaviour = fsm;
+			Frames(2);
+			Assert.Equal(1, saves.GetLevelSuccessfulAttempts(WorldData.ChallengeType.None, 0, 0));
+			Assert.True(blackboard.GetVariable<bool>("Beaten").value);
 		}
 	}
 }
