@@ -204,5 +204,22 @@ namespace Game.Tests
 			Assert.Equal(1, saves.GetLevelSuccessfulAttempts(WorldData.ChallengeType.None, 0, 0));
 			Assert.True(blackboard.GetVariable<bool>("Beaten").value);
 		}
+		[Fact]
+		public void WLD_12_ChallengeCounterCountsKillsWhileEnabledUntilReset()
+		{
+			EnemyChallengeCounter counter = Add<EnemyChallengeCounter>("Challenge counter");
+			EventDispatcher<EnemyKilledEvent>.Dispatch(new EnemyKilledEvent());
+			EventDispatcher<EnemyKilledEvent>.Dispatch(new EnemyKilledEvent());
+			Assert.Equal(2, counter.EnemiesKilledCount);
+
+			counter.enabled = false;
+			EventDispatcher<EnemyKilledEvent>.Dispatch(new EnemyKilledEvent());
+			Assert.Equal(2, counter.EnemiesKilledCount);
+
+			counter.DoReset();
+			counter.enabled = true;
+			EventDispatcher<EnemyKilledEvent>.Dispatch(new EnemyKilledEvent());
+			Assert.Equal(1, counter.EnemiesKilledCount);
+		}
 	}
 }
