@@ -107,5 +107,40 @@ namespace Game.Tests
 			Frames(2);
 			Assert.Equal(~0, manager.Camera.cullingMask);
 		}
+		[Fact]
+		public void CAM_04_TriggerZoneAddsItsTargetsWhileThePlayerIsInside()
+		{
+			GameObject view = new GameObject("Main Camera");
+			view.SetActive(false);
+			view.AddComponent<Camera>();
+			Com.LuisPedroFonseca.ProCamera2D.ProCamera2D camera2D = view.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+			view.SetActive(true);
+			Transform player = new GameObject("Player").transform;
+			camera2D.AddCameraTarget(player);
+			Transform boss = new GameObject("Boss").transform;
+			boss.position = new Vector3(14f, 0f, 0f);
+
+			GameObject arena = new GameObject("Boss arena zone");
+			arena.SetActive(false);
+			arena.transform.position = new Vector3(10f, 0f, 0f);
+			arena.transform.localScale = new Vector3(4f, 4f, 1f);
+			ProCamera2DTriggerCameraTargets zone = arena.AddComponent<ProCamera2DTriggerCameraTargets>();
+			zone.UseTargetsMidPoint = false;
+			zone.TriggerTarget = player;
+			zone.Targets = new[] { boss };
+			zone.TransitionTime = 0.5f;
+			arena.SetActive(true);
+			Frames(2);
+			Assert.Null(camera2D.GetCameraTarget(boss));
+
+			player.position = new Vector3(9f, 0f, 0f);
+			Frames(2);
+			Assert.NotNull(camera2D.GetCameraTarget(boss));
+
+			player.position = Vector3.zero;
+			Seconds(1f);
+			Assert.DoesNotContain(camera2D.CameraTargets, target => target.TargetTransform == boss);
+			Assert.Single(camera2D.CameraTargets);
+		}
 	}
 }
