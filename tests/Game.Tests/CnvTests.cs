@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;
@@ -81,6 +82,38 @@ namespace Game.Tests
 			Press(pad, RewiredConsts.Action.MenuCancel);
 			Assert.Equal(ConversationManager.Conversation.DialogOption.Decline, picked[1]);
 			Assert.False(question.IsQuestionVisible());
+		}
+		[Fact]
+		public void CNV_03_ConversationSceneWaitsForItsTransitionAndMarksMidConversation()
+		{
+			InteractionManager interactions = Add<InteractionManager>("InteractionManager");
+			FSMOwner npc = Add<FSMOwner>("Npc");
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState begin = fsm.AddActionState("Begin");
+			begin.AddAction(new SetConversationSceneActive { Active = true });
+			ActionState talk = fsm.AddActionState("Talk");
+			talk.AddAction(new SetConversationSceneActive { Active = false, WaitForTransitionToEnd = false });
+			ActionState idle = fsm.AddActionState("Idle");
+			idle.repeatStateActions = true;
+			begin.AddTransition(talk);
+			talk.AddTransition(idle);
+			npc.behaviour = fsm;
+			Frames(2);
+			Assert.True(interactions.MidConversation);
+
+			EventDispatcher<ConversationTransitionStartedEvent>.Dispatch(new ConversationTransitionStartedEvent());
+			Frames(2);
+			Assert.Equal("Begin", npc.currentRootStateName);
+
+			EventDispatcher<ConversationTransitionEndedEvent>.Dispatch(new ConversationTransitionEndedEvent());
+			Frames(2);
+			Assert.Equal("Talk", npc.currentRootStateName);
+			Assert.True(interactions.MidConversation);
+
+			EventDispatcher<ConversationTransitionStartedEvent>.Dispatch(new ConversationTransitionStartedEvent());
+			Frames(2);
+			Assert.Equal("Idle", npc.currentRootStateName);
+			Assert.False(interactions.MidConversation);
 		}
 	}
 }
