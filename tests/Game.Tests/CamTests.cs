@@ -142,5 +142,32 @@ namespace Game.Tests
 			Assert.DoesNotContain(camera2D.CameraTargets, target => target.TargetTransform == boss);
 			Assert.Single(camera2D.CameraTargets);
 		}
+		[Fact]
+		public void CAM_03_FocusTriggerFollowsThePlayerNotTheCameraTargets()
+		{
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			GameObject view = new GameObject("Main Camera");
+			view.SetActive(false);
+			view.AddComponent<Camera>();
+			Com.LuisPedroFonseca.ProCamera2D.ProCamera2D camera2D = view.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+			view.SetActive(true);
+			Transform chest = new GameObject("Chest").transform;
+
+			GameObject nook = new GameObject("Chest nook");
+			nook.SetActive(false);
+			nook.transform.position = new Vector3(10f, 0f, 0f);
+			nook.transform.localScale = new Vector3(4f, 4f, 1f);
+			ProCamera2DTriggerCameraTargets zone = nook.AddComponent<ProCamera2DTriggerCameraTargets>();
+			zone.Targets = new[] { chest };
+			nook.AddComponent<ProCamera2DFocusTriggerOnPlayer>();
+			nook.SetActive(true);
+			Frames(2);
+			Assert.False(zone.UseTargetsMidPoint);
+			Assert.Same(player.transform, zone.TriggerTarget);
+
+			player.transform.position = new Vector3(11f, 0f, 0f);
+			Frames(2);
+			Assert.NotNull(camera2D.GetCameraTarget(chest));
+		}
 	}
 }
