@@ -367,5 +367,33 @@ namespace Game.Tests
 			ExecuteEvents.Execute(tonics.ListItems[2].gameObject, new BaseEventData(events), ExecuteEvents.cancelHandler);
 			Assert.Equal(new[] { "select 1:0", "select 0:0", "select 1:1", "select 0:2", "submit 0:2", "cancel 0" }, selection.Calls);
 		}
+
+		static Sprite Art()
+		{
+			return Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), Vector2.zero);
+		}
+
+		[Fact]
+		public void UI_03_LocalisedImageFollowsTheProfileLanguage()
+		{
+			SystemManager system = Add<SystemManager>("SystemManager");
+			system.NewProfile();
+			system.SetProfileLanguage(SystemLanguage.Japanese);
+			GameObject logo = new GameObject("Logo");
+			logo.SetActive(false);
+			Image image = logo.AddComponent<Image>();
+			LocalisedImage localised = logo.AddComponent<LocalisedImage>();
+			localised.westernImage = Art();
+			localised.chineseImage = Art();
+			localised.japaneseImage = Art();
+			localised.koreanImage = Art();
+			logo.SetActive(true);
+			Frames(1);
+			Assert.Same(localised.japaneseImage, image.sprite);
+
+			system.SetProfileLanguage(SystemLanguage.German);
+			system.ReloadText();
+			Assert.Same(localised.westernImage, image.sprite);
+		}
 	}
 }
