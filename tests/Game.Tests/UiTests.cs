@@ -395,5 +395,50 @@ namespace Game.Tests
 			system.ReloadText();
 			Assert.Same(localised.westernImage, image.sprite);
 		}
+
+		static UITextController Label(string name, Transform parent)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+			go.AddComponent<TextMeshProUGUI>();
+			return go.AddComponent<UITextController>();
+		}
+
+		static PaywallUnlockHelper Paywall(int identifier, int cost)
+		{
+			GameObject go = new GameObject("Paywall" + identifier);
+			go.SetActive(false);
+			PaywallUnlockHelper paywall = go.AddComponent<PaywallUnlockHelper>();
+			paywall.Identifier = identifier;
+			typeof(PaywallUnlockHelper).GetField("mUnlockCost", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(paywall, cost);
+			go.SetActive(true);
+			return paywall;
+		}
+
+		[Fact]
+		public void UI_16_PaywallInfoShowsTheCostOfTheChosenPaywallAgainstTheCoins()
+		{
+			TestSaves.Manager().NewGame(0);
+			PaywallInfoController info = View<PaywallInfoController>("PaywallInfo");
+			info.PaywallCoinCost = Label("Cost", info.transform);
+			info.PlayerCoinCount = Label("Coins", info.transform);
+			info.PaywallCostInfo = new GameObject("CostInfo");
+			info.TrowzerTrailerInfo = new GameObject("TrailerInfo");
+			info.TrowzerTrailerIndex = 9;
+			info.gameObject.SetActive(true);
+			Paywall(2, 40);
+			Paywall(9, 0);
+			Frames(1);
+
+			info.SetPaywallInfo(2);
+			Assert.Equal("40", info.PaywallCoinCost.GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal("0", info.PlayerCoinCount.GetComponent<TextMeshProUGUI>().text);
+			Assert.True(info.PaywallCostInfo.activeSelf);
+			Assert.False(info.TrowzerTrailerInfo.activeSelf);
+
+			info.SetPaywallInfo(9);
+			Assert.False(info.PaywallCostInfo.activeSelf);
+			Assert.True(info.TrowzerTrailerInfo.activeSelf);
+		}
 	}
 }
