@@ -440,5 +440,47 @@ namespace Game.Tests
 			Assert.False(info.PaywallCostInfo.activeSelf);
 			Assert.True(info.TrowzerTrailerInfo.activeSelf);
 		}
+
+		[Fact]
+		public void UI_18_ChallengeGoalBannerShowsTheGoalAndATimerForTimedLevels()
+		{
+			SystemManager system = Add<SystemManager>("SystemManager");
+			system.NewProfile();
+			system.SetProfileLanguage(SystemLanguage.English);
+			GameObject textObject = new GameObject("TextManager");
+			textObject.SetActive(false);
+			TextManager text = textObject.AddComponent<TextManager>();
+			text.languageSetup = ScriptableObject.CreateInstance<LanguageSetup>();
+			text.languageSetup.data = new[] { new LanguageSetup.Setup { language = SystemLanguage.English, locale = "en_gb" } };
+			text.locStringsForPlatform = ScriptableObject.CreateInstance<TextLocaleTable>();
+			StringData strings = ScriptableObject.CreateInstance<StringData>();
+			strings.data = new[] { "Collect 50 quills", "Defeat every baddie" };
+			text.locStringsForPlatform.localeData = new[] { new TextLocaleData { Locale = "en_gb", StringData = strings } };
+			textObject.SetActive(true);
+
+			UIChallengeLevelGoalViewController goal = View<UIChallengeLevelGoalViewController>("Goal");
+			goal.ChallengeGoalText = Label("GoalText", goal.transform);
+			GameObject timer = new GameObject("Timer");
+			timer.transform.SetParent(goal.transform, false);
+			timer.AddComponent<Image>();
+			goal.ChallengeGoalTimerIcon = timer.AddComponent<UIImageController>();
+			goal.gameObject.SetActive(true);
+			Frames(2);
+
+			WorldData world = TestSaves.World(2);
+			world.levels[1].isTimed = true;
+			world.ChallengeGoalText = new LocalisedTextObject { TextData = ScriptableObject.CreateInstance<TextData>(), LocalisedTextIndex = 0 };
+			world.ChallengeGoalText.TextData.data = new[] { new TextData.Item { index = 1 } };
+			goal.ShowChallengeGoalInfo(world, LevelState.State2);
+			Assert.True(goal.IsShowing);
+			Assert.Equal("Defeat every baddie", goal.ChallengeGoalText.GetComponent<TextMeshProUGUI>().text);
+			Assert.True(timer.activeSelf);
+			goal.ShowChallengeGoalInfo(world, LevelState.State1);
+			Assert.False(timer.activeSelf);
+
+			goal.ShowChallengeGoalInfo(TestSaves.World(1), LevelState.State1);
+			Frames(3);
+			Assert.False(goal.IsVisible);
+		}
 	}
 }
