@@ -441,10 +441,10 @@ namespace Game.Tests
 			Assert.True(info.TrowzerTrailerInfo.activeSelf);
 		}
 
-		[Fact]
-		public void UI_18_ChallengeGoalBannerShowsTheGoalAndATimerForTimedLevels()
+		// The boot scene's system manager with an English profile and the text manager holding the given English lines.
+		static SystemManager English(params string[] lines)
 		{
-			SystemManager system = Add<SystemManager>("SystemManager");
+			SystemManager system = new GameObject("SystemManager").AddComponent<SystemManager>();
 			system.NewProfile();
 			system.SetProfileLanguage(SystemLanguage.English);
 			GameObject textObject = new GameObject("TextManager");
@@ -454,9 +454,25 @@ namespace Game.Tests
 			text.languageSetup.data = new[] { new LanguageSetup.Setup { language = SystemLanguage.English, locale = "en_gb" } };
 			text.locStringsForPlatform = ScriptableObject.CreateInstance<TextLocaleTable>();
 			StringData strings = ScriptableObject.CreateInstance<StringData>();
-			strings.data = new[] { "Collect 50 quills", "Defeat every baddie" };
+			strings.data = lines;
 			text.locStringsForPlatform.localeData = new[] { new TextLocaleData { Locale = "en_gb", StringData = strings } };
 			textObject.SetActive(true);
+			return system;
+		}
+
+		static TextData Lines(params int[] indices)
+		{
+			TextData data = ScriptableObject.CreateInstance<TextData>();
+			data.data = new TextData.Item[indices.Length];
+			for (int i = 0; i < indices.Length; i++)
+				data.data[i] = new TextData.Item { index = indices[i] };
+			return data;
+		}
+
+		[Fact]
+		public void UI_18_ChallengeGoalBannerShowsTheGoalAndATimerForTimedLevels()
+		{
+			English("Collect 50 quills", "Defeat every baddie");
 
 			UIChallengeLevelGoalViewController goal = View<UIChallengeLevelGoalViewController>("Goal");
 			goal.ChallengeGoalText = Label("GoalText", goal.transform);
@@ -469,8 +485,7 @@ namespace Game.Tests
 
 			WorldData world = TestSaves.World(2);
 			world.levels[1].isTimed = true;
-			world.ChallengeGoalText = new LocalisedTextObject { TextData = ScriptableObject.CreateInstance<TextData>(), LocalisedTextIndex = 0 };
-			world.ChallengeGoalText.TextData.data = new[] { new TextData.Item { index = 1 } };
+			world.ChallengeGoalText = new LocalisedTextObject { TextData = Lines(1), LocalisedTextIndex = 0 };
 			goal.ShowChallengeGoalInfo(world, LevelState.State2);
 			Assert.True(goal.IsShowing);
 			Assert.Equal("Defeat every baddie", goal.ChallengeGoalText.GetComponent<TextMeshProUGUI>().text);
@@ -481,6 +496,46 @@ namespace Game.Tests
 			goal.ShowChallengeGoalInfo(TestSaves.World(1), LevelState.State1);
 			Frames(3);
 			Assert.False(goal.IsVisible);
+		}
+
+		[Fact]
+		public void UI_10_StatsScreenListsEachPublicStatWithItsProfileValue()
+		{
+			SystemManager system = English("Jumps", "Quills collected", "Deaths");
+			Add<EventSystem>("EventSystem");
+			system.profile.globalStats[0] = 812;
+			system.profile.globalStats[1] = 34;
+			GameObject itemPrefab = new GameObject("StatItem");
+			itemPrefab.SetActive(false);
+			StatItemController item = itemPrefab.AddComponent<StatItemController>();
+			item.statName = Button("Name", itemPrefab.transform).AddComponent<Text>();
+			item.statValue = Button("Value", itemPrefab.transform).AddComponent<Text>();
+
+			GameObject menuObject = new GameObject("Frontend");
+			menuObject.SetActive(false);
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			FrontendStatsScreenController stats = View<FrontendStatsScreenController>("Stats", menuObject.transform);
+			stats.m_contentTransform = Button("Content", stats.transform).transform;
+			stats.m_statItemPrefab = itemPrefab;
+			stats.m_publicStatData = ScriptableObject.CreateInstance<PublicStatSetup>();
+			stats.m_publicStatData.text = Lines(0, 2);
+			stats.m_publicStatData.data = new[] { new PublicStatSetup.Setup { nameIndex = 1 }, new PublicStatSetup.Setup { nameIndex = 0 } };
+			FirstSelected(stats, stats.m_contentTransform.gameObject);
+			stats.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+
+			menu.PushScreen(stats, true);
+			Frames(2);
+			Assert.Equal(2, stats.m_contentTransform.childCount);
+			StatItemController second = stats.m_contentTransform.GetChild(1).GetComponent<StatItemController>();
+			Assert.Equal("Jumps", second.statName.text);
+			Assert.Equal("34", second.statValue.text);
+			Assert.Equal("Deaths", stats.m_contentTransform.GetChild(0).GetComponent<StatItemController>().statName.text);
+
+			stats.OnCancel(null);
+			Frames(3);
+			Assert.True(menu.IsEmpty());
 		}
 	}
 }
