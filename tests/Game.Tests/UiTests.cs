@@ -367,5 +367,175 @@ namespace Game.Tests
 			ExecuteEvents.Execute(tonics.ListItems[2].gameObject, new BaseEventData(events), ExecuteEvents.cancelHandler);
 			Assert.Equal(new[] { "select 1:0", "select 0:0", "select 1:1", "select 0:2", "submit 0:2", "cancel 0" }, selection.Calls);
 		}
+
+		static Sprite Art()
+		{
+			return Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), Vector2.zero);
+		}
+
+		[Fact]
+		public void UI_03_LocalisedImageFollowsTheProfileLanguage()
+		{
+			SystemManager system = Add<SystemManager>("SystemManager");
+			system.NewProfile();
+			system.SetProfileLanguage(SystemLanguage.Japanese);
+			GameObject logo = new GameObject("Logo");
+			logo.SetActive(false);
+			Image image = logo.AddComponent<Image>();
+			LocalisedImage localised = logo.AddComponent<LocalisedImage>();
+			localised.westernImage = Art();
+			localised.chineseImage = Art();
+			localised.japaneseImage = Art();
+			localised.koreanImage = Art();
+			logo.SetActive(true);
+			Frames(1);
+			Assert.Same(localised.japaneseImage, image.sprite);
+
+			system.SetProfileLanguage(SystemLanguage.German);
+			system.ReloadText();
+			Assert.Same(localised.westernImage, image.sprite);
+		}
+
+		static UITextController Label(string name, Transform parent)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+			go.AddComponent<TextMeshProUGUI>();
+			return go.AddComponent<UITextController>();
+		}
+
+		static PaywallUnlockHelper Paywall(int identifier, int cost)
+		{
+			GameObject go = new GameObject("Paywall" + identifier);
+			go.SetActive(false);
+			PaywallUnlockHelper paywall = go.AddComponent<PaywallUnlockHelper>();
+			paywall.Identifier = identifier;
+			typeof(PaywallUnlockHelper).GetField("mUnlockCost", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(paywall, cost);
+			go.SetActive(true);
+			return paywall;
+		}
+
+		[Fact]
+		public void UI_16_PaywallInfoShowsTheCostOfTheChosenPaywallAgainstTheCoins()
+		{
+			TestSaves.Manager().NewGame(0);
+			PaywallInfoController info = View<PaywallInfoController>("PaywallInfo");
+			info.PaywallCoinCost = Label("Cost", info.transform);
+			info.PlayerCoinCount = Label("Coins", info.transform);
+			info.PaywallCostInfo = new GameObject("CostInfo");
+			info.TrowzerTrailerInfo = new GameObject("TrailerInfo");
+			info.TrowzerTrailerIndex = 9;
+			info.gameObject.SetActive(true);
+			Paywall(2, 40);
+			Paywall(9, 0);
+			Frames(1);
+
+			info.SetPaywallInfo(2);
+			Assert.Equal("40", info.PaywallCoinCost.GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal("0", info.PlayerCoinCount.GetComponent<TextMeshProUGUI>().text);
+			Assert.True(info.PaywallCostInfo.activeSelf);
+			Assert.False(info.TrowzerTrailerInfo.activeSelf);
+
+			info.SetPaywallInfo(9);
+			Assert.False(info.PaywallCostInfo.activeSelf);
+			Assert.True(info.TrowzerTrailerInfo.activeSelf);
+		}
+
+		// The boot scene's system manager with an English profile and the text manager holding the given English lines.
+		static SystemManager English(params string[] lines)
+		{
+			SystemManager system = new GameObject("SystemManager").AddComponent<SystemManager>();
+			system.NewProfile();
+			system.SetProfileLanguage(SystemLanguage.English);
+			GameObject textObject = new GameObject("TextManager");
+			textObject.SetActive(false);
+			TextManager text = textObject.AddComponent<TextManager>();
+			text.languageSetup = ScriptableObject.CreateInstance<LanguageSetup>();
+			text.languageSetup.data = new[] { new LanguageSetup.Setup { language = SystemLanguage.English, locale = "en_gb" } };
+			text.locStringsForPlatform = ScriptableObject.CreateInstance<TextLocaleTable>();
+			StringData strings = ScriptableObject.CreateInstance<StringData>();
+			strings.data = lines;
+			text.locStringsForPlatform.localeData = new[] { new TextLocaleData { Locale = "en_gb", StringData = strings } };
+			textObject.SetActive(true);
+			return system;
+		}
+
+		static TextData Lines(params int[] indices)
+		{
+			TextData data = ScriptableObject.CreateInstance<TextData>();
+			data.data = new TextData.Item[indices.Length];
+			for (int i = 0; i < indices.Length; i++)
+				data.data[i] = new TextData.Item { index = indices[i] };
+			return data;
+		}
+
+		[Fact]
+		public void UI_18_ChallengeGoalBannerShowsTheGoalAndATimerForTimedLevels()
+		{
+			English("Collect 50 quills", "Defeat every baddie");
+
+			UIChallengeLevelGoalViewController goal = View<UIChallengeLevelGoalViewController>("Goal");
+			goal.ChallengeGoalText = Label("GoalText", goal.transform);
+			GameObject timer = new GameObject("Timer");
+			timer.transform.SetParent(goal.transform, false);
+			timer.AddComponent<Image>();
+			goal.ChallengeGoalTimerIcon = timer.AddComponent<UIImageController>();
+			goal.gameObject.SetActive(true);
+			Frames(2);
+
+			WorldData world = TestSaves.World(2);
+			world.levels[1].isTimed = true;
+			world.ChallengeGoalText = new LocalisedTextObject { TextData = Lines(1), LocalisedTextIndex = 0 };
+			goal.ShowChallengeGoalInfo(world, LevelState.State2);
+			Assert.True(goal.IsShowing);
+			Assert.Equal("Defeat every baddie", goal.ChallengeGoalText.GetComponent<TextMeshProUGUI>().text);
+			Assert.True(timer.activeSelf);
+			goal.ShowChallengeGoalInfo(world, LevelState.State1);
+			Assert.False(timer.activeSelf);
+
+			goal.ShowChallengeGoalInfo(TestSaves.World(1), LevelState.State1);
+			Frames(3);
+			Assert.False(goal.IsVisible);
+		}
+
+		[Fact]
+		public void UI_10_StatsScreenListsEachPublicStatWithItsProfileValue()
+		{
+			SystemManager system = English("Jumps", "Quills collected", "Deaths");
+			Add<EventSystem>("EventSystem");
+			system.profile.globalStats[0] = 812;
+			system.profile.globalStats[1] = 34;
+			GameObject itemPrefab = new GameObject("StatItem");
+			itemPrefab.SetActive(false);
+			StatItemController item = itemPrefab.AddComponent<StatItemController>();
+			item.statName = Button("Name", itemPrefab.transform).AddComponent<Text>();
+			item.statValue = Button("Value", itemPrefab.transform).AddComponent<Text>();
+
+			GameObject menuObject = new GameObject("Frontend");
+			menuObject.SetActive(false);
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			FrontendStatsScreenController stats = View<FrontendStatsScreenController>("Stats", menuObject.transform);
+			stats.m_contentTransform = Button("Content", stats.transform).transform;
+			stats.m_statItemPrefab = itemPrefab;
+			stats.m_publicStatData = ScriptableObject.CreateInstance<PublicStatSetup>();
+			stats.m_publicStatData.text = Lines(0, 2);
+			stats.m_publicStatData.data = new[] { new PublicStatSetup.Setup { nameIndex = 1 }, new PublicStatSetup.Setup { nameIndex = 0 } };
+			FirstSelected(stats, stats.m_contentTransform.gameObject);
+			stats.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+
+			menu.PushScreen(stats, true);
+			Frames(2);
+			Assert.Equal(2, stats.m_contentTransform.childCount);
+			StatItemController second = stats.m_contentTransform.GetChild(1).GetComponent<StatItemController>();
+			Assert.Equal("Jumps", second.statName.text);
+			Assert.Equal("34", second.statValue.text);
+			Assert.Equal("Deaths", stats.m_contentTransform.GetChild(0).GetComponent<StatItemController>().statName.text);
+
+			stats.OnCancel(null);
+			Frames(3);
+			Assert.True(menu.IsEmpty());
+		}
 	}
 }
