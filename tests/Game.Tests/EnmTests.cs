@@ -505,5 +505,41 @@ namespace Game.Tests
 			attack.PerformAttack(player.GetComponent<Collider>());
 			Assert.Equal(3, health.CurrentHealth);
 		}
+
+		[Fact]
+		public void ENM_27_CombatConditionsSeeTheAttackAndTheHealthLeft()
+		{
+			AttackData(AttackTypes.SpikeySnailNoRoll, EAttackables.Player, 1);
+			GameObject target = new GameObject("Player");
+			target.SetActive(false);
+			target.AddComponent<ObjectEventDispatcher>();
+			target.AddComponent<Health>().MaxHealth = 3;
+			target.AddComponent<Attackable>().Type = EAttackables.Player;
+			target.AddComponent<BoxCollider>();
+			target.AddComponent<AttackableCollider>();
+			target.SetActive(true);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<BoxCollider>().isTrigger = true;
+			Attack attack = spikes.AddComponent<Attack>();
+			attack.AttackType = AttackTypes.SpikeySnailNoRoll;
+			spikes.SetActive(true);
+			Frames(1);
+			Health health = target.GetComponent<Health>();
+			CheckAttackedEventBy bySpikes = new CheckAttackedEventBy { EventDispatcher = EventDispatcherType.Object, Types = new List<AttackTypes> { AttackTypes.SpikeySnailNoRoll } };
+			CheckAttackedEventByAllExcept byOthers = new CheckAttackedEventByAllExcept { EventDispatcher = EventDispatcherType.Object, Types = new List<AttackTypes> { AttackTypes.SpikeySnailNoRoll } };
+			NodeCanvas.Tasks.Conditions.CheckHealth hurt = new NodeCanvas.Tasks.Conditions.CheckHealth { checkType = ParadoxNotion.CompareMethod.LessThan, value = 3 };
+			bySpikes.Enable(health, null);
+			byOthers.Enable(health, null);
+			Assert.False(bySpikes.CheckCondition(health, null));
+			Assert.False(hurt.CheckCondition(health, null));
+
+			attack.PerformAttack(target.GetComponent<Collider>());
+			Assert.True(bySpikes.CheckCondition(health, null));
+			Assert.False(bySpikes.CheckCondition(health, null));
+			Assert.False(byOthers.CheckCondition(health, null));
+			Assert.True(hurt.CheckCondition(health, null));
+		}
 	}
 }
