@@ -541,5 +541,33 @@ namespace Game.Tests
 			Assert.False(byOthers.CheckCondition(health, null));
 			Assert.True(hurt.CheckCondition(health, null));
 		}
+
+		[Fact]
+		public void ENM_08_PropertyChecksReadTheEnemyTheGraphRunsOn()
+		{
+			GameObject enemy = Enemy("Ineptipus", 3);
+			GameObject sense = new GameObject("Sense");
+			sense.transform.SetParent(enemy.transform, false);
+			sense.AddComponent<SphereCollider>().isTrigger = true;
+			sense.AddComponent<EnemyControllerTriggerEventSender>();
+			IneptipusController ineptipus = Controller<IneptipusController>(enemy);
+			ineptipus.Params.DetectionRange = 3f;
+			enemy.SetActive(true);
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(0f, 10f, 0f);
+			player.AddComponent<CapsuleCollider>();
+			Frames(2);
+			CheckProperty_Health_CurrentHealth wounded = new CheckProperty_Health_CurrentHealth { comparison = ParadoxNotion.CompareMethod.LessOrEqualTo, value = 1 };
+			CheckProperty_IneptipusController_PlayerDetected detected = new CheckProperty_IneptipusController_PlayerDetected { value = true };
+			Assert.False(wounded.CheckCondition(enemy.transform, null));
+			Assert.False(detected.CheckCondition(enemy.transform, null));
+
+			enemy.GetComponent<Health>().SubtractHealth(2);
+			player.transform.position = new Vector3(0f, 0.5f, 0f);
+			Frames(2);
+			Assert.True(wounded.CheckCondition(enemy.transform, null));
+			Assert.True(detected.CheckCondition(enemy.transform, null));
+		}
 	}
 }
