@@ -569,5 +569,27 @@ namespace Game.Tests
 			Assert.True(wounded.CheckCondition(enemy.transform, null));
 			Assert.True(detected.CheckCondition(enemy.transform, null));
 		}
+
+		[Fact]
+		public void ENM_07_GraphTasksKillThenDestroyTheEnemy()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject enemy = Enemy("Minion", 2);
+			enemy.AddComponent<Destroy>();
+			EnemyController controller = Controller<EnemyController>(enemy);
+			int killed = 0;
+			enemy.GetComponent<ObjectEventDispatcher>().Subscribe<EnemyKilledEvent>(e => killed++);
+			enemy.SetActive(true);
+			Frames(1);
+
+			Assert.Equal(NodeCanvas.Framework.Status.Success, new ExecuteFunction_EnemyController_Kill().ExecuteAction(enemy.transform, null));
+			Assert.True(controller.IsDead);
+			Assert.Equal(1, killed);
+			Assert.True(enemy != null);
+
+			Assert.Equal(NodeCanvas.Framework.Status.Success, new ExecuteFunction_EnemyController_Destroy().ExecuteAction(enemy.transform, null));
+			Frames(1);
+			Assert.True(enemy == null);
+		}
 	}
 }
