@@ -139,5 +139,29 @@ namespace Game.Tests
 			Assert.True(shieldObject.activeSelf);
 			Assert.All(segments, s => Assert.True(s.activeSelf));
 		}
+
+		[Fact]
+		public void BOS_07_ShieldTasksDropAndRaiseTheWholeShield()
+		{
+			GameObject shieldObject = new GameObject("Shield");
+			shieldObject.SetActive(false);
+			GameObject[] segments = new GameObject[2];
+			for (int i = 0; i < segments.Length; i++)
+			{
+				segments[i] = new GameObject("Segment " + i);
+				segments[i].transform.SetParent(shieldObject.transform, false);
+				segments[i].AddComponent<Attackable>().Type = EAttackables.Boss;
+			}
+			shieldObject.AddComponent<BossShield>();
+			shieldObject.SetActive(true);
+			Frames(1);
+			segments[0].SetActive(false);
+
+			Assert.Equal(NodeCanvas.Framework.Status.Success, new ExecuteFunction_Boss_StopShield().ExecuteAction(shieldObject.transform, null));
+			Assert.False(shieldObject.activeSelf);
+			Assert.Equal(NodeCanvas.Framework.Status.Success, new ExecuteFunction_Boss_StartShield().ExecuteAction(shieldObject.transform, null));
+			Assert.True(shieldObject.activeSelf);
+			Assert.All(segments, s => Assert.True(s.activeSelf));
+		}
 	}
 }
