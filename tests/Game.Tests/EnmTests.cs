@@ -591,5 +591,27 @@ namespace Game.Tests
 			Frames(1);
 			Assert.True(enemy == null);
 		}
+
+		[Fact]
+		public void ENM_04_PlacementParametersRedirectTheSpawnedJetpack()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject enemy = Enemy("Jetpack", 1);
+			enemy.AddComponent<EnemyLeaning>();
+			JetpackDirectionalController jetpack = Controller<JetpackDirectionalController>(enemy);
+			jetpack.MovementSpeed = 2f;
+			jetpack.Params.Direction = Level2DDirection.Up;
+			enemy.SetActive(true);
+			Frames(1);
+			GameObject placement = new GameObject("Placement");
+			JetpackDirectionalParameters parameters = placement.AddComponent<JetpackDirectionalParameters>();
+			parameters.Params.Direction = Level2DDirection.Right;
+
+			CustomizableComponentParametersHelper.ApplyParametersToGameObject(enemy, new CustomizableComponentParameters[] { parameters });
+			Seconds(1f);
+			Assert.Equal(Level2DDirection.Right, jetpack.Params.Direction);
+			Assert.InRange(enemy.transform.position.x, 1.8f, 2.2f);
+			Assert.Equal(0f, enemy.transform.position.y, 3);
+		}
 	}
 }
