@@ -613,5 +613,48 @@ namespace Game.Tests
 			Assert.InRange(enemy.transform.position.x, 1.8f, 2.2f);
 			Assert.Equal(0f, enemy.transform.position.y, 3);
 		}
+
+		[Fact]
+		public void ENM_31_HomingProjectileFliesStraightThenTurnsToItsTarget()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject target = new GameObject("Player");
+			target.transform.position = new Vector3(2f, 20f, 0f);
+			GameObject missile = new GameObject("Homing missile");
+			missile.SetActive(false);
+			missile.AddComponent<Rigidbody>().useGravity = false;
+			missile.AddComponent<ObjectEventDispatcher>();
+			missile.AddComponent<PoolableGameObject>();
+			missile.AddComponent<Destroy>();
+			missile.AddComponent<RigidbodyMover>();
+			missile.AddComponent<Attacker>();
+			TransformTargetTracker tracker = missile.AddComponent<TransformTargetTracker>();
+			tracker.Target = target.transform;
+			TargetHoming homing = missile.AddComponent<TargetHoming>();
+			homing.Target = tracker;
+			homing.RotationSmoothness = 0.5f;
+			GameObject water = new GameObject("Water modifier");
+			water.transform.SetParent(missile.transform, false);
+			water.AddComponent<UnderwaterProjectileModifier>().SpeedScalar = 0.5f;
+			HomingProjectile projectile = missile.AddComponent<HomingProjectile>();
+			projectile.MaxLifeTime = 5f;
+			projectile.StartUpTimeSeconds = 0.5f;
+			projectile.Params.Speed = 4f;
+			int startUpEnds = 0;
+			missile.GetComponent<ObjectEventDispatcher>().Subscribe<HomingProjectileStartUpEndEvent>(e => startUpEnds++);
+			missile.SetActive(true);
+			projectile.InitProjectile(Vector3.zero, new ProjectileParams { InitialDirection = Vector3.right, Speed = 4f });
+
+			Seconds(0.4f);
+			Assert.InRange(missile.transform.position.x, 1.2f, 2f);
+			Assert.Equal(0f, missile.transform.position.y, 3);
+			Assert.False(homing.enabled);
+
+			Seconds(1f);
+			Assert.Equal(1, startUpEnds);
+			Assert.True(homing.enabled);
+			Assert.Equal(8f, homing.Speed, 3);
+			Assert.True(missile.transform.position.y > 1f);
+		}
 	}
 }
