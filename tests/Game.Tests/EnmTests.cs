@@ -505,5 +505,156 @@ namespace Game.Tests
 			attack.PerformAttack(player.GetComponent<Collider>());
 			Assert.Equal(3, health.CurrentHealth);
 		}
+
+		[Fact]
+		public void ENM_27_CombatConditionsSeeTheAttackAndTheHealthLeft()
+		{
+			AttackData(AttackTypes.SpikeySnailNoRoll, EAttackables.Player, 1);
+			GameObject target = new GameObject("Player");
+			target.SetActive(false);
+			target.AddComponent<ObjectEventDispatcher>();
+			target.AddComponent<Health>().MaxHealth = 3;
+			target.AddComponent<Attackable>().Type = EAttackables.Player;
+			target.AddComponent<BoxCollider>();
+			target.AddComponent<AttackableCollider>();
+			target.SetActive(true);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<BoxCollider>().isTrigger = true;
+			Attack attack = spikes.AddComponent<Attack>();
+			attack.AttackType = AttackTypes.SpikeySnailNoRoll;
+			spikes.SetActive(true);
+			Frames(1);
+			Health health = target.GetComponent<Health>();
+			CheckAttackedEventBy bySpikes = new CheckAttackedEventBy { EventDispatcher = EventDispatcherType.Object, Types = new List<AttackTypes> { AttackTypes.SpikeySnailNoRoll } };
+			CheckAttackedEventByAllExcept byOthers = new CheckAttackedEventByAllExcept { EventDispatcher = EventDispatcherType.Object, Types = new List<AttackTypes> { AttackTypes.SpikeySnailNoRoll } };
+			NodeCanvas.Tasks.Conditions.CheckHealth hurt = new NodeCanvas.Tasks.Conditions.CheckHealth { checkType = ParadoxNotion.CompareMethod.LessThan, value = 3 };
+			bySpikes.Enable(health, null);
+			byOthers.Enable(health, null);
+			Assert.False(bySpikes.CheckCondition(health, null));
+			Assert.False(hurt.CheckCondition(health, null));
+
+			attack.PerformAttack(target.GetComponent<Collider>());
+			Assert.True(bySpikes.CheckCondition(health, null));
+			Assert.False(bySpikes.CheckCondition(health, null));
+			Assert.False(byOthers.CheckCondition(health, null));
+			Assert.True(hurt.CheckCondition(health, null));
+		}
+
+		[Fact]
+		public void ENM_08_PropertyChecksReadTheEnemyTheGraphRunsOn()
+		{
+			GameObject enemy = Enemy("Ineptipus", 3);
+			GameObject sense = new GameObject("Sense");
+			sense.transform.SetParent(enemy.transform, false);
+			sense.AddComponent<SphereCollider>().isTrigger = true;
+			sense.AddComponent<EnemyControllerTriggerEventSender>();
+			IneptipusController ineptipus = Controller<IneptipusController>(enemy);
+			ineptipus.Params.DetectionRange = 3f;
+			enemy.SetActive(true);
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(0f, 10f, 0f);
+			player.AddComponent<CapsuleCollider>();
+			Frames(2);
+			CheckProperty_Health_CurrentHealth wounded = new CheckProperty_Health_CurrentHealth { comparison = ParadoxNotion.CompareMethod.LessOrEqualTo, value = 1 };
+			CheckProperty_IneptipusController_PlayerDetected detected = new CheckProperty_IneptipusController_PlayerDetected { value = true };
+			Assert.False(wounded.CheckCondition(enemy.transform, null));
+			Assert.False(detected.CheckCondition(enemy.transform, null));
+
+			enemy.GetComponent<Health>().SubtractHealth(2);
+			player.transform.position = new Vector3(0f, 0.5f, 0f);
+			Frames(2);
+			Assert.True(wounded.CheckCondition(enemy.transform, null));
+			Assert.True(detected.CheckCondition(enemy.transform, null));
+		}
+
+		[Fact]
+		public void ENM_07_GraphTasksKillThenDestroyTheEnemy()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject enemy = Enemy("Minion", 2);
+			enemy.AddComponent<Destroy>();
+			EnemyController controller = Controller<EnemyController>(enemy);
+			int killed = 0;
+			enemy.GetComponent<ObjectEventDispatcher>().Subscribe<EnemyKilledEvent>(e => killed++);
+			enemy.SetActive(true);
+			Frames(1);
+
+			Assert.Equal(NodeCanvas.Framework.Status.Success, new ExecuteFunction_EnemyController_Kill().ExecuteAction(enemy.transform, null));
+			Assert.True(controller.IsDead);
+			Assert.Equal(1, killed);
+			Assert.True(enemy != null);
+
+			Assert.Equal(NodeCanvas.Framework.Status.Success, new ExecuteFunction_EnemyController_Destroy().ExecuteAction(enemy.transform, null));
+			Frames(1);
+			Assert.True(enemy == null);
+		}
+
+		[Fact]
+		public void ENM_04_PlacementParametersRedirectTheSpawnedJetpack()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject enemy = Enemy("Jetpack", 1);
+			enemy.AddComponent<EnemyLeaning>();
+			JetpackDirectionalController jetpack = Controller<JetpackDirectionalController>(enemy);
+			jetpack.MovementSpeed = 2f;
+			jetpack.Params.Direction = Level2DDirection.Up;
+			enemy.SetActive(true);
+			Frames(1);
+			GameObject placement = new GameObject("Placement");
+			JetpackDirectionalParameters parameters = placement.AddComponent<JetpackDirectionalParameters>();
+			parameters.Params.Direction = Level2DDirection.Right;
+
+			CustomizableComponentParametersHelper.ApplyParametersToGameObject(enemy, new CustomizableComponentParameters[] { parameters });
+			Seconds(1f);
+			Assert.Equal(Level2DDirection.Right, jetpack.Params.Direction);
+			Assert.InRange(enemy.transform.position.x, 1.8f, 2.2f);
+			Assert.Equal(0f, enemy.transform.position.y, 3);
+		}
+
+		[Fact]
+		public void ENM_31_HomingProjectileFliesStraightThenTurnsToItsTarget()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject target = new GameObject("Player");
+			target.transform.position = new Vector3(2f, 20f, 0f);
+			GameObject missile = new GameObject("Homing missile");
+			missile.SetActive(false);
+			missile.AddComponent<Rigidbody>().useGravity = false;
+			missile.AddComponent<ObjectEventDispatcher>();
+			missile.AddComponent<PoolableGameObject>();
+			missile.AddComponent<Destroy>();
+			missile.AddComponent<RigidbodyMover>();
+			missile.AddComponent<Attacker>();
+			TransformTargetTracker tracker = missile.AddComponent<TransformTargetTracker>();
+			tracker.Target = target.transform;
+			TargetHoming homing = missile.AddComponent<TargetHoming>();
+			homing.Target = tracker;
+			homing.RotationSmoothness = 0.5f;
+			GameObject water = new GameObject("Water modifier");
+			water.transform.SetParent(missile.transform, false);
+			water.AddComponent<UnderwaterProjectileModifier>().SpeedScalar = 0.5f;
+			HomingProjectile projectile = missile.AddComponent<HomingProjectile>();
+			projectile.MaxLifeTime = 5f;
+			projectile.StartUpTimeSeconds = 0.5f;
+			projectile.Params.Speed = 4f;
+			int startUpEnds = 0;
+			missile.GetComponent<ObjectEventDispatcher>().Subscribe<HomingProjectileStartUpEndEvent>(e => startUpEnds++);
+			missile.SetActive(true);
+			projectile.InitProjectile(Vector3.zero, new ProjectileParams { InitialDirection = Vector3.right, Speed = 4f });
+
+			Seconds(0.4f);
+			Assert.InRange(missile.transform.position.x, 1.2f, 2f);
+			Assert.Equal(0f, missile.transform.position.y, 3);
+			Assert.False(homing.enabled);
+
+			Seconds(1f);
+			Assert.Equal(1, startUpEnds);
+			Assert.True(homing.enabled);
+			Assert.Equal(8f, homing.Speed, 3);
+			Assert.True(missile.transform.position.y > 1f);
+		}
 	}
 }
