@@ -177,5 +177,46 @@ namespace Game.Tests
 			Seconds(0.5f);
 			Assert.Equal("1/5", text.text);
 		}
+
+		[Fact]
+		public void HUD_06_StandingInAnInfoVolumeShowsTheButterflyCounter()
+		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager saves = TestSaves.Manager();
+			saves.NewGame(0);
+			saves.CollectButterfly(4);
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			HudController controller = hud.AddComponent<HudController>();
+			HudCounterController counter = Counter<HudCounterController>("Butterfly counter");
+			counter.transform.SetParent(hud.transform, false);
+			controller.butterflyCounterController = counter;
+			TMPro.TMP_Text text = counter.GetComponentInChildren<TMPro.TMP_Text>(true);
+			counter.gameObject.SetActive(true);
+			hud.SetActive(true);
+			GameObject volume = new GameObject("Butterfly info");
+			volume.SetActive(false);
+			volume.AddComponent<BoxCollider>().isTrigger = true;
+			volume.AddComponent<ButterflyInfoTrigger>();
+			volume.SetActive(true);
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(5f, 0f, 0f);
+			player.AddComponent<SphereCollider>().radius = 0.5f;
+			player.AddComponent<Rigidbody>().isKinematic = true;
+			Frames(3);
+			Assert.False(counter.gameObject.activeSelf);
+
+			player.transform.position = Vector3.zero;
+			Frames(3);
+			Assert.True(counter.gameObject.activeSelf);
+			Assert.Equal("4", text.text);
+
+			player.transform.position = new Vector3(5f, 0f, 0f);
+			Seconds(1.5f);
+			Assert.False(counter.gameObject.activeSelf);
+		}
 	}
 }
