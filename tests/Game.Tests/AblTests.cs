@@ -146,5 +146,65 @@ namespace Game.Tests
 			Assert.False(statusEffects.IsOwnerIncapacitated());
 			Assert.Equal(new[] { false, false }, changes);
 		}
+
+		static Tonic TonicAsset(string guid, int price, float quillMultiplier)
+		{
+			Tonic tonic = ScriptableObject.CreateInstance<Tonic>();
+			tonic.name = guid;
+			tonic.Guid = guid;
+			tonic.UnlockPrice = price;
+			tonic.QuillMultiplier = quillMultiplier;
+			tonic.OverworldTonic = true;
+			return tonic;
+		}
+
+		[Fact]
+		public void ABL_09_TonicsAreUnlockedBoughtWithQuillsAndEquippedUnlessIncompatible()
+		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager saves = TestSaves.Manager();
+			saves.SpecialGameEndingRewardTonic = TonicAsset("reward", 0, 0f);
+			saves.NewGame(0);
+			saves.CollectOverworldQuills(25);
+			Tonic bigHead = TonicAsset("big-head", 10, 0.5f);
+			Tonic tinyLegs = TonicAsset("tiny-legs", 5, -0.25f);
+			Tonic giantLegs = TonicAsset("giant-legs", 5, 0f);
+			TonicCompatibility compatibility = ScriptableObject.CreateInstance<TonicCompatibility>();
+			typeof(TonicCompatibility).GetField("mInvalidCombinations", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.SetValue(compatibility, new[] { new TonicCompatibility.InvalidCombination { TonicA = tinyLegs, TonicB = giantLegs } });
+			GameObject go = new GameObject("TonicManager");
+			go.SetActive(false);
+			TonicManager tonics = go.AddComponent<TonicManager>();
+			tonics.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
+			tonics.TonicLookup.Tonics = new[] { bigHead, tinyLegs, giantLegs };
+			tonics.TonicLookup.TonicCompatibility = compatibility;
+			go.SetActive(true);
+			Frames(2);
+			Assert.False(tonics.IsTonicUnlocked(bigHead));
+
+			tonics.UnlockTonic(bigHead, false);
+			Assert.True(tonics.IsTonicUnlocked(bigHead));
+			Assert.False(tonics.IsTonicPurchased(bigHead));
+			tonics.PurchaseTonic(bigHead);
+			Frames(2);
+			Assert.True(tonics.IsTonicPurchased(bigHead));
+			Assert.Equal(15, saves.GetAllQuillCount());
+
+			tonics.EquipTonic(bigHead, 0);
+			tonics.EquipTonic(tinyLegs, 3);
+			Assert.Equal("big-head", saves.GetEquippedTonicGuid(0));
+			Assert.Equal("tiny-legs", saves.GetEquippedTonicGuid(3));
+			Assert.Equal(1.25f, tonics.QuillMultiplier);
+			Assert.True(tonics.CheckTonicCombinationIsValidWithEquipped(bigHead));
+			Assert.False(tonics.CheckTonicCombinationIsValidWithEquipped(giantLegs));
+			Assert.Equal(new[] { tinyLegs }, tonics.GetInavlidTonicsFromEquippedForThisTonic(giantLegs));
+
+			tonics.UnequipTonic(3);
+			Assert.Equal(string.Empty, saves.GetEquippedTonicGuid(3));
+			Assert.True(tonics.CheckTonicCombinationIsValidWithEquipped(giantLegs));
+			Assert.Equal(1.5f, tonics.QuillMultiplier);
+		}
 	}
 }
