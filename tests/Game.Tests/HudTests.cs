@@ -55,7 +55,7 @@ namespace Game.Tests
 			Assert.True(fade.IsFadeIn);
 		}
 
-		static T Counter<T>(string name) where T : HudCounterController
+		internal static T Counter<T>(string name) where T : HudCounterController
 		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);

@@ -395,5 +395,42 @@ namespace Game.Tests
 			Assert.True(trigger.activeSelf);
 			Assert.Equal(Vector3.one, collectible.transform.localScale);
 		}
+
+		[Fact]
+		public void PCK_11_CollectingAPooledButterflySavesItAndUpdatesTheHudCounter()
+		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager saves = TestSaves.Manager();
+			saves.NewGame(0);
+			Add<WorldInfo>("World info").IsScene2D = false;
+			GameObjectPooler pooler = Add<GameObjectPooler>("Pooler");
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			HudController controller = hud.AddComponent<HudController>();
+			HudCounterController counter = HudTests.Counter<HudCounterController>("Butterfly counter");
+			counter.transform.SetParent(hud.transform, false);
+			controller.butterflyCounterController = counter;
+			TMPro.TMP_Text text = counter.GetComponentInChildren<TMPro.TMP_Text>(true);
+			counter.gameObject.SetActive(true);
+			hud.SetActive(true);
+			ButterflyPickup prefab = QuillPrefab<ButterflyPickup>(2, false);
+			prefab.name = "Butterfly";
+			prefab.PoolableObject = prefab.gameObject.AddComponent<PoolableGameObject>();
+			PoolableGameObject butterfly = pooler.GetPooledGameObject(prefab.gameObject, new Vector3(3f, 0f, 0f), Quaternion.identity);
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
+			Frames(3);
+			Assert.True(butterfly.gameObject.activeSelf);
+			Assert.False(counter.gameObject.activeSelf);
+
+			player.transform.position = butterfly.transform.position;
+			Frames(3);
+			Assert.Equal(2, saves.GetAllButterflyCount());
+			Assert.False(butterfly.gameObject.activeSelf);
+			Assert.True(counter.gameObject.activeSelf);
+			Seconds(2f);
+			Assert.Equal("2", text.text);
+		}
 	}
 }

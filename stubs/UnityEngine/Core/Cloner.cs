@@ -66,7 +66,7 @@ namespace UnityEngine
 		static GameObject CloneHierarchy(GameObject source, Dictionary<object, object> map, bool isRoot)
 		{
 			GameObject go = new GameObject(isRoot ? source.name + "(Clone)" : source.name);
-			go.SetActiveSilently(isRoot ? false : source.activeSelf);
+			go.SetActiveSilently(false);
 			go.layer = source.layer;
 			go.tag = source.tag;
 			go.isStatic = source.isStatic;
@@ -99,6 +99,7 @@ namespace UnityEngine
 			{
 				GameObject childCopy = CloneHierarchy(child.gameObject, map, false);
 				childCopy.transform.SetParent(go.transform, false);
+				childCopy.SetActiveSilently(child.gameObject.activeSelf);
 			}
 			return go;
 		}
