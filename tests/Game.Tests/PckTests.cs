@@ -432,5 +432,73 @@ namespace Game.Tests
 			Seconds(2f);
 			Assert.Equal("2", text.text);
 		}
+
+		static TrowzaTokenPickup Token(Vector3 position, int identifier, Material on, Material off)
+		{
+			TrowzaTokenPickup token = QuillPrefab<TrowzaTokenPickup>(1, true);
+			token.GetComponent<PickupData>().Identifier = identifier;
+			token.ModelMaterialTogglesStatic = new MaterialToggle[identifier + 1];
+			token.ModelMaterialTogglesDynamic = new MaterialToggle[identifier + 1];
+			for (int i = 0; i <= identifier; i++)
+			{
+				foreach (GameObject holder in new[] { token.Static, token.Dynamic })
+				{
+					GameObject model = new GameObject("Model" + i);
+					model.transform.SetParent(holder.transform, false);
+					model.AddComponent<SkinnedMeshRenderer>();
+					MaterialToggle toggle = model.AddComponent<MaterialToggle>();
+					toggle.MaterialOn = on;
+					toggle.MaterialOff = off;
+					if (holder == token.Static)
+						token.ModelMaterialTogglesStatic[i] = toggle;
+					else
+						token.ModelMaterialTogglesDynamic[i] = toggle;
+				}
+			}
+			token.transform.position = position;
+			token.gameObject.SetActive(true);
+			return token;
+		}
+
+		[Fact]
+		public void PCK_13_TrowzerTokenIsSavedAtLevelEndThenShowsAsAGhost()
+		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
+			saves.NewGame(0);
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+			info.IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			GameObject tonicsObject = new GameObject("TonicManager");
+			tonicsObject.SetActive(false);
+			tonicsObject.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
+			tonicsObject.SetActive(true);
+			Material gold = new Material(Shader.Find("Standard"));
+			Material ghost = new Material(Shader.Find("Standard"));
+			TrowzaTokenPickup token = Token(new Vector3(3f, 0f, 0f), 2, gold, ghost);
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.Same(gold, token.ModelMaterialTogglesStatic[2].GetComponent<SkinnedMeshRenderer>().material);
+
+			player.transform.position = token.transform.position;
+			Frames(2);
+			Assert.False(token.gameObject.activeSelf);
+			Assert.Equal(Savegame.CollectionStatus.NotSpawned, saves.GetCollectTrowzaToken(2, LevelState.State1));
+			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
+			Assert.Equal(Savegame.CollectionStatus.Collected, saves.GetCollectTrowzaToken(2, LevelState.State1));
+			Assert.Equal(1, saves.GetAllTrowzaTokenCount());
+
+			TrowzaTokenPickup again = Token(new Vector3(8f, 0f, 0f), 2, gold, ghost);
+			Frames(2);
+			Assert.Same(ghost, again.ModelMaterialTogglesStatic[2].GetComponent<SkinnedMeshRenderer>().material);
+		}
 	}
 }
