@@ -739,6 +739,43 @@ namespace Game.Tests
 			Assert.Equal(0f, weightScale.CurrentWeight, 3);
 		}
 
+		[Fact]
+		public void LVL_08_ResetHelpersOnExitWorldAndCheckpointRespawn()
+		{
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(2f, 1f, 0f);
+			crate.AddComponent<ObjectReset>();
+			crate.AddComponent<GameObjectDataCache>();
+			crate.AddComponent<ObjectStateCacheStart>();
+			crate.AddComponent<ResetToStartStateOnExitWorld>();
+			crate.SetActive(true);
+			SpawnPoint first = Add<SpawnPoint>("Checkpoint 1");
+			SpawnPoint second = Add<SpawnPoint>("Checkpoint 2");
+			GameObject mark = new GameObject("Boss start");
+			mark.transform.position = new Vector3(0f, 5f, 7f);
+			GameObject boss = new GameObject("Boss");
+			boss.SetActive(false);
+			SetPositionOnResetToTargetCheckpoint mover = boss.AddComponent<SetPositionOnResetToTargetCheckpoint>();
+			mover.TargetSpawnPoint = second;
+			mover.TargetPosition = mark.transform;
+			mover.Target = boss.transform;
+			boss.SetActive(true);
+			Frames(1);
+
+			crate.transform.position = new Vector3(8f, -3f, 0f);
+			EventDispatcher<SceneTransitionExited2DLevel>.Dispatch(new SceneTransitionExited2DLevel());
+			Assert.Equal(new Vector3(2f, 1f, 0f), crate.transform.position);
+			crate.transform.position = new Vector3(8f, -3f, 0f);
+			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
+			Assert.Equal(new Vector3(2f, 1f, 0f), crate.transform.position);
+
+			EventDispatcher<PostPlayerResetToCheckpointEvent>.Dispatch(new PostPlayerResetToCheckpointEvent { Checkpoint = first, IsResetTo = true });
+			Assert.Equal(Vector3.zero, boss.transform.position);
+			EventDispatcher<PostPlayerResetToCheckpointEvent>.Dispatch(new PostPlayerResetToCheckpointEvent { Checkpoint = second, IsResetTo = true });
+			Assert.Equal(new Vector3(0f, 5f, 7f), boss.transform.position);
+		}
+
 		static Weight AddWeight(string name, float value, Vector3 position)
 		{
 			GameObject crate = new GameObject(name);
