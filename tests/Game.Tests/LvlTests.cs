@@ -776,6 +776,59 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(0f, 5f, 7f), boss.transform.position);
 		}
 
+		[Fact]
+		public void LVL_26_PathBlockerFollowsThePlayerThenReturns()
+		{
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			GameObject wall = new GameObject("Blocking wall");
+			wall.transform.position = new Vector3(0f, 0f, 3f);
+			wall.AddComponent<BoxCollider>();
+			wall.AddComponent<Rigidbody>().useGravity = false;
+			wall.AddComponent<OnDisableNotifier>();
+			RigidbodyMover wallMover = wall.AddComponent<RigidbodyMover>();
+
+			GameObject blockerObject = new GameObject("Path blocker");
+			blockerObject.SetActive(false);
+			Transform start = new GameObject("Point 0").transform;
+			start.SetParent(blockerObject.transform, false);
+			start.localPosition = new Vector3(-5f, 0f, 3f);
+			Transform end = new GameObject("Point 1").transform;
+			end.SetParent(blockerObject.transform, false);
+			end.localPosition = new Vector3(5f, 0f, 3f);
+			PointsPath path = blockerObject.AddComponent<PointsPath>();
+			path.Points = new List<Transform> { start, end };
+			path.PathLength = 10f;
+			PathBlocker blocker = blockerObject.AddComponent<PathBlocker>();
+			blocker.BlockingObject = wallMover;
+			GameObject trigger = new GameObject("Activate trigger");
+			trigger.transform.SetParent(blockerObject.transform, false);
+			BoxCollider area = trigger.AddComponent<BoxCollider>();
+			area.size = new Vector3(10f, 4f, 4f);
+			area.isTrigger = true;
+			blocker.ActivateTrigger = trigger.AddComponent<PathBlockerTriggerEventSender>();
+			blockerObject.SetActive(true);
+
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(3f, 0f, 20f);
+			player.AddComponent<SphereCollider>().radius = 0.5f;
+			player.AddComponent<Rigidbody>().useGravity = false;
+			Frames(2);
+			Assert.False(blocker.enabled);
+			Assert.Equal(0f, wall.transform.position.x, 3);
+
+			player.GetComponent<Rigidbody>().position = new Vector3(3f, 0f, 0f);
+			Seconds(2f);
+			Assert.True(blocker.enabled);
+			Assert.InRange(wall.transform.position.x, 2.8f, 3.2f);
+			Assert.Equal(3f, wall.transform.position.z, 3);
+
+			player.GetComponent<Rigidbody>().position = new Vector3(3f, 0f, 20f);
+			Seconds(4f);
+			Assert.False(blocker.enabled);
+			Assert.InRange(wall.transform.position.x, -0.1f, 0.1f);
+		}
+
 		static Weight AddWeight(string name, float value, Vector3 position)
 		{
 			GameObject crate = new GameObject(name);
