@@ -829,6 +829,68 @@ namespace Game.Tests
 			Assert.InRange(wall.transform.position.x, -0.1f, 0.1f);
 		}
 
+		[Fact]
+		public void LVL_20_WaterGeyserCyclesDormantEruptRiseVanish()
+		{
+			GameObject geyser = new GameObject("Water platform");
+			geyser.SetActive(false);
+			geyser.AddComponent<ObjectEventDispatcher>();
+			WaterPlatform platform = geyser.AddComponent<WaterPlatform>();
+			platform.Animator = geyser.AddComponent<Animator>();
+			platform.TopTweener = AddTweenedPart(geyser, "Top", new Vector3(0f, 1f, 0f));
+			GameObject water = new GameObject("Water top");
+			water.transform.SetParent(platform.TopTweener.transform, false);
+			platform.TopObjectBob = water.AddComponent<ObjectBob>();
+			platform.BaseTweener = AddTweenedPart(geyser, "Base", Vector3.zero);
+			GameObject volume = new GameObject("Force volume");
+			volume.transform.SetParent(geyser.transform, false);
+			volume.AddComponent<BoxCollider>().isTrigger = true;
+			platform.AddForceVolume = volume.AddComponent<AddForceVolume>();
+			platform.AddForceVolume.Interpolator = new TweenCurve { TweenType = ETweens.Linear };
+			platform.TopTweenCurve = new TweenCurve { TweenType = ETweens.Linear };
+			platform.BaseTweenCurve = new TweenCurve { TweenType = ETweens.Linear };
+			platform.InitialWaitSeconds = 0.5f;
+			platform.DormantSeconds = 1f;
+			platform.EruptionSeconds = 0.5f;
+			platform.TopMovingSeconds = 1f;
+			platform.FullyOnSeconds = 1f;
+			platform.BaseMovingSeconds = 1f;
+			platform.Height = 4f;
+			geyser.SetActive(true);
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Transform top = platform.TopTweener.transform;
+
+			Seconds(1.2f);
+			Assert.False(volume.activeSelf);
+			Assert.False(platform.TopTweener.enabled);
+			Assert.Equal(1f, top.position.y, 3);
+			Seconds(0.6f);
+			Assert.True(platform.TopTweener.enabled);
+			Assert.False(volume.activeSelf);
+			Seconds(0.8f);
+			Assert.True(volume.activeSelf);
+			Assert.InRange(top.position.y, 1.5f, 4.5f);
+			Seconds(1f);
+			Assert.Equal(5f, top.position.y, 2);
+			Assert.True(platform.TopObjectBob.enabled);
+			Seconds(2f);
+			Assert.False(volume.activeSelf);
+			Assert.False(platform.TopObjectBob.enabled);
+			Assert.Equal(1f, top.position.y, 3);
+			Assert.Equal(0f, platform.BaseTweener.transform.position.y, 3);
+		}
+
+		static SimpleTweenerFixedUpdate AddTweenedPart(GameObject parent, string name, Vector3 localPosition)
+		{
+			GameObject part = new GameObject(name);
+			part.transform.SetParent(parent.transform, false);
+			part.transform.localPosition = localPosition;
+			part.AddComponent<Rigidbody>().isKinematic = true;
+			part.AddComponent<OnDisableNotifier>();
+			part.AddComponent<RigidbodyMover>();
+			return part.AddComponent<SimpleTweenerFixedUpdate>();
+		}
+
 		static Weight AddWeight(string name, float value, Vector3 position)
 		{
 			GameObject crate = new GameObject(name);
