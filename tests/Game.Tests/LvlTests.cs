@@ -891,6 +891,62 @@ namespace Game.Tests
 			return part.AddComponent<SimpleTweenerFixedUpdate>();
 		}
 
+		[Fact]
+		public void LVL_02_TouchingACheckpointSetsRespawnAndTrackerFindsByTag()
+		{
+			Add<LevelCheckpointTracker>("Level checkpoint tracker");
+			LevelCheckpointTag early = ScriptableObject.CreateInstance<LevelCheckpointTag>();
+			LevelCheckpointTag late = ScriptableObject.CreateInstance<LevelCheckpointTag>();
+			LevelCheckpoint first = Add<LevelCheckpoint>("Checkpoint 1");
+			first.Tags = new[] { early };
+			GameObject checkpointObject = new GameObject("Checkpoint 2");
+			checkpointObject.SetActive(false);
+			checkpointObject.transform.position = new Vector3(10f, 0f, 0f);
+			LevelCheckpoint second = checkpointObject.AddComponent<LevelCheckpoint>();
+			second.Tags = new[] { late, early };
+			second.SpawnPoint = new GameObject("Spawn").AddComponent<SpawnPoint>();
+			second.SpawnPoint.transform.SetParent(checkpointObject.transform, false);
+			FSMOwner raiseFlag = checkpointObject.AddComponent<FSMOwner>();
+			raiseFlag.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM flagGraph = new FSM();
+			flagGraph.AddActionState("Raised").AddAction(new WaitForGemCollected { GemId = 1 });
+			raiseFlag.behaviour = flagGraph;
+			second.OnCheckpointTriggeredFSM = raiseFlag;
+			GameObject trigger = new GameObject("Trigger");
+			trigger.transform.SetParent(checkpointObject.transform, false);
+			BoxCollider area = trigger.AddComponent<BoxCollider>();
+			area.size = new Vector3(2f, 4f, 4f);
+			area.isTrigger = true;
+			trigger.AddComponent<LevelCheckpointTrigger>();
+			checkpointObject.SetActive(true);
+
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			player.tag = Tags.TagPlayer;
+			player.MyRigidbody.useGravity = false;
+			player.gameObject.AddComponent<PlayerSpawnEffect>();
+			player.gameObject.AddComponent<PlayerCheckpointTracker>();
+			SpawnPoint respawn = null;
+			EventDispatcher<PlayerSetCheckpointEvent>.Subscribe(e => respawn = e.Checkpoint);
+			Frames(2);
+			Assert.Null(respawn);
+			Assert.Null(raiseFlag.currentRootStateName);
+
+			player.MyRigidbody.position = new Vector3(10f, 0f, 0f);
+			Frames(2);
+			Assert.Same(second.SpawnPoint, respawn);
+			Assert.Equal("Raised", raiseFlag.currentRootStateName);
+
+			FSMOwner finder = Add<FSMOwner>("Finder");
+			Blackboard blackboard = finder.gameObject.AddComponent<Blackboard>();
+			blackboard.AddVariable("Found", new List<LevelCheckpoint>());
+			FSM findGraph = new FSM();
+			findGraph.AddActionState("Find").AddAction(new GetAllCheckpointsWithTag { SaveAs = new BBParameter<List<LevelCheckpoint>> { name = "Found" }, Tags = new List<LevelCheckpointTag> { late } });
+			finder.behaviour = findGraph;
+			Frames(1);
+			Assert.Equal(new[] { second }, blackboard.GetVariable<List<LevelCheckpoint>>("Found").value);
+			Assert.Same(first, DestroyableMonoBehaviourSingleton<LevelCheckpointTracker>.instance.GetCheckpointWithTag(early));
+		}
+
 		static Weight AddWeight(string name, float value, Vector3 position)
 		{
 			GameObject crate = new GameObject(name);
