@@ -947,6 +947,55 @@ namespace Game.Tests
 			Assert.Same(first, DestroyableMonoBehaviourSingleton<LevelCheckpointTracker>.instance.GetCheckpointWithTag(early));
 		}
 
+		[Fact]
+		public void LVL_10_TriggerVolumesTrackThePlayerInside()
+		{
+			PlayerLogic player = TestPlayer.Build(new Vector3(20f, 0f, 0f));
+			player.tag = Tags.TagPlayer;
+			player.gameObject.layer = LayerMask.NameToLayer("Player");
+			player.MyRigidbody.useGravity = false;
+			GameObject volumeObject = new GameObject("Child trigger");
+			BoxCollider box = volumeObject.AddComponent<BoxCollider>();
+			box.size = new Vector3(4f, 4f, 4f);
+			box.isTrigger = true;
+			ChildTriggerVolume volume = volumeObject.AddComponent<ChildTriggerVolume>();
+			GameObject areaObject = new GameObject("Player area");
+			BoxCollider areaBox = areaObject.AddComponent<BoxCollider>();
+			areaBox.size = new Vector3(4f, 4f, 4f);
+			areaBox.isTrigger = true;
+			PlayerArea area = areaObject.AddComponent<PlayerArea>();
+			List<TriggerHitInfo> entered = new List<TriggerHitInfo>();
+			List<TriggerHitInfo> exited = new List<TriggerHitInfo>();
+			EventDispatcher<ChildTriggerEnteredEvent>.Subscribe(e => entered.Add(e.mInfo));
+			EventDispatcher<ChildTriggerExitedEvent>.Subscribe(e => exited.Add(e.mInfo));
+			Frames(2);
+			Assert.False(volume.IsPlayerInside());
+			Assert.False(area.isInside);
+
+			player.MyRigidbody.position = Vector3.zero;
+			Frames(2);
+			Assert.True(volume.IsPlayerInside());
+			Assert.True(area.isInside);
+			Assert.Single(entered);
+			Assert.Same(box, entered[0].trigger);
+			Assert.Same(player.GetComponent<CapsuleCollider>(), entered[0].other);
+
+			player.transform.position = new Vector3(20f, 0f, 0f);
+			EventDispatcher<PlayerTeleportedEvent>.Dispatch(new PlayerTeleportedEvent());
+			Assert.False(area.isInside);
+			player.transform.position = Vector3.zero;
+			EventDispatcher<SceneLoaderBeginLoadingEvent>.Dispatch(new SceneLoaderBeginLoadingEvent());
+			Assert.True(area.isInside);
+
+			player.gameObject.SetActive(false);
+			Assert.False(volume.IsPlayerInside());
+			Assert.Single(exited);
+			volumeObject.SetActive(false);
+			player.gameObject.SetActive(true);
+			volumeObject.SetActive(true);
+			Assert.True(volume.IsPlayerInside());
+		}
+
 		static Weight AddWeight(string name, float value, Vector3 position)
 		{
 			GameObject crate = new GameObject(name);
