@@ -996,6 +996,40 @@ namespace Game.Tests
 			Assert.True(volume.IsPlayerInside());
 		}
 
+		[Fact]
+		public void LVL_39_TaskUnpausesASpawner()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject prefab = new GameObject("Bomb");
+			prefab.SetActive(false);
+			GameObject spawnerObject = new GameObject("Bomb spawner");
+			spawnerObject.SetActive(false);
+			ObjectEventDispatcher events = spawnerObject.AddComponent<ObjectEventDispatcher>();
+			TimedObjectSpawner spawner = spawnerObject.AddComponent<TimedObjectSpawner>();
+			spawner.ObjectPrefab = prefab;
+			spawner.MaxToSpawn = 2;
+			spawner.SpawnDelaySeconds = 1f;
+			spawner.StartPaused = true;
+			FSMOwner owner = spawnerObject.AddComponent<FSMOwner>();
+			owner.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM fsm = new FSM();
+			fsm.AddActionState("Unpause").AddAction(new SetObjectSpawnerPaused { Paused = new BBParameter<bool> { value = false }, ResetTimer = new BBParameter<bool> { value = true } });
+			owner.behaviour = fsm;
+			spawnerObject.SetActive(true);
+			int spawned = 0;
+			events.Subscribe<ObjectSpawnedEvent>(e => spawned++);
+			Seconds(1.5f);
+			Assert.Equal(0, spawned);
+			Assert.True(spawner.IsPaused);
+
+			owner.StartBehaviour();
+			Assert.False(spawner.IsPaused);
+			Seconds(0.9f);
+			Assert.Equal(0, spawned);
+			Seconds(0.2f);
+			Assert.Equal(1, spawned);
+		}
+
 		static Weight AddWeight(string name, float value, Vector3 position)
 		{
 			GameObject crate = new GameObject(name);
