@@ -739,6 +739,297 @@ namespace Game.Tests
 			Assert.Equal(0f, weightScale.CurrentWeight, 3);
 		}
 
+		[Fact]
+		public void LVL_08_ResetHelpersOnExitWorldAndCheckpointRespawn()
+		{
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(2f, 1f, 0f);
+			crate.AddComponent<ObjectReset>();
+			crate.AddComponent<GameObjectDataCache>();
+			crate.AddComponent<ObjectStateCacheStart>();
+			crate.AddComponent<ResetToStartStateOnExitWorld>();
+			crate.SetActive(true);
+			SpawnPoint first = Add<SpawnPoint>("Checkpoint 1");
+			SpawnPoint second = Add<SpawnPoint>("Checkpoint 2");
+			GameObject mark = new GameObject("Boss start");
+			mark.transform.position = new Vector3(0f, 5f, 7f);
+			GameObject boss = new GameObject("Boss");
+			boss.SetActive(false);
+			SetPositionOnResetToTargetCheckpoint mover = boss.AddComponent<SetPositionOnResetToTargetCheckpoint>();
+			mover.TargetSpawnPoint = second;
+			mover.TargetPosition = mark.transform;
+			mover.Target = boss.transform;
+			boss.SetActive(true);
+			Frames(1);
+
+			crate.transform.position = new Vector3(8f, -3f, 0f);
+			EventDispatcher<SceneTransitionExited2DLevel>.Dispatch(new SceneTransitionExited2DLevel());
+			Assert.Equal(new Vector3(2f, 1f, 0f), crate.transform.position);
+			crate.transform.position = new Vector3(8f, -3f, 0f);
+			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
+			Assert.Equal(new Vector3(2f, 1f, 0f), crate.transform.position);
+
+			EventDispatcher<PostPlayerResetToCheckpointEvent>.Dispatch(new PostPlayerResetToCheckpointEvent { Checkpoint = first, IsResetTo = true });
+			Assert.Equal(Vector3.zero, boss.transform.position);
+			EventDispatcher<PostPlayerResetToCheckpointEvent>.Dispatch(new PostPlayerResetToCheckpointEvent { Checkpoint = second, IsResetTo = true });
+			Assert.Equal(new Vector3(0f, 5f, 7f), boss.transform.position);
+		}
+
+		[Fact]
+		public void LVL_26_PathBlockerFollowsThePlayerThenReturns()
+		{
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			GameObject wall = new GameObject("Blocking wall");
+			wall.transform.position = new Vector3(0f, 0f, 3f);
+			wall.AddComponent<BoxCollider>();
+			wall.AddComponent<Rigidbody>().useGravity = false;
+			wall.AddComponent<OnDisableNotifier>();
+			RigidbodyMover wallMover = wall.AddComponent<RigidbodyMover>();
+
+			GameObject blockerObject = new GameObject("Path blocker");
+			blockerObject.SetActive(false);
+			Transform start = new GameObject("Point 0").transform;
+			start.SetParent(blockerObject.transform, false);
+			start.localPosition = new Vector3(-5f, 0f, 3f);
+			Transform end = new GameObject("Point 1").transform;
+			end.SetParent(blockerObject.transform, false);
+			end.localPosition = new Vector3(5f, 0f, 3f);
+			PointsPath path = blockerObject.AddComponent<PointsPath>();
+			path.Points = new List<Transform> { start, end };
+			path.PathLength = 10f;
+			PathBlocker blocker = blockerObject.AddComponent<PathBlocker>();
+			blocker.BlockingObject = wallMover;
+			GameObject trigger = new GameObject("Activate trigger");
+			trigger.transform.SetParent(blockerObject.transform, false);
+			BoxCollider area = trigger.AddComponent<BoxCollider>();
+			area.size = new Vector3(10f, 4f, 4f);
+			area.isTrigger = true;
+			blocker.ActivateTrigger = trigger.AddComponent<PathBlockerTriggerEventSender>();
+			blockerObject.SetActive(true);
+
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(3f, 0f, 20f);
+			player.AddComponent<SphereCollider>().radius = 0.5f;
+			player.AddComponent<Rigidbody>().useGravity = false;
+			Frames(2);
+			Assert.False(blocker.enabled);
+			Assert.Equal(0f, wall.transform.position.x, 3);
+
+			player.GetComponent<Rigidbody>().position = new Vector3(3f, 0f, 0f);
+			Seconds(2f);
+			Assert.True(blocker.enabled);
+			Assert.InRange(wall.transform.position.x, 2.8f, 3.2f);
+			Assert.Equal(3f, wall.transform.position.z, 3);
+
+			player.GetComponent<Rigidbody>().position = new Vector3(3f, 0f, 20f);
+			Seconds(4f);
+			Assert.False(blocker.enabled);
+			Assert.InRange(wall.transform.position.x, -0.1f, 0.1f);
+		}
+
+		[Fact]
+		public void LVL_20_WaterGeyserCyclesDormantEruptRiseVanish()
+		{
+			GameObject geyser = new GameObject("Water platform");
+			geyser.SetActive(false);
+			geyser.AddComponent<ObjectEventDispatcher>();
+			WaterPlatform platform = geyser.AddComponent<WaterPlatform>();
+			platform.Animator = geyser.AddComponent<Animator>();
+			platform.TopTweener = AddTweenedPart(geyser, "Top", new Vector3(0f, 1f, 0f));
+			GameObject water = new GameObject("Water top");
+			water.transform.SetParent(platform.TopTweener.transform, false);
+			platform.TopObjectBob = water.AddComponent<ObjectBob>();
+			platform.BaseTweener = AddTweenedPart(geyser, "Base", Vector3.zero);
+			GameObject volume = new GameObject("Force volume");
+			volume.transform.SetParent(geyser.transform, false);
+			volume.AddComponent<BoxCollider>().isTrigger = true;
+			platform.AddForceVolume = volume.AddComponent<AddForceVolume>();
+			platform.AddForceVolume.Interpolator = new TweenCurve { TweenType = ETweens.Linear };
+			platform.TopTweenCurve = new TweenCurve { TweenType = ETweens.Linear };
+			platform.BaseTweenCurve = new TweenCurve { TweenType = ETweens.Linear };
+			platform.InitialWaitSeconds = 0.5f;
+			platform.DormantSeconds = 1f;
+			platform.EruptionSeconds = 0.5f;
+			platform.TopMovingSeconds = 1f;
+			platform.FullyOnSeconds = 1f;
+			platform.BaseMovingSeconds = 1f;
+			platform.Height = 4f;
+			geyser.SetActive(true);
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Transform top = platform.TopTweener.transform;
+
+			Seconds(1.2f);
+			Assert.False(volume.activeSelf);
+			Assert.False(platform.TopTweener.enabled);
+			Assert.Equal(1f, top.position.y, 3);
+			Seconds(0.6f);
+			Assert.True(platform.TopTweener.enabled);
+			Assert.False(volume.activeSelf);
+			Seconds(0.8f);
+			Assert.True(volume.activeSelf);
+			Assert.InRange(top.position.y, 1.5f, 4.5f);
+			Seconds(1f);
+			Assert.Equal(5f, top.position.y, 2);
+			Assert.True(platform.TopObjectBob.enabled);
+			Seconds(2f);
+			Assert.False(volume.activeSelf);
+			Assert.False(platform.TopObjectBob.enabled);
+			Assert.Equal(1f, top.position.y, 3);
+			Assert.Equal(0f, platform.BaseTweener.transform.position.y, 3);
+		}
+
+		static SimpleTweenerFixedUpdate AddTweenedPart(GameObject parent, string name, Vector3 localPosition)
+		{
+			GameObject part = new GameObject(name);
+			part.transform.SetParent(parent.transform, false);
+			part.transform.localPosition = localPosition;
+			part.AddComponent<Rigidbody>().isKinematic = true;
+			part.AddComponent<OnDisableNotifier>();
+			part.AddComponent<RigidbodyMover>();
+			return part.AddComponent<SimpleTweenerFixedUpdate>();
+		}
+
+		[Fact]
+		public void LVL_02_TouchingACheckpointSetsRespawnAndTrackerFindsByTag()
+		{
+			Add<LevelCheckpointTracker>("Level checkpoint tracker");
+			LevelCheckpointTag early = ScriptableObject.CreateInstance<LevelCheckpointTag>();
+			LevelCheckpointTag late = ScriptableObject.CreateInstance<LevelCheckpointTag>();
+			LevelCheckpoint first = Add<LevelCheckpoint>("Checkpoint 1");
+			first.Tags = new[] { early };
+			GameObject checkpointObject = new GameObject("Checkpoint 2");
+			checkpointObject.SetActive(false);
+			checkpointObject.transform.position = new Vector3(10f, 0f, 0f);
+			LevelCheckpoint second = checkpointObject.AddComponent<LevelCheckpoint>();
+			second.Tags = new[] { late, early };
+			second.SpawnPoint = new GameObject("Spawn").AddComponent<SpawnPoint>();
+			second.SpawnPoint.transform.SetParent(checkpointObject.transform, false);
+			FSMOwner raiseFlag = checkpointObject.AddComponent<FSMOwner>();
+			raiseFlag.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM flagGraph = new FSM();
+			flagGraph.AddActionState("Raised").AddAction(new WaitForGemCollected { GemId = 1 });
+			raiseFlag.behaviour = flagGraph;
+			second.OnCheckpointTriggeredFSM = raiseFlag;
+			GameObject trigger = new GameObject("Trigger");
+			trigger.transform.SetParent(checkpointObject.transform, false);
+			BoxCollider area = trigger.AddComponent<BoxCollider>();
+			area.size = new Vector3(2f, 4f, 4f);
+			area.isTrigger = true;
+			trigger.AddComponent<LevelCheckpointTrigger>();
+			checkpointObject.SetActive(true);
+
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			player.tag = Tags.TagPlayer;
+			player.MyRigidbody.useGravity = false;
+			player.gameObject.AddComponent<PlayerSpawnEffect>();
+			player.gameObject.AddComponent<PlayerCheckpointTracker>();
+			SpawnPoint respawn = null;
+			EventDispatcher<PlayerSetCheckpointEvent>.Subscribe(e => respawn = e.Checkpoint);
+			Frames(2);
+			Assert.Null(respawn);
+			Assert.Null(raiseFlag.currentRootStateName);
+
+			player.MyRigidbody.position = new Vector3(10f, 0f, 0f);
+			Frames(2);
+			Assert.Same(second.SpawnPoint, respawn);
+			Assert.Equal("Raised", raiseFlag.currentRootStateName);
+
+			FSMOwner finder = Add<FSMOwner>("Finder");
+			Blackboard blackboard = finder.gameObject.AddComponent<Blackboard>();
+			blackboard.AddVariable("Found", new List<LevelCheckpoint>());
+			FSM findGraph = new FSM();
+			findGraph.AddActionState("Find").AddAction(new GetAllCheckpointsWithTag { SaveAs = new BBParameter<List<LevelCheckpoint>> { name = "Found" }, Tags = new List<LevelCheckpointTag> { late } });
+			finder.behaviour = findGraph;
+			Frames(1);
+			Assert.Equal(new[] { second }, blackboard.GetVariable<List<LevelCheckpoint>>("Found").value);
+			Assert.Same(first, DestroyableMonoBehaviourSingleton<LevelCheckpointTracker>.instance.GetCheckpointWithTag(early));
+		}
+
+		[Fact]
+		public void LVL_10_TriggerVolumesTrackThePlayerInside()
+		{
+			PlayerLogic player = TestPlayer.Build(new Vector3(20f, 0f, 0f));
+			player.tag = Tags.TagPlayer;
+			player.gameObject.layer = LayerMask.NameToLayer("Player");
+			player.MyRigidbody.useGravity = false;
+			GameObject volumeObject = new GameObject("Child trigger");
+			BoxCollider box = volumeObject.AddComponent<BoxCollider>();
+			box.size = new Vector3(4f, 4f, 4f);
+			box.isTrigger = true;
+			ChildTriggerVolume volume = volumeObject.AddComponent<ChildTriggerVolume>();
+			GameObject areaObject = new GameObject("Player area");
+			BoxCollider areaBox = areaObject.AddComponent<BoxCollider>();
+			areaBox.size = new Vector3(4f, 4f, 4f);
+			areaBox.isTrigger = true;
+			PlayerArea area = areaObject.AddComponent<PlayerArea>();
+			List<TriggerHitInfo> entered = new List<TriggerHitInfo>();
+			List<TriggerHitInfo> exited = new List<TriggerHitInfo>();
+			EventDispatcher<ChildTriggerEnteredEvent>.Subscribe(e => entered.Add(e.mInfo));
+			EventDispatcher<ChildTriggerExitedEvent>.Subscribe(e => exited.Add(e.mInfo));
+			Frames(2);
+			Assert.False(volume.IsPlayerInside());
+			Assert.False(area.isInside);
+
+			player.MyRigidbody.position = Vector3.zero;
+			Frames(2);
+			Assert.True(volume.IsPlayerInside());
+			Assert.True(area.isInside);
+			Assert.Single(entered);
+			Assert.Same(box, entered[0].trigger);
+			Assert.Same(player.GetComponent<CapsuleCollider>(), entered[0].other);
+
+			player.transform.position = new Vector3(20f, 0f, 0f);
+			EventDispatcher<PlayerTeleportedEvent>.Dispatch(new PlayerTeleportedEvent());
+			Assert.False(area.isInside);
+			player.transform.position = Vector3.zero;
+			EventDispatcher<SceneLoaderBeginLoadingEvent>.Dispatch(new SceneLoaderBeginLoadingEvent());
+			Assert.True(area.isInside);
+
+			player.gameObject.SetActive(false);
+			Assert.False(volume.IsPlayerInside());
+			Assert.Single(exited);
+			volumeObject.SetActive(false);
+			player.gameObject.SetActive(true);
+			volumeObject.SetActive(true);
+			Assert.True(volume.IsPlayerInside());
+		}
+
+		[Fact]
+		public void LVL_39_TaskUnpausesASpawner()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject prefab = new GameObject("Bomb");
+			prefab.SetActive(false);
+			GameObject spawnerObject = new GameObject("Bomb spawner");
+			spawnerObject.SetActive(false);
+			ObjectEventDispatcher events = spawnerObject.AddComponent<ObjectEventDispatcher>();
+			TimedObjectSpawner spawner = spawnerObject.AddComponent<TimedObjectSpawner>();
+			spawner.ObjectPrefab = prefab;
+			spawner.MaxToSpawn = 2;
+			spawner.SpawnDelaySeconds = 1f;
+			spawner.StartPaused = true;
+			FSMOwner owner = spawnerObject.AddComponent<FSMOwner>();
+			owner.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM fsm = new FSM();
+			fsm.AddActionState("Unpause").AddAction(new SetObjectSpawnerPaused { Paused = new BBParameter<bool> { value = false }, ResetTimer = new BBParameter<bool> { value = true } });
+			owner.behaviour = fsm;
+			spawnerObject.SetActive(true);
+			int spawned = 0;
+			events.Subscribe<ObjectSpawnedEvent>(e => spawned++);
+			Seconds(1.5f);
+			Assert.Equal(0, spawned);
+			Assert.True(spawner.IsPaused);
+
+			owner.StartBehaviour();
+			Assert.False(spawner.IsPaused);
+			Seconds(0.9f);
+			Assert.Equal(0, spawned);
+			Seconds(0.2f);
+			Assert.Equal(1, spawned);
+		}
+
 		static Weight AddWeight(string name, float value, Vector3 position)
 		{
 			GameObject crate = new GameObject(name);
