@@ -7,12 +7,12 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class PckTests : TestScene, IDisposable
+	public class PckTests : TestScene
 	{
 		readonly List<PlayerLogic> mPlayers = new List<PlayerLogic>();
 
 		// The collector's player is awake but never started, so its OnDestroy cannot take back its global subscriptions.
-		public void Dispose()
+		public override void Dispose()
 		{
 			foreach (PlayerLogic player in mPlayers)
 			{
@@ -20,6 +20,7 @@ namespace Game.Tests
 				EventDispatcher<PlayerResetToCheckpointEvent>.Unsubscribe(Callback<PlayerResetToCheckpointEvent>(player, "OnPlayerResetToCheckpointEvent"));
 				EventDispatcher<FadeOutStart>.Unsubscribe(Callback<FadeOutStart>(player, "OnFadeOutStart"));
 			}
+			base.Dispose();
 		}
 
 		static EventDispatcher<T>.EventCallback Callback<T>(PlayerLogic player, string method) where T : EventParams

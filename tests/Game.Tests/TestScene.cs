@@ -9,8 +9,9 @@ using Xunit;
 namespace Game.Tests
 {
 	// What a scene would hold, built in code: each test starts from an empty engine, as a new run of the game.
-	public abstract class TestScene
+	public abstract class TestScene : IDisposable
 	{
+		static readonly List<string> s_Errors = new List<string>();
 		static List<FieldInfo> s_SingletonStatics;
 		static List<System.Collections.IList> s_EventSubscribers;
 		static List<KeyValuePair<FieldInfo, Type>> s_PlainSingletons;
@@ -20,6 +21,22 @@ namespace Game.Tests
 			Engine.Reset();
 			ResetSingletonStatics();
 			ResetGlobalEvents();
+			s_Errors.Clear();
+			Application.logMessageReceived -= RecordError;
+			Application.logMessageReceived += RecordError;
+		}
+
+		// A test fails when the game logs an exception or error while it runs, as it would show in the editor's console.
+		static void RecordError(string condition, string stackTrace, LogType type)
+		{
+			if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
+				s_Errors.Add(type + ": " + condition);
+		}
+
+		public virtual void Dispose()
+		{
+			Application.logMessageReceived -= RecordError;
+			Assert.True(s_Errors.Count == 0, string.Join("\n", s_Errors));
 		}
 
 		// A new run starts with no global event subscribers and fresh plain C# singletons (the pause count among them).
