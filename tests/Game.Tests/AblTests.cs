@@ -65,6 +65,7 @@ namespace Game.Tests
 		[Fact]
 		public void ABL_01_AbilityGrantsAnExtraAttackWhileActive()
 		{
+			Add<AttackDataManager>("AttackDataManager");
 			GameObject groundPoundUpgrade = new GameObject("GroundPoundUpgrade");
 			groundPoundUpgrade.AddComponent<SphereCollider>().isTrigger = true;
 			groundPoundUpgrade.AddComponent<Attack>().AttackType = AttackTypes.GroundPoundUpgrade;

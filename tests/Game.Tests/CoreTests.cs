@@ -800,15 +800,11 @@ namespace Game.Tests
 		[Fact]
 		public void CORE_11_PlayerTargetTrackerGivesTheRegisteredPlayersTransform()
 		{
-			Add<PlayerManager>("PlayerManager");
-			GameObject player = new GameObject("Player");
-			player.SetActive(false);
-			PlayerLogic logic = player.AddComponent<PlayerLogic>();
-			PlayerManager.instance.RegisterPlayer(logic);
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
 
 			PlayerTargetTracker tracker = Add<PlayerTargetTracker>("SpitterTarget");
 			Frames(1);
-			Assert.Same(player.transform, tracker.GetAsTransform());
+			Assert.Same(logic.transform, tracker.GetAsTransform());
 			Assert.Same(logic, tracker.Logic);
 		}
 

@@ -923,8 +923,6 @@ namespace Game.Tests
 			PlayerLogic player = TestPlayer.Build(Vector3.zero);
 			player.tag = Tags.TagPlayer;
 			player.MyRigidbody.useGravity = false;
-			player.gameObject.AddComponent<PlayerSpawnEffect>();
-			player.gameObject.AddComponent<PlayerCheckpointTracker>();
 			SpawnPoint respawn = null;
 			EventDispatcher<PlayerSetCheckpointEvent>.Subscribe(e => respawn = e.Checkpoint);
 			Frames(2);

@@ -12,8 +12,6 @@ namespace Game.Tests
 			TestPlayer.StartMotion(logic, 8f, 10f);
 			logic.SpeedSets.Speed2DDefault = ScriptableObject.CreateInstance<SpeedSet>();
 			logic.SpeedSets.Speed2DDefault.AddMaxSpeedModifier(6f);
-			TestPlayer.StartJump(logic);
-			logic.States.AddNext(logic.gameObject, "State2DJump", logic.States.State2DJump, PlayerAnimationHash.AnimatorState2DJumpDefault, StateFlagMask.Flags.Is2DState | StateFlagMask.Flags.EnterIdleWithCurrentAnimation | StateFlagMask.Flags.HasHorizontalControl | StateFlagMask.Flags.CanTwirlJump);
 			logic.JumpStatSets.L2DJump.HeightNoBoost = 3f;
 			logic.JumpStatSets.L2DJump.HorizontalBaseVelocity = 1.5f;
 
@@ -35,14 +33,12 @@ namespace Game.Tests
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
 			TestPlayer.StartMotion(logic, 8f, 10f);
 			logic.SpeedSets.Speed2DDefault = ScriptableObject.CreateInstance<SpeedSet>();
-			TestPlayer.StartJump(logic);
 			CapsuleCollider capsule = logic.GetComponent<CapsuleCollider>();
 			float standingHeight = capsule.height;
 			CapsuleControllerConfig crouchConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
 			crouchConfig.Height = 1f;
 			crouchConfig.Center = new Vector3(0f, -0.5f, 0f);
 			logic.States.State2DCrouch.CrouchConfig = crouchConfig;
-			logic.States.AddNext(logic.gameObject, "State2DCrouch", logic.States.State2DCrouch, PlayerAnimationHash.AnimatorState2DCrouch, StateFlagMask.Flags.Is2DState | StateFlagMask.Flags.EnterIdleWithCurrentAnimation);
 
 			logic.StateLogic.SetState(logic.States.State2DCrouch);
 			logic.StateLogic.FlushStateChange();

@@ -10,8 +10,6 @@ namespace Game.Tests
 		{
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
 			TestPlayer.StartMotion(logic, 8f, 10f);
-			TestPlayer.StartJump(logic);
-			logic.States.AddNext(logic.gameObject, "State3DJump", logic.States.State3DJump, PlayerAnimationHash.AnimatorState3DJump, StateFlagMask.Flags.EnterIdleWithCurrentAnimation);
 
 			logic.JumpStatSets.L3DJump.HeightNoBoost = 2f;
 

@@ -9,44 +9,16 @@ namespace Game.Tests
 {
 	public class PckTests : TestScene
 	{
-		readonly List<PlayerLogic> mPlayers = new List<PlayerLogic>();
-
-		// The collector's player is awake but never started, so its OnDestroy cannot take back its global subscriptions.
-		public override void Dispose()
+		// The player prefab with the pickup collector it carries.
+		static PlayerLogic AwakePlayer(Vector3 position)
 		{
-			foreach (PlayerLogic player in mPlayers)
-			{
-				EventDispatcher<StartLevelEvent>.Unsubscribe(Callback<StartLevelEvent>(player, "OnStartLevelEvent"));
-				EventDispatcher<PlayerResetToCheckpointEvent>.Unsubscribe(Callback<PlayerResetToCheckpointEvent>(player, "OnPlayerResetToCheckpointEvent"));
-				EventDispatcher<FadeOutStart>.Unsubscribe(Callback<FadeOutStart>(player, "OnFadeOutStart"));
-			}
-			base.Dispose();
-		}
-
-		static EventDispatcher<T>.EventCallback Callback<T>(PlayerLogic player, string method) where T : EventParams
-		{
-			return (EventDispatcher<T>.EventCallback)Delegate.CreateDelegate(typeof(EventDispatcher<T>.EventCallback), player, method);
-		}
-
-		PlayerLogic AwakePlayer(Vector3 position)
-		{
-			Add<ComponentLodManager>("Component LOD manager");
-			Add<PlayerManager>("Player manager");
-			GameObject player = new GameObject("Player");
-			player.SetActive(false);
-			player.transform.position = position;
-			player.AddComponent<PathFollowerAgent>();
-			player.AddComponent<PlayerPathFollowerAgentLookAt>();
-			player.AddComponent<ObjectEventDispatcher>();
-			PlayerLogic logic = player.GetComponent<PlayerLogic>();
-			logic.enabled = false;
+			PlayerLogic logic = TestPlayer.Build(position);
 			GameObject collector = new GameObject("Pickup collector");
-			collector.transform.SetParent(player.transform, false);
+			collector.layer = Layers.LayerPlayer.ID;
+			collector.transform.SetParent(logic.transform, false);
 			collector.AddComponent<SphereCollider>().isTrigger = true;
 			collector.AddComponent<Rigidbody>().isKinematic = true;
 			collector.AddComponent<PickupCollectTrigger>();
-			player.SetActive(true);
-			mPlayers.Add(logic);
 			return logic;
 		}
 

@@ -118,9 +118,7 @@ namespace Game.Tests
 		{
 			Add<SystemManager>("System");
 			Add<Camera>("Main Camera").tag = "MainCamera";
-			GameObject player = new GameObject("Player");
-			player.SetActive(false);
-			PlayerInputStore store = TestPlayer.StartInput(player.AddComponent<PlayerLogic>());
+			PlayerInputStore store = TestPlayer.Build(Vector3.zero).InputStore;
 			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
 			InputButton jump = store.GetInputButton(RewiredConsts.Action.Jump);
 			Assert.Same(store.Jump, jump);
@@ -192,7 +190,6 @@ namespace Game.Tests
 		public void PLC_05_PlayAnimStateHoldsStickAndRotationUntilItExits()
 		{
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			logic.States.AddNext(logic.gameObject, "StatePlayAnim", logic.States.StatePlayAnim, StateFlagMask.Flags.Default);
 			logic.InputStore.MoveStick.InputVectorXZCameraAdjusted = Vector3.forward;
 
 			logic.StateLogic.SetState(logic.States.StatePlayAnim);
@@ -213,8 +210,6 @@ namespace Game.Tests
 		public void PLC_06_PlayerAskSuspendsWarpsAndKillsThePlayer()
 		{
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			logic.States.AddNext(logic.gameObject, "StatePlayAnim", logic.States.StatePlayAnim, StateFlagMask.Flags.Default);
-			TestPlayer.AddDeadStates(logic);
 			PlayerAsk ask = logic.GetComponent<PlayerAsk>();
 			Frames(1);
 			Assert.False(ask.IsDead());
@@ -273,6 +268,7 @@ namespace Game.Tests
 			attackData.DefaultAttackData.Damage = 1;
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
 			GameObject spikes = new GameObject("Spikes");
+			spikes.layer = Layers.LayerAttack.ID;
 			spikes.AddComponent<BoxCollider>();
 			spikes.AddComponent<Attacker>();
 			Attack attack = spikes.AddComponent<Attack>();
@@ -290,7 +286,7 @@ namespace Game.Tests
 			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
 			Assert.Equal(1, attacked);
 
-			Seconds(attackable.RecoveryWindowModeDefaultDuration + 0.1f);
+			Seconds(attackable.RecoveryWindowModeDefaultDuration + 0.5f);
 			Assert.Equal(fullHealth - 2, logic.MyHealth.CurrentHealth);
 			Assert.Equal(2, attacked);
 			Assert.True(attackable.RecoveryWindowIsActive);

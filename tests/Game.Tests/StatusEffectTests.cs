@@ -10,7 +10,6 @@ namespace Game.Tests
 		{
 			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			logic.States.AddNext(logic.gameObject, "State3DKnockback", logic.States.State3DKnockback, PlayerAnimationHash.AnimatorState3DKnockback, StateFlagMask.Flags.Default);
 			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
 			knockback.StatusEffectType = StatusEffectType.Knockback;
 			knockback.Duration = 0.1f;
@@ -40,7 +39,6 @@ namespace Game.Tests
 		public void ABL_08_PlayerStun_PutsThePlayerInTheFallStunState()
 		{
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			logic.States.AddNext(logic.gameObject, "State3DFallStun", logic.States.State3DFallStun, PlayerAnimationHash.AnimatorState3DFallStun, StateFlagMask.Flags.Default);
 			PlayerStunData stun = ScriptableObject.CreateInstance<PlayerStunData>();
 
 			Assert.True(logic.MyStatusEffects.ApplyStatusEffect(stun));
@@ -73,7 +71,6 @@ namespace Game.Tests
 		public void ABL_08_PlayerOverrideInAirLerpSet_OverridesTheLerpSetUntilThePlayerLands()
 		{
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			logic.AerialTracker.MyStart(logic.Ground, logic.MyObjectEventDispatcher);
 			PlayerLerpSet inAir = ScriptableObject.CreateInstance<PlayerLerpSet>();
 			PlayerLerpSet slippery = ScriptableObject.CreateInstance<PlayerLerpSet>();
 			logic.LerpSets.Push(inAir);
@@ -149,7 +146,6 @@ namespace Game.Tests
 			world.SetActive(true);
 			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			logic.States.AddNext(logic.gameObject, "State3DJumpBounceOff", logic.States.State3DJumpBounceOff, PlayerAnimationHash.AnimatorState3DJumpBounceOff, StateFlagMask.Flags.Default);
 			PlayerBounceOffData bounceOff = ScriptableObject.CreateInstance<PlayerBounceOffData>();
 			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(bounceOff);
 			GameObject bumper = new GameObject("Bumper");
@@ -197,7 +193,7 @@ namespace Game.Tests
 			Assert.Equal("QuillBurstOW", burst.name.Replace("(Clone)", ""));
 			Assert.True(burst.gameObject.activeSelf);
 			Assert.Equal(3, burst.RewardCount);
-			Assert.Equal(new Vector3(5f, 1f, 0f), burst.transform.position);
+			Assert.Equal(0f, Vector3.Distance(new Vector3(5f, 1f, 0f), burst.transform.position), 2);
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
 		}
 

@@ -528,12 +528,7 @@ namespace Game.Tests
 		public void TSK_11_InputTasksWaitForAnyInputAndTheTonicButton()
 		{
 			Add<SystemManager>("System");
-			Add<PlayerManager>("PlayerManager");
-			GameObject player = new GameObject("Player");
-			player.SetActive(false);
-			PlayerLogic logic = player.AddComponent<PlayerLogic>();
-			logic.InputStore.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
-			PlayerManager.instance.RegisterPlayer(logic);
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
 			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
 
 			FSMOwner owner = Graph(new GameObject("Title"), new WaitForAnyInput { playerType = PlayerType.MainPlayer });
