@@ -448,15 +448,18 @@ namespace Game.Tests
 			Assert.False(spike.enabled);
 
 			spike.SetForce(5f);
-			Frames(1);
-			Vector3 pull = player.VelocityCache.GetExternalVelocity();
-			Assert.Equal(3f, pull.x, 3);
-			Assert.Equal(4f, pull.z, 3);
+			Vector3 start = player.transform.position;
+			Seconds(0.2f);
+			Vector3 pulled = player.transform.position - start;
+			Assert.Equal(5f * 0.2f, new Vector2(pulled.x, pulled.z).magnitude, 1);
+			Assert.Equal(0.75f, pulled.x / pulled.z, 3);
 
 			spike.SetForce(0f);
-			Frames(1);
+			Frames(2);
 			Assert.False(spike.enabled);
-			Assert.Equal(pull, player.VelocityCache.GetExternalVelocity());
+			start = player.transform.position;
+			Seconds(0.2f);
+			Assert.Equal(start.x, player.transform.position.x, 3);
 		}
 
 		[Fact]

@@ -7,6 +7,52 @@ namespace Game.Tests
 	public class PlcTests : TestScene
 	{
 		[Fact]
+		public void PLC_01_PlayerStartsIn3DOr2DControlHoldsStillWhileDisabledAndDies()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			BoxCollider floor = Add<BoxCollider>("Floor");
+			floor.size = new Vector3(100f, 1f, 100f);
+			floor.center = new Vector3(0f, -0.5f, 0f);
+			List<PlayerSetControlDimensionsEvent.DimensionsType> dimensions = new List<PlayerSetControlDimensionsEvent.DimensionsType>();
+			logic.MyObjectEventDispatcher.Subscribe<PlayerSetControlDimensionsEvent>(e => dimensions.Add(e.ControlDimensions));
+			Assert.False(logic.enabled);
+
+			TestPlayer.StartLevel(logic, false);
+			Assert.True(logic.enabled);
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+			Assert.Equal(InputStickXZ.InputStickState.Dynamic8WayClamping, logic.InputStore.MoveStick.GetStickState());
+
+			Object.Destroy(WorldInfo.instance.gameObject);
+			Frames(1);
+			TestPlayer.StartLevel(logic, true);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.Equal(InputStickXZ.InputStickState.Input2D, logic.InputStore.MoveStick.GetStickState());
+			Assert.Equal(new[] { PlayerSetControlDimensionsEvent.DimensionsType.Control3D, PlayerSetControlDimensionsEvent.DimensionsType.Control2D }, dimensions);
+
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			logic.RegisterDisableMovementAndActionsRequest();
+			logic.RegisterDisableMovementAndActionsRequest();
+			pad.SetAxisValue(0, 1f);
+			Seconds(0.3f);
+			logic.UnregisterDisableMovementAndActionsRequest();
+			Seconds(0.3f);
+			Assert.Equal(0f, logic.transform.position.x, 2);
+			Assert.False(logic.IsMovementEnabled());
+			Assert.True(logic.MyPlayerAttackable.IsInvulnerable);
+			logic.UnregisterDisableMovementAndActionsRequest();
+			Seconds(0.3f);
+			Assert.True(logic.transform.position.x > 0.2f);
+			Assert.False(logic.MyPlayerAttackable.IsInvulnerable);
+
+			int killed = 0;
+			EventDispatcher<PlayerKilledEvent>.Subscribe(e => killed++);
+			logic.MyHealth.SubtractHealth(logic.MyHealth.CurrentHealth);
+			Frames(1);
+			Assert.Same(logic.States.State2DDead, logic.StateLogic.GetState());
+			Assert.Equal(1, killed);
+		}
+
+		[Fact]
 		public void PLC_17_WaterTracking()
 		{
 			GameObject lake = new GameObject("Lake");

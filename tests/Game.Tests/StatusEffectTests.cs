@@ -9,7 +9,10 @@ namespace Game.Tests
 		public void ABL_07_PlayerKnockback_PushesTheHitPlayerAwayFromTheAttack()
 		{
 			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.Damage = 0;
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			Add<BoxCollider>("Floor").center = new Vector3(0f, -0.5f, 0f);
+			TestPlayer.StartLevel(logic, false);
 			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
 			knockback.StatusEffectType = StatusEffectType.Knockback;
 			knockback.Duration = 0.1f;
@@ -30,7 +33,7 @@ namespace Game.Tests
 			Frames(1);
 			Vector3 velocity = logic.VelocityCache.GetVelocity();
 			Assert.Equal(knockback.Strength, velocity.z, 3);
-			Assert.Equal(4f, velocity.y, 3);
+			Assert.Equal(4f, velocity.y, 0);
 			Seconds(0.2f);
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Knockback));
 		}

@@ -20,13 +20,20 @@ namespace Game.Tests
 			CollidesOnlyWith(Layers.LayerCollidesWithBackgroundAndItself, Layers.LayerDefault, Layers.LayerCollidesWithBackgroundAndItself);
 			CollidesOnlyWith(Layers.LayerOnlyCollidesWithDynamicGround, Layers.LayerDynamicGround);
 			CollidesOnlyWith(Layers.LayerAttack, Layers.LayerAttackable, Layers.LayerPlayer);
+			Physics.IgnoreLayerCollision(Layers.LayerDetectionTrigger.ID, Layers.LayerDefault.ID);
+			Physics.IgnoreLayerCollision(Layers.LayerDetectionTrigger.ID, Layers.LayerPlayer.ID);
+			Physics.IgnoreLayerCollision(Layers.LayerDetectionTrigger.ID, Layers.LayerDetectionTrigger.ID);
 			GameObject player = new GameObject("Player");
 			player.SetActive(false);
 			player.tag = Tags.TagPlayer;
 			player.layer = Layers.LayerPlayer.ID;
 			player.transform.position = position;
 			player.AddComponent<Rigidbody>();
-			player.AddComponent<CapsuleCollider>();
+			CapsuleCollider capsule = player.AddComponent<CapsuleCollider>();
+			capsule.center = new Vector3(0f, 1f, 0f);
+			Engine.SetExecutionOrder(typeof(PlayerEarlyUpdater), -100);
+			Engine.SetExecutionOrder(typeof(PlayerLateUpdater), 100);
+			player.AddComponent<PlayerEarlyUpdater>();
 			PlayerLogic logic = player.AddComponent<PlayerLogic>();
 			SetData(logic);
 			GameObject modelsObject = new GameObject("Models");
@@ -37,6 +44,7 @@ namespace Game.Tests
 				item.XFModel = new GameObject("XFModel");
 				item.XFModel.transform.SetParent(models.transform, false);
 				item.XFAnimator = item.XFModel.AddComponent<Animator>();
+				item.XFPlayerAnimationEventHandler = item.XFModel.AddComponent<PlayerAnimationEventHandler>();
 			}
 			player.AddComponent<CapsuleController>();
 			player.AddComponent<RigidbodyMover>();
@@ -80,8 +88,48 @@ namespace Game.Tests
 			model.AddComponent<ModelHookLookup>();
 			model.AddComponent<ModelTransformScaleOverrider>();
 			model.AddComponent<CharacterSkins>();
+			logic.Rotate.ModelRoot = model.transform;
+			logic.Rotate.PitchRotateSettings = ScriptableObject.CreateInstance<RotateLerp>();
 			model.AddComponent<VisualEffects>();
 			model.AddComponent<SoundEffects>();
+			GameObject sticky = new GameObject("StickyTrackers");
+			sticky.layer = Layers.LayerDetectionTrigger.ID;
+			sticky.transform.SetParent(player.transform, false);
+			sticky.AddComponent<SphereCollider>().isTrigger = true;
+			sticky.AddComponent<StickyAreaTracker>();
+			sticky.AddComponent<StickyWallTracker>();
+			sticky.AddComponent<NettingTracker>();
+			logic.Headroom.HeadroomRaycastStart = new GameObject("HeadroomRaycastStart").transform;
+			logic.Headroom.HeadroomRaycastStart.SetParent(player.transform, false);
+			logic.Headroom.HeadroomRaycastStart.localPosition = new Vector3(0f, 1f, 0f);
+			logic.Headroom.HeadroomRaycastEnd = new GameObject("HeadroomRaycastEnd").transform;
+			logic.Headroom.HeadroomRaycastEnd.SetParent(player.transform, false);
+			logic.Headroom.HeadroomRaycastEnd.localPosition = new Vector3(0f, 2f, 0f);
+			player.AddComponent<SwingingRopeTracker>();
+			GameObject abilityAttacks = new GameObject("AbilityAttacks");
+			abilityAttacks.transform.SetParent(player.transform, false);
+			PlayerAbilities abilities = player.AddComponent<PlayerAbilities>();
+			abilities.DefaultAttackParent = abilityAttacks.transform;
+			abilities.DefaultAbilities = new PlayerAbilities.DefaultAbility[0];
+			player.AddComponent<ShallowWaterTracker>();
+			GameObject feet = new GameObject("Feet");
+			feet.layer = Layers.LayerDetectionTrigger.ID;
+			feet.transform.SetParent(player.transform, false);
+			SphereCollider feetCollider = feet.AddComponent<SphereCollider>();
+			feetCollider.radius = 0.2f;
+			feetCollider.isTrigger = true;
+			feet.AddComponent<ShallowWaterTrackerCollider>();
+			PlayerThrow playerThrow = player.AddComponent<PlayerThrow>();
+			playerThrow.ItemHookMouth = new GameObject("ItemHookMouth").transform;
+			playerThrow.ItemHookMouth.SetParent(model.transform, false);
+			playerThrow.HeadScaleTransform = playerThrow.ItemHookMouth;
+			SetSerialized(playerThrow, "m2DThrowablePicker", Picker(player, "ThrowablePicker2D"));
+			SetSerialized(playerThrow, "m3DThrowablePicker", Picker(player, "ThrowablePicker3D"));
+			PlayerTongue tongue = player.AddComponent<PlayerTongue>();
+			tongue.TongueVisual = new GameObject("TongueVisual");
+			tongue.TongueVisual.transform.SetParent(model.transform, false);
+			tongue.TongueJoint = tongue.TongueVisual.transform;
+			tongue.ThrowablePickerHolder = playerThrow.ThrowablePicker2D.gameObject;
 			PlayerSpawnEffect spawnEffect = player.AddComponent<PlayerSpawnEffect>();
 			spawnEffect.YookaSpawnEffect = Blend(model, "YookaSpawnEffect");
 			spawnEffect.LayleeSpawnEffect = Blend(model, "LayleeSpawnEffect");
@@ -98,9 +146,63 @@ namespace Game.Tests
 			shadow.SetActive(false);
 			shadow.AddComponent<MeshRenderer>();
 			logic.Objects.PlayerLandingShadow = shadow.AddComponent<PlayerLandingShadow>();
+			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
 			return logic;
+		}
+
+		// The level's start as the scene transition sends it, with what the level scene holds for the player: its world
+		// info (a 2D level or the hub), the main camera with the player cameras, a spawn point where the player stands.
+		public static void StartLevel(PlayerLogic logic, bool scene2D)
+		{
+			{
+				GameObject level = new GameObject("WorldInfo");
+				level.SetActive(false);
+				WorldInfo info = level.AddComponent<WorldInfo>();
+				info.IsScene2D = scene2D;
+				info.updatePresence = false;
+				info.showWorldSplash = false;
+				if (scene2D)
+				{
+					info.worldID.worldSetup = ScriptableObject.CreateInstance<WorldSetup>();
+					info.worldID.worldSetup.worlds = new[] { ScriptableObject.CreateInstance<WorldData>() };
+				}
+				level.SetActive(true);
+			}
+			if (!SavegameManager.exists)
+				TestSaves.Manager();
+			if (!PickupManager.exists)
+				new GameObject("PickupManager").AddComponent<PickupManager>();
+			if (!SystemManager.exists)
+				new GameObject("SystemManager").AddComponent<SystemManager>();
+			if (!CameraManager.exists)
+			{
+				GameObject main = new GameObject("Main Camera");
+				main.SetActive(false);
+				main.tag = "MainCamera";
+				main.AddComponent<Camera>();
+				main.AddComponent<CameraScreenScale>();
+				main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
+				main.AddComponent<CameraShakeManager>();
+				CameraManager cameras = main.AddComponent<CameraManager>();
+				cameras.DefaultTransitionIn = new GameObject("Cut").AddComponent<TransitionCamera>();
+				foreach (PlayerCameraTypes type in new[] { PlayerCameraTypes.Scene2D, PlayerCameraTypes.Scene3D })
+				{
+					GameObject playerCamera = new GameObject(type + " camera");
+					cameras.PlayerCameras.Add(new CameraManager.PlayerCameraPair { Type = type, Camera = playerCamera.AddComponent<GameCamera>() });
+				}
+				main.SetActive(true);
+			}
+			GameObject spawn = new GameObject("PlayerSpawnPoint");
+			spawn.SetActive(false);
+			spawn.transform.position = logic.transform.position;
+			spawn.AddComponent<SpawnPoint>();
+			spawn.AddComponent<PlayerSpawnPoint>();
+			spawn.SetActive(true);
+			Engine.Tick();
+			EventDispatcher<StartLevelEvent>.Dispatch();
+			Engine.Tick();
 		}
 
 		// The project's layer collision matrix, as far as the player's parts use it.
@@ -108,6 +210,21 @@ namespace Game.Tests
 		{
 			for (int other = 0; other < 32; other++)
 				Physics.IgnoreLayerCollision(layer.ID, other, System.Array.FindIndex(others, o => o.ID == other) < 0);
+		}
+
+		static void SetSerialized(object target, string name, object value)
+		{
+			target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+		}
+
+		static ThrowablePicker Picker(GameObject player, string name)
+		{
+			GameObject pickerObject = new GameObject(name);
+			pickerObject.layer = Layers.LayerDetectionTrigger.ID;
+			pickerObject.transform.SetParent(player.transform, false);
+			pickerObject.AddComponent<SphereCollider>().isTrigger = true;
+			pickerObject.AddComponent<PlayerSight2DThrowableTracker>();
+			return pickerObject.AddComponent<ThrowablePicker>();
 		}
 
 		static MaterialBlend Blend(GameObject model, string name)
@@ -180,18 +297,45 @@ namespace Game.Tests
 			lerpSet.Accel = new PlayerLerpSet.PlayerLerp { Move = moveLerp };
 			lerpSet.Decel = new PlayerLerpSet.PlayerLerp { Move = moveLerp };
 			logic.LerpSets.DefaultLerpSet = lerpSet;
-			foreach (System.Reflection.FieldInfo stateField in typeof(PlayerStates).GetFields())
+			lerpSet.Accel.Rotate = ScriptableObject.CreateInstance<RotateLerp>();
+			lerpSet.Decel.Rotate = lerpSet.Accel.Rotate;
+			SetLerpSets(logic.States, lerpSet, new System.Collections.Generic.HashSet<object>());
+			SetInput(logic.InputStore);
+			logic.Ground.CastLayerMask = Layers.LayerDefault.Mask;
+			logic.Ground.DefaultObjectSurfaceSettings = Surface();
+			logic.Ground.WaterObjectSurfaceSettings = Surface();
+			logic.Ground.StickyObjectSurfaceSettings = Surface();
+			logic.Joints.PitchLerp = moveLerp;
+			logic.Joints.RollLerp = moveLerp;
+		}
+
+		// Each state of the table (and the common parts the states share) moves by the default lerp set where it names one,
+		// and names its own ability where it needs one.
+		static void SetLerpSets(object holder, PlayerLerpSet lerpSet, System.Collections.Generic.HashSet<object> seen)
+		{
+			if (!seen.Add(holder))
+				return;
+			for (System.Type type = holder.GetType(); type != null && type != typeof(object); type = type.BaseType)
 			{
-				object state = stateField.GetValue(logic.States);
-				if (!(state is PlayerState))
-					continue;
-				foreach (System.Reflection.FieldInfo field in state.GetType().GetFields())
+				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
 				{
-					if (field.FieldType == typeof(PlayerLerpSet) && field.GetValue(state) == null)
-						field.SetValue(state, lerpSet);
+					object value = field.GetValue(holder);
+					if (field.FieldType == typeof(PlayerLerpSet) && value == null)
+						field.SetValue(holder, lerpSet);
+					else if (field.FieldType == typeof(PlayerAbilityID) && value == null)
+						field.SetValue(holder, ScriptableObject.CreateInstance<PlayerAbilityID>());
+					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
+						SetLerpSets(value, lerpSet, seen);
 				}
 			}
-			SetInput(logic.InputStore);
+		}
+
+		static ObjectSurfaceSettings Surface()
+		{
+			ObjectSurfaceSettings surface = ScriptableObject.CreateInstance<ObjectSurfaceSettings>();
+			surface.Movement = ScriptableObject.CreateInstance<ObjectSurfaceMovementSettings>();
+			surface.Effects = ScriptableObject.CreateInstance<ObjectSurfaceEffectsSettings>();
+			return surface;
 		}
 
 		static SpeedSet Speed(float maxSpeed)

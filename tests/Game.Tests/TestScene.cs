@@ -13,6 +13,7 @@ namespace Game.Tests
 	{
 		static readonly List<string> s_Errors = new List<string>();
 		static List<FieldInfo> s_SingletonStatics;
+		static List<FieldInfo> s_ReplaceableSearchDone;
 		static List<System.Collections.IList> s_EventSubscribers;
 		static List<KeyValuePair<FieldInfo, Type>> s_PlainSingletons;
 
@@ -70,12 +71,15 @@ namespace Game.Tests
 			if (s_SingletonStatics == null)
 			{
 				s_SingletonStatics = new List<FieldInfo>();
+				s_ReplaceableSearchDone = new List<FieldInfo>();
 				HashSet<Type> bases = new HashSet<Type>();
 				foreach (Type t in typeof(MonoBehaviourSingleton<>).Assembly.GetTypes())
 				{
 					for (Type b = t.BaseType; b != null; b = b.BaseType)
 					{
-						if (b.IsGenericType && !b.ContainsGenericParameters && b.Name.Contains("MonoBehaviourSingleton") && bases.Add(b))
+						if (b.IsGenericType && !b.ContainsGenericParameters && b.GetGenericTypeDefinition() == typeof(ReplaceableDestroyableMonoBehaviourSingleton<>) && bases.Add(b))
+							s_ReplaceableSearchDone.Add(b.BaseType.GetField("mDoneSearch", BindingFlags.Static | BindingFlags.NonPublic));
+						else if (b.IsGenericType && !b.ContainsGenericParameters && b.Name.Contains("MonoBehaviourSingleton") && bases.Add(b))
 						{
 							foreach (FieldInfo f in b.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 							{
@@ -88,6 +92,9 @@ namespace Game.Tests
 			}
 			foreach (FieldInfo f in s_SingletonStatics)
 				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			// A replaceable singleton's class constructor marks it searched, so that it is never looked up lazily.
+			foreach (FieldInfo f in s_ReplaceableSearchDone)
+				f.SetValue(null, true);
 		}
 
 		protected static T Add<T>(string name) where T : Component

@@ -15,6 +15,7 @@ namespace UnityEngine
 		static readonly List<Object> s_DestroyQueue = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> s_DelayedDestroys = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> s_Methods = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
+		static readonly Dictionary<Type, int> s_ExecutionOrder = new Dictionary<Type, int>();
 		static float s_FixedAccumulator;
 
 		public static bool quitRequested { get; private set; }
@@ -36,6 +37,7 @@ namespace UnityEngine
 			s_FixedAccumulator = 0f;
 			Coroutines.Reset();
 			Invokes.Reset();
+			s_ExecutionOrder.Clear();
 			Time.Reset();
 			Application.Reset();
 			SceneData.Reset(firstScene);
@@ -187,7 +189,13 @@ namespace UnityEngine
 		internal static void OnComponentAdded(Component c)
 		{
 			if (c is MonoBehaviour)
-				s_Behaviours.Add(c);
+			{
+				int order = ExecutionOrder(c.GetType());
+				int index = s_Behaviours.Count;
+				while (index > 0 && ExecutionOrder(s_Behaviours[index - 1].GetType()) > order)
+					index--;
+				s_Behaviours.Insert(index, c);
+			}
 			if (c.gameObject.activeInHierarchy)
 			{
 				Awake(c);
@@ -335,6 +343,23 @@ namespace UnityEngine
 			obj.OnDestroyInternal();
 			obj.m_Destroyed = true;
 			s_Assets.Remove(obj);
+		}
+
+		/// <summary>The project's script execution order: behaviours of a type with a lower order get each message first (0 unless set or given by [DefaultExecutionOrder]).</summary>
+		public static void SetExecutionOrder(Type type, int order)
+		{
+			s_ExecutionOrder[type] = order;
+		}
+
+		static int ExecutionOrder(Type type)
+		{
+			int order;
+			if (!s_ExecutionOrder.TryGetValue(type, out order))
+			{
+				DefaultExecutionOrder attribute = (DefaultExecutionOrder)Attribute.GetCustomAttribute(type, typeof(DefaultExecutionOrder));
+				order = attribute != null ? attribute.order : 0;
+			}
+			return order;
 		}
 
 		internal static void OnQuit()
