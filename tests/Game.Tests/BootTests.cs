@@ -5,6 +5,7 @@ using System.Reflection;
 using AssetBundles;
 using NodeCanvas.Framework;
 using Rewired;
+using Steamworks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -174,6 +175,7 @@ namespace Game.Tests
 			Add<CoroutineHelper>("CoroutineHelper");
 			Add<TimeMachine>("TimeMachine");
 			AddSaveServices().NewGame(0);
+			AddTextManager((SystemLanguage.English, "en_gb", new[] { "Roll into snails" }));
 			SceneTransitionController transitions = AddSceneTransitionController();
 			GameObject levelHud = AddListener("LevelHud", false, true);
 			GameObject hubMap = AddListener("HubMap", true, false);
@@ -201,6 +203,7 @@ namespace Game.Tests
 			AddScenes((EScenes._LoadingScreen, "_LoadingScreen"), (Hub, "Hub"), (Level, "Level_01"));
 			SavegameManager saves = AddSaveServices();
 			saves.NewGame(0);
+			AddTextManager((SystemLanguage.English, "en_gb", new[] { "Roll into snails" }));
 			WorldData world = saves.WorldSetup2DLevels.worlds[0];
 			world.scene = Level;
 			SceneManager.sceneContentBuilder = scene =>
@@ -306,23 +309,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BOOT_09_SlotSavedOutsideSteamLoadsBackAsANewGame()
+		public void BOOT_09_SlotAndProfileRoundTripThroughSteamStorage()
 		{
-			SavegameManager saves = AddSaveServices();
+			SavegameManager saves = AddSaveServices(steamRunning: true);
 			saves.NewGame(1);
+			Frames(1);
 			saves.CollectOverworldQuills(40);
+			SystemManager.instance.profile.sfxVolume = 30;
+			RunOnEngine(saves.SaveSlot());
+			byte[] slot = saves.savegame.SaveToString();
+			byte[] profile = SystemManager.instance.profile.SaveToString();
 
-			Run(saves.SaveSlot());
-			Run(saves.CacheSaveSlotsState());
-			Assert.False(saves.CheckCachedSlot(1));
-			Run(saves.LoadSlot(1));
-
-			Assert.Equal(1, saves.CurrentSlot);
-			Assert.Equal(40, saves.GetAllQuillCount());
+			SystemManager.instance.profile = null;
 			saves.UnloadGame();
-			Run(saves.LoadSlot(1));
+			RunOnEngine(saves.LoadProfile());
+			RunOnEngine(saves.CacheSaveSlotsState());
+			RunOnEngine(saves.LoadSlot(SystemManager.instance.profile.saveSlot));
+
+			Assert.Equal(profile, SystemManager.instance.profile.SaveToString());
+			Assert.Equal(slot, saves.savegame.SaveToString());
+			Assert.Equal(30, SystemManager.instance.profile.sfxVolume);
+			Assert.Equal(40, saves.GetAllQuillCount());
+			Assert.True(saves.CheckCachedSlot(1));
+			Assert.False(saves.CheckCachedSlot(0));
+
+			RunOnEngine(saves.DeleteSlot(1));
+			RunOnEngine(saves.CacheSaveSlotsState());
+			saves.UnloadGame();
+			RunOnEngine(saves.LoadSlot(1));
+			Assert.False(saves.CheckCachedSlot(1));
 			Assert.Equal(0, saves.GetAllQuillCount());
-			Assert.Equal(1, SystemManager.instance.profile.saveSlot);
 		}
 
 		[Fact]
@@ -355,23 +371,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BOOT_11_SteamStorageAnswersFalseWithSteamNotRunning()
+		public void BOOT_11_SteamStorageKeepsSlotsInRemoteStorage()
 		{
-			SteamStorageImpl storage = new SteamStorageImpl();
-			bool? found = null, saved = null, loaded = null, deleted = null;
-			byte[] data = new byte[1];
+			AddSteamSystemManager("english");
+			StorageImpl storage = SystemManager.Storage;
+			bool? saved = null, found = null, foundBase = null, loaded = null, deleted = null, deletedAgain = null, loadedMissing = null;
+			byte[] data = null, missing = new byte[1];
 
-			Run(storage.CheckData(0, false, r => found = r));
-			Run(storage.SaveData(0, new byte[] { 1, 2, 3 }, r => saved = r));
-			Run(storage.LoadData(0, false, (r, d) => { loaded = r; data = d; }));
-			Run(storage.DeleteData(0, false, r => deleted = r));
+			RunOnEngine(storage.SaveData(2, new byte[] { 1, 2, 3 }, r => saved = r));
+			RunOnEngine(storage.CheckData(2, false, r => found = r));
+			RunOnEngine(storage.CheckData(2, true, r => foundBase = r));
+			RunOnEngine(storage.LoadData(2, false, (r, d) => { loaded = r; data = d; }));
+			RunOnEngine(storage.DeleteData(2, false, r => deleted = r));
+			RunOnEngine(storage.DeleteData(2, false, r => deletedAgain = r));
+			RunOnEngine(storage.LoadData(2, false, (r, d) => { loadedMissing = r; missing = d; }));
 
-			Assert.False(SteamSystemManager.Initialized);
-			Assert.False(found);
-			Assert.False(saved);
-			Assert.False(loaded);
-			Assert.Null(data);
-			Assert.False(deleted);
+			Assert.True(saved);
+			Assert.True(found);
+			Assert.False(foundBase);
+			Assert.True(loaded);
+			Assert.Equal(new byte[] { 1, 2, 3 }, data);
+			Assert.True(deleted);
+			Assert.False(deletedAgain);
+			Assert.False(loadedMissing);
+			Assert.Null(missing);
 			Assert.False(storage.IsBusy());
 		}
 
@@ -437,15 +460,39 @@ namespace Game.Tests
 		[Fact]
 		public void BOOT_14_SteamLaunchCheckQuitsOutsideSteam()
 		{
-			SteamSystemManager system = Add<SteamSystemManager>("SystemManager");
+			Add<SteamSystemManager>("SystemManager");
 
 			Assert.True(Application.isQuitting);
 			Assert.False(SteamSystemManager.Initialized);
 			Assert.Null(SystemManager.Stats);
 			Assert.Null(SystemManager.Storage);
 			Assert.Null(SystemManager.userEngagement);
-			Assert.False(system.HasDLC(EDlc.Invalid));
-			Assert.Equal(SystemLanguage.English, system.GetSystemLanguage());
+		}
+
+		[Fact]
+		public void BOOT_14_SteamSystemStartsBehindTheLaunchCheckAndFindsTheMainUser()
+		{
+			SteamSystemManager system = AddSteamSystemManager("german");
+			AddSavegameManager();
+			system.AchievementSetup = Achievements();
+			system.PublicStatSetup = PublicStats();
+			Assert.False(Application.isQuitting);
+			Assert.True(SteamSystemManager.Initialized);
+			Assert.IsType<SteamStatsImpl>(SystemManager.Stats);
+			Assert.IsType<SteamStorageImpl>(SystemManager.Storage);
+			UserEngagement engagement = Assert.IsType<UserEngagementSteam>(SystemManager.userEngagement);
+
+			CoroutineHelper.instance.StartCoroutine(engagement.DiscoverMainUser());
+			Frames(5);
+			Assert.True(engagement.IsBusy());
+			Assert.False(system.HasPlayer(PlayerType.MainPlayer));
+			system.GetInput(PlayerType.AnyInput).SetButtonState(RewiredConsts.Action.MenuStart, true);
+			RunUntil(() => !engagement.IsBusy());
+
+			Assert.True(system.HasPlayer(PlayerType.MainPlayer));
+			Assert.True(((SteamStatsImpl)SystemManager.Stats).StatsInitialised);
+			Assert.Equal(SystemLanguage.German, system.GetProfileLanguage());
+			Assert.True(SteamRemoteStorage.FileExists("profile.dat"));
 		}
 
 		[Fact]
@@ -496,23 +543,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BOOT_15_SteamStatsWaitForSteam()
+		public void BOOT_15_RescuedBeesReachSteamStatsAndAchievements()
 		{
-			SystemManager system = Add<SystemManager>("SystemManager");
-			system.NewProfile();
+			SavegameManager saves = AddSaveServices(steamRunning: true);
+			SystemManager system = SystemManager.instance;
+			system.AchievementSetup = Achievements();
+			system.PublicStatSetup = PublicStats();
 			system.RichPresenceSetup = ScriptableObject.CreateInstance<RichPresenceSetup>();
 			system.RichPresenceSetup.data = new[] { new RichPresenceSetup.Setup { SteamIdentifier = "#Hub" } };
-			SteamStatsImpl stats = new SteamStatsImpl();
-			SystemManager.Stats = stats;
+			saves.NewGame(0);
+			Frames(1);
+			SteamStatsImpl stats = (SteamStatsImpl)SystemManager.Stats;
+			Assert.False(stats.SetAchievement(EAchievements.ACHIEVEMENT_RESCUE_1));
 
-			Assert.False(stats.SetAchievement(EAchievements.ACHIEVEMENT_TONIC_EQUIP));
-			Assert.False(stats.SetStat(EStats.STAT_COINS, 10));
-			Assert.False(stats.DownloadStatsAndAchievements().MoveNext());
+			RunOnEngine(stats.DownloadStatsAndAchievements());
+			saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[0]);
+			saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[1]);
+			RunUntil(() => system.profile.achievements[(int)EAchievements.ACHIEVEMENT_RESCUE_1].unlocked);
 			Assert.True(stats.SetPresence((ERichPresence)0));
-			Frames(2);
 
-			Assert.False(stats.StatsInitialised);
-			Assert.All(system.profile.achievements, a => Assert.False(a.unlocked));
+			Assert.True(SteamUserStats.GetAchievement("RESCUE_1", out bool rescue1) && rescue1);
+			Assert.True(SteamUserStats.GetAchievement("RESCUE_25", out bool rescue25) && !rescue25);
+			Assert.True(SteamUserStats.GetStat("BEES", out int bees));
+			Assert.Equal(2, bees);
+			Assert.Equal(2, system.profile.globalStats[(int)EStats.STAT_BEES]);
+			Assert.Equal("#Hub", SteamFriends.GetRichPresenceForTest("steam_display"));
 		}
 
 		[Fact]
@@ -582,27 +637,10 @@ namespace Game.Tests
 			system.NewProfile();
 			system.SetProfileLanguage(SystemLanguage.French);
 
-			GameObject textObject = new GameObject("TextManager");
-			textObject.SetActive(false);
-			TextManager text = textObject.AddComponent<TextManager>();
-			text.languageSetup = ScriptableObject.CreateInstance<LanguageSetup>();
-			text.languageSetup.data = new[]
-			{
-				new LanguageSetup.Setup { language = SystemLanguage.English, locale = "en_gb" },
-				new LanguageSetup.Setup { language = SystemLanguage.French, locale = "fr_fr" },
-			};
-			text.locStringsForPlatform = ScriptableObject.CreateInstance<TextLocaleTable>();
-			text.locStringsForPlatform.localeData = new[]
-			{
-				new TextLocaleData { Locale = "en_gb", StringData = Strings("Start", "Quit") },
-				new TextLocaleData { Locale = "fr_fr", StringData = Strings("Jouer", "Quitter", "{Title:Plumes}") },
-			};
-			textObject.SetActive(true);
+			AddTextManager((SystemLanguage.English, "en_gb", new[] { "Start", "Quit" }), (SystemLanguage.French, "fr_fr", new[] { "Jouer", "Quitter", "{Title:Plumes}" }));
 			Frames(1);
 
-			TextData menu = ScriptableObject.CreateInstance<TextData>();
-			menu.data = new[] { new TextData.Item { index = 1 }, new TextData.Item { index = 2 } };
-			LocalisationGameUtility lines = new LocalisationGameUtility(menu, false);
+			LocalisationGameUtility lines = new LocalisationGameUtility(Lines(1, 2), false);
 			Assert.Equal("Quitter", lines.GetText(0));
 			Assert.Equal("<style=\"Title\">Plumes</style>", lines.GetText(1));
 
@@ -655,7 +693,7 @@ namespace Game.Tests
 			return transitions;
 		}
 
-		// The loading screen scene's objects: its controller with the spinning icon and the tip box.
+		// The loading screen scene's objects: its controller with the spinning icon, the tip box and the tips (lines of the text manager).
 		static void AddLoadingScreen()
 		{
 			GameObject holder = new GameObject("LoadingScreen");
@@ -665,6 +703,7 @@ namespace Game.Tests
 			LoadingScreenTipController tips = new GameObject("Tips").AddComponent<LoadingScreenTipController>();
 			tips.TipText = new GameObject("TipText").AddComponent<UITextController>();
 			SetInspectorField(screen, "m_tipController", tips);
+			SetInspectorField(screen, "m_tipConversationData", Lines(0));
 			holder.SetActive(true);
 		}
 
@@ -679,10 +718,50 @@ namespace Game.Tests
 			holder.SetActive(true);
 		}
 
-		static StringData Strings(params string[] lines)
+		// The achievement and public stat setup assets: each entry's Steam name is its enum name without the prefix.
+		static AchievementSetup Achievements()
+		{
+			AchievementSetup setup = ScriptableObject.CreateInstance<AchievementSetup>();
+			setup.data = new AchievementSetup.Setup[(int)EAchievements.Count];
+			for (int i = 0; i < setup.data.Length; i++)
+				setup.data[i] = new AchievementSetup.Setup { AchievementType = (EAchievements)i, SteamIdentifier = ((EAchievements)i).ToString().Replace("ACHIEVEMENT_", "") };
+			return setup;
+		}
+
+		static PublicStatSetup PublicStats()
+		{
+			PublicStatSetup setup = ScriptableObject.CreateInstance<PublicStatSetup>();
+			setup.data = new PublicStatSetup.Setup[(int)EStats.STAT_BADDIEROOM + 1];
+			for (int i = 0; i < setup.data.Length; i++)
+				setup.data[i] = new PublicStatSetup.Setup { steamIdentifier = ((EStats)i).ToString().Replace("STAT_", "") };
+			return setup;
+		}
+
+		// The boot scene's text manager: its language setup and each locale's lines.
+		static void AddTextManager(params (SystemLanguage language, string locale, string[] lines)[] tables)
+		{
+			GameObject textObject = new GameObject("TextManager");
+			textObject.SetActive(false);
+			TextManager text = textObject.AddComponent<TextManager>();
+			text.languageSetup = ScriptableObject.CreateInstance<LanguageSetup>();
+			text.languageSetup.data = Array.ConvertAll(tables, t => new LanguageSetup.Setup { language = t.language, locale = t.locale });
+			text.locStringsForPlatform = ScriptableObject.CreateInstance<TextLocaleTable>();
+			text.locStringsForPlatform.localeData = Array.ConvertAll(tables, t => new TextLocaleData { Locale = t.locale, StringData = Strings(t.lines) });
+			textObject.SetActive(true);
+		}
+
+		static StringData Strings(string[] lines)
 		{
 			StringData data = ScriptableObject.CreateInstance<StringData>();
 			data.data = lines;
+			return data;
+		}
+
+		// A TextData asset naming lines of the string tables by index.
+		static TextData Lines(params int[] indices)
+		{
+			TextData data = ScriptableObject.CreateInstance<TextData>();
+			data.data = Array.ConvertAll(indices, i => new TextData.Item { index = i });
 			return data;
 		}
 
@@ -697,13 +776,23 @@ namespace Game.Tests
 			return TestSaves.Manager(TestSaves.World(2));
 		}
 
-		// The boot scene's save services on the PC build: the system manager with the game's own Steam storage, the stat and tonic managers.
-		static SavegameManager AddSaveServices()
+		// The boot scene's save services on the PC build: the system manager (Steam's, hooking its own storage, when the test
+		// starts Steam), the stat and tonic managers, the savegame manager with the game-ending reward tonic (one of the tonics); a profile loaded.
+		static SavegameManager AddSaveServices(bool steamRunning = false)
 		{
-			Add<SystemManager>("SystemManager");
+			if (steamRunning)
+				AddSteamSystemManager("english");
+			else
+			{
+				Add<SystemManager>("SystemManager");
+				SystemManager.Storage = new SteamStorageImpl();
+			}
+			SystemManager.instance.NewProfile();
 			Add<GameStatManager>("GameStatManager");
-			SystemManager.Storage = new SteamStorageImpl();
 			SavegameManager saves = AddSavegameManager();
+			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
+			saves.SpecialGameEndingRewardTonic.Guid = "ending-reward";
+			saves.TonicLookup.Tonics = new[] { saves.SpecialGameEndingRewardTonic };
 			GameObject tonics = new GameObject("TonicManager");
 			tonics.SetActive(false);
 			tonics.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
@@ -711,13 +800,26 @@ namespace Game.Tests
 			return saves;
 		}
 
-		static void Run(IEnumerator routine)
+		// Steam running with the game launched through it, in the given language; then the boot scene's system manager.
+		static SteamSystemManager AddSteamSystemManager(string steamLanguage)
 		{
-			while (routine != null && routine.MoveNext())
-			{
-				if (routine.Current is IEnumerator inner)
-					Run(inner);
-			}
+			SteamAPI.SetRunningForTest(SteamSystemManager.AppID, steamLanguage);
+			Add<CoroutineHelper>("CoroutineHelper");
+			return Add<SteamSystemManager>("SystemManager");
+		}
+
+		// Runs one of the game's coroutines on the engine's frames, where Steam's answers arrive through SteamAPI.RunCallbacks.
+		static void RunOnEngine(IEnumerator routine)
+		{
+			bool done = false;
+			CoroutineHelper.instance.StartCoroutine(Then(routine, () => done = true));
+			RunUntil(() => done);
+		}
+
+		static IEnumerator Then(IEnumerator routine, Action done)
+		{
+			yield return routine;
+			done();
 		}
 
 		// The build's scenes, each in its asset bundle, as ScenesInfo's SceneData lists them; AsyncLoader readies the bundles.

@@ -1,30 +1,53 @@
-// Replacement of Steamworks.NET: SteamAPI, SteamClient, Packsize and DllCheck, behaving as Steam not running.
+// Replacement of Steamworks.NET: SteamAPI, SteamClient, Packsize and DllCheck; Steam not running unless a test starts it.
 namespace Steamworks
 {
 	public static class SteamAPI
 	{
+		/// <summary>A test's own call: Steam running, with this run launched through it as the given app, in the given language.</summary>
+		public static void SetRunningForTest(AppId_t launchedApp, string gameLanguage)
+		{
+			SteamSession session = SteamSession.Get();
+			session.running = true;
+			session.launchedApp = launchedApp;
+			session.gameLanguage = gameLanguage;
+		}
+
 		public static bool RestartAppIfNecessary(AppId_t unOwnAppID)
 		{
+			SteamSession session = SteamSession.Current;
+			if (session != null && session.running && session.launchedApp == unOwnAppID)
+				return false;
 			UnityEngine.Debug.Log("[S_API] SteamAPI_RestartAppIfNecessary: not launched through Steam; Steam relaunches app " + unOwnAppID.m_AppId);
 			return true;
 		}
 
 		public static bool Init()
 		{
-			return false;
+			SteamSession session = SteamSession.Current;
+			if (session == null || !session.running)
+				return false;
+			session.initialised = true;
+			return true;
 		}
 
 		public static bool IsSteamRunning()
 		{
-			return false;
+			SteamSession session = SteamSession.Current;
+			return session != null && session.running;
 		}
 
 		public static void RunCallbacks()
 		{
+			SteamSession session = SteamSession.Initialised;
+			if (session != null)
+				session.RunCallbacks();
 		}
 
 		public static void Shutdown()
 		{
+			SteamSession session = SteamSession.Current;
+			if (session != null)
+				session.initialised = false;
 		}
 	}
 

@@ -1,5 +1,6 @@
-// Replacement of Steamworks.NET: Callback<T> and CallResult<T>; with Steam not running nothing completes, so they never fire.
+// Replacement of Steamworks.NET: Callback<T> and CallResult<T>, fired by SteamAPI.RunCallbacks once Steam is running and initialised.
 using System;
+using System.Collections.Generic;
 
 namespace Steamworks
 {
@@ -26,12 +27,23 @@ namespace Steamworks
 			if (func == null)
 				throw new ArgumentNullException("func");
 			m_Func = func;
+			if (!IsRegistered)
+				SteamSession.Get().callbacks.Add(this);
 			IsRegistered = true;
 		}
 
 		public void Unregister()
 		{
+			SteamSession session = SteamSession.Current;
+			if (session != null)
+				session.callbacks.Remove(this);
 			IsRegistered = false;
+		}
+
+		internal void Deliver(T param)
+		{
+			if (m_Func != null)
+				m_Func(param);
 		}
 
 		public void Dispose()
@@ -70,6 +82,17 @@ namespace Steamworks
 			if (m_Func == null)
 				throw new Exception("CallResult function was null, you must either set it in the CallResult Constructor or via Set()");
 			m_hAPICall = hAPICall;
+			List<object> active = SteamSession.Get().callResults;
+			if (!active.Contains(this))
+				active.Add(this);
+		}
+
+		internal void Deliver(SteamAPICall_t hAPICall, T param)
+		{
+			if (m_hAPICall != hAPICall)
+				return;
+			Cancel();
+			m_Func(param, false);
 		}
 
 		public bool IsActive()
@@ -80,6 +103,9 @@ namespace Steamworks
 		public void Cancel()
 		{
 			m_hAPICall = SteamAPICall_t.Invalid;
+			SteamSession session = SteamSession.Current;
+			if (session != null)
+				session.callResults.Remove(this);
 		}
 
 		public void Dispose()
