@@ -18,6 +18,7 @@ namespace Game.Tests
 			GameObject eyesPrefab = new GameObject("Googly eyes");
 
 			GameObject player = new GameObject("Player");
+			player.SetActive(false);
 			GameObject head = new GameObject("Head");
 			head.transform.SetParent(player.transform, false);
 			head.transform.localPosition = new Vector3(0f, 1.5f, 0f);
@@ -42,6 +43,7 @@ namespace Game.Tests
 			apply.AddTransition(worn);
 			worn.AddTransition(removed);
 			owner.behaviour = fsm;
+			player.SetActive(true);
 			Frames(1);
 
 			GameObject eyes = blackboard.GetVariable<GameObject>("Eyes").value;
@@ -164,8 +166,8 @@ namespace Game.Tests
 			Add<SystemManager>("SystemManager");
 			SystemManager.Storage = new SteamStorageImpl();
 			SystemManager.Stats = new SteamStatsImpl();
+			Add<GameStatManager>("GameStatManager");
 			SavegameManager saves = TestSaves.Manager();
-			saves.SpecialGameEndingRewardTonic = TonicAsset("reward", 0, 0f);
 			saves.NewGame(0);
 			saves.CollectOverworldQuills(25);
 			Tonic bigHead = TonicAsset("big-head", 10, 0.5f);
@@ -177,8 +179,8 @@ namespace Game.Tests
 			GameObject go = new GameObject("TonicManager");
 			go.SetActive(false);
 			TonicManager tonics = go.AddComponent<TonicManager>();
-			tonics.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
-			tonics.TonicLookup.Tonics = new[] { bigHead, tinyLegs, giantLegs };
+			tonics.TonicLookup = saves.TonicLookup;
+			tonics.TonicLookup.Tonics = new[] { saves.SpecialGameEndingRewardTonic, bigHead, tinyLegs, giantLegs };
 			tonics.TonicLookup.TonicCompatibility = compatibility;
 			go.SetActive(true);
 			Frames(2);

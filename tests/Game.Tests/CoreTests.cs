@@ -640,6 +640,7 @@ namespace Game.Tests
 
 		static HudTimerController TimerHud()
 		{
+			TestSaves.Manager();
 			GameObject hud = new GameObject("HUD");
 			hud.SetActive(false);
 			HudController controller = hud.AddComponent<HudController>();

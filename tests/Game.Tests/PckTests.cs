@@ -70,6 +70,7 @@ namespace Game.Tests
 			if (dynamic)
 			{
 				pickup.Dynamic = new GameObject("Dynamic");
+				pickup.Dynamic.SetActive(false);
 				pickup.Dynamic.transform.SetParent(go.transform, false);
 				pickup.Dynamic.AddComponent<Rigidbody>();
 			}
@@ -400,12 +401,10 @@ namespace Game.Tests
 		[Fact]
 		public void PCK_11_CollectingAPooledButterflySavesItAndUpdatesTheHudCounter()
 		{
-			Add<SystemManager>("SystemManager");
-			SystemManager.Storage = new SteamStorageImpl();
-			SystemManager.Stats = new SteamStatsImpl();
-			SavegameManager saves = TestSaves.Manager();
+			SavegameManager saves = TestSaves.Services();
 			saves.NewGame(0);
 			Add<WorldInfo>("World info").IsScene2D = false;
+			Add<PickupManager>("Pickup manager");
 			GameObjectPooler pooler = Add<GameObjectPooler>("Pooler");
 			GameObject hud = new GameObject("HUD");
 			hud.SetActive(false);
@@ -464,10 +463,7 @@ namespace Game.Tests
 		[Fact]
 		public void PCK_13_TrowzerTokenIsSavedAtLevelEndThenShowsAsAGhost()
 		{
-			Add<SystemManager>("SystemManager");
-			SystemManager.Storage = new SteamStorageImpl();
-			SystemManager.Stats = new SteamStatsImpl();
-			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
+			SavegameManager saves = TestSaves.Services(TestSaves.World(1));
 			saves.NewGame(0);
 			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
 			GameObject level = new GameObject("WorldInfo");
@@ -478,10 +474,6 @@ namespace Game.Tests
 			level.SetActive(true);
 			info.IsScene2D = true;
 			Add<PickupManager>("Pickup manager");
-			GameObject tonicsObject = new GameObject("TonicManager");
-			tonicsObject.SetActive(false);
-			tonicsObject.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
-			tonicsObject.SetActive(true);
 			Material gold = new Material(Shader.Find("Standard"));
 			Material ghost = new Material(Shader.Find("Standard"));
 			TrowzaTokenPickup token = Token(new Vector3(3f, 0f, 0f), 2, gold, ghost);

@@ -3,9 +3,24 @@ using UnityEngine;
 namespace Game.Tests
 {
 	// The boot scene's SavegameManager with its setup assets: the given 2D worlds (each of the given levels), no other
-	// worlds, the overworld's bee guards, no tonics.
+	// worlds, the overworld's bee guards, no tonics but the game-ending reward.
 	static class TestSaves
 	{
+		// The boot scene's save services: the system manager with the game's own Steam storage, the stat and tonic managers.
+		public static SavegameManager Services(params WorldData[] levelWorlds)
+		{
+			new GameObject("SystemManager").AddComponent<SystemManager>();
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			new GameObject("GameStatManager").AddComponent<GameStatManager>();
+			SavegameManager saves = Manager(levelWorlds);
+			GameObject tonics = new GameObject("TonicManager");
+			tonics.SetActive(false);
+			tonics.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
+			tonics.SetActive(true);
+			return saves;
+		}
+
 		public static SavegameManager Manager(params WorldData[] levelWorlds)
 		{
 			GameObject holder = new GameObject("SavegameManager");
@@ -24,7 +39,9 @@ namespace Game.Tests
 				saves.BeeGuardDataListOverworld.beeGuards[i] = bee;
 			}
 			saves.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
-			saves.TonicLookup.Tonics = new Tonic[0];
+			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
+			saves.SpecialGameEndingRewardTonic.Guid = "reward";
+			saves.TonicLookup.Tonics = new[] { saves.SpecialGameEndingRewardTonic };
 			holder.SetActive(true);
 			return saves;
 		}

@@ -73,10 +73,7 @@ namespace Game.Tests
 		// The boot scene's save services on the PC build with two 2D worlds, the first one open, and a new game started.
 		static SavegameManager NewGame()
 		{
-			Add<SystemManager>("SystemManager");
-			SystemManager.Storage = new SteamStorageImpl();
-			SystemManager.Stats = new SteamStatsImpl();
-			SavegameManager saves = TestSaves.Manager(TestSaves.World(1), TestSaves.World(1));
+			SavegameManager saves = TestSaves.Services(TestSaves.World(1), TestSaves.World(1));
 			saves.NewGame(0);
 			saves.SetWorldLocked(0, WorldData.ChallengeType.None, false);
 			return saves;
