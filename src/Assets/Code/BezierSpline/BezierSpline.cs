@@ -56,7 +56,7 @@ public class BezierSpline : MonoBehaviour
         return transform.TransformPoint(GetCubicPoint(mPoints[i], mPoints[i + 1], mPoints[i + 2], mPoints[i + 3], t));
     }
 
-    public Vector3 GetVelocity(float t)
+    private Vector3 GetVelocity(float t)
     {
         int i = GetCurveStartIndex(ref t);
         return transform.TransformPoint(GetCubicFirstDerivative(mPoints[i], mPoints[i + 1], mPoints[i + 2], mPoints[i + 3], t)) - transform.position;

@@ -1,6 +1,8 @@
 using System;
 
-// A developer value shown in the inspector; reads as its value, and as 0 when unset.
+/// <summary>
+/// A developer value shown in the inspector; reads as its value, and as 0 when unset.
+/// </summary>
 [Serializable]
 public class DevInt
 {
@@ -23,16 +25,6 @@ public class DevInt
     public static implicit operator DevInt(int value)
     {
         return new DevInt(value);
-    }
-
-    public static DevInt operator ++(DevInt devInt)
-    {
-        return new DevInt((int)devInt + 1);
-    }
-
-    public static DevInt operator --(DevInt devInt)
-    {
-        return new DevInt((int)devInt - 1);
     }
 
     public override string ToString()
