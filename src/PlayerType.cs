@@ -1,4 +1,6 @@
-// The input players: the main player, the player that reads any input, and the count.
+/// <summary>
+/// The input players: the main player, the player that reads any input, and the count.
+/// </summary>
 public enum PlayerType
 {
     MainPlayer,

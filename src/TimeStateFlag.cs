@@ -1,4 +1,6 @@
-// What a TimeMachine time state affects beyond Time.timeScale.
+/// <summary>
+/// What a TimeMachine time state affects beyond Time.timeScale.
+/// </summary>
 [System.Flags]
 public enum TimeStateFlag
 {

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Receives the animation events of the Animator on this object and keeps them as flags for code to poll:
-// an update flag and an end flag can be seen until the end of the frame after the one they were sent in,
-// a perma flag stays set until cleared.
+/// <summary>
+/// Receives the animation events of the Animator on this object and keeps them as flags for code to poll:
+/// an update flag and an end flag can be seen until the end of the frame after the one they were sent in,
+/// a perma flag stays set until cleared.
+/// </summary>
 public class AnimationEventHandler : MonoBehaviour
 {
     public DevBool IsEventFlagLogging;

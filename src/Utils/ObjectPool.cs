@@ -1,6 +1,8 @@
 using System;
 
-// A pool of plain objects made with their parameterless constructor.
+/// <summary>
+/// A pool of plain objects made with their parameterless constructor.
+/// </summary>
 public class ObjectPool<T> : Pool<T> where T : class, new()
 {
     public ObjectPool(int poolSize)

@@ -1,4 +1,6 @@
-// Every kind of attack, of the player and of enemies.
+/// <summary>
+/// Every kind of attack, of the player and of enemies.
+/// </summary>
 public enum AttackTypes
 {
     BasicGround,

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Receives the trigger enter and exit events of the TriggerEventSender components that point at it.
+/// <summary>
+/// Receives the trigger enter and exit events of the TriggerEventSender components that point at it.
+/// </summary>
 public interface ITriggerEventReceiver<TSender, TReceiver>
 {
     void OnTriggerEnterEvent(Collider collider, TSender sender);

@@ -1,4 +1,6 @@
-// The easing curves a tween can follow.
+/// <summary>
+/// The easing curves a tween can follow.
+/// </summary>
 public enum ETweens
 {
     Unset,

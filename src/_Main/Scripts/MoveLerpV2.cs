@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// How fast a value changes towards its target, for a given time step: a set change per second, slowed by
-// an ease when close to the target.
+/// <summary>
+/// How fast a value changes towards its target, for a given time step: a set change per second, slowed by
+/// an ease when close to the target.
+/// </summary>
 [CreateAssetMenu(fileName = "MoveLerpV2", menuName = "Player/MoveLerpV2")]
 public class MoveLerpV2 : ScriptableObject
 {

@@ -1,4 +1,6 @@
-// Reads the lines of a TextData in the current language, with the button and style tags made for a player.
+/// <summary>
+/// Reads the lines of a TextData in the current language, with the button and style tags made for a player.
+/// </summary>
 public class LocalisationGameUtility
 {
     private readonly TextData mTextData;

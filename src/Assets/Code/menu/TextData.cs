@@ -1,8 +1,10 @@
 using System;
 using UnityEngine;
 
-// A list of localised text lines (a conversation, a menu's strings): each line points at a string of the
-// current language's table in TextManager, and may name the actor saying it and carry bubble commands.
+/// <summary>
+/// A list of localised text lines (a conversation, a menu's strings): each line points at a string of the
+/// current language's table in TextManager, and may name the actor saying it and carry bubble commands.
+/// </summary>
 [CreateAssetMenu(fileName = "TextData", menuName = "Text/TextData")]
 public class TextData : ScriptableObject
 {

@@ -1,6 +1,8 @@
 using System;
 
-// A developer switch shown in the inspector; reads as its value, and as false when unset.
+/// <summary>
+/// A developer switch shown in the inspector; reads as its value, and as false when unset.
+/// </summary>
 [Serializable]
 public class DevBool
 {

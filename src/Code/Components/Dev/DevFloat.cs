@@ -1,6 +1,8 @@
 using System;
 
-// A developer value shown in the inspector; reads as its value, and as 0 when unset.
+/// <summary>
+/// A developer value shown in the inspector; reads as its value, and as 0 when unset.
+/// </summary>
 [Serializable]
 public class DevFloat
 {

@@ -1,4 +1,6 @@
-// The kinds of status effect an actor can be under.
+/// <summary>
+/// The kinds of status effect an actor can be under.
+/// </summary>
 public enum StatusEffectType
 {
     None,

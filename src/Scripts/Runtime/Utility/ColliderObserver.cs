@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Tells the ObjectEventDispatcher of this object or of a parent when this object's trigger collider is entered or left.
+/// <summary>
+/// Tells the ObjectEventDispatcher of this object or of a parent when this object's trigger collider is entered or left.
+/// </summary>
 [RequireComponent(typeof(Collider))]
 public class ColliderObserver : MonoBehaviour
 {

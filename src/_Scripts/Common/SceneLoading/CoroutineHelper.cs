@@ -1,4 +1,6 @@
-// Runs coroutines for objects that may be disabled or destroyed before the coroutine ends.
+/// <summary>
+/// Runs coroutines for objects that may be disabled or destroyed before the coroutine ends.
+/// </summary>
 public class CoroutineHelper : MonoBehaviourSingleton<CoroutineHelper>
 {
 }

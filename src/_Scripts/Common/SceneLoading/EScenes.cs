@@ -1,4 +1,6 @@
-// The game's scenes; ScenesInfo looks a scene's name up by the name of its value.
+/// <summary>
+/// The game's scenes; ScenesInfo looks a scene's name up by the name of its value.
+/// </summary>
 public enum EScenes
 {
 	None,

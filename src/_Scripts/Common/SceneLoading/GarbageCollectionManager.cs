@@ -1,6 +1,8 @@
 using System;
 
-// Collects garbage at moments the player can't see, such as behind a screen fade.
+/// <summary>
+/// Collects garbage at moments the player can't see, such as behind a screen fade.
+/// </summary>
 public class GarbageCollectionManager : DestroyableMonoBehaviourSingleton<GarbageCollectionManager>
 {
 	public void Collect()

@@ -1,4 +1,6 @@
-// How a tween carries on once it reaches its end.
+/// <summary>
+/// How a tween carries on once it reaches its end.
+/// </summary>
 public enum TweenMode
 {
 	Once,

@@ -1,4 +1,6 @@
-// The kinds of pickup the PickupManager counts.
+/// <summary>
+/// The kinds of pickup the PickupManager counts.
+/// </summary>
 public enum PickupType
 {
 	Quill,

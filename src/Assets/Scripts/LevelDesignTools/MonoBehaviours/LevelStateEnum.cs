@@ -1,4 +1,6 @@
-// A single level state by index (the old serialised form): value i is LevelState bit 1 << i.
+/// <summary>
+/// A single level state by index (the old serialised form): value i is LevelState bit 1 << i.
+/// </summary>
 public enum LevelStateEnum
 {
     State1,

@@ -1,7 +1,9 @@
 using System;
 using UnityEngine;
 
-// Movement maths shared by the player, enemy and object movers: countdowns, range mapping and angle wrapping.
+/// <summary>
+/// Movement maths shared by the player, enemy and object movers: countdowns, range mapping and angle wrapping.
+/// </summary>
 public static class MoveMath
 {
     // A range mapping set up in the inspector: input range [MinInput, MaxInput] onto output range.

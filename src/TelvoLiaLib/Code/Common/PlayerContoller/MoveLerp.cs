@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// How fast a moving value (a speed, a blend, a percentage) changes towards its target: a set acceleration,
-// or one looked up by the current speed when a curve is given.
+/// <summary>
+/// How fast a moving value (a speed, a blend, a percentage) changes towards its target: a set acceleration,
+/// or one looked up by the current speed when a curve is given.
+/// </summary>
 [CreateAssetMenu(fileName = "MoveLerp", menuName = "Player/MoveLerp")]
 public class MoveLerp : ScriptableObject
 {

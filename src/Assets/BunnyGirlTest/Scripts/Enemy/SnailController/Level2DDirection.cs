@@ -1,4 +1,6 @@
-// A direction in the plane of a 2D level.
+/// <summary>
+/// A direction in the plane of a 2D level.
+/// </summary>
 public enum Level2DDirection
 {
     None,

@@ -1,4 +1,6 @@
-// The states a level can be entered in, as flags; None (no state set up) first, then one bit per state.
+/// <summary>
+/// The states a level can be entered in, as flags; None (no state set up) first, then one bit per state.
+/// </summary>
 [System.Flags]
 public enum LevelState
 {

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Owns the scene's fog: one setup above water and one below, blended into RenderSettings over a transition.
+/// <summary>
+/// Owns the scene's fog: one setup above water and one below, blended into RenderSettings over a transition.
+/// </summary>
 public class FogManager : DestroyableMonoBehaviourSingleton<FogManager>
 {
     public FogSetup AboveWaterFog;

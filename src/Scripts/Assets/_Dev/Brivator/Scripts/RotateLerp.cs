@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// How fast an angle (yaw or pitch, in degrees) turns towards its target angle.
+/// <summary>
+/// How fast an angle (yaw or pitch, in degrees) turns towards its target angle.
+/// </summary>
 [CreateAssetMenu(fileName = "RotateLerp", menuName = "Player/RotateLerp")]
 public class RotateLerp : ScriptableObject
 {

@@ -1,8 +1,10 @@
 using System;
 using UnityEngine;
 
-// An angle (degrees) turning towards its target with an angular speed that accelerates up to the speed its curve gives
-// for the angle looked up (or an override speed), in a required direction when one is given.
+/// <summary>
+/// An angle (degrees) turning towards its target with an angular speed that accelerates up to the speed its curve gives
+/// for the angle looked up (or an override speed), in a required direction when one is given.
+/// </summary>
 [CreateAssetMenu(fileName = "RotateLerpV2", menuName = "Player/RotateLerpV2")]
 public class RotateLerpV2 : ScriptableObject
 {

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 
-// Global events: anyone can subscribe to an event type and anyone can dispatch one to every subscriber.
+/// <summary>
+/// Global events: anyone can subscribe to an event type and anyone can dispatch one to every subscriber.
+/// </summary>
 public static class EventDispatcher<T> where T : EventParams
 {
     public delegate void EventCallback(T eventParams);

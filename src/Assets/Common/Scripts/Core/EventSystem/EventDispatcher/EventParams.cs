@@ -1,4 +1,6 @@
-// Base of every event object sent through EventDispatcher<T> and ObjectEventDispatcher.
+/// <summary>
+/// Base of every event object sent through EventDispatcher<T> and ObjectEventDispatcher.
+/// </summary>
 public class EventParams
 {
 }

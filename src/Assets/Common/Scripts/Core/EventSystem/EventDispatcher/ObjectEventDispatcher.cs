@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Events of one object: the same as EventDispatcher<T>, but subscribers only hear what is dispatched on this object.
+/// <summary>
+/// Events of one object: the same as EventDispatcher<T>, but subscribers only hear what is dispatched on this object.
+/// </summary>
 public class ObjectEventDispatcher : MonoBehaviour
 {
     private readonly Dictionary<Type, List<Delegate>> mSubscribers = new Dictionary<Type, List<Delegate>>();

@@ -1,4 +1,6 @@
-// This task dispatches one event of class T to the subscribers of EventDispatcher<T>, then ends.
+/// <summary>
+/// This task dispatches one event of class T to the subscribers of EventDispatcher<T>, then ends.
+/// </summary>
 public abstract class DispatchEvent<T> : NodeCanvas.Framework.ActionTask
     where T : global::EventParams, new()
 {

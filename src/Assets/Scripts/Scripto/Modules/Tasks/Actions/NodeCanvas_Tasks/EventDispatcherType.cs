@@ -1,4 +1,6 @@
-// Which dispatcher an event task listens on: the global EventDispatcher<T>, or the agent's ObjectEventDispatcher.
+/// <summary>
+/// Which dispatcher an event task listens on: the global EventDispatcher<T>, or the agent's ObjectEventDispatcher.
+/// </summary>
 public enum EventDispatcherType
 {
     Global,
