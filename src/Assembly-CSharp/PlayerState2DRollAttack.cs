@@ -486,7 +486,7 @@ public class PlayerState2DRollAttack : PlayerStateRollAttack
     {
         if (this.states.State2DRollAttack.IsRollAttackActiveBeyondOriginalState)
         {
-            return PlayerStateFallCommon.UpdateFlags.Flags.ENTER_FALL_AGAIN;
+            return PlayerStateFallCommon.UpdateFlags.Flags.UpdateBasedOnAttackCondition;
         }
         return PlayerStateFallCommon.UpdateFlags.Flags.NONE;
     }

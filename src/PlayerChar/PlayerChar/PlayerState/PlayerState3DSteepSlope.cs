@@ -46,7 +46,7 @@ public class PlayerState3DSteepSlope : PlayerState
         // "Force X,Y,Z" - in FixedUpdate, we only apply these flags.
         mSteepSlopeUpdateFlags = PlayerStateFallCommon.UpdateFlags.GetFlags(
             PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault3D,                                                                               
-            PlayerStateFallCommon.UpdateFlags.Flags.NONE);
+            PlayerStateFallCommon.UpdateFlags.Flags.UpdateModeFixedUseInput | PlayerStateFallCommon.UpdateFlags.Flags.FixedGroundSnapTowards |   PlayerStateFallCommon.UpdateFlags.Flags.AirVelocityXorZPermitted);
     }
     public override void StateEnter(CharState fromState)
     {

@@ -47,8 +47,8 @@ public class PlayerState2DGroundPoundRebound : PlayerStateGroundPoundRebound
 
         PlayerStateFallCommon.UpdateFlags.Flags updateFlagsInitialIgnore =
             InitialIgnoreGroundPoundCountdown > 0 ?
-            PlayerStateFallCommon.UpdateFlags.Flags.ENTER_GROUND_POUND :
-            PlayerStateFallCommon.UpdateFlags.Flags.NONE;
+            PlayerStateFallCommon.UpdateFlags.Flags.SkipTransitionIdleOrMoveIdleToGroundPound :
+            PlayerStateFallCommon.UpdateFlags.Flags.None;
 
         PlayerStateFallCommon.UpdateFlags.Flags updateFlags =
             PlayerStateFallCommon.UpdateFlags.GetFlags(PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D, updateFlagsInitialIgnore);

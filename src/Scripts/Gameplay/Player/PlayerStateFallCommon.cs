@@ -46,6 +46,24 @@ public class PlayerStateFallCommon
 			PREVENT_TONGUE_TURN			= 1 << 18,
 
 			ENTER_JUMP					= 1 << 19,
+
+			SetAir2DHeightAboveWall		= 1 << 20,
+			Grounded2DAnimMotionRope	= 1 << 21,
+			ApplyCollectableEntryVelocityXZ	= 1 << 22,
+			UpdateModeFixedUseInput		= 1 << 23,
+			FixedGroundSnapTowards		= 1 << 24,
+			AirVelocityXorZPermitted	= 1 << 25,
+			ENTER_CEILING_SLIDE			= 1 << 26,
+			WALL_JUMP					= 1 << 27,
+			ENTER_GLIDE_DIVE			= 1 << 28,
+			SkipInitJumpOnFromGround	= 1 << 29,
+			SkipJumpOnToGravity			= 1 << 30,
+
+			None						= NONE,
+			NO_SWIM						= ENTER_SWIM,
+			SkipLandOnTryEnter			= ENTER_LAND_ON_STICKY,
+			UpdateBasedOnAttackCondition	= ENTER_FALL_AGAIN,
+			SkipTransitionIdleOrMoveIdleToGroundPound	= ENTER_GROUND_POUND,
 		}
 
 		public static readonly Flags UpdateFlagsDefault2D = (Flags.ENTER_SWIM 
@@ -80,7 +98,7 @@ public class PlayerStateFallCommon
 			
 			| Flags.UPDATE_COMMON_CARRY);
 
-		public static Flags GetFlags(Flags includeFlags, Flags excludeFlags)
+		public static Flags GetFlags(Flags includeFlags, Flags excludeFlags = Flags.NONE)
 		{
 			return (includeFlags & ~excludeFlags);
 		}

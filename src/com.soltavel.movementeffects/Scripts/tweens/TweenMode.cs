@@ -6,5 +6,6 @@ public enum TweenMode
 	Once,
 	Loop,
 	PingPong,
-	PingPongSymmetric
+	PingPongSymmetric,
+	Absolute = Once
 }

@@ -99,9 +99,9 @@ public class PlayerState2DFreefall : PlayerState
 
 		mFallUpdateFlagsFalling = PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D;
 		mFallUpdateFlagsInUpdraft = PlayerStateFallCommon.UpdateFlags.GetFlags(mFallUpdateFlagsFalling,
-			PlayerStateFallCommon.UpdateFlags.Flags.ENTER_JUMP |
-			PlayerStateFallCommon.UpdateFlags.Flags.ENTER_LAND_ON_STICKY |
-			PlayerStateFallCommon.UpdateFlags.Flags.ENTER_JUMP);
+			PlayerStateFallCommon.UpdateFlags.Flags.SkipInitJumpOnFromGround |
+			PlayerStateFallCommon.UpdateFlags.Flags.SkipLandOnTryEnter |
+			PlayerStateFallCommon.UpdateFlags.Flags.SkipJumpOnToGravity);
     }
 
 	public override void StateOnDestroy()

@@ -50,7 +50,9 @@ public class PlayerState2DTwirlJump : PlayerState
     {
         mFallUpdateFlags = PlayerStateFallCommon.UpdateFlags.GetFlags(
             PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D,
-            PlayerStateFallCommon.UpdateFlags.Flags.NONE);
+            PlayerStateFallCommon.UpdateFlags.Flags.SetAir2DHeightAboveWall |
+            PlayerStateFallCommon.UpdateFlags.Flags.Grounded2DAnimMotionRope |
+            PlayerStateFallCommon.UpdateFlags.Flags.ApplyCollectableEntryVelocityXZ);
         
         mCurrentJumpCount = 0;
         mPlayerAnimationEventHandler = logic.MyPlayerXFModels.GetPlayerAnimationEventHandlerCurrent();

@@ -66,7 +66,7 @@ public class TweenEnvironmentLightingGradient : ActionTask
         RenderSettings.ambientEquatorColor = mEquatorTween.TweenValue();
         RenderSettings.ambientGroundColor = mGroundTween.TweenValue();
 
-        if (TweenParams.Mode == TweenMode.Once && !mSkyTween.IsTweening())
+        if (TweenParams.Mode == ETweenMode.Absolute && !mSkyTween.IsTweening())
         {
             if (WaitActionFinish)
             {

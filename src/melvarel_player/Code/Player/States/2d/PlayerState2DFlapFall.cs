@@ -29,7 +29,7 @@ public class PlayerState2DFlapFall : PlayerState
 
 	public override void StateStart()
 	{
-		mFallUpdateFlags = PlayerStateFallCommon.UpdateFlags.GetFlags( PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D, PlayerStateFallCommon.UpdateFlags.Flags.ENTER_FREEFALL );
+		mFallUpdateFlags = PlayerStateFallCommon.UpdateFlags.GetFlags( PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D, PlayerStateFallCommon.UpdateFlags.Flags.ENTER_CEILING_SLIDE | PlayerStateFallCommon.UpdateFlags.Flags.ENTER_FREEFALL | PlayerStateFallCommon.UpdateFlags.Flags.WALL_JUMP | PlayerStateFallCommon.UpdateFlags.Flags.ENTER_GLIDE_DIVE );
 		mCurrentFlapCount = 0;
 
 		logic.MyObjectEventDispatcher.Subscribe<EnterAirEvent>( OnEnterAirEvent );
