@@ -150,6 +150,9 @@ public class PlayerState : CharState
     [System.NonSerialized]
     public StateFlagMask StateFlags;
 
+    protected readonly StateLogger logger = new StateLogger();
+    protected readonly StateFrame frame = new StateFrame();
+
     public void MyStart(GameObject playerObject)
     {
         logic = playerObject.GetComponent<PlayerLogic>();

@@ -194,7 +194,7 @@ public class PushOutVolume : MonoBehaviour
             force = normForceDir * finalForce;
             if (IsDrawPushOutCylinderEnabled == true)
             {
-                Debug.DrawLine(position, position + force, Color.blue);
+                DebugUtils.DrawLine(position, position + force, Color.blue);
             }
         }
 

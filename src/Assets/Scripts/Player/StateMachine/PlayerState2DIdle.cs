@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Weedle;
 
 [Serializable]
 public class PlayerState2DIdle : PlayerState
@@ -70,7 +71,7 @@ public class PlayerState2DIdle : PlayerState
     {
         if (IsSubStateLoggingEnabled)
         {
-            Debug.LogFormat("Sub-state change: {0} -> {1}", mSubState, newState);
+            NLog.Debug("Sub-state change: {0} -> {1}", mSubState, newState);
         }
 
         switch (mSubState)

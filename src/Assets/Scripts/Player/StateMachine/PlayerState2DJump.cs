@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Weedle;
 
 
 [Serializable]
@@ -83,8 +84,8 @@ public class PlayerState2DJump : PlayerState
 
     public override void StateStart()
     {
-        mFallUpdateFlags = PlayerStateFallCommon.UpdateFlags.GetFlags(PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D, PlayerStateFallCommon.UpdateFlags.Flags.NONE);
-        mFallUpdateFlagsNoSwim = PlayerStateFallCommon.UpdateFlags.GetFlags(mFallUpdateFlags, PlayerStateFallCommon.UpdateFlags.Flags.ENTER_SWIM);
+        mFallUpdateFlags = PlayerStateFallCommon.UpdateFlags.GetFlags(PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D);
+        mFallUpdateFlagsNoSwim = PlayerStateFallCommon.UpdateFlags.GetFlags(mFallUpdateFlags, PlayerStateFallCommon.UpdateFlags.Flags.NO_SWIM);
 
         StateInput = null;
     }
@@ -142,7 +143,7 @@ public class PlayerState2DJump : PlayerState
             float heightDeltaToWaterSurface = logic.MotionWater.GetOffsetFromWaterSurface();
             if (IsJumpFromWaterSurfaceOffsetLoggingEnabled)
             {
-                Debug.LogFormat("[HeightNoBoost:{0:0.00}] + [HeightDeltaToWaterSurface:{1}]", mDynamicStats.HeightNoBoost, heightDeltaToWaterSurface);
+                NLog.Debug("[HeightNoBoost:{0:0.00}] + [HeightDeltaToWaterSurface:{1}]", mDynamicStats.HeightNoBoost, heightDeltaToWaterSurface);
             }
             // Jump height is dependent on depth, and to a lesser extent, velocity
             mDynamicStats.HeightNoBoost += heightDeltaToWaterSurface;

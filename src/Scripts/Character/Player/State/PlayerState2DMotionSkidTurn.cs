@@ -160,8 +160,9 @@ public class PlayerState2DMotionSkidTurn : PlayerState
                 {
                     if (IsLoggingPlayerIdleOrMotionStateChangeReason)
                     {
-                        Debug.LogWarning(
-                                $"2DMotionSkidTurn[{Time.frameCount}]: No x input, idle zone = {wantedMotionZone}. Set Idle.");
+                        logger.LogWarning(
+                                $"2DMotionSkidTurn[{frame.CurrentFrameNumber}]: No x input, idle zone = {wantedMotionZone}. Set Idle.",
+                                logger.LoggingLevelVerbose);
                     }
 
                     stateLogic.SetState(states.State2DIdle);
@@ -177,8 +178,9 @@ public class PlayerState2DMotionSkidTurn : PlayerState
                 {
                     if (IsLoggingPlayerIdleOrMotionStateChangeReason)
                     {
-                        Debug.LogWarning(
-                                $"2DMotionSkidTurn[{Time.frameCount}]: We're pulling against the skid direction, and the player has finished travelling in that direction. Set motion.");
+                        logger.LogWarning(
+                                $"2DMotionSkidTurn[{frame.CurrentFrameNumber}]: We're pulling against the skid direction, and the player has finished travelling in that direction. Set motion.",
+                                logger.LoggingLevelVerbose);
                     }
 
                     // We've stopped in the skidded direction - now set to the opposite direction.
