@@ -1,4 +1,5 @@
 using UnityEngine;
+using SplineMesh;
 
 public class ObjectSurfaceChangedEvent : EventParams
 {
