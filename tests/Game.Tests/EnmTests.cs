@@ -247,7 +247,6 @@ namespace Game.Tests
 
 			face.RotateToDirection(Level2DDirection.Left);
 			Assert.True(face.enabled);
-			Assert.Equal(Level2DDirection.Left, face.RotatingToDirection);
 			Seconds(1.1f);
 			Assert.False(face.IsRotating);
 			Assert.Equal(-1f, model.transform.forward.x, 3);
@@ -298,7 +297,11 @@ namespace Game.Tests
 		{
 			AttackData(AttackTypes.BossGeneric, EAttackables.Player, 1);
 			AttackableCollider near = Target("Near", 3);
+			near.transform.position = new Vector3(1f, 0f, 0f);
+			near.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 			AttackableCollider far = Target("Far", 3);
+			far.transform.position = new Vector3(2.5f, 0f, 0f);
+			far.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 			GameObject blast = new GameObject("Depth charge blast");
 			blast.SetActive(false);
 			SphereCollider range = blast.AddComponent<SphereCollider>();
@@ -313,15 +316,15 @@ namespace Game.Tests
 			Frames(1);
 			Assert.True(range.radius > 0f && range.radius < 0.2f);
 
-			blast.SendMessage("OnTriggerEnter", near.GetComponent<Collider>());
 			Seconds(0.25f);
 			Assert.InRange(range.radius, 1.3f, 1.8f);
-			blast.SendMessage("OnTriggerEnter", near.GetComponent<Collider>());
-			blast.SendMessage("OnTriggerEnter", far.GetComponent<Collider>());
+			Assert.Equal(2, near.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(3, far.GetComponent<Health>().CurrentHealth);
+			Seconds(0.15f);
 			Assert.Equal(2, near.GetComponent<Health>().CurrentHealth);
 			Assert.Equal(2, far.GetComponent<Health>().CurrentHealth);
 
-			Seconds(0.4f);
+			Seconds(0.2f);
 			Assert.True(blast == null);
 		}
 

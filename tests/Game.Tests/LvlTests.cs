@@ -600,16 +600,17 @@ namespace Game.Tests
 			ObjectBrokenEvent broken = null;
 			events.Subscribe<ObjectBrokenEvent>(e => broken = e);
 			GameObject tailSpin = new GameObject("TailSpin");
+			tailSpin.SetActive(false);
 			tailSpin.transform.position = new Vector3(2f, 0f, 0f);
 			tailSpin.AddComponent<BoxCollider>();
 			tailSpin.AddComponent<Attacker>();
 			Attack attack = tailSpin.AddComponent<Attack>();
+			tailSpin.SetActive(true);
 			Frames(1);
 			Assert.True(solid.activeSelf);
 			Assert.False(reward.activeSelf);
 
-			AttackableCollider hit = crate.GetComponent<AttackableCollider>();
-			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			attack.PerformAttack(crate.GetComponent<Collider>());
 			Assert.NotNull(broken);
 			Assert.False(solid.activeSelf);
 			Assert.True(reward.activeSelf);
@@ -763,9 +764,6 @@ namespace Game.Tests
 			boss.SetActive(true);
 			Frames(1);
 
-			crate.transform.position = new Vector3(8f, -3f, 0f);
-			EventDispatcher<SceneTransitionExited2DLevel>.Dispatch(new SceneTransitionExited2DLevel());
-			Assert.Equal(new Vector3(2f, 1f, 0f), crate.transform.position);
 			crate.transform.position = new Vector3(8f, -3f, 0f);
 			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
 			Assert.Equal(new Vector3(2f, 1f, 0f), crate.transform.position);

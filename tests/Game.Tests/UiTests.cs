@@ -171,16 +171,6 @@ namespace Game.Tests
 			Assert.False(view.gameObject.activeSelf);
 		}
 
-		class TabSelection : IUITabSelectionDelegate
-		{
-			public readonly List<int> Tabs = new List<int>();
-
-			public void OnTabChange(int tabIndex)
-			{
-				Tabs.Add(tabIndex);
-			}
-		}
-
 		static UIImageController TabImage(string name, Transform parent)
 		{
 			GameObject go = new GameObject(name);
@@ -193,16 +183,21 @@ namespace Game.Tests
 		public void UI_01_TabBarSkipsLockedTabsAndShowsBadges()
 		{
 			Add<SystemManager>("System");
+			CamTests.MainCamera();
 			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.AnyInput);
+			GameObject menuObject = new GameObject("PauseMenu");
+			menuObject.SetActive(false);
 			GameObject bar = new GameObject("Tabs");
-			bar.SetActive(false);
+			bar.transform.SetParent(menuObject.transform, false);
 			bar.AddComponent<CanvasGroup>();
 			UITabController tabs = bar.AddComponent<UITabController>();
 			tabs.HideOnStart = false;
 			tabs.AKTabLeft = new AK.Wwise.Event();
 			tabs.AKTabRight = new AK.Wwise.Event();
-			TabSelection selection = new TabSelection();
-			tabs.TabDelegate = selection;
+			PauseMenuController menu = menuObject.AddComponent<PauseMenuController>();
+			menu.TabControllerObject = bar;
+			menu.Background = View("Background", menuObject.transform);
+			menu.Title = View("Title", menuObject.transform);
 			foreach (string name in new[] { "Map", "Bees", "Options" })
 			{
 				GameObject tab = new GameObject(name);
@@ -212,9 +207,13 @@ namespace Game.Tests
 				item.TabNotificationImage = TabImage(name + " badge", tab.transform);
 				item.Active = name != "Bees";
 				tabs.UITabs.Add(item);
+				UiMenuScreenController screen = View<UiMenuScreenController>(name + " screen", menuObject.transform);
+				screen.gameObject.SetActive(true);
+				menu.ParentMenuScreens.Add(screen);
 			}
-			bar.SetActive(true);
+			menuObject.SetActive(true);
 			Frames(2);
+			menu.PushScreen(menu.ParentMenuScreens[0], true);
 			tabs.SetInitialTab(0);
 			tabs.SetTabNotificationImages(2, 3);
 			tabs.SetTabNotificationImages(0, 0);
@@ -223,7 +222,7 @@ namespace Game.Tests
 			Frames(1);
 			pad.SetButtonState(RewiredConsts.Action.MenuTabRight, false);
 			Frames(1);
-			Assert.Equal(new[] { 0, 2 }, selection.Tabs);
+			Assert.Same(menu.ParentMenuScreens[2], menu.GetTopOfStack());
 			Assert.Equal(0f, tabs.UITabs[0].TabSelectImage.GetComponent<Image>().color.a);
 			Assert.Equal(1f, tabs.UITabs[2].TabSelectImage.GetComponent<Image>().color.a);
 			Assert.Equal(1f, tabs.UITabs[2].TabNotificationImage.GetComponent<Image>().color.a);
@@ -234,11 +233,12 @@ namespace Game.Tests
 			Frames(1);
 			pad.SetButtonState(RewiredConsts.Action.MenuTabLeft, false);
 			Frames(1);
-			Assert.Equal(2, selection.Tabs.Count);
+			Assert.Same(menu.ParentMenuScreens[2], menu.GetTopOfStack());
 			EventDispatcher<MessageBoxHiddenEvent>.Dispatch();
 			pad.SetButtonState(RewiredConsts.Action.MenuTabRight, true);
 			Frames(1);
-			Assert.Equal(new[] { 0, 2, 0 }, selection.Tabs);
+			Assert.Same(menu.ParentMenuScreens[0], menu.GetTopOfStack());
+			Assert.False(menu.ParentMenuScreens[2].IsShowing);
 		}
 
 		static GameObject Button(string name, Transform parent)
