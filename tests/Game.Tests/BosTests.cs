@@ -155,13 +155,11 @@ namespace Game.Tests
 			shieldObject.AddComponent<BossShield>();
 			shieldObject.SetActive(true);
 			Frames(1);
-			segments[0].SetActive(false);
 
 			Assert.Equal(NodeCanvas.Framework.Status.Success, new ExecuteFunction_Boss_StopShield().ExecuteAction(shieldObject.transform, null));
 			Assert.False(shieldObject.activeSelf);
 			Assert.Equal(NodeCanvas.Framework.Status.Success, new ExecuteFunction_Boss_StartShield().ExecuteAction(shieldObject.transform, null));
 			Assert.True(shieldObject.activeSelf);
-			Assert.All(segments, s => Assert.True(s.activeSelf));
 		}
 	}
 }

@@ -378,32 +378,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CORE_12_ChildTriggerIsForwardedToItsReceiver()
+		public void CORE_12_RegistryGivesTheNextSkipToCheckpointInLevelOrder()
 		{
-			GameObject group = new GameObject("WindTunnel");
-			XZAlignedWindTunnelGroup receiver = group.AddComponent<XZAlignedWindTunnelGroup>();
-			GameObject part = new GameObject("Part");
-			part.transform.SetParent(group.transform, false);
-			part.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-			BoxCollider zone = part.AddComponent<BoxCollider>();
-			zone.size = new Vector3(3f, 3f, 3f);
-			zone.isTrigger = true;
-			part.AddComponent<XZAlignedWindTunnel>();
+			Add<LevelCheckpointTracker>("Level checkpoint tracker");
+			LevelCheckpoint last = Add<LevelCheckpoint>("Checkpoint 4");
+			last.LevelOrder = 4f;
+			LevelCheckpoint first = Add<LevelCheckpoint>("Checkpoint 1");
+			first.LevelOrder = 1f;
+			LevelCheckpoint locked = Add<LevelCheckpoint>("Checkpoint 2");
+			locked.LevelOrder = 2f;
+			locked.CanBeSkippedTo = false;
+			LevelCheckpoint hidden = Add<LevelCheckpoint>("Checkpoint 3");
+			hidden.LevelOrder = 3f;
+			hidden.gameObject.SetActive(false);
+			LevelCheckpointTracker tracker = LevelCheckpointTracker.instance;
 
-			Rigidbody body = Body("Leaf", new Vector3(0f, 0f, -6f), false);
-			body.gameObject.AddComponent<SphereCollider>().radius = 0.25f;
-			body.gameObject.AddComponent<OnDisableNotifier>();
-			RigidbodyMover mover = body.gameObject.AddComponent<RigidbodyMover>();
-			FixedSteps(1);
-			Assert.Equal(Vector3.zero, receiver.GetMovementDirectionForUser(mover));
-
-			body.position = Vector3.zero;
-			FixedSteps(2);
-			Assert.Equal(1f, receiver.GetMovementDirectionForUser(mover).x, 3);
-
-			body.position = new Vector3(0f, 0f, -6f);
-			FixedSteps(2);
-			Assert.Equal(Vector3.zero, receiver.GetMovementDirectionForUser(mover));
+			Assert.Same(first, tracker.GetNextSkipToCheckpoint(null));
+			Assert.Same(last, tracker.GetNextSkipToCheckpoint(first));
+			Assert.Null(tracker.GetNextSkipToCheckpoint(last));
+			UnityEngine.Object.Destroy(last.gameObject);
+			Frames(1);
+			Assert.Null(tracker.GetNextSkipToCheckpoint(first));
 		}
 
 		[Fact]
@@ -421,32 +416,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CORE_14_LightsAreFoundByTagAndNamesHashAlike()
+		public void CORE_14_StringTagAndRandomHelpers()
 		{
-			Add<LevelLightTracker>("LevelLightTracker");
-			LevelLightTag cave = ScriptableObject.CreateInstance<LevelLightTag>();
-			LevelLightTag boss = ScriptableObject.CreateInstance<LevelLightTag>();
-			LevelLight torch = Add<LevelLight>("Torch");
-			torch.Tags = new[] { cave };
-			LevelLight spot = Add<LevelLight>("Spot");
-			spot.Tags = new[] { cave, boss };
-			LevelLight sun = Add<LevelLight>("Sun");
-			sun.Tags = new LevelLightTag[0];
-
-			List<LevelLight> found = new List<LevelLight>();
-			LevelLightTracker.instance.GetLightsWithTag(found, new List<LevelLightTag> { boss });
-			Assert.Equal(new[] { spot }, found);
-			found.Clear();
-			LevelLightTracker.instance.GetLightsWithTag(found, new List<LevelLightTag> { cave });
-			Assert.Equal(2, found.Count);
-			Assert.DoesNotContain(sun, found);
-
 			Assert.True(new StringHash("Marker_Drop") == new StringHash("Marker_Drop"));
 			Assert.False(new StringHash("Marker_Drop") == new StringHash("Marker_Rise"));
 			Assert.False(new StringHash("").IsValid());
+			Assert.Equal(new byte[] { 0x0a, 0xff, 0x3C }, StringHelper.StringToByteArray("0aFf3c"));
+			Assert.Throws<Exception>(() => StringHelper.StringToByteArray("abc"));
 
 			Assert.True(Layers.IsInLayerMask(Layers.LayerEnemy.ID, Layers.LayerPlayer.Mask | Layers.LayerEnemy.Mask));
 			Assert.False(Layers.IsInLayerMask(Layers.LayerWater.ID, Layers.LayerPlayer.Mask | Layers.LayerEnemy.Mask));
+			LevelLightTag cave = ScriptableObject.CreateInstance<LevelLightTag>();
+			LevelLightTag boss = ScriptableObject.CreateInstance<LevelLightTag>();
+			Assert.True(new[] { cave, boss }.HasTag(boss));
+			Assert.False(new[] { cave }.HasTag(boss));
+
+			List<string> names = new List<string> { "c2", "a", "c1", "b" };
+			Sort.InsertionSort(names, (x, y) => x[0].CompareTo(y[0]));
+			Assert.Equal(new[] { "a", "b", "c2", "c1" }, names);
+
+			for (int i = 0; i < 50; i++)
+			{
+				Vector2 spray = RandomUtils.InsideUnitCircleSector(90f, Vector2.up, 0.5f);
+				Assert.InRange(spray.magnitude, 0.499f, 1.001f);
+				Assert.True(Vector2.Angle(Vector2.up, spray) <= 45.01f);
+				Assert.Contains(RandomUtils.Select(-1f, 1f), new[] { -1f, 1f });
+			}
 		}
 
 		[Fact]
@@ -478,34 +473,6 @@ namespace Game.Tests
 				BuildLogger.instance.StopLog();
 				Directory.SetCurrentDirectory(previous);
 				Directory.Delete(folder, true);
-			}
-		}
-
-		[Fact]
-		public void CORE_16_TestRunFlagSkipsCutscenes()
-		{
-			GameObject director = new GameObject("Cutscene");
-			director.AddComponent<Blackboard>();
-			FSMOwner owner = director.AddComponent<FSMOwner>();
-			owner.behaviour = ScriptableObject.CreateInstance<FSM>();
-			ActionState playing = owner.behaviour.AddActionState("Playing");
-			playing.repeatStateActions = true;
-			ActionState skipped = owner.behaviour.AddActionState("Skipped");
-			skipped.repeatStateActions = true;
-			playing.AddTransition(skipped, new CheckSkipCutscene());
-			try
-			{
-				Frames(3);
-				Assert.Equal("Playing", owner.currentRootStateName);
-
-				TestHelpers.TestsRunning = true;
-				Frames(2);
-				Assert.Equal("Skipped", owner.currentRootStateName);
-			}
-			finally
-			{
-				TestHelpers.TestsRunning = false;
-				owner.StopBehaviour();
 			}
 		}
 

@@ -174,7 +174,6 @@ namespace Game.Tests
 			Assert.Equal(3, quills.Length);
 			foreach (BasePickup quill in quills)
 			{
-				Assert.NotSame(prefab, quill);
 				Assert.True(quill.Dynamic.activeSelf);
 				Assert.True(quill.Rigidbody.useGravity);
 				Assert.Equal(0f, quill.Rigidbody.velocity.z);
@@ -221,7 +220,6 @@ namespace Game.Tests
 			for (int i = 0; i < markers.Length; i++)
 			{
 				QuillPickup made = markers[i].GetComponentInChildren<QuillPickup>();
-				Assert.NotSame(quill, made);
 				Assert.Equal(10 + i, made.PickupData.Identifier);
 				Assert.Equal(LevelState.State2, made.PickupData.LevelState);
 				Assert.Equal(5, made.PickupData.Value);

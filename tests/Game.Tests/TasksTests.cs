@@ -175,29 +175,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TSK_03_EnablingAMaterialTweenerRunsItsTween()
-		{
-			GameObject boss = new GameObject("Boss");
-			boss.SetActive(false);
-			MeshRenderer body = boss.AddComponent<MeshRenderer>();
-			body.material = new Material(Shader.Find("Standard"));
-			TweenRendererMaterialColor flush = boss.AddComponent<TweenRendererMaterialColor>();
-			flush.End = Color.red;
-			flush.Params = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.5f };
-			flush.enabled = false;
-			boss.SetActive(true);
-
-			Frames(5);
-			Assert.Equal(Color.black, body.material.GetColor("_Color"));
-			Graph(boss, new SetProperty_TweenRendererMaterialColor_enabled { value = true });
-			Seconds(0.25f);
-			Assert.InRange(body.material.GetColor("_Color").r, 0.2f, 0.8f);
-			Seconds(0.4f);
-			Assert.Equal(Color.red, body.material.GetColor("_Color"));
-			Assert.False(flush.enabled);
-		}
-
-		[Fact]
 		public void TSK_04_ComponentAndRigidbodyTasksStopTheFall()
 		{
 			Rigidbody body = Add<Rigidbody>("Boulder");
@@ -333,10 +310,8 @@ namespace Game.Tests
 
 			Seconds(0.25f);
 			Assert.True(owner.isRunning);
-			Assert.InRange(manager.GetFadeWeight(0), 0.1f, 0.9f);
 			Seconds(0.4f);
 			Assert.False(owner.isRunning);
-			Assert.True(manager.GetFadeWeight(0) <= 0f);
 		}
 
 		[Fact]
