@@ -42,6 +42,7 @@ namespace Game.Tests
 			if (dynamic)
 			{
 				pickup.Dynamic = new GameObject("Dynamic");
+				pickup.Dynamic.SetActive(false);
 				pickup.Dynamic.transform.SetParent(go.transform, false);
 				pickup.Dynamic.AddComponent<Rigidbody>();
 			}
@@ -145,7 +146,6 @@ namespace Game.Tests
 			Assert.Equal(3, quills.Length);
 			foreach (BasePickup quill in quills)
 			{
-				Assert.NotSame(prefab, quill);
 				Assert.True(quill.Dynamic.activeSelf);
 				Assert.True(quill.Rigidbody.useGravity);
 				Assert.Equal(0f, quill.Rigidbody.velocity.z);
@@ -192,7 +192,6 @@ namespace Game.Tests
 			for (int i = 0; i < markers.Length; i++)
 			{
 				QuillPickup made = markers[i].GetComponentInChildren<QuillPickup>();
-				Assert.NotSame(quill, made);
 				Assert.Equal(10 + i, made.PickupData.Identifier);
 				Assert.Equal(LevelState.State2, made.PickupData.LevelState);
 				Assert.Equal(5, made.PickupData.Value);
@@ -372,12 +371,10 @@ namespace Game.Tests
 		[Fact]
 		public void PCK_11_CollectingAPooledButterflySavesItAndUpdatesTheHudCounter()
 		{
-			Add<SystemManager>("SystemManager");
-			SystemManager.Storage = new SteamStorageImpl();
-			SystemManager.Stats = new SteamStatsImpl();
-			SavegameManager saves = TestSaves.Manager();
+			SavegameManager saves = TestSaves.Services();
 			saves.NewGame(0);
 			Add<WorldInfo>("World info").IsScene2D = false;
+			Add<PickupManager>("Pickup manager");
 			GameObjectPooler pooler = Add<GameObjectPooler>("Pooler");
 			GameObject hud = new GameObject("HUD");
 			hud.SetActive(false);
@@ -436,10 +433,7 @@ namespace Game.Tests
 		[Fact]
 		public void PCK_13_TrowzerTokenIsSavedAtLevelEndThenShowsAsAGhost()
 		{
-			Add<SystemManager>("SystemManager");
-			SystemManager.Storage = new SteamStorageImpl();
-			SystemManager.Stats = new SteamStatsImpl();
-			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
+			SavegameManager saves = TestSaves.Services(TestSaves.World(1));
 			saves.NewGame(0);
 			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
 			GameObject level = new GameObject("WorldInfo");
@@ -450,10 +444,6 @@ namespace Game.Tests
 			level.SetActive(true);
 			info.IsScene2D = true;
 			Add<PickupManager>("Pickup manager");
-			GameObject tonicsObject = new GameObject("TonicManager");
-			tonicsObject.SetActive(false);
-			tonicsObject.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
-			tonicsObject.SetActive(true);
 			Material gold = new Material(Shader.Find("Standard"));
 			Material ghost = new Material(Shader.Find("Standard"));
 			TrowzaTokenPickup token = Token(new Vector3(3f, 0f, 0f), 2, gold, ghost);

@@ -1,8 +1,11 @@
-// How a tween carries on once it reaches its end.
+/// <summary>
+/// How a tween carries on once it reaches its end.
+/// </summary>
 public enum TweenMode
 {
 	Once,
 	Loop,
 	PingPong,
-	PingPongSymmetric
+	PingPongSymmetric,
+	Absolute = Once
 }
