@@ -27,70 +27,11 @@ namespace NodeCanvas.BehaviourTrees
 	}
 
 	[Serializable]
-	public class ActionNode : BTNode
-	{
-		public ActionTask action;
-
-		public ActionNode()
-		{
-		}
-
-		public ActionNode(ActionTask action)
-		{
-			this.action = action;
-		}
-
-		protected override Status OnExecute(BehaviourTree tree)
-		{
-			if (action == null)
-				return Status.Optional;
-			action.SetOwnerSystem(tree);
-			return action.ExecuteAction(tree.agent, tree.blackboard);
-		}
-
-		public override void Reset()
-		{
-			if (action != null && action.isRunning)
-				action.EndAction(null);
-			base.Reset();
-		}
-	}
-
-	[Serializable]
-	public class ConditionNode : BTNode
-	{
-		public ConditionTask condition;
-
-		public ConditionNode()
-		{
-		}
-
-		public ConditionNode(ConditionTask condition)
-		{
-			this.condition = condition;
-		}
-
-		protected override Status OnExecute(BehaviourTree tree)
-		{
-			if (condition == null)
-				return Status.Optional;
-			condition.SetOwnerSystem(tree);
-			return condition.CheckCondition(tree.agent, tree.blackboard) ? Status.Success : Status.Failure;
-		}
-	}
-
-	[Serializable]
 	public abstract class BTComposite : BTNode
 	{
 		public List<BTNode> children = new List<BTNode>();
 
 		protected int m_Current;
-
-		public T AddChild<T>(T child) where T : BTNode
-		{
-			children.Add(child);
-			return child;
-		}
 
 		public override void Reset()
 		{
@@ -115,15 +56,6 @@ namespace NodeCanvas.BehaviourTrees
 			}
 			m_Current = 0;
 			return whenDone;
-		}
-	}
-
-	[Serializable]
-	public class Sequencer : BTComposite
-	{
-		protected override Status OnExecute(BehaviourTree tree)
-		{
-			return Run(tree, Status.Failure, Status.Success);
 		}
 	}
 

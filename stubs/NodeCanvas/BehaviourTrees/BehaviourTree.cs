@@ -10,11 +10,6 @@ namespace NodeCanvas.BehaviourTrees
 
 		Status m_RootStatus = Status.Resting;
 
-		public Status rootStatus
-		{
-			get { return m_RootStatus; }
-		}
-
 		protected override void OnGraphStarted()
 		{
 			m_RootStatus = Status.Resting;

@@ -19,11 +19,6 @@ namespace NodeCanvas.Framework
 		{
 		}
 
-		public ActionList(ActionsExecutionMode mode)
-		{
-			executionMode = mode;
-		}
-
 		public Task[] GetTasks()
 		{
 			return actions.ToArray();

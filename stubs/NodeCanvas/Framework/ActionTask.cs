@@ -23,11 +23,6 @@ namespace NodeCanvas.Framework
 			get { return m_Status == Status.Running; }
 		}
 
-		public bool isPaused
-		{
-			get { return m_IsPaused; }
-		}
-
 		protected override bool isListening
 		{
 			get { return m_Status == Status.Running; }
@@ -107,20 +102,6 @@ namespace NodeCanvas.Framework
 		public void Pause()
 		{
 			PauseAction();
-		}
-
-		public void Resume()
-		{
-			if (!m_IsPaused)
-				return;
-			m_IsPaused = false;
-			OnResume();
-		}
-
-		public void ResetStatus()
-		{
-			if (m_Status != Status.Running)
-				m_Status = Status.Resting;
 		}
 
 		protected virtual void OnExecute()

@@ -62,11 +62,6 @@ namespace NodeCanvas.Framework
 			}
 		}
 
-		public Variable varRef
-		{
-			get { return ResolveVariable(false); }
-		}
-
 		public object value
 		{
 			get { return objectValue; }

@@ -40,11 +40,6 @@ namespace NodeCanvas.Framework
 			return variable;
 		}
 
-		public bool RemoveVariable(string varName)
-		{
-			return m_Variables.Remove(varName);
-		}
-
 		public Variable GetVariable(string varName, Type ofType = null)
 		{
 			Variable variable;
@@ -112,11 +107,6 @@ namespace NodeCanvas.Framework
 		static string Quote(string s)
 		{
 			return "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
-		}
-
-		public string[] GetVariableNames()
-		{
-			return new List<string>(m_Variables.Keys).ToArray();
 		}
 	}
 }

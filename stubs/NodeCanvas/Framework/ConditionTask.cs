@@ -12,11 +12,6 @@ namespace NodeCanvas.Framework
 		int m_YieldReturn = -1;
 		bool m_Enabled;
 
-		public bool isEnabled
-		{
-			get { return m_Enabled; }
-		}
-
 		protected override bool isListening
 		{
 			get { return m_Enabled; }

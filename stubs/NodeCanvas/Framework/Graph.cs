@@ -137,11 +137,6 @@ namespace NodeCanvas.Framework
 			OnGraphPaused();
 		}
 
-		public void SendEvent(string eventName)
-		{
-			SendEvent(new EventData(eventName));
-		}
-
 		public void SendEvent<T>(string eventName, T eventValue)
 		{
 			SendEvent(new EventData<T>(eventName, eventValue));
@@ -153,11 +148,6 @@ namespace NodeCanvas.Framework
 				return;
 			if (onCustomEvent != null)
 				onCustomEvent(eventData);
-		}
-
-		public static void SendGlobalEvent(string eventName)
-		{
-			SendGlobalEvent(new EventData(eventName));
 		}
 
 		public static void SendGlobalEvent<T>(string eventName, T eventValue)

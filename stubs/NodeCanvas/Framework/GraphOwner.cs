@@ -45,11 +45,6 @@ namespace NodeCanvas.Framework
 			get { return graph != null && graph.isPaused; }
 		}
 
-		public float elapsedTime
-		{
-			get { return graph != null ? graph.elapsedTime : 0f; }
-		}
-
 		public void StartBehaviour()
 		{
 			StartBehaviour(null);
@@ -62,11 +57,6 @@ namespace NodeCanvas.Framework
 				return;
 			mInitialised = true;
 			g.StartGraph(this, blackboard, unscaledTime, fixedUpdate, callback);
-		}
-
-		public void StartBehaviour(Graph newGraph, Action<bool> callback = null)
-		{
-			SwitchBehaviour(newGraph, callback);
 		}
 
 		public void SwitchBehaviour(Graph newGraph, Action<bool> callback = null)
@@ -114,11 +104,6 @@ namespace NodeCanvas.Framework
 		{
 			if (graph != null)
 				graph.SendEvent(eventData);
-		}
-
-		public static void SendGlobalEvent(string eventName)
-		{
-			Graph.SendGlobalEvent(eventName);
 		}
 
 		public static void SendGlobalEvent<T>(string eventName, T eventValue)

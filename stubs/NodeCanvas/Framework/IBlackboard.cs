@@ -8,8 +8,6 @@ namespace NodeCanvas.Framework
 	{
 		string name { get; }
 
-		Dictionary<string, Variable> variables { get; }
-
 		Variable AddVariable(string varName, object value);
 
 		Variable AddVariable(string varName, Type type);

@@ -31,21 +31,6 @@ namespace NodeCanvas.Framework
 			get { return m_OwnerSystem; }
 		}
 
-		public Component ownerAgent
-		{
-			get { return m_OwnerSystem != null ? m_OwnerSystem.agent : null; }
-		}
-
-		public IBlackboard ownerBlackboard
-		{
-			get { return m_OwnerSystem != null ? m_OwnerSystem.blackboard : null; }
-		}
-
-		public Task owningTask
-		{
-			get { return m_OwningTask; }
-		}
-
 		public bool isActive
 		{
 			get { return m_IsActive; }
@@ -193,16 +178,6 @@ namespace NodeCanvas.Framework
 			Debug.LogError("Task Error: '" + name + "': " + error);
 		}
 
-		protected void SendEvent(string eventName)
-		{
-			SendEvent(new EventData(eventName));
-		}
-
-		protected void SendEvent<T>(string eventName, T value)
-		{
-			SendEvent(new EventData<T>(eventName, value));
-		}
-
 		protected virtual void SendEvent(EventData eventData)
 		{
 			if (m_OwningTask != null)
@@ -214,12 +189,6 @@ namespace NodeCanvas.Framework
 		protected Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return MonoManager.current.StartCoroutine(routine);
-		}
-
-		protected void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && MonoManager.current != null)
-				MonoManager.current.StopCoroutine(routine);
 		}
 
 		protected float ownerElapsedTime

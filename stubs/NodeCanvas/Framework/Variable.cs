@@ -39,11 +39,6 @@ namespace NodeCanvas.Framework
 				onValueChanged(name, newValue);
 		}
 
-		public bool CanConvertTo(Type toType)
-		{
-			return toType.IsAssignableFrom(varType);
-		}
-
 		public override string ToString()
 		{
 			return name;
@@ -81,11 +76,6 @@ namespace NodeCanvas.Framework
 		public override Type varType
 		{
 			get { return typeof(T); }
-		}
-
-		public T GetValue()
-		{
-			return m_Value;
 		}
 
 		public void SetValue(T newValue)

@@ -5,19 +5,6 @@ namespace ParadoxNotion
 {
 	public static class OperationTools
 	{
-		public static string GetOperationString(OperationMethod om)
-		{
-			switch (om)
-			{
-				case OperationMethod.Set: return " = ";
-				case OperationMethod.Add: return " += ";
-				case OperationMethod.Subtract: return " -= ";
-				case OperationMethod.Multiply: return " *= ";
-				case OperationMethod.Divide: return " /= ";
-			}
-			return string.Empty;
-		}
-
 		public static string GetCompareString(CompareMethod cm)
 		{
 			switch (cm)
@@ -100,11 +87,6 @@ namespace ParadoxNotion
 				case CompareMethod.LessOrEqualTo: return a <= b;
 			}
 			return false;
-		}
-
-		public static bool Compare(float a, float b, CompareMethod cm)
-		{
-			return Compare(a, b, cm, 0f);
 		}
 
 		public static bool Compare(int a, int b, CompareMethod cm)

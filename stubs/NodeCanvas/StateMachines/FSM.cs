@@ -25,11 +25,6 @@ namespace NodeCanvas.StateMachines
 			get { return m_CurrentState; }
 		}
 
-		public FSMState previousState
-		{
-			get { return m_PreviousState; }
-		}
-
 		public string currentStateName
 		{
 			get { return m_CurrentState != null ? m_CurrentState.name : null; }
@@ -62,14 +57,6 @@ namespace NodeCanvas.StateMachines
 					return state;
 			}
 			return null;
-		}
-
-		public string[] GetStateNames()
-		{
-			List<string> names = new List<string>();
-			foreach (FSMState state in states)
-				names.Add(state.name);
-			return names.ToArray();
 		}
 
 		public FSMState TriggerState(string stateName)

@@ -21,10 +21,5 @@ namespace NodeCanvas.StateMachines
 				return null;
 			return behaviour.TriggerState(stateName);
 		}
-
-		public string[] GetStateNames()
-		{
-			return behaviour != null ? behaviour.GetStateNames() : new string[0];
-		}
 	}
 }

@@ -21,11 +21,6 @@ namespace NodeCanvas.StateMachines
 			get { return m_Status; }
 		}
 
-		public float elapsedTime
-		{
-			get { return fsm != null ? fsm.elapsedTime - m_EnterTime : 0f; }
-		}
-
 		protected FSMState()
 		{
 		}

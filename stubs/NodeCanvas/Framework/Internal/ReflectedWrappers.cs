@@ -10,35 +10,6 @@ namespace NodeCanvas.Framework.Internal
 		public MethodInfo method;
 
 		public abstract void Init(object instance);
-
-		public abstract BBParameter[] GetVariables();
-
-		public void SetVariablesBB(IBlackboard bb)
-		{
-			foreach (BBParameter p in GetVariables())
-				p.bb = bb;
-		}
-	}
-
-	[Serializable]
-	public class ReflectedAction : ReflectedWrapper
-	{
-		Action m_Call;
-
-		public override void Init(object instance)
-		{
-			m_Call = (Action)Delegate.CreateDelegate(typeof(Action), method.IsStatic ? null : instance, method);
-		}
-
-		public override BBParameter[] GetVariables()
-		{
-			return new BBParameter[0];
-		}
-
-		public void Call()
-		{
-			m_Call();
-		}
 	}
 
 	[Serializable]
@@ -52,16 +23,6 @@ namespace NodeCanvas.Framework.Internal
 		{
 			m_Call = (Action<T1>)Delegate.CreateDelegate(typeof(Action<T1>), method.IsStatic ? null : instance, method);
 		}
-
-		public override BBParameter[] GetVariables()
-		{
-			return new BBParameter[] { p1 };
-		}
-
-		public void Call()
-		{
-			m_Call(p1.value);
-		}
 	}
 
 	[Serializable]
@@ -74,16 +35,6 @@ namespace NodeCanvas.Framework.Internal
 		public override void Init(object instance)
 		{
 			m_Call = (Func<TResult>)Delegate.CreateDelegate(typeof(Func<TResult>), method.IsStatic ? null : instance, method);
-		}
-
-		public override BBParameter[] GetVariables()
-		{
-			return new BBParameter[] { result };
-		}
-
-		public void Call()
-		{
-			result.value = m_Call();
 		}
 	}
 }

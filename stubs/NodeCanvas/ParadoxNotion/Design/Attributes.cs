@@ -38,19 +38,6 @@ namespace ParadoxNotion.Design
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Class)]
-	public class IconAttribute : Attribute
-	{
-		public readonly string iconName;
-		public readonly bool fixedColor;
-
-		public IconAttribute(string iconName = "", bool fixedColor = false)
-		{
-			this.iconName = iconName;
-			this.fixedColor = fixedColor;
-		}
-	}
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public class RequiredFieldAttribute : Attribute
 	{

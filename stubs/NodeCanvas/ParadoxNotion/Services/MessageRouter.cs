@@ -21,13 +21,6 @@ namespace ParadoxNotion.Services
 				list.Add(callback);
 		}
 
-		public void UnRegister(string message, Action<object> callback)
-		{
-			List<Action<object>> list;
-			if (m_Listeners.TryGetValue(message, out list))
-				list.Remove(callback);
-		}
-
 		public void Dispatch(string message, object arg)
 		{
 			List<Action<object>> list;

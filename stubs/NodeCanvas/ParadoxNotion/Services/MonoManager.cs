@@ -60,17 +60,6 @@ namespace ParadoxNotion.Services
 				s_Current.m_FixedUpdateMethods.Remove(method);
 		}
 
-		public static void AddLateUpdateMethod(Action method)
-		{
-			current.m_LateUpdateMethods.Add(method);
-		}
-
-		public static void RemoveLateUpdateMethod(Action method)
-		{
-			if (s_Current != null)
-				s_Current.m_LateUpdateMethods.Remove(method);
-		}
-
 		void Awake()
 		{
 			if (s_Current != null && s_Current != this)

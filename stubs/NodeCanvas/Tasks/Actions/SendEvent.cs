@@ -6,43 +6,6 @@ using ParadoxNotion.Design;
 namespace NodeCanvas.Tasks.Actions
 {
 	[Category("✫ Utility")]
-	[Description("Send a graph event. Use along with the 'Check Event' condition")]
-	public class SendEvent : ActionTask<GraphOwner>
-	{
-		[RequiredField]
-		public BBParameter<string> eventName;
-		public BBParameter<float> delay;
-		public bool sendGlobal;
-
-		protected override string info
-		{
-			get { return (sendGlobal ? "Global " : "") + "Send Event [" + eventName + "]" + (delay.value > 0f ? " after " + delay + " sec." : ""); }
-		}
-
-		protected override void OnExecute()
-		{
-			if (delay.value <= 0f)
-				Send();
-		}
-
-		protected override void OnUpdate()
-		{
-			if (elapsedTime >= delay.value)
-				Send();
-		}
-
-		void Send()
-		{
-			EventData eventData = new EventData(eventName.value);
-			if (sendGlobal)
-				Graph.SendGlobalEvent(eventData);
-			else
-				agent.SendEvent(eventData);
-			EndAction(true);
-		}
-	}
-
-	[Category("✫ Utility")]
 	[Description("Send a graph event with a value. Use along with the 'Check Event' condition")]
 	public class SendEvent<T> : ActionTask<GraphOwner>
 	{
