@@ -89,11 +89,6 @@ namespace AssetBundles
 			BaseDownloadingURL = Application.streamingAssetsPath + relativePath;
 		}
 
-		public static void SetSourceAssetBundleURL(string absolutePath)
-		{
-			BaseDownloadingURL = absolutePath.EndsWith("/") ? absolutePath : absolutePath + "/";
-		}
-
 		static void EnsureInstance()
 		{
 			if (s_Instance != null)
@@ -236,11 +231,6 @@ namespace AssetBundles
 			AssetBundleLoadAssetOperation operation = new AssetBundleLoadAssetOperationFull(assetBundleName, assetName, type);
 			s_InProgress.Add(operation);
 			return operation;
-		}
-
-		public static AssetBundleLoadOperation LoadLevelAsync(string assetBundleName, string levelName, bool isAdditive)
-		{
-			return LoadLevelAsync(assetBundleName, levelName, isAdditive, null);
 		}
 
 		public static AssetBundleLoadOperation LoadLevelAsync(string assetBundleName, string levelName, bool isAdditive, Func<bool> activationCheck)

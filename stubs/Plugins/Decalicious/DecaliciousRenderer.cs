@@ -5,6 +5,5 @@ namespace ThreeEyedGames
 {
 	public class DecaliciousRenderer : MonoBehaviour
 	{
-		public bool UseInstancing = true;
 	}
 }

@@ -5,12 +5,6 @@ namespace UnityStandardAssets.ImageEffects
 {
 	public class DepthOfField : MonoBehaviour
 	{
-		public enum BlurType
-		{
-			DiscBlur = 0,
-			DX11 = 1
-		}
-
 		public enum BlurSampleCount
 		{
 			Low = 0,
@@ -25,7 +19,6 @@ namespace UnityStandardAssets.ImageEffects
 		public Transform focalTransform;
 		public float maxBlurSize = 2f;
 		public bool highResolution;
-		public BlurType blurType = BlurType.DiscBlur;
 		public BlurSampleCount blurSampleCount = BlurSampleCount.High;
 		public bool nearBlur;
 		public float foregroundOverlap = 1f;

@@ -20,15 +20,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 		internal float m_Duration;
 		internal bool m_Removing;
 
-		public float TargetInfluence
-		{
-			set
-			{
-				TargetInfluenceH = value;
-				TargetInfluenceV = value;
-			}
-		}
-
 		public Vector3 TargetPosition
 		{
 			get { return TargetTransform != null ? TargetTransform.position : Vector3.zero; }

@@ -8,11 +8,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 	{
 		static readonly Dictionary<string, Color> s_Colors = new Dictionary<string, Color>();
 
-		public static void SetColor(string key, Color color)
-		{
-			s_Colors[key] = color;
-		}
-
 		public static Color GetColor(string key, Color defaultValue)
 		{
 			Color color;

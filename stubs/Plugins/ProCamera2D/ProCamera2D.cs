@@ -68,11 +68,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 			get { return mTargetsMidPoint; }
 		}
 
-		public Vector3 CameraTargetPosition
-		{
-			get { return mCameraTargetPosition; }
-		}
-
 		public Vector3 CameraTargetPositionSmoothed
 		{
 			get
@@ -226,17 +221,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 			}
 		}
 
-		public void AdjustCameraTargetInfluence(CameraTarget cameraTarget, float targetInfluenceH, float targetInfluenceV, float duration = 0f)
-		{
-			if (cameraTarget != null)
-				cameraTarget.StartInfluenceTransition(targetInfluenceH, targetInfluenceV, TransitionsEnabled ? duration : 0f);
-		}
-
-		public void AdjustCameraTargetInfluence(Transform cameraTargetTransform, float targetInfluenceH, float targetInfluenceV, float duration = 0f)
-		{
-			AdjustCameraTargetInfluence(GetCameraTarget(cameraTargetTransform), targetInfluenceH, targetInfluenceV, duration);
-		}
-
 		public Vector3 GetTargetPos()
 		{
 			return mCameraTargetPosition;
@@ -256,14 +240,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 			mVelocity = Vector2.zero;
 			Vector3 position = transform.position;
 			transform.position = mHVD(FollowHorizontal ? mSmoothed.x : mH(position), FollowVertical ? mSmoothed.y : mV(position), mD(position));
-		}
-
-		public void MoveCameraInstantlyToPosition(Vector2 cameraPos)
-		{
-			EnsureAxis();
-			transform.position = mHVD(cameraPos.x, cameraPos.y, mD(transform.position));
-			mSmoothed = cameraPos;
-			mVelocity = Vector2.zero;
 		}
 
 		public void Reset(bool centerOnTargets = true, bool resetSize = true, bool resetExtensions = true)

@@ -39,16 +39,6 @@ namespace Rewired
 
 		public bool enabled { get; set; }
 
-		public virtual Guid hardwareTypeGuid
-		{
-			get { return Guid.Empty; }
-		}
-
-		public IList<IControllerTemplate> templates
-		{
-			get { return m_Templates.AsReadOnly(); }
-		}
-
 		public T GetTemplate<T>() where T : IControllerTemplate
 		{
 			foreach (IControllerTemplate template in m_Templates)
@@ -57,27 +47,6 @@ namespace Rewired
 					return (T)template;
 			}
 			return default(T);
-		}
-
-		public void SetButtonValue(int elementIdentifierId, bool pressed)
-		{
-			GetElement(elementIdentifierId).Set(pressed ? 1f : 0f);
-		}
-
-		public void SetAxisValue(int elementIdentifierId, float value)
-		{
-			GetElement(elementIdentifierId).Set(value);
-		}
-
-		internal InputValue GetElement(int elementIdentifierId)
-		{
-			InputValue value;
-			if (!mElements.TryGetValue(elementIdentifierId, out value))
-			{
-				value = new InputValue();
-				mElements[elementIdentifierId] = value;
-			}
-			return value;
 		}
 
 		internal InputValue FindElement(int elementIdentifierId)
@@ -114,11 +83,6 @@ namespace Rewired
 		internal Keyboard() : base(0, "Keyboard", ControllerType.Keyboard)
 		{
 		}
-
-		public void SetKey(UnityEngine.KeyCode key, bool pressed)
-		{
-			SetButtonValue((int)key, pressed);
-		}
 	}
 
 	public sealed class Mouse : Controller
@@ -139,11 +103,6 @@ namespace Rewired
 			this.supportsVibration = supportsVibration;
 		}
 
-		public override Guid hardwareTypeGuid
-		{
-			get { return mHardwareTypeGuid; }
-		}
-
 		public bool supportsVibration { get; private set; }
 
 		public void SetVibration(float leftMotorValue, float rightMotorValue)
@@ -157,17 +116,6 @@ namespace Rewired
 			if (!supportsVibration || motorIndex < 0 || motorIndex >= mMotors.Length)
 				return;
 			mMotors[motorIndex] = UnityEngine.Mathf.Clamp01(motorLevel);
-		}
-
-		public float GetVibration(int motorIndex)
-		{
-			return motorIndex >= 0 && motorIndex < mMotors.Length ? mMotors[motorIndex] : 0f;
-		}
-
-		public void StopVibration()
-		{
-			mMotors[0] = 0f;
-			mMotors[1] = 0f;
 		}
 	}
 }

@@ -41,19 +41,6 @@ namespace Rewired
 			get { return mElementMaps.AsReadOnly(); }
 		}
 
-		public ActionElementMap CreateElementMap(int actionId, int elementIdentifierId)
-		{
-			return CreateElementMap(actionId, elementIdentifierId, Pole.Positive);
-		}
-
-		public ActionElementMap CreateElementMap(int actionId, int elementIdentifierId, Pole axisContribution)
-		{
-			ActionElementMap map = new ActionElementMap(actionId, elementIdentifierId, axisContribution);
-			map.controllerMap = this;
-			mElementMaps.Add(map);
-			return map;
-		}
-
 		public bool ContainsAction(int actionId)
 		{
 			foreach (ActionElementMap map in mElementMaps)
@@ -86,17 +73,6 @@ namespace Rewired
 
 	public class ActionElementMap
 	{
-		static int s_NextId;
-
-		public ActionElementMap(int actionId, int elementIdentifierId, Pole axisContribution)
-		{
-			id = s_NextId++;
-			this.actionId = actionId;
-			this.elementIdentifierId = elementIdentifierId;
-			this.axisContribution = axisContribution;
-			enabled = true;
-		}
-
 		public int id { get; private set; }
 
 		public int actionId { get; set; }

@@ -9,24 +9,11 @@ namespace Rewired
 
 	public class InputAction
 	{
-		public InputAction(int id, string name, InputActionType type, int categoryId = 0, string descriptiveName = null)
-		{
-			this.id = id;
-			this.name = name;
-			this.type = type;
-			this.categoryId = categoryId;
-			this.descriptiveName = descriptiveName ?? name;
-		}
-
 		public int id { get; private set; }
 
 		public string name { get; private set; }
 
-		public string descriptiveName { get; private set; }
-
 		public InputActionType type { get; private set; }
-
-		public int categoryId { get; private set; }
 	}
 
 	public class InputCategory

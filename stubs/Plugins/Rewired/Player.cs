@@ -33,11 +33,6 @@ namespace Rewired
 			SetAxisValue(actionId, pressed ? 1f : 0f, source);
 		}
 
-		public void SetButtonState(string actionName, bool pressed)
-		{
-			SetButtonState(ActionId(actionName), pressed);
-		}
-
 		public void SetAxisValue(int actionId, float value, Controller source = null)
 		{
 			InputValue state;
@@ -51,25 +46,9 @@ namespace Rewired
 				source.m_DirectActivity = state.activity;
 		}
 
-		public void SetAxisValue(string actionName, float value)
-		{
-			SetAxisValue(ActionId(actionName), value);
-		}
-
-		public void ClearInputState()
-		{
-			foreach (InputValue state in mActions.Values)
-				state.Set(0f);
-		}
-
 		public bool GetButton(int actionId)
 		{
 			return ValueAt(actionId, Time.frameCount) != 0f;
-		}
-
-		public bool GetButton(string actionName)
-		{
-			return GetButton(ActionId(actionName));
 		}
 
 		public bool GetButtonDown(int actionId)
@@ -77,40 +56,15 @@ namespace Rewired
 			return ValueAt(actionId, Time.frameCount) != 0f && ValueAt(actionId, Time.frameCount - 1) == 0f;
 		}
 
-		public bool GetButtonDown(string actionName)
-		{
-			return GetButtonDown(ActionId(actionName));
-		}
-
-		public bool GetButtonUp(int actionId)
-		{
-			return ValueAt(actionId, Time.frameCount) == 0f && ValueAt(actionId, Time.frameCount - 1) != 0f;
-		}
-
-		public bool GetButtonUp(string actionName)
-		{
-			return GetButtonUp(ActionId(actionName));
-		}
-
 		public float GetAxis(int actionId)
 		{
 			return ValueAt(actionId, Time.frameCount);
-		}
-
-		public float GetAxis(string actionName)
-		{
-			return GetAxis(ActionId(actionName));
 		}
 
 		public float GetAxisRaw(int actionId)
 		{
 			float value = ValueAt(actionId, Time.frameCount);
 			return value == 0f ? 0f : Mathf.Sign(value) * Mathf.Ceil(Mathf.Abs(value) - 0.0001f);
-		}
-
-		public float GetAxisPrev(int actionId)
-		{
-			return ValueAt(actionId, Time.frameCount - 1);
 		}
 
 		public Vector2 GetAxis2D(int xAxisActionId, int yAxisActionId)
@@ -191,17 +145,6 @@ namespace Rewired
 					ids.Add(element.actionId);
 			}
 			return ids;
-		}
-
-		static int ActionId(string actionName)
-		{
-			InputAction action = ReInput.mapping.GetAction(actionName);
-			if (action == null)
-			{
-				Debug.LogError("Rewired: no action named " + actionName);
-				return -1;
-			}
-			return action.id;
 		}
 
 		public sealed class ControllerHelper
@@ -362,19 +305,9 @@ namespace Rewired
 					m_Maps.Add(map);
 			}
 
-			public IEnumerable<ControllerMap> GetAllMaps()
-			{
-				return m_Maps.ToArray();
-			}
-
 			public IEnumerable<ControllerMap> GetAllMaps(ControllerType controllerType)
 			{
 				return m_Maps.FindAll(m => m.controllerType == controllerType);
-			}
-
-			public ControllerMap GetMap(ControllerType controllerType, int controllerId, int categoryId, int layoutId)
-			{
-				return m_Maps.Find(m => m.controllerType == controllerType && m.controllerId == controllerId && m.categoryId == categoryId && m.layoutId == layoutId);
 			}
 
 			public void SetAllMapsEnabled(bool state)
@@ -392,36 +325,11 @@ namespace Rewired
 				}
 			}
 
-			public void SetMapsEnabled(bool state, string categoryName)
-			{
-				InputMapCategory category = ReInput.mapping.GetMapCategory(categoryName);
-				if (category != null)
-					SetMapsEnabled(state, category.id);
-			}
-
 			public void SetMapsEnabled(bool state, int categoryId, int layoutId)
 			{
 				foreach (ControllerMap map in m_Maps)
 				{
 					if (map.categoryId == categoryId && map.layoutId == layoutId)
-						map.enabled = state;
-				}
-			}
-
-			public void SetMapsEnabled(bool state, ControllerType controllerType, int categoryId)
-			{
-				foreach (ControllerMap map in m_Maps)
-				{
-					if (map.controllerType == controllerType && map.categoryId == categoryId)
-						map.enabled = state;
-				}
-			}
-
-			public void SetMapsEnabled(bool state, ControllerType controllerType, int categoryId, int layoutId)
-			{
-				foreach (ControllerMap map in m_Maps)
-				{
-					if (map.controllerType == controllerType && map.categoryId == categoryId && map.layoutId == layoutId)
 						map.enabled = state;
 				}
 			}

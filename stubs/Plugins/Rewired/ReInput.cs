@@ -24,25 +24,6 @@ namespace Rewired
 
 		public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
 
-		public static IList<string> playerNames
-		{
-			get { return s_PlayerNames; }
-			set
-			{
-				s_PlayerNames = value != null ? new List<string>(value) : new List<string>(s_DefaultPlayerNames);
-				s_Initialised = false;
-			}
-		}
-
-		public static bool isReady
-		{
-			get
-			{
-				Ensure();
-				return true;
-			}
-		}
-
 		public static PlayerHelper players
 		{
 			get
@@ -97,22 +78,6 @@ namespace Rewired
 			if (ControllerConnectedEvent != null)
 				ControllerConnectedEvent(new ControllerStatusChangedEventArgs(joystick));
 			return joystick;
-		}
-
-		public static void DisconnectJoystick(Joystick joystick)
-		{
-			Ensure();
-			if (joystick == null || !s_Controllers.m_Joysticks.Contains(joystick))
-				return;
-			ControllerStatusChangedEventArgs args = new ControllerStatusChangedEventArgs(joystick);
-			if (ControllerPreDisconnectEvent != null)
-				ControllerPreDisconnectEvent(args);
-			s_Controllers.m_Joysticks.Remove(joystick);
-			joystick.isConnected = false;
-			foreach (Player player in s_Players.AllPlayers)
-				player.controllers.RemoveController(joystick);
-			if (ControllerDisconnectedEvent != null)
-				ControllerDisconnectedEvent(args);
 		}
 
 		internal static void UseInputManager(InputManager manager)
@@ -179,11 +144,6 @@ namespace Rewired
 				}
 			}
 
-			public Player SystemPlayer
-			{
-				get { return mSystemPlayer; }
-			}
-
 			public Player GetSystemPlayer()
 			{
 				return mSystemPlayer;
@@ -199,16 +159,6 @@ namespace Rewired
 					return null;
 				}
 				return mPlayers[playerId];
-			}
-
-			public Player GetPlayer(string name)
-			{
-				if (name == mSystemPlayer.name)
-					return mSystemPlayer;
-				Player player = mPlayers.Find(p => p.name == name);
-				if (player == null)
-					Debug.LogError("Rewired: no player named " + name);
-				return player;
 			}
 
 			public IList<Player> GetPlayers(bool includeSystemPlayer = false)
@@ -272,18 +222,6 @@ namespace Rewired
 				return GetController(ControllerType.Joystick, controllerId) as T;
 			}
 
-			public IList<Controller> GetControllers(ControllerType controllerType)
-			{
-				List<Controller> list = new List<Controller>();
-				if (controllerType == ControllerType.Keyboard)
-					list.Add(mKeyboard);
-				else if (controllerType == ControllerType.Mouse)
-					list.Add(mMouse);
-				else if (controllerType == ControllerType.Joystick)
-					list.AddRange(m_Joysticks.ToArray());
-				return list.AsReadOnly();
-			}
-
 			public void RemoveJoystickFromAllPlayers(int joystickId, bool includeSystemPlayer)
 			{
 				Joystick joystick = GetJoystick(joystickId);
@@ -297,29 +235,8 @@ namespace Rewired
 		public sealed class MappingHelper
 		{
 			readonly List<InputAction> mActions = new List<InputAction>();
-			readonly List<InputCategory> mActionCategories = new List<InputCategory> { new InputCategory(0, "Default", "Default") };
 			readonly List<InputMapCategory> mMapCategories = new List<InputMapCategory> { new InputMapCategory(0, "Default", "Default") };
 			readonly List<InputLayout> mLayouts = new List<InputLayout> { new InputLayout(0, "Default", "Default") };
-
-			public IList<InputAction> Actions
-			{
-				get { return mActions.AsReadOnly(); }
-			}
-
-			public IList<InputCategory> ActionCategories
-			{
-				get { return mActionCategories.AsReadOnly(); }
-			}
-
-			public IList<InputMapCategory> MapCategories
-			{
-				get { return mMapCategories.AsReadOnly(); }
-			}
-
-			public IList<InputLayout> Layouts
-			{
-				get { return mLayouts.AsReadOnly(); }
-			}
 
 			public void AddAction(InputAction action)
 			{
@@ -339,11 +256,6 @@ namespace Rewired
 				mLayouts.Add(layout);
 			}
 
-			public InputAction GetAction(int actionId)
-			{
-				return mActions.Find(a => a.id == actionId);
-			}
-
 			public InputAction GetAction(string name)
 			{
 				return mActions.Find(a => a.name == name);
@@ -353,11 +265,6 @@ namespace Rewired
 			{
 				InputAction action = GetAction(actionName);
 				return action != null ? action.id : -1;
-			}
-
-			public InputMapCategory GetMapCategory(string name)
-			{
-				return mMapCategories.Find(c => c.name == name);
 			}
 
 			internal void Load(Rewired.Data.UserData data)

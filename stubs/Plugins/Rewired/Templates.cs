@@ -8,8 +8,6 @@ namespace Rewired
 	{
 		string name { get; }
 
-		Controller controller { get; }
-
 		int GetElementTargets(ActionElementMap actionElementMap, IList<ControllerTemplateElementTarget> results);
 	}
 
@@ -24,8 +22,6 @@ namespace Rewired
 		string name { get; }
 
 		string descriptiveName { get; }
-
-		IControllerTemplate template { get; }
 	}
 
 	public interface IControllerTemplateAxis : IControllerTemplateElement
@@ -65,11 +61,6 @@ namespace Rewired
 		public string name { get; private set; }
 
 		public string descriptiveName { get; private set; }
-
-		public IControllerTemplate template
-		{
-			get { return mTemplate; }
-		}
 
 		public float value
 		{

@@ -14,11 +14,6 @@ namespace Steamworks
 			return false;
 		}
 
-		public static bool IsSteamRunning()
-		{
-			return false;
-		}
-
 		public static void RunCallbacks()
 		{
 		}

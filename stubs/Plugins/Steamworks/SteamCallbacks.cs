@@ -58,11 +58,6 @@ namespace Steamworks
 			return new CallResult<T>(func);
 		}
 
-		public SteamAPICall_t Handle
-		{
-			get { return m_hAPICall; }
-		}
-
 		public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
 		{
 			if (func != null)
@@ -70,11 +65,6 @@ namespace Steamworks
 			if (m_Func == null)
 				throw new Exception("CallResult function was null, you must either set it in the CallResult Constructor or via Set()");
 			m_hAPICall = hAPICall;
-		}
-
-		public bool IsActive()
-		{
-			return m_hAPICall != SteamAPICall_t.Invalid;
 		}
 
 		public void Cancel()

@@ -16,14 +16,6 @@ namespace Steamworks
 		{
 			return string.Empty;
 		}
-
-		public static void SetDlcInstalledForTest(AppId_t appID, bool installed)
-		{
-			if (installed)
-				s_InstalledForTest.Add(appID.m_AppId);
-			else
-				s_InstalledForTest.Remove(appID.m_AppId);
-		}
 	}
 
 	public static class SteamUser

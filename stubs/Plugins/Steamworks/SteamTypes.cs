@@ -52,36 +52,11 @@ namespace Steamworks
 		{
 			return m_AppId.ToString();
 		}
-
-		public static bool operator ==(AppId_t x, AppId_t y)
-		{
-			return x.m_AppId == y.m_AppId;
-		}
-
-		public static bool operator !=(AppId_t x, AppId_t y)
-		{
-			return x.m_AppId != y.m_AppId;
-		}
-
-		public static explicit operator AppId_t(uint value)
-		{
-			return new AppId_t(value);
-		}
-
-		public static explicit operator uint(AppId_t that)
-		{
-			return that.m_AppId;
-		}
 	}
 
 	public struct CSteamID : IEquatable<CSteamID>
 	{
 		public ulong m_SteamID;
-
-		public CSteamID(ulong id)
-		{
-			m_SteamID = id;
-		}
 
 		public bool Equals(CSteamID other)
 		{

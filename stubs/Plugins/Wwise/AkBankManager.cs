@@ -5,12 +5,6 @@ public static class AkBankManager
 {
 	static readonly Dictionary<string, int> s_RefCounts = new Dictionary<string, int>();
 
-	public static int GetRefCount(string name)
-	{
-		int count;
-		return s_RefCounts.TryGetValue(name, out count) ? count : 0;
-	}
-
 	public static void LoadBank(string name, bool decodeBank, bool saveDecodedBank)
 	{
 		if (AddRef(name))

@@ -5,7 +5,6 @@ using UnityEngine;
 public class AkGameObj : MonoBehaviour
 {
 	public bool isStaticObject;
-	public bool isEnvironmentAware = true;
 
 	protected virtual void Awake()
 	{
@@ -28,16 +27,6 @@ public class AkGameObj : MonoBehaviour
 	{
 		return transform.position;
 	}
-
-	public virtual Vector3 GetForward()
-	{
-		return transform.forward;
-	}
-
-	public virtual Vector3 GetUpward()
-	{
-		return transform.up;
-	}
 }
 
 [RequireComponent(typeof(AkGameObj))]
@@ -46,15 +35,6 @@ public class AkAudioListener : MonoBehaviour
 	static readonly List<AkAudioListener> s_DefaultListeners = new List<AkAudioListener>();
 
 	public bool isDefaultListener = true;
-
-	public static IList<AkAudioListener> DefaultListeners
-	{
-		get
-		{
-			s_DefaultListeners.RemoveAll(l => l == null);
-			return s_DefaultListeners.AsReadOnly();
-		}
-	}
 
 	void Awake()
 	{

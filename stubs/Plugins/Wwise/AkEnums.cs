@@ -53,28 +53,17 @@ public class AkEventCallbackInfo : AkCallbackInfo
 
 public class AkMarkerCallbackInfo : AkEventCallbackInfo
 {
-	public uint uIdentifier;
-	public uint uPosition;
 	public string strLabel;
 }
 
 public class AkMusicSyncCallbackInfo : AkCallbackInfo
 {
-	public uint playingID;
-	public AkCallbackType musicSyncType;
 	public string userCueName;
-}
-
-public class AkBankCallbackInfo : AkCallbackInfo
-{
-	public uint bankID;
-	public AKRESULT loadResult;
 }
 
 public class AkEventCallbackMsg
 {
 	public AkCallbackType type;
-	public GameObject sender;
 	public AkCallbackInfo info;
 }
 

@@ -67,11 +67,6 @@ public static class AkSoundEngine
 		get { return s_States; }
 	}
 
-	public static ICollection<string> LoadedBanks
-	{
-		get { return s_Banks.Keys; }
-	}
-
 	public static uint GetIDFromString(string in_pszString)
 	{
 		if (string.IsNullOrEmpty(in_pszString))
@@ -192,45 +187,10 @@ public static class AkSoundEngine
 		}
 	}
 
-	public static bool IsPlaying(uint in_playingID)
-	{
-		AkPostedEvent posted = s_Posted.Find(p => p.playingID == in_playingID);
-		return posted != null && posted.isPlaying;
-	}
-
 	public static List<AkPostedEvent> GetPostedEvents(string eventName)
 	{
 		uint id = GetIDFromString(eventName);
 		return s_Posted.FindAll(p => p.eventID == id);
-	}
-
-	public static void StopPlayingID(uint in_playingID)
-	{
-		foreach (AkPostedEvent posted in s_Posted)
-		{
-			if (posted.playingID == in_playingID && posted.isPlaying)
-				posted.stopped = true;
-		}
-	}
-
-	public static void StopPlayingID(uint in_playingID, int in_uTransitionDuration)
-	{
-		StopPlayingID(in_playingID);
-	}
-
-	public static void StopAll()
-	{
-		foreach (AkPostedEvent posted in s_Posted)
-			posted.stopped = posted.stopped || !posted.ended;
-	}
-
-	public static void StopAll(GameObject in_gameObjectID)
-	{
-		foreach (AkPostedEvent posted in s_Posted)
-		{
-			if (posted.gameObject == in_gameObjectID && !posted.ended)
-				posted.stopped = true;
-		}
 	}
 
 	public static AKRESULT ExecuteActionOnEvent(uint in_eventID, AkActionOnEventType in_ActionType, GameObject in_gameObjectID)
@@ -245,21 +205,11 @@ public static class AkSoundEngine
 		return AKRESULT.AK_Success;
 	}
 
-	public static AKRESULT ExecuteActionOnEvent(uint in_eventID, AkActionOnEventType in_ActionType, GameObject in_gameObjectID, int in_uTransitionDuration)
-	{
-		return ExecuteActionOnEvent(in_eventID, in_ActionType, in_gameObjectID);
-	}
-
 	public static AKRESULT SetState(uint in_stateGroup, uint in_state)
 	{
 		EnsurePump();
 		s_States[in_stateGroup] = in_state;
 		return AKRESULT.AK_Success;
-	}
-
-	public static AKRESULT SetState(string in_pszStateGroup, string in_pszState)
-	{
-		return SetState(GetIDFromString(in_pszStateGroup), GetIDFromString(in_pszState));
 	}
 
 	public static uint GetState(uint in_stateGroup)
@@ -282,11 +232,6 @@ public static class AkSoundEngine
 			s_Switches[key] = switches = new Dictionary<uint, uint>();
 		switches[in_switchGroup] = in_switchState;
 		return AKRESULT.AK_Success;
-	}
-
-	public static AKRESULT SetSwitch(string in_pszSwitchGroup, string in_pszSwitchState, GameObject in_gameObjectID)
-	{
-		return SetSwitch(GetIDFromString(in_pszSwitchGroup), GetIDFromString(in_pszSwitchState), in_gameObjectID);
 	}
 
 	public static uint GetSwitch(uint in_switchGroup, GameObject in_gameObjectID)
@@ -323,16 +268,6 @@ public static class AkSoundEngine
 		return AKRESULT.AK_Success;
 	}
 
-	public static AKRESULT SetRTPCValue(string in_pszRtpcName, float in_value)
-	{
-		return SetRTPCValue(GetIDFromString(in_pszRtpcName), in_value);
-	}
-
-	public static AKRESULT SetRTPCValue(string in_pszRtpcName, float in_value, GameObject in_gameObjectID)
-	{
-		return SetRTPCValue(GetIDFromString(in_pszRtpcName), in_value, in_gameObjectID);
-	}
-
 	public static float GetRTPCValue(uint in_rtpcID, GameObject in_gameObjectID)
 	{
 		Dictionary<uint, float> values;
@@ -347,14 +282,6 @@ public static class AkSoundEngine
 		return GetRTPCValue(GetIDFromString(in_pszRtpcName), in_gameObjectID);
 	}
 
-	public static bool HasRTPCValue(uint in_rtpcID, GameObject in_gameObjectID)
-	{
-		Dictionary<uint, float> values;
-		if (in_gameObjectID == null)
-			return s_GlobalRTPC.ContainsKey(in_rtpcID);
-		return s_ObjectRTPC.TryGetValue(GetAkGameObjectID(in_gameObjectID), out values) && values.ContainsKey(in_rtpcID);
-	}
-
 	public static AKRESULT ResetRTPCValue(uint in_rtpcID, GameObject in_gameObjectID)
 	{
 		Dictionary<uint, float> values;
@@ -363,11 +290,6 @@ public static class AkSoundEngine
 		else if (s_ObjectRTPC.TryGetValue(GetAkGameObjectID(in_gameObjectID), out values))
 			values.Remove(in_rtpcID);
 		return AKRESULT.AK_Success;
-	}
-
-	public static AKRESULT ResetRTPCValue(string in_pszRtpcName, GameObject in_gameObjectID)
-	{
-		return ResetRTPCValue(GetIDFromString(in_pszRtpcName), in_gameObjectID);
 	}
 
 	public static AKRESULT LoadBank(string in_pszString, uint in_memPoolId, out uint out_bankID)
@@ -437,11 +359,6 @@ public static class AkSoundEngine
 		return AKRESULT.AK_Success;
 	}
 
-	public static bool IsGameObjectRegistered(GameObject in_gameObjectID)
-	{
-		return s_Registered.Contains(GetAkGameObjectID(in_gameObjectID));
-	}
-
 	public static AKRESULT SetObjectPosition(GameObject in_gameObjectID, Vector3 position, Vector3 forward, Vector3 up)
 	{
 		s_Positions[GetAkGameObjectID(in_gameObjectID)] = position;
@@ -451,30 +368,6 @@ public static class AkSoundEngine
 	public static AKRESULT SetObjectPosition(GameObject in_gameObjectID, Transform transform)
 	{
 		return SetObjectPosition(in_gameObjectID, transform.position, transform.forward, transform.up);
-	}
-
-	public static Vector3 GetObjectPosition(GameObject in_gameObjectID)
-	{
-		Vector3 position;
-		return s_Positions.TryGetValue(GetAkGameObjectID(in_gameObjectID), out position) ? position : Vector3.zero;
-	}
-
-	public static AKRESULT RenderAudio()
-	{
-		RenderCount++;
-		return AKRESULT.AK_Success;
-	}
-
-	public static AKRESULT Suspend()
-	{
-		IsSuspended = true;
-		return AKRESULT.AK_Success;
-	}
-
-	public static AKRESULT WakeupFromSuspend()
-	{
-		IsSuspended = false;
-		return AKRESULT.AK_Success;
 	}
 
 	public static void ClearRecords()

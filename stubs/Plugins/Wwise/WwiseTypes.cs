@@ -5,12 +5,6 @@ using UnityEngine;
 namespace AK.Wwise
 {
 	[Serializable]
-	public class CallbackFlags
-	{
-		public uint value;
-	}
-
-	[Serializable]
 	public abstract class BaseType
 	{
 		public int ID;
@@ -30,11 +24,6 @@ namespace AK.Wwise
 				m_Name = value;
 				ID = (int)AkSoundEngine.GetIDFromString(value);
 			}
-		}
-
-		public uint GetID()
-		{
-			return Id;
 		}
 
 		public virtual bool IsValid()
@@ -60,21 +49,6 @@ namespace AK.Wwise
 			get { return (uint)groupID; }
 		}
 
-		public string GroupName
-		{
-			get { return m_GroupName ?? AkSoundEngine.GetNameFromID(GroupId); }
-			set
-			{
-				m_GroupName = value;
-				groupID = (int)AkSoundEngine.GetIDFromString(value);
-			}
-		}
-
-		public uint GetGroupID()
-		{
-			return GroupId;
-		}
-
 		public override bool IsValid()
 		{
 			return base.IsValid() && GroupId != AkSoundEngine.AK_INVALID_UNIQUE_ID;
@@ -89,18 +63,6 @@ namespace AK.Wwise
 			if (!IsValid())
 				return AkSoundEngine.AK_INVALID_PLAYING_ID;
 			return AkSoundEngine.PostEvent(Id, gameObject);
-		}
-
-		public uint Post(GameObject gameObject, CallbackFlags flags, AkCallbackManager.EventCallback callback, object cookie = null)
-		{
-			return Post(gameObject, flags != null ? flags.value : 0u, callback, cookie);
-		}
-
-		public uint Post(GameObject gameObject, uint flags, AkCallbackManager.EventCallback callback, object cookie = null)
-		{
-			if (!IsValid())
-				return AkSoundEngine.AK_INVALID_PLAYING_ID;
-			return AkSoundEngine.PostEvent(Id, gameObject, flags, callback, cookie);
 		}
 
 		public void Stop(GameObject gameObject)
@@ -163,12 +125,6 @@ namespace AK.Wwise
 		{
 			if (IsValid())
 				AkBankManager.LoadBank(Name, decodeBank, saveDecodedBank);
-		}
-
-		public void LoadAsync(AkCallbackManager.BankCallback callback = null)
-		{
-			if (IsValid())
-				AkBankManager.LoadBankAsync(Name, callback);
 		}
 
 		public void Unload()
