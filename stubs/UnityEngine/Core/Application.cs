@@ -30,11 +30,6 @@ namespace UnityEngine
 
 		public static bool isQuitting { get; private set; }
 
-		public static bool isFocused
-		{
-			get { return true; }
-		}
-
 		public static RuntimePlatform platform
 		{
 			get { return RuntimePlatform.WindowsPlayer; }
@@ -45,17 +40,6 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static bool runInBackground { get; set; }
-
-		public static string version { get; set; } = "1.0";
-
-		public static string productName { get; set; } = "Game";
-
-		public static string companyName { get; set; } = "";
-
-		public static string unityVersion
-		{
-			get { return "stand-in"; }
-		}
 
 		public static string persistentDataPath
 		{
@@ -80,11 +64,6 @@ namespace UnityEngine
 			get { return Path.Combine(dataPath, "StreamingAssets"); }
 		}
 
-		public static string temporaryCachePath
-		{
-			get { return Path.Combine(persistentDataPath, "Temp"); }
-		}
-
 		public static void Quit()
 		{
 			Quit(0);
@@ -104,10 +83,6 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Debug.Log("OpenURL " + url);
-		}
-
-		public static void CaptureScreenshot(string filename)
-		{
 		}
 
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)

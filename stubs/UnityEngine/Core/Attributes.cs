@@ -73,26 +73,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class MinAttribute : PropertyAttribute
-	{
-		public readonly float min;
-
-		public MinAttribute(float min)
-		{
-			this.min = min;
-		}
-	}
-
-	public sealed class MultilineAttribute : PropertyAttribute
-	{
-		public readonly int lines;
-
-		public MultilineAttribute(int lines = 3)
-		{
-			this.lines = lines;
-		}
-	}
-
 	public sealed class TextAreaAttribute : PropertyAttribute
 	{
 		public readonly int minLines;
@@ -110,33 +90,10 @@ namespace UnityEngine
 		public readonly bool showAlpha;
 		public readonly bool hdr;
 
-		public ColorUsageAttribute(bool showAlpha)
-		{
-			this.showAlpha = showAlpha;
-		}
-
-		public ColorUsageAttribute(bool showAlpha, bool hdr)
-		{
-			this.showAlpha = showAlpha;
-			this.hdr = hdr;
-		}
-
 		public ColorUsageAttribute(bool showAlpha, bool hdr, float minBrightness, float maxBrightness, float minExposureValue, float maxExposureValue)
 		{
 			this.showAlpha = showAlpha;
 			this.hdr = hdr;
-		}
-	}
-
-	public sealed class ContextMenuItemAttribute : PropertyAttribute
-	{
-		public readonly string name;
-		public readonly string function;
-
-		public ContextMenuItemAttribute(string name, string function)
-		{
-			this.name = name;
-			this.function = function;
 		}
 	}
 
@@ -177,11 +134,6 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteAlways : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class SelectionBase : Attribute
 	{
 	}
@@ -192,23 +144,8 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DefaultExecutionOrder : Attribute
-	{
-		public int order { get; private set; }
-
-		public DefaultExecutionOrder(int order)
-		{
-			this.order = order;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		public AddComponentMenu(string menuName)
-		{
-		}
-
 		public AddComponentMenu(string menuName, int order)
 		{
 		}
@@ -220,44 +157,6 @@ namespace UnityEngine
 		public string menuName { get; set; }
 		public string fileName { get; set; }
 		public int order { get; set; }
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class HelpURLAttribute : Attribute
-	{
-		public HelpURLAttribute(string url)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-	public sealed class ContextMenu : Attribute
-	{
-		public readonly string menuItem;
-
-		public ContextMenu(string itemName)
-		{
-			menuItem = itemName;
-		}
-
-		public ContextMenu(string itemName, bool isValidateFunction)
-		{
-			menuItem = itemName;
-		}
-	}
-
-	public enum RuntimeInitializeLoadType { AfterSceneLoad = 0, BeforeSceneLoad = 1, AfterAssembliesLoaded = 2, BeforeSplashScreen = 3, SubsystemRegistration = 4 }
-
-	[AttributeUsage(AttributeTargets.Method)]
-	public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
-	{
-		public RuntimeInitializeOnLoadMethodAttribute()
-		{
-		}
-
-		public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType)
-		{
-		}
 	}
 }
 

@@ -162,15 +162,6 @@ namespace UnityEngine
 				Kill(routine);
 		}
 
-		internal static void StopByName(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine c in s_Running.ToArray())
-			{
-				if (c.m_Owner == owner && c.m_MethodName == methodName)
-					Kill(c);
-			}
-		}
-
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in s_Running.ToArray())
@@ -206,11 +197,6 @@ namespace UnityEngine
 		internal static void Cancel(MonoBehaviour owner, string method)
 		{
 			s_Entries.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Entries.Exists(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
 		}
 
 		internal static void Run()

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
-	public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> m_Components = new List<Component>();
@@ -194,22 +192,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-			{
-				if (!c.m_Destroyed && c.GetType().Name == type)
-					return c;
-			}
-			return null;
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> result = new List<T>();
@@ -227,17 +209,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> result = new List<Component>();
-			foreach (Component c in m_Components)
-			{
-				if (!c.m_Destroyed && type.IsInstanceOfType(c))
-					result.Add(c);
-			}
-			return result.ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return GetComponentInChildren<T>(false);
@@ -246,11 +217,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentInChildren(type, false);
 		}
 
 		public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -282,22 +248,10 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public void GetComponentsInChildren<T>(List<T> results)
-		{
-			GetComponentsInChildren(false, results);
-		}
-
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
 		{
 			results.Clear();
 			CollectInChildren(typeof(T), includeInactive, c => results.Add((T)(object)c));
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> result = new List<Component>();
-			CollectInChildren(type, includeInactive, result.Add);
-			return result.ToArray();
 		}
 
 		void CollectInChildren(Type type, bool includeInactive, Action<Component> add)
@@ -321,11 +275,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>(bool includeInactive)
 		{
 			return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-		}
-
-		public Component GetComponentInParent(Type type)
-		{
-			return GetComponentInParent(type, false);
 		}
 
 		public Component GetComponentInParent(Type type, bool includeInactive)
@@ -368,18 +317,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
-		{
-			List<Component> result = new List<Component>();
-			for (Transform t = m_Transform; t != null; t = t.parent)
-			{
-				if (!includeInactive && !t.gameObject.activeInHierarchy)
-					continue;
-				result.AddRange(t.gameObject.GetComponents(type));
-			}
-			return result.ToArray();
-		}
-
 		public void SendMessage(string methodName)
 		{
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
@@ -405,36 +342,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = m_Transform; t != null; t = t.parent)
-				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			if (!activeInHierarchy)
-				return;
-			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			for (int i = 0; i < m_Transform.childCount; i++)
-				m_Transform.GetChild(i).gameObject.BroadcastMessage(methodName, parameter, options);
 		}
 
 		public static GameObject Find(string name)
@@ -466,21 +373,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.AllGameObjects())
-			{
-				if (go.m_Tag == tag && go.activeInHierarchy)
-					return go;
-			}
-			return null;
-		}
-
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> result = new List<GameObject>();
@@ -490,11 +382,6 @@ namespace UnityEngine
 					result.Add(go);
 			}
 			return result.ToArray();
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			return new GameObject(type.ToString());
 		}
 	}
 }

@@ -98,11 +98,6 @@ namespace UnityEngine
 			Engine.DestroyNow(obj);
 		}
 
-		public static void DestroyObject(Object obj)
-		{
-			Destroy(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -204,11 +199,6 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			return new List<Object>(Engine.FindObjects(type, false)).ToArray();
-		}
-
-		public static Object[] FindObjectsOfType(Type type, bool includeInactive)
-		{
-			return new List<Object>(Engine.FindObjects(type, includeInactive)).ToArray();
 		}
 	}
 }

@@ -23,51 +23,9 @@ namespace UnityEngine
 			return s_Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			s_Values[key] = value;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return s_Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
-
-		public static void SetString(string key, string value)
-		{
-			s_Values[key] = value;
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
-			object v;
-			return s_Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-		}
-
-		public static bool HasKey(string key)
-		{
-			return s_Values.ContainsKey(key);
-		}
-
 		public static void DeleteKey(string key)
 		{
 			s_Values.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			s_Values.Clear();
 		}
 
 		public static void Save()

@@ -73,11 +73,6 @@ namespace UnityEngine.SceneManagement
 			get { return m_Data == null ? null : m_Data.path; }
 		}
 
-		public int buildIndex
-		{
-			get { return m_Data == null ? -1 : m_Data.buildIndex; }
-		}
-
 		public int handle
 		{
 			get { return m_Data == null ? 0 : m_Data.handle; }
@@ -88,19 +83,9 @@ namespace UnityEngine.SceneManagement
 			get { return m_Data != null && m_Data.isLoaded; }
 		}
 
-		public int rootCount
-		{
-			get { return m_Data == null ? 0 : m_Data.roots.Count; }
-		}
-
 		public bool IsValid()
 		{
 			return m_Data != null;
-		}
-
-		public GameObject[] GetRootGameObjects()
-		{
-			return m_Data == null ? new GameObject[0] : m_Data.roots.ToArray();
 		}
 
 		public void GetRootGameObjects(List<GameObject> rootGameObjects)

@@ -19,19 +19,6 @@ namespace UnityEngine
 			return so;
 		}
 
-		public static ScriptableObject CreateInstance(string className)
-		{
-			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				foreach (Type t in asm.GetTypes())
-				{
-					if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t))
-						return CreateInstance(t);
-				}
-			}
-			return null;
-		}
-
 		internal void Enable()
 		{
 			Engine.CallMethod(this, "Awake", null);

@@ -20,8 +20,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static float smoothDeltaTime { get { return s_DeltaTime; } }
-		public static bool inFixedTimeStep { get { return s_InFixedStep; } }
-		public static int captureFramerate { get; set; }
 
 		public static float deltaTime
 		{

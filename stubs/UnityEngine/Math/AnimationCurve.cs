@@ -55,51 +55,6 @@ namespace UnityEngine
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
 
-		// Returns the new key's index, or -1 when a key already sits at that time.
-		public int AddKey(Keyframe key)
-		{
-			for (int i = 0; i < m_Keys.Count; i++)
-				if (m_Keys[i].time == key.time)
-					return -1;
-			int index = 0;
-			while (index < m_Keys.Count && m_Keys[index].time < key.time)
-				index++;
-			m_Keys.Insert(index, key);
-			return index;
-		}
-
-		// The added key gets a smooth tangent: the slope through its neighbours.
-		public int AddKey(float time, float value)
-		{
-			int index = AddKey(new Keyframe(time, value));
-			if (index < 0)
-				return index;
-			Keyframe before = m_Keys[Math.Max(index - 1, 0)];
-			Keyframe after = m_Keys[Math.Min(index + 1, m_Keys.Count - 1)];
-			float tangent = after.time != before.time ? (after.value - before.value) / (after.time - before.time) : 0f;
-			m_Keys[index] = new Keyframe(time, value, tangent, tangent);
-			return index;
-		}
-
-		public int MoveKey(int index, Keyframe key)
-		{
-			m_Keys.RemoveAt(index);
-			int newIndex = AddKey(key);
-			if (newIndex < 0)
-			{
-				for (int i = 0; i < m_Keys.Count; i++)
-					if (m_Keys[i].time == key.time)
-						m_Keys[i] = key;
-				newIndex = m_Keys.FindIndex(k => k.time == key.time);
-			}
-			return newIndex;
-		}
-
-		public void RemoveKey(int index)
-		{
-			m_Keys.RemoveAt(index);
-		}
-
 		public float Evaluate(float time)
 		{
 			int count = m_Keys.Count;

@@ -45,11 +45,6 @@ namespace UnityEngine
 			m_Extents += new Vector3(amount, amount, amount);
 		}
 
-		public void Expand(Vector3 amount)
-		{
-			m_Extents += amount * 0.5f;
-		}
-
 		public bool Contains(Vector3 point)
 		{
 			Vector3 lo = min;
@@ -74,62 +69,6 @@ namespace UnityEngine
 		public float SqrDistance(Vector3 point)
 		{
 			return (ClosestPoint(point) - point).sqrMagnitude;
-		}
-
-		public bool IntersectRay(Ray ray)
-		{
-			float distance;
-			return IntersectRay(ray, out distance);
-		}
-
-		// Slab test; distance is 0 when the ray starts inside.
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			Vector3 lo = min;
-			Vector3 hi = max;
-			float tMin = 0f;
-			float tMax = float.PositiveInfinity;
-			for (int i = 0; i < 3; i++)
-			{
-				float origin = ray.origin[i];
-				float dir = ray.direction[i];
-				if (MathF.Abs(dir) < 1e-8f)
-				{
-					if (origin < lo[i] || origin > hi[i])
-					{
-						distance = 0f;
-						return false;
-					}
-					continue;
-				}
-				float t1 = (lo[i] - origin) / dir;
-				float t2 = (hi[i] - origin) / dir;
-				if (t1 > t2)
-				{
-					float temp = t1;
-					t1 = t2;
-					t2 = temp;
-				}
-				tMin = MathF.Max(tMin, t1);
-				tMax = MathF.Min(tMax, t2);
-				if (tMin > tMax)
-				{
-					distance = 0f;
-					return false;
-				}
-			}
-			distance = tMin;
-			return true;
-		}
-
-		public static bool operator ==(Bounds lhs, Bounds rhs)
-		{
-			return lhs.center == rhs.center && lhs.extents == rhs.extents;
-		}
-
-		public static bool operator !=(Bounds lhs, Bounds rhs)
-		{
-			return !(lhs == rhs);
 		}
 
 		public bool Equals(Bounds other) { return center.Equals(other.center) && extents.Equals(other.extents); }

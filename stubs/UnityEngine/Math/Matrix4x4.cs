@@ -101,56 +101,6 @@ namespace UnityEngine
 			return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
 		}
 
-		public void SetColumn(int index, Vector4 column)
-		{
-			this[0, index] = column.x;
-			this[1, index] = column.y;
-			this[2, index] = column.z;
-			this[3, index] = column.w;
-		}
-
-		public void SetRow(int index, Vector4 row)
-		{
-			this[index, 0] = row.x;
-			this[index, 1] = row.y;
-			this[index, 2] = row.z;
-			this[index, 3] = row.w;
-		}
-
-		public bool isIdentity { get { return this == identity; } }
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 result = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-					for (int c = 0; c < 4; c++)
-						result[r, c] = this[c, r];
-				return result;
-			}
-		}
-
-		public float determinant
-		{
-			get
-			{
-				float s0 = m00 * m11 - m10 * m01;
-				float s1 = m00 * m12 - m10 * m02;
-				float s2 = m00 * m13 - m10 * m03;
-				float s3 = m01 * m12 - m11 * m02;
-				float s4 = m01 * m13 - m11 * m03;
-				float s5 = m02 * m13 - m12 * m03;
-				float c5 = m22 * m33 - m32 * m23;
-				float c4 = m21 * m33 - m31 * m23;
-				float c3 = m21 * m32 - m31 * m22;
-				float c2 = m20 * m33 - m30 * m23;
-				float c1 = m20 * m32 - m30 * m22;
-				float c0 = m20 * m31 - m30 * m21;
-				return s0 * c5 - s1 * c4 + s2 * c3 + s3 * c2 - s4 * c1 + s5 * c0;
-			}
-		}
-
 		// Inverse by cofactors (2x2 sub-determinants of the top and bottom row pairs); zero when singular.
 		public Matrix4x4 inverse
 		{
@@ -193,9 +143,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
-		public static Matrix4x4 Transpose(Matrix4x4 m) { return m.transpose; }
-
 		public Quaternion rotation
 		{
 			get
@@ -205,16 +152,6 @@ namespace UnityEngine
 				Vector3 zAxis = ((Vector3)GetColumn(2)).normalized;
 				return Quaternion.FromAxes(xAxis, yAxis, zAxis);
 			}
-		}
-
-		public Vector3 lossyScale
-		{
-			get { return new Vector3(((Vector3)GetColumn(0)).magnitude, ((Vector3)GetColumn(1)).magnitude, ((Vector3)GetColumn(2)).magnitude); }
-		}
-
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			this = TRS(pos, q, s);
 		}
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
@@ -227,11 +164,6 @@ namespace UnityEngine
 				new Vector4(yAxis.x, yAxis.y, yAxis.z, 0f),
 				new Vector4(zAxis.x, zAxis.y, zAxis.z, 0f),
 				new Vector4(pos.x, pos.y, pos.z, 1f));
-		}
-
-		public static Matrix4x4 Translate(Vector3 vector)
-		{
-			return TRS(vector, Quaternion.identity, Vector3.one);
 		}
 
 		public static Matrix4x4 Rotate(Quaternion q)
@@ -317,17 +249,6 @@ namespace UnityEngine
 				lhs.m10 * vector.x + lhs.m11 * vector.y + lhs.m12 * vector.z + lhs.m13 * vector.w,
 				lhs.m20 * vector.x + lhs.m21 * vector.y + lhs.m22 * vector.z + lhs.m23 * vector.w,
 				lhs.m30 * vector.x + lhs.m31 * vector.y + lhs.m32 * vector.z + lhs.m33 * vector.w);
-		}
-
-		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)
-		{
-			return lhs.GetColumn(0) == rhs.GetColumn(0) && lhs.GetColumn(1) == rhs.GetColumn(1)
-				&& lhs.GetColumn(2) == rhs.GetColumn(2) && lhs.GetColumn(3) == rhs.GetColumn(3);
-		}
-
-		public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs)
-		{
-			return !(lhs == rhs);
 		}
 
 		public bool Equals(Matrix4x4 other)

@@ -26,12 +26,6 @@ namespace UnityEngine
 			s_W = s_Z * 1812433253u + 1u;
 		}
 
-		public static int seed
-		{
-			get { return s_Seed; }
-			set { InitState(value); }
-		}
-
 		static uint NextUInt()
 		{
 			uint t = s_X ^ (s_X << 11);

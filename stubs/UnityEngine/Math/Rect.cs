@@ -20,19 +20,6 @@ namespace UnityEngine
 			m_Height = height;
 		}
 
-		public Rect(Vector2 position, Vector2 size)
-		{
-			m_XMin = position.x;
-			m_YMin = position.y;
-			m_Width = size.x;
-			m_Height = size.y;
-		}
-
-		public Rect(Rect source)
-		{
-			this = source;
-		}
-
 		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
 
 		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
@@ -115,56 +102,6 @@ namespace UnityEngine
 		public bool Contains(Vector3 point)
 		{
 			return Contains((Vector2)point);
-		}
-
-		public bool Contains(Vector3 point, bool allowInverse)
-		{
-			if (!allowInverse)
-				return Contains(point);
-			return OrderMinMax(this).Contains(point);
-		}
-
-		static Rect OrderMinMax(Rect rect)
-		{
-			if (rect.xMin > rect.xMax)
-			{
-				float temp = rect.xMin;
-				rect.xMin = rect.xMax;
-				rect.xMax = temp;
-			}
-			if (rect.yMin > rect.yMax)
-			{
-				float temp = rect.yMin;
-				rect.yMin = rect.yMax;
-				rect.yMax = temp;
-			}
-			return rect;
-		}
-
-		public bool Overlaps(Rect other)
-		{
-			return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-		}
-
-		public bool Overlaps(Rect other, bool allowInverse)
-		{
-			if (!allowInverse)
-				return Overlaps(other);
-			return OrderMinMax(this).Overlaps(OrderMinMax(other));
-		}
-
-		public static Vector2 NormalizedToPoint(Rect rectangle, Vector2 normalizedRectCoordinates)
-		{
-			return new Vector2(
-				Mathf.Lerp(rectangle.x, rectangle.xMax, normalizedRectCoordinates.x),
-				Mathf.Lerp(rectangle.y, rectangle.yMax, normalizedRectCoordinates.y));
-		}
-
-		public static Vector2 PointToNormalized(Rect rectangle, Vector2 point)
-		{
-			return new Vector2(
-				Mathf.InverseLerp(rectangle.x, rectangle.xMax, point.x),
-				Mathf.InverseLerp(rectangle.y, rectangle.yMax, point.y));
 		}
 
 		public static bool operator ==(Rect lhs, Rect rhs)

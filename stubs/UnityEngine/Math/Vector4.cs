@@ -40,38 +40,9 @@ namespace UnityEngine
 
 		public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
 		public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
-		public static Vector4 positiveInfinity { get { return new Vector4(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
-		public static Vector4 negativeInfinity { get { return new Vector4(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
-
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
-				}
-			}
-		}
 
 		public float magnitude { get { return MathF.Sqrt(Dot(this, this)); } }
 		public float sqrMagnitude { get { return Dot(this, this); } }
-		public Vector4 normalized { get { return Normalize(this); } }
 
 		public void Set(float newX, float newY, float newZ, float newW)
 		{
@@ -81,37 +52,14 @@ namespace UnityEngine
 			w = newW;
 		}
 
-		public void Normalize()
-		{
-			this = Normalize(this);
-		}
-
 		public void Scale(Vector4 scale)
 		{
 			this = Scale(this, scale);
 		}
 
-		public static Vector4 Normalize(Vector4 a)
-		{
-			float mag = a.magnitude;
-			if (mag > kEpsilon)
-				return a / mag;
-			return zero;
-		}
-
 		public static float Dot(Vector4 a, Vector4 b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 		public static float Distance(Vector4 a, Vector4 b) { return (a - b).magnitude; }
-		public static float Magnitude(Vector4 a) { return a.magnitude; }
-		public static float SqrMagnitude(Vector4 a) { return a.sqrMagnitude; }
 		public static Vector4 Scale(Vector4 a, Vector4 b) { return new Vector4(a.x * b.x, a.y * b.y, a.z * b.z, a.w * b.w); }
-
-		public static Vector4 Project(Vector4 a, Vector4 b)
-		{
-			float sqrMag = Dot(b, b);
-			if (sqrMag < Mathf.Epsilon)
-				return zero;
-			return b * (Dot(a, b) / sqrMag);
-		}
 
 		public static Vector4 Min(Vector4 lhs, Vector4 rhs)
 		{
@@ -133,21 +81,9 @@ namespace UnityEngine
 			return a + (b - a) * t;
 		}
 
-		public static Vector4 MoveTowards(Vector4 current, Vector4 target, float maxDistanceDelta)
-		{
-			Vector4 delta = target - current;
-			float sqrDist = delta.sqrMagnitude;
-			if (sqrDist == 0f || (maxDistanceDelta >= 0f && sqrDist <= maxDistanceDelta * maxDistanceDelta))
-				return target;
-			return current + delta / MathF.Sqrt(sqrDist) * maxDistanceDelta;
-		}
-
 		public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
 		public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
-		public static Vector4 operator -(Vector4 a) { return new Vector4(-a.x, -a.y, -a.z, -a.w); }
 		public static Vector4 operator *(Vector4 a, float d) { return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d); }
-		public static Vector4 operator *(float d, Vector4 a) { return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d); }
-		public static Vector4 operator /(Vector4 a, float d) { return new Vector4(a.x / d, a.y / d, a.z / d, a.w / d); }
 
 		public static bool operator ==(Vector4 lhs, Vector4 rhs)
 		{
@@ -162,7 +98,6 @@ namespace UnityEngine
 		public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0f); }
 		public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
 		public static implicit operator Vector4(Vector2 v) { return new Vector4(v.x, v.y, 0f, 0f); }
-		public static implicit operator Vector2(Vector4 v) { return new Vector2(v.x, v.y); }
 
 		public bool Equals(Vector4 other)
 		{

@@ -22,11 +22,6 @@ namespace UnityEngine
 			this.name = name;
 		}
 
-		public bool isStreamedSceneAssetBundle
-		{
-			get { return m_ScenePaths.Count > 0; }
-		}
-
 		public void AddAsset(string assetName, Object asset)
 		{
 			m_Assets.Add(new KeyValuePair<string, Object>(assetName, asset));
@@ -83,21 +78,6 @@ namespace UnityEngine
 			return bundle;
 		}
 
-		public static AssetBundle LoadFromFile(string path)
-		{
-			return Open(path);
-		}
-
-		public static AssetBundle LoadFromFile(string path, uint crc)
-		{
-			return Open(path);
-		}
-
-		public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
-		{
-			return Open(path);
-		}
-
 		public static AssetBundleCreateRequest LoadFromFileAsync(string path)
 		{
 			AssetBundleCreateRequest request = new AssetBundleCreateRequest();
@@ -106,66 +86,12 @@ namespace UnityEngine
 			return request;
 		}
 
-		public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc)
-		{
-			return LoadFromFileAsync(path);
-		}
-
-		public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc, ulong offset)
-		{
-			return LoadFromFileAsync(path);
-		}
-
-		public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles()
-		{
-			return s_Loaded.ToArray();
-		}
-
-		public static void UnloadAllAssetBundles(bool unloadAllObjects)
-		{
-			foreach (AssetBundle bundle in s_Loaded.ToArray())
-				bundle.Unload(unloadAllObjects);
-		}
-
 		static bool NameMatches(string stored, string wanted)
 		{
 			if (string.Equals(stored, wanted, StringComparison.OrdinalIgnoreCase))
 				return true;
 			string file = Path.GetFileName(stored);
 			return string.Equals(file, wanted, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileNameWithoutExtension(stored), wanted, StringComparison.OrdinalIgnoreCase);
-		}
-
-		public bool Contains(string name)
-		{
-			foreach (KeyValuePair<string, Object> pair in m_Assets)
-			{
-				if (NameMatches(pair.Key, name))
-					return true;
-			}
-			return false;
-		}
-
-		public string[] GetAllAssetNames()
-		{
-			List<string> names = new List<string>();
-			foreach (KeyValuePair<string, Object> pair in m_Assets)
-				names.Add(pair.Key.ToLowerInvariant());
-			return names.ToArray();
-		}
-
-		public string[] GetAllScenePaths()
-		{
-			return m_ScenePaths.ToArray();
-		}
-
-		public Object LoadAsset(string name)
-		{
-			return LoadAsset(name, typeof(Object));
-		}
-
-		public T LoadAsset<T>(string name) where T : Object
-		{
-			return (T)LoadAsset(name, typeof(T));
 		}
 
 		public Object LoadAsset(string name, Type type)
@@ -185,41 +111,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Object[] LoadAllAssets()
-		{
-			return LoadAllAssets(typeof(Object));
-		}
-
-		public T[] LoadAllAssets<T>() where T : Object
-		{
-			List<T> result = new List<T>();
-			foreach (Object o in LoadAllAssets(typeof(T)))
-				result.Add((T)o);
-			return result.ToArray();
-		}
-
-		public Object[] LoadAllAssets(Type type)
-		{
-			List<Object> result = new List<Object>();
-			foreach (KeyValuePair<string, Object> pair in m_Assets)
-			{
-				Object found = Resources.Match(pair.Value, type);
-				if (found != null)
-					result.Add(found);
-			}
-			return result.ToArray();
-		}
-
-		public AssetBundleRequest LoadAssetAsync(string name)
-		{
-			return LoadAssetAsync(name, typeof(Object));
-		}
-
-		public AssetBundleRequest LoadAssetAsync<T>(string name)
-		{
-			return LoadAssetAsync(name, typeof(T));
-		}
-
 		public AssetBundleRequest LoadAssetAsync(string name, Type type)
 		{
 			AssetBundleRequest request = new AssetBundleRequest();
@@ -228,28 +119,6 @@ namespace UnityEngine
 				Object asset = LoadAsset(name, type);
 				request.m_Asset = asset;
 				request.m_AllAssets = asset == null ? new Object[0] : new[] { asset };
-			};
-			request.Start();
-			return request;
-		}
-
-		public AssetBundleRequest LoadAllAssetsAsync()
-		{
-			return LoadAllAssetsAsync(typeof(Object));
-		}
-
-		public AssetBundleRequest LoadAllAssetsAsync<T>()
-		{
-			return LoadAllAssetsAsync(typeof(T));
-		}
-
-		public AssetBundleRequest LoadAllAssetsAsync(Type type)
-		{
-			AssetBundleRequest request = new AssetBundleRequest();
-			request.m_OnFinish = () =>
-			{
-				request.m_AllAssets = LoadAllAssets(type);
-				request.m_Asset = request.m_AllAssets.Length > 0 ? request.m_AllAssets[0] : null;
 			};
 			request.Start();
 			return request;
@@ -271,11 +140,6 @@ namespace UnityEngine
 	public class AssetBundleRequest : ResourceRequest
 	{
 		internal Object[] m_AllAssets = new Object[0];
-
-		public Object[] allAssets
-		{
-			get { return m_AllAssets; }
-		}
 	}
 
 	public class AssetBundleCreateRequest : AsyncOperation
@@ -295,11 +159,6 @@ namespace UnityEngine
 		public void AddAssetBundle(string assetBundleName, params string[] directDependencies)
 		{
 			m_Dependencies[assetBundleName] = directDependencies ?? new string[0];
-		}
-
-		public string[] GetAllAssetBundles()
-		{
-			return new List<string>(m_Dependencies.Keys).ToArray();
 		}
 
 		public string[] GetDirectDependencies(string assetBundleName)

@@ -27,26 +27,7 @@ namespace UnityEngine
 			get { return m_IsDone; }
 		}
 
-		public float progress
-		{
-			get { return m_Progress; }
-		}
-
-		public int priority { get; set; }
-
 		public bool allowSceneActivation { get; set; }
-
-		public event Action<AsyncOperation> completed
-		{
-			add
-			{
-				if (m_IsDone)
-					value(this);
-				else
-					m_Completed += value;
-			}
-			remove { m_Completed -= value; }
-		}
 
 		internal override bool keepWaitingInternal
 		{

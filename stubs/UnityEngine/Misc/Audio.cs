@@ -5,8 +5,6 @@ using UnityEngine.Audio;
 
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-
 	public sealed class AudioClip : Object
 	{
 		int m_Samples;
@@ -60,21 +58,7 @@ namespace UnityEngine
 		[NonSerialized] readonly List<float> m_OneShots = new List<float>();
 
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public float spatialBlend { get; set; }
-		public float panStereo { get; set; }
-		public float reverbZoneMix { get; set; } = 1f;
-		public float dopplerLevel { get; set; } = 1f;
-		public float spread { get; set; }
-		public int priority { get; set; } = 128;
-		public float minDistance { get; set; } = 1f;
-		public float maxDistance { get; set; } = 500f;
-		public AudioRolloffMode rolloffMode { get; set; }
-		public bool bypassEffects { get; set; }
-		public bool ignoreListenerPause { get; set; }
-		public bool ignoreListenerVolume { get; set; }
-		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
 		internal override void Attach(GameObject go)
 		{
@@ -113,22 +97,6 @@ namespace UnityEngine
 			set { m_Time = m_Clip == null ? 0f : Mathf.Clamp(value, 0f, m_Clip.length); }
 		}
 
-		public int timeSamples
-		{
-			get { return m_Clip == null ? 0 : (int)(m_Time * m_Clip.frequency); }
-			set { time = m_Clip == null ? 0f : (float)value / m_Clip.frequency; }
-		}
-
-		public bool isPlaying
-		{
-			get { return (m_Playing && !m_Paused) || m_OneShots.Count > 0; }
-		}
-
-		public bool isVirtual
-		{
-			get { return false; }
-		}
-
 		public void Play()
 		{
 			PlayDelayed(0f);
@@ -154,28 +122,6 @@ namespace UnityEngine
 			m_Delay = Mathf.Max(0f, delay);
 		}
 
-		public void PlayScheduled(double time)
-		{
-			PlayDelayed((float)(time - AudioSettings.dspTime));
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-			PlayOneShot(clip, 1f);
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			if (clip == null)
-				return;
-			if (!isActiveAndEnabled)
-			{
-				Debug.LogWarning("Can not play a disabled audio source");
-				return;
-			}
-			m_OneShots.Add(clip.length);
-		}
-
 		public void Stop()
 		{
 			m_Playing = false;
@@ -188,30 +134,6 @@ namespace UnityEngine
 		{
 			if (m_Playing)
 				m_Paused = true;
-		}
-
-		public void UnPause()
-		{
-			m_Paused = false;
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-		{
-			PlayClipAtPoint(clip, position, 1f);
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-		{
-			if (clip == null)
-				return;
-			GameObject go = new GameObject("One shot audio");
-			go.transform.position = position;
-			AudioSource source = go.AddComponent<AudioSource>();
-			source.clip = clip;
-			source.spatialBlend = 1f;
-			source.volume = volume;
-			source.Play();
-			Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
 		}
 
 		void Advance(float dt)
@@ -291,41 +213,20 @@ namespace UnityEngine
 
 		public static bool pause { get; set; }
 
-		public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
-
 		internal static void ResetAll()
 		{
 			volume = 1f;
 			pause = false;
 		}
 	}
-
-	public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1, Dynamic = 2 }
-
-	public static class AudioSettings
-	{
-		public static double dspTime
-		{
-			get { return Time.unscaledTime; }
-		}
-
-		public static int outputSampleRate { get; set; } = 48000;
-	}
 }
 
 namespace UnityEngine.Audio
 {
-	public enum AudioMixerUpdateMode { Normal = 0, UnscaledTime = 1 }
-
 	public class AudioMixer : Object
 	{
 		readonly List<AudioMixerSnapshot> m_Snapshots = new List<AudioMixerSnapshot>();
 		readonly List<AudioMixerGroup> m_Groups = new List<AudioMixerGroup>();
-		readonly Dictionary<string, float> m_Parameters = new Dictionary<string, float>();
-
-		public AudioMixerGroup outputAudioMixerGroup { get; set; }
-
-		public AudioMixerUpdateMode updateMode { get; set; }
 
 		public AudioMixerSnapshot activeSnapshot { get; internal set; }
 
@@ -340,63 +241,12 @@ namespace UnityEngine.Audio
 		{
 			m_Groups.Add(group);
 		}
-
-		public AudioMixerSnapshot FindSnapshot(string name)
-		{
-			return m_Snapshots.Find(s => s.name == name);
-		}
-
-		public AudioMixerGroup[] FindMatchingGroups(string subPath)
-		{
-			return m_Groups.FindAll(g => subPath == null || g.name.Contains(subPath)).ToArray();
-		}
-
-		public bool SetFloat(string name, float value)
-		{
-			m_Parameters[name] = value;
-			return true;
-		}
-
-		public bool GetFloat(string name, out float value)
-		{
-			return m_Parameters.TryGetValue(name, out value);
-		}
-
-		public bool ClearFloat(string name)
-		{
-			return m_Parameters.Remove(name);
-		}
-
-		public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
-		{
-			int best = -1;
-			for (int i = 0; i < snapshots.Length && i < weights.Length; i++)
-			{
-				if (best < 0 || weights[i] > weights[best])
-					best = i;
-			}
-			if (best >= 0)
-			{
-				activeSnapshot = snapshots[best];
-				lastTransitionTime = timeToReach;
-			}
-		}
 	}
 
 	public class AudioMixerGroup : Object
 	{
-		public AudioMixer audioMixer { get; internal set; }
-
 		public AudioMixerGroup()
 		{
-		}
-
-		public AudioMixerGroup(AudioMixer mixer, string name)
-		{
-			this.name = name;
-			audioMixer = mixer;
-			if (mixer != null)
-				mixer.Add(this);
 		}
 	}
 

@@ -15,10 +15,6 @@ namespace UnityEngine
 		{
 		}
 
-		public static void DrawRay(Ray r)
-		{
-		}
-
 		public static void DrawSphere(Vector3 center, float radius)
 		{
 		}
@@ -27,23 +23,11 @@ namespace UnityEngine
 		{
 		}
 
-		public static void DrawCube(Vector3 center, Vector3 size)
-		{
-		}
-
 		public static void DrawWireCube(Vector3 center, Vector3 size)
 		{
 		}
 
-		public static void DrawIcon(Vector3 center, string name)
-		{
-		}
-
 		public static void DrawIcon(Vector3 center, string name, bool allowScaling)
-		{
-		}
-
-		public static void DrawFrustum(Vector3 center, float fov, float maxRange, float minRange, float aspect)
 		{
 		}
 	}

@@ -6,8 +6,6 @@ namespace UnityEngine.AI
 {
 	public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
 
-	public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
-
 	public struct NavMeshHit
 	{
 		Vector3 m_Position;
@@ -68,24 +66,6 @@ namespace UnityEngine.AI
 			m_Corners = new[] { from, to };
 			status = NavMeshPathStatus.PathComplete;
 		}
-
-		internal NavMeshPath Copy()
-		{
-			return new NavMeshPath { m_Corners = (Vector3[])m_Corners.Clone(), status = status };
-		}
-
-		public int GetCornersNonAlloc(Vector3[] results)
-		{
-			int count = Math.Min(results.Length, m_Corners.Length);
-			Array.Copy(m_Corners, results, count);
-			return count;
-		}
-
-		public void ClearCorners()
-		{
-			m_Corners = new Vector3[0];
-			status = NavMeshPathStatus.PathInvalid;
-		}
 	}
 
 	public static class NavMesh
@@ -109,23 +89,6 @@ namespace UnityEngine.AI
 			hit = new NavMeshHit { position = targetPosition, normal = Vector3.zero, distance = Vector3.Distance(sourcePosition, targetPosition), mask = 1, hit = false };
 			return false;
 		}
-
-		public static bool FindClosestEdge(Vector3 sourcePosition, out NavMeshHit hit, int areaMask)
-		{
-			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.zero, distance = float.PositiveInfinity, hit = false };
-			return false;
-		}
-
-		public static int GetAreaFromName(string areaName)
-		{
-			switch (areaName)
-			{
-				case "Walkable": return 0;
-				case "Not Walkable": return 1;
-				case "Jump": return 2;
-			}
-			return -1;
-		}
 	}
 
 	public class NavMeshAgent : Behaviour
@@ -137,14 +100,10 @@ namespace UnityEngine.AI
 		[SerializeField] float m_AngularSpeed = 120f;
 		[SerializeField] float m_StoppingDistance;
 		[SerializeField] bool m_AutoBraking = true;
-		[SerializeField] bool m_AutoRepath = true;
 		[SerializeField] float m_Radius = 0.5f;
 		[SerializeField] float m_Height = 2f;
 		[SerializeField] float m_BaseOffset;
 		[SerializeField] int m_AreaMask = NavMesh.AllAreas;
-		[SerializeField] int m_AgentTypeID;
-		[SerializeField] int m_AvoidancePriority = 50;
-		[SerializeField] ObstacleAvoidanceType m_ObstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 		[NonSerialized] bool m_HasPath;
 		[NonSerialized] Vector3 m_Destination;
 		[NonSerialized] Vector3 m_Position;
@@ -156,10 +115,6 @@ namespace UnityEngine.AI
 		public bool updatePosition { get; set; } = true;
 
 		public bool updateRotation { get; set; } = true;
-
-		public bool updateUpAxis { get; set; } = true;
-
-		public bool autoTraverseOffMeshLink { get; set; } = true;
 
 		internal override void Attach(GameObject go)
 		{
@@ -191,18 +146,6 @@ namespace UnityEngine.AI
 			set { m_StoppingDistance = value; }
 		}
 
-		public bool autoBraking
-		{
-			get { return m_AutoBraking; }
-			set { m_AutoBraking = value; }
-		}
-
-		public bool autoRepath
-		{
-			get { return m_AutoRepath; }
-			set { m_AutoRepath = value; }
-		}
-
 		public float radius
 		{
 			get { return m_Radius; }
@@ -221,80 +164,9 @@ namespace UnityEngine.AI
 			set { m_BaseOffset = value; }
 		}
 
-		public int areaMask
-		{
-			get { return m_AreaMask; }
-			set { m_AreaMask = value; }
-		}
-
-		public int agentTypeID
-		{
-			get { return m_AgentTypeID; }
-			set { m_AgentTypeID = value; }
-		}
-
-		public int avoidancePriority
-		{
-			get { return m_AvoidancePriority; }
-			set { m_AvoidancePriority = value; }
-		}
-
-		public ObstacleAvoidanceType obstacleAvoidanceType
-		{
-			get { return m_ObstacleAvoidanceType; }
-			set { m_ObstacleAvoidanceType = value; }
-		}
-
-		public bool isOnNavMesh
-		{
-			get { return isActiveAndEnabled; }
-		}
-
-		public bool isOnOffMeshLink
-		{
-			get { return false; }
-		}
-
 		public bool pathPending
 		{
 			get { return false; }
-		}
-
-		public bool hasPath
-		{
-			get { return m_HasPath; }
-		}
-
-		public bool isPathStale
-		{
-			get { return false; }
-		}
-
-		public NavMeshPathStatus pathStatus
-		{
-			get { return m_HasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid; }
-		}
-
-		public Vector3 destination
-		{
-			get { return m_HasPath ? m_Destination : Position; }
-			set { SetDestination(value); }
-		}
-
-		public Vector3 pathEndPosition
-		{
-			get { return m_HasPath ? m_Destination : Position; }
-		}
-
-		public Vector3 steeringTarget
-		{
-			get { return m_HasPath ? m_Destination : Position; }
-		}
-
-		public Vector3 nextPosition
-		{
-			get { return Position; }
-			set { m_Position = value; m_Placed = true; }
 		}
 
 		public NavMeshPath path
@@ -307,11 +179,6 @@ namespace UnityEngine.AI
 				return p;
 			}
 			set { SetPath(value); }
-		}
-
-		public float remainingDistance
-		{
-			get { return m_HasPath ? Vector3.Distance(Position, m_Destination) : 0f; }
 		}
 
 		public Vector3 velocity
@@ -411,15 +278,6 @@ namespace UnityEngine.AI
 				transform.position = p;
 		}
 
-		public bool SamplePathPosition(int areaMask, float maxDistance, out NavMeshHit hit)
-		{
-			Vector3 p = Position;
-			Vector3 target = m_HasPath ? m_Destination : p;
-			Vector3 along = Vector3.MoveTowards(p, target, maxDistance);
-			hit = new NavMeshHit { position = along, normal = Vector3.up, distance = Vector3.Distance(p, along), mask = 1, hit = false };
-			return false;
-		}
-
 		public bool Raycast(Vector3 targetPosition, out NavMeshHit hit)
 		{
 			return NavMesh.Raycast(Position, targetPosition, out hit, m_AreaMask);
@@ -428,11 +286,6 @@ namespace UnityEngine.AI
 		public void Stop()
 		{
 			isStopped = true;
-		}
-
-		public void Resume()
-		{
-			isStopped = false;
 		}
 
 		void Step(float dt)

@@ -50,11 +50,6 @@ namespace UnityEngine.Playables
 			get { return m_PlayableAsset; }
 		}
 
-		public PlayableGraph playableGraph
-		{
-			get { return m_Graph; }
-		}
-
 		public PlayState state
 		{
 			get { return m_State; }
@@ -66,22 +61,10 @@ namespace UnityEngine.Playables
 			set { m_WrapMode = value; }
 		}
 
-		public DirectorUpdateMode timeUpdateMode
-		{
-			get { return m_UpdateMode; }
-			set { m_UpdateMode = value; }
-		}
-
 		public bool playOnAwake
 		{
 			get { return m_PlayOnAwake; }
 			set { m_PlayOnAwake = value; }
-		}
-
-		public double initialTime
-		{
-			get { return m_InitialTime; }
-			set { m_InitialTime = value; }
 		}
 
 		public double time
@@ -126,24 +109,6 @@ namespace UnityEngine.Playables
 		{
 			int index = m_BindingKeys.IndexOf(key);
 			return index >= 0 ? m_BindingValues[index] : null;
-		}
-
-		public void ClearGenericBinding(Object key)
-		{
-			int index = m_BindingKeys.IndexOf(key);
-			if (index < 0)
-				return;
-			m_BindingKeys.RemoveAt(index);
-			m_BindingValues.RemoveAt(index);
-		}
-
-		public void RebuildGraph()
-		{
-			bool wasPlaying = m_State == PlayState.Playing;
-			DestroyGraph();
-			BuildGraph();
-			if (wasPlaying && m_Graph.IsValid())
-				m_Graph.Play();
 		}
 
 		void BuildGraph()
@@ -224,19 +189,6 @@ namespace UnityEngine.Playables
 				paused(this);
 		}
 
-		public void Resume()
-		{
-			if (m_State == PlayState.Playing)
-				return;
-			if (!m_Graph.IsValid())
-			{
-				Play();
-				return;
-			}
-			m_State = PlayState.Playing;
-			m_Graph.Play();
-		}
-
 		public void Stop()
 		{
 			m_PlayOnAwakePending = false;
@@ -246,18 +198,6 @@ namespace UnityEngine.Playables
 			m_Time = m_InitialTime;
 			if (hadGraph && stopped != null)
 				stopped(this);
-		}
-
-		public void Evaluate()
-		{
-			if (!m_Graph.IsValid())
-				BuildGraph();
-			EvaluateAt(0f, false);
-		}
-
-		public void DeferredEvaluate()
-		{
-			Evaluate();
 		}
 
 		void EvaluateAt(float deltaTime, bool playback)

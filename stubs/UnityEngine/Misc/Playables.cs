@@ -10,8 +10,6 @@ namespace UnityEngine.Playables
 
 	public enum DirectorUpdateMode { DSPClock = 0, GameTime = 1, UnscaledGameTime = 2, Manual = 3 }
 
-	public enum PlayableTraversalMode { Mix = 0, Passthrough = 1 }
-
 	internal class PlayableNode
 	{
 		internal GraphData graph;
@@ -28,7 +26,6 @@ namespace UnityEngine.Playables
 		internal bool done;
 		internal bool destroyed;
 		internal bool externalTime;
-		internal PlayableTraversalMode traversalMode;
 		internal int preparedEvaluation = -1;
 		internal int processedEvaluation = -1;
 
@@ -122,16 +119,6 @@ namespace UnityEngine.Playables
 		{
 			return m_Node == null ? 0 : m_Node.GetHashCode();
 		}
-
-		public static bool operator ==(PlayableHandle a, PlayableHandle b)
-		{
-			return a.m_Node == b.m_Node;
-		}
-
-		public static bool operator !=(PlayableHandle a, PlayableHandle b)
-		{
-			return a.m_Node != b.m_Node;
-		}
 	}
 
 	public struct PlayableOutputHandle
@@ -141,11 +128,6 @@ namespace UnityEngine.Playables
 		internal PlayableOutputHandle(OutputData output)
 		{
 			m_Output = output;
-		}
-
-		public bool IsValid()
-		{
-			return m_Output != null && m_Output.graph != null && !m_Output.graph.destroyed;
 		}
 	}
 
@@ -164,66 +146,6 @@ namespace UnityEngine.Playables
 		internal bool m_TimeHeld;
 		internal PlayableOutput m_Output;
 		internal PlayState m_EffectivePlayState;
-
-		public ulong frameId
-		{
-			get { return m_FrameId; }
-		}
-
-		public float deltaTime
-		{
-			get { return m_DeltaTime; }
-		}
-
-		public float weight
-		{
-			get { return m_Weight; }
-		}
-
-		public float effectiveWeight
-		{
-			get { return m_EffectiveWeight; }
-		}
-
-		public float effectiveParentSpeed
-		{
-			get { return m_EffectiveSpeed; }
-		}
-
-		public float effectiveSpeed
-		{
-			get { return m_EffectiveSpeed; }
-		}
-
-		public FrameEvaluationType evaluationType
-		{
-			get { return m_EvaluationType; }
-		}
-
-		public bool seekOccurred
-		{
-			get { return m_SeekOccurred; }
-		}
-
-		public bool timeLooped
-		{
-			get { return m_TimeLooped; }
-		}
-
-		public bool timeHeld
-		{
-			get { return m_TimeHeld; }
-		}
-
-		public PlayableOutput output
-		{
-			get { return m_Output; }
-		}
-
-		public PlayState effectivePlayState
-		{
-			get { return m_EffectivePlayState; }
-		}
 	}
 
 	public struct Playable : IPlayable, IEquatable<Playable>
@@ -250,16 +172,6 @@ namespace UnityEngine.Playables
 			return new PlayableHandle(m_Node);
 		}
 
-		public Type GetPlayableType()
-		{
-			return m_Node == null || m_Node.behaviour == null ? typeof(Playable) : typeof(ScriptPlayable<>).MakeGenericType(m_Node.behaviour.GetType());
-		}
-
-		public bool IsPlayableOfType<T>() where T : struct, IPlayable
-		{
-			return GetPlayableType() == typeof(T);
-		}
-
 		public bool Equals(Playable other)
 		{
 			return m_Node == other.m_Node;
@@ -273,16 +185,6 @@ namespace UnityEngine.Playables
 		public override int GetHashCode()
 		{
 			return m_Node == null ? 0 : m_Node.GetHashCode();
-		}
-
-		public static bool operator ==(Playable a, Playable b)
-		{
-			return a.m_Node == b.m_Node;
-		}
-
-		public static bool operator !=(Playable a, Playable b)
-		{
-			return a.m_Node != b.m_Node;
 		}
 	}
 
@@ -373,11 +275,6 @@ namespace UnityEngine.Playables
 			return node;
 		}
 
-		public static bool IsNull<U>(this U playable) where U : struct, IPlayable
-		{
-			return playable.GetHandle().m_Node == null;
-		}
-
 		public static bool IsValid<U>(this U playable) where U : struct, IPlayable
 		{
 			return playable.GetHandle().IsValid();
@@ -389,53 +286,15 @@ namespace UnityEngine.Playables
 			node.graph.DestroyNode(node);
 		}
 
-		public static PlayableGraph GetGraph<U>(this U playable) where U : struct, IPlayable
-		{
-			return new PlayableGraph(Node(playable).graph);
-		}
-
 		public static int GetInputCount<U>(this U playable) where U : struct, IPlayable
 		{
 			return Node(playable).inputs.Count;
-		}
-
-		public static void SetInputCount<U>(this U playable, int value) where U : struct, IPlayable
-		{
-			PlayableNode node = Node(playable);
-			while (node.inputs.Count > value)
-			{
-				int last = node.inputs.Count - 1;
-				if (node.inputs[last] != null)
-					node.inputs[last].outputs.Remove(node);
-				node.inputs.RemoveAt(last);
-				node.weights.RemoveAt(last);
-			}
-			while (node.inputs.Count < value)
-			{
-				node.inputs.Add(null);
-				node.weights.Add(0f);
-			}
-		}
-
-		public static int GetOutputCount<U>(this U playable) where U : struct, IPlayable
-		{
-			return Node(playable).outputs.Count;
-		}
-
-		public static void SetOutputCount<U>(this U playable, int value) where U : struct, IPlayable
-		{
 		}
 
 		public static Playable GetInput<U>(this U playable, int inputPort) where U : struct, IPlayable
 		{
 			PlayableNode node = Node(playable);
 			return inputPort >= 0 && inputPort < node.inputs.Count ? new Playable(node.inputs[inputPort]) : Playable.Null;
-		}
-
-		public static Playable GetOutput<U>(this U playable, int outputPort) where U : struct, IPlayable
-		{
-			PlayableNode node = Node(playable);
-			return outputPort >= 0 && outputPort < node.outputs.Count ? new Playable(node.outputs[outputPort]) : Playable.Null;
 		}
 
 		public static float GetInputWeight<U>(this U playable, int inputIndex) where U : struct, IPlayable
@@ -451,40 +310,12 @@ namespace UnityEngine.Playables
 				node.weights[inputIndex] = weight;
 		}
 
-		public static void SetInputWeight<U, V>(this U playable, V input, float weight) where U : struct, IPlayable where V : struct, IPlayable
-		{
-			PlayableNode node = Node(playable);
-			int index = node.inputs.IndexOf(input.GetHandle().m_Node);
-			if (index >= 0)
-				node.weights[index] = weight;
-		}
-
-		public static void ConnectInput<U, V>(this U playable, int inputIndex, V sourcePlayable, int sourceOutputIndex) where U : struct, IPlayable where V : struct, IPlayable
-		{
-			ConnectInput(playable, inputIndex, sourcePlayable, sourceOutputIndex, 0f);
-		}
-
-		public static void ConnectInput<U, V>(this U playable, int inputIndex, V sourcePlayable, int sourceOutputIndex, float weight) where U : struct, IPlayable where V : struct, IPlayable
-		{
-			PlayableNode node = Node(playable);
-			node.graph.Connect(Node(sourcePlayable), node, inputIndex, weight);
-		}
-
 		public static int AddInput<U, V>(this U playable, V sourcePlayable, int sourceOutputIndex, float weight = 0f) where U : struct, IPlayable where V : struct, IPlayable
 		{
 			PlayableNode node = Node(playable);
 			int index = node.inputs.Count;
 			node.graph.Connect(Node(sourcePlayable), node, index, weight);
 			return index;
-		}
-
-		public static void DisconnectInput<U>(this U playable, int inputPort) where U : struct, IPlayable
-		{
-			PlayableNode node = Node(playable);
-			if (inputPort < 0 || inputPort >= node.inputs.Count || node.inputs[inputPort] == null)
-				return;
-			node.inputs[inputPort].outputs.Remove(node);
-			node.inputs[inputPort] = null;
 		}
 
 		public static double GetTime<U>(this U playable) where U : struct, IPlayable
@@ -499,34 +330,9 @@ namespace UnityEngine.Playables
 			node.time = value;
 		}
 
-		public static double GetPreviousTime<U>(this U playable) where U : struct, IPlayable
-		{
-			return Node(playable).previousTime;
-		}
-
-		public static double GetDuration<U>(this U playable) where U : struct, IPlayable
-		{
-			return Node(playable).duration;
-		}
-
 		public static void SetDuration<U>(this U playable, double value) where U : struct, IPlayable
 		{
 			Node(playable).duration = value;
-		}
-
-		public static double GetSpeed<U>(this U playable) where U : struct, IPlayable
-		{
-			return Node(playable).speed;
-		}
-
-		public static void SetSpeed<U>(this U playable, double value) where U : struct, IPlayable
-		{
-			Node(playable).speed = value;
-		}
-
-		public static PlayState GetPlayState<U>(this U playable) where U : struct, IPlayable
-		{
-			return Node(playable).playState;
 		}
 
 		public static void Play<U>(this U playable) where U : struct, IPlayable
@@ -539,26 +345,6 @@ namespace UnityEngine.Playables
 		{
 			PlayableNode node = Node(playable);
 			node.graph.SetPlayState(node, PlayState.Paused, default(FrameData));
-		}
-
-		public static bool IsDone<U>(this U playable) where U : struct, IPlayable
-		{
-			return Node(playable).done;
-		}
-
-		public static void SetDone<U>(this U playable, bool value) where U : struct, IPlayable
-		{
-			Node(playable).done = value;
-		}
-
-		public static PlayableTraversalMode GetTraversalMode<U>(this U playable) where U : struct, IPlayable
-		{
-			return Node(playable).traversalMode;
-		}
-
-		public static void SetTraversalMode<U>(this U playable, PlayableTraversalMode mode) where U : struct, IPlayable
-		{
-			Node(playable).traversalMode = mode;
 		}
 	}
 
@@ -579,16 +365,6 @@ namespace UnityEngine.Playables
 		public PlayableOutputHandle GetHandle()
 		{
 			return new PlayableOutputHandle(m_Output);
-		}
-
-		public bool IsOutputNull()
-		{
-			return m_Output == null;
-		}
-
-		public bool IsOutputValid()
-		{
-			return GetHandle().IsValid();
 		}
 	}
 
@@ -615,16 +391,6 @@ namespace UnityEngine.Playables
 		{
 			return new PlayableOutputHandle(m_Output);
 		}
-
-		public static implicit operator PlayableOutput(ScriptPlayableOutput output)
-		{
-			return new PlayableOutput(output.m_Output);
-		}
-
-		public static explicit operator ScriptPlayableOutput(PlayableOutput output)
-		{
-			return new ScriptPlayableOutput(output.m_Output);
-		}
 	}
 
 	public static class PlayableOutputExtensions
@@ -637,21 +403,6 @@ namespace UnityEngine.Playables
 			return data;
 		}
 
-		public static bool IsOutputNull<U>(this U output) where U : struct, IPlayableOutput
-		{
-			return output.GetHandle().m_Output == null;
-		}
-
-		public static bool IsOutputValid<U>(this U output) where U : struct, IPlayableOutput
-		{
-			return output.GetHandle().IsValid();
-		}
-
-		public static Playable GetSourcePlayable<U>(this U output) where U : struct, IPlayableOutput
-		{
-			return new Playable(Data(output).source);
-		}
-
 		public static void SetSourcePlayable<U, V>(this U output, V value) where U : struct, IPlayableOutput where V : struct, IPlayable
 		{
 			Data(output).source = value.GetHandle().m_Node;
@@ -662,21 +413,6 @@ namespace UnityEngine.Playables
 			OutputData data = Data(output);
 			data.source = value.GetHandle().m_Node;
 			data.sourceInputPort = port;
-		}
-
-		public static int GetSourceOutputPort<U>(this U output) where U : struct, IPlayableOutput
-		{
-			return Data(output).sourceInputPort;
-		}
-
-		public static void SetSourceOutputPort<U>(this U output, int value) where U : struct, IPlayableOutput
-		{
-			Data(output).sourceInputPort = value;
-		}
-
-		public static object GetUserData<U>(this U output) where U : struct, IPlayableOutput
-		{
-			return Data(output).userData;
 		}
 
 		public static void SetUserData<U>(this U output, object value) where U : struct, IPlayableOutput
@@ -692,26 +428,6 @@ namespace UnityEngine.Playables
 		public static void SetReferenceObject<U>(this U output, Object value) where U : struct, IPlayableOutput
 		{
 			Data(output).referenceObject = value;
-		}
-
-		public static float GetWeight<U>(this U output) where U : struct, IPlayableOutput
-		{
-			return Data(output).weight;
-		}
-
-		public static void SetWeight<U>(this U output, float value) where U : struct, IPlayableOutput
-		{
-			Data(output).weight = value;
-		}
-
-		public static Object GetTarget<U>(this U output) where U : struct, IPlayableOutput
-		{
-			return Data(output).userData as Object;
-		}
-
-		public static void SetTarget<U>(this U output, Object value) where U : struct, IPlayableOutput
-		{
-			Data(output).userData = value;
 		}
 	}
 
@@ -749,55 +465,6 @@ namespace UnityEngine.Playables
 			return m_Data != null && !m_Data.destroyed;
 		}
 
-		public string GetEditorName()
-		{
-			return Data.name;
-		}
-
-		public bool IsPlaying()
-		{
-			return IsValid() && m_Data.playing;
-		}
-
-		public bool IsDone()
-		{
-			if (!IsValid())
-				return true;
-			foreach (PlayableNode node in m_Data.nodes)
-			{
-				if (node.outputs.Count == 0 && !node.done)
-					return false;
-			}
-			return true;
-		}
-
-		public int GetPlayableCount()
-		{
-			return Data.nodes.Count;
-		}
-
-		public int GetRootPlayableCount()
-		{
-			int count = 0;
-			foreach (PlayableNode node in Data.nodes)
-			{
-				if (node.outputs.Count == 0)
-					count++;
-			}
-			return count;
-		}
-
-		public Playable GetRootPlayable(int index)
-		{
-			int count = 0;
-			foreach (PlayableNode node in Data.nodes)
-			{
-				if (node.outputs.Count == 0 && count++ == index)
-					return new Playable(node);
-			}
-			return Playable.Null;
-		}
-
 		public int GetOutputCount()
 		{
 			return Data.outputs.Count;
@@ -806,21 +473,6 @@ namespace UnityEngine.Playables
 		public PlayableOutput GetOutput(int index)
 		{
 			return index >= 0 && index < Data.outputs.Count ? new PlayableOutput(Data.outputs[index]) : PlayableOutput.Null;
-		}
-
-		public int GetOutputCountByType<T>() where T : struct, IPlayableOutput
-		{
-			return Data.outputs.Count;
-		}
-
-		public PlayableOutput GetOutputByType<T>(int index) where T : struct, IPlayableOutput
-		{
-			return GetOutput(index);
-		}
-
-		public DirectorUpdateMode GetTimeUpdateMode()
-		{
-			return Data.updateMode;
 		}
 
 		public void SetTimeUpdateMode(DirectorUpdateMode value)
@@ -855,36 +507,6 @@ namespace UnityEngine.Playables
 				return false;
 			Data.Connect(from, to, destinationInputPort, 0f);
 			return true;
-		}
-
-		public void Disconnect<U>(U input, int inputPort) where U : struct, IPlayable
-		{
-			input.DisconnectInput(inputPort);
-		}
-
-		public void DestroyPlayable<U>(U playable) where U : struct, IPlayable
-		{
-			PlayableNode node = playable.GetHandle().m_Node;
-			if (node != null)
-				Data.DestroyNode(node);
-		}
-
-		public void DestroySubgraph<U>(U playable) where U : struct, IPlayable
-		{
-			PlayableNode node = playable.GetHandle().m_Node;
-			if (node == null)
-				return;
-			foreach (PlayableNode input in node.inputs.ToArray())
-			{
-				if (input != null && !input.destroyed)
-					DestroySubgraph(new Playable(input));
-			}
-			Data.DestroyNode(node);
-		}
-
-		public void DestroyOutput<U>(U output) where U : struct, IPlayableOutput
-		{
-			Data.outputs.Remove(output.GetHandle().m_Output);
 		}
 
 		public void Play()
@@ -936,11 +558,6 @@ namespace UnityEngine.Playables
 			foreach (PlayableNode node in data.nodes.ToArray())
 				data.NotifyPause(node, default(FrameData));
 			data.playing = false;
-		}
-
-		public void Evaluate()
-		{
-			Evaluate(0f);
 		}
 
 		public void Evaluate(float deltaTime)
@@ -1165,11 +782,6 @@ namespace UnityEngine.Playables
 		public virtual double duration
 		{
 			get { return PlayableBinding.DefaultDuration; }
-		}
-
-		public virtual IEnumerable<PlayableBinding> outputs
-		{
-			get { return new PlayableBinding[0]; }
 		}
 	}
 

@@ -9,10 +9,6 @@ namespace UnityEngine.Profiling
 
 		public static bool enabled { get; set; }
 
-		public static string logFile { get; set; }
-
-		public static bool enableBinaryLog { get; set; }
-
 		public static void BeginSample(string name)
 		{
 			s_Samples.Push(name);
@@ -31,16 +27,6 @@ namespace UnityEngine.Profiling
 				return;
 			}
 			s_Samples.Pop();
-		}
-
-		public static long GetTotalAllocatedMemoryLong()
-		{
-			return System.GC.GetTotalMemory(false);
-		}
-
-		public static long GetMonoUsedSizeLong()
-		{
-			return System.GC.GetTotalMemory(false);
 		}
 
 		internal static void ResetState()

@@ -70,53 +70,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
-
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			List<T> result = new List<T>();
-			foreach (Object o in LoadAll(path, typeof(T)))
-				result.Add((T)o);
-			return result.ToArray();
-		}
-
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			string key = Normalise(path);
-			List<Object> result = new List<Object>();
-			foreach (KeyValuePair<string, Object> pair in s_Assets)
-			{
-				bool inFolder = key.Length == 0 || string.Equals(pair.Key, key, StringComparison.OrdinalIgnoreCase) || pair.Key.StartsWith(key + "/", StringComparison.OrdinalIgnoreCase);
-				if (!inFolder)
-					continue;
-				Object found = Match(pair.Value, systemTypeInstance);
-				if (found != null)
-					result.Add(found);
-			}
-			return result.ToArray();
-		}
-
-		public static ResourceRequest LoadAsync(string path)
-		{
-			return LoadAsync(path, typeof(Object));
-		}
-
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object
-		{
-			return LoadAsync(path, typeof(T));
-		}
-
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			ResourceRequest request = new ResourceRequest();
-			request.m_OnFinish = () => request.m_Asset = Load(path, type);
-			request.Start();
-			return request;
-		}
-
 		public static void UnloadAsset(Object assetToUnload)
 		{
 			if (assetToUnload is GameObject || assetToUnload is Component)
@@ -139,19 +92,6 @@ namespace UnityEngine
 					result.Add(pair.Value);
 			}
 			return result.ToArray();
-		}
-
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object
-		{
-			List<T> result = new List<T>();
-			foreach (Object o in FindObjectsOfTypeAll(typeof(T)))
-				result.Add((T)o);
-			return result.ToArray();
-		}
-
-		public static T GetBuiltinResource<T>(string path) where T : Object
-		{
-			return Load<T>(path);
 		}
 	}
 }

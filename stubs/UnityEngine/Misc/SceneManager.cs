@@ -8,26 +8,6 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single = 0, Additive = 1 }
 
-	public enum LocalPhysicsMode { None = 0, Physics2D = 1, Physics3D = 2 }
-
-	public struct LoadSceneParameters
-	{
-		public LoadSceneMode loadSceneMode;
-		public LocalPhysicsMode localPhysicsMode;
-
-		public LoadSceneParameters(LoadSceneMode mode)
-		{
-			loadSceneMode = mode;
-			localPhysicsMode = LocalPhysicsMode.None;
-		}
-
-		public LoadSceneParameters(LoadSceneMode mode, LocalPhysicsMode physicsMode)
-		{
-			loadSceneMode = mode;
-			localPhysicsMode = physicsMode;
-		}
-	}
-
 	public static class SceneManager
 	{
 		static readonly List<string> s_BuildScenes = new List<string>();
@@ -43,31 +23,6 @@ namespace UnityEngine.SceneManagement
 			s_BuildScenes.Clear();
 			foreach (string sceneName in sceneNames)
 				s_BuildScenes.Add(ShortName(sceneName));
-		}
-
-		public static void AddBuildScene(string sceneName)
-		{
-			s_BuildScenes.Add(ShortName(sceneName));
-		}
-
-		public static IList<string> buildScenes
-		{
-			get { return s_BuildScenes.AsReadOnly(); }
-		}
-
-		public static int sceneCount
-		{
-			get { return SceneData.loaded.Count; }
-		}
-
-		public static int loadedSceneCount
-		{
-			get { return SceneData.loaded.Count; }
-		}
-
-		public static int sceneCountInBuildSettings
-		{
-			get { return s_BuildScenes.Count; }
 		}
 
 		internal static void ResetState()
@@ -96,11 +51,6 @@ namespace UnityEngine.SceneManagement
 					return i;
 			}
 			return -1;
-		}
-
-		internal static string BuildNameOf(int buildIndex)
-		{
-			return buildIndex >= 0 && buildIndex < s_BuildScenes.Count ? s_BuildScenes[buildIndex] : null;
 		}
 
 		static bool CanLoad(string sceneName)
@@ -157,79 +107,6 @@ namespace UnityEngine.SceneManagement
 			return default(Scene);
 		}
 
-		public static Scene GetSceneByPath(string scenePath)
-		{
-			return GetSceneByName(scenePath);
-		}
-
-		public static Scene GetSceneByBuildIndex(int buildIndex)
-		{
-			string sceneName = BuildNameOf(buildIndex);
-			return sceneName == null ? default(Scene) : GetSceneByName(sceneName);
-		}
-
-		public static Scene GetSceneAt(int index)
-		{
-			if (index < 0 || index >= SceneData.loaded.Count)
-				throw new ArgumentException("The scene index " + index + " is out of range");
-			return new Scene(SceneData.loaded[index]);
-		}
-
-		public static Scene CreateScene(string sceneName)
-		{
-			if (GetSceneByName(sceneName).IsValid())
-				throw new ArgumentException("A scene named '" + sceneName + "' already exists");
-			SceneData scene = new SceneData(sceneName, BuildIndexOf(sceneName)) { isLoaded = true };
-			SceneData.loaded.Add(scene);
-			return new Scene(scene);
-		}
-
-		public static void LoadScene(string sceneName)
-		{
-			LoadScene(sceneName, LoadSceneMode.Single);
-		}
-
-		public static void LoadScene(string sceneName, LoadSceneMode mode)
-		{
-			if (!CanLoad(sceneName))
-			{
-				ReportNotInBuild(sceneName);
-				return;
-			}
-			Load(ResolveName(sceneName), mode);
-		}
-
-		public static Scene LoadScene(string sceneName, LoadSceneParameters parameters)
-		{
-			if (!CanLoad(sceneName))
-			{
-				ReportNotInBuild(sceneName);
-				return default(Scene);
-			}
-			return new Scene(Load(ResolveName(sceneName), parameters.loadSceneMode));
-		}
-
-		public static void LoadScene(int sceneBuildIndex)
-		{
-			LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-		}
-
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			string sceneName = BuildNameOf(sceneBuildIndex);
-			if (sceneName == null)
-			{
-				ReportBadIndex(sceneBuildIndex);
-				return;
-			}
-			Load(sceneName, mode);
-		}
-
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-		}
-
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			if (!CanLoad(sceneName))
@@ -240,35 +117,9 @@ namespace UnityEngine.SceneManagement
 			return StartLoad(ResolveName(sceneName), mode);
 		}
 
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneParameters parameters)
-		{
-			return LoadSceneAsync(sceneName, parameters.loadSceneMode);
-		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-		{
-			return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			string sceneName = BuildNameOf(sceneBuildIndex);
-			if (sceneName == null)
-			{
-				ReportBadIndex(sceneBuildIndex);
-				return null;
-			}
-			return StartLoad(sceneName, mode);
-		}
-
 		static void ReportNotInBuild(string sceneName)
 		{
 			Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-		}
-
-		static void ReportBadIndex(int buildIndex)
-		{
-			Debug.LogError("Cannot load scene: Invalid scene with build index " + buildIndex + ": the build settings hold " + s_BuildScenes.Count + " scenes.");
 		}
 
 		static AsyncOperation StartLoad(string sceneName, LoadSceneMode mode)
@@ -354,11 +205,6 @@ namespace UnityEngine.SceneManagement
 			return UnloadSceneAsync(GetSceneByName(sceneName));
 		}
 
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-		{
-			return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
-		}
-
 		public static AsyncOperation UnloadSceneAsync(Scene scene)
 		{
 			SceneData data = scene.m_Data;
@@ -376,24 +222,6 @@ namespace UnityEngine.SceneManagement
 			return op;
 		}
 
-		public static bool UnloadScene(string sceneName)
-		{
-			return UnloadScene(GetSceneByName(sceneName));
-		}
-
-		public static bool UnloadScene(int sceneBuildIndex)
-		{
-			return UnloadScene(GetSceneByBuildIndex(sceneBuildIndex));
-		}
-
-		public static bool UnloadScene(Scene scene)
-		{
-			if (!CheckUnload(scene.m_Data))
-				return false;
-			Unload(scene.m_Data, true);
-			return true;
-		}
-
 		public static void MoveGameObjectToScene(GameObject go, Scene scene)
 		{
 			if (go == null)
@@ -403,32 +231,6 @@ namespace UnityEngine.SceneManagement
 			if (go.transform.parent != null)
 				throw new ArgumentException("Gameobject is not a root in a scene");
 			go.MoveToScene(scene.m_Data);
-		}
-
-		public static void MergeScenes(Scene sourceScene, Scene destinationScene)
-		{
-			if (sourceScene.m_Data == null || destinationScene.m_Data == null || sourceScene == destinationScene)
-				throw new ArgumentException("Both scenes must be valid and different");
-			foreach (GameObject root in sourceScene.m_Data.roots.ToArray())
-				root.MoveToScene(destinationScene.m_Data);
-			if (SceneData.active == sourceScene.m_Data)
-				ChangeActive(destinationScene.m_Data);
-			sourceScene.m_Data.isLoaded = false;
-			SceneData.loaded.Remove(sourceScene.m_Data);
-		}
-	}
-
-	public static class SceneUtility
-	{
-		public static int GetBuildIndexByScenePath(string scenePath)
-		{
-			return SceneManager.BuildIndexOf(scenePath);
-		}
-
-		public static string GetScenePathByBuildIndex(int buildIndex)
-		{
-			string sceneName = SceneManager.BuildNameOf(buildIndex);
-			return sceneName == null ? "" : "Assets/Scenes/" + sceneName + ".unity";
 		}
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine.Timeline
 
 	public interface ITimelineClipAsset
 	{
-		ClipCaps clipCaps { get; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -43,12 +42,6 @@ namespace UnityEngine.Timeline
 			inspectedType = clipClass;
 			allowAutoCreate = true;
 		}
-
-		public TrackClipTypeAttribute(Type clipClass, bool allowAutoCreate)
-		{
-			inspectedType = clipClass;
-			this.allowAutoCreate = allowAutoCreate;
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -61,12 +54,6 @@ namespace UnityEngine.Timeline
 		{
 			this.type = type;
 			flags = TrackBindingFlags.All;
-		}
-
-		public TrackBindingTypeAttribute(Type type, TrackBindingFlags flags)
-		{
-			this.type = type;
-			this.flags = flags;
 		}
 	}
 
@@ -91,22 +78,6 @@ namespace UnityEngine.Timeline
 			set { m_Asset = value; }
 		}
 
-		public Object underlyingAsset
-		{
-			get { return m_Asset; }
-			set { m_Asset = value; }
-		}
-
-		public TrackAsset parentTrack
-		{
-			get { return m_ParentTrack; }
-		}
-
-		public TrackAsset GetParentTrack()
-		{
-			return m_ParentTrack;
-		}
-
 		public double start
 		{
 			get { return m_Start; }
@@ -124,43 +95,10 @@ namespace UnityEngine.Timeline
 			get { return m_Start + m_Duration; }
 		}
 
-		public double clipIn
-		{
-			get { return m_ClipIn; }
-			set { m_ClipIn = Math.Max(0.0, value); }
-		}
-
 		public double timeScale
 		{
 			get { return m_TimeScale; }
 			set { m_TimeScale = value > 0.0 ? value : 1.0; }
-		}
-
-		public double easeInDuration
-		{
-			get { return m_EaseInDuration; }
-			set { m_EaseInDuration = Math.Max(0.0, Math.Min(value, m_Duration)); }
-		}
-
-		public double easeOutDuration
-		{
-			get { return m_EaseOutDuration; }
-			set { m_EaseOutDuration = Math.Max(0.0, Math.Min(value, m_Duration)); }
-		}
-
-		public string displayName
-		{
-			get { return m_DisplayName ?? (m_Asset != null ? m_Asset.name : ""); }
-			set { m_DisplayName = value; }
-		}
-
-		public ClipCaps clipCaps
-		{
-			get
-			{
-				ITimelineClipAsset caps = m_Asset as ITimelineClipAsset;
-				return caps == null ? ClipCaps.None : caps.clipCaps;
-			}
 		}
 
 		public bool IsActiveAt(double time)
@@ -205,32 +143,6 @@ namespace UnityEngine.Timeline
 			internal set { m_Parent = value; }
 		}
 
-		public TimelineAsset timelineAsset
-		{
-			get
-			{
-				PlayableAsset p = m_Parent;
-				while (p is TrackAsset)
-					p = ((TrackAsset)p).parent;
-				return p as TimelineAsset;
-			}
-		}
-
-		public bool isSubTrack
-		{
-			get { return m_Parent is TrackAsset; }
-		}
-
-		public bool hasClips
-		{
-			get { return m_Clips.Count > 0; }
-		}
-
-		public bool isEmpty
-		{
-			get { return m_Clips.Count == 0; }
-		}
-
 		public double start
 		{
 			get
@@ -267,11 +179,6 @@ namespace UnityEngine.Timeline
 			return m_Clips.ToArray();
 		}
 
-		public IEnumerable<TrackAsset> GetChildTracks()
-		{
-			return m_Children.ToArray();
-		}
-
 		internal List<TrackAsset> children
 		{
 			get { return m_Children; }
@@ -280,13 +187,6 @@ namespace UnityEngine.Timeline
 		public TimelineClip CreateClip<T>() where T : ScriptableObject, IPlayableAsset
 		{
 			return CreateClip(typeof(T));
-		}
-
-		public TimelineClip CreateDefaultClip()
-		{
-			foreach (object attr in GetType().GetCustomAttributes(typeof(TrackClipTypeAttribute), true))
-				return CreateClip(((TrackClipTypeAttribute)attr).inspectedType);
-			throw new InvalidOperationException("No clip type is declared on track " + GetType().Name);
 		}
 
 		TimelineClip CreateClip(Type assetType)
@@ -301,11 +201,6 @@ namespace UnityEngine.Timeline
 				clip.duration = assetDuration;
 			m_Clips.Add(clip);
 			return clip;
-		}
-
-		public bool DeleteClip(TimelineClip clip)
-		{
-			return m_Clips.Remove(clip);
 		}
 
 		public virtual Playable CreateTrackMixer(PlayableGraph graph, GameObject go, int inputCount)
@@ -344,11 +239,6 @@ namespace UnityEngine.Timeline
 		}
 	}
 
-	[TrackClipType(typeof(PlayableAsset))]
-	public class PlayableTrack : TrackAsset
-	{
-	}
-
 	public class TimelineAsset : PlayableAsset, ITimelineClipAsset
 	{
 		public enum DurationMode { BasedOnClips = 0, FixedLength = 1 }
@@ -356,30 +246,6 @@ namespace UnityEngine.Timeline
 		[SerializeField] List<TrackAsset> m_Tracks = new List<TrackAsset>();
 		[SerializeField] DurationMode m_DurationMode;
 		[SerializeField] double m_FixedDuration;
-		[SerializeField] double m_FrameRate = 60.0;
-
-		public DurationMode durationMode
-		{
-			get { return m_DurationMode; }
-			set { m_DurationMode = value; }
-		}
-
-		public double fixedDuration
-		{
-			get { return m_FixedDuration; }
-			set { m_FixedDuration = Math.Max(0.0, value); }
-		}
-
-		public double frameRate
-		{
-			get { return m_FrameRate; }
-			set { m_FrameRate = value; }
-		}
-
-		public ClipCaps clipCaps
-		{
-			get { return ClipCaps.All; }
-		}
 
 		public override double duration
 		{
@@ -392,31 +258,6 @@ namespace UnityEngine.Timeline
 					e = Math.Max(e, track.end);
 				return e;
 			}
-		}
-
-		public int rootTrackCount
-		{
-			get { return m_Tracks.Count; }
-		}
-
-		public int outputTrackCount
-		{
-			get { return new List<TrackAsset>(GetOutputTracks()).Count; }
-		}
-
-		public TrackAsset GetRootTrack(int index)
-		{
-			return m_Tracks[index];
-		}
-
-		public IEnumerable<TrackAsset> GetRootTracks()
-		{
-			return m_Tracks.ToArray();
-		}
-
-		public TrackAsset GetOutputTrack(int index)
-		{
-			return new List<TrackAsset>(GetOutputTracks())[index];
 		}
 
 		public IEnumerable<TrackAsset> GetOutputTracks()
@@ -436,19 +277,9 @@ namespace UnityEngine.Timeline
 				Collect(child, result);
 		}
 
-		public T CreateTrack<T>(TrackAsset parent, string name) where T : TrackAsset, new()
-		{
-			return (T)CreateTrack(typeof(T), parent, name);
-		}
-
 		public T CreateTrack<T>(string name) where T : TrackAsset, new()
 		{
 			return (T)CreateTrack(typeof(T), null, name);
-		}
-
-		public T CreateTrack<T>() where T : TrackAsset, new()
-		{
-			return (T)CreateTrack(typeof(T), null, null);
 		}
 
 		public TrackAsset CreateTrack(Type type, TrackAsset parent, string name)
@@ -466,35 +297,6 @@ namespace UnityEngine.Timeline
 				m_Tracks.Add(track);
 			}
 			return track;
-		}
-
-		public bool DeleteTrack(TrackAsset track)
-		{
-			if (track == null)
-				return false;
-			TrackAsset parentTrack = track.parent as TrackAsset;
-			return parentTrack != null ? parentTrack.children.Remove(track) : m_Tracks.Remove(track);
-		}
-
-		public bool DeleteClip(TimelineClip clip)
-		{
-			return clip != null && clip.parentTrack != null && clip.parentTrack.DeleteClip(clip);
-		}
-
-		public override IEnumerable<PlayableBinding> outputs
-		{
-			get
-			{
-				List<PlayableBinding> result = new List<PlayableBinding>();
-				foreach (TrackAsset track in GetOutputTracks())
-				{
-					Type bindingType = null;
-					foreach (object attr in track.GetType().GetCustomAttributes(typeof(TrackBindingTypeAttribute), true))
-						bindingType = ((TrackBindingTypeAttribute)attr).type;
-					result.Add(new PlayableBinding { streamName = track.name, sourceObject = track, outputTargetType = bindingType });
-				}
-				return result;
-			}
 		}
 
 		public override Playable CreatePlayable(PlayableGraph graph, GameObject go)

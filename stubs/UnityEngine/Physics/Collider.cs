@@ -7,8 +7,6 @@ namespace UnityEngine
 		bool m_Enabled = true;
 		[SerializeField]
 		bool m_IsTrigger;
-		[SerializeField]
-		float m_ContactOffset = 0.01f;
 
 		internal override void Attach(GameObject go)
 		{
@@ -26,12 +24,6 @@ namespace UnityEngine
 		{
 			get { return m_IsTrigger; }
 			set { m_IsTrigger = value; }
-		}
-
-		public float contactOffset
-		{
-			get { return m_ContactOffset; }
-			set { m_ContactOffset = Mathf.Max(0f, value); }
 		}
 
 		public Rigidbody attachedRigidbody
@@ -66,11 +58,6 @@ namespace UnityEngine
 		public Vector3 ClosestPoint(Vector3 position)
 		{
 			return GetShape().ClosestPoint(position);
-		}
-
-		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			return bounds.ClosestPoint(position);
 		}
 
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)

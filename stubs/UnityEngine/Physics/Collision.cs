@@ -30,19 +30,9 @@ namespace UnityEngine
 			get { return m_Normal; }
 		}
 
-		public Collider thisCollider
-		{
-			get { return m_ThisCollider; }
-		}
-
 		public Collider otherCollider
 		{
 			get { return m_OtherCollider; }
-		}
-
-		public float separation
-		{
-			get { return m_Separation; }
 		}
 	}
 
@@ -105,31 +95,6 @@ namespace UnityEngine
 		public ContactPoint[] contacts
 		{
 			get { return (ContactPoint[])m_Contacts.Clone(); }
-		}
-
-		public int contactCount
-		{
-			get { return m_Contacts.Length; }
-		}
-
-		public ContactPoint GetContact(int index)
-		{
-			return m_Contacts[index];
-		}
-
-		public int GetContacts(ContactPoint[] contacts)
-		{
-			int count = Mathf.Min(contacts.Length, m_Contacts.Length);
-			for (int i = 0; i < count; i++)
-				contacts[i] = m_Contacts[i];
-			return count;
-		}
-
-		public int GetContacts(List<ContactPoint> contacts)
-		{
-			contacts.Clear();
-			contacts.AddRange(m_Contacts);
-			return m_Contacts.Length;
 		}
 	}
 }

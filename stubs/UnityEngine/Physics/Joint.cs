@@ -25,17 +25,9 @@ namespace UnityEngine
 		[SerializeField]
 		bool m_AutoConfigureConnectedAnchor = true;
 		[SerializeField]
-		float m_BreakForce = float.PositiveInfinity;
-		[SerializeField]
-		float m_BreakTorque = float.PositiveInfinity;
-		[SerializeField]
 		bool m_EnableCollision;
 		[SerializeField]
-		bool m_EnablePreprocessing = true;
-		[SerializeField]
 		float m_MassScale = 1f;
-		[SerializeField]
-		float m_ConnectedMassScale = 1f;
 
 		[NonSerialized]
 		bool m_HasRestPose;
@@ -91,56 +83,16 @@ namespace UnityEngine
 			}
 		}
 
-		public bool autoConfigureConnectedAnchor
-		{
-			get { return m_AutoConfigureConnectedAnchor; }
-			set { m_AutoConfigureConnectedAnchor = value; }
-		}
-
-		public float breakForce
-		{
-			get { return m_BreakForce; }
-			set { m_BreakForce = value; }
-		}
-
-		public float breakTorque
-		{
-			get { return m_BreakTorque; }
-			set { m_BreakTorque = value; }
-		}
-
 		public bool enableCollision
 		{
 			get { return m_EnableCollision; }
 			set { m_EnableCollision = value; }
 		}
 
-		public bool enablePreprocessing
-		{
-			get { return m_EnablePreprocessing; }
-			set { m_EnablePreprocessing = value; }
-		}
-
 		public float massScale
 		{
 			get { return m_MassScale; }
 			set { m_MassScale = value; }
-		}
-
-		public float connectedMassScale
-		{
-			get { return m_ConnectedMassScale; }
-			set { m_ConnectedMassScale = value; }
-		}
-
-		public Vector3 currentForce
-		{
-			get { return Vector3.zero; }
-		}
-
-		public Vector3 currentTorque
-		{
-			get { return Vector3.zero; }
 		}
 
 		Vector3 ConnectedFramePoint(Vector3 world)
@@ -255,20 +207,12 @@ namespace UnityEngine
 		[SerializeField]
 		ConfigurableJointMotion m_XMotion = ConfigurableJointMotion.Free;
 		[SerializeField]
-		ConfigurableJointMotion m_YMotion = ConfigurableJointMotion.Free;
-		[SerializeField]
 		ConfigurableJointMotion m_ZMotion = ConfigurableJointMotion.Free;
 
 		public ConfigurableJointMotion xMotion
 		{
 			get { return m_XMotion; }
 			set { m_XMotion = value; }
-		}
-
-		public ConfigurableJointMotion yMotion
-		{
-			get { return m_YMotion; }
-			set { m_YMotion = value; }
 		}
 
 		public ConfigurableJointMotion zMotion

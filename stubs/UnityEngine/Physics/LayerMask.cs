@@ -72,19 +72,6 @@ namespace UnityEngine
 			return mask;
 		}
 
-		public static void SetLayerName(int layer, string layerName)
-		{
-			if (layer < 8 || layer >= s_Names.Length)
-				throw new ArgumentOutOfRangeException("layer", "Only user layers 8 to 31 can be named.");
-			s_Names[layer] = layerName ?? "";
-		}
-
-		public static void SetLayerNames(IDictionary<int, string> names)
-		{
-			foreach (KeyValuePair<int, string> pair in names)
-				SetLayerName(pair.Key, pair.Value);
-		}
-
 		public override string ToString()
 		{
 			return m_Mask.ToString();

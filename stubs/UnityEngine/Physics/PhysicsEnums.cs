@@ -27,8 +27,4 @@ namespace UnityEngine
 	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
 	public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
-
-	public enum RotationDriveMode { XYAndZ = 0, Slerp = 1 }
-
-	public enum JointProjectionMode { None = 0, PositionAndRotation = 1, PositionOnly = 2 }
 }

@@ -105,12 +105,6 @@ namespace UnityEngine
 			return PhysicsGeometry.ClosestPointOnSegment(p, p0, p1, out t);
 		}
 
-		public bool Contains(Vector3 p)
-		{
-			Vector3 core = ClosestPointOnCore(p);
-			return (p - core).sqrMagnitude <= radius * radius + 1e-10f;
-		}
-
 		public Vector3 ClosestPoint(Vector3 p)
 		{
 			Vector3 core = ClosestPointOnCore(p);
@@ -119,39 +113,6 @@ namespace UnityEngine
 			if (dist <= radius)
 				return p;
 			return core + d * (radius / dist);
-		}
-
-		public Vector3 ClosestPointOnSurface(Vector3 p)
-		{
-			if (!Contains(p))
-				return ClosestPoint(p);
-			if (kind == ShapeKind.Box)
-			{
-				Vector3 l = ToLocal(p);
-				int best = 0;
-				float bestGap = float.MaxValue;
-				for (int i = 0; i < 3; i++)
-				{
-					float gap = half[i] - Mathf.Abs(l[i]);
-					if (gap < bestGap)
-					{
-						bestGap = gap;
-						best = i;
-					}
-				}
-				l[best] = l[best] >= 0f ? half[best] : -half[best];
-				return ToWorld(l);
-			}
-			Vector3 core = ClosestPointOnCore(p);
-			Vector3 d = p - core;
-			if (d.sqrMagnitude < 1e-12f)
-				d = PhysicsGeometry.AnyPerpendicular(p1 - p0);
-			return core + d.normalized * radius;
-		}
-
-		public float DistanceToPoint(Vector3 p)
-		{
-			return Mathf.Max(0f, (p - ClosestPointOnCore(p)).magnitude - radius);
 		}
 
 		// Hit of a ray (unit direction) or of a sphere of radius castRadius moved along it; fails when the origin starts inside.

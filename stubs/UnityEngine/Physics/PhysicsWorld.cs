@@ -166,13 +166,6 @@ namespace UnityEngine
 				s_IgnoredPairs.Remove(key);
 		}
 
-		internal static bool GetIgnoreCollision(Collider a, Collider b)
-		{
-			if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
-				return false;
-			return s_IgnoredPairs.Contains(new PairKey(a, b));
-		}
-
 		internal static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
 		{
 			if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)

@@ -38,22 +38,6 @@ namespace UnityEngine
 			set { m_Distance = value; }
 		}
 
-		public Vector3 barycentricCoordinate
-		{
-			get { return m_BarycentricCoordinate; }
-			set { m_BarycentricCoordinate = value; }
-		}
-
-		public int triangleIndex
-		{
-			get { return -1; }
-		}
-
-		public Vector2 textureCoord
-		{
-			get { return m_TextureCoord; }
-		}
-
 		public Collider collider
 		{
 			get { return m_Collider; }

@@ -33,10 +33,8 @@ namespace UnityEngine
 		bool m_InertiaTensorSet;
 		Quaternion m_InertiaTensorRotation = Quaternion.identity;
 		float m_MaxAngularVelocity = 7f;
-		float m_MaxDepenetrationVelocity = 1e10f;
 		int m_SolverIterations = 6;
 		int m_SolverVelocityIterations = 1;
-		float m_SleepThreshold = 0.005f;
 		bool m_DetectCollisions = true;
 		[NonSerialized]
 		bool m_Sleeping;
@@ -92,12 +90,6 @@ namespace UnityEngine
 			set { m_Drag = Mathf.Max(0f, value); }
 		}
 
-		public float angularDrag
-		{
-			get { return m_AngularDrag; }
-			set { m_AngularDrag = Mathf.Max(0f, value); }
-		}
-
 		public bool useGravity
 		{
 			get { return m_UseGravity; }
@@ -120,18 +112,6 @@ namespace UnityEngine
 		{
 			get { return m_Constraints; }
 			set { m_Constraints = value; }
-		}
-
-		public bool freezeRotation
-		{
-			get { return (m_Constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
-			set
-			{
-				if (value)
-					m_Constraints |= RigidbodyConstraints.FreezeRotation;
-				else
-					m_Constraints &= ~RigidbodyConstraints.FreezeRotation;
-			}
 		}
 
 		public RigidbodyInterpolation interpolation
@@ -161,11 +141,6 @@ namespace UnityEngine
 			get { return transform.TransformPoint(centerOfMass); }
 		}
 
-		public void ResetCenterOfMass()
-		{
-			m_CenterOfMassSet = false;
-		}
-
 		public Vector3 inertiaTensor
 		{
 			get { return m_InertiaTensorSet ? m_InertiaTensor : ComputedInertiaTensor(); }
@@ -176,27 +151,10 @@ namespace UnityEngine
 			}
 		}
 
-		public Quaternion inertiaTensorRotation
-		{
-			get { return m_InertiaTensorRotation; }
-			set { m_InertiaTensorRotation = value; }
-		}
-
-		public void ResetInertiaTensor()
-		{
-			m_InertiaTensorSet = false;
-		}
-
 		public float maxAngularVelocity
 		{
 			get { return m_MaxAngularVelocity; }
 			set { m_MaxAngularVelocity = Mathf.Max(0f, value); }
-		}
-
-		public float maxDepenetrationVelocity
-		{
-			get { return m_MaxDepenetrationVelocity; }
-			set { m_MaxDepenetrationVelocity = value; }
 		}
 
 		public int solverIterations
@@ -209,12 +167,6 @@ namespace UnityEngine
 		{
 			get { return m_SolverVelocityIterations; }
 			set { m_SolverVelocityIterations = Mathf.Max(1, value); }
-		}
-
-		public float sleepThreshold
-		{
-			get { return m_SleepThreshold; }
-			set { m_SleepThreshold = value; }
 		}
 
 		public Vector3 position
@@ -275,31 +227,6 @@ namespace UnityEngine
 			WakeUp();
 		}
 
-		public void AddForce(float x, float y, float z)
-		{
-			AddForce(new Vector3(x, y, z), ForceMode.Force);
-		}
-
-		public void AddForce(float x, float y, float z, ForceMode mode)
-		{
-			AddForce(new Vector3(x, y, z), mode);
-		}
-
-		public void AddRelativeForce(Vector3 force)
-		{
-			AddForce(transform.TransformDirection(force), ForceMode.Force);
-		}
-
-		public void AddRelativeForce(Vector3 force, ForceMode mode)
-		{
-			AddForce(transform.TransformDirection(force), mode);
-		}
-
-		public void AddTorque(Vector3 torque)
-		{
-			AddTorque(torque, ForceMode.Force);
-		}
-
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
 			if (m_IsKinematic)
@@ -319,26 +246,6 @@ namespace UnityEngine
 			WakeUp();
 		}
 
-		public void AddTorque(float x, float y, float z)
-		{
-			AddTorque(new Vector3(x, y, z), ForceMode.Force);
-		}
-
-		public void AddTorque(float x, float y, float z, ForceMode mode)
-		{
-			AddTorque(new Vector3(x, y, z), mode);
-		}
-
-		public void AddRelativeTorque(Vector3 torque)
-		{
-			AddTorque(transform.TransformDirection(torque), ForceMode.Force);
-		}
-
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode)
-		{
-			AddTorque(transform.TransformDirection(torque), mode);
-		}
-
 		public void AddForceAtPosition(Vector3 force, Vector3 position)
 		{
 			AddForceAtPosition(force, position, ForceMode.Force);
@@ -348,79 +255,6 @@ namespace UnityEngine
 		{
 			AddForce(force, mode);
 			AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
-		}
-
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-		{
-			AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
-		}
-
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
-		{
-			AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
-		}
-
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
-		{
-			Vector3 center = worldCenterOfMass;
-			Vector3 origin = explosionPosition - Vector3.up * upwardsModifier;
-			Vector3 offset = center - origin;
-			float distance = (center - explosionPosition).magnitude;
-			if (explosionRadius > 0f && distance > explosionRadius)
-				return;
-			float falloff = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
-			Vector3 dir = offset.sqrMagnitude > 1e-12f ? offset.normalized : Vector3.up;
-			AddForce(dir * explosionForce * falloff, mode);
-		}
-
-		public Vector3 GetPointVelocity(Vector3 worldPoint)
-		{
-			return m_Velocity + Vector3.Cross(m_AngularVelocity, worldPoint - worldCenterOfMass);
-		}
-
-		public Vector3 GetRelativePointVelocity(Vector3 relativePoint)
-		{
-			return GetPointVelocity(transform.TransformPoint(relativePoint));
-		}
-
-		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo)
-		{
-			return SweepTest(direction, out hitInfo, float.PositiveInfinity, QueryTriggerInteraction.UseGlobal);
-		}
-
-		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float maxDistance, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			RaycastHit[] hits = SweepTestAll(direction, maxDistance, queryTriggerInteraction);
-			hitInfo = new RaycastHit();
-			bool found = false;
-			foreach (RaycastHit hit in hits)
-			{
-				if (hit.distance > 0f && (!found || hit.distance < hitInfo.distance))
-				{
-					hitInfo = hit;
-					found = true;
-				}
-			}
-			return found;
-		}
-
-		public RaycastHit[] SweepTestAll(Vector3 direction, float maxDistance = float.PositiveInfinity, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			List<RaycastHit> result = new List<RaycastHit>();
-			int layerMask = Physics.DefaultRaycastLayers;
-			foreach (Collider own in Colliders())
-			{
-				if (!own.isActiveInWorld || own.isTrigger)
-					continue;
-				PhysicsShape shape = own.GetShape();
-				foreach (RaycastHit hit in PhysicsWorld.ShapeCastAll(shape, direction, maxDistance, layerMask, queryTriggerInteraction))
-				{
-					if (hit.collider.attachedRigidbody != this)
-						result.Add(hit);
-				}
-			}
-			result.Sort((a, b) => a.distance.CompareTo(b.distance));
-			return result.ToArray();
 		}
 
 		internal List<Collider> Colliders()
@@ -495,11 +329,6 @@ namespace UnityEngine
 		internal void SetVelocityFromSolver(Vector3 value)
 		{
 			m_Velocity = value;
-		}
-
-		internal bool isDynamic
-		{
-			get { return !m_IsKinematic; }
 		}
 
 		internal float inverseMass

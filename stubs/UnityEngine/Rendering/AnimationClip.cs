@@ -6,13 +6,9 @@ namespace UnityEngine
 {
 	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 
-	public enum AnimationEventSource { NoSource = 0, Legacy = 1, Animator = 2 }
-
 	public class Motion : Object
 	{
-		public virtual float averageDuration { get { return 0f; } }
 		public bool isLooping { get { return IsLooping; } }
-		public bool legacy { get; set; }
 
 		internal virtual bool IsLooping { get { return false; } }
 	}
@@ -35,8 +31,6 @@ namespace UnityEngine
 		public SendMessageOptions messageOptions { get; set; }
 		public AnimatorStateInfo animatorStateInfo { get; internal set; }
 		public AnimatorClipInfo animatorClipInfo { get; internal set; }
-		public bool isFiredByLegacy { get { return false; } }
-		public bool isFiredByAnimator { get { return true; } }
 
 		internal AnimationEvent Copy()
 		{
@@ -61,16 +55,8 @@ namespace UnityEngine
 		public AnimationClip()
 		{
 		}
-
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
-		public Bounds localBounds { get; set; }
-		public bool humanMotion { get { return false; } }
 		public bool empty { get { return m_Curves.Count == 0; } }
-		public bool hasGenericRootTransform { get { return false; } }
-		public bool hasMotionCurves { get { return false; } }
-		public bool hasRootCurves { get { return false; } }
-		public override float averageDuration { get { return length; } }
 
 		internal override bool IsLooping { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; } }
 
@@ -86,11 +72,6 @@ namespace UnityEngine
 				}
 				return result;
 			}
-		}
-
-		internal void SetLength(float seconds)
-		{
-			m_Length = seconds;
 		}
 
 		public AnimationEvent[] events
@@ -135,64 +116,10 @@ namespace UnityEngine
 			binding.curve = curve;
 			m_Curves.Add(binding);
 		}
-
-		public void ClearCurves()
-		{
-			m_Curves.Clear();
-		}
-
-		public void EnsureQuaternionContinuity()
-		{
-		}
-
-		public void SampleAnimation(GameObject go, float time)
-		{
-			if (go == null)
-				return;
-			foreach (CurveBinding b in m_Curves)
-			{
-				Transform target = string.IsNullOrEmpty(b.path) ? go.transform : go.transform.Find(b.path);
-				if (target == null || b.curve == null)
-					continue;
-				float value = b.curve.Evaluate(time);
-				string prop = b.property;
-				if (b.type == typeof(GameObject) && prop == "m_IsActive")
-				{
-					target.gameObject.SetActive(value > 0.5f);
-					continue;
-				}
-				if (b.type != typeof(Transform) || prop.Length < 2 || prop[prop.Length - 2] != '.')
-					continue;
-				int axis = prop[prop.Length - 1] - 'x';
-				if (axis < 0 || axis > 2)
-					continue;
-				string main = prop.Substring(0, prop.Length - 2).Replace("m_", "");
-				if (main.Equals("LocalPosition", StringComparison.OrdinalIgnoreCase))
-				{
-					Vector3 v = target.localPosition;
-					v[axis] = value;
-					target.localPosition = v;
-				}
-				else if (main.Equals("LocalScale", StringComparison.OrdinalIgnoreCase))
-				{
-					Vector3 v = target.localScale;
-					v[axis] = value;
-					target.localScale = v;
-				}
-				else if (main.StartsWith("localEulerAngles", StringComparison.OrdinalIgnoreCase))
-				{
-					Vector3 v = target.localEulerAngles;
-					v[axis] = value;
-					target.localEulerAngles = v;
-				}
-			}
-		}
 	}
 
 	public class Avatar : Object
 	{
-		public bool isValid { get { return true; } }
-		public bool isHuman { get; internal set; }
 	}
 
 	public sealed class AnimatorControllerParameter
@@ -202,7 +129,6 @@ namespace UnityEngine
 		public float defaultFloat { get; set; }
 		public int defaultInt { get; set; }
 		public bool defaultBool { get; set; }
-		public int nameHash { get { return Animator.StringToHash(name); } }
 
 		public override bool Equals(object o)
 		{
@@ -272,18 +198,6 @@ namespace UnityEngine
 			return m_Layers.Count - 1;
 		}
 
-		public void AddParameter(string parameterName, AnimatorControllerParameterType type, float defaultValue = 0f)
-		{
-			AnimatorControllerParameter p = new AnimatorControllerParameter();
-			p.name = parameterName;
-			p.type = type;
-			p.defaultFloat = defaultValue;
-			p.defaultInt = (int)defaultValue;
-			p.defaultBool = type == AnimatorControllerParameterType.Bool && defaultValue != 0f;
-			m_Parameters.RemoveAll(x => x.name == parameterName);
-			m_Parameters.Add(p);
-		}
-
 		public void AddState(string stateName, AnimationClip clip = null, int layer = 0, string tag = "", float speed = 1f, bool loop = false)
 		{
 			StateDef s = new StateDef();
@@ -331,136 +245,6 @@ namespace UnityEngine
 		internal virtual RuntimeAnimatorController Definition
 		{
 			get { return this; }
-		}
-	}
-
-	public struct AnimationClipPair
-	{
-		public AnimationClip originalClip;
-		public AnimationClip overrideClip;
-	}
-
-	public class AnimatorOverrideController : RuntimeAnimatorController
-	{
-		RuntimeAnimatorController m_Controller;
-		Dictionary<AnimationClip, AnimationClip> m_Overrides = new Dictionary<AnimationClip, AnimationClip>();
-
-		public AnimatorOverrideController()
-		{
-		}
-
-		public AnimatorOverrideController(RuntimeAnimatorController controller)
-		{
-			m_Controller = controller;
-		}
-
-		public RuntimeAnimatorController runtimeAnimatorController
-		{
-			get { return m_Controller; }
-			set { m_Controller = value; }
-		}
-
-		public int overridesCount { get { return m_Controller == null ? 0 : m_Controller.Definition.m_Clips.Count; } }
-
-		public AnimationClip this[AnimationClip original]
-		{
-			get
-			{
-				AnimationClip c;
-				return original != null && m_Overrides.TryGetValue(original, out c) ? c : null;
-			}
-			set
-			{
-				if (original == null)
-					return;
-				if (value == null)
-					m_Overrides.Remove(original);
-				else
-					m_Overrides[original] = value;
-			}
-		}
-
-		public AnimationClip this[string name]
-		{
-			get
-			{
-				AnimationClip original = FindOriginal(name);
-				return original == null ? null : this[original];
-			}
-			set
-			{
-				AnimationClip original = FindOriginal(name);
-				if (original != null)
-					this[original] = value;
-			}
-		}
-
-		AnimationClip FindOriginal(string name)
-		{
-			if (m_Controller == null)
-				return null;
-			foreach (AnimationClip c in m_Controller.Definition.m_Clips)
-				if (c != null && c.name == name)
-					return c;
-			return null;
-		}
-
-		public void GetOverrides(List<KeyValuePair<AnimationClip, AnimationClip>> overrides)
-		{
-			overrides.Clear();
-			if (m_Controller == null)
-				return;
-			foreach (AnimationClip c in m_Controller.Definition.m_Clips)
-				overrides.Add(new KeyValuePair<AnimationClip, AnimationClip>(c, this[c]));
-		}
-
-		public void ApplyOverrides(IList<KeyValuePair<AnimationClip, AnimationClip>> overrides)
-		{
-			foreach (KeyValuePair<AnimationClip, AnimationClip> pair in overrides)
-				this[pair.Key] = pair.Value;
-		}
-
-		public AnimationClipPair[] clips
-		{
-			get
-			{
-				List<AnimationClipPair> result = new List<AnimationClipPair>();
-				if (m_Controller != null)
-					foreach (AnimationClip c in m_Controller.Definition.m_Clips)
-						result.Add(new AnimationClipPair { originalClip = c, overrideClip = this[c] });
-				return result.ToArray();
-			}
-			set
-			{
-				m_Overrides.Clear();
-				if (value != null)
-					foreach (AnimationClipPair p in value)
-						this[p.originalClip] = p.overrideClip;
-			}
-		}
-
-		public override AnimationClip[] animationClips
-		{
-			get
-			{
-				if (m_Controller == null)
-					return new AnimationClip[0];
-				List<AnimationClip> result = new List<AnimationClip>();
-				foreach (AnimationClip c in m_Controller.Definition.m_Clips)
-					result.Add(MapClip(c));
-				return result.ToArray();
-			}
-		}
-
-		internal override AnimationClip MapClip(AnimationClip clip)
-		{
-			AnimationClip c = this[clip];
-			return c != null ? c : (m_Controller != null ? m_Controller.MapClip(clip) : clip);
-		}
-
-		internal override RuntimeAnimatorController Definition
-		{
-			get { return m_Controller != null ? m_Controller.Definition : this; }
 		}
 	}
 }

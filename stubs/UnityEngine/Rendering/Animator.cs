@@ -7,10 +7,6 @@ namespace UnityEngine
 {
 	public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
 
-	public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2, BasedOnRenderers = 1 }
-
-	public enum AnimatorRecorderMode { Offline = 0, Playback = 1, Record = 2 }
-
 	public enum DurationUnit { Fixed = 0, Normalized = 1 }
 
 	public struct AnimatorStateInfo
@@ -37,24 +33,15 @@ namespace UnityEngine
 		}
 
 		public int fullPathHash { get { return m_FullPath; } }
-		public int nameHash { get { return m_FullPath; } }
 		public int shortNameHash { get { return m_ShortName; } }
-		public int tagHash { get { return m_Tag; } }
 		public float normalizedTime { get { return m_NormalizedTime; } }
 		public float length { get { return m_Length; } }
 		public float speed { get { return m_Speed; } }
-		public float speedMultiplier { get { return m_SpeedMultiplier; } }
-		public bool loop { get { return m_Loop; } }
 
 		public bool IsName(string name)
 		{
 			int hash = Animator.StringToHash(name);
 			return hash == m_FullPath || hash == m_ShortName;
-		}
-
-		public bool IsTag(string tag)
-		{
-			return Animator.StringToHash(tag) == m_Tag;
 		}
 	}
 
@@ -70,7 +57,6 @@ namespace UnityEngine
 		}
 
 		public AnimationClip clip { get { return m_Clip; } }
-		public float weight { get { return m_Weight; } }
 	}
 
 	public struct AnimatorTransitionInfo
@@ -91,24 +77,7 @@ namespace UnityEngine
 			m_AnyState = false;
 			m_Unit = unit;
 		}
-
-		public int fullPathHash { get { return m_FullPath; } }
-		public int nameHash { get { return m_FullPath; } }
-		public int userNameHash { get { return m_UserName; } }
-		public float normalizedTime { get { return m_NormalizedTime; } }
 		public float duration { get { return m_Duration; } }
-		public bool anyState { get { return m_AnyState; } }
-		public DurationUnit durationUnit { get { return m_Unit; } }
-
-		public bool IsName(string name)
-		{
-			return Animator.StringToHash(name) == m_FullPath;
-		}
-
-		public bool IsUserName(string name)
-		{
-			return Animator.StringToHash(name) == m_UserName;
-		}
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
@@ -116,10 +85,6 @@ namespace UnityEngine
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
 	}
 
 	public sealed class Animator : Behaviour
@@ -146,11 +111,6 @@ namespace UnityEngine
 			public float time;
 
 			public float normalizedTime { get { return length > 0f ? time / length : 0f; } }
-
-			public State Copy()
-			{
-				return (State)MemberwiseClone();
-			}
 		}
 
 		class Layer
@@ -181,44 +141,13 @@ namespace UnityEngine
 		List<Layer> m_Layers = new List<Layer>();
 		List<BehaviourBinding> m_Behaviours = new List<BehaviourBinding>();
 		bool m_Initialized;
-		Dictionary<string, Vector3> m_IKPositions = new Dictionary<string, Vector3>();
 
 		public float speed { get; set; } = 1f;
-		public Avatar avatar { get; set; }
-		public bool applyRootMotion { get; set; }
 		public AnimatorUpdateMode updateMode { get; set; }
-		public AnimatorCullingMode cullingMode { get; set; }
 		public bool keepAnimatorControllerStateOnDisable { get; set; }
 		public bool fireEvents { get; set; } = true;
 		public bool logWarnings { get; set; } = true;
-		public bool stabilizeFeet { get; set; }
-		public bool layersAffectMassCenter { get; set; }
-		public bool linearVelocityBlending { get; set; }
-		public float feetPivotActive { get; set; }
-		public bool writeDefaultValuesOnDisable { get; set; }
-		public float playbackTime { get; set; }
-		public float recorderStartTime { get; set; }
-		public float recorderStopTime { get; set; }
-		public AnimatorRecorderMode recorderMode { get; private set; }
-		public bool isOptimizable { get { return false; } }
-		public bool isHuman { get { return avatar != null && avatar.isHuman; } }
-		public bool hasRootMotion { get { return false; } }
-		public bool hasTransformHierarchy { get { return true; } }
-		public bool hasBoundPlayables { get { return false; } }
-		public float humanScale { get { return 1f; } }
-		public float gravityWeight { get { return 0f; } }
-		public bool isMatchingTarget { get { return false; } }
-		public Vector3 deltaPosition { get { return Vector3.zero; } }
-		public Quaternion deltaRotation { get { return Quaternion.identity; } }
 		public Vector3 velocity { get { return Vector3.zero; } }
-		public Vector3 angularVelocity { get { return Vector3.zero; } }
-		public Vector3 pivotPosition { get { return transform.position; } }
-		public float pivotWeight { get { return 0.5f; } }
-		public Vector3 targetPosition { get { return transform.position; } }
-		public Quaternion targetRotation { get { return transform.rotation; } }
-		public float leftFeetBottomHeight { get { return 0f; } }
-		public float rightFeetBottomHeight { get { return 0f; } }
-		public bool isInitialized { get { return isActiveAndEnabled; } }
 
 		public Vector3 rootPosition
 		{
@@ -230,18 +159,6 @@ namespace UnityEngine
 		{
 			get { return transform.rotation; }
 			set { transform.rotation = value; }
-		}
-
-		public Vector3 bodyPosition
-		{
-			get { return transform.position; }
-			set { }
-		}
-
-		public Quaternion bodyRotation
-		{
-			get { return transform.rotation; }
-			set { }
 		}
 
 		public RuntimeAnimatorController runtimeAnimatorController
@@ -467,32 +384,6 @@ namespace UnityEngine
 			m_Behaviours.Add(b);
 		}
 
-		public T GetBehaviour<T>() where T : StateMachineBehaviour
-		{
-			foreach (BehaviourBinding b in m_Behaviours)
-				if (b.behaviour is T)
-					return (T)b.behaviour;
-			return null;
-		}
-
-		public T[] GetBehaviours<T>() where T : StateMachineBehaviour
-		{
-			List<T> result = new List<T>();
-			foreach (BehaviourBinding b in m_Behaviours)
-				if (b.behaviour is T && !result.Contains((T)b.behaviour))
-					result.Add((T)b.behaviour);
-			return result.ToArray();
-		}
-
-		public StateMachineBehaviour[] GetBehaviours(int fullPathHash, int layerIndex)
-		{
-			List<StateMachineBehaviour> result = new List<StateMachineBehaviour>();
-			foreach (BehaviourBinding b in m_Behaviours)
-				if (b.layer == layerIndex && (b.stateHash == 0 || b.stateHash == fullPathHash))
-					result.Add(b.behaviour);
-			return result.ToArray();
-		}
-
 		AnimatorStateInfo Info(State s)
 		{
 			if (s == null)
@@ -574,24 +465,11 @@ namespace UnityEngine
 			GoTo(layer, s, normalizedTime, 0f, DurationUnit.Normalized, false);
 		}
 
-		public void PlayInFixedTime(string stateName) { PlayInFixedTime(StringToHash(stateName), -1, float.NegativeInfinity); }
-		public void PlayInFixedTime(string stateName, int layer) { PlayInFixedTime(StringToHash(stateName), layer, float.NegativeInfinity); }
-		public void PlayInFixedTime(string stateName, int layer, float fixedTime) { PlayInFixedTime(StringToHash(stateName), layer, fixedTime); }
-		public void PlayInFixedTime(int stateNameHash) { PlayInFixedTime(stateNameHash, -1, float.NegativeInfinity); }
-		public void PlayInFixedTime(int stateNameHash, int layer) { PlayInFixedTime(stateNameHash, layer, float.NegativeInfinity); }
-
 		public void PlayInFixedTime(int stateNameHash, int layer, float fixedTime)
 		{
 			State s = FindState(stateNameHash, ref layer);
 			GoTo(layer, s, fixedTime, 0f, DurationUnit.Fixed, true);
 		}
-
-		public void CrossFade(string stateName, float normalizedTransitionDuration) { CrossFade(StringToHash(stateName), normalizedTransitionDuration, -1, float.NegativeInfinity, 0f); }
-		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { CrossFade(StringToHash(stateName), normalizedTransitionDuration, layer, float.NegativeInfinity, 0f); }
-		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { CrossFade(StringToHash(stateName), normalizedTransitionDuration, layer, normalizedTimeOffset, 0f); }
-		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset, float normalizedTransitionTime) { CrossFade(StringToHash(stateName), normalizedTransitionDuration, layer, normalizedTimeOffset, normalizedTransitionTime); }
-		public void CrossFade(int stateHashName, float normalizedTransitionDuration) { CrossFade(stateHashName, normalizedTransitionDuration, -1, float.NegativeInfinity, 0f); }
-		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer) { CrossFade(stateHashName, normalizedTransitionDuration, layer, float.NegativeInfinity, 0f); }
 		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { CrossFade(stateHashName, normalizedTransitionDuration, layer, normalizedTimeOffset, 0f); }
 
 		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset, float normalizedTransitionTime)
@@ -602,13 +480,7 @@ namespace UnityEngine
 			if (l != null && l.next != null)
 				l.transitionElapsed = normalizedTransitionTime * l.transitionDuration;
 		}
-
-		public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) { CrossFadeInFixedTime(StringToHash(stateName), fixedTransitionDuration, -1, 0f, 0f); }
-		public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer) { CrossFadeInFixedTime(StringToHash(stateName), fixedTransitionDuration, layer, 0f, 0f); }
-		public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer, float fixedTimeOffset) { CrossFadeInFixedTime(StringToHash(stateName), fixedTransitionDuration, layer, fixedTimeOffset, 0f); }
-		public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer, float fixedTimeOffset, float normalizedTransitionTime) { CrossFadeInFixedTime(StringToHash(stateName), fixedTransitionDuration, layer, fixedTimeOffset, normalizedTransitionTime); }
 		public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration) { CrossFadeInFixedTime(stateHashName, fixedTransitionDuration, -1, 0f, 0f); }
-		public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer) { CrossFadeInFixedTime(stateHashName, fixedTransitionDuration, layer, 0f, 0f); }
 		public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer, float fixedTimeOffset) { CrossFadeInFixedTime(stateHashName, fixedTransitionDuration, layer, fixedTimeOffset, 0f); }
 
 		public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer, float fixedTimeOffset, float normalizedTransitionTime)
@@ -781,14 +653,6 @@ namespace UnityEngine
 			EnsureInitialized();
 		}
 
-		public void WriteDefaultValues()
-		{
-		}
-
-		public void ApplyBuiltinRootMotion()
-		{
-		}
-
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			Layer l = GetLayer(layerIndex);
@@ -832,12 +696,6 @@ namespace UnityEngine
 			return ClipInfo(l.current, w);
 		}
 
-		public void GetCurrentAnimatorClipInfo(int layerIndex, List<AnimatorClipInfo> clips)
-		{
-			clips.Clear();
-			clips.AddRange(GetCurrentAnimatorClipInfo(layerIndex));
-		}
-
 		public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex)
 		{
 			Layer l = GetLayer(layerIndex);
@@ -845,12 +703,6 @@ namespace UnityEngine
 				return new AnimatorClipInfo[0];
 			float w = l.transitionDuration <= 0f ? 1f : l.transitionElapsed / l.transitionDuration;
 			return ClipInfo(l.next, w);
-		}
-
-		public void GetNextAnimatorClipInfo(int layerIndex, List<AnimatorClipInfo> clips)
-		{
-			clips.Clear();
-			clips.AddRange(GetNextAnimatorClipInfo(layerIndex));
 		}
 
 		public int GetCurrentAnimatorClipInfoCount(int layerIndex)
@@ -861,31 +713,6 @@ namespace UnityEngine
 		public int GetNextAnimatorClipInfoCount(int layerIndex)
 		{
 			return GetNextAnimatorClipInfo(layerIndex).Length;
-		}
-
-		public bool HasState(int layerIndex, int stateID)
-		{
-			if (!HasDefinedStates)
-				return true;
-			foreach (RuntimeAnimatorController.StateDef sd in m_Controller.Definition.m_States)
-				if (sd.layer == layerIndex && (sd.fullPathHash == stateID || sd.shortNameHash == stateID))
-					return true;
-			return false;
-		}
-
-		public int layerCount
-		{
-			get
-			{
-				EnsureInitialized();
-				return m_Layers.Count;
-			}
-		}
-
-		public string GetLayerName(int layerIndex)
-		{
-			Layer l = GetLayer(layerIndex);
-			return l == null ? null : l.name;
 		}
 
 		public int GetLayerIndex(string layerName)
@@ -939,24 +766,12 @@ namespace UnityEngine
 		}
 
 		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(StringToHash(name), value, dampTime, deltaTime); }
 
 		public void SetFloat(int id, float value)
 		{
 			Parameter p = GetOrAddParameter(id, AnimatorControllerParameterType.Float);
 			if (p != null)
 				p.value = value;
-		}
-
-		public void SetFloat(int id, float value, float dampTime, float deltaTime)
-		{
-			Parameter p = GetOrAddParameter(id, AnimatorControllerParameterType.Float);
-			if (p == null)
-				return;
-			if (dampTime <= 0f || deltaTime <= 0f)
-				p.value = value;
-			else
-				p.value += (value - p.value) * Mathf.Clamp01(deltaTime / (dampTime + deltaTime));
 		}
 
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
@@ -975,8 +790,6 @@ namespace UnityEngine
 			if (p != null)
 				p.value = value;
 		}
-
-		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
 
 		public int GetInteger(int id)
 		{
@@ -1019,18 +832,6 @@ namespace UnityEngine
 				p.value = 0f;
 		}
 
-		public bool IsParameterControlledByCurve(string name) { return false; }
-		public bool IsParameterControlledByCurve(int id) { return false; }
-
-		public int parameterCount
-		{
-			get
-			{
-				EnsureInitialized();
-				return m_Parameters.Count;
-			}
-		}
-
 		public AnimatorControllerParameter[] parameters
 		{
 			get
@@ -1043,14 +844,6 @@ namespace UnityEngine
 			}
 		}
 
-		public AnimatorControllerParameter GetParameter(int index)
-		{
-			EnsureInitialized();
-			if (index < 0 || index >= m_Parameters.Count)
-				throw new IndexOutOfRangeException("Index must be between 0 and " + m_Parameters.Count);
-			return ToPublic(m_Parameters[index]);
-		}
-
 		static AnimatorControllerParameter ToPublic(Parameter p)
 		{
 			AnimatorControllerParameter result = new AnimatorControllerParameter();
@@ -1061,56 +854,5 @@ namespace UnityEngine
 			result.defaultBool = (p.type == AnimatorControllerParameterType.Bool || p.type == AnimatorControllerParameterType.Trigger) && p.defaultValue != 0f;
 			return result;
 		}
-
-		public void StartPlayback() { recorderMode = AnimatorRecorderMode.Playback; }
-		public void StopPlayback() { recorderMode = AnimatorRecorderMode.Offline; }
-		public void StartRecording(int frameCount) { recorderMode = AnimatorRecorderMode.Record; }
-		public void StopRecording() { recorderMode = AnimatorRecorderMode.Offline; }
-
-		public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation, AvatarTarget targetBodyPart, MatchTargetWeightMask weightMask, float startNormalizedTime, float targetNormalizedTime = 1f)
-		{
-		}
-
-		public void InterruptMatchTarget(bool completeMatch = true)
-		{
-		}
-
-		public Transform GetBoneTransform(HumanBodyBones humanBoneId)
-		{
-			return null;
-		}
-
-		public void SetLookAtPosition(Vector3 lookAtPosition) { m_IKPositions["lookAt"] = lookAtPosition; }
-		public void SetLookAtWeight(float weight) { }
-		public void SetLookAtWeight(float weight, float bodyWeight, float headWeight = 1f, float eyesWeight = 0f, float clampWeight = 0.5f) { }
-		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { m_IKPositions[goal.ToString()] = goalPosition; }
-
-		public Vector3 GetIKPosition(AvatarIKGoal goal)
-		{
-			Vector3 v;
-			return m_IKPositions.TryGetValue(goal.ToString(), out v) ? v : transform.position;
-		}
-
-		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
-		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
-		public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
-	}
-
-	public enum AvatarTarget { Root = 0, Body = 1, LeftFoot = 2, RightFoot = 3, LeftHand = 4, RightHand = 5 }
-
-	public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
-
-	public enum HumanBodyBones { Hips = 0, LeftUpperLeg = 1, RightUpperLeg = 2, LeftLowerLeg = 3, RightLowerLeg = 4, LeftFoot = 5, RightFoot = 6, Spine = 7, Chest = 8, Neck = 9, Head = 10, LeftShoulder = 11, RightShoulder = 12, LeftUpperArm = 13, RightUpperArm = 14, LeftLowerArm = 15, RightLowerArm = 16, LeftHand = 17, RightHand = 18, LeftToes = 19, RightToes = 20, LeftEye = 21, RightEye = 22, Jaw = 23, UpperChest = 54, LastBone = 55 }
-
-	public struct MatchTargetWeightMask
-	{
-		public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight)
-		{
-			this.positionXYZWeight = positionXYZWeight;
-			this.rotationWeight = rotationWeight;
-		}
-
-		public Vector3 positionXYZWeight { get; set; }
-		public float rotationWeight { get; set; }
 	}
 }

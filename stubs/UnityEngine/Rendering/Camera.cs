@@ -12,13 +12,8 @@ namespace UnityEngine
 
 	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
 
-
-	public enum TransparencySortMode { Default = 0, Perspective = 1, Orthographic = 2, CustomAxis = 3 }
-
 	public sealed class Camera : Behaviour
 	{
-		public enum MonoOrStereoscopicEye { Left = 0, Right = 1, Mono = 2 }
-
 		public delegate void CameraCallback(Camera cam);
 
 		public static CameraCallback onPreCull;
@@ -78,33 +73,6 @@ namespace UnityEngine
 			get { return null; }
 		}
 
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> result = new List<Camera>();
-				foreach (Camera c in s_Cameras)
-				{
-					if (c != null && c.isActiveAndEnabled)
-						result.Add(c);
-				}
-				return result.ToArray();
-			}
-		}
-
-		public static int allCamerasCount
-		{
-			get { return allCameras.Length; }
-		}
-
-		public static int GetAllCameras(Camera[] cameras)
-		{
-			Camera[] all = allCameras;
-			int n = Math.Min(all.Length, cameras.Length);
-			Array.Copy(all, cameras, n);
-			return n;
-		}
-
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = Mathf.Clamp(value, 0.00001f, 179f); } }
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
@@ -116,30 +84,12 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 		public RenderTexture targetTexture { get; set; }
-		public int targetDisplay { get; set; }
 		public DepthTextureMode depthTextureMode { get; set; }
 		public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
-		public RenderingPath actualRenderingPath { get { return renderingPath == RenderingPath.UsePlayerSettings ? RenderingPath.Forward : renderingPath; } }
 		public bool allowHDR { get; set; } = true;
 		public bool allowMSAA { get; set; } = true;
-		public bool hdr { get { return allowHDR; } set { allowHDR = value; } }
 		public bool useOcclusionCulling { get; set; } = true;
-		public bool allowDynamicResolution { get; set; }
-		public bool forceIntoRenderTexture { get; set; }
-		public bool clearStencilAfterLightingPass { get; set; }
-		public OpaqueSortMode opaqueSortMode { get; set; }
-		public TransparencySortMode transparencySortMode { get; set; }
-		public Vector3 transparencySortAxis { get; set; } = new Vector3(0f, 0f, 1f);
-		public float[] layerCullDistances { get; set; } = new float[32];
-		public bool layerCullSpherical { get; set; }
-		public bool stereoEnabled { get { return false; } }
-		public float stereoSeparation { get; set; } = 0.022f;
-		public float stereoConvergence { get; set; } = 10f;
 		public Vector3 velocity { get { return Vector3.zero; } }
-		public bool usePhysicalProperties { get; set; }
-		public Vector2 sensorSize { get; set; } = new Vector2(36f, 24f);
-		public Vector2 lensShift { get; set; }
-		public float focalLength { get; set; } = 50f;
 
 		public Rect rect
 		{
@@ -163,8 +113,6 @@ namespace UnityEngine
 
 		public int pixelWidth { get { return (int)Math.Round(m_Rect.width * TargetWidth); } }
 		public int pixelHeight { get { return (int)Math.Round(m_Rect.height * TargetHeight); } }
-		public int scaledPixelWidth { get { return pixelWidth; } }
-		public int scaledPixelHeight { get { return pixelHeight; } }
 
 		public float aspect
 		{
@@ -176,11 +124,6 @@ namespace UnityEngine
 				return h == 0 ? 1f : (float)pixelWidth / h;
 			}
 			set { m_Aspect = value; }
-		}
-
-		public void ResetAspect()
-		{
-			m_Aspect = -1f;
 		}
 
 		public Matrix4x4 projectionMatrix
@@ -203,16 +146,6 @@ namespace UnityEngine
 				m_Projection = value;
 			}
 		}
-
-		public Matrix4x4 nonJitteredProjectionMatrix
-		{
-			get { return projectionMatrix; }
-			set { projectionMatrix = value; }
-		}
-
-		public bool useJitteredProjectionMatrixForTransparentRendering { get; set; } = true;
-
-		public Matrix4x4 previousViewProjectionMatrix { get { return projectionMatrix * worldToCameraMatrix; } }
 
 		public void ResetProjectionMatrix()
 		{
@@ -252,19 +185,9 @@ namespace UnityEngine
 			return new Vector3((clip.x / w + 1f) * 0.5f, (clip.y / w + 1f) * 0.5f, -view.z);
 		}
 
-		public Vector3 WorldToViewportPoint(Vector3 position, MonoOrStereoscopicEye eye)
-		{
-			return WorldToViewportPoint(position);
-		}
-
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			return ViewportToScreenPoint(WorldToViewportPoint(position));
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position, MonoOrStereoscopicEye eye)
-		{
-			return WorldToScreenPoint(position);
 		}
 
 		public Vector3 ViewportToScreenPoint(Vector3 position)
@@ -283,21 +206,6 @@ namespace UnityEngine
 		{
 			Vector3 view = ViewportToViewSpace(position.x, position.y, position.z);
 			return cameraToWorldMatrix.MultiplyPoint3x4(view);
-		}
-
-		public Vector3 ViewportToWorldPoint(Vector3 position, MonoOrStereoscopicEye eye)
-		{
-			return ViewportToWorldPoint(position);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position, MonoOrStereoscopicEye eye)
-		{
-			return ScreenToWorldPoint(position);
 		}
 
 		Vector3 ViewportToViewSpace(float vx, float vy, float distance)
@@ -321,29 +229,9 @@ namespace UnityEngine
 			return new Ray(near, far - near);
 		}
 
-		public Ray ViewportPointToRay(Vector3 position, MonoOrStereoscopicEye eye)
-		{
-			return ViewportPointToRay(position);
-		}
-
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			return ViewportPointToRay(ScreenToViewportPoint(position));
-		}
-
-		public Ray ScreenPointToRay(Vector3 position, MonoOrStereoscopicEye eye)
-		{
-			return ScreenPointToRay(position);
-		}
-
-		public void CalculateFrustumCorners(Rect viewport, float z, MonoOrStereoscopicEye eye, Vector3[] outCorners)
-		{
-			Vector2[] points = { new Vector2(viewport.xMin, viewport.yMin), new Vector2(viewport.xMin, viewport.yMax), new Vector2(viewport.xMax, viewport.yMax), new Vector2(viewport.xMax, viewport.yMin) };
-			for (int i = 0; i < 4 && i < outCorners.Length; i++)
-			{
-				Vector3 v = ViewportToViewSpace(points[i].x, points[i].y, z);
-				outCorners[i] = new Vector3(v.x, v.y, -v.z);
-			}
 		}
 
 		public void Render()
@@ -368,19 +256,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour && !c.m_Destroyed && ((MonoBehaviour)c).isActiveAndEnabled)
 					Engine.InvokeMessage(c, message, null, false);
 			}
-		}
-
-		public void RenderWithShader(Shader shader, string replacementTag)
-		{
-			Render();
-		}
-
-		public void SetReplacementShader(Shader shader, string replacementTag)
-		{
-		}
-
-		public void ResetReplacementShader()
-		{
 		}
 
 		public void CopyFrom(Camera other)

@@ -39,34 +39,6 @@ namespace UnityEngine
 
 		public GradientMode mode { get; set; }
 
-		public GradientColorKey[] colorKeys
-		{
-			get { return (GradientColorKey[])m_ColorKeys.Clone(); }
-			set
-			{
-				GradientColorKey[] keys = value == null ? new GradientColorKey[0] : (GradientColorKey[])value.Clone();
-				Array.Sort(keys, (a, b) => a.time.CompareTo(b.time));
-				m_ColorKeys = keys;
-			}
-		}
-
-		public GradientAlphaKey[] alphaKeys
-		{
-			get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-			set
-			{
-				GradientAlphaKey[] keys = value == null ? new GradientAlphaKey[0] : (GradientAlphaKey[])value.Clone();
-				Array.Sort(keys, (a, b) => a.time.CompareTo(b.time));
-				m_AlphaKeys = keys;
-			}
-		}
-
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-		{
-			this.colorKeys = colorKeys;
-			this.alphaKeys = alphaKeys;
-		}
-
 		public Color Evaluate(float time)
 		{
 			time = Mathf.Clamp01(time);

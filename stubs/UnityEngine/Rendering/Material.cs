@@ -70,23 +70,8 @@ namespace UnityEngine
 			set { m_RenderQueue = value; }
 		}
 
-		public string[] shaderKeywords
-		{
-			get { return m_Keywords.ToArray(); }
-			set
-			{
-				m_Keywords.Clear();
-				if (value != null)
-					foreach (string k in value)
-						if (!m_Keywords.Contains(k))
-							m_Keywords.Add(k);
-			}
-		}
-
 		public bool enableInstancing { get; set; }
-		public bool doubleSidedGI { get; set; }
 		public MaterialGlobalIlluminationFlags globalIlluminationFlags { get; set; } = MaterialGlobalIlluminationFlags.EmissiveIsBlack;
-		public int passCount { get { return 1; } }
 
 		public void EnableKeyword(string keyword)
 		{
@@ -99,11 +84,6 @@ namespace UnityEngine
 			m_Keywords.Remove(keyword);
 		}
 
-		public bool IsKeywordEnabled(string keyword)
-		{
-			return m_Keywords.Contains(keyword);
-		}
-
 		public bool HasProperty(string name) { return HasProperty(Shader.PropertyToID(name)); }
 		public bool HasProperty(int nameID) { return m_Properties.Has(nameID); }
 
@@ -113,64 +93,21 @@ namespace UnityEngine
 		public float GetFloat(int nameID) { return m_Properties.GetFloat(nameID); }
 		public void SetInt(string name, int value) { m_Properties.SetFloat(Shader.PropertyToID(name), value); }
 		public void SetInt(int nameID, int value) { m_Properties.SetFloat(nameID, value); }
-		public int GetInt(string name) { return (int)m_Properties.GetFloat(Shader.PropertyToID(name)); }
 		public int GetInt(int nameID) { return (int)m_Properties.GetFloat(nameID); }
-		public void SetInteger(string name, int value) { SetInt(name, value); }
-		public void SetInteger(int nameID, int value) { SetInt(nameID, value); }
-		public int GetInteger(string name) { return GetInt(name); }
-		public int GetInteger(int nameID) { return GetInt(nameID); }
 		public void SetColor(string name, Color value) { m_Properties.SetVector(Shader.PropertyToID(name), value); }
 		public void SetColor(int nameID, Color value) { m_Properties.SetVector(nameID, value); }
 		public Color GetColor(string name) { return m_Properties.GetVector(Shader.PropertyToID(name)); }
 		public Color GetColor(int nameID) { return m_Properties.GetVector(nameID); }
-		public void SetVector(string name, Vector4 value) { m_Properties.SetVector(Shader.PropertyToID(name), value); }
 		public void SetVector(int nameID, Vector4 value) { m_Properties.SetVector(nameID, value); }
 		public Vector4 GetVector(string name) { return m_Properties.GetVector(Shader.PropertyToID(name)); }
-		public Vector4 GetVector(int nameID) { return m_Properties.GetVector(nameID); }
 		public void SetTexture(string name, Texture value) { m_Properties.SetTexture(Shader.PropertyToID(name), value); }
 		public void SetTexture(int nameID, Texture value) { m_Properties.SetTexture(nameID, value); }
 		public Texture GetTexture(string name) { return m_Properties.GetTexture(Shader.PropertyToID(name)); }
 		public Texture GetTexture(int nameID) { return m_Properties.GetTexture(nameID); }
-		public void SetMatrix(string name, Matrix4x4 value) { m_Properties.SetMatrix(Shader.PropertyToID(name), value); }
-		public void SetMatrix(int nameID, Matrix4x4 value) { m_Properties.SetMatrix(nameID, value); }
-		public Matrix4x4 GetMatrix(string name) { return m_Properties.GetMatrix(Shader.PropertyToID(name)); }
-		public Matrix4x4 GetMatrix(int nameID) { return m_Properties.GetMatrix(nameID); }
-		public void SetFloatArray(string name, float[] values) { m_Properties.SetFloatArray(Shader.PropertyToID(name), values); }
-		public void SetFloatArray(int nameID, float[] values) { m_Properties.SetFloatArray(nameID, values); }
-		public void SetFloatArray(string name, List<float> values) { m_Properties.SetFloatArray(Shader.PropertyToID(name), values.ToArray()); }
-		public float[] GetFloatArray(string name) { return m_Properties.GetFloatArray(Shader.PropertyToID(name)); }
-		public float[] GetFloatArray(int nameID) { return m_Properties.GetFloatArray(nameID); }
-		public void SetVectorArray(string name, Vector4[] values) { m_Properties.SetVectorArray(Shader.PropertyToID(name), values); }
-		public void SetVectorArray(int nameID, Vector4[] values) { m_Properties.SetVectorArray(nameID, values); }
-		public void SetVectorArray(string name, List<Vector4> values) { m_Properties.SetVectorArray(Shader.PropertyToID(name), values.ToArray()); }
-		public Vector4[] GetVectorArray(string name) { return m_Properties.GetVectorArray(Shader.PropertyToID(name)); }
-		public Vector4[] GetVectorArray(int nameID) { return m_Properties.GetVectorArray(nameID); }
-		public void SetMatrixArray(string name, Matrix4x4[] values) { m_Properties.SetMatrixArray(Shader.PropertyToID(name), values); }
-		public void SetMatrixArray(int nameID, Matrix4x4[] values) { m_Properties.SetMatrixArray(nameID, values); }
-		public void SetColorArray(string name, Color[] values) { m_Properties.SetVectorArray(Shader.PropertyToID(name), Array.ConvertAll(values, c => (Vector4)c)); }
-		public void SetColorArray(int nameID, Color[] values) { m_Properties.SetVectorArray(nameID, Array.ConvertAll(values, c => (Vector4)c)); }
-
-		public Vector2 GetTextureOffset(string name) { return GetTextureOffset(Shader.PropertyToID(name)); }
 		public Vector2 GetTextureOffset(int nameID) { Vector4 st = m_Properties.GetTextureST(nameID); return new Vector2(st.z, st.w); }
-		public Vector2 GetTextureScale(string name) { return GetTextureScale(Shader.PropertyToID(name)); }
 		public Vector2 GetTextureScale(int nameID) { Vector4 st = m_Properties.GetTextureST(nameID); return new Vector2(st.x, st.y); }
-		public void SetTextureOffset(string name, Vector2 value) { m_Properties.SetTextureOffset(Shader.PropertyToID(name), value); }
 		public void SetTextureOffset(int nameID, Vector2 value) { m_Properties.SetTextureOffset(nameID, value); }
-		public void SetTextureScale(string name, Vector2 value) { m_Properties.SetTextureScale(Shader.PropertyToID(name), value); }
 		public void SetTextureScale(int nameID, Vector2 value) { m_Properties.SetTextureScale(nameID, value); }
-
-		public string[] GetTexturePropertyNames()
-		{
-			List<string> names = new List<string>();
-			foreach (int id in m_Properties.m_Textures.Keys)
-				names.Add(Shader.IdToName(id));
-			return names.ToArray();
-		}
-
-		public int[] GetTexturePropertyNameIDs()
-		{
-			return new List<int>(m_Properties.m_Textures.Keys).ToArray();
-		}
 
 		public string GetTag(string tag, bool searchFallbacks)
 		{
@@ -191,10 +128,6 @@ namespace UnityEngine
 		}
 
 		Dictionary<string, string> m_Tags;
-
-		public void SetPass(int pass)
-		{
-		}
 
 		public void CopyPropertiesFromMaterial(Material mat)
 		{
@@ -242,62 +175,9 @@ namespace UnityEngine
 	{
 		internal PropertyStore m_Properties = new PropertyStore();
 
-		public bool isEmpty { get { return m_Properties.isEmpty; } }
-
 		public void Clear()
 		{
 			m_Properties.Clear();
 		}
-
-		internal void CopyFrom(MaterialPropertyBlock other)
-		{
-			m_Properties.CopyFrom(other.m_Properties);
-		}
-
-		public bool HasProperty(string name) { return m_Properties.Has(Shader.PropertyToID(name)); }
-		public bool HasProperty(int nameID) { return m_Properties.Has(nameID); }
-		public bool HasFloat(string name) { return m_Properties.m_Floats.ContainsKey(Shader.PropertyToID(name)); }
-		public bool HasFloat(int nameID) { return m_Properties.m_Floats.ContainsKey(nameID); }
-		public bool HasColor(string name) { return m_Properties.m_Vectors.ContainsKey(Shader.PropertyToID(name)); }
-		public bool HasColor(int nameID) { return m_Properties.m_Vectors.ContainsKey(nameID); }
-		public bool HasVector(string name) { return m_Properties.m_Vectors.ContainsKey(Shader.PropertyToID(name)); }
-		public bool HasVector(int nameID) { return m_Properties.m_Vectors.ContainsKey(nameID); }
-		public bool HasTexture(string name) { return m_Properties.m_Textures.ContainsKey(Shader.PropertyToID(name)); }
-		public bool HasTexture(int nameID) { return m_Properties.m_Textures.ContainsKey(nameID); }
-
-		public void SetFloat(string name, float value) { m_Properties.SetFloat(Shader.PropertyToID(name), value); }
-		public void SetFloat(int nameID, float value) { m_Properties.SetFloat(nameID, value); }
-		public float GetFloat(string name) { return m_Properties.GetFloat(Shader.PropertyToID(name)); }
-		public float GetFloat(int nameID) { return m_Properties.GetFloat(nameID); }
-		public void SetInt(string name, int value) { m_Properties.SetFloat(Shader.PropertyToID(name), value); }
-		public void SetInt(int nameID, int value) { m_Properties.SetFloat(nameID, value); }
-		public int GetInt(string name) { return (int)m_Properties.GetFloat(Shader.PropertyToID(name)); }
-		public int GetInt(int nameID) { return (int)m_Properties.GetFloat(nameID); }
-		public void SetColor(string name, Color value) { m_Properties.SetVector(Shader.PropertyToID(name), value); }
-		public void SetColor(int nameID, Color value) { m_Properties.SetVector(nameID, value); }
-		public Color GetColor(string name) { return m_Properties.GetVector(Shader.PropertyToID(name)); }
-		public Color GetColor(int nameID) { return m_Properties.GetVector(nameID); }
-		public void SetVector(string name, Vector4 value) { m_Properties.SetVector(Shader.PropertyToID(name), value); }
-		public void SetVector(int nameID, Vector4 value) { m_Properties.SetVector(nameID, value); }
-		public Vector4 GetVector(string name) { return m_Properties.GetVector(Shader.PropertyToID(name)); }
-		public Vector4 GetVector(int nameID) { return m_Properties.GetVector(nameID); }
-		public void SetTexture(string name, Texture value) { m_Properties.SetTexture(Shader.PropertyToID(name), value); }
-		public void SetTexture(int nameID, Texture value) { m_Properties.SetTexture(nameID, value); }
-		public Texture GetTexture(string name) { return m_Properties.GetTexture(Shader.PropertyToID(name)); }
-		public Texture GetTexture(int nameID) { return m_Properties.GetTexture(nameID); }
-		public void SetMatrix(string name, Matrix4x4 value) { m_Properties.SetMatrix(Shader.PropertyToID(name), value); }
-		public void SetMatrix(int nameID, Matrix4x4 value) { m_Properties.SetMatrix(nameID, value); }
-		public Matrix4x4 GetMatrix(string name) { return m_Properties.GetMatrix(Shader.PropertyToID(name)); }
-		public Matrix4x4 GetMatrix(int nameID) { return m_Properties.GetMatrix(nameID); }
-		public void SetFloatArray(string name, float[] values) { m_Properties.SetFloatArray(Shader.PropertyToID(name), values); }
-		public void SetFloatArray(int nameID, float[] values) { m_Properties.SetFloatArray(nameID, values); }
-		public float[] GetFloatArray(string name) { return m_Properties.GetFloatArray(Shader.PropertyToID(name)); }
-		public float[] GetFloatArray(int nameID) { return m_Properties.GetFloatArray(nameID); }
-		public void SetVectorArray(string name, Vector4[] values) { m_Properties.SetVectorArray(Shader.PropertyToID(name), values); }
-		public void SetVectorArray(int nameID, Vector4[] values) { m_Properties.SetVectorArray(nameID, values); }
-		public Vector4[] GetVectorArray(string name) { return m_Properties.GetVectorArray(Shader.PropertyToID(name)); }
-		public Vector4[] GetVectorArray(int nameID) { return m_Properties.GetVectorArray(nameID); }
-		public void SetMatrixArray(string name, Matrix4x4[] values) { m_Properties.SetMatrixArray(Shader.PropertyToID(name), values); }
-		public void SetMatrixArray(int nameID, Matrix4x4[] values) { m_Properties.SetMatrixArray(nameID, values); }
 	}
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return other is BoneWeight w && Equals(w); }
 		public override int GetHashCode() { return HashCode.Combine(weight0, weight1, boneIndex0, boneIndex1, boneIndex2, boneIndex3); }
-		public static bool operator ==(BoneWeight a, BoneWeight b) { return a.Equals(b); }
-		public static bool operator !=(BoneWeight a, BoneWeight b) { return !a.Equals(b); }
 	}
 
 	public sealed class Mesh : Object
@@ -47,9 +45,6 @@ namespace UnityEngine
 			for (int i = 0; i < m_UVs.Length; i++)
 				m_UVs[i] = new Vector2[0];
 		}
-
-		public bool isReadable { get { return true; } }
-		public int vertexCount { get { return m_Vertices.Length; } }
 		public int blendShapeCount { get { return m_BlendShapes.Count; } }
 
 		public int subMeshCount
@@ -84,18 +79,8 @@ namespace UnityEngine
 		}
 
 		public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
-		public Vector4[] tangents { get { return (Vector4[])m_Tangents.Clone(); } set { m_Tangents = value == null ? new Vector4[0] : (Vector4[])value.Clone(); } }
 		public Vector2[] uv { get { return GetUV(0); } set { SetUV(0, value); } }
-		public Vector2[] uv2 { get { return GetUV(1); } set { SetUV(1, value); } }
-		public Vector2[] uv3 { get { return GetUV(2); } set { SetUV(2, value); } }
-		public Vector2[] uv4 { get { return GetUV(3); } set { SetUV(3, value); } }
 		public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = value == null ? new Color[0] : (Color[])value.Clone(); } }
-
-		public Color32[] colors32
-		{
-			get { return Array.ConvertAll(m_Colors, c => (Color32)c); }
-			set { m_Colors = value == null ? new Color[0] : Array.ConvertAll(value, c => (Color)c); }
-		}
 
 		public int[] triangles
 		{
@@ -147,20 +132,12 @@ namespace UnityEngine
 		}
 
 		public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
-		public void SetVertices(Vector3[] inVertices) { vertices = inVertices; }
 		public void GetVertices(List<Vector3> result) { result.Clear(); result.AddRange(m_Vertices); }
 		public void SetNormals(List<Vector3> inNormals) { normals = inNormals.ToArray(); }
-		public void SetNormals(Vector3[] inNormals) { normals = inNormals; }
 		public void GetNormals(List<Vector3> result) { result.Clear(); result.AddRange(m_Normals); }
-		public void SetTangents(List<Vector4> inTangents) { tangents = inTangents.ToArray(); }
-		public void SetTangents(Vector4[] inTangents) { tangents = inTangents; }
-		public void GetTangents(List<Vector4> result) { result.Clear(); result.AddRange(m_Tangents); }
 		public void SetColors(List<Color> inColors) { colors = inColors.ToArray(); }
-		public void SetColors(Color[] inColors) { colors = inColors; }
-		public void SetColors(List<Color32> inColors) { colors32 = inColors.ToArray(); }
 		public void GetColors(List<Color> result) { result.Clear(); result.AddRange(m_Colors); }
 		public void SetUVs(int channel, List<Vector2> uvs) { SetUV(channel, uvs.ToArray()); }
-		public void SetUVs(int channel, Vector2[] uvs) { SetUV(channel, uvs); }
 		public void GetUVs(int channel, List<Vector2> result) { result.Clear(); result.AddRange(m_UVs[channel]); }
 
 		public void SetTriangles(int[] triangles, int submesh)
@@ -178,27 +155,6 @@ namespace UnityEngine
 				RecalculateBounds();
 		}
 
-		public void SetTriangles(List<int> triangles, int submesh)
-		{
-			SetTriangles(triangles.ToArray(), submesh, true);
-		}
-
-		public void SetTriangles(List<int> triangles, int submesh, bool calculateBounds)
-		{
-			SetTriangles(triangles.ToArray(), submesh, calculateBounds);
-		}
-
-		public int[] GetTriangles(int submesh)
-		{
-			return m_Topologies[submesh] == MeshTopology.Triangles ? (int[])m_SubMeshes[submesh].Clone() : new int[0];
-		}
-
-		public void GetTriangles(List<int> triangles, int submesh)
-		{
-			triangles.Clear();
-			triangles.AddRange(GetTriangles(submesh));
-		}
-
 		public void SetIndices(int[] indices, MeshTopology topology, int submesh)
 		{
 			SetIndices(indices, topology, submesh, true);
@@ -212,21 +168,6 @@ namespace UnityEngine
 			m_Topologies[submesh] = topology;
 			if (calculateBounds)
 				RecalculateBounds();
-		}
-
-		public int[] GetIndices(int submesh)
-		{
-			return (int[])m_SubMeshes[submesh].Clone();
-		}
-
-		public MeshTopology GetTopology(int submesh)
-		{
-			return m_Topologies[submesh];
-		}
-
-		public uint GetIndexCount(int submesh)
-		{
-			return (uint)m_SubMeshes[submesh].Length;
 		}
 
 		public void RecalculateBounds()
@@ -279,90 +220,6 @@ namespace UnityEngine
 		public void MarkDynamic()
 		{
 		}
-
-		public void UploadMeshData(bool markNoLongerReadable)
-		{
-		}
-
-		public void Optimize()
-		{
-		}
-
-		public void CombineMeshes(CombineInstance[] combine)
-		{
-			CombineMeshes(combine, true, true);
-		}
-
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)
-		{
-			CombineMeshes(combine, mergeSubMeshes, true);
-		}
-
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
-		{
-			List<Vector3> verts = new List<Vector3>();
-			List<Vector3> norms = new List<Vector3>();
-			List<Vector2> uvs = new List<Vector2>();
-			List<int[]> subs = new List<int[]>();
-			List<int> merged = new List<int>();
-			foreach (CombineInstance ci in combine)
-			{
-				if (ci.mesh == null)
-					continue;
-				int offset = verts.Count;
-				Matrix4x4 m = useMatrices ? ci.transform : Matrix4x4.identity;
-				foreach (Vector3 v in ci.mesh.m_Vertices)
-					verts.Add(m.MultiplyPoint3x4(v));
-				foreach (Vector3 n in ci.mesh.m_Normals)
-					norms.Add(m.MultiplyVector(n).normalized);
-				uvs.AddRange(ci.mesh.m_UVs[0]);
-				int[] tris = ci.mesh.GetTriangles(Math.Min(ci.subMeshIndex, ci.mesh.subMeshCount - 1));
-				for (int i = 0; i < tris.Length; i++)
-					tris[i] += offset;
-				if (mergeSubMeshes)
-					merged.AddRange(tris);
-				else
-					subs.Add(tris);
-			}
-			Clear();
-			m_Vertices = verts.ToArray();
-			m_Normals = norms.Count == verts.Count ? norms.ToArray() : new Vector3[0];
-			m_UVs[0] = uvs.Count == verts.Count ? uvs.ToArray() : new Vector2[0];
-			if (mergeSubMeshes)
-				subs.Add(merged.ToArray());
-			subMeshCount = Math.Max(1, subs.Count);
-			for (int i = 0; i < subs.Count; i++)
-				SetTriangles(subs[i], i, false);
-			RecalculateBounds();
-		}
-
-		public void AddBlendShapeFrame(string shapeName, float frameWeight, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents)
-		{
-			if (!m_BlendShapes.Contains(shapeName))
-				m_BlendShapes.Add(shapeName);
-		}
-
-		public string GetBlendShapeName(int shapeIndex)
-		{
-			return m_BlendShapes[shapeIndex];
-		}
-
-		public int GetBlendShapeIndex(string blendShapeName)
-		{
-			return m_BlendShapes.IndexOf(blendShapeName);
-		}
-
-		public void ClearBlendShapes()
-		{
-			m_BlendShapes.Clear();
-		}
-	}
-
-	public struct CombineInstance
-	{
-		public Mesh mesh { get; set; }
-		public int subMeshIndex { get; set; }
-		public Matrix4x4 transform { get; set; }
 	}
 
 	public sealed class MeshFilter : Component

@@ -18,7 +18,6 @@ namespace UnityEngine
 		}
 
 		public float duration { get { return m_Duration; } }
-		public bool isReadyToPlay { get { return true; } }
 		public bool loop { get; set; }
 
 		float Elapsed

@@ -20,22 +20,6 @@ namespace UnityEngine
 
 	public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, ConeVolume = 8, Circle = 10, SingleSidedEdge = 12, MeshRenderer = 13, SkinnedMeshRenderer = 14, BoxShell = 15, BoxEdge = 16, Donut = 17, Rectangle = 18, Sprite = 19, SpriteRenderer = 20 }
 
-	public enum ParticleSystemRenderMode { Billboard = 0, Stretch = 1, HorizontalBillboard = 2, VerticalBillboard = 3, Mesh = 4, None = 5 }
-
-	public enum ParticleSystemSortMode { None = 0, Distance = 1, OldestInFront = 2, YoungestInFront = 3 }
-
-	public enum ParticleSystemRenderSpace { View = 0, World = 1, Local = 2, Facing = 3, Velocity = 4 }
-
-	public enum ParticleSystemAnimationType { WholeSheet = 0, SingleRow = 1 }
-
-	public enum ParticleSystemCollisionType { Planes = 0, World = 1 }
-
-	public enum ParticleSystemCollisionMode { Collision3D = 0, Collision2D = 1 }
-
-	public enum ParticleSystemOverlapAction { Ignore = 0, Kill = 1, Callback = 2 }
-
-	public enum ParticleSystemInheritVelocityMode { Initial = 0, Current = 1 }
-
 	public sealed partial class ParticleSystem : Component
 	{
 		[Serializable]
@@ -58,49 +42,9 @@ namespace UnityEngine
 				m_ConstantMax = constant;
 			}
 
-			public MinMaxCurve(float min, float max)
-			{
-				m_Mode = ParticleSystemCurveMode.TwoConstants;
-				m_CurveMultiplier = 0f;
-				m_CurveMin = null;
-				m_CurveMax = null;
-				m_ConstantMin = min;
-				m_ConstantMax = max;
-			}
-
-			public MinMaxCurve(float multiplier, AnimationCurve curve)
-			{
-				m_Mode = ParticleSystemCurveMode.Curve;
-				m_CurveMultiplier = multiplier;
-				m_CurveMin = null;
-				m_CurveMax = curve;
-				m_ConstantMin = 0f;
-				m_ConstantMax = 0f;
-			}
-
-			public MinMaxCurve(float multiplier, AnimationCurve min, AnimationCurve max)
-			{
-				m_Mode = ParticleSystemCurveMode.TwoCurves;
-				m_CurveMultiplier = multiplier;
-				m_CurveMin = min;
-				m_CurveMax = max;
-				m_ConstantMin = 0f;
-				m_ConstantMax = 0f;
-			}
-
 			public ParticleSystemCurveMode mode { get { return m_Mode; } set { m_Mode = value; } }
-			public float curveMultiplier { get { return m_CurveMultiplier; } set { m_CurveMultiplier = value; } }
-			public AnimationCurve curveMax { get { return m_CurveMax; } set { m_CurveMax = value; } }
-			public AnimationCurve curveMin { get { return m_CurveMin; } set { m_CurveMin = value; } }
-			public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-			public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
 			public float constant { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
 			public AnimationCurve curve { get { return m_CurveMax; } set { m_CurveMax = value; } }
-
-			public float Evaluate(float time)
-			{
-				return Evaluate(time, 1f);
-			}
 
 			public float Evaluate(float time, float lerpFactor)
 			{
@@ -117,24 +61,6 @@ namespace UnityEngine
 						float max = m_CurveMax == null ? 0f : m_CurveMax.Evaluate(time);
 						return Mathf.Lerp(min, max, lerpFactor) * m_CurveMultiplier;
 				}
-			}
-
-			internal float Multiplier
-			{
-				get { return m_Mode == ParticleSystemCurveMode.Curve || m_Mode == ParticleSystemCurveMode.TwoCurves ? m_CurveMultiplier : m_ConstantMax; }
-			}
-
-			internal void SetMultiplier(float value)
-			{
-				if (m_Mode == ParticleSystemCurveMode.Curve || m_Mode == ParticleSystemCurveMode.TwoCurves)
-					m_CurveMultiplier = value;
-				else if (m_Mode == ParticleSystemCurveMode.TwoConstants && m_ConstantMax != 0f)
-				{
-					m_ConstantMin *= value / m_ConstantMax;
-					m_ConstantMax = value;
-				}
-				else
-					m_ConstantMax = value;
 			}
 
 			public static implicit operator MinMaxCurve(float constant)
@@ -161,45 +87,9 @@ namespace UnityEngine
 				m_ColorMax = color;
 			}
 
-			public MinMaxGradient(Color min, Color max)
-			{
-				m_Mode = ParticleSystemGradientMode.TwoColors;
-				m_GradientMin = null;
-				m_GradientMax = null;
-				m_ColorMin = min;
-				m_ColorMax = max;
-			}
-
-			public MinMaxGradient(Gradient gradient)
-			{
-				m_Mode = ParticleSystemGradientMode.Gradient;
-				m_GradientMin = null;
-				m_GradientMax = gradient;
-				m_ColorMin = Color.black;
-				m_ColorMax = Color.black;
-			}
-
-			public MinMaxGradient(Gradient min, Gradient max)
-			{
-				m_Mode = ParticleSystemGradientMode.TwoGradients;
-				m_GradientMin = min;
-				m_GradientMax = max;
-				m_ColorMin = Color.black;
-				m_ColorMax = Color.black;
-			}
-
 			public ParticleSystemGradientMode mode { get { return m_Mode; } set { m_Mode = value; } }
-			public Gradient gradientMax { get { return m_GradientMax; } set { m_GradientMax = value; } }
-			public Gradient gradientMin { get { return m_GradientMin; } set { m_GradientMin = value; } }
-			public Color colorMax { get { return m_ColorMax; } set { m_ColorMax = value; } }
-			public Color colorMin { get { return m_ColorMin; } set { m_ColorMin = value; } }
 			public Color color { get { return m_ColorMax; } set { m_ColorMax = value; } }
 			public Gradient gradient { get { return m_GradientMax; } set { m_GradientMax = value; } }
-
-			public Color Evaluate(float time)
-			{
-				return Evaluate(time, 1f);
-			}
 
 			public Color Evaluate(float time, float lerpFactor)
 			{
@@ -223,34 +113,13 @@ namespace UnityEngine
 			{
 				return new MinMaxGradient(color);
 			}
-
-			public static implicit operator MinMaxGradient(Gradient gradient)
-			{
-				return new MinMaxGradient(gradient);
-			}
 		}
 
 		[Serializable]
 		public struct Burst
 		{
-			public Burst(float time, short count) : this(time, new MinMaxCurve(count), 1, 0.01f) { }
-			public Burst(float time, short minCount, short maxCount) : this(time, new MinMaxCurve(minCount, maxCount), 1, 0.01f) { }
-			public Burst(float time, float count) : this(time, new MinMaxCurve(count), 1, 0.01f) { }
-			public Burst(float time, MinMaxCurve count) : this(time, count, 1, 0.01f) { }
-
-			public Burst(float time, MinMaxCurve count, int cycleCount, float repeatInterval)
-			{
-				this.time = time;
-				this.count = count;
-				this.cycleCount = cycleCount;
-				this.repeatInterval = repeatInterval;
-				probability = 1f;
-			}
-
 			public float time { get; set; }
 			public MinMaxCurve count { get; set; }
-			public short minCount { get { return (short)count.constantMin; } set { MinMaxCurve c = count; c.constantMin = value; count = c; } }
-			public short maxCount { get { return (short)count.constantMax; } set { MinMaxCurve c = count; c.constantMax = value; count = c; } }
 			public int cycleCount { get; set; }
 			public float repeatInterval { get; set; }
 			public float probability { get; set; }
@@ -260,8 +129,6 @@ namespace UnityEngine
 		{
 			public Vector3 position { get; set; }
 			public Vector3 velocity { get; set; }
-			public Vector3 animatedVelocity { get { return Vector3.zero; } }
-			public Vector3 totalVelocity { get { return velocity; } }
 			public float remainingLifetime { get; set; }
 			public float startLifetime { get; set; }
 			public Color32 startColor { get; set; }
@@ -271,31 +138,8 @@ namespace UnityEngine
 			public Vector3 startSize3D { get; set; }
 			public float rotation { get { return rotation3D.z; } set { rotation3D = new Vector3(0f, 0f, value); } }
 			public Vector3 rotation3D { get; set; }
-			public float angularVelocity { get { return angularVelocity3D.z; } set { angularVelocity3D = new Vector3(0f, 0f, value); } }
 			public Vector3 angularVelocity3D { get; set; }
 			public float lifetime { get { return remainingLifetime; } set { remainingLifetime = value; } }
-
-			public Color32 GetCurrentColor(ParticleSystem system)
-			{
-				Color c = startColor;
-				if (system != null && system.m_ColorOverLifetime.enabled)
-					c *= system.m_ColorOverLifetime.color.Evaluate(startLifetime <= 0f ? 1f : 1f - remainingLifetime / startLifetime, 1f);
-				return c;
-			}
-
-			public float GetCurrentSize(ParticleSystem system)
-			{
-				float s = startSize;
-				if (system != null && system.m_SizeOverLifetime.enabled)
-					s *= system.m_SizeOverLifetime.size.Evaluate(startLifetime <= 0f ? 1f : 1f - remainingLifetime / startLifetime, 1f);
-				return s;
-			}
-
-			public Vector3 GetCurrentSize3D(ParticleSystem system)
-			{
-				float s = GetCurrentSize(system);
-				return startSize == 0f ? Vector3.zero : startSize3D * (s / startSize);
-			}
 		}
 
 		public struct EmitParams
@@ -308,19 +152,8 @@ namespace UnityEngine
 			public Vector3 position { get { return m_Position; } set { m_Position = value; m_PositionSet = true; } }
 			public bool applyShapeToPosition { get; set; }
 			public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; m_VelocitySet = true; } }
-			public float startLifetime { get { return m_Lifetime; } set { m_Lifetime = value; m_LifetimeSet = true; } }
-			public float startSize { get { return m_Size3D.x; } set { m_Size3D = new Vector3(value, value, value); m_SizeSet = true; } }
-			public Vector3 startSize3D { get { return m_Size3D; } set { m_Size3D = value; m_SizeSet = true; } }
-			public Color32 startColor { get { return m_Color; } set { m_Color = value; m_ColorSet = true; } }
 			public float rotation { get { return m_Rotation3D.z; } set { m_Rotation3D = new Vector3(0f, 0f, value); m_RotationSet = true; } }
-			public Vector3 rotation3D { get { return m_Rotation3D; } set { m_Rotation3D = value; m_RotationSet = true; } }
 			public uint randomSeed { get; set; }
-
-			public void ResetPosition() { m_PositionSet = false; }
-			public void ResetVelocity() { m_VelocitySet = false; }
-			public void ResetStartLifetime() { m_LifetimeSet = false; }
-			public void ResetStartSize() { m_SizeSet = false; }
-			public void ResetStartColor() { m_ColorSet = false; }
 		}
 
 		[Serializable]
@@ -390,26 +223,6 @@ namespace UnityEngine
 		}
 
 		[Serializable]
-		internal class ColorData
-		{
-			public bool enabled;
-			public MinMaxGradient color = Color.white;
-			public Vector2 range = new Vector2(0f, 1f);
-		}
-
-		[Serializable]
-		internal class SizeData
-		{
-			public bool enabled;
-			public MinMaxCurve size = 1f;
-			public MinMaxCurve x = 1f;
-			public MinMaxCurve y = 1f;
-			public MinMaxCurve z = 1f;
-			public bool separateAxes;
-			public Vector2 range = new Vector2(0f, 1f);
-		}
-
-		[Serializable]
 		internal class VelocityData
 		{
 			public bool enabled;
@@ -431,25 +244,10 @@ namespace UnityEngine
 		MainData m_Main = new MainData();
 		EmissionData m_Emission = new EmissionData();
 		ShapeData m_Shape = new ShapeData();
-		ColorData m_ColorOverLifetime = new ColorData();
-		ColorData m_ColorBySpeed = new ColorData();
-		SizeData m_SizeOverLifetime = new SizeData();
-		SizeData m_SizeBySpeed = new SizeData();
 		VelocityData m_VelocityOverLifetime = new VelocityData();
-		VelocityData m_ForceOverLifetime = new VelocityData();
-		VelocityData m_LimitVelocityOverLifetime = new VelocityData();
-		VelocityData m_RotationOverLifetime = new VelocityData();
-		VelocityData m_RotationBySpeed = new VelocityData();
-		VelocityData m_InheritVelocity = new VelocityData();
-		VelocityData m_Noise = new VelocityData();
 		ToggleData m_Collision = new ToggleData();
 		ToggleData m_Trigger = new ToggleData();
-		ToggleData m_SubEmitters = new ToggleData();
-		ToggleData m_TextureSheetAnimation = new ToggleData();
 		ToggleData m_Lights = new ToggleData();
-		ToggleData m_Trails = new ToggleData();
-		ToggleData m_CustomData = new ToggleData();
-		ToggleData m_ExternalForces = new ToggleData();
 
 		List<Particle> m_Particles = new List<Particle>();
 		bool m_Playing;
@@ -461,7 +259,6 @@ namespace UnityEngine
 		float m_DistanceAccumulator;
 		Vector3 m_LastPosition;
 		int[] m_BurstCycles = new int[0];
-		uint m_RandomSeed;
 		bool m_UseAutoRandomSeed = true;
 		[NonSerialized]
 		System.Random m_Random = new System.Random();
@@ -515,27 +312,12 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-		public bool isEmitting { get { return m_Playing && m_Emitting; } }
-		public bool isStopped { get { return !m_Playing && !m_Paused; } }
-		public bool isPaused { get { return m_Paused; } }
 		public int particleCount { get { return m_Particles.Count; } }
-		public bool proceduralSimulationSupported { get { return true; } }
-		public bool useAutoRandomSeed { get { return m_UseAutoRandomSeed; } set { m_UseAutoRandomSeed = value; } }
 
 		public float time
 		{
 			get { return m_Time; }
 			set { m_Time = Math.Max(0f, value); }
-		}
-
-		public uint randomSeed
-		{
-			get { return m_RandomSeed; }
-			set
-			{
-				m_RandomSeed = value;
-				m_Random = new System.Random((int)value);
-			}
 		}
 
 		List<ParticleSystem> Targets(bool withChildren)
@@ -649,8 +431,6 @@ namespace UnityEngine
 				ps.m_Particles.Clear();
 		}
 
-		public bool IsAlive() { return IsAlive(true); }
-
 		public bool IsAlive(bool withChildren)
 		{
 			foreach (ParticleSystem ps in Targets(withChildren))
@@ -660,9 +440,6 @@ namespace UnityEngine
 			}
 			return false;
 		}
-
-		public void Simulate(float t) { Simulate(t, true, true, true); }
-		public void Simulate(float t, bool withChildren) { Simulate(t, withChildren, true, true); }
 		public void Simulate(float t, bool withChildren, bool restart) { Simulate(t, withChildren, restart, true); }
 
 		public void Simulate(float t, bool withChildren, bool restart, bool fixedTimeStep)
@@ -690,39 +467,6 @@ namespace UnityEngine
 				if (ps.m_Playing)
 					ps.m_Paused = true;
 			}
-		}
-
-		public void TriggerSubEmitter(int subEmitterIndex)
-		{
-		}
-
-		public void Emit(int count)
-		{
-			for (int i = 0; i < count; i++)
-				EmitOne(new EmitParams(), false);
-		}
-
-		public void Emit(EmitParams emitParams, int count)
-		{
-			for (int i = 0; i < count; i++)
-				EmitOne(emitParams, true);
-		}
-
-		public void Emit(Vector3 position, Vector3 velocity, float size, float lifetime, Color32 color)
-		{
-			EmitParams p = new EmitParams();
-			p.position = position;
-			p.velocity = velocity;
-			p.startSize = size;
-			p.startLifetime = lifetime;
-			p.startColor = color;
-			EmitOne(p, true);
-		}
-
-		public void Emit(Particle particle)
-		{
-			if (m_Particles.Count < m_Main.maxParticles)
-				m_Particles.Add(particle);
 		}
 
 		void EmitOne(EmitParams p, bool useParams)
@@ -918,25 +662,6 @@ namespace UnityEngine
 			return n;
 		}
 
-		public int GetParticles(Particle[] particles, int size)
-		{
-			int n = Math.Min(Math.Min(size, particles.Length), m_Particles.Count);
-			m_Particles.CopyTo(0, particles, 0, n);
-			return n;
-		}
-
-		public int GetParticles(Particle[] particles, int size, int offset)
-		{
-			int n = Math.Max(0, Math.Min(Math.Min(size, particles.Length), m_Particles.Count - offset));
-			m_Particles.CopyTo(offset, particles, 0, n);
-			return n;
-		}
-
-		public void SetParticles(Particle[] particles)
-		{
-			SetParticles(particles, particles.Length, 0);
-		}
-
 		public void SetParticles(Particle[] particles, int size)
 		{
 			SetParticles(particles, size, 0);
@@ -956,34 +681,6 @@ namespace UnityEngine
 			if (result.Count > m_Main.maxParticles)
 				result.RemoveRange(m_Main.maxParticles, result.Count - m_Main.maxParticles);
 			m_Particles = result;
-		}
-	}
-
-	public sealed class ParticleSystemRenderer : Renderer
-	{
-		public ParticleSystemRenderMode renderMode { get; set; }
-		public ParticleSystemSortMode sortMode { get; set; }
-		public ParticleSystemRenderSpace alignment { get; set; }
-		public Mesh mesh { get; set; }
-		public int meshCount { get { return mesh == null ? 0 : 1; } }
-		public Material trailMaterial { get; set; }
-		public float sortingFudge { get; set; }
-		public float minParticleSize { get; set; }
-		public float maxParticleSize { get; set; } = 0.5f;
-		public float lengthScale { get; set; } = 2f;
-		public float velocityScale { get; set; }
-		public float cameraVelocityScale { get; set; }
-		public float normalDirection { get; set; } = 1f;
-		public float shadowBias { get; set; }
-		public Vector3 pivot { get; set; }
-		public Vector3 flip { get; set; }
-		public bool enableGPUInstancing { get; set; }
-		public bool allowRoll { get; set; } = true;
-		public SpriteMaskInteraction maskInteraction { get; set; }
-
-		public void SetMeshes(Mesh[] meshes)
-		{
-			mesh = meshes != null && meshes.Length > 0 ? meshes[0] : null;
 		}
 	}
 }

@@ -19,10 +19,6 @@ namespace UnityEngine
 
 	public enum BlendWeights { OneBone = 1, TwoBones = 2, FourBones = 4 }
 
-	public enum SkinWeights { OneBone = 1, TwoBones = 2, FourBones = 4, Unlimited = 255 }
-
-	public enum ColorSpace { Uninitialized = -1, Gamma = 0, Linear = 1 }
-
 	public enum LightmapsMode { NonDirectional = 0, CombinedDirectional = 1 }
 
 	public static class RenderSettings
@@ -128,13 +124,6 @@ namespace UnityEngine
 			resolutionScalingFixedDPIFactor = 1f;
 		}
 
-		public static string[] names { get { return (string[])s_Names.Clone(); } }
-
-		public static int GetQualityLevel()
-		{
-			return s_Level;
-		}
-
 		public static void SetQualityLevel(int index)
 		{
 			SetQualityLevel(index, true);
@@ -144,16 +133,6 @@ namespace UnityEngine
 		{
 			s_Level = Math.Clamp(index, 0, s_Names.Length - 1);
 			ApplyLevel();
-		}
-
-		public static void IncreaseLevel(bool applyExpensiveChanges = false)
-		{
-			SetQualityLevel(s_Level + 1, applyExpensiveChanges);
-		}
-
-		public static void DecreaseLevel(bool applyExpensiveChanges = false)
-		{
-			SetQualityLevel(s_Level - 1, applyExpensiveChanges);
 		}
 
 		public static int pixelLightCount { get; set; }
@@ -178,25 +157,13 @@ namespace UnityEngine
 		public static int maximumLODLevel { get; set; }
 		public static int particleRaycastBudget { get; set; }
 		public static BlendWeights blendWeights { get; set; }
-		public static SkinWeights skinWeights { get { return (SkinWeights)(int)blendWeights; } set { blendWeights = (BlendWeights)(int)value; } }
 		public static int asyncUploadTimeSlice { get; set; }
 		public static int asyncUploadBufferSize { get; set; }
 		public static float resolutionScalingFixedDPIFactor { get; set; }
-		public static ColorSpace activeColorSpace { get { return ColorSpace.Linear; } }
-		public static ColorSpace desiredColorSpace { get { return ColorSpace.Linear; } }
-
-		public static int currentLevel
-		{
-			get { return s_Level; }
-			set { SetQualityLevel(value); }
-		}
 	}
 
 	public sealed class LightmapData
 	{
-		public Texture2D lightmapColor { get; set; }
-		public Texture2D lightmapDir { get; set; }
-		public Texture2D shadowMask { get; set; }
 	}
 
 	public static class LightmapSettings
@@ -213,17 +180,10 @@ namespace UnityEngine
 
 	public static class GL
 	{
-		public const int TRIANGLES = 4;
-		public const int TRIANGLE_STRIP = 5;
-		public const int QUADS = 7;
-		public const int LINES = 1;
-		public const int LINE_STRIP = 2;
-
 		static readonly Stack<Matrix4x4> s_Matrices = new Stack<Matrix4x4>();
 
 		public static bool invertCulling { get; set; }
 		public static bool wireframe { get; set; }
-		public static bool sRGBWrite { get; set; }
 		public static Matrix4x4 modelview { get; set; } = Matrix4x4.identity;
 
 		internal static void Reset()
@@ -233,31 +193,9 @@ namespace UnityEngine
 			wireframe = false;
 			modelview = Matrix4x4.identity;
 		}
-
-		public static void PushMatrix()
-		{
-			s_Matrices.Push(modelview);
-		}
-
-		public static void PopMatrix()
-		{
-			if (s_Matrices.Count > 0)
-				modelview = s_Matrices.Pop();
-		}
-
-		public static void LoadIdentity() { modelview = Matrix4x4.identity; }
-		public static void LoadOrtho() { }
-		public static void LoadPixelMatrix() { }
-		public static void LoadProjectionMatrix(Matrix4x4 mat) { }
-		public static void MultMatrix(Matrix4x4 m) { modelview = modelview * m; }
 		public static void Begin(int mode) { }
 		public static void End() { }
-		public static void Vertex(Vector3 v) { }
-		public static void Vertex3(float x, float y, float z) { }
 		public static void Color(Color c) { }
-		public static void TexCoord(Vector3 v) { }
-		public static void TexCoord2(float x, float y) { }
-		public static void MultiTexCoord2(int unit, float x, float y) { }
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { Clear(clearDepth, clearColor, backgroundColor, 1f); }
 
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth)
@@ -265,10 +203,6 @@ namespace UnityEngine
 			if (clearColor && RenderTexture.active != null)
 				RenderTexture.active.m_Clear = backgroundColor;
 		}
-
-		public static void Viewport(Rect pixelRect) { }
-		public static void Flush() { }
-		public static void IssuePluginEvent(IntPtr callback, int eventID) { }
 	}
 
 	public static class Graphics
@@ -308,72 +242,7 @@ namespace UnityEngine
 				dest.m_Clear = src.m_Clear;
 		}
 
-		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer)
-		{
-		}
-
-		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer, Camera camera)
-		{
-		}
-
-		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer)
-		{
-		}
-
-		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera)
-		{
-		}
-
-		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera, int submeshIndex)
-		{
-		}
-
-		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera, int submeshIndex, MaterialPropertyBlock properties)
-		{
-		}
-
 		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera, int submeshIndex, MaterialPropertyBlock properties, bool castShadows, bool receiveShadows = true)
-		{
-		}
-
-		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera, int submeshIndex, MaterialPropertyBlock properties, ShadowCastingMode castShadows, bool receiveShadows = true, Transform probeAnchor = null)
-		{
-		}
-
-		public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation)
-		{
-		}
-
-		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix)
-		{
-		}
-
-		public static void DrawMeshInstanced(Mesh mesh, int submeshIndex, Material material, Matrix4x4[] matrices)
-		{
-		}
-
-		public static void DrawMeshInstanced(Mesh mesh, int submeshIndex, Material material, Matrix4x4[] matrices, int count, MaterialPropertyBlock properties = null)
-		{
-		}
-
-		public static void DrawMeshInstanced(Mesh mesh, int submeshIndex, Material material, List<Matrix4x4> matrices, MaterialPropertyBlock properties = null)
-		{
-		}
-
-		public static void DrawTexture(Rect screenRect, Texture texture)
-		{
-		}
-
-		public static void DrawTexture(Rect screenRect, Texture texture, Material mat)
-		{
-		}
-
-		public static void SetRenderTarget(RenderTexture rt)
-		{
-			RenderTexture.active = rt;
-		}
-
-		public static void ClearRandomWriteTargets()
 		{
 		}
 	}

@@ -5,55 +5,24 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-
-	public enum LightProbeUsage { Off = 0, BlendProbes = 1, UseProxyVolume = 2, CustomProvided = 4 }
-
-	public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
-
 	public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
 
 	public enum DefaultReflectionMode { Skybox = 0, Custom = 1 }
 
 	public enum BlendMode { Zero = 0, One = 1, DstColor = 2, SrcColor = 3, OneMinusDstColor = 4, SrcAlpha = 5, OneMinusSrcColor = 6, DstAlpha = 7, OneMinusDstAlpha = 8, SrcAlphaSaturate = 9, OneMinusSrcAlpha = 10 }
 
-	public enum CompareFunction { Disabled = 0, Never = 1, Less = 2, Equal = 3, LessEqual = 4, Greater = 5, NotEqual = 6, GreaterEqual = 7, Always = 8 }
-
-	public enum CullMode { Off = 0, Front = 1, Back = 2 }
-
 	public enum RenderQueue { Background = 1000, Geometry = 2000, AlphaTest = 2450, GeometryLast = 2500, Transparent = 3000, Overlay = 4000 }
-
-	public enum ShadowSamplingMode { CompareDepths = 0, RawDepth = 1, None = 2 }
-
-	public enum OpaqueSortMode { Default = 0, FrontToBack = 1, NoDistanceSort = 2 }
 }
 
 namespace UnityEngine
 {
-	public enum MotionVectorGenerationMode { Camera = 0, Object = 1, ForceNoMotion = 2 }
-
 	public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
-
-	public enum SpriteTileMode { Continuous = 0, Adaptive = 1 }
-
-	public enum SpriteMaskInteraction { None = 0, VisibleInsideMask = 1, VisibleOutsideMask = 2 }
-
-	public enum SpriteSortPoint { Center = 0, Pivot = 1 }
-
-	public enum LineAlignment { View = 0, Local = 1, TransformZ = 1 }
-
-	public enum LineTextureMode { Stretch = 0, Tile = 1, DistributePerSegment = 2, RepeatPerSegment = 3 }
-
-	public enum SkinQuality { Auto = 0, Bone1 = 1, Bones2 = 2, Bones4 = 4 }
 
 	public class Renderer : Component
 	{
 		bool m_Enabled = true;
 		Material[] m_Materials = new Material[0];
 		bool m_Instanced;
-		MaterialPropertyBlock m_PropertyBlock;
-		Dictionary<int, MaterialPropertyBlock> m_MaterialPropertyBlocks;
-		int m_SortingLayerID;
 		internal Bounds m_LocalBounds = new Bounds(Vector3.zero, Vector3.one);
 
 		public bool enabled
@@ -62,49 +31,7 @@ namespace UnityEngine
 			set { m_Enabled = value; }
 		}
 
-		public bool isVisible
-		{
-			get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; }
-		}
-
-		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-		public bool receiveShadows { get; set; } = true;
-		public MotionVectorGenerationMode motionVectorGenerationMode { get; set; } = MotionVectorGenerationMode.Object;
-		public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
-		public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
-		public Transform probeAnchor { get; set; }
-		public GameObject lightProbeProxyVolumeOverride { get; set; }
-		public bool allowOcclusionWhenDynamic { get; set; } = true;
-		public int sortingOrder { get; set; }
-		public uint renderingLayerMask { get; set; } = 1;
-		public int rendererPriority { get; set; }
-		public int lightmapIndex { get; set; } = -1;
-		public int realtimeLightmapIndex { get; set; } = -1;
-		public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
-		public Vector4 realtimeLightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
-		public bool isPartOfStaticBatch { get { return false; } }
-		public bool forceRenderingOff { get; set; }
-
-		public bool useLightProbes
-		{
-			get { return lightProbeUsage != LightProbeUsage.Off; }
-			set { lightProbeUsage = value ? LightProbeUsage.BlendProbes : LightProbeUsage.Off; }
-		}
-
-		public int sortingLayerID
-		{
-			get { return m_SortingLayerID; }
-			set { m_SortingLayerID = value; }
-		}
-
-		public string sortingLayerName
-		{
-			get { return SortingLayer.IDToName(m_SortingLayerID); }
-			set { m_SortingLayerID = SortingLayer.NameToID(value); }
-		}
-
 		public Matrix4x4 localToWorldMatrix { get { return transform.localToWorldMatrix; } }
-		public Matrix4x4 worldToLocalMatrix { get { return transform.worldToLocalMatrix; } }
 
 		public virtual Bounds bounds
 		{
@@ -198,98 +125,10 @@ namespace UnityEngine
 				copies[i] = m_Materials[i] == null ? null : m_Materials[i].MakeInstance();
 			m_Materials = copies;
 		}
-
-		public void GetMaterials(List<Material> m)
-		{
-			m.Clear();
-			m.AddRange(materials);
-		}
-
-		public void GetSharedMaterials(List<Material> m)
-		{
-			m.Clear();
-			m.AddRange(m_Materials);
-		}
-
-		public bool HasPropertyBlock()
-		{
-			return m_PropertyBlock != null && !m_PropertyBlock.isEmpty;
-		}
-
-		public void SetPropertyBlock(MaterialPropertyBlock properties)
-		{
-			if (properties == null)
-			{
-				m_PropertyBlock = null;
-				return;
-			}
-			if (m_PropertyBlock == null)
-				m_PropertyBlock = new MaterialPropertyBlock();
-			m_PropertyBlock.CopyFrom(properties);
-		}
-
-		public void SetPropertyBlock(MaterialPropertyBlock properties, int materialIndex)
-		{
-			if (m_MaterialPropertyBlocks == null)
-				m_MaterialPropertyBlocks = new Dictionary<int, MaterialPropertyBlock>();
-			if (properties == null)
-			{
-				m_MaterialPropertyBlocks.Remove(materialIndex);
-				return;
-			}
-			MaterialPropertyBlock block = new MaterialPropertyBlock();
-			block.CopyFrom(properties);
-			m_MaterialPropertyBlocks[materialIndex] = block;
-		}
-
-		public void GetPropertyBlock(MaterialPropertyBlock dest)
-		{
-			if (m_PropertyBlock == null)
-				dest.Clear();
-			else
-				dest.CopyFrom(m_PropertyBlock);
-		}
-
-		public void GetPropertyBlock(MaterialPropertyBlock dest, int materialIndex)
-		{
-			MaterialPropertyBlock block;
-			if (m_MaterialPropertyBlocks != null && m_MaterialPropertyBlocks.TryGetValue(materialIndex, out block))
-				dest.CopyFrom(block);
-			else
-				dest.Clear();
-		}
-
-		public void GetClosestReflectionProbes(List<ReflectionProbeBlendInfo> result)
-		{
-			result.Clear();
-		}
-	}
-
-	public struct ReflectionProbeBlendInfo
-	{
-		public ReflectionProbe probe;
-		public float weight;
-	}
-
-	public sealed class ReflectionProbe : Behaviour
-	{
-		public Vector3 size { get; set; } = new Vector3(10f, 10f, 10f);
-		public Vector3 center { get; set; }
-		public float intensity { get; set; } = 1f;
-		public Texture customBakedTexture { get; set; }
-		public Texture bakedTexture { get; set; }
-
-		public int RenderProbe()
-		{
-			return 1;
-		}
 	}
 
 	public sealed class MeshRenderer : Renderer
 	{
-		public Mesh additionalVertexStreams { get; set; }
-		public int subMeshStartIndex { get { return 0; } }
-
 		internal override Bounds LocalBounds
 		{
 			get
@@ -305,7 +144,6 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		Mesh m_SharedMesh;
-		Transform[] m_Bones = new Transform[0];
 		List<float> m_BlendShapeWeights = new List<float>();
 
 		public Mesh sharedMesh
@@ -323,16 +161,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform[] bones
-		{
-			get { return (Transform[])m_Bones.Clone(); }
-			set { m_Bones = value == null ? new Transform[0] : (Transform[])value.Clone(); }
-		}
-
 		public Transform rootBone { get; set; }
-		public SkinQuality quality { get; set; }
-		public bool updateWhenOffscreen { get; set; }
-		public bool skinnedMotionVectors { get; set; } = true;
 
 		internal override Bounds LocalBounds
 		{
@@ -357,11 +186,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float GetBlendShapeWeight(int index)
-		{
-			return index >= 0 && index < m_BlendShapeWeights.Count ? m_BlendShapeWeights[index] : 0f;
-		}
-
 		public void SetBlendShapeWeight(int index, float value)
 		{
 			if (index < 0)
@@ -369,17 +193,6 @@ namespace UnityEngine
 			while (m_BlendShapeWeights.Count <= index)
 				m_BlendShapeWeights.Add(0f);
 			m_BlendShapeWeights[index] = value;
-		}
-
-		public void BakeMesh(Mesh mesh)
-		{
-			if (mesh == null || m_SharedMesh == null)
-				return;
-			mesh.Clear();
-			mesh.vertices = m_SharedMesh.vertices;
-			mesh.normals = m_SharedMesh.normals;
-			mesh.uv = m_SharedMesh.uv;
-			mesh.triangles = m_SharedMesh.triangles;
 		}
 	}
 
@@ -403,10 +216,6 @@ namespace UnityEngine
 		public bool flipX { get; set; }
 		public bool flipY { get; set; }
 		public SpriteDrawMode drawMode { get; set; }
-		public SpriteTileMode tileMode { get; set; }
-		public float adaptiveModeThreshold { get; set; } = 0.5f;
-		public SpriteMaskInteraction maskInteraction { get; set; }
-		public SpriteSortPoint spriteSortPoint { get; set; }
 
 		public Vector2 size
 		{
@@ -447,40 +256,7 @@ namespace UnityEngine
 				Array.Resize(ref m_Positions, value);
 			}
 		}
-
-		public int numPositions { get { return positionCount; } set { positionCount = value; } }
 		public bool useWorldSpace { get; set; } = true;
-		public bool loop { get; set; }
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public float widthMultiplier { get; set; } = 1f;
-		public AnimationCurve widthCurve { get; set; } = AnimationCurve.Constant(0f, 1f, 1f);
-		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
-		public Gradient colorGradient { get; set; } = new Gradient();
-		public int numCornerVertices { get; set; }
-		public int numCapVertices { get; set; }
-		public LineAlignment alignment { get; set; }
-		public LineTextureMode textureMode { get; set; }
-		public bool generateLightingData { get; set; }
-		public float shadowBias { get; set; }
-
-		public void SetWidth(float start, float end)
-		{
-			startWidth = start;
-			endWidth = end;
-		}
-
-		public void SetColors(Color start, Color end)
-		{
-			startColor = start;
-			endColor = end;
-		}
-
-		public void SetVertexCount(int count)
-		{
-			positionCount = count;
-		}
 
 		public void SetPosition(int index, Vector3 position)
 		{
@@ -494,23 +270,6 @@ namespace UnityEngine
 			if (index < 0 || index >= m_Positions.Length)
 				throw new IndexOutOfRangeException("Index out of bounds!");
 			return m_Positions[index];
-		}
-
-		public void SetPositions(Vector3[] positions)
-		{
-			for (int i = 0; i < positions.Length && i < m_Positions.Length; i++)
-				m_Positions[i] = positions[i];
-		}
-
-		public int GetPositions(Vector3[] positions)
-		{
-			int n = Math.Min(positions.Length, m_Positions.Length);
-			Array.Copy(m_Positions, positions, n);
-			return n;
-		}
-
-		public void Simplify(float tolerance)
-		{
 		}
 
 		internal override Bounds LocalBounds
@@ -575,35 +334,8 @@ namespace UnityEngine
 		public bool emitting { get; set; } = true;
 		public bool autodestruct { get; set; }
 		public float minVertexDistance { get; set; } = 0.1f;
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public float widthMultiplier { get; set; } = 1f;
-		public AnimationCurve widthCurve { get; set; } = AnimationCurve.Constant(0f, 1f, 1f);
-		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
-		public Gradient colorGradient { get; set; } = new Gradient();
-		public int numCornerVertices { get; set; }
-		public int numCapVertices { get; set; }
-		public LineAlignment alignment { get; set; }
-		public LineTextureMode textureMode { get; set; }
-		public bool generateLightingData { get; set; }
-		public float shadowBias { get; set; }
 
 		bool m_HadPoints;
-
-		public int positionCount { get { return m_Points.Count; } }
-
-		public Vector3 GetPosition(int index)
-		{
-			return m_Points[index];
-		}
-
-		public int GetPositions(Vector3[] positions)
-		{
-			int n = Math.Min(positions.Length, m_Points.Count);
-			m_Points.CopyTo(0, positions, 0, n);
-			return n;
-		}
 
 		public void AddPosition(Vector3 position)
 		{
@@ -652,71 +384,6 @@ namespace UnityEngine
 		public override Bounds bounds
 		{
 			get { return LocalBounds; }
-		}
-	}
-
-	public struct SortingLayer
-	{
-		static readonly List<string> s_Names = new List<string> { "Default" };
-
-		int m_Id;
-
-		public int id { get { return m_Id; } }
-		public string name { get { return IDToName(m_Id); } }
-		public int value { get { return GetLayerValueFromID(m_Id); } }
-
-		public static SortingLayer[] layers
-		{
-			get
-			{
-				SortingLayer[] result = new SortingLayer[s_Names.Count];
-				for (int i = 0; i < result.Length; i++)
-					result[i].m_Id = i == 0 ? 0 : IdOf(s_Names[i]);
-				return result;
-			}
-		}
-
-		static int IdOf(string name)
-		{
-			return name == "Default" ? 0 : Shader.PropertyToID("SortingLayer:" + name);
-		}
-
-		public static int NameToID(string name)
-		{
-			if (string.IsNullOrEmpty(name))
-				return 0;
-			if (!s_Names.Contains(name))
-				s_Names.Add(name);
-			return IdOf(name);
-		}
-
-		public static string IDToName(int id)
-		{
-			foreach (string n in s_Names)
-				if (IdOf(n) == id)
-					return n;
-			return id == 0 ? "Default" : "<unknown layer>";
-		}
-
-		public static int GetLayerValueFromID(int id)
-		{
-			for (int i = 0; i < s_Names.Count; i++)
-				if (IdOf(s_Names[i]) == id)
-					return i;
-			return 0;
-		}
-
-		public static int GetLayerValueFromName(string name)
-		{
-			return Math.Max(0, s_Names.IndexOf(name));
-		}
-
-		public static bool IsValid(int id)
-		{
-			foreach (string n in s_Names)
-				if (IdOf(n) == id)
-					return true;
-			return false;
 		}
 	}
 }

@@ -48,7 +48,6 @@ namespace UnityEngine
 
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
-		public static float dpi { get { return 96f; } }
 		public static ScreenOrientation orientation { get; set; }
 		public static int sleepTimeout { get; set; }
 		public static float brightness { get; set; }
@@ -56,7 +55,6 @@ namespace UnityEngine
 		public static bool autorotateToLandscapeRight { get; set; }
 		public static bool autorotateToPortrait { get; set; }
 		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static Rect safeArea { get { return new Rect(0f, 0f, s_Width, s_Height); } }
 
 		public static bool fullScreen
 		{
@@ -67,12 +65,6 @@ namespace UnityEngine
 					return;
 				s_Mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
 			}
-		}
-
-		public static FullScreenMode fullScreenMode
-		{
-			get { return s_Mode; }
-			set { s_Mode = value; }
 		}
 
 		public static Resolution currentResolution
@@ -106,16 +98,6 @@ namespace UnityEngine
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed, 0);
-		}
-
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
-		{
-			SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed, preferredRefreshRate);
-		}
-
-		public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
-		{
-			SetResolution(width, height, fullscreenMode, 0);
 		}
 
 		public static void SetResolution(int width, int height, FullScreenMode fullscreenMode, int preferredRefreshRate)

@@ -3,8 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20, R8 = 63, RG16 = 62 }
@@ -13,8 +11,6 @@ namespace UnityEngine
 
 	public enum RenderTextureReadWrite { Default = 0, Linear = 1, sRGB = 2 }
 
-	public enum CubemapFace { Unknown = -1, PositiveX = 0, NegativeX = 1, PositiveY = 2, NegativeY = 3, PositiveZ = 4, NegativeZ = 5 }
-
 	public class Texture : Object
 	{
 		protected int m_Width;
@@ -22,27 +18,12 @@ namespace UnityEngine
 
 		public virtual int width { get { return m_Width; } set { m_Width = value; } }
 		public virtual int height { get { return m_Height; } set { m_Height = value; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; }
-		public TextureWrapMode wrapModeU { get { return wrapMode; } set { wrapMode = value; } }
-		public TextureWrapMode wrapModeV { get { return wrapMode; } set { wrapMode = value; } }
-		public int anisoLevel { get; set; } = 1;
-		public float mipMapBias { get; set; }
-		public virtual int mipmapCount { get { return 1; } }
-		public Vector2 texelSize { get { return new Vector2(m_Width == 0 ? 0f : 1f / m_Width, m_Height == 0 ? 0f : 1f / m_Height); } }
-		public virtual bool isReadable { get { return true; } }
-
-		public IntPtr GetNativeTexturePtr()
-		{
-			return new IntPtr(GetInstanceID());
-		}
 	}
 
 	public class Texture2D : Texture
 	{
 		Color[] m_Pixels;
-		static Texture2D s_White;
-		static Texture2D s_Black;
 
 		Texture2D()
 		{
@@ -69,36 +50,6 @@ namespace UnityEngine
 
 		public TextureFormat format { get; private set; }
 
-		public override int mipmapCount { get { return m_MipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(m_Width, m_Height)), 2)) : 1; } }
-
-		public static Texture2D whiteTexture
-		{
-			get
-			{
-				if (s_White == null)
-				{
-					s_White = new Texture2D(4, 4);
-					s_White.name = "UnityWhite";
-					s_White.SetPixels(Fill(16, Color.white));
-				}
-				return s_White;
-			}
-		}
-
-		public static Texture2D blackTexture
-		{
-			get
-			{
-				if (s_Black == null)
-				{
-					s_Black = new Texture2D(4, 4);
-					s_Black.name = "UnityBlack";
-					s_Black.SetPixels(Fill(16, Color.black));
-				}
-				return s_Black;
-			}
-		}
-
 		static Color[] Fill(int count, Color c)
 		{
 			Color[] result = new Color[count];
@@ -124,60 +75,11 @@ namespace UnityEngine
 			return y * m_Width + x;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			int i = Index(x, y);
-			return i < 0 ? Color.clear : m_Pixels[i];
-		}
-
-		public Color GetPixelBilinear(float u, float v)
-		{
-			float x = u * m_Width - 0.5f;
-			float y = v * m_Height - 0.5f;
-			int x0 = (int)Math.Floor(x);
-			int y0 = (int)Math.Floor(y);
-			float fx = x - x0;
-			float fy = y - y0;
-			Color bottom = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx);
-			Color top = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx);
-			return Color.Lerp(bottom, top, fy);
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
 				return;
 			m_Pixels[y * m_Width + x] = color;
-		}
-
-		public Color[] GetPixels()
-		{
-			return (Color[])m_Pixels.Clone();
-		}
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] result = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-					result[j * blockWidth + i] = GetPixel(x + i, y + j);
-			return result;
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			SetPixels(0, 0, m_Width, m_Height, colors);
-		}
-
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-				{
-					int k = j * blockWidth + i;
-					if (k < colors.Length)
-						SetPixel(x + i, y + j, colors[k]);
-				}
 		}
 
 		public Color32[] GetPixels32()
@@ -186,12 +88,6 @@ namespace UnityEngine
 			for (int i = 0; i < result.Length; i++)
 				result[i] = m_Pixels[i];
 			return result;
-		}
-
-		public void SetPixels32(Color32[] colors)
-		{
-			for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++)
-				m_Pixels[i] = colors[i];
 		}
 
 		public void Apply()
@@ -233,26 +129,6 @@ namespace UnityEngine
 				for (int i = 0; i < (int)source.width; i++)
 					SetPixel(destX + i, destY + j, rt != null ? rt.m_Clear : Color.black);
 		}
-
-		public byte[] GetRawTextureData()
-		{
-			byte[] data = new byte[m_Pixels.Length * 4];
-			for (int i = 0; i < m_Pixels.Length; i++)
-			{
-				Color32 c = m_Pixels[i];
-				data[i * 4] = c.r;
-				data[i * 4 + 1] = c.g;
-				data[i * 4 + 2] = c.b;
-				data[i * 4 + 3] = c.a;
-			}
-			return data;
-		}
-
-		public void LoadRawTextureData(byte[] data)
-		{
-			for (int i = 0; i < m_Pixels.Length && i * 4 + 3 < data.Length; i++)
-				m_Pixels[i] = new Color32(data[i * 4], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3]);
-		}
 	}
 
 	public class RenderTexture : Texture
@@ -280,24 +156,11 @@ namespace UnityEngine
 		{
 		}
 
-		public RenderTexture(RenderTexture other) : this(other.width, other.height, other.depth, other.format)
-		{
-		}
-
 		public static RenderTexture active { get; set; }
 
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
 		public int antiAliasing { get; set; } = 1;
-		public bool useMipMap { get; set; }
-		public bool autoGenerateMips { get; set; } = true;
-		public bool enableRandomWrite { get; set; }
-		public bool sRGB { get; set; }
-
-		public bool IsCreated()
-		{
-			return m_Created;
-		}
 
 		public bool Create()
 		{
@@ -308,10 +171,6 @@ namespace UnityEngine
 		public void Release()
 		{
 			m_Created = false;
-		}
-
-		public void DiscardContents()
-		{
 		}
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default, RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default, int antiAliasing = 1)
@@ -331,36 +190,11 @@ namespace UnityEngine
 
 	public class Cubemap : Texture
 	{
-		readonly Color[][] m_Faces = new Color[6][];
-
 		Cubemap()
 		{
 		}
 
-		public Cubemap(int width, TextureFormat format, bool mipChain)
-		{
-			m_Width = width;
-			m_Height = width;
-			this.format = format;
-			for (int i = 0; i < 6; i++)
-				m_Faces[i] = new Color[width * width];
-		}
-
 		public TextureFormat format { get; private set; }
-
-		public Color GetPixel(CubemapFace face, int x, int y)
-		{
-			if (face == CubemapFace.Unknown || x < 0 || y < 0 || x >= m_Width || y >= m_Height)
-				return Color.clear;
-			return m_Faces[(int)face][y * m_Width + x];
-		}
-
-		public void SetPixel(CubemapFace face, int x, int y, Color color)
-		{
-			if (face == CubemapFace.Unknown || x < 0 || y < 0 || x >= m_Width || y >= m_Height)
-				return;
-			m_Faces[(int)face][y * m_Width + x] = color;
-		}
 
 		public void Apply()
 		{

@@ -6,9 +6,6 @@ namespace UnityEngine
 {
 	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
 
-	[System.Flags]
-	public enum AdditionalCanvasShaderChannels { None = 0, TexCoord1 = 1, TexCoord2 = 2, TexCoord3 = 4, Normal = 8, Tangent = 16 }
-
 	public interface ICanvasRaycastFilter
 	{
 		bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
@@ -27,27 +24,7 @@ namespace UnityEngine
 
 		public RenderMode renderMode { get; set; }
 
-		public Camera worldCamera { get; set; }
-
-		public float planeDistance { get; set; } = 100f;
-
 		public bool pixelPerfect { get; set; }
-
-		public bool overridePixelPerfect { get; set; }
-
-		public float referencePixelsPerUnit { get; set; } = 100f;
-
-		public int targetDisplay { get; set; }
-
-		public string sortingLayerName { get; set; } = "Default";
-
-		public int sortingLayerID { get; set; }
-
-		public float normalizedSortingGridSize { get; set; } = 0.1f;
-
-		public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
-
-		public bool vertexColorAlwaysGammaSpace { get; set; }
 
 		public float scaleFactor
 		{
@@ -64,27 +41,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Canvas rootCanvas
-		{
-			get
-			{
-				Canvas root = this;
-				for (Transform t = transform.parent; t != null; t = t.parent)
-				{
-					Canvas c = t.GetComponent<Canvas>();
-					if (c != null)
-						root = c;
-				}
-				return root;
-			}
-		}
-
-		public bool overrideSorting
-		{
-			get { return isRootCanvas || m_OverrideSorting; }
-			set { m_OverrideSorting = value; }
-		}
-
 		public int sortingOrder
 		{
 			get
@@ -96,26 +52,6 @@ namespace UnityEngine
 				return parentCanvas == null ? m_SortingOrder : parentCanvas.sortingOrder;
 			}
 			set { m_SortingOrder = value; }
-		}
-
-		public int renderOrder
-		{
-			get { return sortingOrder; }
-		}
-
-		public int cachedSortingLayerValue
-		{
-			get { return sortingLayerID; }
-		}
-
-		public Rect pixelRect
-		{
-			get
-			{
-				RectTransform rt = transform as RectTransform;
-				Rect r = rt == null ? new Rect(0f, 0f, 0f, 0f) : rt.rect;
-				return new Rect(0f, 0f, r.width * m_ScaleFactor, r.height * m_ScaleFactor);
-			}
 		}
 
 		public static void ForceUpdateCanvases()
@@ -172,27 +108,6 @@ namespace UnityEngine
 			}
 			return true;
 		}
-
-		internal static bool BlocksRaycasts(GameObject go)
-		{
-			for (Transform t = go.transform; t != null; t = t.parent)
-			{
-				bool ignoreParents = false;
-				foreach (Component c in t.gameObject.m_Components)
-				{
-					CanvasGroup group = c as CanvasGroup;
-					if (group == null || c.m_Destroyed || !group.enabled)
-						continue;
-					if (!group.blocksRaycasts)
-						return false;
-					if (group.ignoreParentGroups)
-						ignoreParents = true;
-				}
-				if (ignoreParents)
-					return true;
-			}
-			return true;
-		}
 	}
 
 	public sealed class CanvasRenderer : Component
@@ -200,9 +115,6 @@ namespace UnityEngine
 		Color m_Color = Color.white;
 		readonly List<Material> m_Materials = new List<Material>();
 		Texture m_Texture;
-		Material m_PopMaterial;
-		Rect m_ClipRect;
-		bool m_HasClipping;
 
 		[System.NonSerialized]
 		internal readonly List<UIVertex> m_Vertices = new List<UIVertex>();
@@ -212,25 +124,7 @@ namespace UnityEngine
 
 		public bool cull { get; set; }
 
-		public bool cullTransparentMesh { get; set; }
-
-		public bool hasMoved { get; internal set; }
-
-		public bool hasPopInstruction { get; set; }
-
-		public bool hasRectClipping
-		{
-			get { return m_HasClipping; }
-		}
-
 		public int absoluteDepth { get; internal set; }
-
-		public int relativeDepth { get; internal set; }
-
-		public Rect clipRect
-		{
-			get { return m_ClipRect; }
-		}
 
 		public int materialCount
 		{
@@ -244,8 +138,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int popMaterialCount { get; set; }
-
 		public void SetColor(Color color)
 		{
 			m_Color = color;
@@ -256,31 +148,6 @@ namespace UnityEngine
 			return m_Color;
 		}
 
-		public void SetAlpha(float alpha)
-		{
-			m_Color.a = alpha;
-		}
-
-		public float GetAlpha()
-		{
-			return m_Color.a;
-		}
-
-		public float GetInheritedAlpha()
-		{
-			float alpha = m_Color.a;
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				foreach (Component c in t.gameObject.m_Components)
-				{
-					CanvasGroup group = c as CanvasGroup;
-					if (group != null && !c.m_Destroyed && group.enabled)
-						alpha *= group.alpha;
-				}
-			}
-			return alpha;
-		}
-
 		public void SetMaterial(Material material, int index)
 		{
 			if (index >= m_Materials.Count)
@@ -288,51 +155,9 @@ namespace UnityEngine
 			m_Materials[index] = material;
 		}
 
-		public void SetMaterial(Material material, Texture texture)
-		{
-			materialCount = Mathf.Max(1, materialCount);
-			m_Materials[0] = material;
-			m_Texture = texture;
-		}
-
-		public Material GetMaterial()
-		{
-			return GetMaterial(0);
-		}
-
-		public Material GetMaterial(int index)
-		{
-			return index >= 0 && index < m_Materials.Count ? m_Materials[index] : null;
-		}
-
-		public void SetPopMaterial(Material material, int index)
-		{
-			m_PopMaterial = material;
-		}
-
-		public Material GetPopMaterial(int index)
-		{
-			return m_PopMaterial;
-		}
-
 		public void SetTexture(Texture texture)
 		{
 			m_Texture = texture;
-		}
-
-		public void SetAlphaTexture(Texture texture)
-		{
-		}
-
-		public void EnableRectClipping(Rect rect)
-		{
-			m_ClipRect = rect;
-			m_HasClipping = true;
-		}
-
-		public void DisableRectClipping()
-		{
-			m_HasClipping = false;
 		}
 
 		public void Clear()

@@ -130,20 +130,6 @@ namespace UnityEngine.UI
 			base.OnDisable();
 		}
 
-		protected override void OnDidApplyAnimationProperties()
-		{
-			if (graphic != null)
-			{
-				bool oldValue = !Mathf.Approximately(graphic.canvasRenderer.GetColor().a, 0f);
-				if (m_IsOn != oldValue)
-				{
-					m_IsOn = oldValue;
-					Set(!oldValue);
-				}
-			}
-			base.OnDidApplyAnimationProperties();
-		}
-
 		void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
 		{
 			if (m_Group != null)
@@ -302,30 +288,6 @@ namespace UnityEngine.UI
 		{
 			return m_Toggles.Find(x => x.isOn) != null;
 		}
-
-		public IEnumerable<Toggle> ActiveToggles()
-		{
-			return m_Toggles.FindAll(x => x.isOn);
-		}
-
-		public Toggle GetFirstActiveToggle()
-		{
-			return m_Toggles.Find(x => x.isOn);
-		}
-
-		public void SetAllTogglesOff(bool sendCallback = true)
-		{
-			bool oldAllowSwitchOff = m_AllowSwitchOff;
-			m_AllowSwitchOff = true;
-			foreach (Toggle t in m_Toggles.ToArray())
-			{
-				if (sendCallback)
-					t.isOn = false;
-				else
-					t.SetIsOnWithoutNotify(false);
-			}
-			m_AllowSwitchOff = oldAllowSwitchOff;
-		}
 	}
 
 	public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler, ICanvasElement
@@ -363,18 +325,6 @@ namespace UnityEngine.UI
 
 		protected Slider()
 		{
-		}
-
-		public RectTransform fillRect
-		{
-			get { return m_FillRect; }
-			set { m_FillRect = value; UpdateVisuals(); }
-		}
-
-		public RectTransform handleRect
-		{
-			get { return m_HandleRect; }
-			set { m_HandleRect = value; UpdateVisuals(); }
 		}
 
 		public Direction direction
@@ -422,11 +372,6 @@ namespace UnityEngine.UI
 			set { Set(value); }
 		}
 
-		public virtual void SetValueWithoutNotify(float input)
-		{
-			Set(input, false);
-		}
-
 		public float normalizedValue
 		{
 			get
@@ -436,12 +381,6 @@ namespace UnityEngine.UI
 				return Mathf.InverseLerp(minValue, maxValue, value);
 			}
 			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-		}
-
-		public SliderEvent onValueChanged
-		{
-			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
 		}
 
 		protected float stepSize
@@ -597,11 +536,6 @@ namespace UnityEngine.UI
 		{
 			eventData.useDragThreshold = false;
 		}
-
-		public void SetDirection(Direction direction, bool includeRectLayouts)
-		{
-			this.direction = direction;
-		}
 	}
 
 	public class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler, ICanvasElement
@@ -635,12 +569,6 @@ namespace UnityEngine.UI
 		{
 		}
 
-		public RectTransform handleRect
-		{
-			get { return m_HandleRect; }
-			set { m_HandleRect = value; UpdateVisuals(); }
-		}
-
 		public Direction direction
 		{
 			get { return m_Direction; }
@@ -668,18 +596,6 @@ namespace UnityEngine.UI
 		{
 			get { return m_Size; }
 			set { m_Size = Mathf.Clamp01(value); UpdateVisuals(); }
-		}
-
-		public int numberOfSteps
-		{
-			get { return m_NumberOfSteps; }
-			set { m_NumberOfSteps = value; Set(m_Value); UpdateVisuals(); }
-		}
-
-		public ScrollEvent onValueChanged
-		{
-			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
 		}
 
 		float stepSize
@@ -823,11 +739,6 @@ namespace UnityEngine.UI
 		public virtual void OnInitializePotentialDrag(PointerEventData eventData)
 		{
 			eventData.useDragThreshold = false;
-		}
-
-		public void SetDirection(Direction direction, bool includeRectLayouts)
-		{
-			this.direction = direction;
 		}
 	}
 }

@@ -35,11 +35,6 @@ namespace UnityEngine.EventSystems
 			m_EventSystem = eventSystem;
 		}
 
-		public BaseInputModule currentInputModule
-		{
-			get { return m_EventSystem == null ? null : m_EventSystem.currentInputModule; }
-		}
-
 		public GameObject selectedObject
 		{
 			get { return m_EventSystem == null ? null : m_EventSystem.currentSelectedGameObject; }
@@ -104,8 +99,6 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
-		public enum FramePressState { Pressed = 0, Released = 1, PressedAndReleased = 2, NotChanged = 3 }
 
 		public List<GameObject> hovered = new List<GameObject>();
 		GameObject m_PointerPress;
@@ -173,24 +166,9 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
-		public Camera enterEventCamera
-		{
-			get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; }
-		}
-
-		public Camera pressEventCamera
-		{
-			get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; }
-		}
-
 		public bool IsPointerMoving()
 		{
 			return delta.sqrMagnitude > 0f;
-		}
-
-		public bool IsScrolling()
-		{
-			return scrollDelta.sqrMagnitude > 0f;
 		}
 	}
 

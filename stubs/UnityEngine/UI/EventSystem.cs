@@ -37,35 +37,11 @@ namespace UnityEngine.EventSystems
 			return this == null;
 		}
 
-		protected virtual void OnValidate()
-		{
-		}
-
 		protected virtual void Reset()
 		{
 		}
 
 		protected virtual void OnRectTransformDimensionsChange()
-		{
-		}
-
-		protected virtual void OnBeforeTransformParentChanged()
-		{
-		}
-
-		protected virtual void OnTransformParentChanged()
-		{
-		}
-
-		protected virtual void OnDidApplyAnimationProperties()
-		{
-		}
-
-		protected virtual void OnCanvasGroupChanged()
-		{
-		}
-
-		protected virtual void OnCanvasHierarchyChanged()
 		{
 		}
 	}
@@ -138,16 +114,6 @@ namespace UnityEngine.EventSystems
 		public GameObject currentSelectedGameObject
 		{
 			get { return m_CurrentSelected; }
-		}
-
-		public GameObject lastSelectedGameObject
-		{
-			get { return null; }
-		}
-
-		public bool isFocused
-		{
-			get { return true; }
 		}
 
 		public bool alreadySelecting
@@ -228,16 +194,6 @@ namespace UnityEngine.EventSystems
 					return a.distance.CompareTo(b.distance);
 				return a.index.CompareTo(b.index);
 			});
-		}
-
-		public bool IsPointerOverGameObject()
-		{
-			return IsPointerOverGameObject(-1);
-		}
-
-		public bool IsPointerOverGameObject(int pointerId)
-		{
-			return m_CurrentInputModule != null && m_CurrentInputModule.IsPointerOverGameObject(pointerId);
 		}
 
 		protected override void OnEnable()
@@ -332,8 +288,6 @@ namespace UnityEngine.EventSystems
 	{
 		public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
 
-		public abstract Camera eventCamera { get; }
-
 		public virtual int sortOrderPriority
 		{
 			get { return int.MinValue; }
@@ -342,15 +296,6 @@ namespace UnityEngine.EventSystems
 		public virtual int renderOrderPriority
 		{
 			get { return int.MinValue; }
-		}
-
-		public BaseRaycaster rootRaycaster
-		{
-			get
-			{
-				BaseRaycaster[] raycasters = GetComponentsInParent<BaseRaycaster>();
-				return raycasters.Length == 0 ? this : raycasters[raycasters.Length - 1];
-			}
 		}
 
 		protected override void OnEnable()

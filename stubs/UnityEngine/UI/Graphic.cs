@@ -34,24 +34,10 @@ namespace UnityEngine.UI
 	public interface IClippable
 	{
 		GameObject gameObject { get; }
-
-		void RecalculateClipping();
-
-		RectTransform rectTransform { get; }
-
-		void Cull(Rect clipRect, bool validRect);
-
-		void SetClipRect(Rect value, bool validRect);
 	}
 
 	public interface IMaskable
 	{
-		void RecalculateMasking();
-	}
-
-	public interface IClipper
-	{
-		void PerformClipping();
 	}
 
 	public class CanvasUpdateRegistry
@@ -65,19 +51,6 @@ namespace UnityEngine.UI
 		public static CanvasUpdateRegistry instance
 		{
 			get { return s_Instance; }
-		}
-
-		public static void RegisterCanvasElementForLayoutRebuild(ICanvasElement element)
-		{
-			TryRegisterCanvasElementForLayoutRebuild(element);
-		}
-
-		public static bool TryRegisterCanvasElementForLayoutRebuild(ICanvasElement element)
-		{
-			if (element == null || s_Instance.m_LayoutRebuildQueue.Contains(element))
-				return false;
-			s_Instance.m_LayoutRebuildQueue.Add(element);
-			return true;
 		}
 
 		public static void RegisterCanvasElementForGraphicRebuild(ICanvasElement element)
@@ -97,16 +70,6 @@ namespace UnityEngine.UI
 		{
 			s_Instance.m_LayoutRebuildQueue.Remove(element);
 			s_Instance.m_GraphicRebuildQueue.Remove(element);
-		}
-
-		public static bool IsRebuildingLayout()
-		{
-			return s_Instance.m_PerformingLayoutUpdate;
-		}
-
-		public static bool IsRebuildingGraphics()
-		{
-			return s_Instance.m_PerformingGraphicUpdate;
 		}
 
 		static bool IsValid(ICanvasElement element)
@@ -261,23 +224,11 @@ namespace UnityEngine.UI
 		[SerializeField]
 		Color m_Color = Color.white;
 
-		[SerializeField]
-		bool m_RaycastTarget = true;
-
-		[SerializeField]
-		Vector4 m_RaycastPadding;
-
 		[NonSerialized]
 		RectTransform m_RectTransform;
 
 		[NonSerialized]
 		CanvasRenderer m_CanvasRenderer;
-
-		[NonSerialized]
-		protected bool m_SkipLayoutUpdate;
-
-		[NonSerialized]
-		protected bool m_SkipMaterialUpdate;
 
 		[NonSerialized]
 		bool m_VertsDirty;
@@ -316,18 +267,6 @@ namespace UnityEngine.UI
 				m_Color = value;
 				SetVerticesDirty();
 			}
-		}
-
-		public virtual bool raycastTarget
-		{
-			get { return m_RaycastTarget; }
-			set { m_RaycastTarget = value; }
-		}
-
-		public Vector4 raycastPadding
-		{
-			get { return m_RaycastPadding; }
-			set { m_RaycastPadding = value; }
 		}
 
 		protected bool useLegacyMeshGeneration { get; set; }
@@ -449,17 +388,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		protected override void OnBeforeTransformParentChanged()
-		{
-			LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
-		}
-
-		protected override void OnTransformParentChanged()
-		{
-			base.OnTransformParentChanged();
-			SetAllDirty();
-		}
-
 		protected override void OnEnable()
 		{
 			base.OnEnable();
@@ -479,22 +407,6 @@ namespace UnityEngine.UI
 		{
 			CanvasUpdateRegistry.UnRegisterCanvasElementForRebuild(this);
 			base.OnDestroy();
-		}
-
-		protected override void OnCanvasHierarchyChanged()
-		{
-			SetAllDirty();
-		}
-
-		protected override void OnDidApplyAnimationProperties()
-		{
-			SetAllDirty();
-		}
-
-		public virtual void OnCullingChanged()
-		{
-			if (!canvasRenderer.cull && (m_VertsDirty || m_MaterialDirty))
-				CanvasUpdateRegistry.RegisterCanvasElementForGraphicRebuild(this);
 		}
 
 		public virtual void Rebuild(CanvasUpdate update)
@@ -567,10 +479,6 @@ namespace UnityEngine.UI
 			vh.AddTriangle(2, 3, 0);
 		}
 
-		public virtual void SetNativeSize()
-		{
-		}
-
 		public virtual bool Raycast(Vector2 sp, Camera eventCamera)
 		{
 			if (!isActiveAndEnabled)
@@ -630,36 +538,6 @@ namespace UnityEngine.UI
 			ColorTweens.Start(this, Color.white * alpha, duration, ignoreTimeScale, false, true);
 		}
 
-		public void RegisterDirtyLayoutCallback(UnityAction action)
-		{
-			m_OnDirtyLayoutCallback += action;
-		}
-
-		public void UnregisterDirtyLayoutCallback(UnityAction action)
-		{
-			m_OnDirtyLayoutCallback -= action;
-		}
-
-		public void RegisterDirtyVerticesCallback(UnityAction action)
-		{
-			m_OnDirtyVertsCallback += action;
-		}
-
-		public void UnregisterDirtyVerticesCallback(UnityAction action)
-		{
-			m_OnDirtyVertsCallback -= action;
-		}
-
-		public void RegisterDirtyMaterialCallback(UnityAction action)
-		{
-			m_OnDirtyMaterialCallback += action;
-		}
-
-		public void UnregisterDirtyMaterialCallback(UnityAction action)
-		{
-			m_OnDirtyMaterialCallback -= action;
-		}
-
 		internal static void RebuildDirty()
 		{
 			CanvasUpdateRegistry.PerformUpdate();
@@ -668,117 +546,12 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic, IClippable, IMaskable, IMaterialModifier
 	{
-		[Serializable]
-		public class CullStateChangedEvent : UnityEvent<bool>
-		{
-		}
-
 		[NonSerialized]
 		protected bool m_ShouldRecalculateStencil = true;
-
-		[NonSerialized]
-		protected Material m_MaskMaterial;
-
-		[NonSerialized]
-		protected int m_StencilValue;
-
-		[SerializeField]
-		bool m_Maskable = true;
-
-		[SerializeField]
-		CullStateChangedEvent m_OnCullStateChanged = new CullStateChangedEvent();
-
-		[NonSerialized]
-		protected bool m_IncludeForMasking;
-
-		[NonSerialized]
-		protected bool isMaskingGraphicField;
-
-		public CullStateChangedEvent onCullStateChanged
-		{
-			get { return m_OnCullStateChanged; }
-			set { m_OnCullStateChanged = value; }
-		}
-
-		public bool maskable
-		{
-			get { return m_Maskable; }
-			set
-			{
-				if (value == m_Maskable)
-					return;
-				m_Maskable = value;
-				m_ShouldRecalculateStencil = true;
-				SetMaterialDirty();
-			}
-		}
-
-		public bool isMaskingGraphic
-		{
-			get { return isMaskingGraphicField; }
-			set { isMaskingGraphicField = value; }
-		}
 
 		public virtual Material GetModifiedMaterial(Material baseMaterial)
 		{
 			return baseMaterial;
-		}
-
-		public virtual void Cull(Rect clipRect, bool validRect)
-		{
-			bool cull = !validRect || !clipRect.Overlaps(rootCanvasRect, true);
-			if (canvasRenderer.cull != cull)
-			{
-				canvasRenderer.cull = cull;
-				m_OnCullStateChanged.Invoke(cull);
-				OnCullingChanged();
-			}
-		}
-
-		Rect rootCanvasRect
-		{
-			get
-			{
-				Vector3[] corners = new Vector3[4];
-				rectTransform.GetWorldCorners(corners);
-				Canvas c = canvas;
-				if (c != null)
-				{
-					Matrix4x4 toCanvas = c.rootCanvas.transform.worldToLocalMatrix;
-					for (int i = 0; i < 4; i++)
-						corners[i] = toCanvas.MultiplyPoint3x4(corners[i]);
-				}
-				Vector2 min = corners[0];
-				Vector2 max = corners[0];
-				for (int i = 1; i < 4; i++)
-				{
-					min = Vector2.Min(min, corners[i]);
-					max = Vector2.Max(max, corners[i]);
-				}
-				return new Rect(min, max - min);
-			}
-		}
-
-		public virtual void SetClipRect(Rect clipRect, bool validRect)
-		{
-			if (validRect)
-				canvasRenderer.EnableRectClipping(clipRect);
-			else
-				canvasRenderer.DisableRectClipping();
-		}
-
-		public virtual void SetClipSoftness(Vector2 clipSoftness)
-		{
-		}
-
-		public virtual void RecalculateClipping()
-		{
-		}
-
-		public virtual void RecalculateMasking()
-		{
-			m_ShouldRecalculateStencil = true;
-			SetMaterialDirty();
 		}
 
 		protected override void OnEnable()

@@ -11,16 +11,6 @@ namespace UnityEngine.UI
 
 		public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
 
-		public enum OriginHorizontal { Left = 0, Right = 1 }
-
-		public enum OriginVertical { Bottom = 0, Top = 1 }
-
-		public enum Origin90 { BottomLeft = 0, TopLeft = 1, TopRight = 2, BottomRight = 3 }
-
-		public enum Origin180 { Bottom = 0, Left = 1, Top = 2, Right = 3 }
-
-		public enum Origin360 { Bottom = 0, Right = 1, Top = 2, Left = 3 }
-
 		[SerializeField]
 		Sprite m_Sprite;
 
@@ -34,25 +24,13 @@ namespace UnityEngine.UI
 		bool m_PreserveAspect;
 
 		[SerializeField]
-		bool m_FillCenter = true;
-
-		[SerializeField]
 		FillMethod m_FillMethod = FillMethod.Radial360;
 
 		[SerializeField]
 		float m_FillAmount = 1f;
 
 		[SerializeField]
-		bool m_FillClockwise = true;
-
-		[SerializeField]
 		int m_FillOrigin;
-
-		[SerializeField]
-		bool m_UseSpriteMesh;
-
-		[SerializeField]
-		float m_PixelsPerUnitMultiplier = 1f;
 
 		public Sprite sprite
 		{
@@ -107,78 +85,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public bool fillCenter
-		{
-			get { return m_FillCenter; }
-			set { m_FillCenter = value; SetVerticesDirty(); }
-		}
-
-		public FillMethod fillMethod
-		{
-			get { return m_FillMethod; }
-			set
-			{
-				if (m_FillMethod == value)
-					return;
-				m_FillMethod = value;
-				m_FillOrigin = 0;
-				SetVerticesDirty();
-			}
-		}
-
-		public float fillAmount
-		{
-			get { return m_FillAmount; }
-			set
-			{
-				float v = Mathf.Clamp01(value);
-				if (m_FillAmount == v)
-					return;
-				m_FillAmount = v;
-				SetVerticesDirty();
-			}
-		}
-
-		public bool fillClockwise
-		{
-			get { return m_FillClockwise; }
-			set { m_FillClockwise = value; SetVerticesDirty(); }
-		}
-
-		public int fillOrigin
-		{
-			get { return m_FillOrigin; }
-			set { m_FillOrigin = value; SetVerticesDirty(); }
-		}
-
-		public bool useSpriteMesh
-		{
-			get { return m_UseSpriteMesh; }
-			set { m_UseSpriteMesh = value; SetVerticesDirty(); }
-		}
-
-		public float pixelsPerUnitMultiplier
-		{
-			get { return m_PixelsPerUnitMultiplier; }
-			set { m_PixelsPerUnitMultiplier = Mathf.Max(0.01f, value); }
-		}
-
-		public float alphaHitTestMinimumThreshold { get; set; }
-
-		public bool hasBorder
-		{
-			get { return false; }
-		}
-
-		public float pixelsPerUnit
-		{
-			get
-			{
-				Canvas c = canvas;
-				return c == null ? 1f : c.referencePixelsPerUnit / 100f;
-			}
-		}
-
 		public override Texture mainTexture
 		{
 			get
@@ -207,17 +113,6 @@ namespace UnityEngine.UI
 				Sprite s = activeSprite;
 				return s == null ? Vector2.zero : s.rect.size;
 			}
-		}
-
-		public override void SetNativeSize()
-		{
-			Sprite s = activeSprite;
-			if (s == null)
-				return;
-			Vector2 size = spriteSize / pixelsPerUnit;
-			rectTransform.anchorMax = rectTransform.anchorMin;
-			rectTransform.sizeDelta = size;
-			SetAllDirty();
 		}
 
 		Rect GetDrawingRect()
@@ -294,40 +189,9 @@ namespace UnityEngine.UI
 			toFill.AddTriangle(2, 3, 0);
 		}
 
-		public virtual void CalculateLayoutInputHorizontal()
-		{
-		}
-
-		public virtual void CalculateLayoutInputVertical()
-		{
-		}
-
-		public virtual float minWidth { get { return 0f; } }
-
-		public virtual float preferredWidth { get { return activeSprite == null ? 0f : spriteSize.x / pixelsPerUnit; } }
-
-		public virtual float flexibleWidth { get { return -1f; } }
-
-		public virtual float minHeight { get { return 0f; } }
-
-		public virtual float preferredHeight { get { return activeSprite == null ? 0f : spriteSize.y / pixelsPerUnit; } }
-
-		public virtual float flexibleHeight { get { return -1f; } }
-
-		public virtual int layoutPriority { get { return 0; } }
-
 		public virtual bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
 		{
 			return true;
-		}
-
-		public void DisableSpriteOptimizations()
-		{
-		}
-
-		protected override void OnCanvasHierarchyChanged()
-		{
-			base.OnCanvasHierarchyChanged();
 		}
 	}
 
@@ -366,29 +230,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public Rect uvRect
-		{
-			get { return m_UVRect; }
-			set
-			{
-				if (m_UVRect == value)
-					return;
-				m_UVRect = value;
-				SetVerticesDirty();
-			}
-		}
-
-		public override void SetNativeSize()
-		{
-			Texture tex = mainTexture;
-			if (tex == null)
-				return;
-			int w = Mathf.RoundToInt(tex.width * uvRect.width);
-			int h = Mathf.RoundToInt(tex.height * uvRect.height);
-			rectTransform.anchorMax = rectTransform.anchorMin;
-			rectTransform.sizeDelta = new Vector2(w, h);
-		}
-
 		protected override void OnPopulateMesh(VertexHelper vh)
 		{
 			Rect r = GetPixelAdjustedRect();
@@ -401,296 +242,6 @@ namespace UnityEngine.UI
 			vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector4(uv.xMax, uv.yMin));
 			vh.AddTriangle(0, 1, 2);
 			vh.AddTriangle(2, 3, 0);
-		}
-	}
-
-	[RequireComponent(typeof(RectTransform))]
-	public class Mask : UIBehaviour, ICanvasRaycastFilter, IMaterialModifier
-	{
-		[SerializeField]
-		bool m_ShowMaskGraphic = true;
-
-		[NonSerialized]
-		RectTransform m_RectTransform;
-
-		public RectTransform rectTransform
-		{
-			get
-			{
-				if (m_RectTransform == null)
-					m_RectTransform = transform as RectTransform;
-				return m_RectTransform;
-			}
-		}
-
-		public bool showMaskGraphic
-		{
-			get { return m_ShowMaskGraphic; }
-			set
-			{
-				if (m_ShowMaskGraphic == value)
-					return;
-				m_ShowMaskGraphic = value;
-				if (graphic != null)
-					graphic.SetMaterialDirty();
-			}
-		}
-
-		public Graphic graphic
-		{
-			get { return GetComponent<Graphic>(); }
-		}
-
-		public virtual bool MaskEnabled()
-		{
-			return IsActive() && graphic != null;
-		}
-
-		public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-		{
-			if (!isActiveAndEnabled)
-				return true;
-			return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-		}
-
-		public virtual Material GetModifiedMaterial(Material baseMaterial)
-		{
-			return baseMaterial;
-		}
-
-		protected override void OnEnable()
-		{
-			base.OnEnable();
-			if (graphic != null)
-			{
-				MaskableGraphic mg = graphic as MaskableGraphic;
-				if (mg != null)
-					mg.isMaskingGraphic = true;
-				graphic.SetMaterialDirty();
-			}
-		}
-
-		protected override void OnDisable()
-		{
-			base.OnDisable();
-			if (graphic != null)
-			{
-				MaskableGraphic mg = graphic as MaskableGraphic;
-				if (mg != null)
-					mg.isMaskingGraphic = false;
-				graphic.SetMaterialDirty();
-			}
-		}
-	}
-
-	[RequireComponent(typeof(RectTransform))]
-	public class RectMask2D : UIBehaviour, IClipper, ICanvasRaycastFilter
-	{
-		[SerializeField]
-		Vector4 m_Padding;
-
-		[SerializeField]
-		Vector2Int m_Softness;
-
-		[NonSerialized]
-		readonly HashSet<IClippable> m_ClipTargets = new HashSet<IClippable>();
-
-		public Vector4 padding
-		{
-			get { return m_Padding; }
-			set { m_Padding = value; }
-		}
-
-		public Vector2Int softness
-		{
-			get { return m_Softness; }
-			set { m_Softness = value; }
-		}
-
-		public RectTransform rectTransform
-		{
-			get { return transform as RectTransform; }
-		}
-
-		public Rect canvasRect
-		{
-			get
-			{
-				Rect r = rectTransform.rect;
-				return new Rect(r.x + m_Padding.x, r.y + m_Padding.y, r.width - m_Padding.x - m_Padding.z, r.height - m_Padding.y - m_Padding.w);
-			}
-		}
-
-		public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-		{
-			if (!isActiveAndEnabled)
-				return true;
-			return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-		}
-
-		public void AddClippable(IClippable clippable)
-		{
-			if (clippable != null)
-				m_ClipTargets.Add(clippable);
-		}
-
-		public void RemoveClippable(IClippable clippable)
-		{
-			if (clippable == null)
-				return;
-			clippable.SetClipRect(new Rect(), false);
-			m_ClipTargets.Remove(clippable);
-		}
-
-		public virtual void PerformClipping()
-		{
-			Rect clip = canvasRect;
-			foreach (IClippable c in m_ClipTargets)
-				c.SetClipRect(clip, true);
-		}
-	}
-
-	public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
-	{
-		[NonSerialized]
-		Graphic m_Graphic;
-
-		protected Graphic graphic
-		{
-			get
-			{
-				if (m_Graphic == null)
-					m_Graphic = GetComponent<Graphic>();
-				return m_Graphic;
-			}
-		}
-
-		protected override void OnEnable()
-		{
-			base.OnEnable();
-			if (graphic != null)
-				graphic.SetVerticesDirty();
-		}
-
-		protected override void OnDisable()
-		{
-			if (graphic != null)
-				graphic.SetVerticesDirty();
-			base.OnDisable();
-		}
-
-		protected override void OnDidApplyAnimationProperties()
-		{
-			if (graphic != null)
-				graphic.SetVerticesDirty();
-			base.OnDidApplyAnimationProperties();
-		}
-
-		public abstract void ModifyMesh(VertexHelper vh);
-	}
-
-	public class Shadow : BaseMeshEffect
-	{
-		[SerializeField]
-		Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-
-		[SerializeField]
-		Vector2 m_EffectDistance = new Vector2(1f, -1f);
-
-		[SerializeField]
-		bool m_UseGraphicAlpha = true;
-
-		public Color effectColor
-		{
-			get { return m_EffectColor; }
-			set
-			{
-				m_EffectColor = value;
-				if (graphic != null)
-					graphic.SetVerticesDirty();
-			}
-		}
-
-		public Vector2 effectDistance
-		{
-			get { return m_EffectDistance; }
-			set
-			{
-				m_EffectDistance = value;
-				if (graphic != null)
-					graphic.SetVerticesDirty();
-			}
-		}
-
-		public bool useGraphicAlpha
-		{
-			get { return m_UseGraphicAlpha; }
-			set
-			{
-				m_UseGraphicAlpha = value;
-				if (graphic != null)
-					graphic.SetVerticesDirty();
-			}
-		}
-
-		protected void ApplyShadowZeroAlloc(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
-		{
-			for (int i = start; i < end; i++)
-			{
-				UIVertex vt = verts[i];
-				verts.Add(vt);
-				Vector3 v = vt.position;
-				v.x += x;
-				v.y += y;
-				vt.position = v;
-				Color32 c = color;
-				if (m_UseGraphicAlpha)
-					c.a = (byte)(c.a * verts[i].color.a / 255);
-				vt.color = c;
-				verts[i] = vt;
-			}
-		}
-
-		protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
-		{
-			ApplyShadowZeroAlloc(verts, color, start, end, x, y);
-		}
-
-		public override void ModifyMesh(VertexHelper vh)
-		{
-			if (!IsActive())
-				return;
-			List<UIVertex> output = new List<UIVertex>();
-			vh.GetUIVertexStream(output);
-			ApplyShadow(output, effectColor, 0, output.Count, effectDistance.x, effectDistance.y);
-			vh.Clear();
-			vh.AddUIVertexTriangleStream(output);
-		}
-	}
-
-	public class Outline : Shadow
-	{
-		public override void ModifyMesh(VertexHelper vh)
-		{
-			if (!IsActive())
-				return;
-			List<UIVertex> verts = new List<UIVertex>();
-			vh.GetUIVertexStream(verts);
-			int count = verts.Count;
-			int start = 0;
-			int end = count;
-			ApplyShadowZeroAlloc(verts, effectColor, start, end, effectDistance.x, effectDistance.y);
-			start = end;
-			end = verts.Count;
-			ApplyShadowZeroAlloc(verts, effectColor, start, end, effectDistance.x, -effectDistance.y);
-			start = end;
-			end = verts.Count;
-			ApplyShadowZeroAlloc(verts, effectColor, start, end, -effectDistance.x, effectDistance.y);
-			start = end;
-			end = verts.Count;
-			ApplyShadowZeroAlloc(verts, effectColor, start, end, -effectDistance.x, -effectDistance.y);
-			vh.Clear();
-			vh.AddUIVertexTriangleStream(verts);
 		}
 	}
 }

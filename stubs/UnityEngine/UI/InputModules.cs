@@ -5,11 +5,6 @@ namespace UnityEngine.EventSystems
 {
 	public class BaseInput : UIBehaviour
 	{
-		public virtual string compositionString
-		{
-			get { return ""; }
-		}
-
 		public virtual Vector2 mousePosition
 		{
 			get { return Input.mousePosition; }
@@ -25,21 +20,6 @@ namespace UnityEngine.EventSystems
 			get { return Input.mousePresent; }
 		}
 
-		public virtual int touchCount
-		{
-			get { return Input.touchCount; }
-		}
-
-		public virtual bool touchSupported
-		{
-			get { return Input.touchSupported; }
-		}
-
-		public virtual Touch GetTouch(int index)
-		{
-			return Input.GetTouch(index);
-		}
-
 		public virtual bool GetMouseButtonDown(int button)
 		{
 			return Input.GetMouseButtonDown(button);
@@ -48,11 +28,6 @@ namespace UnityEngine.EventSystems
 		public virtual bool GetMouseButtonUp(int button)
 		{
 			return Input.GetMouseButtonUp(button);
-		}
-
-		public virtual bool GetMouseButton(int button)
-		{
-			return Input.GetMouseButton(button);
 		}
 
 		public virtual float GetAxisRaw(string axisName)
@@ -144,11 +119,6 @@ namespace UnityEngine.EventSystems
 			return new RaycastResult();
 		}
 
-		protected static MoveDirection DetermineMoveDirection(float x, float y)
-		{
-			return DetermineMoveDirection(x, y, 0.6f);
-		}
-
 		protected static MoveDirection DetermineMoveDirection(float x, float y, float deadZone)
 		{
 			if (new Vector2(x, y).sqrMagnitude < deadZone * deadZone)
@@ -228,11 +198,6 @@ namespace UnityEngine.EventSystems
 			return m_BaseEventData;
 		}
 
-		public virtual bool IsPointerOverGameObject(int pointerId)
-		{
-			return false;
-		}
-
 		public virtual bool ShouldActivateModule()
 		{
 			return enabled && gameObject.activeInHierarchy;
@@ -259,9 +224,6 @@ namespace UnityEngine.EventSystems
 	public abstract class PointerInputModule : BaseInputModule
 	{
 		public const int kMouseLeftId = -1;
-		public const int kMouseRightId = -2;
-		public const int kMouseMiddleId = -3;
-		public const int kFakeTouchesId = -4;
 
 		[System.NonSerialized]
 		protected Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
@@ -276,24 +238,6 @@ namespace UnityEngine.EventSystems
 				return true;
 			}
 			return false;
-		}
-
-		protected void RemovePointerData(PointerEventData data)
-		{
-			m_PointerData.Remove(data.pointerId);
-		}
-
-		protected PointerEventData GetLastPointerEventData(int id)
-		{
-			PointerEventData data;
-			GetPointerData(id, out data, false);
-			return data;
-		}
-
-		public override bool IsPointerOverGameObject(int pointerId)
-		{
-			PointerEventData data = GetLastPointerEventData(pointerId);
-			return data != null && data.pointerEnter != null;
 		}
 
 		protected void ClearSelection()
@@ -454,12 +398,6 @@ namespace UnityEngine.EventSystems
 		public string submitButton { get { return m_SubmitButton; } set { m_SubmitButton = value; } }
 
 		public string cancelButton { get { return m_CancelButton; } set { m_CancelButton = value; } }
-
-		public float inputActionsPerSecond { get { return m_InputActionsPerSecond; } set { m_InputActionsPerSecond = value; } }
-
-		public float repeatDelay { get { return m_RepeatDelay; } set { m_RepeatDelay = value; } }
-
-		public bool forceModuleActive { get { return m_ForceModuleActive; } set { m_ForceModuleActive = value; } }
 
 		public override void UpdateModule()
 		{

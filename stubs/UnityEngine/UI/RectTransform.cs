@@ -5,8 +5,6 @@ namespace UnityEngine
 {
 	public class RectTransform : Transform
 	{
-		public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
-
 		public enum Axis { Horizontal = 0, Vertical = 1 }
 
 		Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
@@ -17,10 +15,6 @@ namespace UnityEngine
 		Vector3 m_LastLocalPosition;
 		Transform m_LastParent;
 		bool m_Synced;
-
-		public delegate void ReapplyDrivenProperties(RectTransform driven);
-
-		public static event ReapplyDrivenProperties reapplyDrivenProperties;
 
 		protected internal RectTransform()
 		{
@@ -180,52 +174,6 @@ namespace UnityEngine
 			set { ChangeLayout(() => m_AnchoredPosition = value); }
 		}
 
-		public Vector3 anchoredPosition3D
-		{
-			get
-			{
-				Vector2 a = anchoredPosition;
-				return new Vector3(a.x, a.y, localPosition.z);
-			}
-			set
-			{
-				Vector3 local = localPosition;
-				local.z = value.z;
-				localPosition = local;
-				anchoredPosition = new Vector2(value.x, value.y);
-			}
-		}
-
-		public Vector2 offsetMin
-		{
-			get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-			set
-			{
-				Vector2 offset = value - offsetMin;
-				ChangeLayout(() =>
-				{
-					m_SizeDelta -= offset;
-					m_AnchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
-				});
-			}
-		}
-
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
-			set
-			{
-				Vector2 offset = value - offsetMax;
-				ChangeLayout(() =>
-				{
-					m_SizeDelta += offset;
-					m_AnchoredPosition += Vector2.Scale(offset, m_Pivot);
-				});
-			}
-		}
-
-		public Object drivenByObject { get; set; }
-
 		public void GetLocalCorners(Vector3[] fourCornersArray)
 		{
 			if (fourCornersArray == null || fourCornersArray.Length < 4)
@@ -252,39 +200,6 @@ namespace UnityEngine
 			Matrix4x4 m = localToWorldMatrix;
 			for (int i = 0; i < 4; i++)
 				fourCornersArray[i] = m.MultiplyPoint3x4(fourCornersArray[i]);
-		}
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			int i = (int)axis;
-			Rect pr = parentRect;
-			float parentSize = i == 0 ? pr.width : pr.height;
-			Vector2 delta = m_SizeDelta;
-			delta[i] = size - parentSize * (m_AnchorMax[i] - m_AnchorMin[i]);
-			sizeDelta = delta;
-		}
-
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-			bool end = edge == Edge.Top || edge == Edge.Right;
-			float anchor = end ? 1f : 0f;
-			Sync();
-			ChangeLayout(() =>
-			{
-				m_AnchorMin[axis] = anchor;
-				m_AnchorMax[axis] = anchor;
-				m_SizeDelta[axis] = size;
-				m_AnchoredPosition[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-			});
-		}
-
-		public void ForceUpdateRectTransforms()
-		{
-			Sync();
-			SyncChildren();
-			if (reapplyDrivenProperties != null)
-				reapplyDrivenProperties(this);
 		}
 	}
 }

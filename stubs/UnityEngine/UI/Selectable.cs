@@ -217,33 +217,6 @@ namespace UnityEngine.UI
 		{
 		}
 
-		public static Selectable[] allSelectablesArray
-		{
-			get
-			{
-				Selectable[] result = new Selectable[s_SelectableCount];
-				Array.Copy(s_Selectables, result, s_SelectableCount);
-				return result;
-			}
-		}
-
-		public static int allSelectableCount
-		{
-			get { return s_SelectableCount; }
-		}
-
-		public static List<Selectable> allSelectables
-		{
-			get { return new List<Selectable>(allSelectablesArray); }
-		}
-
-		public static int AllSelectablesNoAlloc(Selectable[] selectables)
-		{
-			int count = Mathf.Min(selectables.Length, s_SelectableCount);
-			Array.Copy(s_Selectables, selectables, count);
-			return count;
-		}
-
 		internal static void ResetAll()
 		{
 			s_Selectables = new Selectable[10];
@@ -276,36 +249,6 @@ namespace UnityEngine.UI
 			set
 			{
 				m_Colors = value;
-				OnSetProperty();
-			}
-		}
-
-		public SpriteState spriteState
-		{
-			get { return m_SpriteState; }
-			set
-			{
-				m_SpriteState = value;
-				OnSetProperty();
-			}
-		}
-
-		public AnimationTriggers animationTriggers
-		{
-			get { return m_AnimationTriggers; }
-			set
-			{
-				m_AnimationTriggers = value;
-				OnSetProperty();
-			}
-		}
-
-		public Graphic targetGraphic
-		{
-			get { return m_TargetGraphic; }
-			set
-			{
-				m_TargetGraphic = value;
 				OnSetProperty();
 			}
 		}
@@ -347,19 +290,9 @@ namespace UnityEngine.UI
 				m_TargetGraphic = GetComponent<Graphic>();
 		}
 
-		protected override void OnCanvasGroupChanged()
-		{
-			OnSetProperty();
-		}
-
 		public virtual bool IsInteractable()
 		{
 			return m_Interactable && CanvasGroup.AllowsInteraction(gameObject);
-		}
-
-		protected override void OnDidApplyAnimationProperties()
-		{
-			OnSetProperty();
 		}
 
 		protected override void OnEnable()
@@ -381,12 +314,6 @@ namespace UnityEngine.UI
 			isPointerDown = false;
 			DoStateTransition(currentSelectionState, true);
 			m_EnableCalled = true;
-		}
-
-		protected override void OnTransformParentChanged()
-		{
-			base.OnTransformParentChanged();
-			OnCanvasGroupChanged();
 		}
 
 		void OnSetProperty()
@@ -523,16 +450,6 @@ namespace UnityEngine.UI
 			a.ResetTrigger(m_AnimationTriggers.selectedTrigger);
 			a.ResetTrigger(m_AnimationTriggers.disabledTrigger);
 			a.SetTrigger(triggername);
-		}
-
-		protected bool IsHighlighted()
-		{
-			return IsActive() && IsInteractable() && isPointerInside && !isPointerDown && !hasSelection;
-		}
-
-		protected bool IsPressed()
-		{
-			return IsActive() && IsInteractable() && isPointerDown;
 		}
 
 		void EvaluateAndTransitionToSelectionState()

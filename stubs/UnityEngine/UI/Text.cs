@@ -39,9 +39,6 @@ namespace UnityEngine.UI
 		TextGenerator m_TextCache;
 
 		[NonSerialized]
-		TextGenerator m_TextCacheForLayout;
-
-		[NonSerialized]
 		protected bool m_DisableFontTextureRebuiltCallback;
 
 		[NonSerialized]
@@ -62,16 +59,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public TextGenerator cachedTextGeneratorForLayout
-		{
-			get
-			{
-				if (m_TextCacheForLayout == null)
-					m_TextCacheForLayout = new TextGenerator();
-				return m_TextCacheForLayout;
-			}
-		}
-
 		public override Texture mainTexture
 		{
 			get
@@ -82,14 +69,6 @@ namespace UnityEngine.UI
 					return m_Material.mainTexture;
 				return base.mainTexture;
 			}
-		}
-
-		public void FontTextureChanged()
-		{
-			if (this == null || m_DisableFontTextureRebuiltCallback || !IsActive())
-				return;
-			cachedTextGenerator.Invalidate();
-			SetVerticesDirty();
 		}
 
 		public Font font
@@ -125,70 +104,10 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public bool supportRichText
-		{
-			get { return m_FontData.richText; }
-			set { m_FontData.richText = value; SetVerticesDirty(); SetLayoutDirty(); }
-		}
-
-		public bool resizeTextForBestFit
-		{
-			get { return m_FontData.bestFit; }
-			set { m_FontData.bestFit = value; SetVerticesDirty(); SetLayoutDirty(); }
-		}
-
-		public int resizeTextMinSize
-		{
-			get { return m_FontData.minSize; }
-			set { m_FontData.minSize = value; SetVerticesDirty(); SetLayoutDirty(); }
-		}
-
-		public int resizeTextMaxSize
-		{
-			get { return m_FontData.maxSize; }
-			set { m_FontData.maxSize = value; SetVerticesDirty(); SetLayoutDirty(); }
-		}
-
 		public TextAnchor alignment
 		{
 			get { return m_FontData.alignment; }
 			set { m_FontData.alignment = value; SetVerticesDirty(); SetLayoutDirty(); }
-		}
-
-		public bool alignByGeometry
-		{
-			get { return m_FontData.alignByGeometry; }
-			set { m_FontData.alignByGeometry = value; SetVerticesDirty(); }
-		}
-
-		public int fontSize
-		{
-			get { return m_FontData.fontSize; }
-			set { m_FontData.fontSize = value; SetVerticesDirty(); SetLayoutDirty(); }
-		}
-
-		public HorizontalWrapMode horizontalOverflow
-		{
-			get { return m_FontData.horizontalOverflow; }
-			set { m_FontData.horizontalOverflow = value; SetVerticesDirty(); SetLayoutDirty(); }
-		}
-
-		public VerticalWrapMode verticalOverflow
-		{
-			get { return m_FontData.verticalOverflow; }
-			set { m_FontData.verticalOverflow = value; SetVerticesDirty(); SetLayoutDirty(); }
-		}
-
-		public float lineSpacing
-		{
-			get { return m_FontData.lineSpacing; }
-			set { m_FontData.lineSpacing = value; SetVerticesDirty(); SetLayoutDirty(); }
-		}
-
-		public FontStyle fontStyle
-		{
-			get { return m_FontData.fontStyle; }
-			set { m_FontData.fontStyle = value; SetVerticesDirty(); SetLayoutDirty(); }
 		}
 
 		public float pixelsPerUnit
@@ -277,42 +196,6 @@ namespace UnityEngine.UI
 			}
 			m_DisableFontTextureRebuiltCallback = false;
 		}
-
-		public virtual void CalculateLayoutInputHorizontal()
-		{
-		}
-
-		public virtual void CalculateLayoutInputVertical()
-		{
-		}
-
-		public virtual float minWidth { get { return 0f; } }
-
-		public virtual float preferredWidth
-		{
-			get
-			{
-				TextGenerationSettings settings = GetGenerationSettings(Vector2.zero);
-				return cachedTextGeneratorForLayout.GetPreferredWidth(m_Text, settings) / pixelsPerUnit;
-			}
-		}
-
-		public virtual float flexibleWidth { get { return -1f; } }
-
-		public virtual float minHeight { get { return 0f; } }
-
-		public virtual float preferredHeight
-		{
-			get
-			{
-				TextGenerationSettings settings = GetGenerationSettings(new Vector2(GetPixelAdjustedRect().size.x, 0f));
-				return cachedTextGeneratorForLayout.GetPreferredHeight(m_Text, settings) / pixelsPerUnit;
-			}
-		}
-
-		public virtual float flexibleHeight { get { return -1f; } }
-
-		public virtual int layoutPriority { get { return 0; } }
 
 		public override string ToString()
 		{

@@ -18,14 +18,7 @@ namespace UnityEngine
 		{
 		}
 
-		public Font(string name)
-		{
-			this.name = name;
-		}
-
 		public Material material { get; set; }
-
-		public string[] fontNames { get; set; } = new string[0];
 
 		public bool dynamic
 		{
@@ -34,42 +27,11 @@ namespace UnityEngine
 
 		public int fontSize { get; set; } = 16;
 
-		public int ascent
-		{
-			get { return fontSize; }
-		}
-
-		public int lineHeight
-		{
-			get { return Mathf.CeilToInt(fontSize * 1.15f); }
-		}
-
-		public bool HasCharacter(char c)
-		{
-			return true;
-		}
-
-		public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal)
-		{
-		}
-
 		public static event Action<Font> textureRebuilt;
 
 		internal static void Reset()
 		{
 			textureRebuilt = null;
-		}
-
-		public static Font CreateDynamicFontFromOSFont(string fontname, int size)
-		{
-			Font f = new Font(fontname);
-			f.fontSize = size;
-			return f;
-		}
-
-		public static string[] GetOSInstalledFontNames()
-		{
-			return new string[0];
 		}
 	}
 
@@ -123,10 +85,6 @@ namespace UnityEngine
 		{
 		}
 
-		public TextGenerator(int initialCapacity)
-		{
-		}
-
 		public void Dispose()
 		{
 		}
@@ -136,48 +94,9 @@ namespace UnityEngine
 			get { return m_Verts; }
 		}
 
-		public IList<UICharInfo> characters
-		{
-			get { return m_Characters; }
-		}
-
-		public IList<UILineInfo> lines
-		{
-			get { return m_Lines; }
-		}
-
-		public Rect rectExtents
-		{
-			get { return m_Extents; }
-		}
-
-		public int vertexCount
-		{
-			get { return m_Verts.Count; }
-		}
-
 		public int characterCount
 		{
 			get { return Mathf.Max(0, m_Characters.Count - 1); }
-		}
-
-		public int characterCountVisible
-		{
-			get
-			{
-				int count = 0;
-				for (int i = 0; i < m_Characters.Count - 1; i++)
-				{
-					if (m_Characters[i].charWidth > 0f)
-						count++;
-				}
-				return count;
-			}
-		}
-
-		public int lineCount
-		{
-			get { return m_Lines.Count; }
 		}
 
 		public int fontSizeUsedForBestFit { get; private set; }
@@ -193,18 +112,6 @@ namespace UnityEngine
 			characters.AddRange(m_Characters);
 		}
 
-		public void GetLines(List<UILineInfo> lines)
-		{
-			lines.Clear();
-			lines.AddRange(m_Lines);
-		}
-
-		public void GetVertices(List<UIVertex> vertices)
-		{
-			vertices.Clear();
-			vertices.AddRange(m_Verts);
-		}
-
 		public UICharInfo[] GetCharactersArray()
 		{
 			return m_Characters.ToArray();
@@ -213,28 +120,6 @@ namespace UnityEngine
 		public UILineInfo[] GetLinesArray()
 		{
 			return m_Lines.ToArray();
-		}
-
-		public UIVertex[] GetVerticesArray()
-		{
-			return m_Verts.ToArray();
-		}
-
-		public float GetPreferredWidth(string str, TextGenerationSettings settings)
-		{
-			settings.horizontalOverflow = HorizontalWrapMode.Overflow;
-			settings.verticalOverflow = VerticalWrapMode.Overflow;
-			settings.updateBounds = true;
-			Populate(str, settings);
-			return m_Extents.width;
-		}
-
-		public float GetPreferredHeight(string str, TextGenerationSettings settings)
-		{
-			settings.verticalOverflow = VerticalWrapMode.Overflow;
-			settings.updateBounds = true;
-			Populate(str, settings);
-			return m_Extents.height;
 		}
 
 		public bool PopulateWithErrors(string str, TextGenerationSettings settings, GameObject context)

@@ -11,10 +11,6 @@ namespace UnityEngine.Events
 
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-
-	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
-
 	public enum PersistentListenerMode { EventDefined = 0, Void = 1, Object = 2, Int = 3, Float = 4, String = 5, Bool = 6 }
 
 	public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
@@ -129,20 +125,6 @@ namespace UnityEngine.Events
 				listeners.Add(call);
 		}
 
-		protected void RemoveDelegate(Delegate call)
-		{
-			if (call == null)
-				return;
-			for (int i = listeners.Count - 1; i >= 0; i--)
-			{
-				if (listeners[i].Equals(call))
-				{
-					listeners.RemoveAt(i);
-					return;
-				}
-			}
-		}
-
 		protected void InvokeAll(object[] args, Action<Delegate> call)
 		{
 			foreach (PersistentCall p in persistentCalls.ToArray())
@@ -156,46 +138,9 @@ namespace UnityEngine.Events
 			listeners.Clear();
 		}
 
-		public int GetPersistentEventCount()
-		{
-			return persistentCalls.Count;
-		}
-
-		public Object GetPersistentTarget(int index)
-		{
-			return index >= 0 && index < persistentCalls.Count ? persistentCalls[index].m_Target : null;
-		}
-
-		public string GetPersistentMethodName(int index)
-		{
-			return index >= 0 && index < persistentCalls.Count ? persistentCalls[index].m_MethodName : string.Empty;
-		}
-
-		public void SetPersistentListenerState(int index, UnityEventCallState state)
-		{
-			if (index >= 0 && index < persistentCalls.Count)
-				persistentCalls[index].m_CallState = state;
-		}
-
-		public UnityEventCallState GetPersistentListenerState(int index)
-		{
-			return index >= 0 && index < persistentCalls.Count ? persistentCalls[index].m_CallState : UnityEventCallState.Off;
-		}
-
 		public override string ToString()
 		{
 			return base.ToString() + " " + GetType().FullName;
-		}
-
-		public static MethodInfo GetValidMethodInfo(object obj, string functionName, Type[] argumentTypes)
-		{
-			for (Type t = obj.GetType(); t != null && t != typeof(object); t = t.BaseType)
-			{
-				MethodInfo m = t.GetMethod(functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, argumentTypes, null);
-				if (m != null)
-					return m;
-			}
-			return null;
 		}
 	}
 
@@ -205,11 +150,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call)
 		{
 			AddDelegate(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			RemoveDelegate(call);
 		}
 
 		public void Invoke()
@@ -226,71 +166,9 @@ namespace UnityEngine.Events
 			AddDelegate(call);
 		}
 
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			RemoveDelegate(call);
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			InvokeAll(new object[] { arg0 }, d => ((UnityAction<T0>)d)(arg0));
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call)
-		{
-			AddDelegate(call);
-		}
-
-		public void RemoveListener(UnityAction<T0, T1> call)
-		{
-			RemoveDelegate(call);
-		}
-
-		public void Invoke(T0 arg0, T1 arg1)
-		{
-			InvokeAll(new object[] { arg0, arg1 }, d => ((UnityAction<T0, T1>)d)(arg0, arg1));
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1, T2> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2> call)
-		{
-			AddDelegate(call);
-		}
-
-		public void RemoveListener(UnityAction<T0, T1, T2> call)
-		{
-			RemoveDelegate(call);
-		}
-
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-		{
-			InvokeAll(new object[] { arg0, arg1, arg2 }, d => ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2));
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2, T3> call)
-		{
-			AddDelegate(call);
-		}
-
-		public void RemoveListener(UnityAction<T0, T1, T2, T3> call)
-		{
-			RemoveDelegate(call);
-		}
-
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-		{
-			InvokeAll(new object[] { arg0, arg1, arg2, arg3 }, d => ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3));
 		}
 	}
 }

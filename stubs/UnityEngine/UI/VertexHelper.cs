@@ -46,11 +46,6 @@ namespace UnityEngine.UI
 			get { return m_Vertices.Count; }
 		}
 
-		public int currentIndexCount
-		{
-			get { return m_Indices.Count; }
-		}
-
 		public void Clear()
 		{
 			m_Vertices.Clear();
@@ -60,16 +55,6 @@ namespace UnityEngine.UI
 		public void Dispose()
 		{
 			Clear();
-		}
-
-		public void PopulateUIVertex(ref UIVertex vertex, int i)
-		{
-			vertex = m_Vertices[i];
-		}
-
-		public void SetUIVertex(UIVertex vertex, int i)
-		{
-			m_Vertices[i] = vertex;
 		}
 
 		public void AddVert(Vector3 position, Color32 color, Vector4 uv0, Vector4 uv1, Vector4 uv2, Vector4 uv3, Vector3 normal, Vector4 tangent)
@@ -108,18 +93,6 @@ namespace UnityEngine.UI
 			AddTriangle(start + 2, start + 3, start);
 		}
 
-		public void AddUIVertexStream(List<UIVertex> verts, List<int> indices)
-		{
-			int start = currentVertCount;
-			if (verts != null)
-				m_Vertices.AddRange(verts);
-			if (indices != null)
-			{
-				foreach (int i in indices)
-					m_Indices.Add(start + i);
-			}
-		}
-
 		public void AddUIVertexTriangleStream(List<UIVertex> verts)
 		{
 			if (verts == null)
@@ -128,15 +101,6 @@ namespace UnityEngine.UI
 			m_Vertices.AddRange(verts);
 			for (int i = 0; i < verts.Count; i++)
 				m_Indices.Add(start + i);
-		}
-
-		public void GetUIVertexStream(List<UIVertex> stream)
-		{
-			if (stream == null)
-				return;
-			stream.Clear();
-			foreach (int i in m_Indices)
-				stream.Add(m_Vertices[i]);
 		}
 
 		internal void GetUIVertices(List<UIVertex> vertices, List<int> indices)
