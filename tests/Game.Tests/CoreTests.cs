@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
+using JpegLibrary;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using UnityEngine;
@@ -810,6 +811,38 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Same(player.transform, tracker.GetAsTransform());
 			Assert.Same(logic, tracker.Logic);
+		}
+
+		[Fact]
+		public void CORE_15_DebugScreenshotIsAJpegOfTheCameraView()
+		{
+			Camera cam = Add<Camera>("Main Camera");
+			cam.clearFlags = CameraClearFlags.SolidColor;
+			cam.backgroundColor = new Color(0.8f, 0.2f, 0.1f);
+			byte[] jpg = DebugScreenshot.MakeScreenshot(cam);
+
+			JpegDecoder decoder = new JpegDecoder();
+			decoder.SetInput(jpg);
+			decoder.Identify();
+			Assert.Equal(cam.pixelWidth, decoder.Width);
+			Assert.Equal(cam.pixelHeight, decoder.Height);
+			Assert.Equal(3, decoder.NumberOfComponents);
+			FirstSamples samples = new FirstSamples();
+			decoder.SetOutputWriter(samples);
+			decoder.Decode();
+			Assert.InRange(samples.Y, 94 - 3, 94 + 3);
+			Assert.InRange(samples.Cr, 207 - 3, 207 + 3);
+		}
+
+		sealed class FirstSamples : JpegBlockOutputWriter
+		{
+			public short Y, Cr;
+
+			public override void WriteBlock(ref short block, int component, int x, int y)
+			{
+				if (x == 0 && y == 0 && component == 0) Y = block;
+				if (x == 0 && y == 0 && component == 2) Cr = block;
+			}
 		}
 
 		[Fact]
