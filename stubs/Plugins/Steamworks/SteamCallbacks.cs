@@ -70,11 +70,6 @@ namespace Steamworks
 			return new CallResult<T>(func);
 		}
 
-		public SteamAPICall_t Handle
-		{
-			get { return m_hAPICall; }
-		}
-
 		public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
 		{
 			if (func != null)
@@ -93,11 +88,6 @@ namespace Steamworks
 				return;
 			Cancel();
 			m_Func(param, false);
-		}
-
-		public bool IsActive()
-		{
-			return m_hAPICall != SteamAPICall_t.Invalid;
 		}
 
 		public void Cancel()
