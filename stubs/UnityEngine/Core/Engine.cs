@@ -345,7 +345,7 @@ namespace UnityEngine
 			s_Assets.Remove(obj);
 		}
 
-		/// <summary>The project's script execution order: behaviours of a type with a lower order get each message first (0 unless set or given by [DefaultExecutionOrder]).</summary>
+		/// <summary>The project's script execution order: behaviours of a type with a lower order get each message first (0 unless set).</summary>
 		public static void SetExecutionOrder(Type type, int order)
 		{
 			s_ExecutionOrder[type] = order;
@@ -354,11 +354,7 @@ namespace UnityEngine
 		static int ExecutionOrder(Type type)
 		{
 			int order;
-			if (!s_ExecutionOrder.TryGetValue(type, out order))
-			{
-				DefaultExecutionOrder attribute = (DefaultExecutionOrder)Attribute.GetCustomAttribute(type, typeof(DefaultExecutionOrder));
-				order = attribute != null ? attribute.order : 0;
-			}
+			s_ExecutionOrder.TryGetValue(type, out order);
 			return order;
 		}
 
