@@ -15,7 +15,7 @@ namespace Steamworks
 		public static bool RestartAppIfNecessary(AppId_t unOwnAppID)
 		{
 			SteamSession session = SteamSession.Current;
-			if (session != null && session.running && session.launchedApp == unOwnAppID)
+			if (session != null && session.running && session.launchedApp.Equals(unOwnAppID))
 				return false;
 			UnityEngine.Debug.Log("[S_API] SteamAPI_RestartAppIfNecessary: not launched through Steam; Steam relaunches app " + unOwnAppID.m_AppId);
 			return true;

@@ -25,6 +25,11 @@ namespace UnityEngine
 			Write(LogType.Log, message, context);
 		}
 
+		public static void LogFormat(string format, params object[] args)
+		{
+			Write(LogType.Log, string.Format(format, args), null);
+		}
+
 		public static void LogWarning(object message)
 		{
 			Write(LogType.Warning, message, null);
@@ -43,6 +48,10 @@ namespace UnityEngine
 		public static void LogException(Exception exception)
 		{
 			Write(LogType.Exception, exception, null);
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color)
+		{
 		}
 
 		public static void Break()
