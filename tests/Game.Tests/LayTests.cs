@@ -117,10 +117,7 @@ namespace Game.Tests
 		[Fact]
 		public void LAY_07_RescuedBeesAreExtraHitsInA2DLevel()
 		{
-			Add<SystemManager>("SystemManager");
-			SystemManager.Storage = new SteamStorageImpl();
-			SystemManager.Stats = new SteamStatsImpl();
-			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
+			SavegameManager saves = TestSaves.Services(TestSaves.World(1));
 			WorldSetup worlds = saves.WorldSetup2DLevels;
 			saves.NewGame(0);
 			for (int i = 0; i < 3; i++)
