@@ -80,6 +80,91 @@ namespace Game.Tests
 			return pickup;
 		}
 
+		// The player as TestPlayer builds it, with the pickup collector trigger its prefab holds.
+		static PlayerLogic Collector(Vector3 position)
+		{
+			PlayerLogic player = TestPlayer.Build(position);
+			GameObject collector = new GameObject("Pickup collector");
+			collector.SetActive(false);
+			collector.transform.SetParent(player.transform, false);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			collector.SetActive(true);
+			return player;
+		}
+
+		// A 2D level of the save's first world, as its scene holds it: world info, pickup and tonic managers, a pooler.
+		static SavegameManager Level2D()
+		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
+			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
+			saves.NewGame(0);
+			Add<GameStatManager>("GameStatManager");
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+			Add<PickupManager>("Pickup manager");
+			Add<GameObjectPooler>("Pooler");
+			GameObject tonics = new GameObject("TonicManager");
+			tonics.SetActive(false);
+			tonics.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
+			tonics.SetActive(true);
+			return saves;
+		}
+
+		[Fact]
+		public void PCK_01_BasePickupSpawnsAsARewardAndIsCollectedOnceWithFxAudioCountAndSave()
+		{
+			SavegameManager saves = Level2D();
+			GameObject sparkle = new GameObject("Collect FX");
+			GameObject pop = new GameObject("Reward FX");
+			BasePickup still = QuillPrefab<BasePickup>(2, false);
+			still.CollectFX = sparkle;
+			still.AkEventName = "Play_Quill_Collect";
+			still.transform.position = new Vector3(3f, 0f, 0f);
+			BasePickup reward = QuillPrefab<BasePickup>(5, true);
+			reward.SpawnAsRewardFX = pop;
+			reward.transform.position = new Vector3(8f, 0f, 0f);
+			reward.gameObject.AddComponent<FSMOwner>().behaviour = new FSM();
+			((FSM)reward.GetComponent<FSMOwner>().behaviour).AddActionState("Reward").AddAction(new ExecuteFunction_BasePickup_SpawnAsReward());
+			reward.Dynamic.GetComponent<Rigidbody>().isKinematic = true;
+			still.gameObject.SetActive(true);
+			reward.gameObject.SetActive(true);
+			PlayerLogic player = Collector(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.True(still.gameObject.activeSelf);
+			Assert.True(reward.Dynamic.activeSelf);
+			Assert.False(reward.Static.activeSelf);
+			Assert.Equal(new Vector3(8f, 0f, 0f), Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableGameObject>()).transform.position);
+
+			player.transform.position = still.transform.position;
+			Frames(2);
+			Assert.False(still.gameObject.activeSelf);
+			Assert.True(still.HasBeenCollected);
+			Assert.Equal(2, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			Assert.Same(player.gameObject, Assert.Single(AkSoundEngine.GetPostedEvents("Play_Quill_Collect")).gameObject);
+			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<PoolableGameObject>().Length);
+			player.transform.position = new Vector3(-5f, 0f, 0f);
+			Frames(2);
+			player.transform.position = still.transform.position;
+			Frames(2);
+			Assert.Equal(2, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+
+			player.transform.position = reward.Dynamic.transform.position;
+			Frames(2);
+			Assert.Equal(7, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
+			Assert.Equal(7, saves.savegame.Worlds2D[0].Levels[0].TotalQuills);
+			Assert.Equal(7, saves.GetAllQuillCount());
+		}
+
 		[Fact]
 		public void PCK_02_PickupsAreCountedAndComeBackOnLevelReset()
 		{
