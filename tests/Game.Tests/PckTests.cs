@@ -59,7 +59,7 @@ namespace Game.Tests
 			return pickup;
 		}
 
-		static T QuillPrefab<T>(int value, bool dynamic) where T : BasePickup
+		internal static T QuillPrefab<T>(int value, bool dynamic) where T : BasePickup
 		{
 			GameObject go = new GameObject("Quill");
 			go.SetActive(false);
@@ -94,7 +94,7 @@ namespace Game.Tests
 		}
 
 		// A 2D level of the save's first world, as its scene holds it: world info, pickup and tonic managers, a pooler.
-		static SavegameManager Level2D()
+		internal static SavegameManager Level2D()
 		{
 			Add<SystemManager>("SystemManager");
 			SystemManager.Storage = new SteamStorageImpl();

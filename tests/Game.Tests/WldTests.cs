@@ -221,5 +221,84 @@ namespace Game.Tests
 			EventDispatcher<EnemyKilledEvent>.Dispatch(new EnemyKilledEvent());
 			Assert.Equal(1, counter.EnemiesKilledCount);
 		}
+
+		static StrengthTest StrengthTest(Vector3 position, Collider floor)
+		{
+			GameObject go = new GameObject("Strength test");
+			go.SetActive(false);
+			go.transform.position = position;
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			go.AddComponent<ObjectEventDispatcher>();
+			Health health = go.AddComponent<Health>();
+			health.MaxHealth = 3;
+			StrengthTest test = go.AddComponent<StrengthTest>();
+			test.Animator = go.AddComponent<Animator>();
+			test.HitPointCollider = go.AddComponent<BoxCollider>();
+			GameObject hitFloor = new GameObject("Hit floor");
+			hitFloor.transform.SetParent(go.transform, false);
+			BoxCollider hitFloorBox = hitFloor.AddComponent<BoxCollider>();
+			hitFloorBox.isTrigger = true;
+			hitFloorBox.size = new Vector3(1f, 1.2f, 1f);
+			hitFloor.AddComponent<StrengthTestHitFloorTrigger>();
+			test.HitFloorCollider = hitFloorBox;
+			GameObject alert = new GameObject("Alert area");
+			alert.transform.SetParent(go.transform, false);
+			BoxCollider alertBox = alert.AddComponent<BoxCollider>();
+			alertBox.isTrigger = true;
+			alertBox.size = new Vector3(12f, 10f, 4f);
+			alert.AddComponent<StrengthTestAlertArea>();
+			Physics.IgnoreCollision(alertBox, floor);
+			test.SecretHintDetectionTrigger = new GameObject("Secret hint").AddComponent<SecretHintDetectionTrigger>();
+			test.SecretHintDetectionTrigger.transform.SetParent(go.transform, false);
+			test.PickupPrefab = PckTests.QuillPrefab<BasePickup>(5, false);
+			test.PickupData = new GameObject("Pickup spot").AddComponent<PickupData>();
+			test.PickupData.transform.position = position - Vector3.up * 3.5f;
+			test.PickupData.Identifier = 7;
+			go.SetActive(true);
+			return test;
+		}
+
+		[Fact]
+		public void WLD_10_StrengthTestLaughsOrIsScaredFallsWhenBeatenDropsAPickupAndSavesTheDefeat()
+		{
+			SavegameManager saves = PckTests.Level2D();
+			GameObject ground = new GameObject("Floor");
+			BoxCollider floor = ground.AddComponent<BoxCollider>();
+			floor.size = new Vector3(40f, 1f, 4f);
+			ground.transform.position = new Vector3(0f, -0.5f, 0f);
+			StrengthTest test = StrengthTest(new Vector3(0f, 4f, 0f), floor);
+			PlayerLogic player = TestPlayer.Build(new Vector3(-4f, 1f, 0f));
+			Frames(3);
+			Assert.True(test.Animator.GetBool("Laugh"));
+			Assert.False(test.Animator.GetBool("Scared"));
+			player.transform.position = new Vector3(-4f, 6f, 0f);
+			Frames(1);
+			Assert.True(test.Animator.GetBool("Scared"));
+			Assert.False(test.Animator.GetBool("Laugh"));
+
+			test.GetComponent<Health>().SubtractHealth(3);
+			Frames(1);
+			Assert.True(test.Animator.GetCurrentAnimatorStateInfo(0).IsName("Hit"));
+			BasePickup pickup = test.PickupData.GetComponentInChildren<BasePickup>(true);
+			Assert.Equal(7, pickup.PickupData.Identifier);
+			Assert.False(pickup.gameObject.activeSelf);
+			Seconds(1f);
+			Assert.True(test.Animator.GetCurrentAnimatorStateInfo(0).IsName("HitFloor"));
+			Assert.True(pickup.gameObject.activeSelf);
+			Assert.Null(pickup.transform.parent);
+			Seconds(1.2f);
+			Assert.False(test.gameObject.activeSelf);
+			Assert.False(saves.savegame.Worlds2D[0].IsStrengthTestDefeated);
+			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
+			Assert.True(saves.savegame.Worlds2D[0].IsStrengthTestDefeated);
+
+			StrengthTest beaten = StrengthTest(new Vector3(20f, 4f, 0f), floor);
+			Frames(2);
+			Assert.True(beaten.gameObject.activeSelf);
+			player.transform.position = new Vector3(18f, 1f, 0f);
+			Frames(2);
+			Assert.False(beaten.gameObject.activeSelf);
+			Assert.True(beaten.PickupData.GetComponentInChildren<BasePickup>(true) == null);
+		}
 	}
 }
