@@ -165,6 +165,102 @@ namespace Game.Tests
 			Assert.Equal(7, saves.GetAllQuillCount());
 		}
 
+		// The hub as its scene holds it: the save services with the given tonics, world info, tonic manager, pooler, the
+		// conversation manager and the main camera.
+		internal static SavegameManager Hub(params Tonic[] tonics)
+		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
+			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
+			saves.TonicLookup.Tonics = tonics;
+			saves.NewGame(0);
+			Add<GameStatManager>("GameStatManager");
+			GameObject hub = new GameObject("WorldInfo");
+			hub.SetActive(false);
+			WorldInfo info = hub.AddComponent<WorldInfo>();
+			info.IsScene2D = false;
+			info.showWorldSplash = false;
+			hub.SetActive(true);
+			Add<GameObjectPooler>("Pooler");
+			GameObject tonicsObject = new GameObject("TonicManager");
+			tonicsObject.SetActive(false);
+			tonicsObject.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
+			tonicsObject.SetActive(true);
+			GameObject conversations = new GameObject("ConversationManager");
+			conversations.SetActive(false);
+			conversations.AddComponent<Canvas>();
+			conversations.AddComponent<UICanvasSortOrderOverride>();
+			ConversationManager manager = conversations.AddComponent<ConversationManager>();
+			manager.reactionSprites = ScriptableObject.CreateInstance<SpriteList>();
+			manager.actorSetup = ScriptableObject.CreateInstance<ActorSetup>();
+			conversations.SetActive(true);
+			CamTests.MainCamera();
+			return saves;
+		}
+
+		static TonicIngredientsPickup TonicPickup(Tonic tonic, TonicLookup lookup, Vector3 position)
+		{
+			TonicIngredientsPickup pickup = QuillPrefab<TonicIngredientsPickup>(1, false);
+			pickup.gameObject.AddComponent<TonicPickupData>().TonicReference = new TonicReference { TonicLookup = lookup, Tonic = tonic };
+			pickup.transform.position = position;
+			pickup.gameObject.SetActive(true);
+			return pickup;
+		}
+
+		[Fact]
+		public void PCK_12_TonicIngredientUnlocksItsTonicAndPlaysTheFoundSequence()
+		{
+			Tonic found = ScriptableObject.CreateInstance<Tonic>();
+			found.Guid = "found";
+			Tonic owned = ScriptableObject.CreateInstance<Tonic>();
+			owned.Guid = "owned";
+			owned.UnlockedInitially = true;
+			SavegameManager saves = Hub(owned, found);
+			TimeMachine time = Add<TimeMachine>("TimeMachine");
+			GameObject screen = new GameObject("Tonic found");
+			screen.SetActive(false);
+			AnimationClip clip = new AnimationClip { name = "TonicFound" };
+			clip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 1f, 1f));
+			clip.AddEvent(new AnimationEvent { time = 0.2f, functionName = "UpdateFlag", stringParameter = "FadeInEnd" });
+			clip.AddEvent(new AnimationEvent { time = 0.99f, functionName = "EndFlag", stringParameter = "TonicFoundEnd" });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("TonicFound", clip);
+			Animator animator = screen.AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+			UIFoundTonicSequence sequence = screen.AddComponent<UIFoundTonicSequence>();
+			sequence.AnimationEventHandler = screen.AddComponent<AnimationEventHandler>();
+			sequence.TonicName = new GameObject("Name").AddComponent<UITextController>();
+			sequence.TonicName.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+			sequence.TonicName.transform.SetParent(screen.transform, false);
+			screen.SetActive(true);
+			TonicIngredientsPickup spare = TonicPickup(owned, saves.TonicLookup, new Vector3(-8f, 0f, 0f));
+			TonicIngredientsPickup pickup = TonicPickup(found, saves.TonicLookup, new Vector3(3f, 0f, 0f));
+			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			Frames(2);
+			Assert.False(spare.gameObject.activeSelf);
+			Assert.True(pickup.gameObject.activeSelf);
+			Assert.Equal(1, pickup.PickupData.Identifier);
+			Assert.False(screen.activeSelf);
+			Assert.False(TonicManager.instance.IsTonicUnlocked(found));
+
+			player.transform.position = pickup.transform.position;
+			Frames(2);
+			Assert.False(pickup.gameObject.activeSelf);
+			Assert.True(TonicManager.instance.IsTonicUnlocked(found));
+			Assert.Equal(Savegame.CollectionStatus.Collected, saves.GetCollectTonicIngredients(1));
+			Assert.Equal(1, saves.GetAllTonicIngredientsCount());
+			Assert.True(screen.activeSelf);
+			Assert.Equal(0f, Time.timeScale);
+			Seconds(0.5f);
+			Assert.True(CameraManager.instance.Camera.cullingMask == (Layers.LayerUI.Mask | Layers.LayerPlayer.Mask));
+			Seconds(1f);
+			Assert.False(screen.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
 		[Fact]
 		public void PCK_02_PickupsAreCountedAndComeBackOnLevelReset()
 		{
