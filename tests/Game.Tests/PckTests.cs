@@ -94,13 +94,14 @@ namespace Game.Tests
 		}
 
 		// A 2D level of the save's first world, as its scene holds it: world info, pickup and tonic managers, a pooler.
-		internal static SavegameManager Level2D()
+		internal static SavegameManager Level2D(params Tonic[] tonics)
 		{
 			Add<SystemManager>("SystemManager");
 			SystemManager.Storage = new SteamStorageImpl();
 			SystemManager.Stats = new SteamStatsImpl();
 			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
 			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
+			saves.TonicLookup.Tonics = tonics;
 			saves.NewGame(0);
 			Add<GameStatManager>("GameStatManager");
 			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
@@ -112,10 +113,10 @@ namespace Game.Tests
 			level.SetActive(true);
 			Add<PickupManager>("Pickup manager");
 			Add<GameObjectPooler>("Pooler");
-			GameObject tonics = new GameObject("TonicManager");
-			tonics.SetActive(false);
-			tonics.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
-			tonics.SetActive(true);
+			GameObject manager = new GameObject("TonicManager");
+			manager.SetActive(false);
+			manager.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
+			manager.SetActive(true);
 			return saves;
 		}
 
@@ -259,6 +260,54 @@ namespace Game.Tests
 			Seconds(1f);
 			Assert.False(screen.activeSelf);
 			Assert.Equal(1f, Time.timeScale);
+		}
+
+		// A graph that waits in its first state until the condition holds.
+		static FSMOwner WaitFor(ConditionTask condition)
+		{
+			FSMOwner owner = Add<FSMOwner>(condition.GetType().Name);
+			FSM fsm = new FSM();
+			ActionState waiting = fsm.AddActionState("Waiting");
+			waiting.repeatStateActions = true;
+			ActionState met = fsm.AddActionState("Met");
+			met.repeatStateActions = true;
+			waiting.AddTransition(met, condition);
+			owner.behaviour = fsm;
+			return owner;
+		}
+
+		[Fact]
+		public void PCK_15_CollectibleConditionsReadTheBeeRescueThePickupAndTheTokenSaves()
+		{
+			Tonic tonic = ScriptableObject.CreateInstance<Tonic>();
+			tonic.Guid = "tonic";
+			SavegameManager saves = Level2D(tonic);
+			GameObject tents = new GameObject("Bee tents");
+			tents.AddComponent<FSMOwner>();
+			BeeRescuedHandler handler = tents.AddComponent<BeeRescuedHandler>();
+			TonicIngredientsPickup pickup = TonicPickup(tonic, saves.TonicLookup, new Vector3(3f, 0f, 0f));
+			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			Frames(1);
+			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
+			FSMOwner bee = WaitFor(new CheckBeeRescuedSequenceFinished());
+			FSMOwner found = WaitFor(new CheckPickUpStatus { PickUp = new BBParameter<BasePickup> { value = pickup }, Status = new BBParameter<Savegame.CollectionStatus> { value = Savegame.CollectionStatus.Collected } });
+			FSMOwner open = WaitFor(new CheckPickUpStatus { PickUp = new BBParameter<BasePickup> { value = pickup }, Status = new BBParameter<Savegame.CollectionStatus> { value = Savegame.CollectionStatus.NotSpawned } });
+			FSMOwner coin = WaitFor(new CheckTrowzerCoinCollected { Identifier = new BBParameter<int> { value = 2 } });
+			Frames(3);
+			Assert.True(pickup.gameObject.activeSelf);
+			Assert.False(handler.HasSequenceFinished);
+			Assert.Equal(new[] { "Waiting", "Waiting", "Met", "Waiting" }, new[] { bee.currentRootStateName, found.currentRootStateName, open.currentRootStateName, coin.currentRootStateName });
+
+			tents.SetActive(false);
+			tents.SetActive(true);
+			player.transform.position = pickup.transform.position;
+			saves.CollectTrowzaToken(1, LevelState.State1, 1);
+			Frames(3);
+			Assert.Equal(new[] { "Met", "Met", "Waiting" }, new[] { bee.currentRootStateName, found.currentRootStateName, coin.currentRootStateName });
+			saves.CollectTrowzaToken(2, LevelState.State1, 1);
+			Frames(2);
+			Assert.Equal("Met", coin.currentRootStateName);
+			Assert.True(handler.HasSequenceFinished);
 		}
 
 		[Fact]
