@@ -59,6 +59,18 @@ namespace Game.Tests
 		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);
+			ViewAnimator(go);
+			GameObject text = new GameObject("Count");
+			text.transform.SetParent(go.transform, false);
+			text.AddComponent<TMPro.TextMeshProUGUI>();
+			T counter = go.AddComponent<T>();
+			counter.counterText = text.AddComponent<UITextController>();
+			return counter;
+		}
+
+		// The show/hide and update animator of a HUD view, with the state behaviours that report to its controller.
+		internal static void ViewAnimator(GameObject go)
+		{
 			go.AddComponent<CanvasGroup>();
 			AnimationClip updating = new AnimationClip { name = "Updating" };
 			updating.SetCurve("", typeof(RectTransform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 0.2f, 1f));
@@ -86,12 +98,6 @@ namespace Game.Tests
 			animator.AddBehaviour<UIAnimStateShownBehaviour>("Shown");
 			animator.AddBehaviour<UIAnimStateUpdateIdleBehaviour>("UpdateIdle", update);
 			animator.AddBehaviour<UIAnimStateUpdatingBehaviour>("Updating", update);
-			GameObject text = new GameObject("Count");
-			text.transform.SetParent(go.transform, false);
-			text.AddComponent<TMPro.TextMeshProUGUI>();
-			T counter = go.AddComponent<T>();
-			counter.counterText = text.AddComponent<UITextController>();
-			return counter;
 		}
 
 		[Fact]

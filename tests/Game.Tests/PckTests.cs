@@ -310,6 +310,79 @@ namespace Game.Tests
 			Assert.True(handler.HasSequenceFinished);
 		}
 
+		// The HUD's quill and Trowzer token counters, and the quill tween controller that flies pooled icons to its counter.
+		internal static HudController Hud()
+		{
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			HudController controller = hud.AddComponent<HudController>();
+			controller.quillCounterController = HudTests.Counter<HudCounterController>("Quill counter");
+			controller.trowzaTokenCounterController = HudTests.Counter<HudCounterController>("Token counter");
+			GameObject icon = new GameObject("Quill tween");
+			icon.SetActive(false);
+			icon.AddComponent<PoolableGameObject>();
+			icon.AddComponent<UnityEngine.UI.Image>();
+			icon.AddComponent<UIImageController>();
+			icon.AddComponent<CollectibleHUDTween>();
+			GameObject tweens = new GameObject("Quill tweens");
+			tweens.SetActive(false);
+			tweens.transform.SetParent(hud.transform, false);
+			HudTests.ViewAnimator(tweens);
+			controller.quillTweenController = tweens.AddComponent<CollectibleTweenController>();
+			controller.quillTweenController.CounterController = controller.quillCounterController;
+			controller.quillTweenController.CollectibleTweenPrefab = icon;
+			controller.quillTweenController.CollectibleHUDTweenParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.5f };
+			controller.quillTweenController.ReturnToPoolDelay = 0f;
+			tweens.SetActive(true);
+			foreach (HudCounterController counter in new[] { controller.quillCounterController, controller.trowzaTokenCounterController })
+			{
+				counter.CounterImageRect = counter.gameObject.AddComponent<RectTransform>();
+				counter.transform.SetParent(hud.transform, false);
+				counter.gameObject.SetActive(true);
+			}
+			hud.SetActive(true);
+			return controller;
+		}
+
+		[Fact]
+		public void PCK_03_HubQuillsAreSavedAndTheirIconsFlyToTheHudCounter()
+		{
+			SavegameManager saves = Hub();
+			Add<PickupManager>("Pickup manager");
+			HudController hud = Hud();
+			TMPro.TMP_Text text = hud.quillCounterController.GetComponentInChildren<TMPro.TMP_Text>(true);
+			QuillPickup one = QuillPrefab<QuillPickup>(1, true);
+			one.transform.position = new Vector3(3f, 0f, 0f);
+			one.gameObject.SetActive(true);
+			QuillPickup five = QuillPrefab<QuillPickup>(5, true);
+			five.transform.position = new Vector3(6f, 0f, 0f);
+			five.gameObject.SetActive(true);
+			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			Frames(3);
+			Assert.False(hud.quillCounterController.gameObject.activeSelf);
+
+			player.transform.position = one.transform.position;
+			Frames(2);
+			Assert.Equal(1, saves.GetAllQuillCount());
+			CollectibleHUDTween icon = Assert.Single(UnityEngine.Object.FindObjectsOfType<CollectibleHUDTween>());
+			Assert.Same(hud.quillTweenController.transform, icon.transform.parent);
+			Assert.True(hud.quillCounterController.gameObject.activeSelf);
+			Assert.Equal("0", text.text);
+			Vector3 counterAt = hud.quillCounterController.GetTweenPosition();
+			float flight = Vector3.Distance(icon.transform.position, counterAt);
+			player.transform.position = five.transform.position;
+			Frames(2);
+			Assert.False(five.gameObject.activeSelf);
+			Assert.Equal(6, saves.GetAllQuillCount());
+			Assert.Equal(6, saves.savegame.OverWorldData.TotalQuills);
+			Assert.Equal(0, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			Seconds(0.2f);
+			Assert.True(Vector3.Distance(icon.transform.position, counterAt) < flight / 2f);
+			Seconds(2f);
+			Assert.Equal("6", text.text);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<CollectibleHUDTween>());
+		}
+
 		[Fact]
 		public void PCK_02_PickupsAreCountedAndComeBackOnLevelReset()
 		{
