@@ -300,5 +300,55 @@ namespace Game.Tests
 			Assert.False(beaten.gameObject.activeSelf);
 			Assert.True(beaten.PickupData.GetComponentInChildren<BasePickup>(true) == null);
 		}
+	
+		static T Costing<T>(string name, int cost) where T : MonoBehaviour
+		{
+			T helper = Add<T>(name);
+			typeof(T).GetField("mUnlockCost", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(helper, cost);
+			return helper;
+		}
+
+		[Fact]
+		public void WLD_06_PaywallTakesTokensQuillUnlockRefusesTooFewAndFliesQuillsQueenBFollowsTheTowers()
+		{
+			SavegameManager saves = PckTests.Hub();
+			HudController hud = PckTests.Hud();
+			saves.savegame.player.TrowzaTokenCount = 4;
+			saves.CollectOverworldQuills(30);
+			PaywallUnlockHelper paywall = Costing<PaywallUnlockHelper>("Trowzer paywall", 3);
+			paywall.Identifier = 2;
+			QuillUnlockHelper dear = Costing<QuillUnlockHelper>("Dear unlock", 50);
+			QuillUnlockHelper cheap = Costing<QuillUnlockHelper>("Cheap unlock", 20);
+			cheap.ValuePerQuill = 5;
+			cheap.QuillieDestinationTransform = new GameObject("Unlock spot").transform;
+			GameObject queen = new GameObject("Queen B");
+			queen.AddComponent<SetQueenBActive>();
+			Frames(2);
+			Assert.False(paywall.IsPaywallUnlocked);
+
+			paywall.IsPaywallUnlocked = true;
+			Assert.True(paywall.IsPaywallUnlocked);
+			Assert.True(saves.IsPaywallUnlocked(2));
+			Assert.False(saves.IsPaywallUnlocked(1));
+			Assert.Equal(1, saves.GetAllTrowzaTokenCount());
+			Assert.True(hud.trowzaTokenCounterController.gameObject.activeSelf);
+
+			Assert.False(dear.CanUnlock);
+			Assert.True(cheap.CanUnlock);
+			cheap.UnlockStarted = true;
+			Assert.Equal(10, saves.GetAllQuillCount());
+			Assert.False(cheap.CanUnlock);
+			Frames(2);
+			Assert.False(cheap.UnlockFinished);
+			Assert.NotEmpty(Object.FindObjectsOfType<CollectibleHUDTween>());
+			Seconds(2f);
+			Assert.True(cheap.UnlockFinished);
+			Assert.Equal("10", hud.quillCounterController.GetComponentInChildren<TMPro.TMP_Text>(true).text);
+
+			EventDispatcher<TurnQueenBOffHivoryTowers>.Dispatch(new TurnQueenBOffHivoryTowers { TurnOff = true });
+			Assert.False(queen.activeSelf);
+			EventDispatcher<TurnQueenBOffHivoryTowers>.Dispatch(new TurnQueenBOffHivoryTowers { TurnOff = false });
+			Assert.True(queen.activeSelf);
+		}
 	}
 }
