@@ -300,7 +300,7 @@ namespace Game.Tests
 			Assert.False(beaten.gameObject.activeSelf);
 			Assert.True(beaten.PickupData.GetComponentInChildren<BasePickup>(true) == null);
 		}
-	
+
 		static T Costing<T>(string name, int cost) where T : MonoBehaviour
 		{
 			T helper = Add<T>(name);
