@@ -350,5 +350,60 @@ namespace Game.Tests
 			EventDispatcher<TurnQueenBOffHivoryTowers>.Dispatch(new TurnQueenBOffHivoryTowers { TurnOff = false });
 			Assert.True(queen.activeSelf);
 		}
+
+		[Fact]
+		public void WLD_13_BackInTheHubWithANewBeeTheRescueSequencePlaysAfterTheFadeIn()
+		{
+			SavegameManager saves = PckTests.Hub();
+			GameObject hub = WorldInfo.instance.gameObject;
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
+			LevelInstanceInfo levels = MonoBehaviourSingleton<LevelInstanceInfo>.instance;
+			GameObject tents = new GameObject("Bee tents");
+			tents.SetActive(false);
+			FSM tentGraph = ScriptableObject.CreateInstance<FSM>();
+			tentGraph.AddActionState("Tents").repeatStateActions = true;
+			tents.AddComponent<FSMOwner>().behaviour = tentGraph;
+			BeeRescuedHandler handler = tents.AddComponent<BeeRescuedHandler>();
+			handler.BeeRescuedPrefab = new GameObject("Bee rescued");
+			handler.WaitForBeeAnimSeconds = 1f;
+			tents.SetActive(true);
+			PlayerLogic player = TestPlayer.Build(new Vector3(2f, 0f, 0f));
+			int opened = 0;
+			EventDispatcher<PauseMenuBeeRescueStartedEvent>.Subscribe(e => opened++);
+			Frames(2);
+			Assert.True(handler.HasSequenceFinished);
+
+			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
+			hub.SetActive(false);
+			tents.SetActive(false);
+			GameObject level = new GameObject("Level");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+			saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[0]);
+			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
+			Object.Destroy(level);
+			Frames(1);
+			hub.SetActive(true);
+			tents.SetActive(true);
+			Frames(2);
+			Assert.Equal(LevelState.State1, levels.CompletedLevelState);
+			Assert.False(handler.HasSequenceFinished);
+			Assert.Empty(Object.FindObjectsOfType<PoolableGameObject>());
+
+			EventDispatcher<FadeInEnd>.Dispatch(new FadeInEnd());
+			Frames(2);
+			Assert.Equal(player.transform.position.x, Assert.Single(Object.FindObjectsOfType<PoolableGameObject>()).transform.position.x);
+			Assert.Equal(0, opened);
+			Seconds(1f);
+			Assert.Equal(1, opened);
+			Assert.False(handler.HasSequenceFinished);
+			EventDispatcher<PauseMenuBeeRescueFinishedEvent>.Dispatch(new PauseMenuBeeRescueFinishedEvent());
+			Frames(1);
+			Assert.True(handler.HasSequenceFinished);
+			Assert.Equal("Tents", tents.GetComponent<FSMOwner>().currentRootStateName);
+		}
 	}
 }
