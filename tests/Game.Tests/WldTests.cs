@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using UnityEngine;
@@ -404,6 +405,79 @@ namespace Game.Tests
 			Frames(1);
 			Assert.True(handler.HasSequenceFinished);
 			Assert.Equal("Tents", tents.GetComponent<FSMOwner>().currentRootStateName);
+		}
+
+		static OverworldAreaData Area(string ambience, string music, params int[] paywalls)
+		{
+			OverworldAreaData area = ScriptableObject.CreateInstance<OverworldAreaData>();
+			area.OverworldAreaAmbience = new AK.Wwise.Event { Name = ambience };
+			area.OverworldAreaMusic = new AK.Wwise.State { GroupName = "Music_Area", Name = music };
+			area.IsAlwaysUnlocked = paywalls.Length == 0;
+			area.PaywallIdentifiers = paywalls;
+			return area;
+		}
+
+		static LevelEntrance Entrance(string name, WorldSetup worlds, OverworldAreaData area)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			LevelEntrance entrance = go.AddComponent<LevelEntrance>();
+			entrance.WorldID.worldSetup = worlds;
+			LevelEntranceWarpData warp = go.AddComponent<LevelEntranceWarpData>();
+			warp.OverworldArea = area;
+			warp.TransformPositionOverride = new GameObject("Warp spot").transform;
+			warp.TransformPositionOverride.position = new Vector3(1f, 0f, 4f);
+			go.SetActive(true);
+			return entrance;
+		}
+
+		[Fact]
+		public void WLD_05_AreaTriggersSetAmbienceAndMusicPaywallsOpenAreasAndTheTrackerFindsWarps()
+		{
+			SavegameManager saves = PckTests.Hub();
+			OverworldAreaData meadow = Area("Play_Amb_Meadow", "Meadow");
+			OverworldAreaData tower = Area("Play_Amb_Tower", "Tower", 2, 3);
+			List<OverworldAreaData> entered = new List<OverworldAreaData>();
+			EventDispatcher<OverworldAreaEntranceEvent>.Subscribe(e => entered.Add(e.OverworldArea));
+			foreach (OverworldAreaData area in new[] { meadow, tower })
+			{
+				OverworldAreaEntrance gate = Add<OverworldAreaEntrance>(area.OverworldAreaMusic.Name + " gate");
+				gate.OverworldArea = area;
+				gate.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+				gate.transform.position = area == meadow ? new Vector3(5f, 0f, 0f) : new Vector3(10f, 0f, 0f);
+			}
+			WorldSetup bossWorlds = ScriptableObject.CreateInstance<WorldSetup>();
+			bossWorlds.worlds = new[] { TestSaves.World(1) };
+			bossWorlds.worlds[0].challengeType = WorldData.ChallengeType.FinalBoss;
+			LevelEntrance level = Entrance("Level entrance", saves.WorldSetup2DLevels, meadow);
+			LevelEntrance boss = Entrance("Boss entrance", bossWorlds, tower);
+			LevelEntranceTracker tracker = Add<LevelEntranceTracker>("Level entrance tracker");
+			tracker.LevelEntranceList = new[] { level, boss };
+			tracker.LevelEntranceWarpDataList = new[] { level.GetComponent<LevelEntranceWarpData>(), boss.GetComponent<LevelEntranceWarpData>() };
+			Frames(2);
+			EventDispatcher<StartLevelEvent>.Dispatch(new StartLevelEvent());
+			PlayerLogic player = TestPlayer.Build(new Vector3(0f, 0f, 0f));
+			Assert.Same(boss, tracker.GetBossLevelEntrance());
+			LevelEntranceWarpData warp = tracker.GetLevelEntranceWarpData(level.WorldID);
+			Assert.Same(level.GetComponent<LevelEntranceWarpData>(), warp);
+			Assert.Equal(new Vector3(1f, 0f, 4f), warp.WarpPosition);
+			Assert.Same(meadow, warp.OverworldArea);
+
+			player.transform.position = new Vector3(5f, 0f, 0f);
+			Frames(2);
+			Assert.Equal(new[] { meadow }, entered);
+			Assert.Same(CameraManager.instance.Camera.gameObject, Assert.Single(AkSoundEngine.GetPostedEvents("Play_Amb_Meadow")).gameObject);
+			Assert.Equal(AkSoundEngine.GetIDFromString("Meadow"), AkSoundEngine.GetState("Music_Area"));
+			Assert.True(meadow.IsAreaUnlocked);
+			Assert.False(tower.IsAreaUnlocked);
+
+			saves.SetPaywallLocked(3, 0, false, false, EAchievements.Invalid);
+			player.transform.position = new Vector3(10f, 0f, 0f);
+			Frames(2);
+			Assert.Equal(new[] { meadow, tower }, entered);
+			Assert.Equal(AkSoundEngine.GetIDFromString("Tower"), AkSoundEngine.GetState("Music_Area"));
+			Assert.True(tower.IsAreaUnlocked);
+			Assert.Equal(1, tower.PaywallsUnlockedCount);
 		}
 	}
 }
