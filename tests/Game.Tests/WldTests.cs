@@ -479,5 +479,84 @@ namespace Game.Tests
 			Assert.True(tower.IsAreaUnlocked);
 			Assert.Equal(1, tower.PaywallsUnlockedCount);
 		}
+
+		// The player leaves the hub for the entrance's level, finishes it (or not) and the hub comes back.
+		static void PlayLevel(SavegameManager saves, LevelEntrance entrance, bool finish)
+		{
+			GameObject hub = WorldInfo.instance.gameObject;
+			EventDispatcher<EnterLevelEntranceEvent>.Dispatch(new EnterLevelEntranceEvent { LevelEntrance = entrance });
+			hub.SetActive(false);
+			GameObject level = new GameObject("Level");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+			if (finish)
+				EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
+			Object.Destroy(level);
+			Frames(1);
+			hub.SetActive(true);
+			EventDispatcher<SceneTransitionEnteredHubWorld>.Dispatch(new SceneTransitionEnteredHubWorld());
+			EventDispatcher<PlayerSpawnedEvent>.Dispatch(new PlayerSpawnedEvent());
+		}
+
+		[Fact]
+		public void WLD_03_ChallengeEntranceReopensAfterAFailAndShowsItsWinBossEntranceMovesItsSpawn()
+		{
+			SavegameManager saves = PckTests.Hub();
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
+			LevelInstanceInfo levels = MonoBehaviourSingleton<LevelInstanceInfo>.instance;
+			GameObject go = new GameObject("Challenge entrance");
+			go.SetActive(false);
+			LevelEntrance challenge = go.AddComponent<LevelEntrance>();
+			challenge.WorldID.worldSetup = saves.WorldSetup2DLevels;
+			BoxCollider trigger = go.AddComponent<BoxCollider>();
+			trigger.isTrigger = true;
+			challenge.DisableCollidersOnLevelEnter = new Collider[] { trigger };
+			go.AddComponent<LevelStatsHelper>().LevelEntrance = challenge;
+			ChallengeLevelCompleteHandler handler = go.AddComponent<ChallengeLevelCompleteHandler>();
+			handler.ChallengeLevelVisual = new GameObject("Challenge visual");
+			handler.LevelCompleteVisual = new GameObject("Complete visual");
+			handler.LevelCompleteVisual.SetActive(false);
+			handler.LevelEntranceTrigger = trigger;
+			FSMOwner exitPath = Add<FSMOwner>("Exit path");
+			exitPath.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM path = ScriptableObject.CreateInstance<FSM>();
+			path.AddActionState("Open").repeatStateActions = true;
+			exitPath.behaviour = path;
+			handler.PostLevelCompleteStartFSM = new[] { exitPath };
+			go.SetActive(true);
+			GameObject bossSwitch = new GameObject("Boss entrance switch");
+			bossSwitch.AddComponent<EnableBossLevelEntranceSwitch>();
+			Frames(2);
+
+			challenge.ToggleActiveOnLevelEnter(false);
+			PlayLevel(saves, challenge, false);
+			Assert.True(trigger.enabled);
+			Assert.True(handler.ChallengeLevelVisual.activeSelf);
+			Assert.False(exitPath.isRunning);
+			Assert.False(bossSwitch.activeSelf);
+
+			saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[0]);
+			PlayLevel(saves, challenge, true);
+			Frames(1);
+			Assert.False(handler.ChallengeLevelVisual.activeSelf);
+			Assert.True(handler.LevelCompleteVisual.activeSelf);
+			Assert.False(trigger.enabled);
+			Assert.Equal("Open", exitPath.currentRootStateName);
+			Assert.Equal(1, go.GetComponent<LevelStatsHelper>().LevelBeatenHandledCount);
+			Assert.True(bossSwitch.activeSelf);
+
+			GameObject bossObject = new GameObject("Boss entrance");
+			BossLevelEntrance boss = bossObject.AddComponent<BossLevelEntrance>();
+			boss.WorldID.worldSetup = saves.WorldSetup2DLevels;
+			boss.BeatFinalBossLevelSpawnPoint = Add<SpawnPoint>("Beat boss spawn");
+			boss.BeatFinalBossLevelFirstAttemptSpawnPoint = Add<SpawnPoint>("Beat boss first time spawn");
+			PlayLevel(saves, boss, false);
+			Assert.Same(bossObject.GetComponent<SpawnPoint>(), levels.GetOverworldSpawnPoint());
+			PlayLevel(saves, boss, true);
+			Assert.Same(boss.BeatFinalBossLevelFirstAttemptSpawnPoint, levels.GetOverworldSpawnPoint());
+		}
 	}
 }
