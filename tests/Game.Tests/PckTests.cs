@@ -383,6 +383,99 @@ namespace Game.Tests
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType<CollectibleHUDTween>());
 		}
 
+		// A mega quill as its prefab holds it: trigger, flash, group, the reward/no-reward animator and a layout of three quills.
+		static MegaQuillPattern MegaQuill(Vector3 position, SpawnReward reward)
+		{
+			GameObject mega = new GameObject("Mega quill");
+			mega.SetActive(false);
+			mega.transform.position = position;
+			mega.AddComponent<SphereCollider>().isTrigger = true;
+			QuillieFlash flash = mega.AddComponent<QuillieFlash>();
+			flash.FlashOutDuration = 0.5f;
+			mega.AddComponent<PickupGroup>();
+			MegaQuillPattern pattern = mega.AddComponent<MegaQuillPattern>();
+			pattern.QuillSpawnOrder = MegaQuillPattern.SpawnOrder.SpawnAll;
+			pattern.FlashDelay = 1f;
+			pattern.QuillTweenParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.25f };
+			pattern.OnCollectAllReward = reward;
+			pattern.MegaQuillModel = new GameObject("Model");
+			pattern.MegaQuillModel.transform.SetParent(mega.transform, false);
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			foreach (string end in new[] { "Reward", "NoReward" })
+			{
+				AnimationClip clip = new AnimationClip { name = end };
+				clip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 0.2f, 1f));
+				clip.AddEvent(new AnimationEvent { time = 0.1f, functionName = "EndFlag", stringParameter = end + "End" });
+				controller.AddState(end, clip);
+				controller.AddTransition(null, end, end == "Reward" ? "reward" : "noReward");
+			}
+			GameObject model = new GameObject("Animated");
+			model.transform.SetParent(mega.transform, false);
+			model.AddComponent<Animator>().runtimeAnimatorController = controller;
+			model.AddComponent<AnimationEventHandler>();
+			GameObject layout = new GameObject("Pattern");
+			layout.transform.SetParent(mega.transform, false);
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject marker = new GameObject("Marker");
+				marker.transform.SetParent(layout.transform, false);
+				marker.transform.localPosition = new Vector3(3f * i - 3f, 4f, 0f);
+				marker.AddComponent<PickupData>();
+			}
+			GameObject assets = new GameObject("Assets");
+			assets.SetActive(false);
+			QuillPickup quill = QuillPrefab<QuillPickup>(1, true);
+			quill.transform.SetParent(assets.transform, false);
+			quill.gameObject.SetActive(true);
+			layout.AddComponent<QuillLayout>().QuillPrefab = quill;
+			pattern.QuillPatternTransform = layout.transform;
+			mega.SetActive(true);
+			return pattern;
+		}
+
+		[Fact]
+		public void PCK_07_MegaQuillSpawnsTimedQuillsAllCollectedGiveTheRewardElseTheyFlashOut()
+		{
+			Level2D();
+			GameObject chest = new GameObject("Reward chest");
+			SpawnReward reward = Add<SpawnReward>("Reward spawner");
+			reward.RewardToEnable = chest;
+			MegaQuillPattern won = MegaQuill(new Vector3(0f, 0f, 0f), reward);
+			MegaQuillPattern missed = MegaQuill(new Vector3(30f, 0f, 0f), Add<SpawnReward>("Missed reward"));
+			PlayerLogic player = Collector(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.False(won.QuillPatternTransform.gameObject.activeSelf);
+			Assert.False(chest.activeSelf);
+
+			player.transform.position = won.transform.position;
+			Frames(2);
+			QuillPickup[] quills = won.QuillPatternTransform.GetComponentsInChildren<QuillPickup>();
+			Assert.Equal(3, quills.Length);
+			Assert.All(quills, q => Assert.True(Vector3.Distance(q.transform.position, won.transform.position) < 4f));
+			Seconds(0.5f);
+			foreach (QuillPickup quill in quills)
+			{
+				Assert.Equal(quill.transform.parent.position, quill.transform.position);
+				player.transform.position = quill.transform.position;
+				Frames(2);
+			}
+			Assert.Equal(3, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			Frames(20);
+			Assert.True(chest.activeSelf);
+			Assert.False(won.MegaQuillModel.activeSelf);
+
+			player.transform.position = missed.transform.position;
+			Frames(2);
+			Seconds(0.5f);
+			player.transform.position = missed.QuillPatternTransform.GetComponentInChildren<QuillPickup>().transform.position;
+			Frames(2);
+			Assert.Equal(4, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			Seconds(2.5f);
+			Assert.Empty(missed.QuillPatternTransform.GetComponentsInChildren<QuillPickup>());
+			Assert.False(missed.MegaQuillModel.activeSelf);
+		}
+
 		[Fact]
 		public void PCK_02_PickupsAreCountedAndComeBackOnLevelReset()
 		{
