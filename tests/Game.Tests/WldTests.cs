@@ -558,5 +558,85 @@ namespace Game.Tests
 			PlayLevel(saves, boss, true);
 			Assert.Same(boss.BeatFinalBossLevelFirstAttemptSpawnPoint, levels.GetOverworldSpawnPoint());
 		}
+
+		static WorldInfo LoadLevel(WorldData world, bool splash)
+		{
+			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
+			setup.worlds = new[] { world };
+			setup.text = ScriptableObject.CreateInstance<TextData>();
+			setup.text.data = new[] { new TextData.Item { index = 1 } };
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = setup;
+			info.showWorldSplash = splash;
+			level.SetActive(true);
+			return info;
+		}
+
+		[Fact]
+		public void WLD_01_EachSceneWorldInfoSetsItsRulesAndALevelShowsItsWorldName()
+		{
+			PckTests.Hub();
+			WorldInfo hub = WorldInfo.instance;
+			GameObject textObject = new GameObject("TextManager");
+			textObject.SetActive(false);
+			TextManager text = textObject.AddComponent<TextManager>();
+			text.languageSetup = ScriptableObject.CreateInstance<LanguageSetup>();
+			text.languageSetup.data = new[] { new LanguageSetup.Setup { language = SystemLanguage.English, locale = "en_gb" } };
+			text.locStringsForPlatform = ScriptableObject.CreateInstance<TextLocaleTable>();
+			StringData strings = ScriptableObject.CreateInstance<StringData>();
+			strings.data = new[] { "Hivory Towers", "Glitterglaze Glacier" };
+			text.locStringsForPlatform.localeData = new[] { new TextLocaleData { Locale = "en_gb", StringData = strings } };
+			textObject.SetActive(true);
+			HudController hud = PckTests.Hud();
+			GameObject splashObject = new GameObject("Level splash");
+			splashObject.SetActive(false);
+			HudTests.ViewAnimator(splashObject);
+			HudSplashController splash = splashObject.AddComponent<HudSplashController>();
+			splash.TitleText = new GameObject("Title").AddComponent<UITextController>();
+			splash.TitleText.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+			splash.TitleText.transform.SetParent(splashObject.transform, false);
+			splash.SubtitleText = new GameObject("Subtitle").AddComponent<UITextController>();
+			hud.levelSplashController = splash;
+			splashObject.SetActive(true);
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State2;
+			Frames(2);
+			Assert.False(hub.IsScene2D);
+			Assert.False(splash.gameObject.activeSelf);
+
+			hub.gameObject.SetActive(false);
+			WorldInfo level = LoadLevel(TestSaves.World(2), true);
+			FSMOwner graph = Add<FSMOwner>("Level graph");
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			fsm.AddActionState("Hardcore").AddAction(new SetWorldInfoPlayerDeathType { OnPlayerDeath = new BBParameter<WorldInfo.OnPlayerDeathType> { value = WorldInfo.OnPlayerDeathType.GameOver } });
+			graph.behaviour = fsm;
+			Frames(2);
+			Assert.Same(level, WorldInfo.instance);
+			Assert.Equal(LevelState.State2, level.levelState);
+			Assert.True(level.IsTonicActivationSupported);
+			Assert.True(level.AllowLayleeRecollection);
+			Assert.Equal(WorldInfo.OnPlayerDeathType.GameOver, level.OnPlayerDeath);
+			Assert.True(splash.gameObject.activeSelf);
+			Assert.Equal("Glitterglaze Glacier", splash.GetComponentInChildren<TMPro.TMP_Text>(true).text);
+			Seconds(4f);
+			Assert.False(splash.gameObject.activeSelf);
+
+			UnityEngine.Object.Destroy(level.gameObject);
+			UnityEngine.Object.Destroy(graph.gameObject);
+			WorldData baddies = TestSaves.World(1);
+			baddies.challengeType = WorldData.ChallengeType.KillBaddies;
+			WorldInfo challenge = LoadLevel(baddies, false);
+			Frames(2);
+			Assert.Equal(WorldInfo.OnPlayerDeathType.ResetPlayer, challenge.OnPlayerDeath);
+			Assert.False(challenge.IsTonicActivationSupported);
+			Assert.False(challenge.AllowLayleeRecollection);
+			Assert.False(splash.gameObject.activeSelf);
+
+			UnityEngine.Object.Destroy(challenge.gameObject);
+			Frames(1);
+			hub.gameObject.SetActive(true);
+			Assert.Same(hub, WorldInfo.instance);
+		}
 	}
 }
