@@ -31,7 +31,7 @@ namespace Game.Tests
 			return pickup;
 		}
 
-		static T QuillPrefab<T>(int value, bool dynamic) where T : BasePickup
+		internal static T QuillPrefab<T>(int value, bool dynamic) where T : BasePickup
 		{
 			GameObject go = new GameObject("Quill");
 			go.SetActive(false);
@@ -51,6 +51,402 @@ namespace Game.Tests
 			trigger.AddComponent<SphereCollider>().isTrigger = true;
 			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
 			return pickup;
+		}
+
+		// The player as TestPlayer builds it, with the pickup collector trigger its prefab holds.
+		static PlayerLogic Collector(Vector3 position)
+		{
+			PlayerLogic player = TestPlayer.Build(position);
+			GameObject collector = new GameObject("Pickup collector");
+			collector.SetActive(false);
+			collector.transform.SetParent(player.transform, false);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			collector.SetActive(true);
+			return player;
+		}
+
+		// A 2D level of the save's first world, as its scene holds it: world info, pickup and tonic managers, a pooler.
+		internal static SavegameManager Level2D(params Tonic[] tonics)
+		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
+			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
+			saves.TonicLookup.Tonics = tonics;
+			saves.NewGame(0);
+			Add<GameStatManager>("GameStatManager");
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+			Add<PickupManager>("Pickup manager");
+			Add<GameObjectPooler>("Pooler");
+			GameObject manager = new GameObject("TonicManager");
+			manager.SetActive(false);
+			manager.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
+			manager.SetActive(true);
+			return saves;
+		}
+
+		[Fact]
+		public void PCK_01_BasePickupSpawnsAsARewardAndIsCollectedOnceWithFxAudioCountAndSave()
+		{
+			SavegameManager saves = Level2D();
+			GameObject sparkle = new GameObject("Collect FX");
+			GameObject pop = new GameObject("Reward FX");
+			BasePickup still = QuillPrefab<BasePickup>(2, false);
+			still.CollectFX = sparkle;
+			still.AkEventName = "Play_Quill_Collect";
+			still.transform.position = new Vector3(3f, 0f, 0f);
+			BasePickup reward = QuillPrefab<BasePickup>(5, true);
+			reward.SpawnAsRewardFX = pop;
+			reward.transform.position = new Vector3(8f, 0f, 0f);
+			reward.gameObject.AddComponent<FSMOwner>().behaviour = new FSM();
+			((FSM)reward.GetComponent<FSMOwner>().behaviour).AddActionState("Reward").AddAction(new ExecuteFunction_BasePickup_SpawnAsReward());
+			reward.Dynamic.GetComponent<Rigidbody>().isKinematic = true;
+			still.gameObject.SetActive(true);
+			reward.gameObject.SetActive(true);
+			PlayerLogic player = Collector(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.True(still.gameObject.activeSelf);
+			Assert.True(reward.Dynamic.activeSelf);
+			Assert.False(reward.Static.activeSelf);
+			Assert.Equal(new Vector3(8f, 0f, 0f), Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableGameObject>()).transform.position);
+
+			player.transform.position = still.transform.position;
+			Frames(2);
+			Assert.False(still.gameObject.activeSelf);
+			Assert.True(still.HasBeenCollected);
+			Assert.Equal(2, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			Assert.Same(player.gameObject, Assert.Single(AkSoundEngine.GetPostedEvents("Play_Quill_Collect")).gameObject);
+			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<PoolableGameObject>().Length);
+			player.transform.position = new Vector3(-5f, 0f, 0f);
+			Frames(2);
+			player.transform.position = still.transform.position;
+			Frames(2);
+			Assert.Equal(2, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+
+			player.transform.position = reward.Dynamic.transform.position;
+			Frames(2);
+			Assert.Equal(7, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
+			Assert.Equal(7, saves.savegame.Worlds2D[0].Levels[0].TotalQuills);
+			Assert.Equal(7, saves.GetAllQuillCount());
+		}
+
+		// The hub as its scene holds it: the save services with the given tonics, world info, tonic manager, pooler, the
+		// conversation manager and the main camera.
+		internal static SavegameManager Hub(params Tonic[] tonics)
+		{
+			Add<SystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
+			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
+			saves.TonicLookup.Tonics = tonics;
+			saves.NewGame(0);
+			Add<GameStatManager>("GameStatManager");
+			GameObject hub = new GameObject("WorldInfo");
+			hub.SetActive(false);
+			WorldInfo info = hub.AddComponent<WorldInfo>();
+			info.IsScene2D = false;
+			info.showWorldSplash = false;
+			hub.SetActive(true);
+			Add<GameObjectPooler>("Pooler");
+			GameObject tonicsObject = new GameObject("TonicManager");
+			tonicsObject.SetActive(false);
+			tonicsObject.AddComponent<TonicManager>().TonicLookup = saves.TonicLookup;
+			tonicsObject.SetActive(true);
+			GameObject conversations = new GameObject("ConversationManager");
+			conversations.SetActive(false);
+			conversations.AddComponent<Canvas>();
+			conversations.AddComponent<UICanvasSortOrderOverride>();
+			ConversationManager manager = conversations.AddComponent<ConversationManager>();
+			manager.reactionSprites = ScriptableObject.CreateInstance<SpriteList>();
+			manager.actorSetup = ScriptableObject.CreateInstance<ActorSetup>();
+			conversations.SetActive(true);
+			CamTests.MainCamera();
+			return saves;
+		}
+
+		static TonicIngredientsPickup TonicPickup(Tonic tonic, TonicLookup lookup, Vector3 position)
+		{
+			TonicIngredientsPickup pickup = QuillPrefab<TonicIngredientsPickup>(1, false);
+			pickup.gameObject.AddComponent<TonicPickupData>().TonicReference = new TonicReference { TonicLookup = lookup, Tonic = tonic };
+			pickup.transform.position = position;
+			pickup.gameObject.SetActive(true);
+			return pickup;
+		}
+
+		[Fact]
+		public void PCK_12_TonicIngredientUnlocksItsTonicAndPlaysTheFoundSequence()
+		{
+			Tonic found = ScriptableObject.CreateInstance<Tonic>();
+			found.Guid = "found";
+			Tonic owned = ScriptableObject.CreateInstance<Tonic>();
+			owned.Guid = "owned";
+			owned.UnlockedInitially = true;
+			SavegameManager saves = Hub(owned, found);
+			TimeMachine time = Add<TimeMachine>("TimeMachine");
+			GameObject screen = new GameObject("Tonic found");
+			screen.SetActive(false);
+			AnimationClip clip = new AnimationClip { name = "TonicFound" };
+			clip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 1f, 1f));
+			clip.AddEvent(new AnimationEvent { time = 0.2f, functionName = "UpdateFlag", stringParameter = "FadeInEnd" });
+			clip.AddEvent(new AnimationEvent { time = 0.99f, functionName = "EndFlag", stringParameter = "TonicFoundEnd" });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("TonicFound", clip);
+			Animator animator = screen.AddComponent<Animator>();
+			animator.runtimeAnimatorController = controller;
+			animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+			UIFoundTonicSequence sequence = screen.AddComponent<UIFoundTonicSequence>();
+			sequence.AnimationEventHandler = screen.AddComponent<AnimationEventHandler>();
+			sequence.TonicName = new GameObject("Name").AddComponent<UITextController>();
+			sequence.TonicName.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+			sequence.TonicName.transform.SetParent(screen.transform, false);
+			screen.SetActive(true);
+			TonicIngredientsPickup spare = TonicPickup(owned, saves.TonicLookup, new Vector3(-8f, 0f, 0f));
+			TonicIngredientsPickup pickup = TonicPickup(found, saves.TonicLookup, new Vector3(3f, 0f, 0f));
+			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			Frames(2);
+			Assert.False(spare.gameObject.activeSelf);
+			Assert.True(pickup.gameObject.activeSelf);
+			Assert.Equal(1, pickup.PickupData.Identifier);
+			Assert.False(screen.activeSelf);
+			Assert.False(TonicManager.instance.IsTonicUnlocked(found));
+
+			player.transform.position = pickup.transform.position;
+			Frames(2);
+			Assert.False(pickup.gameObject.activeSelf);
+			Assert.True(TonicManager.instance.IsTonicUnlocked(found));
+			Assert.Equal(Savegame.CollectionStatus.Collected, saves.GetCollectTonicIngredients(1));
+			Assert.Equal(1, saves.GetAllTonicIngredientsCount());
+			Assert.True(screen.activeSelf);
+			Assert.Equal(0f, Time.timeScale);
+			Seconds(0.5f);
+			Assert.True(CameraManager.instance.Camera.cullingMask == (Layers.LayerUI.Mask | Layers.LayerPlayer.Mask));
+			Seconds(1f);
+			Assert.False(screen.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		// A graph that waits in its first state until the condition holds.
+		static FSMOwner WaitFor(ConditionTask condition)
+		{
+			FSMOwner owner = Add<FSMOwner>(condition.GetType().Name);
+			FSM fsm = new FSM();
+			ActionState waiting = fsm.AddActionState("Waiting");
+			waiting.repeatStateActions = true;
+			ActionState met = fsm.AddActionState("Met");
+			met.repeatStateActions = true;
+			waiting.AddTransition(met, condition);
+			owner.behaviour = fsm;
+			return owner;
+		}
+
+		[Fact]
+		public void PCK_15_CollectibleConditionsReadTheBeeRescueThePickupAndTheTokenSaves()
+		{
+			Tonic tonic = ScriptableObject.CreateInstance<Tonic>();
+			tonic.Guid = "tonic";
+			SavegameManager saves = Level2D(tonic);
+			GameObject tents = new GameObject("Bee tents");
+			tents.AddComponent<FSMOwner>();
+			BeeRescuedHandler handler = tents.AddComponent<BeeRescuedHandler>();
+			TonicIngredientsPickup pickup = TonicPickup(tonic, saves.TonicLookup, new Vector3(3f, 0f, 0f));
+			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			Frames(1);
+			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
+			FSMOwner bee = WaitFor(new CheckBeeRescuedSequenceFinished());
+			FSMOwner found = WaitFor(new CheckPickUpStatus { PickUp = new BBParameter<BasePickup> { value = pickup }, Status = new BBParameter<Savegame.CollectionStatus> { value = Savegame.CollectionStatus.Collected } });
+			FSMOwner open = WaitFor(new CheckPickUpStatus { PickUp = new BBParameter<BasePickup> { value = pickup }, Status = new BBParameter<Savegame.CollectionStatus> { value = Savegame.CollectionStatus.NotSpawned } });
+			FSMOwner coin = WaitFor(new CheckTrowzerCoinCollected { Identifier = new BBParameter<int> { value = 2 } });
+			Frames(3);
+			Assert.True(pickup.gameObject.activeSelf);
+			Assert.False(handler.HasSequenceFinished);
+			Assert.Equal(new[] { "Waiting", "Waiting", "Met", "Waiting" }, new[] { bee.currentRootStateName, found.currentRootStateName, open.currentRootStateName, coin.currentRootStateName });
+
+			tents.SetActive(false);
+			tents.SetActive(true);
+			player.transform.position = pickup.transform.position;
+			saves.CollectTrowzaToken(1, LevelState.State1, 1);
+			Frames(3);
+			Assert.Equal(new[] { "Met", "Met", "Waiting" }, new[] { bee.currentRootStateName, found.currentRootStateName, coin.currentRootStateName });
+			saves.CollectTrowzaToken(2, LevelState.State1, 1);
+			Frames(2);
+			Assert.Equal("Met", coin.currentRootStateName);
+			Assert.True(handler.HasSequenceFinished);
+		}
+
+		// The HUD's quill and Trowzer token counters, and the quill tween controller that flies pooled icons to its counter.
+		internal static HudController Hud()
+		{
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			HudController controller = hud.AddComponent<HudController>();
+			controller.quillCounterController = HudTests.Counter<HudCounterController>("Quill counter");
+			controller.trowzaTokenCounterController = HudTests.Counter<HudCounterController>("Token counter");
+			GameObject icon = new GameObject("Quill tween");
+			icon.SetActive(false);
+			icon.AddComponent<PoolableGameObject>();
+			icon.AddComponent<UnityEngine.UI.Image>();
+			icon.AddComponent<UIImageController>();
+			icon.AddComponent<CollectibleHUDTween>();
+			GameObject tweens = new GameObject("Quill tweens");
+			tweens.SetActive(false);
+			tweens.transform.SetParent(hud.transform, false);
+			HudTests.ViewAnimator(tweens);
+			controller.quillTweenController = tweens.AddComponent<CollectibleTweenController>();
+			controller.quillTweenController.CounterController = controller.quillCounterController;
+			controller.quillTweenController.CollectibleTweenPrefab = icon;
+			controller.quillTweenController.CollectibleHUDTweenParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.5f };
+			controller.quillTweenController.ReturnToPoolDelay = 0f;
+			tweens.SetActive(true);
+			foreach (HudCounterController counter in new[] { controller.quillCounterController, controller.trowzaTokenCounterController })
+			{
+				counter.CounterImageRect = counter.gameObject.AddComponent<RectTransform>();
+				counter.transform.SetParent(hud.transform, false);
+				counter.gameObject.SetActive(true);
+			}
+			hud.SetActive(true);
+			return controller;
+		}
+
+		[Fact]
+		public void PCK_03_HubQuillsAreSavedAndTheirIconsFlyToTheHudCounter()
+		{
+			SavegameManager saves = Hub();
+			Add<PickupManager>("Pickup manager");
+			HudController hud = Hud();
+			TMPro.TMP_Text text = hud.quillCounterController.GetComponentInChildren<TMPro.TMP_Text>(true);
+			QuillPickup one = QuillPrefab<QuillPickup>(1, true);
+			one.transform.position = new Vector3(3f, 0f, 0f);
+			one.gameObject.SetActive(true);
+			QuillPickup five = QuillPrefab<QuillPickup>(5, true);
+			five.transform.position = new Vector3(6f, 0f, 0f);
+			five.gameObject.SetActive(true);
+			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			Frames(3);
+			Assert.False(hud.quillCounterController.gameObject.activeSelf);
+
+			player.transform.position = one.transform.position;
+			Frames(2);
+			Assert.Equal(1, saves.GetAllQuillCount());
+			CollectibleHUDTween icon = Assert.Single(UnityEngine.Object.FindObjectsOfType<CollectibleHUDTween>());
+			Assert.Same(hud.quillTweenController.transform, icon.transform.parent);
+			Assert.True(hud.quillCounterController.gameObject.activeSelf);
+			Assert.Equal("0", text.text);
+			Vector3 counterAt = hud.quillCounterController.GetTweenPosition();
+			float flight = Vector3.Distance(icon.transform.position, counterAt);
+			player.transform.position = five.transform.position;
+			Frames(2);
+			Assert.False(five.gameObject.activeSelf);
+			Assert.Equal(6, saves.GetAllQuillCount());
+			Assert.Equal(6, saves.savegame.OverWorldData.TotalQuills);
+			Assert.Equal(0, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			Seconds(0.2f);
+			Assert.True(Vector3.Distance(icon.transform.position, counterAt) < flight / 2f);
+			Seconds(2f);
+			Assert.Equal("6", text.text);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<CollectibleHUDTween>());
+		}
+
+		// A mega quill as its prefab holds it: trigger, flash, group, the reward/no-reward animator and a layout of three quills.
+		static MegaQuillPattern MegaQuill(Vector3 position, SpawnReward reward)
+		{
+			GameObject mega = new GameObject("Mega quill");
+			mega.SetActive(false);
+			mega.transform.position = position;
+			mega.AddComponent<SphereCollider>().isTrigger = true;
+			QuillieFlash flash = mega.AddComponent<QuillieFlash>();
+			flash.FlashOutDuration = 0.5f;
+			mega.AddComponent<PickupGroup>();
+			MegaQuillPattern pattern = mega.AddComponent<MegaQuillPattern>();
+			pattern.QuillSpawnOrder = MegaQuillPattern.SpawnOrder.SpawnAll;
+			pattern.FlashDelay = 1f;
+			pattern.QuillTweenParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.25f };
+			pattern.OnCollectAllReward = reward;
+			pattern.MegaQuillModel = new GameObject("Model");
+			pattern.MegaQuillModel.transform.SetParent(mega.transform, false);
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			foreach (string end in new[] { "Reward", "NoReward" })
+			{
+				AnimationClip clip = new AnimationClip { name = end };
+				clip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 0.2f, 1f));
+				clip.AddEvent(new AnimationEvent { time = 0.1f, functionName = "EndFlag", stringParameter = end + "End" });
+				controller.AddState(end, clip);
+				controller.AddTransition(null, end, end == "Reward" ? "reward" : "noReward");
+			}
+			GameObject model = new GameObject("Animated");
+			model.transform.SetParent(mega.transform, false);
+			model.AddComponent<Animator>().runtimeAnimatorController = controller;
+			model.AddComponent<AnimationEventHandler>();
+			GameObject layout = new GameObject("Pattern");
+			layout.transform.SetParent(mega.transform, false);
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject marker = new GameObject("Marker");
+				marker.transform.SetParent(layout.transform, false);
+				marker.transform.localPosition = new Vector3(3f * i - 3f, 4f, 0f);
+				marker.AddComponent<PickupData>();
+			}
+			GameObject assets = new GameObject("Assets");
+			assets.SetActive(false);
+			QuillPickup quill = QuillPrefab<QuillPickup>(1, true);
+			quill.transform.SetParent(assets.transform, false);
+			quill.gameObject.SetActive(true);
+			layout.AddComponent<QuillLayout>().QuillPrefab = quill;
+			pattern.QuillPatternTransform = layout.transform;
+			mega.SetActive(true);
+			return pattern;
+		}
+
+		[Fact]
+		public void PCK_07_MegaQuillSpawnsTimedQuillsAllCollectedGiveTheRewardElseTheyFlashOut()
+		{
+			Level2D();
+			GameObject chest = new GameObject("Reward chest");
+			SpawnReward reward = Add<SpawnReward>("Reward spawner");
+			reward.RewardToEnable = chest;
+			MegaQuillPattern won = MegaQuill(new Vector3(0f, 0f, 0f), reward);
+			MegaQuillPattern missed = MegaQuill(new Vector3(30f, 0f, 0f), Add<SpawnReward>("Missed reward"));
+			PlayerLogic player = Collector(new Vector3(-5f, 0f, 0f));
+			Frames(2);
+			Assert.False(won.QuillPatternTransform.gameObject.activeSelf);
+			Assert.False(chest.activeSelf);
+
+			player.transform.position = won.transform.position;
+			Frames(2);
+			QuillPickup[] quills = won.QuillPatternTransform.GetComponentsInChildren<QuillPickup>();
+			Assert.Equal(3, quills.Length);
+			Assert.All(quills, q => Assert.True(Vector3.Distance(q.transform.position, won.transform.position) < 4f));
+			Seconds(0.5f);
+			foreach (QuillPickup quill in quills)
+			{
+				Assert.Equal(quill.transform.parent.position, quill.transform.position);
+				player.transform.position = quill.transform.position;
+				Frames(2);
+			}
+			Assert.Equal(3, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			Frames(20);
+			Assert.True(chest.activeSelf);
+			Assert.False(won.MegaQuillModel.activeSelf);
+
+			player.transform.position = missed.transform.position;
+			Frames(2);
+			Seconds(0.5f);
+			player.transform.position = missed.QuillPatternTransform.GetComponentInChildren<QuillPickup>().transform.position;
+			Frames(2);
+			Assert.Equal(4, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			Seconds(2.5f);
+			Assert.Empty(missed.QuillPatternTransform.GetComponentsInChildren<QuillPickup>());
+			Assert.False(missed.MegaQuillModel.activeSelf);
 		}
 
 		[Fact]

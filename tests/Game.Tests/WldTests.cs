@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using UnityEngine;
@@ -217,6 +218,422 @@ namespace Game.Tests
 			counter.enabled = true;
 			EventDispatcher<EnemyKilledEvent>.Dispatch(new EnemyKilledEvent());
 			Assert.Equal(1, counter.EnemiesKilledCount);
+		}
+
+		static StrengthTest StrengthTest(Vector3 position, Collider floor)
+		{
+			GameObject go = new GameObject("Strength test");
+			go.SetActive(false);
+			go.transform.position = position;
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			go.AddComponent<ObjectEventDispatcher>();
+			Health health = go.AddComponent<Health>();
+			health.MaxHealth = 3;
+			StrengthTest test = go.AddComponent<StrengthTest>();
+			test.Animator = go.AddComponent<Animator>();
+			test.HitPointCollider = go.AddComponent<BoxCollider>();
+			GameObject hitFloor = new GameObject("Hit floor");
+			hitFloor.transform.SetParent(go.transform, false);
+			BoxCollider hitFloorBox = hitFloor.AddComponent<BoxCollider>();
+			hitFloorBox.isTrigger = true;
+			hitFloorBox.size = new Vector3(1f, 1.2f, 1f);
+			hitFloor.AddComponent<StrengthTestHitFloorTrigger>();
+			test.HitFloorCollider = hitFloorBox;
+			GameObject alert = new GameObject("Alert area");
+			alert.transform.SetParent(go.transform, false);
+			BoxCollider alertBox = alert.AddComponent<BoxCollider>();
+			alertBox.isTrigger = true;
+			alertBox.size = new Vector3(12f, 10f, 4f);
+			alert.AddComponent<StrengthTestAlertArea>();
+			Physics.IgnoreCollision(alertBox, floor);
+			test.SecretHintDetectionTrigger = new GameObject("Secret hint").AddComponent<SecretHintDetectionTrigger>();
+			test.SecretHintDetectionTrigger.transform.SetParent(go.transform, false);
+			test.PickupPrefab = PckTests.QuillPrefab<BasePickup>(5, false);
+			test.PickupData = new GameObject("Pickup spot").AddComponent<PickupData>();
+			test.PickupData.transform.position = position - Vector3.up * 3.5f;
+			test.PickupData.Identifier = 7;
+			go.SetActive(true);
+			return test;
+		}
+
+		[Fact]
+		public void WLD_10_StrengthTestLaughsOrIsScaredFallsWhenBeatenDropsAPickupAndSavesTheDefeat()
+		{
+			SavegameManager saves = PckTests.Level2D();
+			GameObject ground = new GameObject("Floor");
+			BoxCollider floor = ground.AddComponent<BoxCollider>();
+			floor.size = new Vector3(40f, 1f, 4f);
+			ground.transform.position = new Vector3(0f, -0.5f, 0f);
+			StrengthTest test = StrengthTest(new Vector3(0f, 4f, 0f), floor);
+			PlayerLogic player = TestPlayer.Build(new Vector3(-4f, 1f, 0f));
+			Frames(3);
+			Assert.True(test.Animator.GetBool("Laugh"));
+			Assert.False(test.Animator.GetBool("Scared"));
+			player.transform.position = new Vector3(-4f, 6f, 0f);
+			Frames(1);
+			Assert.True(test.Animator.GetBool("Scared"));
+			Assert.False(test.Animator.GetBool("Laugh"));
+
+			test.GetComponent<Health>().SubtractHealth(3);
+			Frames(1);
+			Assert.True(test.Animator.GetCurrentAnimatorStateInfo(0).IsName("Hit"));
+			BasePickup pickup = test.PickupData.GetComponentInChildren<BasePickup>(true);
+			Assert.Equal(7, pickup.PickupData.Identifier);
+			Assert.False(pickup.gameObject.activeSelf);
+			Seconds(1f);
+			Assert.True(test.Animator.GetCurrentAnimatorStateInfo(0).IsName("HitFloor"));
+			Assert.True(pickup.gameObject.activeSelf);
+			Assert.Null(pickup.transform.parent);
+			Seconds(1.2f);
+			Assert.False(test.gameObject.activeSelf);
+			Assert.False(saves.savegame.Worlds2D[0].IsStrengthTestDefeated);
+			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
+			Assert.True(saves.savegame.Worlds2D[0].IsStrengthTestDefeated);
+
+			StrengthTest beaten = StrengthTest(new Vector3(20f, 4f, 0f), floor);
+			Frames(2);
+			Assert.True(beaten.gameObject.activeSelf);
+			player.transform.position = new Vector3(18f, 1f, 0f);
+			Frames(2);
+			Assert.False(beaten.gameObject.activeSelf);
+			Assert.True(beaten.PickupData.GetComponentInChildren<BasePickup>(true) == null);
+		}
+
+		static T Costing<T>(string name, int cost) where T : MonoBehaviour
+		{
+			T helper = Add<T>(name);
+			typeof(T).GetField("mUnlockCost", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(helper, cost);
+			return helper;
+		}
+
+		[Fact]
+		public void WLD_06_PaywallTakesTokensQuillUnlockRefusesTooFewAndFliesQuillsQueenBFollowsTheTowers()
+		{
+			SavegameManager saves = PckTests.Hub();
+			HudController hud = PckTests.Hud();
+			saves.savegame.player.TrowzaTokenCount = 4;
+			saves.CollectOverworldQuills(30);
+			PaywallUnlockHelper paywall = Costing<PaywallUnlockHelper>("Trowzer paywall", 3);
+			paywall.Identifier = 2;
+			QuillUnlockHelper dear = Costing<QuillUnlockHelper>("Dear unlock", 50);
+			QuillUnlockHelper cheap = Costing<QuillUnlockHelper>("Cheap unlock", 20);
+			cheap.ValuePerQuill = 5;
+			cheap.QuillieDestinationTransform = new GameObject("Unlock spot").transform;
+			GameObject queen = new GameObject("Queen B");
+			queen.AddComponent<SetQueenBActive>();
+			Frames(2);
+			Assert.False(paywall.IsPaywallUnlocked);
+
+			paywall.IsPaywallUnlocked = true;
+			Assert.True(paywall.IsPaywallUnlocked);
+			Assert.True(saves.IsPaywallUnlocked(2));
+			Assert.False(saves.IsPaywallUnlocked(1));
+			Assert.Equal(1, saves.GetAllTrowzaTokenCount());
+			Assert.True(hud.trowzaTokenCounterController.gameObject.activeSelf);
+
+			Assert.False(dear.CanUnlock);
+			Assert.True(cheap.CanUnlock);
+			cheap.UnlockStarted = true;
+			Assert.Equal(10, saves.GetAllQuillCount());
+			Assert.False(cheap.CanUnlock);
+			Frames(2);
+			Assert.False(cheap.UnlockFinished);
+			Assert.NotEmpty(Object.FindObjectsOfType<CollectibleHUDTween>());
+			Seconds(2f);
+			Assert.True(cheap.UnlockFinished);
+			Assert.Equal("10", hud.quillCounterController.GetComponentInChildren<TMPro.TMP_Text>(true).text);
+
+			EventDispatcher<TurnQueenBOffHivoryTowers>.Dispatch(new TurnQueenBOffHivoryTowers { TurnOff = true });
+			Assert.False(queen.activeSelf);
+			EventDispatcher<TurnQueenBOffHivoryTowers>.Dispatch(new TurnQueenBOffHivoryTowers { TurnOff = false });
+			Assert.True(queen.activeSelf);
+		}
+
+		[Fact]
+		public void WLD_13_BackInTheHubWithANewBeeTheRescueSequencePlaysAfterTheFadeIn()
+		{
+			SavegameManager saves = PckTests.Hub();
+			GameObject hub = WorldInfo.instance.gameObject;
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
+			LevelInstanceInfo levels = MonoBehaviourSingleton<LevelInstanceInfo>.instance;
+			GameObject tents = new GameObject("Bee tents");
+			tents.SetActive(false);
+			FSM tentGraph = ScriptableObject.CreateInstance<FSM>();
+			tentGraph.AddActionState("Tents").repeatStateActions = true;
+			tents.AddComponent<FSMOwner>().behaviour = tentGraph;
+			BeeRescuedHandler handler = tents.AddComponent<BeeRescuedHandler>();
+			handler.BeeRescuedPrefab = new GameObject("Bee rescued");
+			handler.WaitForBeeAnimSeconds = 1f;
+			tents.SetActive(true);
+			PlayerLogic player = TestPlayer.Build(new Vector3(2f, 0f, 0f));
+			int opened = 0;
+			EventDispatcher<PauseMenuBeeRescueStartedEvent>.Subscribe(e => opened++);
+			Frames(2);
+			Assert.True(handler.HasSequenceFinished);
+
+			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
+			hub.SetActive(false);
+			tents.SetActive(false);
+			GameObject level = new GameObject("Level");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+			saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[0]);
+			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
+			Object.Destroy(level);
+			Frames(1);
+			hub.SetActive(true);
+			tents.SetActive(true);
+			Frames(2);
+			Assert.Equal(LevelState.State1, levels.CompletedLevelState);
+			Assert.False(handler.HasSequenceFinished);
+			Assert.Empty(Object.FindObjectsOfType<PoolableGameObject>());
+
+			EventDispatcher<FadeInEnd>.Dispatch(new FadeInEnd());
+			Frames(2);
+			Assert.Equal(player.transform.position.x, Assert.Single(Object.FindObjectsOfType<PoolableGameObject>()).transform.position.x);
+			Assert.Equal(0, opened);
+			Seconds(1f);
+			Assert.Equal(1, opened);
+			Assert.False(handler.HasSequenceFinished);
+			EventDispatcher<PauseMenuBeeRescueFinishedEvent>.Dispatch(new PauseMenuBeeRescueFinishedEvent());
+			Frames(1);
+			Assert.True(handler.HasSequenceFinished);
+			Assert.Equal("Tents", tents.GetComponent<FSMOwner>().currentRootStateName);
+		}
+
+		static OverworldAreaData Area(string ambience, string music, params int[] paywalls)
+		{
+			OverworldAreaData area = ScriptableObject.CreateInstance<OverworldAreaData>();
+			area.OverworldAreaAmbience = new AK.Wwise.Event { Name = ambience };
+			area.OverworldAreaMusic = new AK.Wwise.State { GroupName = "Music_Area", Name = music };
+			area.IsAlwaysUnlocked = paywalls.Length == 0;
+			area.PaywallIdentifiers = paywalls;
+			return area;
+		}
+
+		static LevelEntrance Entrance(string name, WorldSetup worlds, OverworldAreaData area)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			LevelEntrance entrance = go.AddComponent<LevelEntrance>();
+			entrance.WorldID.worldSetup = worlds;
+			LevelEntranceWarpData warp = go.AddComponent<LevelEntranceWarpData>();
+			warp.OverworldArea = area;
+			warp.TransformPositionOverride = new GameObject("Warp spot").transform;
+			warp.TransformPositionOverride.position = new Vector3(1f, 0f, 4f);
+			go.SetActive(true);
+			return entrance;
+		}
+
+		[Fact]
+		public void WLD_05_AreaTriggersSetAmbienceAndMusicPaywallsOpenAreasAndTheTrackerFindsWarps()
+		{
+			SavegameManager saves = PckTests.Hub();
+			OverworldAreaData meadow = Area("Play_Amb_Meadow", "Meadow");
+			OverworldAreaData tower = Area("Play_Amb_Tower", "Tower", 2, 3);
+			List<OverworldAreaData> entered = new List<OverworldAreaData>();
+			EventDispatcher<OverworldAreaEntranceEvent>.Subscribe(e => entered.Add(e.OverworldArea));
+			foreach (OverworldAreaData area in new[] { meadow, tower })
+			{
+				OverworldAreaEntrance gate = Add<OverworldAreaEntrance>(area.OverworldAreaMusic.Name + " gate");
+				gate.OverworldArea = area;
+				gate.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+				gate.transform.position = area == meadow ? new Vector3(5f, 0f, 0f) : new Vector3(10f, 0f, 0f);
+			}
+			WorldSetup bossWorlds = ScriptableObject.CreateInstance<WorldSetup>();
+			bossWorlds.worlds = new[] { TestSaves.World(1) };
+			bossWorlds.worlds[0].challengeType = WorldData.ChallengeType.FinalBoss;
+			LevelEntrance level = Entrance("Level entrance", saves.WorldSetup2DLevels, meadow);
+			LevelEntrance boss = Entrance("Boss entrance", bossWorlds, tower);
+			LevelEntranceTracker tracker = Add<LevelEntranceTracker>("Level entrance tracker");
+			tracker.LevelEntranceList = new[] { level, boss };
+			tracker.LevelEntranceWarpDataList = new[] { level.GetComponent<LevelEntranceWarpData>(), boss.GetComponent<LevelEntranceWarpData>() };
+			Frames(2);
+			EventDispatcher<StartLevelEvent>.Dispatch(new StartLevelEvent());
+			PlayerLogic player = TestPlayer.Build(new Vector3(0f, 0f, 0f));
+			Assert.Same(boss, tracker.GetBossLevelEntrance());
+			LevelEntranceWarpData warp = tracker.GetLevelEntranceWarpData(level.WorldID);
+			Assert.Same(level.GetComponent<LevelEntranceWarpData>(), warp);
+			Assert.Equal(new Vector3(1f, 0f, 4f), warp.WarpPosition);
+			Assert.Same(meadow, warp.OverworldArea);
+
+			player.transform.position = new Vector3(5f, 0f, 0f);
+			Frames(2);
+			Assert.Equal(new[] { meadow }, entered);
+			Assert.Same(CameraManager.instance.Camera.gameObject, Assert.Single(AkSoundEngine.GetPostedEvents("Play_Amb_Meadow")).gameObject);
+			Assert.Equal(AkSoundEngine.GetIDFromString("Meadow"), AkSoundEngine.GetState("Music_Area"));
+			Assert.True(meadow.IsAreaUnlocked);
+			Assert.False(tower.IsAreaUnlocked);
+
+			saves.SetPaywallLocked(3, 0, false, false, EAchievements.Invalid);
+			player.transform.position = new Vector3(10f, 0f, 0f);
+			Frames(2);
+			Assert.Equal(new[] { meadow, tower }, entered);
+			Assert.Equal(AkSoundEngine.GetIDFromString("Tower"), AkSoundEngine.GetState("Music_Area"));
+			Assert.True(tower.IsAreaUnlocked);
+			Assert.Equal(1, tower.PaywallsUnlockedCount);
+		}
+
+		// The player leaves the hub for the entrance's level, finishes it (or not) and the hub comes back.
+		static void PlayLevel(SavegameManager saves, LevelEntrance entrance, bool finish)
+		{
+			GameObject hub = WorldInfo.instance.gameObject;
+			EventDispatcher<EnterLevelEntranceEvent>.Dispatch(new EnterLevelEntranceEvent { LevelEntrance = entrance });
+			hub.SetActive(false);
+			GameObject level = new GameObject("Level");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+			if (finish)
+				EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
+			Object.Destroy(level);
+			Frames(1);
+			hub.SetActive(true);
+			EventDispatcher<SceneTransitionEnteredHubWorld>.Dispatch(new SceneTransitionEnteredHubWorld());
+			EventDispatcher<PlayerSpawnedEvent>.Dispatch(new PlayerSpawnedEvent());
+		}
+
+		[Fact]
+		public void WLD_03_ChallengeEntranceReopensAfterAFailAndShowsItsWinBossEntranceMovesItsSpawn()
+		{
+			SavegameManager saves = PckTests.Hub();
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
+			LevelInstanceInfo levels = MonoBehaviourSingleton<LevelInstanceInfo>.instance;
+			GameObject go = new GameObject("Challenge entrance");
+			go.SetActive(false);
+			LevelEntrance challenge = go.AddComponent<LevelEntrance>();
+			challenge.WorldID.worldSetup = saves.WorldSetup2DLevels;
+			BoxCollider trigger = go.AddComponent<BoxCollider>();
+			trigger.isTrigger = true;
+			challenge.DisableCollidersOnLevelEnter = new Collider[] { trigger };
+			go.AddComponent<LevelStatsHelper>().LevelEntrance = challenge;
+			ChallengeLevelCompleteHandler handler = go.AddComponent<ChallengeLevelCompleteHandler>();
+			handler.ChallengeLevelVisual = new GameObject("Challenge visual");
+			handler.LevelCompleteVisual = new GameObject("Complete visual");
+			handler.LevelCompleteVisual.SetActive(false);
+			handler.LevelEntranceTrigger = trigger;
+			FSMOwner exitPath = Add<FSMOwner>("Exit path");
+			exitPath.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM path = ScriptableObject.CreateInstance<FSM>();
+			path.AddActionState("Open").repeatStateActions = true;
+			exitPath.behaviour = path;
+			handler.PostLevelCompleteStartFSM = new[] { exitPath };
+			go.SetActive(true);
+			GameObject bossSwitch = new GameObject("Boss entrance switch");
+			bossSwitch.AddComponent<EnableBossLevelEntranceSwitch>();
+			Frames(2);
+
+			challenge.ToggleActiveOnLevelEnter(false);
+			PlayLevel(saves, challenge, false);
+			Assert.True(trigger.enabled);
+			Assert.True(handler.ChallengeLevelVisual.activeSelf);
+			Assert.False(exitPath.isRunning);
+			Assert.False(bossSwitch.activeSelf);
+
+			saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[0]);
+			PlayLevel(saves, challenge, true);
+			Frames(1);
+			Assert.False(handler.ChallengeLevelVisual.activeSelf);
+			Assert.True(handler.LevelCompleteVisual.activeSelf);
+			Assert.False(trigger.enabled);
+			Assert.Equal("Open", exitPath.currentRootStateName);
+			Assert.Equal(1, go.GetComponent<LevelStatsHelper>().LevelBeatenHandledCount);
+			Assert.True(bossSwitch.activeSelf);
+
+			GameObject bossObject = new GameObject("Boss entrance");
+			BossLevelEntrance boss = bossObject.AddComponent<BossLevelEntrance>();
+			boss.WorldID.worldSetup = saves.WorldSetup2DLevels;
+			boss.BeatFinalBossLevelSpawnPoint = Add<SpawnPoint>("Beat boss spawn");
+			boss.BeatFinalBossLevelFirstAttemptSpawnPoint = Add<SpawnPoint>("Beat boss first time spawn");
+			PlayLevel(saves, boss, false);
+			Assert.Same(bossObject.GetComponent<SpawnPoint>(), levels.GetOverworldSpawnPoint());
+			PlayLevel(saves, boss, true);
+			Assert.Same(boss.BeatFinalBossLevelFirstAttemptSpawnPoint, levels.GetOverworldSpawnPoint());
+		}
+
+		static WorldInfo LoadLevel(WorldData world, bool splash)
+		{
+			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
+			setup.worlds = new[] { world };
+			setup.text = ScriptableObject.CreateInstance<TextData>();
+			setup.text.data = new[] { new TextData.Item { index = 1 } };
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = setup;
+			info.showWorldSplash = splash;
+			level.SetActive(true);
+			return info;
+		}
+
+		[Fact]
+		public void WLD_01_EachSceneWorldInfoSetsItsRulesAndALevelShowsItsWorldName()
+		{
+			PckTests.Hub();
+			WorldInfo hub = WorldInfo.instance;
+			GameObject textObject = new GameObject("TextManager");
+			textObject.SetActive(false);
+			TextManager text = textObject.AddComponent<TextManager>();
+			text.languageSetup = ScriptableObject.CreateInstance<LanguageSetup>();
+			text.languageSetup.data = new[] { new LanguageSetup.Setup { language = SystemLanguage.English, locale = "en_gb" } };
+			text.locStringsForPlatform = ScriptableObject.CreateInstance<TextLocaleTable>();
+			StringData strings = ScriptableObject.CreateInstance<StringData>();
+			strings.data = new[] { "Hivory Towers", "Glitterglaze Glacier" };
+			text.locStringsForPlatform.localeData = new[] { new TextLocaleData { Locale = "en_gb", StringData = strings } };
+			textObject.SetActive(true);
+			HudController hud = PckTests.Hud();
+			GameObject splashObject = new GameObject("Level splash");
+			splashObject.SetActive(false);
+			HudTests.ViewAnimator(splashObject);
+			HudSplashController splash = splashObject.AddComponent<HudSplashController>();
+			splash.TitleText = new GameObject("Title").AddComponent<UITextController>();
+			splash.TitleText.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+			splash.TitleText.transform.SetParent(splashObject.transform, false);
+			splash.SubtitleText = new GameObject("Subtitle").AddComponent<UITextController>();
+			hud.levelSplashController = splash;
+			splashObject.SetActive(true);
+			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State2;
+			Frames(2);
+			Assert.False(hub.IsScene2D);
+			Assert.False(splash.gameObject.activeSelf);
+
+			hub.gameObject.SetActive(false);
+			WorldInfo level = LoadLevel(TestSaves.World(2), true);
+			FSMOwner graph = Add<FSMOwner>("Level graph");
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			fsm.AddActionState("Hardcore").AddAction(new SetWorldInfoPlayerDeathType { OnPlayerDeath = new BBParameter<WorldInfo.OnPlayerDeathType> { value = WorldInfo.OnPlayerDeathType.GameOver } });
+			graph.behaviour = fsm;
+			Frames(2);
+			Assert.Same(level, WorldInfo.instance);
+			Assert.Equal(LevelState.State2, level.levelState);
+			Assert.True(level.IsTonicActivationSupported);
+			Assert.True(level.AllowLayleeRecollection);
+			Assert.Equal(WorldInfo.OnPlayerDeathType.GameOver, level.OnPlayerDeath);
+			Assert.True(splash.gameObject.activeSelf);
+			Assert.Equal("Glitterglaze Glacier", splash.GetComponentInChildren<TMPro.TMP_Text>(true).text);
+			Seconds(4f);
+			Assert.False(splash.gameObject.activeSelf);
+
+			UnityEngine.Object.Destroy(level.gameObject);
+			UnityEngine.Object.Destroy(graph.gameObject);
+			WorldData baddies = TestSaves.World(1);
+			baddies.challengeType = WorldData.ChallengeType.KillBaddies;
+			WorldInfo challenge = LoadLevel(baddies, false);
+			Frames(2);
+			Assert.Equal(WorldInfo.OnPlayerDeathType.ResetPlayer, challenge.OnPlayerDeath);
+			Assert.False(challenge.IsTonicActivationSupported);
+			Assert.False(challenge.AllowLayleeRecollection);
+			Assert.False(splash.gameObject.activeSelf);
+
+			UnityEngine.Object.Destroy(challenge.gameObject);
+			Frames(1);
+			hub.gameObject.SetActive(true);
+			Assert.Same(hub, WorldInfo.instance);
 		}
 	}
 }
