@@ -49,6 +49,16 @@ namespace AK.Wwise
 			get { return (uint)groupID; }
 		}
 
+		public string GroupName
+		{
+			get { return m_GroupName ?? AkSoundEngine.GetNameFromID(GroupId); }
+			set
+			{
+				m_GroupName = value;
+				groupID = (int)AkSoundEngine.GetIDFromString(value);
+			}
+		}
+
 		public override bool IsValid()
 		{
 			return base.IsValid() && GroupId != AkSoundEngine.AK_INVALID_UNIQUE_ID;
