@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using DG.Tweening;
 using NodeCanvas.StateMachines;
 using UnityEngine;
@@ -502,6 +503,56 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal(0.5f, rock.color.r, 4);
 			Assert.Equal(0.4f, rock.GetFloat("_Glossiness"), 4);
+		}
+
+		[Fact]
+		public void FX_13_QuillsDrawnAsBillboardsInOneMeshBeforeCulling()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			GameObject rendererObject = new GameObject("Quillie renderer");
+			rendererObject.SetActive(false);
+			QuillieRenderer quillies = rendererObject.AddComponent<QuillieRenderer>();
+			quillies.quillieShader2D = Shader.Find("Quillie2D");
+			quillies.quillieShader3D = Shader.Find("Quillie3D");
+			Texture2D[] frames = { new Texture2D(8, 8), new Texture2D(8, 8) };
+			quillies.quillieSprite = new[] { Sprite.Create(frames[0], new Rect(0f, 0f, 8f, 8f), Vector2.zero), Sprite.Create(frames[1], new Rect(0f, 0f, 8f, 8f), Vector2.zero) };
+			quillies.quillieOffset = new Vector3(0f, 0.5f, 0f);
+			rendererObject.SetActive(true);
+			Camera camera = Add<Camera>("Game camera");
+			camera.gameObject.AddComponent<QuillieCameraUpdate>();
+			QuillPickup[] quills = new QuillPickup[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject go = new GameObject("Quill");
+				go.SetActive(false);
+				quills[i] = go.AddComponent<QuillPickup>();
+				quills[i].Dynamic = new GameObject("Dynamic");
+				quills[i].Dynamic.transform.SetParent(go.transform, false);
+				quills[i].Dynamic.AddComponent<Rigidbody>();
+				quills[i].Static = new GameObject("Static");
+				quills[i].Static.transform.SetParent(go.transform, false);
+				go.transform.position = new Vector3(3f * i, 1f, 0f);
+				go.SetActive(true);
+			}
+			Frames(1);
+			Mesh mesh = (Mesh)typeof(QuillieRenderer).GetField("quillieMesh", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(quillies);
+			Assert.Equal(QuillieRenderer.quillieMaxCount * 6, mesh.triangles.Length);
+
+			camera.Render();
+			Vector3[] vertices = mesh.vertices;
+			List<Vector3> drawn = new List<Vector3> { vertices[0], vertices[4] };
+			Assert.Contains(new Vector3(0f, 1.5f, 0f), drawn);
+			Assert.Contains(new Vector3(3f, 1.5f, 0f), drawn);
+			Assert.Equal(vertices[4], vertices[7]);
+			Assert.Equal(new Vector3(-2000f, -2000f, -2000f), vertices[8]);
+
+			quills[0].SetVisible(false);
+			Frames(1);
+			camera.Render();
+			vertices = mesh.vertices;
+			Assert.Equal(new Vector3(3f, 1.5f, 0f), vertices[0]);
+			Assert.Equal(new Vector3(-2000f, -2000f, -2000f), vertices[4]);
 		}
 	}
 }
