@@ -537,5 +537,153 @@ namespace Game.Tests
 			Frames(3);
 			Assert.True(menu.IsEmpty());
 		}
+	
+
+		// The UI scene's event system with the Rewired input module reading the menu actions of the input manager's data
+		// from the system player, as a pad fills them.
+		internal static Rewired.Player Pad()
+		{
+			Rewired.ReInput.mapping.AddAction(new Rewired.InputAction(RewiredConsts.Action.MenuMovementHorizontal, "Horizontal Menu", Rewired.InputActionType.Axis));
+			Rewired.ReInput.mapping.AddAction(new Rewired.InputAction(RewiredConsts.Action.MenuMovementVertical, "Vertical Menu", Rewired.InputActionType.Axis));
+			Rewired.ReInput.mapping.AddAction(new Rewired.InputAction(RewiredConsts.Action.MenuSubmit, "Menu Submit", Rewired.InputActionType.Button));
+			Rewired.ReInput.mapping.AddAction(new Rewired.InputAction(RewiredConsts.Action.MenuCancel, "Menu Cancel", Rewired.InputActionType.Button));
+			GameObject go = new GameObject("EventSystem");
+			go.AddComponent<EventSystem>();
+			Rewired.Integration.UnityUI.RewiredStandaloneInputModule module = go.AddComponent<Rewired.Integration.UnityUI.RewiredStandaloneInputModule>();
+			module.UseRewiredSystemPlayer = true;
+			module.horizontalAxis = "Horizontal Menu";
+			module.verticalAxis = "Vertical Menu";
+			module.submitButton = "Menu Submit";
+			module.cancelButton = "Menu Cancel";
+			return Rewired.ReInput.players.GetSystemPlayer();
+		}
+
+		internal static void Press(Rewired.Player pad, int action, float value = 1f)
+		{
+			pad.SetAxisValue(action, value);
+			Frames(1);
+			pad.SetAxisValue(action, 0f);
+			Frames(2);
+		}
+
+		// The message box prefab: its canvas, question text and dialog view.
+		internal static MessageBoxController MessageBox()
+		{
+			GameObject root = new GameObject("MessageBox");
+			root.SetActive(false);
+			root.AddComponent<Canvas>();
+			MessageBoxController box = root.AddComponent<MessageBoxController>();
+			box.m_questionText = Label("Question", root.transform);
+			box.AKMessgaeBoxOpen = new AK.Wwise.Event();
+			box.AKMessgaeBoxClose = new AK.Wwise.Event();
+			box.AKMessgaeBoxUpdate = new AK.Wwise.Event();
+			View("Dialog", root.transform).gameObject.SetActive(true);
+			root.SetActive(true);
+			return box;
+		}
+
+		static string Shown(UITextController label)
+		{
+			return label.GetComponent<TextMeshProUGUI>().text;
+		}
+
+		static Selectable Item(string name, Transform parent)
+		{
+			GameObject go = Button(name, parent);
+			go.AddComponent<Image>();
+			return go.AddComponent<Button>();
+		}
+
+		// Each selectable leads to the next one below it and back up, as the prefab's explicit navigation sets.
+		static void Column(params Selectable[] items)
+		{
+			for (int i = 0; i < items.Length; i++)
+				items[i].navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = i > 0 ? items[i - 1] : null, selectOnDown = i + 1 < items.Length ? items[i + 1] : null };
+		}
+
+		static ObjectToggle Toggle(string name, Transform parent)
+		{
+			GameObject on = Button(name, parent);
+			ObjectToggle toggle = parent.gameObject.AddComponent<ObjectToggle>();
+			toggle.ObjectOn = on;
+			return toggle;
+		}
+
+		[Fact]
+		public void UI_09_SaveSlotsShowTheirPreviewAndAreDeletedOnlyOnceConfirmed()
+		{
+			SystemManager system = English("Delete this save?");
+			SystemManager.Storage = new SteamStorageImpl();
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(4));
+			saves.NewGame(2);
+			saves.NewGame(0);
+			saves.UnloadGame();
+			system.profile.savegamePreview[0] = new Profile.SavegamePreview { playtime = 3720, totalCoinsCollected = 5, beeGuardsRescued = 3, tonicsUnlocked = 2, tonicMaximum = 10 };
+			Rewired.Player pad = Pad();
+			MessageBoxController box = MessageBox();
+			GameObject menuObject = new GameObject("Frontend");
+			menuObject.SetActive(false);
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			UISaveSelectionViewController screen = View<UISaveSelectionViewController>("SaveSelection", menuObject.transform);
+			screen.DeleteConfirmMessage = new LocalisedTextObject { TextData = Lines(0), LocalisedTextIndex = 0 };
+			screen.SaveSlotLegends = Toggle("Legends", Button("LegendBar", screen.transform).transform);
+			screen.SaveSlots = new UISaveListItemController[3];
+			Selectable[] items = new Selectable[3];
+			for (int i = 0; i < 3; i++)
+			{
+				items[i] = Item("Slot" + i, screen.transform);
+				screen.SaveSlots[i] = items[i].gameObject.AddComponent<UISaveListItemController>();
+				UISavegamePreviewViewController preview = View<UISavegamePreviewViewController>("Preview", items[i].transform);
+				preview.Time = Label("Time", preview.transform);
+				preview.CoinCount = Label("Coins", preview.transform);
+				preview.BeeguardCount = Label("Bees", preview.transform);
+				preview.TonicCount = Label("Tonics", preview.transform);
+				Toggle("Content", preview.transform);
+				preview.gameObject.SetActive(true);
+				screen.SaveSlots[i].SavegamePreviewViewController = preview;
+			}
+			Column(items);
+			screen.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+
+			menu.PushScreen(screen, true);
+			Frames(2);
+			UISavegamePreviewViewController first = screen.SaveSlots[0].SavegamePreviewViewController;
+			Assert.Same(items[0].gameObject, EventSystem.current.currentSelectedGameObject);
+			Assert.Equal("01:02", Shown(first.Time));
+			Assert.Equal("005/12", Shown(first.CoinCount));
+			Assert.Equal("03/" + BeeGuardData.MaxBeeGuards, Shown(first.BeeguardCount));
+			Assert.Equal("02/10", Shown(first.TonicCount));
+			Assert.False(screen.SaveSlots[1].SavegamePreviewViewController.GetComponent<ObjectToggle>().ObjectOn.activeSelf);
+
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuDelete);
+			Assert.True(box.isEmpty);
+			Assert.False(screen.SaveSlotLegends.ObjectOn.activeSelf);
+
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Assert.Same(items[2].gameObject, EventSystem.current.currentSelectedGameObject);
+			Press(pad, RewiredConsts.Action.MenuDelete);
+			Assert.Equal("Delete this save?", Shown(box.m_questionText));
+			Seconds(0.6f);
+			Press(pad, RewiredConsts.Action.MenuCancel);
+			Seconds(0.6f);
+			Assert.True(box.isEmpty);
+			Assert.True(saves.CheckCachedSlot(2));
+			Press(pad, RewiredConsts.Action.MenuDelete);
+			Seconds(0.6f);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Seconds(0.6f);
+			Assert.False(saves.CheckCachedSlot(2));
+			Assert.True(saves.CheckCachedSlot(0));
+			Assert.Same(screen, menu.GetTopOfStack());
+
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, 1f);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Frames(3);
+			Assert.Equal(1, system.profile.saveSlot);
+			Assert.True(menu.IsEmpty());
+		}
 	}
 }
