@@ -685,5 +685,112 @@ namespace Game.Tests
 			Assert.Equal(1, system.profile.saveSlot);
 			Assert.True(menu.IsEmpty());
 		}
+	
+
+		// A private serialized field as the inspector sets it.
+		internal static void Field(object target, string name, object value)
+		{
+			for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (f != null)
+				{
+					f.SetValue(target, value);
+					return;
+				}
+			}
+			throw new System.MissingFieldException(name);
+		}
+
+		static Slider VolumeSlider(string name, Transform parent, UnityEngine.Events.UnityAction changed)
+		{
+			GameObject go = Button(name, parent);
+			go.AddComponent<Image>();
+			Slider slider = go.AddComponent<Slider>();
+			slider.maxValue = 10f;
+			slider.wholeNumbers = true;
+			slider.onValueChanged.AddListener(v => changed());
+			return slider;
+		}
+
+		static Toggle Switch(string name, Transform parent, UnityEngine.Events.UnityAction changed)
+		{
+			GameObject go = Button(name, parent);
+			go.AddComponent<Image>();
+			Toggle toggle = go.AddComponent<Toggle>();
+			toggle.onValueChanged.AddListener(v => changed());
+			return toggle;
+		}
+
+		[Fact]
+		public void UI_08_SoundAndControlOptionsWrittenToTheProfile()
+		{
+			SystemManager system = English();
+			SystemManager.Storage = new SteamStorageImpl();
+			TestSaves.Manager();
+			Profile profile = system.profile;
+			profile.musicVolume = 50;
+			profile.ClassicDialogueEnabled = true;
+			Rewired.Player pad = Pad();
+			GameObject menuObject = new GameObject("Options");
+			menuObject.SetActive(false);
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			PauseSoundScreenController sound = View<PauseSoundScreenController>("Sound", menuObject.transform);
+			Slider music = VolumeSlider("Music", sound.transform, sound.OnMusicVolumeChanged);
+			Slider sfx = VolumeSlider("Sfx", sound.transform, sound.OnSfxVolumeChanged);
+			Slider speech = VolumeSlider("Speech", sound.transform, sound.OnSpeechVolumeChanged);
+			Toggle classic = Switch("Classic", sound.transform, sound.OnDialogueTypeToggle);
+			Field(sound, "m_musicVolumeSlider", music);
+			Field(sound, "m_sfxVolumeSlider", sfx);
+			Field(sound, "m_speechVolumeSlider", speech);
+			Field(sound, "m_classicDialogueToggle", classic);
+			Field(sound, "m_textScrollToggle", Switch("TextScroll", sound.transform, sound.OnTextScrollSFXToggle));
+			Field(sound, "m_8BitSoundToggle", Switch("8Bit", sound.transform, sound.On8BitSoundToggle));
+			Column(music, sfx, speech, classic);
+			FirstSelected(sound, music.gameObject);
+			FrontendControlsScreenController controls = View<FrontendControlsScreenController>("Controls", menuObject.transform);
+			Toggle vibration = Switch("Vibration", controls.transform, controls.OnVibrationChanged);
+			Toggle crouch = Switch("Crouch", controls.transform, controls.OnCrouchToggleChanged);
+			Field(controls, "m_vibrationToggle", vibration);
+			Field(controls, "m_crouchToggle", crouch);
+			Field(controls, "m_rollToggle", Switch("Roll", controls.transform, controls.OnRollToggleChanged));
+			Column(vibration, crouch);
+			FirstSelected(controls, vibration.gameObject);
+			sound.gameObject.SetActive(true);
+			controls.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+
+			menu.PushScreen(sound, true);
+			Frames(2);
+			Assert.Equal(5f, music.value);
+			Assert.True(classic.isOn);
+			Assert.Equal(100, profile.sfxVolume);
+			Press(pad, RewiredConsts.Action.MenuMovementHorizontal, 1f);
+			Assert.Equal(60, profile.musicVolume);
+			Assert.Equal(60f, AkSoundEngine.GetRTPCValue((uint)AK.GAME_PARAMETERS.MUSIC_VOLUME, null), 3);
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuMovementHorizontal, -1f);
+			Assert.Equal(90, profile.sfxVolume);
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.False(profile.ClassicDialogueEnabled);
+			Assert.Equal((uint)AK.STATES.DX_TYPE.STATE.NEW, AkSoundEngine.GetState((uint)AK.STATES.DX_TYPE.GROUP));
+			menu.PopScreen(sound);
+
+			menu.PushScreen(controls, true);
+			Frames(2);
+			Assert.True(vibration.isOn);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.Equal(0, profile.GetVibrationOn(0));
+			Assert.Equal(1, profile.GetCrouchToggle(0));
+			Assert.Equal(0, profile.GetRollToggle(0));
+			controls.OnBackSelected();
+			Frames(2);
+			Assert.True(menu.IsEmpty());
+		}
 	}
 }
