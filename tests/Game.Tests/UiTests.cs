@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using NodeCanvas.StateMachines;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -790,6 +791,112 @@ namespace Game.Tests
 			Assert.Equal(0, profile.GetRollToggle(0));
 			controls.OnBackSelected();
 			Frames(2);
+			Assert.True(menu.IsEmpty());
+		}
+	
+
+		static RectTransform Rect(string name, Transform parent, float width, float height)
+		{
+			RectTransform rect = Button(name, parent).AddComponent<RectTransform>();
+			rect.sizeDelta = new Vector2(width, height);
+			return rect;
+		}
+
+		[Fact]
+		public void UI_12_CreditsRollFromTextOrDataPauseFastForwardAndEnd()
+		{
+			English("Director: Ann", "Music: Bo");
+			Rewired.Player pad = Pad();
+			Add<GameObjectPooler>("GameObjectPooler");
+			GameObject line = new GameObject("CreditLine");
+			line.SetActive(false);
+			line.AddComponent<TextMeshProUGUI>();
+			line.AddComponent<UITextController>();
+			line.AddComponent<UIElementTween>();
+			CreditsScreenController rolling = View<CreditsScreenController>("Credits");
+			rolling.CreditsNamePrefab = line;
+			rolling.CreditsParent = Button("Names", rolling.transform).transform;
+			rolling.TimeBetweenCredits = 0.5f;
+			rolling.CreditsStartingPosition = new Vector3(0f, -100f, 0f);
+			rolling.CreditsEndPosition = new Vector3(0f, 100f, 0f);
+			rolling.CreditsConversationData = Lines(0, 1);
+			rolling.CreditsTweenParams = new TweenParams { Mode = TweenMode.Once, Duration = 1f };
+			rolling.gameObject.SetActive(true);
+			FSMOwner ending = Add<FSMOwner>("Ending");
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState show = fsm.AddActionState("Show");
+			show.AddAction(new DispatchCreditsShowEvent());
+			ActionState wait = fsm.AddActionState("Wait");
+			wait.AddAction(new WaitForCreditsFinishedEvent());
+			ActionState done = fsm.AddActionState("Done");
+			done.repeatStateActions = true;
+			show.AddTransition(wait);
+			wait.AddTransition(done);
+			ending.behaviour = fsm;
+			Seconds(0.8f);
+			Assert.True(rolling.IsShowing);
+			Assert.Equal("Director: Ann", rolling.CreditsParent.GetChild(0).GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal(1, rolling.CreditsParent.childCount);
+			Seconds(0.5f);
+			Assert.Equal("Music: Bo", rolling.CreditsParent.GetChild(1).GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal("Wait", ending.currentRootStateName);
+			Seconds(1.5f);
+			Assert.Equal("Done", ending.currentRootStateName);
+			Assert.False(rolling.gameObject.activeSelf);
+			int finished = 0;
+			EventDispatcher<CreditsFinishedEvent>.Subscribe(e => finished++);
+			EventDispatcher<CreditsShowEvent>.Dispatch(new CreditsShowEvent { ShowImmediately = true });
+			Frames(2);
+			EventDispatcher<CreditsHideEvent>.Dispatch();
+			Seconds(0.6f);
+			Assert.Equal(1, finished);
+			Assert.False(rolling.gameObject.activeSelf);
+
+			GameObject menuObject = new GameObject("Frontend");
+			menuObject.SetActive(false);
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			FrontendCreditsScreenController roll = View<FrontendCreditsScreenController>("FrontendCredits", menuObject.transform);
+			RectTransform names = Rect("Names", roll.transform, 200f, 100f);
+			Field(roll, "m_contentNameTransform", names);
+			Field(roll, "m_contentTitleTransform", Rect("Titles", roll.transform, 200f, 100f));
+			Field(roll, "m_fadeTopTransform", Rect("FadeTop", roll.transform, 200f, 1f));
+			CreditsData data = ScriptableObject.CreateInstance<CreditsData>();
+			data.m_sections = new[] { new CreditsSection { m_numberOfColumns = 1, m_names = new[] { "Ann", "Bo" } }, new CreditsSection { m_numberOfColumns = 2, m_names = new[] { "Cy", "Di" } } };
+			Field(roll, "m_creditsData", data);
+			GameObject title = Rect("Title", null, 200f, 20f).gameObject;
+			title.SetActive(false);
+			GameObject name = Rect("Name", null, 200f, 20f).gameObject;
+			name.SetActive(false);
+			name.AddComponent<Text>();
+			Field(roll, "m_titlePrefab", title);
+			Field(roll, "m_namePrefab", name);
+			Field(roll, "m_sectionGap", 10f);
+			Field(roll, "m_scrollSpeed", 50f);
+			GameObject panel = Button("Controls", roll.transform);
+			panel.AddComponent<Animator>();
+			Field(roll, "m_controlPanel", panel);
+			Field(roll, "m_fastForwardMultipliers", new[] { 1f, 4f });
+			roll.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+
+			menu.PushScreen(roll, true);
+			Frames(2);
+			Assert.Equal(new[] { "Ann" }, System.Array.ConvertAll(names.GetComponentsInChildren<Text>(), t => t.text));
+			Transform first = names.GetChild(0);
+			Seconds(1f);
+			Assert.True(first.localPosition.y > 0f);
+			Assert.Equal(new[] { "Ann", "Bo" }, System.Array.ConvertAll(names.GetComponentsInChildren<Text>(), t => t.text));
+			Press(pad, RewiredConsts.Action.CreditsPause);
+			Seconds(1f);
+			float y = first.localPosition.y;
+			Seconds(0.5f);
+			Assert.Equal(y, first.localPosition.y, 1);
+			Press(pad, RewiredConsts.Action.CreditsPause);
+			Press(pad, RewiredConsts.Action.CreditsFastforward);
+			Seconds(0.25f);
+			Assert.True(first.localPosition.y > y + 20f);
+			Seconds(3f);
 			Assert.True(menu.IsEmpty());
 		}
 	}
