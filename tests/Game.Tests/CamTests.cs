@@ -49,7 +49,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(3f, 2f, 5f), shadow.transform.position);
 		}
 
-		static CameraManager MainCamera()
+		internal static CameraManager MainCamera()
 		{
 			GameObject main = new GameObject("Main Camera");
 			main.SetActive(false);

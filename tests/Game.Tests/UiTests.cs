@@ -4,6 +4,7 @@ using NodeCanvas.StateMachines;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Playables;
 using UnityEngine.UI;
 using Xunit;
 
@@ -898,6 +899,103 @@ namespace Game.Tests
 			Assert.True(first.localPosition.y > y + 20f);
 			Seconds(3f);
 			Assert.True(menu.IsEmpty());
+		}
+	
+
+		static TonicManager Tonics(SavegameManager saves)
+		{
+			GameObject go = new GameObject("TonicManager");
+			go.SetActive(false);
+			TonicManager tonics = go.AddComponent<TonicManager>();
+			tonics.TonicLookup = saves.TonicLookup;
+			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
+			go.SetActive(true);
+			return tonics;
+		}
+
+		[Fact]
+		public void UI_20_DemoEndingFreezesTimeUntilClosedAndEndingStatsShowQuillsAndBossAttempts()
+		{
+			English("Yooka");
+			Rewired.Player pad = Pad();
+			CameraManager cameras = CamTests.MainCamera();
+			cameras.Camera.cullingMask = -1;
+			Add<TimeMachine>("TimeMachine");
+			GameObject menuObject = new GameObject("DemoEnding");
+			menuObject.SetActive(false);
+			UIGameDemoEndingMenuController menu = menuObject.AddComponent<UIGameDemoEndingMenuController>();
+			UIGameDemoEndingViewController view = View<UIGameDemoEndingViewController>("DemoEndingView", menuObject.transform);
+			FirstSelected(view, menuObject);
+			menu.GameDemoEndingViewController = view;
+			menu.ShowImmediately = false;
+			menu.Timeline = Add<PlayableDirector>("DemoTimeline");
+			menu.Timeline.playOnAwake = false;
+			UnityEngine.Timeline.TimelineAsset timeline = ScriptableObject.CreateInstance<UnityEngine.Timeline.TimelineAsset>();
+			timeline.CreateTrack<AnimatorBoolTrack>("Pose").CreateClip<AnimatorBoolClip>().duration = 10.0;
+			menu.Timeline.playableAsset = timeline;
+			view.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(3);
+			FSMOwner demo = Add<FSMOwner>("Demo");
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState show = fsm.AddActionState("Show");
+			show.AddAction(new DispatchGameDemoEndingShowEvent());
+			ActionState wait = fsm.AddActionState("Wait");
+			wait.repeatStateActions = true;
+			ActionState done = fsm.AddActionState("Done");
+			done.repeatStateActions = true;
+			show.AddTransition(wait);
+			wait.AddTransition(done, new CheckGameDemoEndingHiddenEvent());
+			demo.behaviour = fsm;
+			Frames(2);
+			Assert.Equal(PlayState.Playing, menu.Timeline.state);
+			Press(pad, RewiredConsts.Action.MenuCancel);
+			Assert.Same(view, menu.GetTopOfStack());
+			Seconds(0.6f);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(Layers.LayerUI.Mask, cameras.Camera.cullingMask);
+			Press(pad, RewiredConsts.Action.MenuCancel);
+			Seconds(0.6f);
+			Assert.True(menu.IsEmpty());
+			Assert.NotEqual(PlayState.Playing, menu.Timeline.state);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(-1, cameras.Camera.cullingMask);
+			Assert.Equal("Done", demo.currentRootStateName);
+
+			Add<GameStatManager>("GameStatManager");
+			SavegameManager saves = TestSaves.Manager();
+			Tonics(saves);
+			WorldData boss = TestSaves.World(1);
+			boss.challengeType = WorldData.ChallengeType.FinalBoss;
+			saves.WorldSetupFinalBoss.worlds = new[] { TestSaves.World(1), boss };
+			saves.NewGame(0);
+			saves.savegame.OverWorldData.TotalQuills = 1234;
+			saves.savegame.FinalBossChallengeWorlds2D[1].Levels[0].CommonData.Attempts = 5;
+			saves.savegame.FinalBossChallengeWorlds2D[1].Levels[0].CommonData.SuccessfulAttempts = 1;
+			UIGameEndingStatsViewController stats = View<UIGameEndingStatsViewController>("EndingStats");
+			stats.WorldSetupFinalBoss = saves.WorldSetupFinalBoss;
+			stats.QuillCountText = Label("Quills", stats.transform);
+			stats.BossLevelAttemptsText = Label("Attempts", stats.transform);
+			PlayerInfoController info = View<PlayerInfoController>("PlayerInfo", stats.transform);
+			info.Name = Label("Name", info.transform);
+			info.BeeCount = Label("Bees", info.transform);
+			info.CoinCount = Label("Coins", info.transform);
+			info.TonicsCount = Label("Tonics", info.transform);
+			info.FullyComplete = Button("FullyComplete", info.transform);
+			info.PlayerNameTextObject = new LocalisedTextObject { TextData = Lines(0), LocalisedTextIndex = 0 };
+			info.gameObject.SetActive(true);
+			stats.PlayerInfoController = info;
+			stats.gameObject.SetActive(true);
+			Frames(2);
+			EventDispatcher<GameEndingStatsShowEvent>.Dispatch();
+			Seconds(0.6f);
+			Assert.True(stats.IsShowing);
+			Assert.Equal("1234", Shown(stats.QuillCountText));
+			Assert.Equal("1/5", Shown(stats.BossLevelAttemptsText));
+			Assert.Equal("Yooka", Shown(info.Name));
+			EventDispatcher<GameEndingStatsHideEvent>.Dispatch();
+			Seconds(0.6f);
+			Assert.False(stats.IsVisible);
 		}
 	}
 }
