@@ -218,5 +218,74 @@ namespace Game.Tests
 			Seconds(1.5f);
 			Assert.False(counter.gameObject.activeSelf);
 		}
+	
+
+		class SpendDone : IUICollectibleTweenControllerDelegate
+		{
+			public int Finished;
+
+			public void OnTweenFinish()
+			{
+				Finished++;
+			}
+		}
+
+		[Fact]
+		public void HUD_04_QuillIconsFlyIntoTheCounterAndOutWhenSpent()
+		{
+			Add<SystemManager>("SystemManager");
+			TestSaves.Manager().NewGame(0);
+			CamTests.MainCamera();
+			Add<GameObjectPooler>("GameObjectPooler");
+			Add<TimedCallbackManager>("TimedCallbackManager");
+			GameObject icon = new GameObject("Quill icon");
+			icon.SetActive(false);
+			icon.AddComponent<UnityEngine.UI.Image>();
+			icon.AddComponent<UIImageController>();
+			icon.AddComponent<PoolableGameObject>();
+			icon.AddComponent<CollectibleHUDTween>();
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			HudController controller = hud.AddComponent<HudController>();
+			HudCounterController counter = Counter<HudCounterController>("Quill counter");
+			counter.transform.SetParent(hud.transform, false);
+			counter.CounterImageRect = new GameObject("Quill image").AddComponent<RectTransform>();
+			counter.CounterImageRect.SetParent(counter.transform, false);
+			counter.CounterImageRect.position = new Vector3(50f, 600f, 0f);
+			CollectibleTweenController tweens = UiTests.View<CollectibleTweenController>("Quill tweens", hud.transform);
+			tweens.CounterController = counter;
+			tweens.CollectibleTweenPrefab = icon;
+			tweens.CollectibleHUDTweenParams = new TweenParams { Mode = TweenMode.Once, Duration = 0.5f };
+			tweens.CollectibleReferenceScale = Vector2.one;
+			tweens.ReturnToPoolDelay = 0.1f;
+			controller.quillCounterController = counter;
+			controller.quillTweenController = tweens;
+			counter.gameObject.SetActive(true);
+			tweens.gameObject.SetActive(true);
+			hud.SetActive(true);
+			Frames(3);
+			TMPro.TMP_Text text = counter.GetComponentInChildren<TMPro.TMP_Text>(true);
+
+			controller.TweenQuillieToHud(new Vector3(0f, 0f, 0f), Vector3.one, 1);
+			controller.TweenQuillieToHud(new Vector3(1f, 0f, 0f), Vector3.one, 5);
+			Assert.Equal(2, tweens.transform.childCount);
+			Assert.True(counter.gameObject.activeSelf);
+			Seconds(0.25f);
+			Vector3 halfway = tweens.transform.GetChild(0).position;
+			Assert.True(halfway.y > 0f && halfway.y < 600f);
+			Assert.Equal("0", text.text);
+			Seconds(3f);
+			Assert.Equal("6", text.text);
+			Assert.Equal(0, tweens.transform.childCount);
+
+			SpendDone spend = new SpendDone();
+			controller.SpendQuillies(new Vector3(0f, 0f, 0f), 4, 2, spend);
+			Seconds(0.1f);
+			Assert.Equal(2, System.Array.FindAll(tweens.GetComponentsInChildren<CollectibleHUDTween>(), t => !t.IsCollecting).Length);
+			Assert.Equal(0, spend.Finished);
+			Seconds(3f);
+			Assert.Equal(1, spend.Finished);
+			Assert.Equal("2", text.text);
+		}
 	}
 }
