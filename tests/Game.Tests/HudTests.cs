@@ -287,5 +287,78 @@ namespace Game.Tests
 			Assert.Equal(1, spend.Finished);
 			Assert.Equal("2", text.text);
 		}
+	
+
+		[Fact]
+		public void HUD_01_HudShowsTheLevelSplashCountersAndCoinSlotsOnItsEvents()
+		{
+			UiTests.English("Tree Top Hollow");
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(2));
+			saves.WorldSetup2DLevels.text = UiTests.Lines(0);
+			Add<PickupManager>("PickupManager");
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			HudController controller = hud.AddComponent<HudController>();
+			HudCounterController quills = Counter<HudCounterController>("Quill counter");
+			quills.transform.SetParent(hud.transform, false);
+			controller.quillCounterController = quills;
+			HudCounterController coins = Counter<HudCounterController>("Coin counter");
+			coins.transform.SetParent(hud.transform, false);
+			controller.trowzaTokenCounterController = coins;
+			controller.beeGuardCounterController = Counter<HudCounterController>("Bee counter");
+			controller.beeGuardCounterController.transform.SetParent(hud.transform, false);
+			HudSplashController splash = UiTests.View<HudSplashController>("Level splash", hud.transform);
+			splash.TitleText = UiTests.Label("Title", splash.transform);
+			splash.SubtitleText = UiTests.Label("Subtitle", splash.transform);
+			splash.DisplayTime = 1f;
+			controller.levelSplashController = splash;
+			UILevelCollectedCoinsViewController slots = UiTests.View<UILevelCollectedCoinsViewController>("Coin slots", hud.transform);
+			slots.CoinSlots = new UIImageController[3];
+			slots.CoinSprites = new Sprite[3];
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject slot = new GameObject("Slot" + i);
+				slot.transform.SetParent(slots.transform, false);
+				slot.AddComponent<UnityEngine.UI.Image>();
+				slots.CoinSlots[i] = slot.AddComponent<UIImageController>();
+				slots.CoinSprites[i] = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), Vector2.zero);
+			}
+			slots.EmptySlotSprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), Vector2.zero);
+			controller.levelCollectedCoinsViewController = slots;
+			foreach (Transform child in hud.transform)
+				child.gameObject.SetActive(true);
+			saves.NewGame(0);
+			hud.SetActive(true);
+			Frames(3);
+			GameObject level = new GameObject("World info");
+			level.SetActive(false);
+			WorldInfo world = level.AddComponent<WorldInfo>();
+			world.worldID.worldSetup = saves.WorldSetup2DLevels;
+			world.levelState = LevelState.State1;
+			level.SetActive(true);
+			saves.CollectTrowzaToken(1, LevelState.State1, 1);
+			Seconds(0.8f);
+			Assert.True(splash.IsShowing);
+			Assert.Equal("Tree Top Hollow", UiTests.Shown(splash.TitleText));
+			Seconds(1.5f);
+			Assert.False(splash.IsVisible);
+
+			EventDispatcher<StartLevelEvent>.Dispatch(new StartLevelEvent());
+			Assert.Same(slots.EmptySlotSprite, slots.CoinSlots[0].GetComponent<UnityEngine.UI.Image>().sprite);
+			Assert.Same(slots.CoinSprites[1], slots.CoinSlots[1].GetComponent<UnityEngine.UI.Image>().sprite);
+			Assert.Equal("1", coins.GetComponentInChildren<TMPro.TMP_Text>(true).text);
+			EventDispatcher<TrowzaTokenPickupResetEvent>.Dispatch(new TrowzaTokenPickupResetEvent { Identifier = 2, HasBeenCollected = true });
+			Assert.Same(slots.CoinSprites[2], slots.CoinSlots[2].GetComponent<UnityEngine.UI.Image>().sprite);
+
+			Assert.False(quills.gameObject.activeSelf);
+			EventDispatcher<QuillHUDShow>.Dispatch(new QuillHUDShow { Display = true });
+			Seconds(0.6f);
+			Assert.True(quills.IsShowing);
+			Assert.False(coins.gameObject.activeSelf);
+			EventDispatcher<QuillHUDShow>.Dispatch(new QuillHUDShow { Display = false });
+			Seconds(1.5f);
+			Assert.False(quills.gameObject.activeSelf);
+		}
 	}
 }

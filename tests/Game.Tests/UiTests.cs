@@ -398,7 +398,7 @@ namespace Game.Tests
 			Assert.Same(localised.westernImage, image.sprite);
 		}
 
-		static UITextController Label(string name, Transform parent)
+		internal static UITextController Label(string name, Transform parent)
 		{
 			GameObject go = new GameObject(name);
 			go.transform.SetParent(parent, false);
@@ -444,7 +444,7 @@ namespace Game.Tests
 		}
 
 		// The boot scene's system manager with an English profile and the text manager holding the given English lines.
-		static SystemManager English(params string[] lines)
+		internal static SystemManager English(params string[] lines)
 		{
 			SystemManager system = new GameObject("SystemManager").AddComponent<SystemManager>();
 			system.NewProfile();
@@ -462,7 +462,7 @@ namespace Game.Tests
 			return system;
 		}
 
-		static TextData Lines(params int[] indices)
+		internal static TextData Lines(params int[] indices)
 		{
 			TextData data = ScriptableObject.CreateInstance<TextData>();
 			data.data = new TextData.Item[indices.Length];
@@ -584,7 +584,7 @@ namespace Game.Tests
 			return box;
 		}
 
-		static string Shown(UITextController label)
+		internal static string Shown(UITextController label)
 		{
 			return label.GetComponent<TextMeshProUGUI>().text;
 		}
