@@ -997,5 +997,95 @@ namespace Game.Tests
 			Seconds(0.6f);
 			Assert.False(stats.IsVisible);
 		}
+	
+
+		static BeeGuardData Bee(string name, int nameIndex, int descriptionIndex)
+		{
+			BeeGuardData bee = ScriptableObject.CreateInstance<BeeGuardData>();
+			bee.name = name;
+			bee.NameIndex = nameIndex;
+			bee.DescriptionIndex = descriptionIndex;
+			bee.Icon = Art();
+			return bee;
+		}
+
+		[Fact]
+		public void UI_11_BeeGuardScreenDescribesRescuedBeesAndHidesMissingOnes()
+		{
+			SystemManager system = English("Missing bee", "Rescue it in a level", "Buzz", "Guards the tree top");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			Add<GameStatManager>("GameStatManager");
+			Rewired.Player pad = Pad();
+			BeeGuardDataList levelBees = ScriptableObject.CreateInstance<BeeGuardDataList>();
+			levelBees.beeGuards = new BeeGuardData[BeeGuardData.MaxBeeGuards - BeeGuardData.MaxOverworldBees];
+			for (int i = 0; i < levelBees.beeGuards.Length; i++)
+				levelBees.beeGuards[i] = Bee("LevelBee" + i, 2, 3);
+			WorldData world = TestSaves.World(2);
+			world.levels[0].beeGuardData = levelBees.beeGuards[0];
+			world.levels[1].beeGuardData = levelBees.beeGuards[1];
+			SavegameManager saves = TestSaves.Manager(world);
+			Tonics(saves);
+			saves.NewGame(0);
+			saves.savegame.Worlds2D[0].Levels[0].CommonData.SuccessfulAttempts = 1;
+
+			GameObject assets = new GameObject("Assets");
+			assets.SetActive(false);
+			GameObject itemPrefab = Rect("BeeItem", assets.transform, 50f, 50f).gameObject;
+			itemPrefab.AddComponent<Image>();
+			itemPrefab.AddComponent<Button>();
+			UIMenuListItemController item = itemPrefab.AddComponent<UIMenuListItemController>();
+			item.ItemIcon = Button("Icon", itemPrefab.transform).AddComponent<Image>();
+			item.NotificationIcon = Button("New", itemPrefab.transform);
+			GameObject menuObject = new GameObject("PauseMenu");
+			menuObject.SetActive(false);
+			menuObject.AddComponent<Canvas>();
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			BeeGuardScreenController screen = View<BeeGuardScreenController>("BeeGuards", menuObject.transform);
+			screen.BeeGuardText = Lines(0, 1, 2, 3);
+			screen.MissingBeeTitle = new LocalisedTextObject { LocalisedTextIndex = 0 };
+			screen.MissingBeeText = new LocalisedTextObject { LocalisedTextIndex = 1 };
+			screen.ListItemPrefab = itemPrefab;
+			screen.ScrollContent = Rect("Grid", screen.transform, 600f, 600f);
+			GridLayoutGroup grid = screen.ScrollContent.gameObject.AddComponent<GridLayoutGroup>();
+			grid.cellSize = new Vector2(50f, 50f);
+			screen.BeeGuardDataList = levelBees;
+			screen.OverworldBeeDataList = ScriptableObject.CreateInstance<BeeGuardDataList>();
+			screen.OverworldBeeDataList.beeGuards = System.Array.FindAll(saves.BeeGuardDataListOverworld.beeGuards, b => b != null);
+			screen.LockedIcon = Art();
+			screen.WorldSetup2DLevels = saves.WorldSetup2DLevels;
+			screen.WorldSetupKillBaddies = saves.WorldSetupKillBaddies;
+			screen.WorldSetupEscapePuzzles = saves.WorldSetupEscapePuzzles;
+			screen.WorldSetupCollection = saves.WorldSetupCollection;
+			GameObject panel = Button("Description", screen.transform);
+			BeeGuardItemDescriptionController description = panel.AddComponent<BeeGuardItemDescriptionController>();
+			description.itemTitle = Label("Title", panel.transform);
+			description.itemDescription = Label("Text", panel.transform);
+			description.itemPreview = Button("Preview", panel.transform).AddComponent<Image>().gameObject.AddComponent<UIImageController>();
+			description.BeePrefabController = Button("Bee", panel.transform).AddComponent<UIBeePrefabController>();
+			screen.DescriptionController = description;
+			screen.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+			int viewedCount = -1;
+			EventDispatcher<NotificationViewedEvent>.Subscribe(e => viewedCount = e.NotificationCount);
+
+			screen.PrepareScreenData();
+			Assert.Equal(1, screen.NotificationCount);
+			menu.PushScreen(screen, true);
+			Frames(2);
+			Assert.Equal(BeeGuardData.MaxBeeGuards, screen.ScrollContent.childCount);
+			Assert.Equal("Buzz", Shown(description.itemTitle));
+			Assert.Equal("Guards the tree top", Shown(description.itemDescription));
+			Assert.True(saves.GetBeeGuardViewed(WorldData.ChallengeType.None, 0, 0));
+			Assert.Equal(0, viewedCount);
+
+			EventSystem.current.SetSelectedGameObject(screen.ScrollContent.GetChild(1).gameObject);
+			Assert.Equal("Missing bee", Shown(description.itemTitle));
+			Assert.Same(screen.LockedIcon, description.itemPreview.GetComponent<Image>().sprite);
+			Press(pad, RewiredConsts.Action.MenuCancel);
+			Frames(2);
+			Assert.True(menu.IsEmpty());
+		}
 	}
 }
