@@ -1087,5 +1087,92 @@ namespace Game.Tests
 			Frames(2);
 			Assert.True(menu.IsEmpty());
 		}
+	
+
+		static LevelInfo2dViewController.LevelStateGroup StateGroup(string name, Transform parent)
+		{
+			UILevelCollectedCoinsViewController coins = View<UILevelCollectedCoinsViewController>(name + " coins", parent);
+			coins.CoinSlots = new[] { Button("Slot", coins.transform).AddComponent<Image>().gameObject.AddComponent<UIImageController>() };
+			coins.CoinSprites = new[] { Art() };
+			coins.EmptySlotSprite = Art();
+			coins.gameObject.SetActive(true);
+			return new LevelInfo2dViewController.LevelStateGroup { StateNameText = Label(name, parent), LevelCollectedCoinsViewController = coins,
+				BeePrefabController = Button(name + " bee", parent).AddComponent<UIBeePrefabController>(), BeeRescued = Button(name + " rescued", parent), BeeLocked = Button(name + " locked", parent) };
+		}
+
+		[Fact]
+		public void UI_15_LevelInfoTriggerShowsTheLevelsNamesBeesAndCoinsWhileThePlayerStandsInIt()
+		{
+			English("Tree Top Hollow", "Stage One", "Stage Two");
+			WorldData world = TestSaves.World(2);
+			world.levels[0].nameIndex = 1;
+			world.levels[1].nameIndex = 2;
+			world.levels[0].beeGuardData = ScriptableObject.CreateInstance<BeeGuardData>();
+			world.levels[1].beeGuardData = ScriptableObject.CreateInstance<BeeGuardData>();
+			SavegameManager saves = TestSaves.Manager(world);
+			saves.NewGame(0);
+			saves.savegame.Worlds2D[0].Levels[0].CommonData.SuccessfulAttempts = 1;
+			saves.savegame.Worlds2D[0].Levels[0].CommonData.TrowzaTokensCollected.ItemsCollectionStatus[0] = Savegame.CollectionStatus.Collected;
+			Add<WorldInfo>("Hub world info").IsScene2D = false;
+
+			GameObject menuObject = new GameObject("LevelInfoMenu");
+			menuObject.SetActive(false);
+			LevelInfoMenuController menu = menuObject.AddComponent<LevelInfoMenuController>();
+			menu.ContainerSectionList = new UIViewControllerContainer.ContainerSection[0];
+			LevelInfoContainerController container = menuObject.AddComponent<LevelInfoContainerController>();
+			menu.LevelInfoContainerController = container;
+			LevelInfo2dViewController info = View<LevelInfo2dViewController>("LevelInfo2d", menuObject.transform);
+			info.WorldText = Lines(0, 1, 2);
+			info.LevelName = Label("Name", info.transform);
+			info.State1Group = StateGroup("State1", info.transform);
+			info.State2Group = StateGroup("State2", info.transform);
+			GameObject states = Button("States", info.transform);
+			states.AddComponent<Animator>();
+			info.LevelInfoAnimStateController = states.AddComponent<LevelInfoAnimStateController>();
+			container.LevelInfo2dViewController = info;
+			info.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+
+			GameObject entranceObject = new GameObject("Level entrance");
+			entranceObject.SetActive(false);
+			entranceObject.AddComponent<SpawnPoint>();
+			LevelEntrance entrance = entranceObject.AddComponent<LevelEntrance>();
+			entrance.WorldID.worldSetup = saves.WorldSetup2DLevels;
+			GameObject triggerObject = new GameObject("Level info trigger");
+			triggerObject.transform.SetParent(entranceObject.transform, false);
+			triggerObject.AddComponent<BoxCollider>().isTrigger = true;
+			triggerObject.AddComponent<LevelInfoTrigger>().LevelEntrance = entrance;
+			entranceObject.SetActive(true);
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(5f, 0f, 0f);
+			player.AddComponent<SphereCollider>().radius = 0.5f;
+			player.AddComponent<Rigidbody>().isKinematic = true;
+			player.AddComponent<OnDisableNotifier>();
+			Frames(3);
+			Assert.False(info.IsVisible);
+
+			player.transform.position = Vector3.zero;
+			Seconds(0.6f);
+			Assert.True(info.IsShowing);
+			Assert.Equal("Tree Top Hollow", Shown(info.LevelName));
+			Assert.Equal("Stage One", Shown(info.State1Group.StateNameText));
+			Assert.Equal("Stage Two", Shown(info.State2Group.StateNameText));
+			Assert.True(info.State1Group.BeeRescued.activeSelf);
+			Assert.False(info.State1Group.BeeLocked.activeSelf);
+			Assert.True(info.State2Group.BeeLocked.activeSelf);
+			Assert.Same(info.State1Group.LevelCollectedCoinsViewController.CoinSprites[0], info.State1Group.LevelCollectedCoinsViewController.CoinSlots[0].GetComponent<Image>().sprite);
+			Assert.Same(info.State2Group.LevelCollectedCoinsViewController.EmptySlotSprite, info.State2Group.LevelCollectedCoinsViewController.CoinSlots[0].GetComponent<Image>().sprite);
+
+			player.transform.position = new Vector3(5f, 0f, 0f);
+			Seconds(0.6f);
+			Assert.False(info.IsVisible);
+			player.transform.position = Vector3.zero;
+			Seconds(0.6f);
+			Assert.True(info.IsShowing);
+			player.SetActive(false);
+			Seconds(0.6f);
+			Assert.False(info.IsVisible);
+		}
 	}
 }
