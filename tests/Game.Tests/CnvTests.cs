@@ -115,5 +115,73 @@ namespace Game.Tests
 			Assert.Equal("Idle", npc.currentRootStateName);
 			Assert.False(interactions.MidConversation);
 		}
+	
+
+		// Reads the triangles a graphic hands its canvas renderer, as a mesh effect on the object would.
+		class MeshProbe : MonoBehaviour, UnityEngine.UI.IMeshModifier
+		{
+			public readonly List<UIVertex> Vertices = new List<UIVertex>();
+
+			public void ModifyMesh(UnityEngine.UI.VertexHelper verts)
+			{
+				verts.GetUIVertexStream(Vertices);
+			}
+		}
+
+		[Fact]
+		public void CNV_05_SpeechBubbleMeshFitsItsRectWithATailToItsTarget()
+		{
+			Mesh mesh = new Mesh();
+			Vector3[] vertices = new Vector3[8];
+			BoneWeight[] weights = new BoneWeight[8];
+			Matrix4x4[] bindposes = new Matrix4x4[8];
+			for (int i = 0; i < 8; i++)
+			{
+				weights[i] = new BoneWeight { boneIndex0 = i, weight0 = 1f };
+				bindposes[i] = Matrix4x4.identity;
+			}
+			mesh.vertices = vertices;
+			mesh.uv = new Vector2[8];
+			mesh.boneWeights = weights;
+			mesh.bindposes = bindposes;
+			mesh.triangles = new[] { 0, 1, 2, 2, 1, 3, 4, 5, 6, 6, 5, 7 };
+			GameObject canvas = new GameObject("Canvas");
+			canvas.AddComponent<Canvas>();
+			GameObject bubbleObject = new GameObject("Bubble");
+			bubbleObject.SetActive(false);
+			bubbleObject.transform.SetParent(canvas.transform, false);
+			RectTransform rect = bubbleObject.AddComponent<RectTransform>();
+			rect.sizeDelta = new Vector2(400f, 200f);
+			UISkinnedMesh bubble = bubbleObject.AddComponent<UISkinnedMesh>();
+			bubble.m_mesh = mesh;
+			bubble.m_boneTLIdx = 0;
+			bubble.m_boneTRIdx = 1;
+			bubble.m_boneBLIdx = 2;
+			bubble.m_boneBRIdx = 3;
+			bubble.m_boneTail = new[] { 4, 5, 6, 7 };
+			bubble.m_boneTailIdx = new[] { 4, 5, 6, 7 };
+			MeshProbe probe = bubbleObject.AddComponent<MeshProbe>();
+			bubbleObject.SetActive(true);
+			Frames(2);
+			Assert.Equal(12, probe.Vertices.Count);
+			Assert.Equal(new Vector3(-200f, 100f, 0f), probe.Vertices[0].position);
+			Assert.Equal(new Vector3(200f, -100f, 0f), probe.Vertices[5].position);
+			Assert.Equal(Vector3.zero, probe.Vertices[6].position);
+
+			bubble.m_enableTail = true;
+			bubble.m_tailTarget = new Vector3(250f, -300f, 0f);
+			bubble.SetVerticesDirty();
+			Frames(1);
+			Assert.Equal(new Vector3(-50f, -100f, 0f), probe.Vertices[6].position);
+			Assert.Equal(new Vector3(250f, -300f, 0f), probe.Vertices[11].position);
+			bubble.m_tailTarget = new Vector3(0f, -300f, 0f);
+			bubble.SetVerticesDirty();
+			Frames(1);
+			Assert.Equal(new Vector3(0f, -100f, 0f), probe.Vertices[6].position);
+			bubble.m_enableTail = false;
+			bubble.SetVerticesDirty();
+			Frames(1);
+			Assert.Equal(Vector3.zero, probe.Vertices[11].position);
+		}
 	}
 }
