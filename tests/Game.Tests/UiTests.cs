@@ -1174,5 +1174,120 @@ namespace Game.Tests
 			Seconds(0.6f);
 			Assert.False(info.IsVisible);
 		}
+	
+
+		// An object whose animation calls the given animation-event methods at the given times, as the results prefab's clips do.
+		static T Animated<T>(string name, Transform parent, params (float time, string method)[] events) where T : Component
+		{
+			GameObject go = Button(name, parent);
+			go.AddComponent<VisualEffects>();
+			AnimationClip clip = new AnimationClip { name = name };
+			clip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 1f, 1f));
+			foreach ((float time, string method) e in events)
+				clip.AddEvent(new AnimationEvent { time = e.time, functionName = e.method });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Play", clip);
+			go.AddComponent<Animator>().runtimeAnimatorController = controller;
+			return go.AddComponent<T>();
+		}
+
+		[Fact]
+		public void UI_19_LevelEndResultsShowTheRescuedBeeCoinsAndQuillTotal()
+		{
+			English("Buzz");
+			SystemManager.Stats = new SteamStatsImpl();
+			Add<GameObjectPooler>("GameObjectPooler");
+			WorldData world = TestSaves.World(1);
+			world.levels[0].beeGuardData = ScriptableObject.CreateInstance<BeeGuardData>();
+			SavegameManager saves = TestSaves.Manager(world);
+			Tonic tonic = ScriptableObject.CreateInstance<Tonic>();
+			tonic.QuillMultiplier = 0.5f;
+			saves.TonicLookup.Tonics = new[] { tonic };
+			TonicManager tonics = Tonics(saves);
+			saves.NewGame(0);
+			GameObject level = new GameObject("World info");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.levelState = LevelState.State1;
+			level.SetActive(true);
+			PickupManager pickups = Add<PickupManager>("Pickup manager");
+			saves.CollectTrowzaToken(0, LevelState.State1, 1);
+			BasePickup[] quills = new BasePickup[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject go = new GameObject("Quill");
+				go.SetActive(false);
+				quills[i] = go.AddComponent<BasePickup>();
+				quills[i].GetComponent<PickupData>().Value = i == 0 ? 1 : 5;
+				quills[i].Static = Button("Static", go.transform);
+				GameObject trigger = Button("Collect trigger", go.transform);
+				trigger.AddComponent<SphereCollider>().isTrigger = true;
+				trigger.AddComponent<BasePickupCollectTriggerEventSender>();
+				go.transform.position = new Vector3(3f * i + 2f, 0f, 0f);
+				go.SetActive(true);
+			}
+			PlayerLogic player = TestPlayer.Build(new Vector3(-5f, 0f, 0f));
+			GameObject collector = Button("Pickup collector", player.transform);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<Rigidbody>().isKinematic = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			Frames(2);
+			player.transform.position = quills[0].transform.position;
+			Frames(2);
+			player.transform.position = quills[1].transform.position;
+			Frames(2);
+			Assert.Equal(6, pickups.GetAmountCollected(PickupType.Quill));
+			tonics.EquipTonics[0] = tonic;
+
+			GameObject screen = new GameObject("Level end results");
+			screen.SetActive(false);
+			LevelEndSequenceResultsController results = screen.AddComponent<LevelEndSequenceResultsController>();
+			results.BeeNamesTextData = Lines(0);
+			results.BeePrefabController = Button("Bee", screen.transform).AddComponent<UIBeePrefabController>();
+			results.BeeNameText = Label("BeeName", screen.transform);
+			results.CoinCountText = Label("Coins", screen.transform);
+			results.CoinCountTextAnimator = results.CoinCountText.gameObject.AddComponent<Animator>();
+			results.QuillCountText = Label("Quills", screen.transform);
+			results.QuillMultiplierText = Label("Multiplier", screen.transform);
+			screen.SetActive(true);
+			Frames(1);
+			Assert.False(screen.activeSelf);
+			FSMOwner sequence = Add<FSMOwner>("Level end sequence");
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState start = fsm.AddActionState("Start");
+			start.AddAction(new DispatchLevelEndSequenceStarted { LevelState = LevelState.State1, DidRescueBee = true });
+			ActionState wait = fsm.AddActionState("Wait");
+			wait.repeatStateActions = true;
+			ActionState forced = fsm.AddActionState("Forced");
+			forced.repeatStateActions = true;
+			start.AddTransition(wait);
+			ActionState other = fsm.AddActionState("OtherLevel");
+			other.repeatStateActions = true;
+			wait.AddTransition(other, new CheckForceLevelEndSequenceEvent { LevelState = LevelState.State2 });
+			wait.AddTransition(forced, new CheckForceLevelEndSequenceEvent { LevelState = LevelState.State1 });
+			sequence.behaviour = fsm;
+			Frames(2);
+			screen.SetActive(true);
+			Assert.Equal("Buzz", Shown(results.BeeNameText));
+			Assert.Equal("1/3", Shown(results.CoinCountText));
+			Assert.Equal("0", Shown(results.QuillCountText));
+			Assert.Equal("1.5x", Shown(results.QuillMultiplierText));
+
+			Animated<LevelEndSequenceCoinDropController>("Coin drop", screen.transform, (0.2f, "OnCoinDropFinished"));
+			Animated<LevelEndSequenceQuillTotalController>("Quill total", screen.transform, (0.4f, "OnShowQuillTotal"), (0.7f, "OnShowQuillTotalIncreased"));
+			Seconds(0.3f);
+			Assert.Equal("2/3", Shown(results.CoinCountText));
+			Assert.True(results.CoinCountTextAnimator.GetBool("increment"));
+			Seconds(0.2f);
+			Assert.Equal("6", Shown(results.QuillCountText));
+			Seconds(0.3f);
+			Assert.Equal("9", Shown(results.QuillCountText));
+
+			Assert.Equal("Wait", sequence.currentRootStateName);
+			EventDispatcher<ForceLevelEndSequencEvent>.Dispatch();
+			Frames(2);
+			Assert.Equal("Forced", sequence.currentRootStateName);
+		}
 	}
 }
