@@ -224,5 +224,147 @@ namespace Game.Tests
 			Seconds(1.5f);
 			Assert.False(counter.gameObject.activeSelf);
 		}
+	
+
+		class SpendDone : IUICollectibleTweenControllerDelegate
+		{
+			public int Finished;
+
+			public void OnTweenFinish()
+			{
+				Finished++;
+			}
+		}
+
+		[Fact]
+		public void HUD_04_QuillIconsFlyIntoTheCounterAndOutWhenSpent()
+		{
+			Add<SystemManager>("SystemManager");
+			TestSaves.Manager().NewGame(0);
+			CamTests.MainCamera();
+			Add<GameObjectPooler>("GameObjectPooler");
+			Add<TimedCallbackManager>("TimedCallbackManager");
+			GameObject icon = new GameObject("Quill icon");
+			icon.SetActive(false);
+			icon.AddComponent<UnityEngine.UI.Image>();
+			icon.AddComponent<UIImageController>();
+			icon.AddComponent<PoolableGameObject>();
+			icon.AddComponent<CollectibleHUDTween>();
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			HudController controller = hud.AddComponent<HudController>();
+			HudCounterController counter = Counter<HudCounterController>("Quill counter");
+			counter.transform.SetParent(hud.transform, false);
+			counter.CounterImageRect = new GameObject("Quill image").AddComponent<RectTransform>();
+			counter.CounterImageRect.SetParent(counter.transform, false);
+			counter.CounterImageRect.position = new Vector3(50f, 600f, 0f);
+			CollectibleTweenController tweens = UiTests.View<CollectibleTweenController>("Quill tweens", hud.transform);
+			tweens.CounterController = counter;
+			tweens.CollectibleTweenPrefab = icon;
+			tweens.CollectibleHUDTweenParams = new TweenParams { Mode = TweenMode.Once, Duration = 0.5f };
+			tweens.CollectibleReferenceScale = Vector2.one;
+			tweens.ReturnToPoolDelay = 0.1f;
+			controller.quillCounterController = counter;
+			controller.quillTweenController = tweens;
+			counter.gameObject.SetActive(true);
+			tweens.gameObject.SetActive(true);
+			hud.SetActive(true);
+			Frames(3);
+			TMPro.TMP_Text text = counter.GetComponentInChildren<TMPro.TMP_Text>(true);
+
+			controller.TweenQuillieToHud(new Vector3(0f, 0f, 0f), Vector3.one, 1);
+			controller.TweenQuillieToHud(new Vector3(1f, 0f, 0f), Vector3.one, 5);
+			Assert.Equal(2, tweens.transform.childCount);
+			Assert.True(counter.gameObject.activeSelf);
+			Seconds(0.25f);
+			Vector3 halfway = tweens.transform.GetChild(0).position;
+			Assert.True(halfway.y > 0f && halfway.y < 600f);
+			Assert.Equal("0", text.text);
+			Seconds(3f);
+			Assert.Equal("6", text.text);
+			Assert.Equal(0, tweens.transform.childCount);
+
+			SpendDone spend = new SpendDone();
+			controller.SpendQuillies(new Vector3(0f, 0f, 0f), 4, 2, spend);
+			Seconds(0.1f);
+			Assert.Equal(2, System.Array.FindAll(tweens.GetComponentsInChildren<CollectibleHUDTween>(), t => !t.IsCollecting).Length);
+			Assert.Equal(0, spend.Finished);
+			Seconds(3f);
+			Assert.Equal(1, spend.Finished);
+			Assert.Equal("2", text.text);
+		}
+	
+
+		[Fact]
+		public void HUD_01_HudShowsTheLevelSplashCountersAndCoinSlotsOnItsEvents()
+		{
+			UiTests.English("Tree Top Hollow");
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(2));
+			saves.WorldSetup2DLevels.text = UiTests.Lines(0);
+			Add<PickupManager>("PickupManager");
+			GameObject hud = new GameObject("HUD");
+			hud.SetActive(false);
+			HudController controller = hud.AddComponent<HudController>();
+			HudCounterController quills = Counter<HudCounterController>("Quill counter");
+			quills.transform.SetParent(hud.transform, false);
+			controller.quillCounterController = quills;
+			HudCounterController coins = Counter<HudCounterController>("Coin counter");
+			coins.transform.SetParent(hud.transform, false);
+			controller.trowzaTokenCounterController = coins;
+			controller.beeGuardCounterController = Counter<HudCounterController>("Bee counter");
+			controller.beeGuardCounterController.transform.SetParent(hud.transform, false);
+			HudSplashController splash = UiTests.View<HudSplashController>("Level splash", hud.transform);
+			splash.TitleText = UiTests.Label("Title", splash.transform);
+			splash.SubtitleText = UiTests.Label("Subtitle", splash.transform);
+			splash.DisplayTime = 1f;
+			controller.levelSplashController = splash;
+			UILevelCollectedCoinsViewController slots = UiTests.View<UILevelCollectedCoinsViewController>("Coin slots", hud.transform);
+			slots.CoinSlots = new UIImageController[3];
+			slots.CoinSprites = new Sprite[3];
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject slot = new GameObject("Slot" + i);
+				slot.transform.SetParent(slots.transform, false);
+				slot.AddComponent<UnityEngine.UI.Image>();
+				slots.CoinSlots[i] = slot.AddComponent<UIImageController>();
+				slots.CoinSprites[i] = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), Vector2.zero);
+			}
+			slots.EmptySlotSprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), Vector2.zero);
+			controller.levelCollectedCoinsViewController = slots;
+			foreach (Transform child in hud.transform)
+				child.gameObject.SetActive(true);
+			saves.NewGame(0);
+			hud.SetActive(true);
+			Frames(3);
+			GameObject level = new GameObject("World info");
+			level.SetActive(false);
+			WorldInfo world = level.AddComponent<WorldInfo>();
+			world.worldID.worldSetup = saves.WorldSetup2DLevels;
+			world.levelState = LevelState.State1;
+			level.SetActive(true);
+			saves.CollectTrowzaToken(1, LevelState.State1, 1);
+			Seconds(0.8f);
+			Assert.True(splash.IsShowing);
+			Assert.Equal("Tree Top Hollow", UiTests.Shown(splash.TitleText));
+			Seconds(1.5f);
+			Assert.False(splash.IsVisible);
+
+			EventDispatcher<StartLevelEvent>.Dispatch(new StartLevelEvent());
+			Assert.Same(slots.EmptySlotSprite, slots.CoinSlots[0].GetComponent<UnityEngine.UI.Image>().sprite);
+			Assert.Same(slots.CoinSprites[1], slots.CoinSlots[1].GetComponent<UnityEngine.UI.Image>().sprite);
+			Assert.Equal("1", coins.GetComponentInChildren<TMPro.TMP_Text>(true).text);
+			EventDispatcher<TrowzaTokenPickupResetEvent>.Dispatch(new TrowzaTokenPickupResetEvent { Identifier = 2, HasBeenCollected = true });
+			Assert.Same(slots.CoinSprites[2], slots.CoinSlots[2].GetComponent<UnityEngine.UI.Image>().sprite);
+
+			Assert.False(quills.gameObject.activeSelf);
+			EventDispatcher<QuillHUDShow>.Dispatch(new QuillHUDShow { Display = true });
+			Seconds(0.6f);
+			Assert.True(quills.IsShowing);
+			Assert.False(coins.gameObject.activeSelf);
+			EventDispatcher<QuillHUDShow>.Dispatch(new QuillHUDShow { Display = false });
+			Seconds(1.5f);
+			Assert.False(quills.gameObject.activeSelf);
+		}
 	}
 }

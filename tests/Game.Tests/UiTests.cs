@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Reflection;
+using NodeCanvas.StateMachines;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Playables;
 using UnityEngine.UI;
 using Xunit;
 
@@ -396,7 +398,7 @@ namespace Game.Tests
 			Assert.Same(localised.westernImage, image.sprite);
 		}
 
-		static UITextController Label(string name, Transform parent)
+		internal static UITextController Label(string name, Transform parent)
 		{
 			GameObject go = new GameObject(name);
 			go.transform.SetParent(parent, false);
@@ -442,7 +444,7 @@ namespace Game.Tests
 		}
 
 		// The boot scene's system manager with an English profile and the text manager holding the given English lines.
-		static SystemManager English(params string[] lines)
+		internal static SystemManager English(params string[] lines)
 		{
 			SystemManager system = new GameObject("SystemManager").AddComponent<SystemManager>();
 			system.NewProfile();
@@ -460,7 +462,7 @@ namespace Game.Tests
 			return system;
 		}
 
-		static TextData Lines(params int[] indices)
+		internal static TextData Lines(params int[] indices)
 		{
 			TextData data = ScriptableObject.CreateInstance<TextData>();
 			data.data = new TextData.Item[indices.Length];
@@ -536,6 +538,756 @@ namespace Game.Tests
 			stats.OnCancel(null);
 			Frames(3);
 			Assert.True(menu.IsEmpty());
+		}
+	
+
+		// The UI scene's event system with the Rewired input module reading the menu actions of the input manager's data
+		// from the system player, as a pad fills them.
+		internal static Rewired.Player Pad()
+		{
+			Rewired.ReInput.mapping.AddAction(new Rewired.InputAction(RewiredConsts.Action.MenuMovementHorizontal, "Horizontal Menu", Rewired.InputActionType.Axis));
+			Rewired.ReInput.mapping.AddAction(new Rewired.InputAction(RewiredConsts.Action.MenuMovementVertical, "Vertical Menu", Rewired.InputActionType.Axis));
+			Rewired.ReInput.mapping.AddAction(new Rewired.InputAction(RewiredConsts.Action.MenuSubmit, "Menu Submit", Rewired.InputActionType.Button));
+			Rewired.ReInput.mapping.AddAction(new Rewired.InputAction(RewiredConsts.Action.MenuCancel, "Menu Cancel", Rewired.InputActionType.Button));
+			GameObject go = new GameObject("EventSystem");
+			go.AddComponent<EventSystem>();
+			Rewired.Integration.UnityUI.RewiredStandaloneInputModule module = go.AddComponent<Rewired.Integration.UnityUI.RewiredStandaloneInputModule>();
+			module.UseRewiredSystemPlayer = true;
+			module.horizontalAxis = "Horizontal Menu";
+			module.verticalAxis = "Vertical Menu";
+			module.submitButton = "Menu Submit";
+			module.cancelButton = "Menu Cancel";
+			return Rewired.ReInput.players.GetSystemPlayer();
+		}
+
+		internal static void Press(Rewired.Player pad, int action, float value = 1f)
+		{
+			pad.SetAxisValue(action, value);
+			Frames(1);
+			pad.SetAxisValue(action, 0f);
+			Frames(2);
+		}
+
+		// The message box prefab: its canvas, question text and dialog view.
+		internal static MessageBoxController MessageBox()
+		{
+			GameObject root = new GameObject("MessageBox");
+			root.SetActive(false);
+			root.AddComponent<Canvas>();
+			MessageBoxController box = root.AddComponent<MessageBoxController>();
+			box.m_questionText = Label("Question", root.transform);
+			box.AKMessgaeBoxOpen = new AK.Wwise.Event();
+			box.AKMessgaeBoxClose = new AK.Wwise.Event();
+			box.AKMessgaeBoxUpdate = new AK.Wwise.Event();
+			View("Dialog", root.transform).gameObject.SetActive(true);
+			root.SetActive(true);
+			return box;
+		}
+
+		internal static string Shown(UITextController label)
+		{
+			return label.GetComponent<TextMeshProUGUI>().text;
+		}
+
+		static Selectable Item(string name, Transform parent)
+		{
+			GameObject go = Button(name, parent);
+			go.AddComponent<Image>();
+			return go.AddComponent<Button>();
+		}
+
+		// Each selectable leads to the next one below it and back up, as the prefab's explicit navigation sets.
+		static void Column(params Selectable[] items)
+		{
+			for (int i = 0; i < items.Length; i++)
+				items[i].navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = i > 0 ? items[i - 1] : null, selectOnDown = i + 1 < items.Length ? items[i + 1] : null };
+		}
+
+		static ObjectToggle Toggle(string name, Transform parent)
+		{
+			GameObject on = Button(name, parent);
+			ObjectToggle toggle = parent.gameObject.AddComponent<ObjectToggle>();
+			toggle.ObjectOn = on;
+			return toggle;
+		}
+
+		[Fact]
+		public void UI_09_SaveSlotsShowTheirPreviewAndAreDeletedOnlyOnceConfirmed()
+		{
+			SystemManager system = English("Delete this save?");
+			SystemManager.Storage = new SteamStorageImpl();
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(4));
+			saves.NewGame(2);
+			saves.NewGame(0);
+			saves.UnloadGame();
+			system.profile.savegamePreview[0] = new Profile.SavegamePreview { playtime = 3720, totalCoinsCollected = 5, beeGuardsRescued = 3, tonicsUnlocked = 2, tonicMaximum = 10 };
+			Rewired.Player pad = Pad();
+			MessageBoxController box = MessageBox();
+			GameObject menuObject = new GameObject("Frontend");
+			menuObject.SetActive(false);
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			UISaveSelectionViewController screen = View<UISaveSelectionViewController>("SaveSelection", menuObject.transform);
+			screen.DeleteConfirmMessage = new LocalisedTextObject { TextData = Lines(0), LocalisedTextIndex = 0 };
+			screen.SaveSlotLegends = Toggle("Legends", Button("LegendBar", screen.transform).transform);
+			screen.SaveSlots = new UISaveListItemController[3];
+			Selectable[] items = new Selectable[3];
+			for (int i = 0; i < 3; i++)
+			{
+				items[i] = Item("Slot" + i, screen.transform);
+				screen.SaveSlots[i] = items[i].gameObject.AddComponent<UISaveListItemController>();
+				UISavegamePreviewViewController preview = View<UISavegamePreviewViewController>("Preview", items[i].transform);
+				preview.Time = Label("Time", preview.transform);
+				preview.CoinCount = Label("Coins", preview.transform);
+				preview.BeeguardCount = Label("Bees", preview.transform);
+				preview.TonicCount = Label("Tonics", preview.transform);
+				Toggle("Content", preview.transform);
+				preview.gameObject.SetActive(true);
+				screen.SaveSlots[i].SavegamePreviewViewController = preview;
+			}
+			Column(items);
+			screen.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+
+			menu.PushScreen(screen, true);
+			Frames(2);
+			UISavegamePreviewViewController first = screen.SaveSlots[0].SavegamePreviewViewController;
+			Assert.Same(items[0].gameObject, EventSystem.current.currentSelectedGameObject);
+			Assert.Equal("01:02", Shown(first.Time));
+			Assert.Equal("005/12", Shown(first.CoinCount));
+			Assert.Equal("03/" + BeeGuardData.MaxBeeGuards, Shown(first.BeeguardCount));
+			Assert.Equal("02/10", Shown(first.TonicCount));
+			Assert.False(screen.SaveSlots[1].SavegamePreviewViewController.GetComponent<ObjectToggle>().ObjectOn.activeSelf);
+
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuDelete);
+			Assert.True(box.isEmpty);
+			Assert.False(screen.SaveSlotLegends.ObjectOn.activeSelf);
+
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Assert.Same(items[2].gameObject, EventSystem.current.currentSelectedGameObject);
+			Press(pad, RewiredConsts.Action.MenuDelete);
+			Assert.Equal("Delete this save?", Shown(box.m_questionText));
+			Seconds(0.6f);
+			Press(pad, RewiredConsts.Action.MenuCancel);
+			Seconds(0.6f);
+			Assert.True(box.isEmpty);
+			Assert.True(saves.CheckCachedSlot(2));
+			Press(pad, RewiredConsts.Action.MenuDelete);
+			Seconds(0.6f);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Seconds(0.6f);
+			Assert.False(saves.CheckCachedSlot(2));
+			Assert.True(saves.CheckCachedSlot(0));
+			Assert.Same(screen, menu.GetTopOfStack());
+
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, 1f);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Frames(3);
+			Assert.Equal(1, system.profile.saveSlot);
+			Assert.True(menu.IsEmpty());
+		}
+	
+
+		// A private serialized field as the inspector sets it.
+		internal static void Field(object target, string name, object value)
+		{
+			for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				if (f != null)
+				{
+					f.SetValue(target, value);
+					return;
+				}
+			}
+			throw new System.MissingFieldException(name);
+		}
+
+		static Slider VolumeSlider(string name, Transform parent, UnityEngine.Events.UnityAction changed)
+		{
+			GameObject go = Button(name, parent);
+			go.AddComponent<Image>();
+			Slider slider = go.AddComponent<Slider>();
+			slider.maxValue = 10f;
+			slider.wholeNumbers = true;
+			slider.onValueChanged.AddListener(v => changed());
+			return slider;
+		}
+
+		static Toggle Switch(string name, Transform parent, UnityEngine.Events.UnityAction changed)
+		{
+			GameObject go = Button(name, parent);
+			go.AddComponent<Image>();
+			Toggle toggle = go.AddComponent<Toggle>();
+			toggle.onValueChanged.AddListener(v => changed());
+			return toggle;
+		}
+
+		[Fact]
+		public void UI_08_SoundAndControlOptionsWrittenToTheProfile()
+		{
+			SystemManager system = English();
+			SystemManager.Storage = new SteamStorageImpl();
+			TestSaves.Manager();
+			Profile profile = system.profile;
+			profile.musicVolume = 50;
+			profile.ClassicDialogueEnabled = true;
+			Rewired.Player pad = Pad();
+			GameObject menuObject = new GameObject("Options");
+			menuObject.SetActive(false);
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			PauseSoundScreenController sound = View<PauseSoundScreenController>("Sound", menuObject.transform);
+			Slider music = VolumeSlider("Music", sound.transform, sound.OnMusicVolumeChanged);
+			Slider sfx = VolumeSlider("Sfx", sound.transform, sound.OnSfxVolumeChanged);
+			Slider speech = VolumeSlider("Speech", sound.transform, sound.OnSpeechVolumeChanged);
+			Toggle classic = Switch("Classic", sound.transform, sound.OnDialogueTypeToggle);
+			Field(sound, "m_musicVolumeSlider", music);
+			Field(sound, "m_sfxVolumeSlider", sfx);
+			Field(sound, "m_speechVolumeSlider", speech);
+			Field(sound, "m_classicDialogueToggle", classic);
+			Field(sound, "m_textScrollToggle", Switch("TextScroll", sound.transform, sound.OnTextScrollSFXToggle));
+			Field(sound, "m_8BitSoundToggle", Switch("8Bit", sound.transform, sound.On8BitSoundToggle));
+			Column(music, sfx, speech, classic);
+			FirstSelected(sound, music.gameObject);
+			FrontendControlsScreenController controls = View<FrontendControlsScreenController>("Controls", menuObject.transform);
+			Toggle vibration = Switch("Vibration", controls.transform, controls.OnVibrationChanged);
+			Toggle crouch = Switch("Crouch", controls.transform, controls.OnCrouchToggleChanged);
+			Field(controls, "m_vibrationToggle", vibration);
+			Field(controls, "m_crouchToggle", crouch);
+			Field(controls, "m_rollToggle", Switch("Roll", controls.transform, controls.OnRollToggleChanged));
+			Column(vibration, crouch);
+			FirstSelected(controls, vibration.gameObject);
+			sound.gameObject.SetActive(true);
+			controls.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+
+			menu.PushScreen(sound, true);
+			Frames(2);
+			Assert.Equal(5f, music.value);
+			Assert.True(classic.isOn);
+			Assert.Equal(100, profile.sfxVolume);
+			Press(pad, RewiredConsts.Action.MenuMovementHorizontal, 1f);
+			Assert.Equal(60, profile.musicVolume);
+			Assert.Equal(60f, AkSoundEngine.GetRTPCValue((uint)AK.GAME_PARAMETERS.MUSIC_VOLUME, null), 3);
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuMovementHorizontal, -1f);
+			Assert.Equal(90, profile.sfxVolume);
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.False(profile.ClassicDialogueEnabled);
+			Assert.Equal((uint)AK.STATES.DX_TYPE.STATE.NEW, AkSoundEngine.GetState((uint)AK.STATES.DX_TYPE.GROUP));
+			menu.PopScreen(sound);
+
+			menu.PushScreen(controls, true);
+			Frames(2);
+			Assert.True(vibration.isOn);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.Equal(0, profile.GetVibrationOn(0));
+			Assert.Equal(1, profile.GetCrouchToggle(0));
+			Assert.Equal(0, profile.GetRollToggle(0));
+			controls.OnBackSelected();
+			Frames(2);
+			Assert.True(menu.IsEmpty());
+		}
+	
+
+		static RectTransform Rect(string name, Transform parent, float width, float height)
+		{
+			RectTransform rect = Button(name, parent).AddComponent<RectTransform>();
+			rect.sizeDelta = new Vector2(width, height);
+			return rect;
+		}
+
+		[Fact]
+		public void UI_12_CreditsRollFromTextOrDataPauseFastForwardAndEnd()
+		{
+			English("Director: Ann", "Music: Bo");
+			Rewired.Player pad = Pad();
+			Add<GameObjectPooler>("GameObjectPooler");
+			GameObject line = new GameObject("CreditLine");
+			line.SetActive(false);
+			line.AddComponent<TextMeshProUGUI>();
+			line.AddComponent<UITextController>();
+			line.AddComponent<UIElementTween>();
+			CreditsScreenController rolling = View<CreditsScreenController>("Credits");
+			rolling.CreditsNamePrefab = line;
+			rolling.CreditsParent = Button("Names", rolling.transform).transform;
+			rolling.TimeBetweenCredits = 0.5f;
+			rolling.CreditsStartingPosition = new Vector3(0f, -100f, 0f);
+			rolling.CreditsEndPosition = new Vector3(0f, 100f, 0f);
+			rolling.CreditsConversationData = Lines(0, 1);
+			rolling.CreditsTweenParams = new TweenParams { Mode = TweenMode.Once, Duration = 1f };
+			rolling.gameObject.SetActive(true);
+			FSMOwner ending = Add<FSMOwner>("Ending");
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState show = fsm.AddActionState("Show");
+			show.AddAction(new DispatchCreditsShowEvent());
+			ActionState wait = fsm.AddActionState("Wait");
+			wait.AddAction(new WaitForCreditsFinishedEvent());
+			ActionState done = fsm.AddActionState("Done");
+			done.repeatStateActions = true;
+			show.AddTransition(wait);
+			wait.AddTransition(done);
+			ending.behaviour = fsm;
+			Seconds(0.8f);
+			Assert.True(rolling.IsShowing);
+			Assert.Equal("Director: Ann", rolling.CreditsParent.GetChild(0).GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal(1, rolling.CreditsParent.childCount);
+			Seconds(0.5f);
+			Assert.Equal("Music: Bo", rolling.CreditsParent.GetChild(1).GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal("Wait", ending.currentRootStateName);
+			Seconds(1.5f);
+			Assert.Equal("Done", ending.currentRootStateName);
+			Assert.False(rolling.gameObject.activeSelf);
+			int finished = 0;
+			EventDispatcher<CreditsFinishedEvent>.Subscribe(e => finished++);
+			EventDispatcher<CreditsShowEvent>.Dispatch(new CreditsShowEvent { ShowImmediately = true });
+			Frames(2);
+			EventDispatcher<CreditsHideEvent>.Dispatch();
+			Seconds(0.6f);
+			Assert.Equal(1, finished);
+			Assert.False(rolling.gameObject.activeSelf);
+
+			GameObject menuObject = new GameObject("Frontend");
+			menuObject.SetActive(false);
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			FrontendCreditsScreenController roll = View<FrontendCreditsScreenController>("FrontendCredits", menuObject.transform);
+			RectTransform names = Rect("Names", roll.transform, 200f, 100f);
+			Field(roll, "m_contentNameTransform", names);
+			Field(roll, "m_contentTitleTransform", Rect("Titles", roll.transform, 200f, 100f));
+			Field(roll, "m_fadeTopTransform", Rect("FadeTop", roll.transform, 200f, 1f));
+			CreditsData data = ScriptableObject.CreateInstance<CreditsData>();
+			data.m_sections = new[] { new CreditsSection { m_numberOfColumns = 1, m_names = new[] { "Ann", "Bo" } }, new CreditsSection { m_numberOfColumns = 2, m_names = new[] { "Cy", "Di" } } };
+			Field(roll, "m_creditsData", data);
+			GameObject title = Rect("Title", null, 200f, 20f).gameObject;
+			title.SetActive(false);
+			GameObject name = Rect("Name", null, 200f, 20f).gameObject;
+			name.SetActive(false);
+			name.AddComponent<Text>();
+			Field(roll, "m_titlePrefab", title);
+			Field(roll, "m_namePrefab", name);
+			Field(roll, "m_sectionGap", 10f);
+			Field(roll, "m_scrollSpeed", 50f);
+			GameObject panel = Button("Controls", roll.transform);
+			panel.AddComponent<Animator>();
+			Field(roll, "m_controlPanel", panel);
+			Field(roll, "m_fastForwardMultipliers", new[] { 1f, 4f });
+			roll.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+
+			menu.PushScreen(roll, true);
+			Frames(2);
+			Assert.Equal(new[] { "Ann" }, System.Array.ConvertAll(names.GetComponentsInChildren<Text>(), t => t.text));
+			Transform first = names.GetChild(0);
+			Seconds(1f);
+			Assert.True(first.localPosition.y > 0f);
+			Assert.Equal(new[] { "Ann", "Bo" }, System.Array.ConvertAll(names.GetComponentsInChildren<Text>(), t => t.text));
+			Press(pad, RewiredConsts.Action.CreditsPause);
+			Seconds(1f);
+			float y = first.localPosition.y;
+			Seconds(0.5f);
+			Assert.Equal(y, first.localPosition.y, 1);
+			Press(pad, RewiredConsts.Action.CreditsPause);
+			Press(pad, RewiredConsts.Action.CreditsFastforward);
+			Seconds(0.25f);
+			Assert.True(first.localPosition.y > y + 20f);
+			Seconds(3f);
+			Assert.True(menu.IsEmpty());
+		}
+	
+
+		static TonicManager Tonics(SavegameManager saves)
+		{
+			GameObject go = new GameObject("TonicManager");
+			go.SetActive(false);
+			TonicManager tonics = go.AddComponent<TonicManager>();
+			tonics.TonicLookup = saves.TonicLookup;
+			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
+			go.SetActive(true);
+			return tonics;
+		}
+
+		[Fact]
+		public void UI_20_DemoEndingFreezesTimeUntilClosedAndEndingStatsShowQuillsAndBossAttempts()
+		{
+			English("Yooka");
+			Rewired.Player pad = Pad();
+			CameraManager cameras = CamTests.MainCamera();
+			cameras.Camera.cullingMask = -1;
+			Add<TimeMachine>("TimeMachine");
+			GameObject menuObject = new GameObject("DemoEnding");
+			menuObject.SetActive(false);
+			UIGameDemoEndingMenuController menu = menuObject.AddComponent<UIGameDemoEndingMenuController>();
+			UIGameDemoEndingViewController view = View<UIGameDemoEndingViewController>("DemoEndingView", menuObject.transform);
+			FirstSelected(view, menuObject);
+			menu.GameDemoEndingViewController = view;
+			menu.ShowImmediately = false;
+			menu.Timeline = Add<PlayableDirector>("DemoTimeline");
+			menu.Timeline.playOnAwake = false;
+			UnityEngine.Timeline.TimelineAsset timeline = ScriptableObject.CreateInstance<UnityEngine.Timeline.TimelineAsset>();
+			timeline.CreateTrack<AnimatorBoolTrack>("Pose").CreateClip<AnimatorBoolClip>().duration = 10.0;
+			menu.Timeline.playableAsset = timeline;
+			view.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(3);
+			FSMOwner demo = Add<FSMOwner>("Demo");
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState show = fsm.AddActionState("Show");
+			show.AddAction(new DispatchGameDemoEndingShowEvent());
+			ActionState wait = fsm.AddActionState("Wait");
+			wait.repeatStateActions = true;
+			ActionState done = fsm.AddActionState("Done");
+			done.repeatStateActions = true;
+			show.AddTransition(wait);
+			wait.AddTransition(done, new CheckGameDemoEndingHiddenEvent());
+			demo.behaviour = fsm;
+			Frames(2);
+			Assert.Equal(PlayState.Playing, menu.Timeline.state);
+			Press(pad, RewiredConsts.Action.MenuCancel);
+			Assert.Same(view, menu.GetTopOfStack());
+			Seconds(0.6f);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(Layers.LayerUI.Mask, cameras.Camera.cullingMask);
+			Press(pad, RewiredConsts.Action.MenuCancel);
+			Seconds(0.6f);
+			Assert.True(menu.IsEmpty());
+			Assert.NotEqual(PlayState.Playing, menu.Timeline.state);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(-1, cameras.Camera.cullingMask);
+			Assert.Equal("Done", demo.currentRootStateName);
+
+			Add<GameStatManager>("GameStatManager");
+			SavegameManager saves = TestSaves.Manager();
+			Tonics(saves);
+			WorldData boss = TestSaves.World(1);
+			boss.challengeType = WorldData.ChallengeType.FinalBoss;
+			saves.WorldSetupFinalBoss.worlds = new[] { TestSaves.World(1), boss };
+			saves.NewGame(0);
+			saves.savegame.OverWorldData.TotalQuills = 1234;
+			saves.savegame.FinalBossChallengeWorlds2D[1].Levels[0].CommonData.Attempts = 5;
+			saves.savegame.FinalBossChallengeWorlds2D[1].Levels[0].CommonData.SuccessfulAttempts = 1;
+			UIGameEndingStatsViewController stats = View<UIGameEndingStatsViewController>("EndingStats");
+			stats.WorldSetupFinalBoss = saves.WorldSetupFinalBoss;
+			stats.QuillCountText = Label("Quills", stats.transform);
+			stats.BossLevelAttemptsText = Label("Attempts", stats.transform);
+			PlayerInfoController info = View<PlayerInfoController>("PlayerInfo", stats.transform);
+			info.Name = Label("Name", info.transform);
+			info.BeeCount = Label("Bees", info.transform);
+			info.CoinCount = Label("Coins", info.transform);
+			info.TonicsCount = Label("Tonics", info.transform);
+			info.FullyComplete = Button("FullyComplete", info.transform);
+			info.PlayerNameTextObject = new LocalisedTextObject { TextData = Lines(0), LocalisedTextIndex = 0 };
+			info.gameObject.SetActive(true);
+			stats.PlayerInfoController = info;
+			stats.gameObject.SetActive(true);
+			Frames(2);
+			EventDispatcher<GameEndingStatsShowEvent>.Dispatch();
+			Seconds(0.6f);
+			Assert.True(stats.IsShowing);
+			Assert.Equal("1234", Shown(stats.QuillCountText));
+			Assert.Equal("1/5", Shown(stats.BossLevelAttemptsText));
+			Assert.Equal("Yooka", Shown(info.Name));
+			EventDispatcher<GameEndingStatsHideEvent>.Dispatch();
+			Seconds(0.6f);
+			Assert.False(stats.IsVisible);
+		}
+	
+
+		static BeeGuardData Bee(string name, int nameIndex, int descriptionIndex)
+		{
+			BeeGuardData bee = ScriptableObject.CreateInstance<BeeGuardData>();
+			bee.name = name;
+			bee.NameIndex = nameIndex;
+			bee.DescriptionIndex = descriptionIndex;
+			bee.Icon = Art();
+			return bee;
+		}
+
+		[Fact]
+		public void UI_11_BeeGuardScreenDescribesRescuedBeesAndHidesMissingOnes()
+		{
+			SystemManager system = English("Missing bee", "Rescue it in a level", "Buzz", "Guards the tree top");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			Add<GameStatManager>("GameStatManager");
+			Rewired.Player pad = Pad();
+			BeeGuardDataList levelBees = ScriptableObject.CreateInstance<BeeGuardDataList>();
+			levelBees.beeGuards = new BeeGuardData[BeeGuardData.MaxBeeGuards - BeeGuardData.MaxOverworldBees];
+			for (int i = 0; i < levelBees.beeGuards.Length; i++)
+				levelBees.beeGuards[i] = Bee("LevelBee" + i, 2, 3);
+			WorldData world = TestSaves.World(2);
+			world.levels[0].beeGuardData = levelBees.beeGuards[0];
+			world.levels[1].beeGuardData = levelBees.beeGuards[1];
+			SavegameManager saves = TestSaves.Manager(world);
+			Tonics(saves);
+			saves.NewGame(0);
+			saves.savegame.Worlds2D[0].Levels[0].CommonData.SuccessfulAttempts = 1;
+
+			GameObject assets = new GameObject("Assets");
+			assets.SetActive(false);
+			GameObject itemPrefab = Rect("BeeItem", assets.transform, 50f, 50f).gameObject;
+			itemPrefab.AddComponent<Image>();
+			itemPrefab.AddComponent<Button>();
+			UIMenuListItemController item = itemPrefab.AddComponent<UIMenuListItemController>();
+			item.ItemIcon = Button("Icon", itemPrefab.transform).AddComponent<Image>();
+			item.NotificationIcon = Button("New", itemPrefab.transform);
+			GameObject menuObject = new GameObject("PauseMenu");
+			menuObject.SetActive(false);
+			menuObject.AddComponent<Canvas>();
+			UiMenuController menu = menuObject.AddComponent<UiMenuController>();
+			BeeGuardScreenController screen = View<BeeGuardScreenController>("BeeGuards", menuObject.transform);
+			screen.BeeGuardText = Lines(0, 1, 2, 3);
+			screen.MissingBeeTitle = new LocalisedTextObject { LocalisedTextIndex = 0 };
+			screen.MissingBeeText = new LocalisedTextObject { LocalisedTextIndex = 1 };
+			screen.ListItemPrefab = itemPrefab;
+			screen.ScrollContent = Rect("Grid", screen.transform, 600f, 600f);
+			GridLayoutGroup grid = screen.ScrollContent.gameObject.AddComponent<GridLayoutGroup>();
+			grid.cellSize = new Vector2(50f, 50f);
+			screen.BeeGuardDataList = levelBees;
+			screen.OverworldBeeDataList = ScriptableObject.CreateInstance<BeeGuardDataList>();
+			screen.OverworldBeeDataList.beeGuards = System.Array.FindAll(saves.BeeGuardDataListOverworld.beeGuards, b => b != null);
+			screen.LockedIcon = Art();
+			screen.WorldSetup2DLevels = saves.WorldSetup2DLevels;
+			screen.WorldSetupKillBaddies = saves.WorldSetupKillBaddies;
+			screen.WorldSetupEscapePuzzles = saves.WorldSetupEscapePuzzles;
+			screen.WorldSetupCollection = saves.WorldSetupCollection;
+			GameObject panel = Button("Description", screen.transform);
+			BeeGuardItemDescriptionController description = panel.AddComponent<BeeGuardItemDescriptionController>();
+			description.itemTitle = Label("Title", panel.transform);
+			description.itemDescription = Label("Text", panel.transform);
+			description.itemPreview = Button("Preview", panel.transform).AddComponent<Image>().gameObject.AddComponent<UIImageController>();
+			description.BeePrefabController = Button("Bee", panel.transform).AddComponent<UIBeePrefabController>();
+			screen.DescriptionController = description;
+			screen.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(2);
+			int viewedCount = -1;
+			EventDispatcher<NotificationViewedEvent>.Subscribe(e => viewedCount = e.NotificationCount);
+
+			screen.PrepareScreenData();
+			Assert.Equal(1, screen.NotificationCount);
+			menu.PushScreen(screen, true);
+			Frames(2);
+			Assert.Equal(BeeGuardData.MaxBeeGuards, screen.ScrollContent.childCount);
+			Assert.Equal("Buzz", Shown(description.itemTitle));
+			Assert.Equal("Guards the tree top", Shown(description.itemDescription));
+			Assert.True(saves.GetBeeGuardViewed(WorldData.ChallengeType.None, 0, 0));
+			Assert.Equal(0, viewedCount);
+
+			EventSystem.current.SetSelectedGameObject(screen.ScrollContent.GetChild(1).gameObject);
+			Assert.Equal("Missing bee", Shown(description.itemTitle));
+			Assert.Same(screen.LockedIcon, description.itemPreview.GetComponent<Image>().sprite);
+			Press(pad, RewiredConsts.Action.MenuCancel);
+			Frames(2);
+			Assert.True(menu.IsEmpty());
+		}
+	
+
+		static LevelInfo2dViewController.LevelStateGroup StateGroup(string name, Transform parent)
+		{
+			UILevelCollectedCoinsViewController coins = View<UILevelCollectedCoinsViewController>(name + " coins", parent);
+			coins.CoinSlots = new[] { Button("Slot", coins.transform).AddComponent<Image>().gameObject.AddComponent<UIImageController>() };
+			coins.CoinSprites = new[] { Art() };
+			coins.EmptySlotSprite = Art();
+			coins.gameObject.SetActive(true);
+			return new LevelInfo2dViewController.LevelStateGroup { StateNameText = Label(name, parent), LevelCollectedCoinsViewController = coins,
+				BeePrefabController = Button(name + " bee", parent).AddComponent<UIBeePrefabController>(), BeeRescued = Button(name + " rescued", parent), BeeLocked = Button(name + " locked", parent) };
+		}
+
+		[Fact]
+		public void UI_15_LevelInfoTriggerShowsTheLevelsNamesBeesAndCoinsWhileThePlayerStandsInIt()
+		{
+			English("Tree Top Hollow", "Stage One", "Stage Two");
+			WorldData world = TestSaves.World(2);
+			world.levels[0].nameIndex = 1;
+			world.levels[1].nameIndex = 2;
+			world.levels[0].beeGuardData = ScriptableObject.CreateInstance<BeeGuardData>();
+			world.levels[1].beeGuardData = ScriptableObject.CreateInstance<BeeGuardData>();
+			SavegameManager saves = TestSaves.Manager(world);
+			saves.NewGame(0);
+			saves.savegame.Worlds2D[0].Levels[0].CommonData.SuccessfulAttempts = 1;
+			saves.savegame.Worlds2D[0].Levels[0].CommonData.TrowzaTokensCollected.ItemsCollectionStatus[0] = Savegame.CollectionStatus.Collected;
+			Add<WorldInfo>("Hub world info").IsScene2D = false;
+
+			GameObject menuObject = new GameObject("LevelInfoMenu");
+			menuObject.SetActive(false);
+			LevelInfoMenuController menu = menuObject.AddComponent<LevelInfoMenuController>();
+			menu.ContainerSectionList = new UIViewControllerContainer.ContainerSection[0];
+			LevelInfoContainerController container = menuObject.AddComponent<LevelInfoContainerController>();
+			menu.LevelInfoContainerController = container;
+			LevelInfo2dViewController info = View<LevelInfo2dViewController>("LevelInfo2d", menuObject.transform);
+			info.WorldText = Lines(0, 1, 2);
+			info.LevelName = Label("Name", info.transform);
+			info.State1Group = StateGroup("State1", info.transform);
+			info.State2Group = StateGroup("State2", info.transform);
+			GameObject states = Button("States", info.transform);
+			states.AddComponent<Animator>();
+			info.LevelInfoAnimStateController = states.AddComponent<LevelInfoAnimStateController>();
+			container.LevelInfo2dViewController = info;
+			info.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+
+			GameObject entranceObject = new GameObject("Level entrance");
+			entranceObject.SetActive(false);
+			entranceObject.AddComponent<SpawnPoint>();
+			LevelEntrance entrance = entranceObject.AddComponent<LevelEntrance>();
+			entrance.WorldID.worldSetup = saves.WorldSetup2DLevels;
+			GameObject triggerObject = new GameObject("Level info trigger");
+			triggerObject.transform.SetParent(entranceObject.transform, false);
+			triggerObject.AddComponent<BoxCollider>().isTrigger = true;
+			triggerObject.AddComponent<LevelInfoTrigger>().LevelEntrance = entrance;
+			entranceObject.SetActive(true);
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(5f, 0f, 0f);
+			player.AddComponent<SphereCollider>().radius = 0.5f;
+			player.AddComponent<Rigidbody>().isKinematic = true;
+			player.AddComponent<OnDisableNotifier>();
+			Frames(3);
+			Assert.False(info.IsVisible);
+
+			player.transform.position = Vector3.zero;
+			Seconds(0.6f);
+			Assert.True(info.IsShowing);
+			Assert.Equal("Tree Top Hollow", Shown(info.LevelName));
+			Assert.Equal("Stage One", Shown(info.State1Group.StateNameText));
+			Assert.Equal("Stage Two", Shown(info.State2Group.StateNameText));
+			Assert.True(info.State1Group.BeeRescued.activeSelf);
+			Assert.False(info.State1Group.BeeLocked.activeSelf);
+			Assert.True(info.State2Group.BeeLocked.activeSelf);
+			Assert.Same(info.State1Group.LevelCollectedCoinsViewController.CoinSprites[0], info.State1Group.LevelCollectedCoinsViewController.CoinSlots[0].GetComponent<Image>().sprite);
+			Assert.Same(info.State2Group.LevelCollectedCoinsViewController.EmptySlotSprite, info.State2Group.LevelCollectedCoinsViewController.CoinSlots[0].GetComponent<Image>().sprite);
+
+			player.transform.position = new Vector3(5f, 0f, 0f);
+			Seconds(0.6f);
+			Assert.False(info.IsVisible);
+			player.transform.position = Vector3.zero;
+			Seconds(0.6f);
+			Assert.True(info.IsShowing);
+			player.SetActive(false);
+			Seconds(0.6f);
+			Assert.False(info.IsVisible);
+		}
+	
+
+		// An object whose animation calls the given animation-event methods at the given times, as the results prefab's clips do.
+		static T Animated<T>(string name, Transform parent, params (float time, string method)[] events) where T : Component
+		{
+			GameObject go = Button(name, parent);
+			go.AddComponent<VisualEffects>();
+			AnimationClip clip = new AnimationClip { name = name };
+			clip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 1f, 1f));
+			foreach ((float time, string method) e in events)
+				clip.AddEvent(new AnimationEvent { time = e.time, functionName = e.method });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Play", clip);
+			go.AddComponent<Animator>().runtimeAnimatorController = controller;
+			return go.AddComponent<T>();
+		}
+
+		[Fact]
+		public void UI_19_LevelEndResultsShowTheRescuedBeeCoinsAndQuillTotal()
+		{
+			English("Buzz");
+			SystemManager.Stats = new SteamStatsImpl();
+			Add<GameObjectPooler>("GameObjectPooler");
+			WorldData world = TestSaves.World(1);
+			world.levels[0].beeGuardData = ScriptableObject.CreateInstance<BeeGuardData>();
+			SavegameManager saves = TestSaves.Manager(world);
+			Tonic tonic = ScriptableObject.CreateInstance<Tonic>();
+			tonic.QuillMultiplier = 0.5f;
+			saves.TonicLookup.Tonics = new[] { tonic };
+			TonicManager tonics = Tonics(saves);
+			saves.NewGame(0);
+			GameObject level = new GameObject("World info");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = saves.WorldSetup2DLevels;
+			info.levelState = LevelState.State1;
+			level.SetActive(true);
+			PickupManager pickups = Add<PickupManager>("Pickup manager");
+			saves.CollectTrowzaToken(0, LevelState.State1, 1);
+			BasePickup[] quills = new BasePickup[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject go = new GameObject("Quill");
+				go.SetActive(false);
+				quills[i] = go.AddComponent<BasePickup>();
+				quills[i].GetComponent<PickupData>().Value = i == 0 ? 1 : 5;
+				quills[i].Static = Button("Static", go.transform);
+				GameObject trigger = Button("Collect trigger", go.transform);
+				trigger.AddComponent<SphereCollider>().isTrigger = true;
+				trigger.AddComponent<BasePickupCollectTriggerEventSender>();
+				go.transform.position = new Vector3(3f * i + 2f, 0f, 0f);
+				go.SetActive(true);
+			}
+			PlayerLogic player = TestPlayer.Build(new Vector3(-5f, 0f, 0f));
+			GameObject collector = Button("Pickup collector", player.transform);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<Rigidbody>().isKinematic = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			Frames(2);
+			player.transform.position = quills[0].transform.position;
+			Frames(2);
+			player.transform.position = quills[1].transform.position;
+			Frames(2);
+			Assert.Equal(6, pickups.GetAmountCollected(PickupType.Quill));
+			tonics.EquipTonics[0] = tonic;
+
+			GameObject screen = new GameObject("Level end results");
+			screen.SetActive(false);
+			LevelEndSequenceResultsController results = screen.AddComponent<LevelEndSequenceResultsController>();
+			results.BeeNamesTextData = Lines(0);
+			results.BeePrefabController = Button("Bee", screen.transform).AddComponent<UIBeePrefabController>();
+			results.BeeNameText = Label("BeeName", screen.transform);
+			results.CoinCountText = Label("Coins", screen.transform);
+			results.CoinCountTextAnimator = results.CoinCountText.gameObject.AddComponent<Animator>();
+			results.QuillCountText = Label("Quills", screen.transform);
+			results.QuillMultiplierText = Label("Multiplier", screen.transform);
+			screen.SetActive(true);
+			Frames(1);
+			Assert.False(screen.activeSelf);
+			FSMOwner sequence = Add<FSMOwner>("Level end sequence");
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState start = fsm.AddActionState("Start");
+			start.AddAction(new DispatchLevelEndSequenceStarted { LevelState = LevelState.State1, DidRescueBee = true });
+			ActionState wait = fsm.AddActionState("Wait");
+			wait.repeatStateActions = true;
+			ActionState forced = fsm.AddActionState("Forced");
+			forced.repeatStateActions = true;
+			start.AddTransition(wait);
+			ActionState other = fsm.AddActionState("OtherLevel");
+			other.repeatStateActions = true;
+			wait.AddTransition(other, new CheckForceLevelEndSequenceEvent { LevelState = LevelState.State2 });
+			wait.AddTransition(forced, new CheckForceLevelEndSequenceEvent { LevelState = LevelState.State1 });
+			sequence.behaviour = fsm;
+			Frames(2);
+			screen.SetActive(true);
+			Assert.Equal("Buzz", Shown(results.BeeNameText));
+			Assert.Equal("1/3", Shown(results.CoinCountText));
+			Assert.Equal("0", Shown(results.QuillCountText));
+			Assert.Equal("1.5x", Shown(results.QuillMultiplierText));
+
+			Animated<LevelEndSequenceCoinDropController>("Coin drop", screen.transform, (0.2f, "OnCoinDropFinished"));
+			Animated<LevelEndSequenceQuillTotalController>("Quill total", screen.transform, (0.4f, "OnShowQuillTotal"), (0.7f, "OnShowQuillTotalIncreased"));
+			Seconds(0.3f);
+			Assert.Equal("2/3", Shown(results.CoinCountText));
+			Assert.True(results.CoinCountTextAnimator.GetBool("increment"));
+			Seconds(0.2f);
+			Assert.Equal("6", Shown(results.QuillCountText));
+			Seconds(0.3f);
+			Assert.Equal("9", Shown(results.QuillCountText));
+
+			Assert.Equal("Wait", sequence.currentRootStateName);
+			EventDispatcher<ForceLevelEndSequencEvent>.Dispatch();
+			Frames(2);
+			Assert.Equal("Forced", sequence.currentRootStateName);
 		}
 	}
 }
