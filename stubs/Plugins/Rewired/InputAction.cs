@@ -9,6 +9,13 @@ namespace Rewired
 
 	public class InputAction
 	{
+		public InputAction(int id, string name, InputActionType type)
+		{
+			this.id = id;
+			this.name = name;
+			this.type = type;
+		}
+
 		public int id { get; private set; }
 
 		public string name { get; private set; }

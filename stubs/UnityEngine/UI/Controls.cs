@@ -327,6 +327,12 @@ namespace UnityEngine.UI
 		{
 		}
 
+		public SliderEvent onValueChanged
+		{
+			get { return m_OnValueChanged; }
+			set { m_OnValueChanged = value; }
+		}
+
 		public Direction direction
 		{
 			get { return m_Direction; }

@@ -103,6 +103,13 @@ namespace UnityEngine.UI
 				m_Indices.Add(start + i);
 		}
 
+		public void GetUIVertexStream(List<UIVertex> stream)
+		{
+			stream.Clear();
+			foreach (int i in m_Indices)
+				stream.Add(m_Vertices[i]);
+		}
+
 		internal void GetUIVertices(List<UIVertex> vertices, List<int> indices)
 		{
 			vertices.AddRange(m_Vertices);
