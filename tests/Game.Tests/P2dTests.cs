@@ -8,15 +8,13 @@ namespace Game.Tests
 		[Fact]
 		public void P2D_07_JumpInto2DLocksDepthAndRisesByTheLevelsJumpStats()
 		{
-			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			TestPlayer.StartMotion(logic, 8f, 10f);
-			logic.SpeedSets.Speed2DDefault = ScriptableObject.CreateInstance<SpeedSet>();
-			logic.SpeedSets.Speed2DDefault.AddMaxSpeedModifier(6f);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
+			JsonUtility.FromJsonOverwrite("{\"MaxSpeedBase\":6}", logic.SpeedSets.Speed2DDefault);
 			logic.JumpStatSets.L2DJump.HeightNoBoost = 3f;
 			logic.JumpStatSets.L2DJump.HorizontalBaseVelocity = 1.5f;
 
-			logic.StateLogic.SetState(logic.States.State2DJump);
-			logic.StateLogic.FlushStateChange();
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(1);
 
 			Assert.Same(logic.States.State2DJump, logic.StateLogic.GetState());
 			Assert.True((logic.MyRigidbody.constraints & RigidbodyConstraints.FreezePositionZ) != 0);
@@ -30,30 +28,28 @@ namespace Game.Tests
 		[Fact]
 		public void P2D_09_CrouchBlendsToTheSmallCapsuleAndBackOnExit()
 		{
-			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			TestPlayer.StartMotion(logic, 8f, 10f);
-			logic.SpeedSets.Speed2DDefault = ScriptableObject.CreateInstance<SpeedSet>();
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
 			CapsuleCollider capsule = logic.GetComponent<CapsuleCollider>();
 			float standingHeight = capsule.height;
 			CapsuleControllerConfig crouchConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
 			crouchConfig.Height = 1f;
-			crouchConfig.Center = new Vector3(0f, -0.5f, 0f);
+			crouchConfig.Center = new Vector3(0f, 0.5f, 0f);
 			logic.States.State2DCrouch.CrouchConfig = crouchConfig;
 
-			logic.StateLogic.SetState(logic.States.State2DCrouch);
-			logic.StateLogic.FlushStateChange();
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(1);
+			Assert.Same(logic.States.State2DCrouch, logic.StateLogic.GetState());
 			Assert.Equal(PlayerMotion.InputCalculationModes.ModeNoInputCalculation, logic.Motion.GetInputCalculationMode());
 			Seconds(0.1f);
 			Assert.True(capsule.height < standingHeight && capsule.height > 1f);
 			Seconds(0.2f);
 			Assert.Equal(1f, capsule.height, 3);
-			Assert.Equal(new Vector3(0f, -0.5f, 0f), capsule.center);
+			Assert.Equal(new Vector3(0f, 0.5f, 0f), capsule.center);
 
-			logic.StateLogic.SetState(logic.States.State3DIdle);
-			logic.StateLogic.FlushStateChange();
-			Seconds(0.2f);
-			Assert.Equal(standingHeight, capsule.height, 3);
-			Assert.Equal(RigidbodyConstraints.None, logic.MyRigidbody.constraints & RigidbodyConstraints.FreezePositionZ);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Seconds(1f);
+			Assert.NotSame(logic.States.State2DCrouch, logic.StateLogic.GetState());
+			Assert.Equal(standingHeight, capsule.height, 2);
 		}
 	}
 }

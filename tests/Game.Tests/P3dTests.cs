@@ -8,13 +8,11 @@ namespace Game.Tests
 		[Fact]
 		public void P3D_01_JumpFromIdleRisesAtTheSpeedOfItsDesignedHeight()
 		{
-			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			TestPlayer.StartMotion(logic, 8f, 10f);
-
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
 			logic.JumpStatSets.L3DJump.HeightNoBoost = 2f;
 
-			logic.StateLogic.SetState(logic.States.State3DJump);
-			logic.StateLogic.FlushStateChange();
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(1);
 
 			Assert.Same(logic.States.State3DJump, logic.StateLogic.GetState());
 			float gravity = Mathf.Abs(logic.Motion.MotionY.GetGravity());

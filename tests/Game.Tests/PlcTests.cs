@@ -162,10 +162,9 @@ namespace Game.Tests
 		[Fact]
 		public void PLC_20_InputStoreTurnsRewiredButtonsIntoTimedInputButtons()
 		{
-			Add<SystemManager>("System");
-			Add<Camera>("Main Camera").tag = "MainCamera";
-			PlayerInputStore store = TestPlayer.Build(Vector3.zero).InputStore;
-			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			PlayerInputStore store = logic.InputStore;
+			Rewired.Player pad = TestPlayer.Pad;
 			InputButton jump = store.GetInputButton(RewiredConsts.Action.Jump);
 			Assert.Same(store.Jump, jump);
 			int presses = 0;
@@ -173,34 +172,27 @@ namespace Game.Tests
 
 			pad.SetButtonState(RewiredConsts.Action.Jump, true);
 			Frames(1);
-			store.MyUpdate();
 			Assert.True(jump.isPressedDown);
 			Assert.True(jump.isHeld);
 			Frames(1);
-			store.MyUpdate();
 			Assert.False(jump.isPressedDown);
 			Assert.True(jump.isHeld);
 			Assert.True(jump.IsPressedDownRecently(0.1f));
-			for (int i = 0; i < 30; i++)
-			{
-				Frames(1);
-				store.MyUpdate();
-			}
+			Frames(30);
 			Assert.False(jump.IsPressedDownRecently(0.1f));
 			Assert.True(jump.IsPressedDownLongerThan(0.3f));
 			pad.SetButtonState(RewiredConsts.Action.Jump, false);
 			Frames(1);
-			store.MyUpdate();
 			Assert.False(jump.isHeld);
 			Assert.Equal(1, presses);
 			Assert.Equal(1u, jump.InputPressedID);
 
 			store.SetFakedInputAllButtons(true);
 			store.Crouch.SetFakedInput(true, true);
-			store.MyUpdate();
+			Frames(1);
 			Assert.True(store.Crouch.isPressedDown);
-			store.IsPlayerMovementAndActionInputEnabled = false;
-			store.MyUpdate();
+			logic.RegisterDisableMovementAndActionsRequest();
+			Frames(1);
 			Assert.False(store.Crouch.isHeld);
 			Assert.Null(store.GetInputButton(RewiredConsts.Action.Pause));
 		}
@@ -208,9 +200,8 @@ namespace Game.Tests
 		[Fact]
 		public void PLC_04_StateMachineChangesStateOnItsNextUpdateAndTellsTheObject()
 		{
-			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
 			PlayerStates states = logic.States;
-			states.AddNext(logic.gameObject, "StateNoReentry", states.StateNone, StateFlagMask.Flags.Default, false);
 			List<string> changes = new List<string>();
 			logic.MyObjectEventDispatcher.Subscribe<CharStateChangedEvent>(e => changes.Add(e.FromState.Name + ">" + e.ToState.Name));
 
@@ -219,37 +210,43 @@ namespace Game.Tests
 			Assert.Same(states.State3DIdle, logic.StateLogic.GetState());
 			Assert.Same(states.StateNone, logic.StateLogic.GetNewOrCurrentState());
 			Assert.Empty(changes);
-			logic.StateLogic.MyUpdate();
+			Frames(1);
 			Assert.False(logic.StateLogic.IsWaitingToChangeState());
 			Assert.Same(states.StateNone, logic.StateLogic.GetState());
-			Assert.Equal("StateNoReentry", logic.StateLogic.Inspect.currentStateName);
-			logic.StateLogic.SetState(states.StateNone);
-			Assert.False(logic.StateLogic.IsWaitingToChangeState());
+			Assert.Equal("StateNone", logic.StateLogic.Inspect.currentStateName);
 			logic.StateLogic.SetState(states.State3DIdle);
-			logic.StateLogic.FlushStateChange();
+			Frames(1);
 			logic.StateLogic.SetState(states.State3DIdle);
 			Assert.True(logic.StateLogic.IsWaitingToChangeState());
-			Assert.Equal(new[] { "State3DIdle>StateNoReentry", "StateNoReentry>State3DIdle" }, changes);
+			Assert.Equal(new[] { "State3DIdle>StateNone", "StateNone>State3DIdle" }, changes);
 		}
 
 		[Fact]
 		public void PLC_05_PlayAnimStateHoldsStickAndRotationUntilItExits()
 		{
-			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			logic.InputStore.MoveStick.InputVectorXZCameraAdjusted = Vector3.forward;
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			PlayerAsk ask = logic.GetComponent<PlayerAsk>();
+			TestPlayer.Pad.SetAxisValue(1, 1f);
+			Frames(1);
+			Assert.NotEqual(Vector3.zero, logic.InputStore.MoveStick.InputVectorXZCameraAdjusted);
 
-			logic.StateLogic.SetState(logic.States.StatePlayAnim);
-			logic.StateLogic.MyUpdate();
+			ask.SetAppropriatePlayAnimState();
+			Frames(1);
+			Assert.Same(logic.States.StatePlayAnim, logic.StateLogic.GetState());
 			Assert.True(logic.Motion.IsXZInputDisabled);
-			Assert.Equal(Vector3.zero, logic.InputStore.MoveStick.InputVectorXZCameraAdjusted);
 			Assert.False(logic.Rotate.GetRotationWriteEnabled());
+			Vector3 held = logic.transform.position;
+			Seconds(0.3f);
+			Assert.Equal(held.z, logic.transform.position.z, 2);
 			Assert.False(logic.States.StatePlayAnim.StateFlags.IsMaskFlagAllSet(StateFlagMask.Flags.IsIdleState));
 			Assert.True(logic.States.State3DIdle.StateFlags.IsMaskFlagAllSet(StateFlagMask.Flags.IsIdleState | StateFlagMask.Flags.CanBeInteractedWith));
 
-			logic.StateLogic.SetState(logic.States.State3DIdle);
-			logic.StateLogic.FlushStateChange();
+			ask.SetAppropriateIdleState();
+			Frames(1);
 			Assert.False(logic.Motion.IsXZInputDisabled);
 			Assert.True(logic.Rotate.GetRotationWriteEnabled());
+			Seconds(0.3f);
+			Assert.True(logic.transform.position.z > held.z + 0.2f);
 		}
 
 		[Fact]

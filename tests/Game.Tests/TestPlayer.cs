@@ -152,6 +152,23 @@ namespace Game.Tests
 			return logic;
 		}
 
+		// The player standing on a level's ground, spawned by the level's start (see StartLevel).
+		public static PlayerLogic Spawn(Vector3 position, bool scene2D)
+		{
+			PlayerLogic logic = Build(position);
+			BoxCollider ground = new GameObject("Ground").AddComponent<BoxCollider>();
+			ground.size = new Vector3(100f, 1f, 100f);
+			ground.transform.position = position + new Vector3(0f, -0.5f, 0f);
+			StartLevel(logic, scene2D);
+			return logic;
+		}
+
+		// The pad of the main player, whose buttons and stick the tests set as a device would.
+		public static Rewired.Player Pad
+		{
+			get { return SystemManager.instance.GetInput(PlayerType.MainPlayer); }
+		}
+
 		// The level's start as the scene transition sends it, with what the level scene holds for the player: its world
 		// info (a 2D level or the hub), the main camera with the player cameras, a spawn point where the player stands.
 		public static void StartLevel(PlayerLogic logic, bool scene2D)
