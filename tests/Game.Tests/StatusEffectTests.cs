@@ -95,47 +95,45 @@ namespace Game.Tests
 		[Fact]
 		public void ABL_08_PlayerApplyAccelerationScalar_ScalesThePlayersAccelerationForItsDuration()
 		{
-			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			TestPlayer.StartMotion(logic, 8f, 10f);
-			logic.Motion.SetInputCalculationMode(PlayerMotion.InputCalculationModes.ModeUseXZInputOverride);
-			logic.Motion.SetIdleInputXZOverride(Vector3.right);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
 			PlayerApplyAccelerationScalarData scalar = ScriptableObject.CreateInstance<PlayerApplyAccelerationScalarData>();
 			scalar.ScalarOverTimeCurve = AnimationCurve.Constant(0f, 1f, 0.5f);
 			scalar.Duration = 0.5f;
 
 			Assert.True(logic.MyStatusEffects.ApplyStatusEffect(scalar));
-			Frames(2);
-			logic.Motion.MyFixedUpdate();
-
-			Assert.Equal(10f * 0.5f * Time.deltaTime, logic.VelocityCache.GetVelocityX(), 4);
-			Seconds(0.6f);
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(0.2f);
+			float scaled = logic.VelocityCache.GetVelocityX();
+			Seconds(0.4f);
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.AccelerationScalar));
-			logic.VelocityCache.ResetVelocity();
-			logic.Motion.ModeLerping.VelocityCurrent = Vector3.zero;
-			logic.Motion.MyFixedUpdate();
-			Assert.Equal(10f * Time.deltaTime, logic.VelocityCache.GetVelocityX(), 4);
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Seconds(1f);
+			Assert.Equal(0f, logic.VelocityCache.GetVelocityX(), 3);
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(0.2f);
+			Assert.True(scaled > 0f);
+			Assert.Equal(2f * scaled, logic.VelocityCache.GetVelocityX(), 1);
 		}
 
 		[Fact]
 		public void ABL_08_PlayerBoost_RaisesThe2DMaxSpeedUntilThePlayerTurnsAround()
 		{
-			Add<WorldInfo>("WorldInfo").IsScene2D = true;
-			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			TestPlayer.StartMotion(logic, 8f, 10f);
-			logic.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-			logic.Motion.ModeLerping.VelocityCurrent = new Vector3(12f, 0f, 0f);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
+			JsonUtility.FromJsonOverwrite("{\"MaxSpeedBase\":12}", logic.SpeedSets.Speed2DDefault);
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(2f);
+			JsonUtility.FromJsonOverwrite("{\"MaxSpeedBase\":8}", logic.SpeedSets.Speed2DDefault);
 			PlayerBoostData boost = ScriptableObject.CreateInstance<PlayerBoostData>();
 			boost.BoostCurve = AnimationCurve.Constant(0f, 1f, 3f);
 
 			Assert.True(logic.MyStatusEffects.ApplyStatusEffect(boost, true));
 			Frames(2);
-
 			Assert.True(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Boost));
 			Assert.Equal(11f, logic.Motion.GetCurrentMaxSpeedIncorporatingAnyBoost(), 4);
-			logic.transform.rotation = Quaternion.Euler(0f, 270f, 0f);
-			Frames(2);
-			logic.Motion.MyFixedUpdate();
-			Frames(1);
+
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			logic.MyPlayerAsk.ForcePosition(logic.transform.position, 270f);
+			Frames(3);
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Boost));
 			Assert.Equal(8f, logic.Motion.GetCurrentMaxSpeedIncorporatingAnyBoost(), 4);
 		}

@@ -528,7 +528,7 @@ namespace Game.Tests
 		public void TSK_11_InputTasksWaitForAnyInputAndTheTonicButton()
 		{
 			Add<SystemManager>("System");
-			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			TestPlayer.Spawn(Vector3.zero, false);
 			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
 
 			FSMOwner owner = Graph(new GameObject("Title"), new WaitForAnyInput { playerType = PlayerType.MainPlayer });
@@ -547,9 +547,7 @@ namespace Game.Tests
 			Assert.Equal("Ready", owner.currentRootStateName);
 
 			pad.SetButtonState(RewiredConsts.Action.TonicAction, true);
-			Frames(1);
-			logic.InputStore.TonicAction.Update(pad, true);
-			Frames(2);
+			Frames(3);
 			Assert.Equal("Drank", owner.currentRootStateName);
 		}
 

@@ -106,6 +106,7 @@ namespace Game.Tests
 			logic.Headroom.HeadroomRaycastEnd.SetParent(player.transform, false);
 			logic.Headroom.HeadroomRaycastEnd.localPosition = new Vector3(0f, 2f, 0f);
 			player.AddComponent<SwingingRopeTracker>();
+			player.AddComponent<PlayerOnAnimatorMoveReceiver>();
 			GameObject abilityAttacks = new GameObject("AbilityAttacks");
 			abilityAttacks.transform.SetParent(player.transform, false);
 			PlayerAbilities abilities = player.AddComponent<PlayerAbilities>();
@@ -327,7 +328,7 @@ namespace Game.Tests
 		}
 
 		// Each state of the table (and the common parts the states share) moves by the default lerp set where it names one,
-		// and names its own ability where it needs one.
+		// has its own speed set and ability where it names one.
 		static void SetLerpSets(object holder, PlayerLerpSet lerpSet, System.Collections.Generic.HashSet<object> seen)
 		{
 			if (!seen.Add(holder))
@@ -339,6 +340,8 @@ namespace Game.Tests
 					object value = field.GetValue(holder);
 					if (field.FieldType == typeof(PlayerLerpSet) && value == null)
 						field.SetValue(holder, lerpSet);
+					else if (field.FieldType == typeof(SpeedSet) && value == null)
+						field.SetValue(holder, Speed(8f));
 					else if (field.FieldType == typeof(PlayerAbilityID) && value == null)
 						field.SetValue(holder, ScriptableObject.CreateInstance<PlayerAbilityID>());
 					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
