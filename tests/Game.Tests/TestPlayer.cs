@@ -48,7 +48,7 @@ namespace Game.Tests
 			}
 			player.AddComponent<CapsuleController>();
 			player.AddComponent<RigidbodyMover>();
-			ObjectEventDispatcher events = player.AddComponent<ObjectEventDispatcher>();
+			player.AddComponent<ObjectEventDispatcher>();
 			player.AddComponent<PlayerAsk>();
 			player.AddComponent<Health>();
 			player.AddComponent<PlayerMaterial>();
@@ -170,24 +170,23 @@ namespace Game.Tests
 			get { return SystemManager.instance.GetInput(PlayerType.MainPlayer); }
 		}
 
-		// The level's start as the scene transition sends it, with what the level scene holds for the player: its world
-		// info (a 2D level or the hub), the main camera with the player cameras, a spawn point where the player stands.
+		// The level's start as the scene transition sends it, with what the level scene holds for the player (its world info,
+		// a 2D level or the hub; a spawn point where the player stands) and the managers the game keeps loaded (saves,
+		// pickups, input, the main camera with the player cameras).
 		public static void StartLevel(PlayerLogic logic, bool scene2D)
 		{
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.IsScene2D = scene2D;
+			info.updatePresence = false;
+			info.showWorldSplash = false;
+			if (scene2D)
 			{
-				GameObject level = new GameObject("WorldInfo");
-				level.SetActive(false);
-				WorldInfo info = level.AddComponent<WorldInfo>();
-				info.IsScene2D = scene2D;
-				info.updatePresence = false;
-				info.showWorldSplash = false;
-				if (scene2D)
-				{
-					info.worldID.worldSetup = ScriptableObject.CreateInstance<WorldSetup>();
-					info.worldID.worldSetup.worlds = new[] { ScriptableObject.CreateInstance<WorldData>() };
-				}
-				level.SetActive(true);
+				info.worldID.worldSetup = ScriptableObject.CreateInstance<WorldSetup>();
+				info.worldID.worldSetup.worlds = new[] { ScriptableObject.CreateInstance<WorldData>() };
 			}
+			level.SetActive(true);
 			if (!SavegameManager.exists)
 				TestSaves.Manager();
 			if (!PickupManager.exists)
@@ -317,7 +316,7 @@ namespace Game.Tests
 			logic.LerpSets.DefaultLerpSet = lerpSet;
 			lerpSet.Accel.Rotate = ScriptableObject.CreateInstance<RotateLerp>();
 			lerpSet.Decel.Rotate = lerpSet.Accel.Rotate;
-			SetLerpSets(logic.States, lerpSet, new System.Collections.Generic.HashSet<object>());
+			SetStateData(logic.States, lerpSet, new System.Collections.Generic.HashSet<object>());
 			SetInput(logic.InputStore);
 			logic.Ground.CastLayerMask = Layers.LayerDefault.Mask;
 			logic.Ground.DefaultObjectSurfaceSettings = Surface();
@@ -329,7 +328,7 @@ namespace Game.Tests
 
 		// Each state of the table (and the common parts the states share) moves by the default lerp set where it names one,
 		// has its own speed set and ability where it names one.
-		static void SetLerpSets(object holder, PlayerLerpSet lerpSet, System.Collections.Generic.HashSet<object> seen)
+		static void SetStateData(object holder, PlayerLerpSet lerpSet, System.Collections.Generic.HashSet<object> seen)
 		{
 			if (!seen.Add(holder))
 				return;
@@ -345,7 +344,7 @@ namespace Game.Tests
 					else if (field.FieldType == typeof(PlayerAbilityID) && value == null)
 						field.SetValue(holder, ScriptableObject.CreateInstance<PlayerAbilityID>());
 					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
-						SetLerpSets(value, lerpSet, seen);
+						SetStateData(value, lerpSet, seen);
 				}
 			}
 		}
@@ -373,7 +372,7 @@ namespace Game.Tests
 		}
 
 		// The Rewired actions the prefab's input store names for each of its buttons.
-		public static PlayerInputStore SetInput(PlayerInputStore store)
+		static void SetInput(PlayerInputStore store)
 		{
 			store.Jump.RewiredAction = RewiredConsts.Action.Jump;
 			store.Flap.RewiredAction = RewiredConsts.Action.Flap;
@@ -390,7 +389,6 @@ namespace Game.Tests
 			store.EnterDoor2D.RewiredAction = RewiredConsts.Action.EnterDoor2D;
 			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
 			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
-			return store;
 		}
 	}
 }
