@@ -48,7 +48,7 @@ namespace Game.Tests
 			}
 			player.AddComponent<CapsuleController>();
 			player.AddComponent<RigidbodyMover>();
-			ObjectEventDispatcher events = player.AddComponent<ObjectEventDispatcher>();
+			player.AddComponent<ObjectEventDispatcher>();
 			player.AddComponent<PlayerAsk>();
 			player.AddComponent<Health>();
 			player.AddComponent<PlayerMaterial>();
@@ -106,6 +106,7 @@ namespace Game.Tests
 			logic.Headroom.HeadroomRaycastEnd.SetParent(player.transform, false);
 			logic.Headroom.HeadroomRaycastEnd.localPosition = new Vector3(0f, 2f, 0f);
 			player.AddComponent<SwingingRopeTracker>();
+			player.AddComponent<PlayerOnAnimatorMoveReceiver>();
 			GameObject abilityAttacks = new GameObject("AbilityAttacks");
 			abilityAttacks.transform.SetParent(player.transform, false);
 			PlayerAbilities abilities = player.AddComponent<PlayerAbilities>();
@@ -152,24 +153,40 @@ namespace Game.Tests
 			return logic;
 		}
 
-		// The level's start as the scene transition sends it, with what the level scene holds for the player: its world
-		// info (a 2D level or the hub), the main camera with the player cameras, a spawn point where the player stands.
+		// The player standing on a level's ground, spawned by the level's start (see StartLevel).
+		public static PlayerLogic Spawn(Vector3 position, bool scene2D)
+		{
+			PlayerLogic logic = Build(position);
+			BoxCollider ground = new GameObject("Ground").AddComponent<BoxCollider>();
+			ground.size = new Vector3(100f, 1f, 100f);
+			ground.transform.position = position + new Vector3(0f, -0.5f, 0f);
+			StartLevel(logic, scene2D);
+			return logic;
+		}
+
+		// The pad of the main player, whose buttons and stick the tests set as a device would.
+		public static Rewired.Player Pad
+		{
+			get { return SystemManager.instance.GetInput(PlayerType.MainPlayer); }
+		}
+
+		// The level's start as the scene transition sends it, with what the level scene holds for the player (its world info,
+		// a 2D level or the hub; a spawn point where the player stands) and the managers the game keeps loaded (saves,
+		// pickups, input, the main camera with the player cameras).
 		public static void StartLevel(PlayerLogic logic, bool scene2D)
 		{
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.IsScene2D = scene2D;
+			info.updatePresence = false;
+			info.showWorldSplash = false;
+			if (scene2D)
 			{
-				GameObject level = new GameObject("WorldInfo");
-				level.SetActive(false);
-				WorldInfo info = level.AddComponent<WorldInfo>();
-				info.IsScene2D = scene2D;
-				info.updatePresence = false;
-				info.showWorldSplash = false;
-				if (scene2D)
-				{
-					info.worldID.worldSetup = ScriptableObject.CreateInstance<WorldSetup>();
-					info.worldID.worldSetup.worlds = new[] { ScriptableObject.CreateInstance<WorldData>() };
-				}
-				level.SetActive(true);
+				info.worldID.worldSetup = ScriptableObject.CreateInstance<WorldSetup>();
+				info.worldID.worldSetup.worlds = new[] { ScriptableObject.CreateInstance<WorldData>() };
 			}
+			level.SetActive(true);
 			if (!SavegameManager.exists)
 				TestSaves.Manager();
 			if (!PickupManager.exists)
@@ -299,7 +316,7 @@ namespace Game.Tests
 			logic.LerpSets.DefaultLerpSet = lerpSet;
 			lerpSet.Accel.Rotate = ScriptableObject.CreateInstance<RotateLerp>();
 			lerpSet.Decel.Rotate = lerpSet.Accel.Rotate;
-			SetLerpSets(logic.States, lerpSet, new System.Collections.Generic.HashSet<object>());
+			SetStateData(logic.States, lerpSet, new System.Collections.Generic.HashSet<object>());
 			SetInput(logic.InputStore);
 			logic.Ground.CastLayerMask = Layers.LayerDefault.Mask;
 			logic.Ground.DefaultObjectSurfaceSettings = Surface();
@@ -310,8 +327,8 @@ namespace Game.Tests
 		}
 
 		// Each state of the table (and the common parts the states share) moves by the default lerp set where it names one,
-		// and names its own ability where it needs one.
-		static void SetLerpSets(object holder, PlayerLerpSet lerpSet, System.Collections.Generic.HashSet<object> seen)
+		// has its own speed set and ability where it names one.
+		static void SetStateData(object holder, PlayerLerpSet lerpSet, System.Collections.Generic.HashSet<object> seen)
 		{
 			if (!seen.Add(holder))
 				return;
@@ -322,10 +339,12 @@ namespace Game.Tests
 					object value = field.GetValue(holder);
 					if (field.FieldType == typeof(PlayerLerpSet) && value == null)
 						field.SetValue(holder, lerpSet);
+					else if (field.FieldType == typeof(SpeedSet) && value == null)
+						field.SetValue(holder, Speed(8f));
 					else if (field.FieldType == typeof(PlayerAbilityID) && value == null)
 						field.SetValue(holder, ScriptableObject.CreateInstance<PlayerAbilityID>());
 					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
-						SetLerpSets(value, lerpSet, seen);
+						SetStateData(value, lerpSet, seen);
 				}
 			}
 		}
@@ -353,7 +372,7 @@ namespace Game.Tests
 		}
 
 		// The Rewired actions the prefab's input store names for each of its buttons.
-		public static PlayerInputStore SetInput(PlayerInputStore store)
+		static void SetInput(PlayerInputStore store)
 		{
 			store.Jump.RewiredAction = RewiredConsts.Action.Jump;
 			store.Flap.RewiredAction = RewiredConsts.Action.Flap;
@@ -370,7 +389,6 @@ namespace Game.Tests
 			store.EnterDoor2D.RewiredAction = RewiredConsts.Action.EnterDoor2D;
 			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
 			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
-			return store;
 		}
 	}
 }
