@@ -223,7 +223,7 @@ namespace Game.Tests
 			Assert.Equal(1, counter.EnemiesKilledCount);
 		}
 
-		static StrengthTest StrengthTest(Vector3 position, Collider floor)
+		static StrengthTest StrengthTest(Vector3 position)
 		{
 			GameObject go = new GameObject("Strength test");
 			go.SetActive(false);
@@ -248,7 +248,9 @@ namespace Game.Tests
 			alertBox.isTrigger = true;
 			alertBox.size = new Vector3(12f, 10f, 4f);
 			alert.AddComponent<StrengthTestAlertArea>();
-			Physics.IgnoreCollision(alertBox, floor);
+			alert.layer = Layers.LayerOnlyCollidesWithPlayer.ID;
+			for (int layer = 0; layer < 32; layer++)
+				Physics.IgnoreLayerCollision(alert.layer, layer, layer != Layers.LayerPlayer.ID);
 			test.SecretHintDetectionTrigger = new GameObject("Secret hint").AddComponent<SecretHintDetectionTrigger>();
 			test.SecretHintDetectionTrigger.transform.SetParent(go.transform, false);
 			test.PickupPrefab = PckTests.QuillPrefab<BasePickup>(5, false);
@@ -267,12 +269,13 @@ namespace Game.Tests
 			BoxCollider floor = ground.AddComponent<BoxCollider>();
 			floor.size = new Vector3(40f, 1f, 4f);
 			ground.transform.position = new Vector3(0f, -0.5f, 0f);
-			StrengthTest test = StrengthTest(new Vector3(0f, 4f, 0f), floor);
+			StrengthTest test = StrengthTest(new Vector3(0f, 4f, 0f));
 			PlayerLogic player = TestPlayer.Build(new Vector3(-4f, 1f, 0f));
+			player.gameObject.layer = Layers.LayerPlayer.ID;
 			Frames(3);
 			Assert.True(test.Animator.GetBool("Laugh"));
 			Assert.False(test.Animator.GetBool("Scared"));
-			player.transform.position = new Vector3(-4f, 6f, 0f);
+			player.MyPlayerAsk.ForcePosition(new Vector3(-4f, 6f, 0f));
 			Frames(1);
 			Assert.True(test.Animator.GetBool("Scared"));
 			Assert.False(test.Animator.GetBool("Laugh"));
@@ -293,10 +296,10 @@ namespace Game.Tests
 			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
 			Assert.True(saves.savegame.Worlds2D[0].IsStrengthTestDefeated);
 
-			StrengthTest beaten = StrengthTest(new Vector3(20f, 4f, 0f), floor);
+			StrengthTest beaten = StrengthTest(new Vector3(20f, 4f, 0f));
 			Frames(2);
 			Assert.True(beaten.gameObject.activeSelf);
-			player.transform.position = new Vector3(18f, 1f, 0f);
+			player.MyPlayerAsk.ForcePosition(new Vector3(18f, 1f, 0f));
 			Frames(2);
 			Assert.False(beaten.gameObject.activeSelf);
 			Assert.True(beaten.PickupData.GetComponentInChildren<BasePickup>(true) == null);
