@@ -80,19 +80,6 @@ namespace Game.Tests
 			return pickup;
 		}
 
-		// The player as TestPlayer builds it, with the pickup collector trigger its prefab holds.
-		static PlayerLogic Collector(Vector3 position)
-		{
-			PlayerLogic player = TestPlayer.Build(position);
-			GameObject collector = new GameObject("Pickup collector");
-			collector.SetActive(false);
-			collector.transform.SetParent(player.transform, false);
-			collector.AddComponent<SphereCollider>().isTrigger = true;
-			collector.AddComponent<PickupCollectTrigger>();
-			collector.SetActive(true);
-			return player;
-		}
-
 		// A 2D level of the save's first world, as its scene holds it: world info, pickup and tonic managers, a pooler.
 		internal static SavegameManager Level2D(params Tonic[] tonics)
 		{
@@ -138,7 +125,7 @@ namespace Game.Tests
 			reward.Dynamic.GetComponent<Rigidbody>().isKinematic = true;
 			still.gameObject.SetActive(true);
 			reward.gameObject.SetActive(true);
-			PlayerLogic player = Collector(new Vector3(-5f, 0f, 0f));
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
 			Frames(2);
 			Assert.True(still.gameObject.activeSelf);
 			Assert.True(reward.Dynamic.activeSelf);
@@ -239,7 +226,7 @@ namespace Game.Tests
 			screen.SetActive(true);
 			TonicIngredientsPickup spare = TonicPickup(owned, saves.TonicLookup, new Vector3(-8f, 0f, 0f));
 			TonicIngredientsPickup pickup = TonicPickup(found, saves.TonicLookup, new Vector3(3f, 0f, 0f));
-			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			PlayerLogic player = AwakePlayer(new Vector3(-3f, 0f, 0f));
 			Frames(2);
 			Assert.False(spare.gameObject.activeSelf);
 			Assert.True(pickup.gameObject.activeSelf);
@@ -286,7 +273,7 @@ namespace Game.Tests
 			tents.AddComponent<FSMOwner>();
 			BeeRescuedHandler handler = tents.AddComponent<BeeRescuedHandler>();
 			TonicIngredientsPickup pickup = TonicPickup(tonic, saves.TonicLookup, new Vector3(3f, 0f, 0f));
-			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			PlayerLogic player = AwakePlayer(new Vector3(-3f, 0f, 0f));
 			Frames(1);
 			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
 			FSMOwner bee = WaitFor(new CheckBeeRescuedSequenceFinished());
@@ -357,7 +344,7 @@ namespace Game.Tests
 			QuillPickup five = QuillPrefab<QuillPickup>(5, true);
 			five.transform.position = new Vector3(6f, 0f, 0f);
 			five.gameObject.SetActive(true);
-			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			PlayerLogic player = AwakePlayer(new Vector3(-3f, 0f, 0f));
 			Frames(3);
 			Assert.False(hud.quillCounterController.gameObject.activeSelf);
 
@@ -443,7 +430,7 @@ namespace Game.Tests
 			reward.RewardToEnable = chest;
 			MegaQuillPattern won = MegaQuill(new Vector3(0f, 0f, 0f), reward);
 			MegaQuillPattern missed = MegaQuill(new Vector3(30f, 0f, 0f), Add<SpawnReward>("Missed reward"));
-			PlayerLogic player = Collector(new Vector3(-5f, 0f, 0f));
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
 			Frames(2);
 			Assert.False(won.QuillPatternTransform.gameObject.activeSelf);
 			Assert.False(chest.activeSelf);
