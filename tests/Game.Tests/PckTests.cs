@@ -80,8 +80,8 @@ namespace Game.Tests
 			return pickup;
 		}
 
-		// A 2D level of the save's first world, as its scene holds it: world info, pickup and tonic managers, a pooler.
-		internal static SavegameManager Level2D(params Tonic[] tonics)
+		// The boot scene's save services on the PC build, a new game started with one 2D world and the given tonics.
+		static SavegameManager NewGame(Tonic[] tonics)
 		{
 			Add<SystemManager>("SystemManager");
 			SystemManager.Storage = new SteamStorageImpl();
@@ -91,6 +91,13 @@ namespace Game.Tests
 			saves.TonicLookup.Tonics = tonics;
 			saves.NewGame(0);
 			Add<GameStatManager>("GameStatManager");
+			return saves;
+		}
+
+		// A 2D level of the save's first world, as its scene holds it: world info, pickup and tonic managers, a pooler.
+		internal static SavegameManager Level2D(params Tonic[] tonics)
+		{
+			SavegameManager saves = NewGame(tonics);
 			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
 			GameObject level = new GameObject("WorldInfo");
 			level.SetActive(false);
@@ -157,14 +164,7 @@ namespace Game.Tests
 		// conversation manager and the main camera.
 		internal static SavegameManager Hub(params Tonic[] tonics)
 		{
-			Add<SystemManager>("SystemManager");
-			SystemManager.Storage = new SteamStorageImpl();
-			SystemManager.Stats = new SteamStatsImpl();
-			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
-			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
-			saves.TonicLookup.Tonics = tonics;
-			saves.NewGame(0);
-			Add<GameStatManager>("GameStatManager");
+			SavegameManager saves = NewGame(tonics);
 			GameObject hub = new GameObject("WorldInfo");
 			hub.SetActive(false);
 			WorldInfo info = hub.AddComponent<WorldInfo>();

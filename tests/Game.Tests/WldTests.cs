@@ -359,11 +359,11 @@ namespace Game.Tests
 		public void WLD_13_BackInTheHubWithANewBeeTheRescueSequencePlaysAfterTheFadeIn()
 		{
 			SavegameManager saves = PckTests.Hub();
-			GameObject hub = WorldInfo.instance.gameObject;
 			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
 			LevelInstanceInfo levels = MonoBehaviourSingleton<LevelInstanceInfo>.instance;
 			GameObject tents = new GameObject("Bee tents");
 			tents.SetActive(false);
+			tents.transform.SetParent(WorldInfo.instance.transform, false);
 			FSM tentGraph = ScriptableObject.CreateInstance<FSM>();
 			tentGraph.AddActionState("Tents").repeatStateActions = true;
 			tents.AddComponent<FSMOwner>().behaviour = tentGraph;
@@ -377,21 +377,8 @@ namespace Game.Tests
 			Frames(2);
 			Assert.True(handler.HasSequenceFinished);
 
-			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
-			hub.SetActive(false);
-			tents.SetActive(false);
-			GameObject level = new GameObject("Level");
-			level.SetActive(false);
-			WorldInfo info = level.AddComponent<WorldInfo>();
-			info.worldID.worldSetup = saves.WorldSetup2DLevels;
-			info.showWorldSplash = false;
-			level.SetActive(true);
 			saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[0]);
-			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
-			Object.Destroy(level);
-			Frames(1);
-			hub.SetActive(true);
-			tents.SetActive(true);
+			PlayLevel(saves, null, true);
 			Frames(2);
 			Assert.Equal(LevelState.State1, levels.CompletedLevelState);
 			Assert.False(handler.HasSequenceFinished);
@@ -488,6 +475,7 @@ namespace Game.Tests
 		{
 			GameObject hub = WorldInfo.instance.gameObject;
 			EventDispatcher<EnterLevelEntranceEvent>.Dispatch(new EnterLevelEntranceEvent { LevelEntrance = entrance });
+			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
 			hub.SetActive(false);
 			GameObject level = new GameObject("Level");
 			level.SetActive(false);
