@@ -99,12 +99,7 @@ namespace Game.Tests
 		{
 			SavegameManager saves = NewGame(tonics);
 			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
-			GameObject level = new GameObject("WorldInfo");
-			level.SetActive(false);
-			WorldInfo info = level.AddComponent<WorldInfo>();
-			info.worldID.worldSetup = saves.WorldSetup2DLevels;
-			info.showWorldSplash = false;
-			level.SetActive(true);
+			WldTests.LevelInfo(saves.WorldSetup2DLevels);
 			Add<PickupManager>("Pickup manager");
 			Add<GameObjectPooler>("Pooler");
 			GameObject manager = new GameObject("TonicManager");

@@ -477,15 +477,10 @@ namespace Game.Tests
 			EventDispatcher<EnterLevelEntranceEvent>.Dispatch(new EnterLevelEntranceEvent { LevelEntrance = entrance });
 			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
 			hub.SetActive(false);
-			GameObject level = new GameObject("Level");
-			level.SetActive(false);
-			WorldInfo info = level.AddComponent<WorldInfo>();
-			info.worldID.worldSetup = saves.WorldSetup2DLevels;
-			info.showWorldSplash = false;
-			level.SetActive(true);
+			WorldInfo level = LevelInfo(saves.WorldSetup2DLevels);
 			if (finish)
 				EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
-			Object.Destroy(level);
+			Object.Destroy(level.gameObject);
 			Frames(1);
 			hub.SetActive(true);
 			EventDispatcher<SceneTransitionEnteredHubWorld>.Dispatch(new SceneTransitionEnteredHubWorld());
@@ -550,19 +545,25 @@ namespace Game.Tests
 			Assert.Same(boss.BeatFinalBossLevelFirstAttemptSpawnPoint, levels.GetOverworldSpawnPoint());
 		}
 
+		// A 2D level scene's world info for the first world of the given setup.
+		internal static WorldInfo LevelInfo(WorldSetup worlds, bool splash = false)
+		{
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = worlds;
+			info.showWorldSplash = splash;
+			level.SetActive(true);
+			return info;
+		}
+
 		static WorldInfo LoadLevel(WorldData world, bool splash)
 		{
 			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
 			setup.worlds = new[] { world };
 			setup.text = ScriptableObject.CreateInstance<TextData>();
 			setup.text.data = new[] { new TextData.Item { index = 1 } };
-			GameObject level = new GameObject("WorldInfo");
-			level.SetActive(false);
-			WorldInfo info = level.AddComponent<WorldInfo>();
-			info.worldID.worldSetup = setup;
-			info.showWorldSplash = splash;
-			level.SetActive(true);
-			return info;
+			return LevelInfo(setup, splash);
 		}
 
 		[Fact]
