@@ -53,21 +53,8 @@ namespace Game.Tests
 			return pickup;
 		}
 
-		// The player as TestPlayer builds it, with the pickup collector trigger its prefab holds.
-		static PlayerLogic Collector(Vector3 position)
-		{
-			PlayerLogic player = TestPlayer.Build(position);
-			GameObject collector = new GameObject("Pickup collector");
-			collector.SetActive(false);
-			collector.transform.SetParent(player.transform, false);
-			collector.AddComponent<SphereCollider>().isTrigger = true;
-			collector.AddComponent<PickupCollectTrigger>();
-			collector.SetActive(true);
-			return player;
-		}
-
-		// A 2D level of the save's first world, as its scene holds it: world info, pickup and tonic managers, a pooler.
-		internal static SavegameManager Level2D(params Tonic[] tonics)
+		// The boot scene's save services on the PC build, a new game started with one 2D world and the given tonics.
+		static SavegameManager NewGame(Tonic[] tonics)
 		{
 			Add<SystemManager>("SystemManager");
 			SystemManager.Storage = new SteamStorageImpl();
@@ -77,13 +64,15 @@ namespace Game.Tests
 			saves.TonicLookup.Tonics = tonics;
 			saves.NewGame(0);
 			Add<GameStatManager>("GameStatManager");
+			return saves;
+		}
+
+		// A 2D level of the save's first world, as its scene holds it: world info, pickup and tonic managers, a pooler.
+		internal static SavegameManager Level2D(params Tonic[] tonics)
+		{
+			SavegameManager saves = NewGame(tonics);
 			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
-			GameObject level = new GameObject("WorldInfo");
-			level.SetActive(false);
-			WorldInfo info = level.AddComponent<WorldInfo>();
-			info.worldID.worldSetup = saves.WorldSetup2DLevels;
-			info.showWorldSplash = false;
-			level.SetActive(true);
+			WldTests.LevelInfo(saves.WorldSetup2DLevels);
 			Add<PickupManager>("Pickup manager");
 			Add<GameObjectPooler>("Pooler");
 			GameObject manager = new GameObject("TonicManager");
@@ -111,7 +100,7 @@ namespace Game.Tests
 			reward.Dynamic.GetComponent<Rigidbody>().isKinematic = true;
 			still.gameObject.SetActive(true);
 			reward.gameObject.SetActive(true);
-			PlayerLogic player = Collector(new Vector3(-5f, 0f, 0f));
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
 			Frames(2);
 			Assert.True(still.gameObject.activeSelf);
 			Assert.True(reward.Dynamic.activeSelf);
@@ -143,14 +132,7 @@ namespace Game.Tests
 		// conversation manager and the main camera.
 		internal static SavegameManager Hub(params Tonic[] tonics)
 		{
-			Add<SystemManager>("SystemManager");
-			SystemManager.Storage = new SteamStorageImpl();
-			SystemManager.Stats = new SteamStatsImpl();
-			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
-			saves.SpecialGameEndingRewardTonic = ScriptableObject.CreateInstance<Tonic>();
-			saves.TonicLookup.Tonics = tonics;
-			saves.NewGame(0);
-			Add<GameStatManager>("GameStatManager");
+			SavegameManager saves = NewGame(tonics);
 			GameObject hub = new GameObject("WorldInfo");
 			hub.SetActive(false);
 			WorldInfo info = hub.AddComponent<WorldInfo>();
@@ -212,7 +194,7 @@ namespace Game.Tests
 			screen.SetActive(true);
 			TonicIngredientsPickup spare = TonicPickup(owned, saves.TonicLookup, new Vector3(-8f, 0f, 0f));
 			TonicIngredientsPickup pickup = TonicPickup(found, saves.TonicLookup, new Vector3(3f, 0f, 0f));
-			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			PlayerLogic player = AwakePlayer(new Vector3(-3f, 0f, 0f));
 			Frames(2);
 			Assert.False(spare.gameObject.activeSelf);
 			Assert.True(pickup.gameObject.activeSelf);
@@ -259,7 +241,7 @@ namespace Game.Tests
 			tents.AddComponent<FSMOwner>();
 			BeeRescuedHandler handler = tents.AddComponent<BeeRescuedHandler>();
 			TonicIngredientsPickup pickup = TonicPickup(tonic, saves.TonicLookup, new Vector3(3f, 0f, 0f));
-			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			PlayerLogic player = AwakePlayer(new Vector3(-3f, 0f, 0f));
 			Frames(1);
 			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
 			FSMOwner bee = WaitFor(new CheckBeeRescuedSequenceFinished());
@@ -330,7 +312,7 @@ namespace Game.Tests
 			QuillPickup five = QuillPrefab<QuillPickup>(5, true);
 			five.transform.position = new Vector3(6f, 0f, 0f);
 			five.gameObject.SetActive(true);
-			PlayerLogic player = Collector(new Vector3(-3f, 0f, 0f));
+			PlayerLogic player = AwakePlayer(new Vector3(-3f, 0f, 0f));
 			Frames(3);
 			Assert.False(hud.quillCounterController.gameObject.activeSelf);
 
@@ -416,7 +398,7 @@ namespace Game.Tests
 			reward.RewardToEnable = chest;
 			MegaQuillPattern won = MegaQuill(new Vector3(0f, 0f, 0f), reward);
 			MegaQuillPattern missed = MegaQuill(new Vector3(30f, 0f, 0f), Add<SpawnReward>("Missed reward"));
-			PlayerLogic player = Collector(new Vector3(-5f, 0f, 0f));
+			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
 			Frames(2);
 			Assert.False(won.QuillPatternTransform.gameObject.activeSelf);
 			Assert.False(chest.activeSelf);

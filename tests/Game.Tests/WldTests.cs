@@ -220,7 +220,7 @@ namespace Game.Tests
 			Assert.Equal(1, counter.EnemiesKilledCount);
 		}
 
-		static StrengthTest StrengthTest(Vector3 position, Collider floor)
+		static StrengthTest StrengthTest(Vector3 position)
 		{
 			GameObject go = new GameObject("Strength test");
 			go.SetActive(false);
@@ -245,7 +245,9 @@ namespace Game.Tests
 			alertBox.isTrigger = true;
 			alertBox.size = new Vector3(12f, 10f, 4f);
 			alert.AddComponent<StrengthTestAlertArea>();
-			Physics.IgnoreCollision(alertBox, floor);
+			alert.layer = Layers.LayerOnlyCollidesWithPlayer.ID;
+			for (int layer = 0; layer < 32; layer++)
+				Physics.IgnoreLayerCollision(alert.layer, layer, layer != Layers.LayerPlayer.ID);
 			test.SecretHintDetectionTrigger = new GameObject("Secret hint").AddComponent<SecretHintDetectionTrigger>();
 			test.SecretHintDetectionTrigger.transform.SetParent(go.transform, false);
 			test.PickupPrefab = PckTests.QuillPrefab<BasePickup>(5, false);
@@ -264,12 +266,13 @@ namespace Game.Tests
 			BoxCollider floor = ground.AddComponent<BoxCollider>();
 			floor.size = new Vector3(40f, 1f, 4f);
 			ground.transform.position = new Vector3(0f, -0.5f, 0f);
-			StrengthTest test = StrengthTest(new Vector3(0f, 4f, 0f), floor);
+			StrengthTest test = StrengthTest(new Vector3(0f, 4f, 0f));
 			PlayerLogic player = TestPlayer.Build(new Vector3(-4f, 1f, 0f));
+			player.gameObject.layer = Layers.LayerPlayer.ID;
 			Frames(3);
 			Assert.True(test.Animator.GetBool("Laugh"));
 			Assert.False(test.Animator.GetBool("Scared"));
-			player.transform.position = new Vector3(-4f, 6f, 0f);
+			player.MyPlayerAsk.ForcePosition(new Vector3(-4f, 6f, 0f));
 			Frames(1);
 			Assert.True(test.Animator.GetBool("Scared"));
 			Assert.False(test.Animator.GetBool("Laugh"));
@@ -290,10 +293,10 @@ namespace Game.Tests
 			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
 			Assert.True(saves.savegame.Worlds2D[0].IsStrengthTestDefeated);
 
-			StrengthTest beaten = StrengthTest(new Vector3(20f, 4f, 0f), floor);
+			StrengthTest beaten = StrengthTest(new Vector3(20f, 4f, 0f));
 			Frames(2);
 			Assert.True(beaten.gameObject.activeSelf);
-			player.transform.position = new Vector3(18f, 1f, 0f);
+			player.MyPlayerAsk.ForcePosition(new Vector3(18f, 1f, 0f));
 			Frames(2);
 			Assert.False(beaten.gameObject.activeSelf);
 			Assert.True(beaten.PickupData.GetComponentInChildren<BasePickup>(true) == null);
@@ -353,11 +356,11 @@ namespace Game.Tests
 		public void WLD_13_BackInTheHubWithANewBeeTheRescueSequencePlaysAfterTheFadeIn()
 		{
 			SavegameManager saves = PckTests.Hub();
-			GameObject hub = WorldInfo.instance.gameObject;
 			MonoBehaviourSingleton<SceneStartParameters>.instance.LevelState = LevelState.State1;
 			LevelInstanceInfo levels = MonoBehaviourSingleton<LevelInstanceInfo>.instance;
 			GameObject tents = new GameObject("Bee tents");
 			tents.SetActive(false);
+			tents.transform.SetParent(WorldInfo.instance.transform, false);
 			FSM tentGraph = ScriptableObject.CreateInstance<FSM>();
 			tentGraph.AddActionState("Tents").repeatStateActions = true;
 			tents.AddComponent<FSMOwner>().behaviour = tentGraph;
@@ -371,21 +374,8 @@ namespace Game.Tests
 			Frames(2);
 			Assert.True(handler.HasSequenceFinished);
 
-			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
-			hub.SetActive(false);
-			tents.SetActive(false);
-			GameObject level = new GameObject("Level");
-			level.SetActive(false);
-			WorldInfo info = level.AddComponent<WorldInfo>();
-			info.worldID.worldSetup = saves.WorldSetup2DLevels;
-			info.showWorldSplash = false;
-			level.SetActive(true);
 			saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[0]);
-			EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
-			Object.Destroy(level);
-			Frames(1);
-			hub.SetActive(true);
-			tents.SetActive(true);
+			PlayLevel(saves, null, true);
 			Frames(2);
 			Assert.Equal(LevelState.State1, levels.CompletedLevelState);
 			Assert.False(handler.HasSequenceFinished);
@@ -482,16 +472,12 @@ namespace Game.Tests
 		{
 			GameObject hub = WorldInfo.instance.gameObject;
 			EventDispatcher<EnterLevelEntranceEvent>.Dispatch(new EnterLevelEntranceEvent { LevelEntrance = entrance });
+			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch(new SceneTransitionExitedHubWorld());
 			hub.SetActive(false);
-			GameObject level = new GameObject("Level");
-			level.SetActive(false);
-			WorldInfo info = level.AddComponent<WorldInfo>();
-			info.worldID.worldSetup = saves.WorldSetup2DLevels;
-			info.showWorldSplash = false;
-			level.SetActive(true);
+			WorldInfo level = LevelInfo(saves.WorldSetup2DLevels);
 			if (finish)
 				EventDispatcher<LevelEndSequenceStartedEvent>.Dispatch(new LevelEndSequenceStartedEvent { LevelState = LevelState.State1 });
-			Object.Destroy(level);
+			Object.Destroy(level.gameObject);
 			Frames(1);
 			hub.SetActive(true);
 			EventDispatcher<SceneTransitionEnteredHubWorld>.Dispatch(new SceneTransitionEnteredHubWorld());
@@ -556,19 +542,25 @@ namespace Game.Tests
 			Assert.Same(boss.BeatFinalBossLevelFirstAttemptSpawnPoint, levels.GetOverworldSpawnPoint());
 		}
 
+		// A 2D level scene's world info for the first world of the given setup.
+		internal static WorldInfo LevelInfo(WorldSetup worlds, bool splash = false)
+		{
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.worldID.worldSetup = worlds;
+			info.showWorldSplash = splash;
+			level.SetActive(true);
+			return info;
+		}
+
 		static WorldInfo LoadLevel(WorldData world, bool splash)
 		{
 			WorldSetup setup = ScriptableObject.CreateInstance<WorldSetup>();
 			setup.worlds = new[] { world };
 			setup.text = ScriptableObject.CreateInstance<TextData>();
 			setup.text.data = new[] { new TextData.Item { index = 1 } };
-			GameObject level = new GameObject("WorldInfo");
-			level.SetActive(false);
-			WorldInfo info = level.AddComponent<WorldInfo>();
-			info.worldID.worldSetup = setup;
-			info.showWorldSplash = splash;
-			level.SetActive(true);
-			return info;
+			return LevelInfo(setup, splash);
 		}
 
 		[Fact]
