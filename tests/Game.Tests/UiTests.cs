@@ -1289,5 +1289,83 @@ namespace Game.Tests
 			Frames(2);
 			Assert.Equal("Forced", sequence.currentRootStateName);
 		}
+	
+
+		static Button MenuButton(string name, Transform parent, UnityEngine.Events.UnityAction clicked)
+		{
+			Button button = (Button)Item(name, parent);
+			button.onClick.AddListener(clicked);
+			return button;
+		}
+
+		[Fact]
+		public void UI_06_PauseMenuPausesOnInputUnlessDisabledAndSavesAndContinues()
+		{
+			PauseMenuControllerBase.ResetPauseDisabledCounter();
+			English();
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			Add<GameStatManager>("GameStatManager");
+			Rewired.Player pad = Pad();
+			Rewired.Player main = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			CamTests.MainCamera();
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(1));
+			Tonics(saves);
+			saves.NewGame(0);
+			GameObject level = new GameObject("World info");
+			level.SetActive(false);
+			level.AddComponent<WorldInfo>().worldID.worldSetup = saves.WorldSetup2DLevels;
+			level.SetActive(true);
+			GameObject fadeObject = new GameObject("HUD silhouette");
+			fadeObject.SetActive(false);
+			Canvas fadeCanvas = fadeObject.AddComponent<Canvas>();
+			View("Silhouette", fadeObject.transform).gameObject.SetActive(true);
+			fadeObject.AddComponent<HudSilhouetteController>().Canvas = fadeCanvas;
+			fadeObject.SetActive(true);
+			TestPlayer.Build(Vector3.zero);
+
+			GameObject menuObject = new GameObject("PauseMenu");
+			menuObject.SetActive(false);
+			PauseMenuController menu = menuObject.AddComponent<PauseMenuController>();
+			menu.TabControllerObject = Button("Tabs", menuObject.transform);
+			menu.TabControllerObject.AddComponent<CanvasGroup>();
+			menu.TabControllerObject.AddComponent<UITabController>().HideOnStart = false;
+			menu.Background = View("Background", menuObject.transform);
+			menu.Title = View("Title", menuObject.transform);
+			UiMenuScreenController screen = View<UiMenuScreenController>("Main2D", menuObject.transform);
+			Button restart = MenuButton("Restart", screen.transform, menu.RestartLevel);
+			Button save = MenuButton("SaveAndContinue", screen.transform, menu.SaveAndContinue);
+			Column(restart, save);
+			FirstSelected(screen, restart.gameObject);
+			menu.m_first2DScreenController = screen;
+			foreach (Transform child in menuObject.transform)
+				child.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(3);
+
+			PauseMenuControllerBase.DisablePause();
+			Press(main, RewiredConsts.Action.Pause);
+			Assert.True(menu.IsEmpty());
+			PauseMenuControllerBase.EnablePause();
+			Press(main, RewiredConsts.Action.Pause);
+			Seconds(0.6f);
+			Assert.True(Singleton<PauseController>.instance.IsPaused);
+			Assert.Same(screen, menu.GetTopOfStack());
+			Assert.Same(restart.gameObject, EventSystem.current.currentSelectedGameObject);
+			Press(main, RewiredConsts.Action.Pause);
+			Seconds(0.6f);
+			Assert.False(Singleton<PauseController>.instance.IsPaused);
+			Assert.True(menu.IsEmpty());
+
+			EventDispatcher<PauseMenuRequestPauseEvent>.Dispatch();
+			Seconds(0.6f);
+			Assert.True(Singleton<PauseController>.instance.IsPaused);
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Assert.Same(save.gameObject, EventSystem.current.currentSelectedGameObject);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Seconds(0.6f);
+			Assert.True(menu.IsEmpty());
+			Assert.False(Singleton<PauseController>.instance.IsPaused);
+		}
 	}
 }
