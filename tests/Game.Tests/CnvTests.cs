@@ -183,5 +183,98 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal(Vector3.zero, probe.Vertices[11].position);
 		}
+	
+
+		// The speech bubble prefab: its text, choice anchors and the animator whose open and close clips report back.
+		static GameObject BubblePrefab()
+		{
+			GameObject assets = new GameObject("Assets");
+			assets.SetActive(false);
+			GameObject bubble = new GameObject("Bubble");
+			bubble.transform.SetParent(assets.transform, false);
+			bubble.AddComponent<RectTransform>();
+			bubble.AddComponent<PoolableGameObject>();
+			AnimationClip open = new AnimationClip { name = "Open" };
+			open.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 0f, 0.2f, 1f));
+			open.AddEvent(new AnimationEvent { time = 0.2f, functionName = "SetOpen" });
+			AnimationClip shown = new AnimationClip { name = "Shown" };
+			shown.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 0.2f, 1f));
+			shown.AddEvent(new AnimationEvent { time = 0.1f, functionName = "SetClosed" });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Closed");
+			controller.AddState("Opening", open);
+			controller.AddState("Shown", shown, 0, "", 1f, true);
+			controller.AddTransition("Closed", "Opening", "Open");
+			controller.AddTransition("Opening", "Shown", null, 1f);
+			bubble.AddComponent<Animator>().runtimeAnimatorController = controller;
+			GameObject text = new GameObject("Text");
+			text.transform.SetParent(bubble.transform, false);
+			SpeechBubbleController speech = bubble.AddComponent<SpeechBubbleController>();
+			speech.textMesh = text.AddComponent<TMPro.TextMeshProUGUI>();
+			speech.textMesh.fontMaterial = new Material(Shader.Find("TextMeshPro/Distance Field"));
+			speech.choicePosLeft = new GameObject("ChoiceLeft").AddComponent<RectTransform>();
+			speech.choicePosLeft.SetParent(bubble.transform, false);
+			speech.choicePosRight = new GameObject("ChoiceRight").AddComponent<RectTransform>();
+			speech.choicePosRight.SetParent(bubble.transform, false);
+			return bubble;
+		}
+
+		[Fact]
+		public void CNV_01_RandomConversationTaskShowsLocalisedLinesInBubblesByPriority()
+		{
+			UiTests.English("Hello there!", "Bye now!", "Psst");
+			Add<GameObjectPooler>("GameObjectPooler");
+			GameObject managerObject = new GameObject("ConversationManager");
+			managerObject.SetActive(false);
+			Canvas canvas = managerObject.AddComponent<Canvas>();
+			managerObject.AddComponent<UICanvasSortOrderOverride>();
+			ConversationManager conversations = managerObject.AddComponent<ConversationManager>();
+			conversations.reactionSprites = ScriptableObject.CreateInstance<SpriteList>();
+			conversations.reactionSprites.data = new Sprite[0];
+			conversations.actorSetup = ScriptableObject.CreateInstance<ActorSetup>();
+			conversations.actorSetup.data = new ActorSetup.Info[0];
+			conversations.emotionSetup = ScriptableObject.CreateInstance<EmotionSetup>();
+			conversations.emotionSetup.data = new EmotionSetup.Info[0];
+			conversations.speechBubbleSetup = ScriptableObject.CreateInstance<BubbleSetup>();
+			conversations.speechBubbleSetup.data = new[] { new BubbleSetup.Info { center = BubblePrefab() } };
+			conversations.process3D.autoProgressTime = 0.5f;
+			managerObject.SetActive(true);
+			TextData lines = UiTests.Lines(0, 1);
+			ActorControllerManager crowd = Add<ActorControllerManager>("Crowd");
+			Frames(2);
+			Assert.False(canvas.enabled);
+
+			ConversationManager.Conversation mumble = conversations.StartConversation(UiTests.Lines(2), crowd, ConversationManager.Conversation.Progression.Never, ConversationManager.Conversation.Priority.Background, false);
+			Seconds(0.3f);
+			Assert.True(conversations.IsConversationBlocked(ConversationManager.Conversation.Priority.Background));
+			Assert.False(conversations.IsMidConversation());
+			GameObject npcObject = new GameObject("Npc");
+			npcObject.SetActive(false);
+			FSMOwner npc = npcObject.AddComponent<FSMOwner>();
+			npcObject.AddComponent<ActorControllerManager>();
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState talk = fsm.AddActionState("Talk");
+			talk.AddAction(new ShowRandomConversation { Data = new List<TextData> { lines }, ProgressLinesAutomatically = true, priority = ConversationManager.Conversation.Priority.Conversation });
+			ActionState done = fsm.AddActionState("Done");
+			done.repeatStateActions = true;
+			talk.AddTransition(done);
+			npc.behaviour = fsm;
+			npcObject.SetActive(true);
+			Seconds(0.5f);
+			Assert.True(mumble.cancelled);
+			Assert.True(conversations.IsMidConversation());
+			Assert.True(canvas.enabled);
+			SpeechBubbleController[] bubbles = managerObject.GetComponentsInChildren<SpeechBubbleController>();
+			Assert.Single(bubbles);
+			Assert.Equal("Hello there!", bubbles[0].textMesh.text);
+			Assert.Equal("Talk", npc.currentRootStateName);
+			Seconds(1.5f);
+			Assert.Equal(new[] { "Hello there!", "Bye now!" }, System.Array.ConvertAll(managerObject.GetComponentsInChildren<SpeechBubbleController>(), b => b.textMesh.text));
+			Seconds(2f);
+			Assert.Equal("Done", npc.currentRootStateName);
+			Assert.Empty(managerObject.GetComponentsInChildren<SpeechBubbleController>());
+			Assert.False(conversations.IsMidConversation());
+			Assert.False(canvas.enabled);
+		}
 	}
 }
