@@ -1367,5 +1367,64 @@ namespace Game.Tests
 			Assert.True(menu.IsEmpty());
 			Assert.False(Singleton<PauseController>.instance.IsPaused);
 		}
+	
+
+		[Fact]
+		public void UI_17_LoadingScreenShowsTheLevelAndRotatesTipsThenFinishesWithoutVendi()
+		{
+			English("Tree Top Hollow", "Stage One", "Jump twice", "Roll under");
+			Add<GameStatManager>("GameStatManager");
+			WorldData world = TestSaves.World(1);
+			world.levels[0].nameIndex = 1;
+			world.LoadingScreenLevelToolTips = Lines(2, 3);
+			SavegameManager saves = TestSaves.Manager(world);
+			GameObject level = new GameObject("World info");
+			level.SetActive(false);
+			level.AddComponent<WorldInfo>().worldID.worldSetup = saves.WorldSetup2DLevels;
+			level.SetActive(true);
+			SceneStartParameters.instance.WorldData = world;
+			SceneStartParameters.instance.LevelState = LevelState.State1;
+
+			GameObject screenObject = new GameObject("LoadingScreen");
+			screenObject.SetActive(false);
+			BounceLoadingScreenController screen = screenObject.AddComponent<BounceLoadingScreenController>();
+			screen.WorldText = Lines(0, 1);
+			screen.DefaultContainer = Button("Default", screenObject.transform);
+			screen.LevelInfoContainer = Button("LevelInfo", screenObject.transform);
+			screen.LevelInfo2d = Button("LevelInfo2d", screen.LevelInfoContainer.transform);
+			screen.LevelInfoBoss = Button("LevelInfoBoss", screen.LevelInfoContainer.transform);
+			screen.WorldDetails = Label("WorldDetails", screen.LevelInfo2d.transform);
+			screen.LoadingScreenInteractables = Button("Interactables", screenObject.transform).AddComponent<CanvasGroup>();
+			screen.LoadingIcon = Button("LoadingIcon", screenObject.transform);
+			LoadingScreenTipController tips = Button("Tips", screenObject.transform).AddComponent<LoadingScreenTipController>();
+			tips.TipText = Label("TipText", tips.transform);
+			Field(screen, "m_tipController", tips);
+			Field(screen, "m_tipDisplayTime", 1f);
+			screenObject.SetActive(true);
+			Frames(2);
+			Assert.False(screen.DefaultContainer.activeSelf);
+			Assert.True(screen.LevelInfo2d.activeSelf);
+			Assert.False(screen.LevelInfoBoss.activeSelf);
+			Assert.Equal("Tree Top Hollow : Stage One", Shown(screen.WorldDetails));
+			Assert.False(screen.LoadingIcon.activeSelf);
+			int preloaded = 0, finished = 0;
+			EventDispatcher<SceneLoaderLoadScreenPreLoadInteractionComplete>.Subscribe(e => preloaded++);
+			EventDispatcher<SceneLoaderLoadScreenFinished>.Subscribe(e => finished++);
+
+			EventDispatcher<SceneLoaderLoadScreenLoaded>.Dispatch();
+			Frames(2);
+			Assert.Equal(1, preloaded);
+			Assert.True(screen.LoadingIcon.activeSelf);
+			string tip = Shown(tips.TipText);
+			Assert.Contains(tip, new[] { "Jump twice", "Roll under" });
+			Seconds(1.2f);
+			Assert.NotEqual(tip, Shown(tips.TipText));
+			Assert.Contains(Shown(tips.TipText), new[] { "Jump twice", "Roll under" });
+
+			EventDispatcher<SceneLoaderFinishedLoadingEvent>.Dispatch();
+			Frames(3);
+			Assert.False(screen.LoadingIcon.activeSelf);
+			Assert.Equal(1, finished);
+		}
 	}
 }
