@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -655,6 +656,62 @@ namespace Game.Tests
 			Assert.True(homing.enabled);
 			Assert.Equal(8f, homing.Speed, 3);
 			Assert.True(missile.transform.position.y > 1f);
+		}
+
+		[Fact]
+		public void ENM_14_MissileMinionChargesUpThenFliesForwardWithItsEngine()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject engine = new GameObject("Engine FX");
+			engine.SetActive(false);
+			engine.AddComponent<PoolableGameObject>();
+			engine.AddComponent<Destroy>();
+			MissileMinionTypeParams charging = ScriptableObject.CreateInstance<MissileMinionTypeParams>();
+			charging.UseChargeUp = true;
+			charging.ChargeTime = 0.5f;
+			charging.Speed = 4f;
+			charging.EngineEffectsPrefab = engine;
+			MissileMinionTypeParams direct = Object.Instantiate(charging);
+			direct.UseChargeUp = false;
+			RuntimeAnimatorController flight = new RuntimeAnimatorController();
+			flight.AddState("Idle");
+			flight.AddState("Charging", null, 0, "", 1f, true);
+			flight.AddState("Flying", null, 0, "", 1f, true);
+			flight.AddTransition("Idle", "Charging", "EnterCharging");
+			flight.AddTransition("Charging", "Flying", "ExitCharging");
+			flight.AddTransition("Idle", "Flying", "EnterFlying");
+
+			MissileMinionController Missile(MissileMinionTypeParams type, float y)
+			{
+				GameObject enemy = Enemy("Missile minion", 1);
+				enemy.transform.position = new Vector3(0f, y, 0f);
+				enemy.AddComponent<DynamicMaterial>();
+				Animator animator = enemy.GetComponentInChildren<Animator>(true);
+				animator.runtimeAnimatorController = flight;
+				animator.AddBehaviour<SendObjectEventForStateEnter>("Flying");
+				MissileMinionController missile = Controller<MissileMinionController>(enemy);
+				missile.EngineEffectsAttachPoint = animator.transform;
+				missile.Params.Direction = Level2DDirection.Right;
+				missile.Params.TypeParams = type;
+				FSM launch = new FSM();
+				launch.AddActionState("Launch").AddAction(new ExecuteFunction_MissileMinionController_StartMoving());
+				enemy.AddComponent<FSMOwner>().behaviour = launch;
+				enemy.SetActive(true);
+				return missile;
+			}
+			MissileMinionController slow = Missile(charging, 0f);
+			MissileMinionController fast = Missile(direct, 5f);
+			Frames(1);
+			Assert.Equal(1f, slow.transform.forward.x, 3);
+			Assert.Same(slow.EngineEffectsAttachPoint, slow.GetComponentInChildren<Destroy>().transform.parent);
+
+			Seconds(0.4f);
+			Assert.Equal(0f, slow.transform.position.x, 3);
+			Assert.True(fast.transform.position.x > 1f);
+			Seconds(0.5f);
+			Assert.True(slow.transform.position.x > 0.5f);
+			Assert.Equal(0f, slow.transform.position.y, 3);
 		}
 	}
 }
