@@ -713,5 +713,77 @@ namespace Game.Tests
 			Assert.True(slow.transform.position.x > 0.5f);
 			Assert.Equal(0f, slow.transform.position.y, 3);
 		}
+
+		[Fact]
+		public void ENM_02_DeathAnimationFollowsTheKillingAttackThenTheEnemyGoes()
+		{
+			AttackData(AttackTypes.JumpOn, EAttackables.Enemy, 1);
+			AnimationClip Clip(float end)
+			{
+				AnimationClip clip = new AnimationClip();
+				clip.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "DeathEnd", time = end });
+				return clip;
+			}
+			RuntimeAnimatorController deaths = new RuntimeAnimatorController();
+			deaths.AddState("Walk");
+			deaths.AddState("Death", Clip(0.5f));
+			deaths.AddState("Squashed", Clip(0.2f));
+			deaths.AddTransition(null, "Death", "Death");
+			deaths.AddTransition(null, "Squashed", "Squashed");
+			EnemyDeath Beetle(float x)
+			{
+				GameObject enemy = Enemy("Beetle", 1);
+				enemy.transform.position = new Vector3(x, 0f, 0f);
+				Animator animator = enemy.GetComponentInChildren<Animator>(true);
+				animator.runtimeAnimatorController = deaths;
+				animator.gameObject.AddComponent<AnimationEventHandler>();
+				enemy.AddComponent<Attackable>().Type = EAttackables.Enemy;
+				BoxCollider body = enemy.AddComponent<BoxCollider>();
+				enemy.AddComponent<AttackableCollider>();
+				enemy.AddComponent<Destroy>();
+				Controller<EnemyController>(enemy).Colliders.Add(body);
+				EnemyDeath death = enemy.AddComponent<EnemyDeath>();
+				death.enabled = false;
+				death.DeathTrigger = "Death";
+				death.DeathTriggerByType = new List<EnemDeathTrigger> { new EnemDeathTrigger { Type = AttackTypes.JumpOn, Trigger = "Squashed" } };
+				death.DeathAnimEndEvent = "DeathEnd";
+				return death;
+			}
+			EnemyDeath squashed = Beetle(0f);
+			squashed.gameObject.SetActive(true);
+			EnemyDeath scripted = Beetle(10f);
+			scripted.DestroyOnAnimEndEvent = false;
+			FSM script = new FSM();
+			ActionState dying = script.AddActionState("Dying");
+			dying.AddAction(new InitEnemyDeathSequence());
+			dying.AddTransition(script.AddActionState("Dead"));
+			scripted.gameObject.AddComponent<FSMOwner>().behaviour = script;
+			GameObject feet = new GameObject("Player feet");
+			feet.SetActive(false);
+			feet.transform.position = new Vector3(0f, 5f, 0f);
+			feet.AddComponent<Attacker>();
+			feet.AddComponent<BoxCollider>().isTrigger = true;
+			feet.AddComponent<Attack>().AttackType = AttackTypes.JumpOn;
+			feet.SetActive(true);
+			Frames(2);
+			Assert.False(squashed.enabled);
+
+			feet.transform.position = new Vector3(0f, 0.5f, 0f);
+			Frames(2);
+			Assert.True(squashed.GetComponent<EnemyController>().IsDead);
+			Assert.True(squashed.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Squashed"));
+			Assert.True(squashed != null);
+			Seconds(0.3f);
+			Assert.True(squashed == null);
+
+			scripted.gameObject.SetActive(true);
+			Frames(2);
+			Assert.True(scripted.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Death"));
+			Assert.Equal("Dying", scripted.GetComponent<FSMOwner>().currentRootStateName);
+			Seconds(0.6f);
+			Assert.Equal("Dead", scripted.GetComponent<FSMOwner>().previousRootStateName);
+			Assert.True(scripted.Finished);
+			Assert.True(scripted != null);
+		}
 	}
 }
