@@ -785,5 +785,81 @@ namespace Game.Tests
 			Assert.True(scripted.Finished);
 			Assert.True(scripted != null);
 		}
+
+		[Fact]
+		public void ENM_03_HolderSpawnsItsEnemyNearThePlayerAndKeepsItKilledWhenFar()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<TimedCallbackManager>("TimedCallbackManager");
+			PlayerLogic player = TestPlayer.Build(new Vector3(100f, 0f, 0f));
+			player.gameObject.tag = Tags.TagPlayer;
+			player.GetComponent<Rigidbody>().useGravity = false;
+			GameObject prefab = Enemy("Beetle", 1);
+			prefab.AddComponent<PoolableGameObject>();
+			prefab.AddComponent<Destroy>();
+			prefab.AddComponent<ObjectReset>();
+			prefab.AddComponent<ResetOnEnable>();
+			prefab.GetComponent<HealthArmour>().MaxArmour = 1;
+			Controller<EnemyController>(prefab).TriggerableComponents.Add(prefab.AddComponent<EnemyLeaning>());
+
+			GameObject holderObject = new GameObject("Beetle holder");
+			holderObject.SetActive(false);
+			holderObject.transform.position = new Vector3(3f, 1f, 0f);
+			holderObject.AddComponent<ObjectEventDispatcher>();
+			holderObject.AddComponent<TriggerAreaObserver>().Trigger = Area(holderObject.transform);
+			Enemy2DPrefabHolder holder = holderObject.AddComponent<Enemy2DPrefabHolder>();
+			holder.PrefabReference = prefab;
+			GameObject respawn = new GameObject("Respawn switch");
+			respawn.SetActive(false);
+			respawn.transform.SetParent(holderObject.transform, false);
+			FSM again = new FSM();
+			again.AddActionState("Respawn").AddAction(new ReinstantiateEnemy());
+			respawn.AddComponent<FSMOwner>().behaviour = again;
+			List<EnemyController> spawned = new List<EnemyController>();
+			EventDispatcher<EnemySpawnedEvent>.Subscribe(e => spawned.Add(e.Enemy));
+			holderObject.SetActive(true);
+			Frames(3);
+			Assert.Empty(spawned);
+
+			player.transform.position = new Vector3(4f, 0f, 0f);
+			Frames(3);
+			Assert.Single(spawned);
+			Assert.Equal(new Vector3(3f, 1f, 0f), spawned[0].transform.position);
+			Assert.True(spawned[0].GetComponent<EnemyLeaning>().enabled);
+
+			spawned[0].Kill();
+			respawn.SetActive(true);
+			Frames(3);
+			Assert.Equal(2, spawned.Count);
+			Assert.False(spawned[1].IsDead);
+			Assert.True(spawned[1].gameObject.activeInHierarchy);
+
+			spawned[1].GetComponent<Health>().SubtractHealth(1);
+			spawned[1].Kill();
+			player.transform.position = new Vector3(30f, 0f, 0f);
+			Seconds(2f);
+			Assert.True(spawned[1].gameObject.activeSelf);
+			player.transform.position = new Vector3(60f, 0f, 0f);
+			Seconds(1.5f);
+			Assert.False(spawned[1].gameObject.activeSelf);
+			Assert.True(holder.IsEnemyKilled);
+			Assert.True(holder.InstanceState.ArmourDepleted);
+
+			player.transform.position = new Vector3(4f, 0f, 0f);
+			Seconds(0.5f);
+			Assert.Equal(2, spawned.Count);
+		}
+
+		static TriggerArea Area(Transform holder)
+		{
+			GameObject area = new GameObject("Proximity area");
+			area.SetActive(false);
+			area.transform.SetParent(holder, false);
+			area.AddComponent<BoxCollider>().isTrigger = true;
+			area.transform.localScale = new Vector3(10f, 10f, 10f);
+			TriggerArea trigger = area.AddComponent<ProximityTriggerArea>();
+			area.SetActive(true);
+			return trigger;
+		}
 	}
 }
