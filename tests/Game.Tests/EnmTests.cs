@@ -861,5 +861,55 @@ namespace Game.Tests
 			area.SetActive(true);
 			return trigger;
 		}
+
+		[Fact]
+		public void ENM_22_ExpanderAimerHomesOnThePlayerInItsBoxThenReturns()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic player = TestPlayer.Build(new Vector3(20f, 0f, 0f));
+			player.GetComponent<Rigidbody>().useGravity = false;
+			GameObject enemy = Enemy("Expander aimer", 1);
+			PlayerTargetTracker tracker = enemy.AddComponent<PlayerTargetTracker>();
+			TargetHoming homing = enemy.AddComponent<TargetHoming>();
+			homing.Target = tracker;
+			homing.Speed = 3f;
+			homing.RotationSmoothness = 0.2f;
+			homing.enabled = false;
+			ExpanderAimerController aimer = Controller<ExpanderAimerController>(enemy);
+			aimer.PlayerTracker = tracker;
+			aimer.Params.MovementAreaW = 8f;
+			aimer.Params.MovementAreaH = 6f;
+			aimer.Params.InitialPositionOffset = new Vector2(0f, 1f);
+			FSM graph = new FSM();
+			ActionState watch = graph.AddActionState("Watch");
+			ActionState home = graph.AddActionState("Home");
+			home.AddAction(new NodeCanvas.Tasks.Actions.SetProperty_TargetHoming_enabled { value = true });
+			home.AddAction(new SetProperty_ExpanderAimerController_RestorePosition { value = false });
+			ActionState back = graph.AddActionState("Return");
+			back.AddAction(new NodeCanvas.Tasks.Actions.SetProperty_TargetHoming_enabled { value = false });
+			back.AddAction(new SetProperty_ExpanderAimerController_RestorePosition { value = true });
+			back.AddAction(new SetProperty_ExpanderAimerController_RestoreRotation { value = true });
+			watch.AddTransition(home, new CheckProperty_ExpanderAimerController_PlayerDetected { value = true });
+			home.AddTransition(back, new CheckProperty_ExpanderAimerController_PlayerDetected { value = false });
+			back.AddTransition(home, new CheckProperty_ExpanderAimerController_PlayerDetected { value = true });
+			enemy.AddComponent<FSMOwner>().behaviour = graph;
+			enemy.SetActive(true);
+			Seconds(0.5f);
+			Assert.Equal(new Vector3(0f, 1f, 0f), enemy.transform.position);
+			Assert.False(homing.enabled);
+
+			player.transform.position = new Vector3(3.5f, 2f, 0f);
+			Seconds(1f);
+			Assert.True(homing.enabled);
+			Assert.True(enemy.transform.position.x > 1f);
+			Assert.True(enemy.transform.forward.x > 0.5f);
+
+			player.transform.position = new Vector3(4.5f, 1f, 0f);
+			Seconds(3f);
+			Assert.Equal("Return", enemy.GetComponent<FSMOwner>().currentRootStateName);
+			Assert.False(homing.enabled);
+			Assert.InRange(Vector3.Distance(enemy.transform.position, new Vector3(0f, 1f, 0f)), 0f, 1.1f);
+			Assert.True(enemy.transform.forward.z < -0.9f);
+		}
 	}
 }
