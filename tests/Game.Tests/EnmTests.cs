@@ -911,5 +911,105 @@ namespace Game.Tests
 			Assert.InRange(Vector3.Distance(enemy.transform.position, new Vector3(0f, 1f, 0f)), 0f, 1.1f);
 			Assert.True(enemy.transform.forward.z < -0.9f);
 		}
+
+		[Fact]
+		public void ENM_15_BomberWarnsThenFiresItsBeamsWhichStopAtScenery()
+		{
+			Add<GameObjectPooler>("Pooler");
+			AttackData(AttackTypes.BomberLaser, EAttackables.Player, 1);
+			GameObject wall = new GameObject("Wall");
+			wall.layer = Layers.LayerUnusedA.ID;
+			wall.transform.position = new Vector3(5.5f, 0f, 0f);
+			wall.AddComponent<BoxCollider>();
+			AttackableCollider inFront = Target("In front of the wall", 3);
+			inFront.transform.position = new Vector3(3f, 0f, 0f);
+			AttackableCollider behind = Target("Behind the wall", 3);
+			behind.transform.position = new Vector3(8f, 0f, 0f);
+			AttackableCollider above = Target("Above", 3);
+			above.transform.position = new Vector3(0f, 20f, 0f);
+
+			GameObject enemy = Enemy("Bomber", 1);
+			enemy.AddComponent<Attacker>();
+			RuntimeAnimatorController spin = new RuntimeAnimatorController();
+			spin.AddState("Bomber_Idle");
+			spin.AddLayer("Rotation", 1f);
+			spin.AddState("Bomber_360", null, 1, "", 0f);
+			enemy.GetComponentInChildren<Animator>(true).runtimeAnimatorController = spin;
+			BomberController bomber = Controller<BomberController>(enemy);
+			bomber.Params.Angle = 10f;
+			bomber.Params.RotationAngle = 90f;
+			bomber.Params.ActiveBeams = new BomberController.BeamConfiguration { Up = true, Right = true };
+			bomber.Warnings = new BomberController.BeamSet();
+			bomber.Attacks = new BomberController.BeamSet();
+			GameObject Beam(string name, Vector2 direction)
+			{
+				GameObject warning = new GameObject(name + " warning");
+				warning.transform.SetParent(enemy.transform, false);
+				GameObject ray = new GameObject(name + " beam");
+				ray.transform.SetParent(enemy.transform, false);
+				ray.AddComponent<LineRenderer>();
+				GameObject hit = new GameObject(name + " beam attack");
+				hit.SetActive(false);
+				hit.transform.SetParent(ray.transform, false);
+				hit.AddComponent<BoxCollider>().isTrigger = true;
+				BomberRay beam = ray.AddComponent<BomberRay>();
+				beam.Direction = direction;
+				beam.HitMask = Layers.LayerUnusedA.Mask;
+				beam.BoundAttack = hit.AddComponent<Attack>();
+				beam.BoundAttack.AttackType = AttackTypes.BomberLaser;
+				return warning;
+			}
+			bomber.Warnings.Up = Beam("Up", Vector2.up);
+			bomber.Attacks.Up = enemy.transform.Find("Up beam").gameObject;
+			bomber.Warnings.Down = Beam("Down", Vector2.down);
+			bomber.Attacks.Down = enemy.transform.Find("Down beam").gameObject;
+			bomber.Warnings.Left = Beam("Left", Vector2.left);
+			bomber.Attacks.Left = enemy.transform.Find("Left beam").gameObject;
+			bomber.Warnings.Right = Beam("Right", Vector2.right);
+			bomber.Attacks.Right = enemy.transform.Find("Right beam").gameObject;
+			FSM graph = new FSM();
+			ActionState rest = graph.AddActionState("Rest");
+			rest.AddAction(new ExecuteFunction_BomberController_SetAttacksActive { activeValue = false });
+			ActionState charge = graph.AddActionState("Charge");
+			charge.AddAction(new ExecuteFunction_BomberController_SetWarningsActive { activeValue = true });
+			ActionState fire = graph.AddActionState("Fire");
+			fire.AddAction(new ExecuteFunction_BomberController_SetWarningsActive { activeValue = false });
+			fire.AddAction(new ExecuteFunction_BomberController_SetAttacksActive { activeValue = true });
+			rest.AddTransition(charge, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Charge" });
+			charge.AddTransition(fire, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Fire" });
+			fire.AddTransition(rest, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Rest" });
+			FSMOwner owner = enemy.AddComponent<FSMOwner>();
+			owner.behaviour = graph;
+			enemy.SetActive(true);
+			Frames(2);
+			Assert.False(bomber.Attacks.Right.activeSelf);
+			Assert.False(bomber.Warnings.Up.activeSelf);
+
+			owner.SendEvent("Charge");
+			Frames(1);
+			Assert.True(bomber.Warnings.Up.activeSelf && bomber.Warnings.Right.activeSelf);
+			Assert.False(bomber.Warnings.Down.activeSelf || bomber.Warnings.Left.activeSelf);
+			Assert.Equal(3, inFront.GetComponent<Health>().CurrentHealth);
+
+			owner.SendEvent("Fire");
+			Frames(3);
+			Assert.False(bomber.Warnings.Up.activeSelf);
+			Assert.True(bomber.Attacks.Up.activeSelf && bomber.Attacks.Right.activeSelf && !bomber.Attacks.Left.activeSelf);
+			Assert.Equal(5f, bomber.Attacks.Right.GetComponent<LineRenderer>().GetPosition(1).x, 3);
+			Assert.Equal(50f, bomber.Attacks.Up.GetComponent<LineRenderer>().GetPosition(1).y, 3);
+			Assert.Equal(2, inFront.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(3, behind.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(2, above.GetComponent<Health>().CurrentHealth);
+
+			owner.SendEvent("Rest");
+			Frames(1);
+			Assert.False(bomber.Attacks.Right.activeSelf);
+			Assert.False(enemy.GetComponent<Attacker>().IsAttacking);
+			Animator model = enemy.GetComponentInChildren<Animator>();
+			float turned = model.GetCurrentAnimatorStateInfo(1).normalizedTime;
+			Assert.InRange(turned, 10f / 360f, 0.1f);
+			Seconds(1f);
+			Assert.Equal(turned + 0.25f, model.GetCurrentAnimatorStateInfo(1).normalizedTime, 2);
+		}
 	}
 }
