@@ -49,7 +49,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(3f, 2f, 5f), shadow.transform.position);
 		}
 
-		static CameraManager MainCamera()
+		static CameraManager MainCamera(params CameraManager.PlayerCameraPair[] playerCameras)
 		{
 			GameObject main = new GameObject("Main Camera");
 			main.SetActive(false);
@@ -61,6 +61,7 @@ namespace Game.Tests
 				new CameraShakeManager.CameraShakeParams("Default", AnimationCurve.Constant(0f, 1f, 1f), 0.5f, 0.5f) };
 			CameraManager manager = main.AddComponent<CameraManager>();
 			manager.DefaultTransitionIn = Add<TransitionCamera>("Cut");
+			manager.PlayerCameras.AddRange(playerCameras);
 			main.SetActive(true);
 			return manager;
 		}
@@ -168,6 +169,46 @@ namespace Game.Tests
 			player.transform.position = new Vector3(11f, 0f, 0f);
 			Frames(2);
 			Assert.NotNull(camera2D.GetCameraTarget(chest));
+		}
+
+		[Fact]
+		public void CAM_02_LevelCameraFollowsThePlayerHoldsOnDeathAndSnapsOnTeleport()
+		{
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			player.GetComponent<Rigidbody>().useGravity = false;
+			GameObject rig = new GameObject("Level camera rig");
+			GameObject view = new GameObject("Level camera");
+			view.SetActive(false);
+			view.transform.SetParent(rig.transform, false);
+			view.transform.position = new Vector3(0f, 0f, -20f);
+			view.AddComponent<Camera>();
+			view.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+			Level2DCamera level = view.AddComponent<Level2DCamera>();
+			level.FakeTarget = new GameObject("Fake target").transform;
+			view.SetActive(true);
+			CameraManager manager = MainCamera(new CameraManager.PlayerCameraPair { Type = PlayerCameraTypes.Scene2D, Camera = level });
+			Frames(1);
+			Assert.Same(rig.transform, level.FakeTarget.parent);
+
+			manager.SwitchToPlayerCamera(PlayerCameraTypes.Scene2D);
+			Frames(1);
+			Assert.Same(level, manager.CurrentPlayerCamera);
+			Assert.Equal(new Vector3(0f, 4.5f, -20f), manager.transform.position);
+			player.transform.position = new Vector3(10f, 0f, 0f);
+			Seconds(2f);
+			Assert.InRange(manager.transform.position.x, 9.5f, 10.01f);
+
+			player.transform.position = new Vector3(60f, 2f, 0f);
+			EventDispatcher<PlayerTeleportedEvent>.Dispatch();
+			Assert.Equal(new Vector3(60f, 6.5f, -20f), view.transform.position);
+			Assert.True(Com.LuisPedroFonseca.ProCamera2D.ProCamera2D.Instance.TransitionsEnabled);
+
+			EventDispatcher<PlayerKilledEvent>.Dispatch();
+			player.transform.position = new Vector3(62f, -20f, 0f);
+			Seconds(1f);
+			Assert.Equal(60f, manager.transform.position.x, 2);
+			Assert.True(manager.transform.position.y >= 6.5f);
+			Assert.Same(level.FakeTarget, Assert.Single(Com.LuisPedroFonseca.ProCamera2D.ProCamera2D.Instance.CameraTargets).TargetTransform);
 		}
 	}
 }
