@@ -1011,5 +1011,83 @@ namespace Game.Tests
 			Seconds(1f);
 			Assert.Equal(turned + 0.25f, model.GetCurrentAnimatorStateInfo(1).normalizedTime, 2);
 		}
+
+		[Fact]
+		public void ENM_16_FrogHopsInArcsFallsWithItsAttackAndTurnsAtAWall()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject ground = new GameObject("Ground");
+			ground.transform.position = new Vector3(0f, -0.5f, 0f);
+			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 4f);
+			GameObject enemy = Enemy("Frog", 1);
+			enemy.transform.position = new Vector3(0f, 0.5f, 0f);
+			enemy.GetComponent<Rigidbody>().useGravity = true;
+			enemy.AddComponent<BoxCollider>();
+			Animator animator = enemy.GetComponentInChildren<Animator>(true);
+			RuntimeAnimatorController hops = new RuntimeAnimatorController();
+			hops.AddState("Frog_Idle");
+			hops.AddState("Frog_Jump_Fall", new AnimationClip { name = "Frog_Jump_Fall" });
+			animator.runtimeAnimatorController = hops;
+			FaceDirectionTransform face = enemy.AddComponent<FaceDirectionTransform>();
+			face.TransformToRotate = animator.transform;
+			face.RotationSpeed = 720f;
+			face.ForwardInfluece = 0f;
+			Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, Layers.LayerDefault.ID);
+			GameObject belly = new GameObject("Belly slam");
+			belly.layer = Layers.LayerAttack.ID;
+			belly.transform.SetParent(enemy.transform, false);
+			belly.AddComponent<SphereCollider>().isTrigger = true;
+			Attack slam = belly.AddComponent<Attack>();
+			slam.AttackType = AttackTypes.BossGeneric;
+			enemy.AddComponent<Attacker>();
+			FrogController frog = Controller<FrogController>(enemy);
+			frog.JumpDistance = new Vector2(3f, 2f);
+			frog.SecondJumpCurve = new AnimationCurve();
+			frog.CanFlipDirection = true;
+			frog.FallAttack = slam;
+			frog.FaceDirection = face;
+			frog.Params.Direction = Level2DDirection.Right;
+			FSM graph = new FSM();
+			ActionState rest = graph.AddActionState("Rest");
+			ActionState hop = graph.AddActionState("Hop");
+			hop.AddAction(new ExecuteFunction_FrogController_JumpIntro());
+			hop.AddAction(new ExecuteFunction_FrogController_Jump());
+			ActionState rise = graph.AddActionState("Rise");
+			ActionState fall = graph.AddActionState("Fall");
+			fall.AddAction(new ExecuteFunction_FrogController_Fall());
+			rest.AddTransition(hop, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Hop" });
+			hop.AddTransition(rise);
+			rise.AddTransition(fall, new CheckProperty_FrogController_IsFalling { value = true });
+			fall.AddTransition(rest, new CheckProperty_FrogController_IsGrounded { value = true });
+			FSMOwner owner = enemy.AddComponent<FSMOwner>();
+			owner.behaviour = graph;
+			enemy.SetActive(true);
+			Frames(5);
+			Assert.True(frog.IsGrounded);
+			Assert.Equal(1f, animator.transform.forward.x, 3);
+
+			owner.SendEvent("Hop");
+			Seconds(0.3f);
+			Assert.False(frog.IsGrounded);
+			Assert.True(enemy.transform.position.y > 1.5f);
+			Assert.False(slam.IsActive());
+			Seconds(0.5f);
+			Assert.Equal("Fall", owner.currentRootStateName);
+			Assert.True(slam.IsActive());
+			Seconds(1f);
+			Assert.Equal("Rest", owner.currentRootStateName);
+			Assert.InRange(enemy.transform.position.x, 3f, 4.5f);
+			Assert.InRange(enemy.transform.position.y, 0.4f, 0.6f);
+			Assert.False(slam.IsActive());
+
+			GameObject wall = new GameObject("Wall");
+			wall.transform.position = new Vector3(6.5f, 5f, 0f);
+			wall.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 4f);
+			owner.SendEvent("Hop");
+			Seconds(2f);
+			Assert.Equal("Rest", owner.currentRootStateName);
+			Assert.Equal(Level2DDirection.Left, face.RotatingToDirection);
+			Assert.True(enemy.transform.position.x < 5f);
+		}
 	}
 }
