@@ -1089,5 +1089,92 @@ namespace Game.Tests
 			Assert.Equal(Level2DDirection.Left, face.RotatingToDirection);
 			Assert.True(enemy.transform.position.x < 5f);
 		}
+
+		[Fact]
+		public void ENM_12_PropellerMinionReloadsItsSpikeAndDropsItOnTargetsBelow()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject main = new GameObject("Main Camera");
+			main.SetActive(false);
+			main.transform.position = new Vector3(0f, 3f, -20f);
+			main.AddComponent<Camera>();
+			main.AddComponent<CameraScreenScale>();
+			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
+			main.AddComponent<CameraShakeManager>();
+			main.AddComponent<CameraManager>();
+			main.SetActive(true);
+			Physics.IgnoreLayerCollision(Layers.LayerDetectionTrigger.ID, Layers.LayerDefault.ID);
+			GameObject ground = new GameObject("Ground");
+			ground.transform.position = new Vector3(0f, -0.5f, 0f);
+			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 4f);
+			GameObject target = new GameObject("Player");
+			target.layer = Layers.LayerPlayer.ID;
+			target.transform.position = new Vector3(10f, 1f, 0f);
+			target.AddComponent<CapsuleCollider>();
+			GameObject spike = new GameObject("Spike");
+			spike.SetActive(false);
+			spike.AddComponent<Rigidbody>();
+			spike.AddComponent<SphereCollider>().radius = 0.3f;
+			spike.AddComponent<PoolableGameObject>();
+			spike.AddComponent<Destroy>();
+			spike.AddComponent<DestroyOnHit>();
+			spike.AddComponent<PropellerMinionDropSpike>().Animator = spike.AddComponent<Animator>();
+
+			PropellerSpikeEnabler Minion(string name, float x, bool useSpike)
+			{
+				GameObject enemy = Enemy(name, 1);
+				enemy.transform.position = new Vector3(x, 5f, 0f);
+				PropellerStaticController minion = Controller<PropellerStaticController>(enemy);
+				GameObject hold = new GameObject("Spike hold");
+				hold.transform.SetParent(enemy.transform, false);
+				hold.transform.localPosition = new Vector3(0f, -0.6f, 0f);
+				GameObject below = new GameObject("Spike trigger");
+				below.layer = Layers.LayerDetectionTrigger.ID;
+				below.transform.SetParent(enemy.transform, false);
+				BoxCollider area = below.AddComponent<BoxCollider>();
+				area.isTrigger = true;
+				area.center = new Vector3(0f, -3f, 0f);
+				area.size = new Vector3(1f, 6f, 2f);
+				below.AddComponent<ObjectSpawner>().ObjectPrefab = spike;
+				PropellerMinionDropSpikeTrigger drop = below.AddComponent<PropellerMinionDropSpikeTrigger>();
+				drop.FireSpeed = 5f;
+				drop.CooldownTimeSeconds = 0.5f;
+				drop.SpikeParentTransform = hold.transform;
+				drop.EnemyRoot = minion;
+				drop.SpikeTweenDuration = 0.2f;
+				PropellerSpikeEnabler enabler = enemy.AddComponent<PropellerSpikeEnabler>();
+				enabler.DropSpikeTrigger = drop;
+				enabler.Params.UseDropSpike = useSpike;
+				enemy.SetActive(true);
+				return enabler;
+			}
+			PropellerSpikeEnabler armed = Minion("Propeller minion", 0f, true);
+			PropellerSpikeEnabler plain = Minion("Propeller minion without spike", 4f, false);
+			int spikes = 0;
+			armed.GetComponent<ObjectEventDispatcher>().Subscribe<ObjectSpawnedEvent>(e => spikes++);
+			Seconds(0.5f);
+			Assert.False(plain.DropSpikeTrigger.gameObject.activeSelf);
+			Rigidbody held = armed.GetComponentInChildren<PropellerMinionDropSpike>().GetComponent<Rigidbody>();
+			Assert.Equal(new Vector3(0f, 4.4f, 0f), held.transform.position);
+			Assert.True(held.isKinematic);
+			Assert.True(armed.GetComponentInChildren<Animator>().GetBool("HasSpike"));
+
+			target.transform.position = new Vector3(0f, 1f, 0f);
+			Frames(3);
+			Assert.Null(held.transform.parent);
+			Assert.False(held.isKinematic);
+			Assert.False(armed.GetComponentInChildren<Animator>().GetBool("HasSpike"));
+			Seconds(0.4f);
+			Assert.False(held.gameObject.activeSelf);
+			Assert.Equal(1, spikes);
+			Seconds(0.4f);
+			Assert.Equal(2, spikes);
+			Assert.False(armed.GetComponentInChildren<Animator>().GetBool("HasSpike"));
+
+			target.transform.position = new Vector3(10f, 1f, 0f);
+			Seconds(1.5f);
+			Assert.Equal(3, spikes);
+			Assert.True(armed.GetComponentInChildren<Animator>().GetBool("HasSpike"));
+		}
 	}
 }
