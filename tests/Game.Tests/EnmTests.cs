@@ -1176,5 +1176,73 @@ namespace Game.Tests
 			Assert.Equal(3, spikes);
 			Assert.True(armed.GetComponentInChildren<Animator>().GetBool("HasSpike"));
 		}
+
+		[Fact]
+		public void ENM_11_GuardMinionChargesThePlayerInRangeThenReturnsHome()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			AttackData(AttackTypes.BossGeneric, EAttackables.Player, 1);
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(20f, 0f, 0f);
+			player.AddComponent<CapsuleCollider>();
+			GameObject enemy = Enemy("Minion", 2);
+			enemy.transform.position = new Vector3(0f, 0f, 0f);
+			enemy.AddComponent<UnityEngine.AI.NavMeshAgent>();
+			enemy.AddComponent<Attacker>();
+			Animator animator = enemy.GetComponentInChildren<Animator>(true);
+			animator.gameObject.AddComponent<AnimationEventHandler>();
+			AnimationClip scared = new AnimationClip();
+			scared.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "ScaredAnimEnd", time = 0.5f });
+			RuntimeAnimatorController moves = new RuntimeAnimatorController();
+			moves.AddState("MinionLocomotion");
+			moves.AddState("MinionScared", scared);
+			animator.runtimeAnimatorController = moves;
+			SphereCollider Sense(string name)
+			{
+				GameObject sense = new GameObject(name);
+				sense.transform.SetParent(enemy.transform, false);
+				SphereCollider area = sense.AddComponent<SphereCollider>();
+				area.isTrigger = true;
+				sense.AddComponent<EnemyControllerTriggerEventSender>();
+				return area;
+			}
+			MinionController minion = Controller<MinionController>(enemy);
+			minion.PlayerEnterTrigger = Sense("Player enter");
+			minion.PlayerExitTrigger = Sense("Player exit");
+			GameObject fists = new GameObject("Fists");
+			fists.transform.SetParent(enemy.transform, false);
+			fists.layer = Layers.LayerAttack.ID;
+			Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, Layers.LayerDefault.ID);
+			fists.AddComponent<SphereCollider>().isTrigger = true;
+			minion.Attack = fists.AddComponent<Attack>();
+			minion.Attack.AttackType = AttackTypes.BossGeneric;
+			minion.Params = new MinionController.CustomParams { Guard = true, PlayerEnterTriggerRadius = 4f, PlayerExitTriggerRadius = 8f };
+			minion.AttackingStoppingDistance = 1f;
+			enemy.SetActive(true);
+			UnityEngine.AI.NavMeshAgent agent = enemy.GetComponent<UnityEngine.AI.NavMeshAgent>();
+			Seconds(0.5f);
+			Assert.Equal(4f, minion.PlayerEnterTrigger.radius);
+			Assert.False(agent.enabled);
+
+			player.transform.position = new Vector3(6f, 0f, 0f);
+			Seconds(0.5f);
+			Assert.Equal(Vector3.zero, enemy.transform.position);
+			player.transform.position = new Vector3(3.5f, 0f, 0f);
+			Seconds(0.3f);
+			Assert.Equal(Vector3.zero, enemy.transform.position);
+			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("MinionScared"));
+			Assert.True(enemy.transform.forward.x > 0.5f);
+			Seconds(1.5f);
+			Assert.True(agent.enabled);
+			Assert.InRange(enemy.transform.position.x, 2.3f, 2.6f);
+
+			player.transform.position = new Vector3(12f, 0f, 0f);
+			Seconds(0.3f);
+			Assert.True(enemy.transform.position.x < 2.3f);
+			Seconds(2f);
+			Assert.False(agent.enabled);
+			Assert.InRange(enemy.transform.position.x, 0f, 1.5f);
+		}
 	}
 }
