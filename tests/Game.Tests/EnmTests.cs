@@ -1244,5 +1244,110 @@ namespace Game.Tests
 			Assert.False(agent.enabled);
 			Assert.InRange(enemy.transform.position.x, 0f, 1.5f);
 		}
+
+		[Fact]
+		public void ENM_23_FloaterPaddlesToThePlayerAndDropsDepthChargesThatExplode()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject water = new GameObject("Water");
+			water.layer = Layers.LayerWater.ID;
+			water.transform.position = new Vector3(0f, -5f, 0f);
+			BoxCollider volume = water.AddComponent<BoxCollider>();
+			volume.isTrigger = true;
+			volume.size = new Vector3(40f, 10f, 4f);
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(20f, 3f, 0f);
+			player.AddComponent<CapsuleCollider>();
+			GameObject Pooled(string name)
+			{
+				GameObject pooled = new GameObject(name);
+				pooled.SetActive(false);
+				pooled.AddComponent<PoolableGameObject>();
+				return pooled;
+			}
+			GameObject blast = Pooled("Depth charge blast");
+			GameObject charge = Pooled("Depth charge");
+			charge.AddComponent<Rigidbody>();
+			charge.AddComponent<SphereCollider>().radius = 0.3f;
+			charge.AddComponent<Destroy>();
+			charge.AddComponent<RigidbodyMover>();
+			charge.AddComponent<ObjectEventDispatcher>();
+			charge.AddComponent<Attacker>();
+			charge.AddComponent<Projectile>();
+			UnderwaterProjectileModifier underwater = charge.AddComponent<UnderwaterProjectileModifier>();
+			underwater.GravityScalar = 0.1f;
+			underwater.SpeedScalar = 0.5f;
+			underwater.DirectionScalar = 1f;
+			GameObject glow = new GameObject("Glow");
+			glow.transform.SetParent(charge.transform, false);
+			glow.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+			glow.AddComponent<TweenRendererMaterialFloat>().PropertyName = "_Glow";
+			FloaterDepthCharge depthCharge = charge.AddComponent<FloaterDepthCharge>();
+			depthCharge.ExplosionAttack = blast;
+			depthCharge.ExplosionFX = Pooled("Depth charge splash");
+
+			GameObject enemy = Enemy("Floater", 1);
+			enemy.transform.position = new Vector3(0f, 0.5f, 0f);
+			ObjectSpawner Hand(string name, float x)
+			{
+				GameObject hand = new GameObject(name);
+				hand.transform.SetParent(enemy.transform, false);
+				hand.transform.localPosition = new Vector3(x, 0f, 0f);
+				ObjectSpawner spawner = hand.AddComponent<ObjectSpawner>();
+				spawner.ObjectPrefab = charge;
+				return spawner;
+			}
+			GameObject sense = new GameObject("Player trigger");
+			sense.transform.SetParent(enemy.transform, false);
+			sense.AddComponent<BoxCollider>().isTrigger = true;
+			FloaterController floater = Controller<FloaterController>(enemy);
+			floater.PlayerTrigger = sense.AddComponent<EnemyControllerTriggerEventSender>();
+			floater.LeftHandSpawner = Hand("Left hand", -0.5f);
+			floater.RightHandSpawner = Hand("Right hand", 0.5f);
+			floater.Params = new FloaterController.CustomParams { LeftLimit = 5f, RightLimit = 5f, DetectionAreaSize = new Vector2(12f, 20f), DepthChargeLifeTime = 1f };
+			floater.MovementSpeed = 0.1f;
+			floater.MovementMomentum = 0.5f;
+			floater.MaxSpeed = 3f;
+			floater.DirectionChangeStrength = 1f;
+			floater.StopPaddlingFactor = 0.5f;
+			floater.DeathChargesNumber = 2;
+			FSM graph = new FSM();
+			ActionState paddle = graph.AddActionState("Paddle");
+			ActionState drop = graph.AddActionState("Drop");
+			drop.AddAction(new ExecuteFunction_FloaterController_StartChargeDrop());
+			drop.AddAction(new ExecuteFunction_FloaterController_ShowCharge());
+			drop.AddAction(new ExecuteFunction_FloaterController_DropCharge());
+			paddle.AddTransition(drop, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Drop" });
+			drop.AddTransition(paddle);
+			FSMOwner owner = enemy.AddComponent<FSMOwner>();
+			owner.behaviour = graph;
+			enemy.SetActive(true);
+			Seconds(1f);
+			Assert.Equal(new Vector3(12f, 20f, 5f), ((BoxCollider)floater.PlayerTrigger.Collider).size);
+			Assert.Equal(0f, enemy.transform.position.x, 3);
+
+			player.transform.position = new Vector3(4f, 3f, 0f);
+			Seconds(1f);
+			Assert.True(floater.PlayerDetected);
+			Assert.InRange(enemy.transform.position.x, 0.5f, 5.2f);
+
+			owner.SendEvent("Drop");
+			Frames(2);
+			FloaterDepthCharge dropped = System.Array.Find(Object.FindObjectsOfType<FloaterDepthCharge>(), c => c != depthCharge);
+			Assert.Null(dropped.transform.parent);
+			Seconds(0.5f);
+			Assert.True(dropped.IsInWater);
+			Assert.True(dropped.transform.position.y < 0f);
+			Assert.DoesNotContain(Object.FindObjectsOfType<GameObject>(), g => g != blast && g.name.StartsWith("Depth charge blast"));
+			Seconds(1f);
+			Assert.False(dropped.gameObject.activeSelf);
+			Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), g => g != blast && g.name.StartsWith("Depth charge blast")));
+
+			floater.Kill();
+			Frames(1);
+			Assert.Equal(2, System.Array.FindAll(Object.FindObjectsOfType<FloaterDepthCharge>(), c => c != depthCharge && c.gameObject.activeSelf).Length);
+		}
 	}
 }
