@@ -1349,5 +1349,90 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal(2, System.Array.FindAll(Object.FindObjectsOfType<FloaterDepthCharge>(), c => c != depthCharge && c.gameObject.activeSelf).Length);
 		}
+
+		[Fact]
+		public void ENM_13_MiniminionsWalkStopAtAnEdgeOrWallAndTheJumperJumpsWithThePlayer()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			Add<EnemyBehaviourInitialiser>("Enemy behaviours");
+			GameObject Block(string name, Vector3 centre, Vector3 size)
+			{
+				GameObject block = new GameObject(name);
+				block.transform.position = centre;
+				block.AddComponent<BoxCollider>().size = size;
+				return block;
+			}
+			Block("Ground", new Vector3(-2f, -0.5f, 0f), new Vector3(16f, 1f, 4f));
+			Block("Pit floor", new Vector3(12f, -2.5f, 0f), new Vector3(12f, 1f, 4f));
+			Block("Wall", new Vector3(-8.5f, 2f, 0f), new Vector3(1f, 4f, 4f));
+			MiniminionDirectionalController Minion(MiniminionTypeBehaviour type, float x, Level2DDirection direction)
+			{
+				GameObject enemy = Enemy("Miniminion", 1);
+				enemy.transform.position = new Vector3(x, 0f, 0f);
+				enemy.GetComponent<Rigidbody>().useGravity = true;
+				enemy.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+				enemy.AddComponent<DynamicMaterial>();
+				enemy.AddComponent<TargetInSightTracker>();
+				enemy.AddComponent<Attacker>();
+				enemy.GetComponentInChildren<Animator>(true).gameObject.AddComponent<AnimationEventHandler>();
+				Transform Point(string name, Vector3 local)
+				{
+					Transform point = new GameObject(name).transform;
+					point.SetParent(enemy.transform, false);
+					point.localPosition = local;
+					return point;
+				}
+				FloorDetection floor = enemy.AddComponent<FloorDetection>();
+				floor.DetectionOrigin = Point("Floor check", new Vector3(0f, 0.2f, 0.8f));
+				floor.DetectionDistance = 5f;
+				floor.SceneryCheckLayerMask = Layers.LayerDefault.Mask;
+				MiniminionDirectionalController minion = Controller<MiniminionDirectionalController>(enemy);
+				minion.ForwardRaycastTransform = Point("Wall check", new Vector3(0f, 0.5f, 0.5f));
+				minion.EdgeDetectionRaycastTransform = floor.DetectionOrigin;
+				minion.WallLayerMask = Layers.LayerDefault.Mask;
+				minion.SpeedUpStrength = 10f;
+				minion.Tooth = new GameObject[0];
+				minion.ChargeDirectionalAttack = enemy.AddComponent<DirectionalAttackActivator>();
+				minion.Params.Direction = direction;
+				minion.Params.TypeBehaviour = type;
+				type.Speed = 2f;
+				type.ChecksForEdge = true;
+				FSM graph = new FSM();
+				ActionState walk = graph.AddActionState("Walk");
+				walk.AddAction(new ExecuteFunction_MiniminionDirectionalController_Move());
+				ActionState turn = graph.AddActionState("Turn");
+				turn.AddAction(new ExecuteFunction_MiniminionDirectionalController_PrepareToTurn());
+				if (!(type is MiniminionTypeBehaviourJumper))
+					walk.AddTransition(turn, new CheckProperty_MiniminionDirectionalController_ShouldTurnAround { value = true });
+				enemy.AddComponent<FSMOwner>().behaviour = graph;
+				enemy.SetActive(true);
+				return minion;
+			}
+			MiniminionDirectionalController toEdge = Minion(ScriptableObject.CreateInstance<MiniminionTypeBehaviourRegular>(), 2f, Level2DDirection.Right);
+			MiniminionDirectionalController toWall = Minion(ScriptableObject.CreateInstance<MiniminionTypeBehaviourRegular>(), -4f, Level2DDirection.Left);
+			MiniminionTypeBehaviourJumper jumperType = ScriptableObject.CreateInstance<MiniminionTypeBehaviourJumper>();
+			jumperType.UseJumpType = MiniminionTypeBehaviourJumper.UseJumpTypeEnum.JumpWhenPlayerJumps;
+			jumperType.JumpForceCurve = AnimationCurve.Linear(0f, 1f, 0.5f, 0f);
+			jumperType.JumpForce = 10f;
+			MiniminionDirectionalController jumper = Minion(jumperType, -2f, Level2DDirection.Right);
+			Seconds(1f);
+			Assert.True(toEdge.Moving && toEdge.Grounded);
+			Assert.True(toEdge.transform.position.x > 3f);
+			Assert.True(toWall.transform.position.x < -5f);
+
+			EventDispatcher<PlayerJumpEvent>.Dispatch();
+			Seconds(0.3f);
+			Assert.True(jumper.Jumping);
+			Assert.True(jumper.transform.position.y > 0.5f);
+			Seconds(2.5f);
+			Assert.False(jumper.Jumping);
+			Assert.True(jumper.Moving && jumper.Grounded);
+
+			Assert.False(toEdge.Moving);
+			Assert.Equal("Turn", toEdge.GetComponent<FSMOwner>().previousRootStateName);
+			Assert.InRange(toEdge.transform.position.x, 4.5f, 6f);
+			Assert.False(toWall.Moving);
+			Assert.InRange(toWall.transform.position.x, -7.5f, -6.5f);
+		}
 	}
 }
