@@ -210,5 +210,52 @@ namespace Game.Tests
 			Assert.True(manager.transform.position.y >= 6.5f);
 			Assert.Same(level.FakeTarget, Assert.Single(Com.LuisPedroFonseca.ProCamera2D.ProCamera2D.Instance.CameraTargets).TargetTransform);
 		}
+
+		[Fact]
+		public void CAM_05_HubCameraFollowsIsLockedByAVolumeAndLooksAtATargetOnCue()
+		{
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			player.GetComponent<Rigidbody>().useGravity = false;
+			OverworldCamera hub = Add<OverworldCamera>("Hub camera");
+			hub.InterpolationStrength = 30f;
+			CameraManager manager = MainCamera(new CameraManager.PlayerCameraPair { Type = PlayerCameraTypes.Scene3D, Camera = hub });
+			GameObject shrine = new GameObject("Shrine camera volume");
+			shrine.SetActive(false);
+			shrine.transform.position = new Vector3(30f, 0f, 0f);
+			BoxCollider volume = shrine.AddComponent<BoxCollider>();
+			volume.isTrigger = true;
+			volume.size = new Vector3(10f, 4f, 10f);
+			OverworldCameraTriggerBoundaries locked = shrine.AddComponent<OverworldCameraTriggerBoundaries>();
+			locked.LockX = locked.LockY = locked.LockZ = true;
+			locked.Interpolates = false;
+			shrine.SetActive(true);
+			Transform statue = new GameObject("Statue").transform;
+			statue.position = new Vector3(0f, 5f, 40f);
+			Vector3 back = new Vector3(20f * Mathf.Sin(45f * Mathf.Deg2Rad), -7.5f, 20f * Mathf.Cos(45f * Mathf.Deg2Rad));
+			Frames(1);
+
+			manager.SwitchToPlayerCamera(PlayerCameraTypes.Scene3D);
+			Frames(1);
+			Assert.Same(hub, manager.CurrentPlayerCamera);
+			Assert.True(Vector3.Distance(-back, manager.transform.position) < 0.01f);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(30f, 45f, 0f), manager.transform.rotation) < 0.1f);
+			player.transform.position = new Vector3(5f, 0f, 0f);
+			Seconds(0.5f);
+			Assert.True(Vector3.Distance(new Vector3(5f, 0f, 0f) - back, manager.transform.position) < 0.05f);
+
+			player.transform.position = new Vector3(28f, 0f, 1f);
+			Frames(3);
+			Vector3 held = manager.transform.position;
+			Assert.True(Vector3.Distance(new Vector3(28f, 0f, 1f) - back, held) > 1f);
+			player.transform.position = new Vector3(32f, 1f, -2f);
+			Frames(3);
+			Assert.True(Vector3.Distance(held, manager.transform.position) < 0.01f);
+
+			FSM cue = new FSM();
+			cue.AddActionState("Look at statue").AddAction(new NodeCanvas.Tasks.Actions.OverworldCamLookAt { Target = statue, Parameters = new TweenParams { Duration = 0.5f }, IgnoreBoundaries = true });
+			Add<FSMOwner>("Statue cutscene").behaviour = cue;
+			Seconds(1f);
+			Assert.True(Vector3.Distance(statue.position - back, manager.transform.position) < 0.05f);
+		}
 	}
 }
