@@ -163,5 +163,141 @@ namespace Game.Tests
 			Assert.True(shieldObject.activeSelf);
 			Assert.All(segments, s => Assert.True(s.activeSelf));
 		}
+
+		// The hive-mind boss as its prefab holds it: body, model, extensions, attack scheduler and encounter FSM owner.
+		static BossController Boss(Vector3 position, RuntimeAnimatorController animations)
+		{
+			GameObject boss = new GameObject("Boss");
+			boss.SetActive(false);
+			boss.transform.position = position;
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(boss.transform, false);
+			Animator animator = model.AddComponent<Animator>();
+			animator.runtimeAnimatorController = animations;
+			model.AddComponent<ModelHookLookup>();
+			model.AddComponent<AnimationEventHandler>();
+			model.AddComponent<VisualEffects>();
+			boss.AddComponent<ObjectEventDispatcher>();
+			boss.AddComponent<HealthArmour>();
+			boss.AddComponent<Health>().MaxHealth = 3;
+			boss.AddComponent<Rigidbody>().useGravity = false;
+			boss.AddComponent<RigidbodyMover>();
+			boss.AddComponent<SphereCollider>();
+			boss.AddComponent<Attackable>().Type = EAttackables.Boss;
+			boss.AddComponent<Attacker>();
+			GameObject body = new GameObject("Body attack");
+			body.layer = Layers.LayerAttack.ID;
+			body.transform.SetParent(boss.transform, false);
+			body.AddComponent<SphereCollider>().isTrigger = true;
+			body.AddComponent<Attack>().AttackType = AttackTypes.BossGeneric;
+			boss.AddComponent<PathFollowerAgent>();
+			boss.AddComponent<PathFollowerAgentLookAt>().enabled = false;
+			boss.AddComponent<EnemyLeaning>();
+			boss.AddComponent<BossLookAt>();
+			boss.AddComponent<BossFlash>();
+			boss.AddComponent<BossStunned>().enabled = false;
+			boss.AddComponent<BossPlayerControl>().enabled = false;
+			boss.AddComponent<PlayerTargetTracker>();
+			boss.AddComponent<FSMOwner>();
+			boss.AddComponent<BossAttackScheduler>();
+			BossController controller = boss.AddComponent<BossController>();
+			controller.EnemyMain = boss;
+			controller.RigidBody = boss.GetComponent<Rigidbody>();
+			controller.Colliders = new System.Collections.Generic.List<Collider>();
+			controller.DeactivateOnDeath = new System.Collections.Generic.List<GameObject>();
+			controller.TriggerableComponents = new System.Collections.Generic.List<Behaviour>();
+			controller.GroundReference = new GameObject("Arena floor").transform;
+			return controller;
+		}
+
+		static GameObject Pooled(string name)
+		{
+			GameObject pooled = new GameObject(name);
+			pooled.SetActive(false);
+			pooled.AddComponent<PoolableGameObject>();
+			return pooled;
+		}
+
+		static int Copies(GameObject prefab)
+		{
+			return System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), g => g != prefab && g.name.StartsWith(prefab.name)).Length;
+		}
+
+		[Fact]
+		public void BOS_04_GroundPoundSpawnsAShockwaveAndMissilesFireOnTheShootCue()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject data = new GameObject("AttackDataManager");
+			data.SetActive(false);
+			data.AddComponent<AttackDataManager>().AttackDataList = new System.Collections.Generic.List<AttackDataManager.AttackData>();
+			data.SetActive(true);
+			Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, Layers.LayerDefault.ID);
+			PlayerLogic player = TestPlayer.Build(new Vector3(0f, 0f, 0f));
+			player.GetComponent<Rigidbody>().useGravity = false;
+			AnimationClip volley = new AnimationClip();
+			volley.AddEvent(new AnimationEvent { functionName = "UpdateFlag", stringParameter = "Shoot", time = 0.25f });
+			RuntimeAnimatorController animations = new RuntimeAnimatorController();
+			animations.AddState("Flying");
+			animations.AddState("MissileShooting", volley, 0, "", 1f, true);
+			BossController boss = Boss(new Vector3(4f, 8f, 0f), animations);
+
+			GameObject shockwave = Pooled("Shockwave");
+			GameObject dust = Pooled("Ground pound dust");
+			GameObject marker = new GameObject("Ground pound trigger");
+			marker.SetActive(false);
+			marker.transform.position = new Vector3(4f, 1f, 0f);
+			marker.AddComponent<BoxCollider>().isTrigger = true;
+			BossGroundPoundAttack pound = boss.gameObject.AddComponent<BossGroundPoundAttack>();
+			pound.Trigger = marker.AddComponent<BossGroundPoundAttackTrigger>();
+			pound.GroundPoundAttack = shockwave;
+			pound.GroundPoundFX = dust;
+
+			GameObject missile = Pooled("Missile");
+			missile.AddComponent<Rigidbody>().useGravity = false;
+			missile.AddComponent<Destroy>();
+			missile.AddComponent<RigidbodyMover>();
+			missile.AddComponent<Projectile>().MaxLifeTime = 3f;
+			GameObject launcherObject = new GameObject("Missile launcher");
+			launcherObject.transform.SetParent(boss.transform, false);
+			ProjectileLauncher launcher = launcherObject.AddComponent<ProjectileLauncher>();
+			launcher.Owner = boss.gameObject;
+			launcher.ObjEventDispatcher = boss.GetComponent<ObjectEventDispatcher>();
+			BossHomingMissileAttack missiles = boss.gameObject.AddComponent<BossHomingMissileAttack>();
+			missiles.Launcher = launcher;
+			missiles.Params = new ProjectileLauncherParams { Projectile = missile, TimeBetweenShots = 5f };
+			int fired = 0;
+			boss.GetComponent<ObjectEventDispatcher>().Subscribe<ProjectileFiredEvent>(e => fired++);
+
+			FSM encounter = new FSM();
+			ActionState poundState = encounter.AddActionState("Ground pound");
+			poundState.AddAction(new ExecuteFunction_IEnemyAttackModule_StartAttack { attack = new NodeCanvas.Framework.BBParameter<IEnemyAttackModule> { value = pound } });
+			ActionState missileState = encounter.AddActionState("Missiles");
+			missileState.AddAction(new ExecuteFunction_IEnemyAttackModule_StopAttack { attack = new NodeCanvas.Framework.BBParameter<IEnemyAttackModule> { value = pound } });
+			missileState.AddAction(new ExecuteFunction_IEnemyAttackModule_StartAttack { attack = new NodeCanvas.Framework.BBParameter<IEnemyAttackModule> { value = missiles } });
+			poundState.AddTransition(missileState, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Landed" });
+			boss.gameObject.SetActive(true);
+			Frames(2);
+			boss.GetComponent<FSMOwner>().StartBehaviour(encounter);
+			Frames(2);
+			Assert.True(marker.activeSelf);
+			Assert.Equal(0, Copies(shockwave));
+
+			boss.transform.position = new Vector3(4f, 1.5f, 0f);
+			Frames(2);
+			GameObject wave = System.Array.Find(Object.FindObjectsOfType<GameObject>(), g => g != shockwave && g.name.StartsWith("Shockwave"));
+			Assert.Equal(new Vector3(4f, 1.5f, 0f), wave.transform.position);
+			Assert.Equal(1, Copies(dust));
+
+			boss.GetComponent<FSMOwner>().SendEvent("Landed");
+			Frames(2);
+			Assert.False(marker.activeSelf);
+			Assert.Equal(0, fired);
+			Seconds(0.3f);
+			Assert.True(boss.Animator.GetCurrentAnimatorStateInfo(0).IsName("MissileShooting"));
+			Assert.Equal(1, fired);
+			Seconds(1f);
+			Assert.Equal(2, fired);
+		}
 	}
 }
