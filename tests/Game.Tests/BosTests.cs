@@ -167,6 +167,10 @@ namespace Game.Tests
 		// The hive-mind boss as its prefab holds it: body, model, extensions, attack scheduler and encounter FSM owner.
 		static BossController Boss(Vector3 position, RuntimeAnimatorController animations)
 		{
+			GameObject data = new GameObject("AttackDataManager");
+			data.SetActive(false);
+			data.AddComponent<AttackDataManager>().AttackDataList = new System.Collections.Generic.List<AttackDataManager.AttackData>();
+			data.SetActive(true);
 			GameObject boss = new GameObject("Boss");
 			boss.SetActive(false);
 			boss.transform.position = position;
@@ -228,10 +232,6 @@ namespace Game.Tests
 		{
 			Add<GameObjectPooler>("Pooler");
 			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
-			GameObject data = new GameObject("AttackDataManager");
-			data.SetActive(false);
-			data.AddComponent<AttackDataManager>().AttackDataList = new System.Collections.Generic.List<AttackDataManager.AttackData>();
-			data.SetActive(true);
 			Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, Layers.LayerDefault.ID);
 			PlayerLogic player = TestPlayer.Build(new Vector3(0f, 0f, 0f));
 			player.GetComponent<Rigidbody>().useGravity = false;
@@ -298,6 +298,77 @@ namespace Game.Tests
 			Assert.Equal(1, fired);
 			Seconds(1f);
 			Assert.Equal(2, fired);
+		}
+
+		[Fact]
+		public void BOS_06_GraphDropsAndRetakesTheHiveMindThenStunsAndTurnsTheBoss()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic player = TestPlayer.Build(new Vector3(0f, 0f, 0f));
+			player.GetComponent<Rigidbody>().useGravity = false;
+			AnimationClip pickup = new AnimationClip();
+			pickup.AddEvent(new AnimationEvent { functionName = "UpdateFlag", stringParameter = "HiveMindPickedUp", time = 0.2f });
+			RuntimeAnimatorController animations = new RuntimeAnimatorController();
+			animations.AddState("Flying");
+			animations.AddState("HiveMindLost");
+			animations.AddState("HiveMindPickup", pickup);
+			BossController boss = Boss(new Vector3(-3f, 8f, 0f), animations);
+			boss.GroundReference.position = new Vector3(0f, 1f, 0f);
+			BossStunned stunned = boss.GetComponent<BossStunned>();
+			stunned.FallSpeed = 14f;
+			GameObject crown = new GameObject("Crown");
+			crown.transform.SetParent(boss.GetComponentInChildren<Animator>(true).transform, false);
+			crown.transform.localPosition = new Vector3(0f, 1f, 0f);
+			boss.HiveMindHook = ScriptableObject.CreateInstance<ModelHookID>();
+			boss.GetComponentInChildren<ModelHookLookup>(true).Hooks.Add(new ModelHookLookup.ModelHook { HookID = boss.HiveMindHook, Transform = crown.transform });
+			boss.HiveMind = new GameObject("Hive mind");
+			boss.HiveMind.AddComponent<Rigidbody>().useGravity = false;
+			boss.HiveMindDropForce = 2f;
+			boss.HiveMindDissapearFX = Pooled("Hive mind puff");
+
+			FSM encounter = new FSM();
+			ActionState drop = encounter.AddActionState("Drop hive mind");
+			drop.AddAction(new NodeCanvas.Tasks.Actions.Boss_DropHiveMind());
+			ActionState retake = encounter.AddActionState("Retake hive mind");
+			retake.AddAction(new NodeCanvas.Tasks.Actions.Boss_PickupHiveMind());
+			ActionState stun = encounter.AddActionState("Stun");
+			stun.AddAction(new NodeCanvas.Tasks.Actions.Boss_Stun());
+			ActionState look = encounter.AddActionState("Look right");
+			look.AddAction(new NodeCanvas.Tasks.Actions.Boss_LookAt { Direction = Vector3.right });
+			drop.AddTransition(retake, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Retake" });
+			retake.AddTransition(stun);
+			stun.AddTransition(look, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Look" });
+			boss.gameObject.SetActive(true);
+			Frames(1);
+			boss.GetComponent<FSMOwner>().StartBehaviour(encounter);
+			Frames(2);
+			Assert.False(boss.HasHiveMind());
+			Assert.False(crown.activeSelf);
+			Assert.True(boss.HiveMind.activeSelf);
+			Assert.Equal(EAttackables.BossOnlyHiveMind, boss.Attackable.Type);
+			Seconds(0.5f);
+			Assert.True(boss.HiveMind.transform.position.x > -3f);
+
+			boss.GetComponent<Health>().SubtractHealth(1);
+			boss.GetComponent<FSMOwner>().SendEvent("Retake");
+			Frames(2);
+			Assert.Equal("Retake hive mind", boss.GetComponent<FSMOwner>().currentRootStateName);
+			Assert.Equal(3, boss.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(1, Copies(boss.HiveMindDissapearFX));
+			Seconds(0.6f);
+			Assert.True(boss.HasHiveMind());
+			Assert.True(crown.activeSelf);
+			Assert.False(boss.HiveMind.activeSelf);
+			Assert.Equal(EAttackables.Boss, boss.Attackable.Type);
+			Assert.Equal("Stun", boss.GetComponent<FSMOwner>().currentRootStateName);
+			Assert.True(stunned.enabled);
+			Seconds(1f);
+			Assert.Equal(1f, boss.transform.position.y, 1);
+
+			boss.GetComponent<FSMOwner>().SendEvent("Look");
+			Seconds(1f);
+			Assert.True(boss.transform.forward.x > 0.9f);
 		}
 	}
 }
