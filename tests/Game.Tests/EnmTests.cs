@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -658,6 +659,783 @@ namespace Game.Tests
 			Assert.True(homing.enabled);
 			Assert.Equal(8f, homing.Speed, 3);
 			Assert.True(missile.transform.position.y > 1f);
+		}
+
+		[Fact]
+		public void ENM_14_MissileMinionChargesUpThenFliesForwardWithItsEngine()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject engine = new GameObject("Engine FX");
+			engine.SetActive(false);
+			engine.AddComponent<PoolableGameObject>();
+			engine.AddComponent<Destroy>();
+			MissileMinionTypeParams charging = ScriptableObject.CreateInstance<MissileMinionTypeParams>();
+			charging.UseChargeUp = true;
+			charging.ChargeTime = 0.5f;
+			charging.Speed = 4f;
+			charging.EngineEffectsPrefab = engine;
+			MissileMinionTypeParams direct = Object.Instantiate(charging);
+			direct.UseChargeUp = false;
+			RuntimeAnimatorController flight = new RuntimeAnimatorController();
+			flight.AddState("Idle");
+			flight.AddState("Charging", null, 0, "", 1f, true);
+			flight.AddState("Flying", null, 0, "", 1f, true);
+			flight.AddTransition("Idle", "Charging", "EnterCharging");
+			flight.AddTransition("Charging", "Flying", "ExitCharging");
+			flight.AddTransition("Idle", "Flying", "EnterFlying");
+
+			MissileMinionController Missile(MissileMinionTypeParams type, float y)
+			{
+				GameObject enemy = Enemy("Missile minion", 1);
+				enemy.transform.position = new Vector3(0f, y, 0f);
+				enemy.AddComponent<DynamicMaterial>();
+				Animator animator = enemy.GetComponentInChildren<Animator>(true);
+				animator.runtimeAnimatorController = flight;
+				animator.AddBehaviour<SendObjectEventForStateEnter>("Flying");
+				MissileMinionController missile = Controller<MissileMinionController>(enemy);
+				missile.EngineEffectsAttachPoint = animator.transform;
+				missile.Params.Direction = Level2DDirection.Right;
+				missile.Params.TypeParams = type;
+				FSM launch = new FSM();
+				launch.AddActionState("Launch").AddAction(new ExecuteFunction_MissileMinionController_StartMoving());
+				enemy.AddComponent<FSMOwner>().behaviour = launch;
+				enemy.SetActive(true);
+				return missile;
+			}
+			MissileMinionController slow = Missile(charging, 0f);
+			MissileMinionController fast = Missile(direct, 5f);
+			Frames(1);
+			Assert.Equal(1f, slow.transform.forward.x, 3);
+			Assert.Same(slow.EngineEffectsAttachPoint, slow.GetComponentInChildren<Destroy>().transform.parent);
+
+			Seconds(0.4f);
+			Assert.Equal(0f, slow.transform.position.x, 3);
+			Assert.True(fast.transform.position.x > 1f);
+			Seconds(0.5f);
+			Assert.True(slow.transform.position.x > 0.5f);
+			Assert.Equal(0f, slow.transform.position.y, 3);
+		}
+
+		[Fact]
+		public void ENM_02_DeathAnimationFollowsTheKillingAttackThenTheEnemyGoes()
+		{
+			AttackData(AttackTypes.JumpOn, EAttackables.Enemy, 1);
+			AnimationClip Clip(float end)
+			{
+				AnimationClip clip = new AnimationClip();
+				clip.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "DeathEnd", time = end });
+				return clip;
+			}
+			RuntimeAnimatorController deaths = new RuntimeAnimatorController();
+			deaths.AddState("Walk");
+			deaths.AddState("Death", Clip(0.5f));
+			deaths.AddState("Squashed", Clip(0.2f));
+			deaths.AddTransition(null, "Death", "Death");
+			deaths.AddTransition(null, "Squashed", "Squashed");
+			EnemyDeath Beetle(float x)
+			{
+				GameObject enemy = Enemy("Beetle", 1);
+				enemy.transform.position = new Vector3(x, 0f, 0f);
+				Animator animator = enemy.GetComponentInChildren<Animator>(true);
+				animator.runtimeAnimatorController = deaths;
+				animator.gameObject.AddComponent<AnimationEventHandler>();
+				enemy.AddComponent<Attackable>().Type = EAttackables.Enemy;
+				BoxCollider body = enemy.AddComponent<BoxCollider>();
+				enemy.AddComponent<AttackableCollider>();
+				enemy.AddComponent<Destroy>();
+				Controller<EnemyController>(enemy).Colliders.Add(body);
+				EnemyDeath death = enemy.AddComponent<EnemyDeath>();
+				death.enabled = false;
+				death.DeathTrigger = "Death";
+				death.DeathTriggerByType = new List<EnemDeathTrigger> { new EnemDeathTrigger { Type = AttackTypes.JumpOn, Trigger = "Squashed" } };
+				death.DeathAnimEndEvent = "DeathEnd";
+				return death;
+			}
+			EnemyDeath squashed = Beetle(0f);
+			squashed.gameObject.SetActive(true);
+			EnemyDeath scripted = Beetle(10f);
+			scripted.DestroyOnAnimEndEvent = false;
+			FSM script = new FSM();
+			ActionState dying = script.AddActionState("Dying");
+			dying.AddAction(new InitEnemyDeathSequence());
+			dying.AddTransition(script.AddActionState("Dead"));
+			scripted.gameObject.AddComponent<FSMOwner>().behaviour = script;
+			GameObject feet = new GameObject("Player feet");
+			feet.SetActive(false);
+			feet.transform.position = new Vector3(0f, 5f, 0f);
+			feet.AddComponent<Attacker>();
+			feet.AddComponent<BoxCollider>().isTrigger = true;
+			feet.AddComponent<Attack>().AttackType = AttackTypes.JumpOn;
+			feet.SetActive(true);
+			Frames(2);
+			Assert.False(squashed.enabled);
+
+			feet.transform.position = new Vector3(0f, 0.5f, 0f);
+			Frames(2);
+			Assert.True(squashed.GetComponent<EnemyController>().IsDead);
+			Assert.True(squashed.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Squashed"));
+			Assert.True(squashed != null);
+			Seconds(0.3f);
+			Assert.True(squashed == null);
+
+			scripted.gameObject.SetActive(true);
+			Frames(2);
+			Assert.True(scripted.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Death"));
+			Assert.Equal("Dying", scripted.GetComponent<FSMOwner>().currentRootStateName);
+			Seconds(0.6f);
+			Assert.Equal("Dead", scripted.GetComponent<FSMOwner>().previousRootStateName);
+			Assert.True(scripted.Finished);
+			Assert.True(scripted != null);
+		}
+
+		[Fact]
+		public void ENM_03_HolderSpawnsItsEnemyNearThePlayerAndKeepsItKilledWhenFar()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<TimedCallbackManager>("TimedCallbackManager");
+			PlayerLogic player = TestPlayer.Build(new Vector3(100f, 0f, 0f));
+			player.gameObject.tag = Tags.TagPlayer;
+			player.GetComponent<Rigidbody>().useGravity = false;
+			GameObject prefab = Enemy("Beetle", 1);
+			prefab.AddComponent<PoolableGameObject>();
+			prefab.AddComponent<Destroy>();
+			prefab.AddComponent<ObjectReset>();
+			prefab.AddComponent<ResetOnEnable>();
+			prefab.GetComponent<HealthArmour>().MaxArmour = 1;
+			Controller<EnemyController>(prefab).TriggerableComponents.Add(prefab.AddComponent<EnemyLeaning>());
+
+			GameObject holderObject = new GameObject("Beetle holder");
+			holderObject.SetActive(false);
+			holderObject.transform.position = new Vector3(3f, 1f, 0f);
+			holderObject.AddComponent<ObjectEventDispatcher>();
+			holderObject.AddComponent<TriggerAreaObserver>().Trigger = Area(holderObject.transform);
+			Enemy2DPrefabHolder holder = holderObject.AddComponent<Enemy2DPrefabHolder>();
+			holder.PrefabReference = prefab;
+			GameObject respawn = new GameObject("Respawn switch");
+			respawn.SetActive(false);
+			respawn.transform.SetParent(holderObject.transform, false);
+			FSM again = new FSM();
+			again.AddActionState("Respawn").AddAction(new ReinstantiateEnemy());
+			respawn.AddComponent<FSMOwner>().behaviour = again;
+			List<EnemyController> spawned = new List<EnemyController>();
+			EventDispatcher<EnemySpawnedEvent>.Subscribe(e => spawned.Add(e.Enemy));
+			holderObject.SetActive(true);
+			Frames(3);
+			Assert.Empty(spawned);
+
+			player.transform.position = new Vector3(4f, 0f, 0f);
+			Frames(3);
+			Assert.Single(spawned);
+			Assert.Equal(new Vector3(3f, 1f, 0f), spawned[0].transform.position);
+			Assert.True(spawned[0].GetComponent<EnemyLeaning>().enabled);
+
+			spawned[0].Kill();
+			respawn.SetActive(true);
+			Frames(3);
+			Assert.Equal(2, spawned.Count);
+			Assert.False(spawned[1].IsDead);
+			Assert.True(spawned[1].gameObject.activeInHierarchy);
+
+			spawned[1].GetComponent<Health>().SubtractHealth(1);
+			spawned[1].Kill();
+			player.transform.position = new Vector3(30f, 0f, 0f);
+			Seconds(2f);
+			Assert.True(spawned[1].gameObject.activeSelf);
+			player.transform.position = new Vector3(60f, 0f, 0f);
+			Seconds(1.5f);
+			Assert.False(spawned[1].gameObject.activeSelf);
+			Assert.True(holder.IsEnemyKilled);
+			Assert.True(holder.InstanceState.ArmourDepleted);
+
+			player.transform.position = new Vector3(4f, 0f, 0f);
+			Seconds(0.5f);
+			Assert.Equal(2, spawned.Count);
+		}
+
+		static TriggerArea Area(Transform holder)
+		{
+			GameObject area = new GameObject("Proximity area");
+			area.SetActive(false);
+			area.transform.SetParent(holder, false);
+			area.AddComponent<BoxCollider>().isTrigger = true;
+			area.transform.localScale = new Vector3(10f, 10f, 10f);
+			TriggerArea trigger = area.AddComponent<ProximityTriggerArea>();
+			area.SetActive(true);
+			return trigger;
+		}
+
+		[Fact]
+		public void ENM_22_ExpanderAimerHomesOnThePlayerInItsBoxThenReturns()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic player = TestPlayer.Build(new Vector3(20f, 0f, 0f));
+			player.GetComponent<Rigidbody>().useGravity = false;
+			GameObject enemy = Enemy("Expander aimer", 1);
+			PlayerTargetTracker tracker = enemy.AddComponent<PlayerTargetTracker>();
+			TargetHoming homing = enemy.AddComponent<TargetHoming>();
+			homing.Target = tracker;
+			homing.Speed = 3f;
+			homing.RotationSmoothness = 0.2f;
+			homing.enabled = false;
+			ExpanderAimerController aimer = Controller<ExpanderAimerController>(enemy);
+			aimer.PlayerTracker = tracker;
+			aimer.Params.MovementAreaW = 8f;
+			aimer.Params.MovementAreaH = 6f;
+			aimer.Params.InitialPositionOffset = new Vector2(0f, 1f);
+			FSM graph = new FSM();
+			ActionState watch = graph.AddActionState("Watch");
+			ActionState home = graph.AddActionState("Home");
+			home.AddAction(new NodeCanvas.Tasks.Actions.SetProperty_TargetHoming_enabled { value = true });
+			home.AddAction(new SetProperty_ExpanderAimerController_RestorePosition { value = false });
+			ActionState back = graph.AddActionState("Return");
+			back.AddAction(new NodeCanvas.Tasks.Actions.SetProperty_TargetHoming_enabled { value = false });
+			back.AddAction(new SetProperty_ExpanderAimerController_RestorePosition { value = true });
+			back.AddAction(new SetProperty_ExpanderAimerController_RestoreRotation { value = true });
+			watch.AddTransition(home, new CheckProperty_ExpanderAimerController_PlayerDetected { value = true });
+			home.AddTransition(back, new CheckProperty_ExpanderAimerController_PlayerDetected { value = false });
+			back.AddTransition(home, new CheckProperty_ExpanderAimerController_PlayerDetected { value = true });
+			enemy.AddComponent<FSMOwner>().behaviour = graph;
+			enemy.SetActive(true);
+			Seconds(0.5f);
+			Assert.Equal(new Vector3(0f, 1f, 0f), enemy.transform.position);
+			Assert.False(homing.enabled);
+
+			player.transform.position = new Vector3(3.5f, 2f, 0f);
+			Seconds(1f);
+			Assert.True(homing.enabled);
+			Assert.True(enemy.transform.position.x > 1f);
+			Assert.True(enemy.transform.forward.x > 0.5f);
+
+			player.transform.position = new Vector3(4.5f, 1f, 0f);
+			Seconds(3f);
+			Assert.Equal("Return", enemy.GetComponent<FSMOwner>().currentRootStateName);
+			Assert.False(homing.enabled);
+			Assert.InRange(Vector3.Distance(enemy.transform.position, new Vector3(0f, 1f, 0f)), 0f, 1.1f);
+			Assert.True(enemy.transform.forward.z < -0.9f);
+		}
+
+		[Fact]
+		public void ENM_15_BomberWarnsThenFiresItsBeamsWhichStopAtScenery()
+		{
+			Add<GameObjectPooler>("Pooler");
+			AttackData(AttackTypes.BomberLaser, EAttackables.Player, 1);
+			GameObject wall = new GameObject("Wall");
+			wall.layer = Layers.LayerUnusedA.ID;
+			wall.transform.position = new Vector3(5.5f, 0f, 0f);
+			wall.AddComponent<BoxCollider>();
+			AttackableCollider inFront = Target("In front of the wall", 3);
+			inFront.transform.position = new Vector3(3f, 0f, 0f);
+			AttackableCollider behind = Target("Behind the wall", 3);
+			behind.transform.position = new Vector3(8f, 0f, 0f);
+			AttackableCollider above = Target("Above", 3);
+			above.transform.position = new Vector3(0f, 20f, 0f);
+
+			GameObject enemy = Enemy("Bomber", 1);
+			enemy.AddComponent<Attacker>();
+			RuntimeAnimatorController spin = new RuntimeAnimatorController();
+			spin.AddState("Bomber_Idle");
+			spin.AddLayer("Rotation", 1f);
+			spin.AddState("Bomber_360", null, 1, "", 0f);
+			enemy.GetComponentInChildren<Animator>(true).runtimeAnimatorController = spin;
+			BomberController bomber = Controller<BomberController>(enemy);
+			bomber.Params.Angle = 10f;
+			bomber.Params.RotationAngle = 90f;
+			bomber.Params.ActiveBeams = new BomberController.BeamConfiguration { Up = true, Right = true };
+			bomber.Warnings = new BomberController.BeamSet();
+			bomber.Attacks = new BomberController.BeamSet();
+			GameObject Beam(string name, Vector2 direction)
+			{
+				GameObject warning = new GameObject(name + " warning");
+				warning.transform.SetParent(enemy.transform, false);
+				GameObject ray = new GameObject(name + " beam");
+				ray.transform.SetParent(enemy.transform, false);
+				ray.AddComponent<LineRenderer>();
+				GameObject hit = new GameObject(name + " beam attack");
+				hit.SetActive(false);
+				hit.transform.SetParent(ray.transform, false);
+				hit.AddComponent<BoxCollider>().isTrigger = true;
+				BomberRay beam = ray.AddComponent<BomberRay>();
+				beam.Direction = direction;
+				beam.HitMask = Layers.LayerUnusedA.Mask;
+				beam.BoundAttack = hit.AddComponent<Attack>();
+				beam.BoundAttack.AttackType = AttackTypes.BomberLaser;
+				return warning;
+			}
+			bomber.Warnings.Up = Beam("Up", Vector2.up);
+			bomber.Attacks.Up = enemy.transform.Find("Up beam").gameObject;
+			bomber.Warnings.Down = Beam("Down", Vector2.down);
+			bomber.Attacks.Down = enemy.transform.Find("Down beam").gameObject;
+			bomber.Warnings.Left = Beam("Left", Vector2.left);
+			bomber.Attacks.Left = enemy.transform.Find("Left beam").gameObject;
+			bomber.Warnings.Right = Beam("Right", Vector2.right);
+			bomber.Attacks.Right = enemy.transform.Find("Right beam").gameObject;
+			FSM graph = new FSM();
+			ActionState rest = graph.AddActionState("Rest");
+			rest.AddAction(new ExecuteFunction_BomberController_SetAttacksActive { activeValue = false });
+			ActionState charge = graph.AddActionState("Charge");
+			charge.AddAction(new ExecuteFunction_BomberController_SetWarningsActive { activeValue = true });
+			ActionState fire = graph.AddActionState("Fire");
+			fire.AddAction(new ExecuteFunction_BomberController_SetWarningsActive { activeValue = false });
+			fire.AddAction(new ExecuteFunction_BomberController_SetAttacksActive { activeValue = true });
+			rest.AddTransition(charge, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Charge" });
+			charge.AddTransition(fire, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Fire" });
+			fire.AddTransition(rest, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Rest" });
+			FSMOwner owner = enemy.AddComponent<FSMOwner>();
+			owner.behaviour = graph;
+			enemy.SetActive(true);
+			Frames(2);
+			Assert.False(bomber.Attacks.Right.activeSelf);
+			Assert.False(bomber.Warnings.Up.activeSelf);
+
+			owner.SendEvent("Charge");
+			Frames(1);
+			Assert.True(bomber.Warnings.Up.activeSelf && bomber.Warnings.Right.activeSelf);
+			Assert.False(bomber.Warnings.Down.activeSelf || bomber.Warnings.Left.activeSelf);
+			Assert.Equal(3, inFront.GetComponent<Health>().CurrentHealth);
+
+			owner.SendEvent("Fire");
+			Frames(3);
+			Assert.False(bomber.Warnings.Up.activeSelf);
+			Assert.True(bomber.Attacks.Up.activeSelf && bomber.Attacks.Right.activeSelf && !bomber.Attacks.Left.activeSelf);
+			Assert.Equal(5f, bomber.Attacks.Right.GetComponent<LineRenderer>().GetPosition(1).x, 3);
+			Assert.Equal(50f, bomber.Attacks.Up.GetComponent<LineRenderer>().GetPosition(1).y, 3);
+			Assert.Equal(2, inFront.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(3, behind.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(2, above.GetComponent<Health>().CurrentHealth);
+
+			owner.SendEvent("Rest");
+			Frames(1);
+			Assert.False(bomber.Attacks.Right.activeSelf);
+			Assert.False(enemy.GetComponent<Attacker>().IsAttacking);
+			Animator model = enemy.GetComponentInChildren<Animator>();
+			float turned = model.GetCurrentAnimatorStateInfo(1).normalizedTime;
+			Assert.InRange(turned, 10f / 360f, 0.1f);
+			Seconds(1f);
+			Assert.Equal(turned + 0.25f, model.GetCurrentAnimatorStateInfo(1).normalizedTime, 2);
+		}
+
+		[Fact]
+		public void ENM_16_FrogHopsInArcsFallsWithItsAttackAndTurnsAtAWall()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject ground = new GameObject("Ground");
+			ground.transform.position = new Vector3(0f, -0.5f, 0f);
+			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 4f);
+			GameObject enemy = Enemy("Frog", 1);
+			enemy.transform.position = new Vector3(0f, 0.5f, 0f);
+			enemy.GetComponent<Rigidbody>().useGravity = true;
+			enemy.AddComponent<BoxCollider>();
+			Animator animator = enemy.GetComponentInChildren<Animator>(true);
+			RuntimeAnimatorController hops = new RuntimeAnimatorController();
+			hops.AddState("Frog_Idle");
+			hops.AddState("Frog_Jump_Fall", new AnimationClip { name = "Frog_Jump_Fall" });
+			animator.runtimeAnimatorController = hops;
+			FaceDirectionTransform face = enemy.AddComponent<FaceDirectionTransform>();
+			face.TransformToRotate = animator.transform;
+			face.RotationSpeed = 720f;
+			face.ForwardInfluece = 0f;
+			Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, Layers.LayerDefault.ID);
+			GameObject belly = new GameObject("Belly slam");
+			belly.layer = Layers.LayerAttack.ID;
+			belly.transform.SetParent(enemy.transform, false);
+			belly.AddComponent<SphereCollider>().isTrigger = true;
+			Attack slam = belly.AddComponent<Attack>();
+			slam.AttackType = AttackTypes.BossGeneric;
+			enemy.AddComponent<Attacker>();
+			FrogController frog = Controller<FrogController>(enemy);
+			frog.JumpDistance = new Vector2(3f, 2f);
+			frog.SecondJumpCurve = new AnimationCurve();
+			frog.CanFlipDirection = true;
+			frog.FallAttack = slam;
+			frog.FaceDirection = face;
+			frog.Params.Direction = Level2DDirection.Right;
+			FSM graph = new FSM();
+			ActionState rest = graph.AddActionState("Rest");
+			ActionState hop = graph.AddActionState("Hop");
+			hop.AddAction(new ExecuteFunction_FrogController_JumpIntro());
+			hop.AddAction(new ExecuteFunction_FrogController_Jump());
+			ActionState rise = graph.AddActionState("Rise");
+			ActionState fall = graph.AddActionState("Fall");
+			fall.AddAction(new ExecuteFunction_FrogController_Fall());
+			rest.AddTransition(hop, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Hop" });
+			hop.AddTransition(rise);
+			rise.AddTransition(fall, new CheckProperty_FrogController_IsFalling { value = true });
+			fall.AddTransition(rest, new CheckProperty_FrogController_IsGrounded { value = true });
+			FSMOwner owner = enemy.AddComponent<FSMOwner>();
+			owner.behaviour = graph;
+			enemy.SetActive(true);
+			Frames(5);
+			Assert.True(frog.IsGrounded);
+			Assert.Equal(1f, animator.transform.forward.x, 3);
+
+			owner.SendEvent("Hop");
+			Seconds(0.3f);
+			Assert.False(frog.IsGrounded);
+			Assert.True(enemy.transform.position.y > 1.5f);
+			Assert.False(slam.IsActive());
+			Seconds(0.5f);
+			Assert.Equal("Fall", owner.currentRootStateName);
+			Assert.True(slam.IsActive());
+			Seconds(1f);
+			Assert.Equal("Rest", owner.currentRootStateName);
+			Assert.InRange(enemy.transform.position.x, 3f, 4.5f);
+			Assert.InRange(enemy.transform.position.y, 0.4f, 0.6f);
+			Assert.False(slam.IsActive());
+
+			GameObject wall = new GameObject("Wall");
+			wall.transform.position = new Vector3(6.5f, 5f, 0f);
+			wall.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 4f);
+			owner.SendEvent("Hop");
+			Seconds(2f);
+			Assert.Equal("Rest", owner.currentRootStateName);
+			Assert.Equal(Level2DDirection.Left, face.RotatingToDirection);
+			Assert.True(enemy.transform.position.x < 5f);
+		}
+
+		[Fact]
+		public void ENM_12_PropellerMinionReloadsItsSpikeAndDropsItOnTargetsBelow()
+		{
+			Add<GameObjectPooler>("Pooler");
+			GameObject main = new GameObject("Main Camera");
+			main.SetActive(false);
+			main.transform.position = new Vector3(0f, 3f, -20f);
+			main.AddComponent<Camera>();
+			main.AddComponent<CameraScreenScale>();
+			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
+			main.AddComponent<CameraShakeManager>();
+			main.AddComponent<CameraManager>();
+			main.SetActive(true);
+			Physics.IgnoreLayerCollision(Layers.LayerDetectionTrigger.ID, Layers.LayerDefault.ID);
+			GameObject ground = new GameObject("Ground");
+			ground.transform.position = new Vector3(0f, -0.5f, 0f);
+			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 4f);
+			GameObject target = new GameObject("Player");
+			target.layer = Layers.LayerPlayer.ID;
+			target.transform.position = new Vector3(10f, 1f, 0f);
+			target.AddComponent<CapsuleCollider>();
+			GameObject spike = new GameObject("Spike");
+			spike.SetActive(false);
+			spike.AddComponent<Rigidbody>();
+			spike.AddComponent<SphereCollider>().radius = 0.3f;
+			spike.AddComponent<PoolableGameObject>();
+			spike.AddComponent<Destroy>();
+			spike.AddComponent<DestroyOnHit>();
+			spike.AddComponent<PropellerMinionDropSpike>().Animator = spike.AddComponent<Animator>();
+
+			PropellerSpikeEnabler Minion(string name, float x, bool useSpike)
+			{
+				GameObject enemy = Enemy(name, 1);
+				enemy.transform.position = new Vector3(x, 5f, 0f);
+				PropellerStaticController minion = Controller<PropellerStaticController>(enemy);
+				GameObject hold = new GameObject("Spike hold");
+				hold.transform.SetParent(enemy.transform, false);
+				hold.transform.localPosition = new Vector3(0f, -0.6f, 0f);
+				GameObject below = new GameObject("Spike trigger");
+				below.layer = Layers.LayerDetectionTrigger.ID;
+				below.transform.SetParent(enemy.transform, false);
+				BoxCollider area = below.AddComponent<BoxCollider>();
+				area.isTrigger = true;
+				area.center = new Vector3(0f, -3f, 0f);
+				area.size = new Vector3(1f, 6f, 2f);
+				below.AddComponent<ObjectSpawner>().ObjectPrefab = spike;
+				PropellerMinionDropSpikeTrigger drop = below.AddComponent<PropellerMinionDropSpikeTrigger>();
+				drop.FireSpeed = 5f;
+				drop.CooldownTimeSeconds = 0.5f;
+				drop.SpikeParentTransform = hold.transform;
+				drop.EnemyRoot = minion;
+				drop.SpikeTweenDuration = 0.2f;
+				PropellerSpikeEnabler enabler = enemy.AddComponent<PropellerSpikeEnabler>();
+				enabler.DropSpikeTrigger = drop;
+				enabler.Params.UseDropSpike = useSpike;
+				enemy.SetActive(true);
+				return enabler;
+			}
+			PropellerSpikeEnabler armed = Minion("Propeller minion", 0f, true);
+			PropellerSpikeEnabler plain = Minion("Propeller minion without spike", 4f, false);
+			int spikes = 0;
+			armed.GetComponent<ObjectEventDispatcher>().Subscribe<ObjectSpawnedEvent>(e => spikes++);
+			Seconds(0.5f);
+			Assert.False(plain.DropSpikeTrigger.gameObject.activeSelf);
+			Rigidbody held = armed.GetComponentInChildren<PropellerMinionDropSpike>().GetComponent<Rigidbody>();
+			Assert.Equal(new Vector3(0f, 4.4f, 0f), held.transform.position);
+			Assert.True(held.isKinematic);
+			Assert.True(armed.GetComponentInChildren<Animator>().GetBool("HasSpike"));
+
+			target.transform.position = new Vector3(0f, 1f, 0f);
+			Frames(3);
+			Assert.Null(held.transform.parent);
+			Assert.False(held.isKinematic);
+			Assert.False(armed.GetComponentInChildren<Animator>().GetBool("HasSpike"));
+			Seconds(0.4f);
+			Assert.False(held.gameObject.activeSelf);
+			Assert.Equal(1, spikes);
+			Seconds(0.4f);
+			Assert.Equal(2, spikes);
+			Assert.False(armed.GetComponentInChildren<Animator>().GetBool("HasSpike"));
+
+			target.transform.position = new Vector3(10f, 1f, 0f);
+			Seconds(1.5f);
+			Assert.Equal(3, spikes);
+			Assert.True(armed.GetComponentInChildren<Animator>().GetBool("HasSpike"));
+		}
+
+		[Fact]
+		public void ENM_11_GuardMinionChargesThePlayerInRangeThenReturnsHome()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			AttackData(AttackTypes.BossGeneric, EAttackables.Player, 1);
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(20f, 0f, 0f);
+			player.AddComponent<CapsuleCollider>();
+			GameObject enemy = Enemy("Minion", 2);
+			enemy.transform.position = new Vector3(0f, 0f, 0f);
+			enemy.AddComponent<UnityEngine.AI.NavMeshAgent>();
+			enemy.AddComponent<Attacker>();
+			Animator animator = enemy.GetComponentInChildren<Animator>(true);
+			animator.gameObject.AddComponent<AnimationEventHandler>();
+			AnimationClip scared = new AnimationClip();
+			scared.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "ScaredAnimEnd", time = 0.5f });
+			RuntimeAnimatorController moves = new RuntimeAnimatorController();
+			moves.AddState("MinionLocomotion");
+			moves.AddState("MinionScared", scared);
+			animator.runtimeAnimatorController = moves;
+			SphereCollider Sense(string name)
+			{
+				GameObject sense = new GameObject(name);
+				sense.transform.SetParent(enemy.transform, false);
+				SphereCollider area = sense.AddComponent<SphereCollider>();
+				area.isTrigger = true;
+				sense.AddComponent<EnemyControllerTriggerEventSender>();
+				return area;
+			}
+			MinionController minion = Controller<MinionController>(enemy);
+			minion.PlayerEnterTrigger = Sense("Player enter");
+			minion.PlayerExitTrigger = Sense("Player exit");
+			GameObject fists = new GameObject("Fists");
+			fists.transform.SetParent(enemy.transform, false);
+			fists.layer = Layers.LayerAttack.ID;
+			Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, Layers.LayerDefault.ID);
+			fists.AddComponent<SphereCollider>().isTrigger = true;
+			minion.Attack = fists.AddComponent<Attack>();
+			minion.Attack.AttackType = AttackTypes.BossGeneric;
+			minion.Params = new MinionController.CustomParams { Guard = true, PlayerEnterTriggerRadius = 4f, PlayerExitTriggerRadius = 8f };
+			minion.AttackingStoppingDistance = 1f;
+			enemy.SetActive(true);
+			UnityEngine.AI.NavMeshAgent agent = enemy.GetComponent<UnityEngine.AI.NavMeshAgent>();
+			Seconds(0.5f);
+			Assert.Equal(4f, minion.PlayerEnterTrigger.radius);
+			Assert.False(agent.enabled);
+
+			player.transform.position = new Vector3(6f, 0f, 0f);
+			Seconds(0.5f);
+			Assert.Equal(Vector3.zero, enemy.transform.position);
+			player.transform.position = new Vector3(3.5f, 0f, 0f);
+			Seconds(0.3f);
+			Assert.Equal(Vector3.zero, enemy.transform.position);
+			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("MinionScared"));
+			Assert.True(enemy.transform.forward.x > 0.5f);
+			Seconds(1.5f);
+			Assert.True(agent.enabled);
+			Assert.InRange(enemy.transform.position.x, 2.3f, 2.6f);
+
+			player.transform.position = new Vector3(12f, 0f, 0f);
+			Seconds(0.3f);
+			Assert.True(enemy.transform.position.x < 2.3f);
+			Seconds(2f);
+			Assert.False(agent.enabled);
+			Assert.InRange(enemy.transform.position.x, 0f, 1.5f);
+		}
+
+		[Fact]
+		public void ENM_23_FloaterPaddlesToThePlayerAndDropsDepthChargesThatExplode()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject water = new GameObject("Water");
+			water.layer = Layers.LayerWater.ID;
+			water.transform.position = new Vector3(0f, -5f, 0f);
+			BoxCollider volume = water.AddComponent<BoxCollider>();
+			volume.isTrigger = true;
+			volume.size = new Vector3(40f, 10f, 4f);
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(20f, 3f, 0f);
+			player.AddComponent<CapsuleCollider>();
+			GameObject Pooled(string name)
+			{
+				GameObject pooled = new GameObject(name);
+				pooled.SetActive(false);
+				pooled.AddComponent<PoolableGameObject>();
+				return pooled;
+			}
+			GameObject blast = Pooled("Depth charge blast");
+			GameObject charge = Pooled("Depth charge");
+			charge.AddComponent<Rigidbody>();
+			charge.AddComponent<SphereCollider>().radius = 0.3f;
+			charge.AddComponent<Destroy>();
+			charge.AddComponent<RigidbodyMover>();
+			charge.AddComponent<ObjectEventDispatcher>();
+			charge.AddComponent<Attacker>();
+			charge.AddComponent<Projectile>();
+			UnderwaterProjectileModifier underwater = charge.AddComponent<UnderwaterProjectileModifier>();
+			underwater.GravityScalar = 0.1f;
+			underwater.SpeedScalar = 0.5f;
+			underwater.DirectionScalar = 1f;
+			GameObject glow = new GameObject("Glow");
+			glow.transform.SetParent(charge.transform, false);
+			glow.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+			glow.AddComponent<TweenRendererMaterialFloat>().PropertyName = "_Glow";
+			FloaterDepthCharge depthCharge = charge.AddComponent<FloaterDepthCharge>();
+			depthCharge.ExplosionAttack = blast;
+			depthCharge.ExplosionFX = Pooled("Depth charge splash");
+
+			GameObject enemy = Enemy("Floater", 1);
+			enemy.transform.position = new Vector3(0f, 0.5f, 0f);
+			ObjectSpawner Hand(string name, float x)
+			{
+				GameObject hand = new GameObject(name);
+				hand.transform.SetParent(enemy.transform, false);
+				hand.transform.localPosition = new Vector3(x, 0f, 0f);
+				ObjectSpawner spawner = hand.AddComponent<ObjectSpawner>();
+				spawner.ObjectPrefab = charge;
+				return spawner;
+			}
+			GameObject sense = new GameObject("Player trigger");
+			sense.transform.SetParent(enemy.transform, false);
+			sense.AddComponent<BoxCollider>().isTrigger = true;
+			FloaterController floater = Controller<FloaterController>(enemy);
+			floater.PlayerTrigger = sense.AddComponent<EnemyControllerTriggerEventSender>();
+			floater.LeftHandSpawner = Hand("Left hand", -0.5f);
+			floater.RightHandSpawner = Hand("Right hand", 0.5f);
+			floater.Params = new FloaterController.CustomParams { LeftLimit = 5f, RightLimit = 5f, DetectionAreaSize = new Vector2(12f, 20f), DepthChargeLifeTime = 1f };
+			floater.MovementSpeed = 0.1f;
+			floater.MovementMomentum = 0.5f;
+			floater.MaxSpeed = 3f;
+			floater.DirectionChangeStrength = 1f;
+			floater.StopPaddlingFactor = 0.5f;
+			floater.DeathChargesNumber = 2;
+			FSM graph = new FSM();
+			ActionState paddle = graph.AddActionState("Paddle");
+			ActionState drop = graph.AddActionState("Drop");
+			drop.AddAction(new ExecuteFunction_FloaterController_StartChargeDrop());
+			drop.AddAction(new ExecuteFunction_FloaterController_ShowCharge());
+			drop.AddAction(new ExecuteFunction_FloaterController_DropCharge());
+			paddle.AddTransition(drop, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Drop" });
+			drop.AddTransition(paddle);
+			FSMOwner owner = enemy.AddComponent<FSMOwner>();
+			owner.behaviour = graph;
+			enemy.SetActive(true);
+			Seconds(1f);
+			Assert.Equal(new Vector3(12f, 20f, 5f), ((BoxCollider)floater.PlayerTrigger.Collider).size);
+			Assert.Equal(0f, enemy.transform.position.x, 3);
+
+			player.transform.position = new Vector3(4f, 3f, 0f);
+			Seconds(1f);
+			Assert.True(floater.PlayerDetected);
+			Assert.InRange(enemy.transform.position.x, 0.5f, 5.2f);
+
+			owner.SendEvent("Drop");
+			Frames(2);
+			FloaterDepthCharge dropped = System.Array.Find(Object.FindObjectsOfType<FloaterDepthCharge>(), c => c != depthCharge);
+			Assert.Null(dropped.transform.parent);
+			Seconds(0.5f);
+			Assert.True(dropped.IsInWater);
+			Assert.True(dropped.transform.position.y < 0f);
+			Assert.DoesNotContain(Object.FindObjectsOfType<GameObject>(), g => g != blast && g.name.StartsWith("Depth charge blast"));
+			Seconds(1f);
+			Assert.False(dropped.gameObject.activeSelf);
+			Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), g => g != blast && g.name.StartsWith("Depth charge blast")));
+
+			floater.Kill();
+			Frames(1);
+			Assert.Equal(2, System.Array.FindAll(Object.FindObjectsOfType<FloaterDepthCharge>(), c => c != depthCharge && c.gameObject.activeSelf).Length);
+		}
+
+		[Fact]
+		public void ENM_13_MiniminionsWalkStopAtAnEdgeOrWallAndTheJumperJumpsWithThePlayer()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			Add<EnemyBehaviourInitialiser>("Enemy behaviours");
+			GameObject Block(string name, Vector3 centre, Vector3 size)
+			{
+				GameObject block = new GameObject(name);
+				block.transform.position = centre;
+				block.AddComponent<BoxCollider>().size = size;
+				return block;
+			}
+			Block("Ground", new Vector3(-2f, -0.5f, 0f), new Vector3(16f, 1f, 4f));
+			Block("Pit floor", new Vector3(12f, -2.5f, 0f), new Vector3(12f, 1f, 4f));
+			Block("Wall", new Vector3(-8.5f, 2f, 0f), new Vector3(1f, 4f, 4f));
+			MiniminionDirectionalController Minion(MiniminionTypeBehaviour type, float x, Level2DDirection direction)
+			{
+				GameObject enemy = Enemy("Miniminion", 1);
+				enemy.transform.position = new Vector3(x, 0f, 0f);
+				enemy.GetComponent<Rigidbody>().useGravity = true;
+				enemy.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+				enemy.AddComponent<DynamicMaterial>();
+				enemy.AddComponent<TargetInSightTracker>();
+				enemy.AddComponent<Attacker>();
+				enemy.GetComponentInChildren<Animator>(true).gameObject.AddComponent<AnimationEventHandler>();
+				Transform Point(string name, Vector3 local)
+				{
+					Transform point = new GameObject(name).transform;
+					point.SetParent(enemy.transform, false);
+					point.localPosition = local;
+					return point;
+				}
+				FloorDetection floor = enemy.AddComponent<FloorDetection>();
+				floor.DetectionOrigin = Point("Floor check", new Vector3(0f, 0.2f, 0.8f));
+				floor.DetectionDistance = 5f;
+				floor.SceneryCheckLayerMask = Layers.LayerDefault.Mask;
+				MiniminionDirectionalController minion = Controller<MiniminionDirectionalController>(enemy);
+				minion.ForwardRaycastTransform = Point("Wall check", new Vector3(0f, 0.5f, 0.5f));
+				minion.EdgeDetectionRaycastTransform = floor.DetectionOrigin;
+				minion.WallLayerMask = Layers.LayerDefault.Mask;
+				minion.SpeedUpStrength = 10f;
+				minion.Tooth = new GameObject[0];
+				minion.ChargeDirectionalAttack = enemy.AddComponent<DirectionalAttackActivator>();
+				minion.Params.Direction = direction;
+				minion.Params.TypeBehaviour = type;
+				type.Speed = 2f;
+				type.ChecksForEdge = true;
+				FSM graph = new FSM();
+				ActionState walk = graph.AddActionState("Walk");
+				walk.AddAction(new ExecuteFunction_MiniminionDirectionalController_Move());
+				ActionState turn = graph.AddActionState("Turn");
+				turn.AddAction(new ExecuteFunction_MiniminionDirectionalController_PrepareToTurn());
+				if (!(type is MiniminionTypeBehaviourJumper))
+					walk.AddTransition(turn, new CheckProperty_MiniminionDirectionalController_ShouldTurnAround { value = true });
+				enemy.AddComponent<FSMOwner>().behaviour = graph;
+				enemy.SetActive(true);
+				return minion;
+			}
+			MiniminionDirectionalController toEdge = Minion(ScriptableObject.CreateInstance<MiniminionTypeBehaviourRegular>(), 2f, Level2DDirection.Right);
+			MiniminionDirectionalController toWall = Minion(ScriptableObject.CreateInstance<MiniminionTypeBehaviourRegular>(), -4f, Level2DDirection.Left);
+			MiniminionTypeBehaviourJumper jumperType = ScriptableObject.CreateInstance<MiniminionTypeBehaviourJumper>();
+			jumperType.UseJumpType = MiniminionTypeBehaviourJumper.UseJumpTypeEnum.JumpWhenPlayerJumps;
+			jumperType.JumpForceCurve = AnimationCurve.Linear(0f, 1f, 0.5f, 0f);
+			jumperType.JumpForce = 10f;
+			MiniminionDirectionalController jumper = Minion(jumperType, -2f, Level2DDirection.Right);
+			Seconds(1f);
+			Assert.True(toEdge.Moving && toEdge.Grounded);
+			Assert.True(toEdge.transform.position.x > 3f);
+			Assert.True(toWall.transform.position.x < -5f);
+
+			EventDispatcher<PlayerJumpEvent>.Dispatch();
+			Seconds(0.3f);
+			Assert.True(jumper.Jumping);
+			Assert.True(jumper.transform.position.y > 0.5f);
+			Seconds(2.5f);
+			Assert.False(jumper.Jumping);
+			Assert.True(jumper.Moving && jumper.Grounded);
+
+			Assert.False(toEdge.Moving);
+			Assert.Equal("Turn", toEdge.GetComponent<FSMOwner>().previousRootStateName);
+			Assert.InRange(toEdge.transform.position.x, 4.5f, 6f);
+			Assert.False(toWall.Moving);
+			Assert.InRange(toWall.transform.position.x, -7.5f, -6.5f);
 		}
 	}
 }
