@@ -86,6 +86,91 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
+		{
+			GameObject pathObject = new GameObject("Lift path");
+			pathObject.SetActive(false);
+			PointsPath points = pathObject.AddComponent<PointsPath>();
+			foreach (Vector3 p in new[] { Vector3.zero, new Vector3(10f, 0f, 0f), new Vector3(10f, 10f, 0f) })
+			{
+				Transform point = new GameObject("Point").transform;
+				point.SetParent(pathObject.transform, false);
+				point.localPosition = p;
+				points.Points.Add(point);
+			}
+			points.PathLength = 20f;
+			pathObject.SetActive(true);
+			GameObject lift = new GameObject("Lift");
+			lift.SetActive(false);
+			lift.AddComponent<BoxCollider>();
+			lift.AddComponent<Rigidbody>().isKinematic = true;
+			lift.AddComponent<OnDisableNotifier>();
+			lift.AddComponent<RigidbodyMover>();
+			ObjectEventDispatcher events = lift.AddComponent<ObjectEventDispatcher>();
+			PathFollowerAgent agent = lift.AddComponent<PathFollowerAgent>();
+			agent.Params = new PathFollower.InitialiseParams { Path = points, StartRunning = true,
+				TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.Speed, Speed = 10f },
+				TweeningParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear } };
+			PathFollowerAgentLookAt look = lift.AddComponent<PathFollowerAgentLookAt>();
+			look.UpVector = PathFollowerAgentLookAt.Axis.WorldUp;
+			lift.SetActive(true);
+			int started = 0, finished = 0;
+			events.Subscribe<PathFollowerMovementStartEvent>(e => started++);
+			events.Subscribe<PathFollowerMovementFinishEvent>(e => finished++);
+
+			GameObject wheelCentre = new GameObject("Wheel");
+			wheelCentre.transform.position = new Vector3(0f, 20f, 0f);
+			CircularPath circle = wheelCentre.AddComponent<CircularPath>();
+			circle.Radius = 2f;
+			circle.PathLength = 4f * Mathf.PI;
+			GameObject splineObject = new GameObject("Rail");
+			splineObject.transform.position = new Vector3(0f, -5f, 0f);
+			typeof(BezierSpline).GetField("mPoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(splineObject.AddComponent<BezierSpline>(), new[] { Vector3.zero, new Vector3(1f, 0f, 0f), new Vector3(2f, 0f, 0f), new Vector3(9f, 0f, 0f) });
+			SplinePath rail = splineObject.AddComponent<SplinePath>();
+			rail.Movement = SplinePath.MovementType.Linear;
+			rail.PathLength = 9f;
+			PathFollowerAgent seat = AddFollower("Seat", circle, TweenMode.Loop);
+			PathFollowerAgent cart = AddFollower("Cart", rail, TweenMode.Once);
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+
+			Seconds(0.5f);
+			Assert.InRange(lift.transform.position.x, 4.7f, 5.3f);
+			Assert.True(Vector3.Angle(Vector3.right, lift.transform.forward) < 1f);
+			Assert.Equal(1, started);
+			Assert.InRange(cart.transform.position.x, 4.2f, 4.8f);
+			Assert.Equal(-5f, cart.transform.position.y, 3);
+			Assert.True(Vector3.Distance(new Vector3(-2f, 20f, 0f), seat.transform.position) < 0.2f);
+			Seconds(0.75f);
+			Assert.True(Vector3.Distance(new Vector3(0f, 22f, 0f), seat.transform.position) < 0.2f);
+			Seconds(1.5f);
+			Assert.True(Vector3.Distance(new Vector3(10f, 10f, 0f), lift.transform.position) < 0.01f);
+			Assert.Equal(1, finished);
+			Assert.False(agent.PathFollower.IsRunning);
+			Assert.True(seat.PathFollower.IsRunning);
+
+			agent.PathFollower.InvertMovement();
+			Seconds(1f);
+			Assert.Equal(PathFollower.DirectionType.Backward, agent.Direction);
+			Assert.InRange(lift.transform.position.y, -0.3f, 0.3f);
+			Assert.InRange(lift.transform.position.x, 9.7f, 10.3f);
+			Assert.Equal(2, started);
+		}
+
+		static PathFollowerAgent AddFollower(string name, MovementPath path, TweenMode mode)
+		{
+			GameObject follower = new GameObject(name);
+			follower.SetActive(false);
+			follower.AddComponent<ObjectEventDispatcher>();
+			PathFollowerAgent agent = follower.AddComponent<PathFollowerAgent>();
+			agent.Params = new PathFollower.InitialiseParams { Path = path, StartRunning = true,
+				TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 1f },
+				TweeningParams = new TweenParams { Mode = mode, Ease = ETweens.Linear } };
+			follower.SetActive(true);
+			return agent;
+		}
+
+		[Fact]
 		public void LVL_41_Portal()
 		{
 			Camera view = Add<Camera>("Main Camera");
