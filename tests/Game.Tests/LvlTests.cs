@@ -123,13 +123,7 @@ namespace Game.Tests
 			CircularPath circle = wheelCentre.AddComponent<CircularPath>();
 			circle.Radius = 2f;
 			circle.PathLength = 4f * Mathf.PI;
-			GameObject splineObject = new GameObject("Rail");
-			splineObject.transform.position = new Vector3(0f, -5f, 0f);
-			typeof(BezierSpline).GetField("mPoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.SetValue(splineObject.AddComponent<BezierSpline>(), new[] { Vector3.zero, new Vector3(1f, 0f, 0f), new Vector3(2f, 0f, 0f), new Vector3(9f, 0f, 0f) });
-			SplinePath rail = splineObject.AddComponent<SplinePath>();
-			rail.Movement = SplinePath.MovementType.Linear;
-			rail.PathLength = 9f;
+			SplinePath rail = AddSpline(new GameObject("Rail"), new Vector3(0f, -5f, 0f));
 			PathFollowerAgent seat = AddFollower("Seat", circle, TweenMode.Loop);
 			PathFollowerAgent cart = AddFollower("Cart", rail, TweenMode.Once);
 			Add<RigidbodyMoverManager>("Rigidbody movers");
@@ -157,14 +151,155 @@ namespace Game.Tests
 			Assert.Equal(2, started);
 		}
 
-		static PathFollowerAgent AddFollower(string name, MovementPath path, TweenMode mode)
+		[Fact]
+		public void LVL_24_PathTasksMoveWaitAndSample()
+		{
+			GameObject pathObject = new GameObject("Lift path");
+			pathObject.SetActive(false);
+			PointsPath points = pathObject.AddComponent<PointsPath>();
+			foreach (Vector3 p in new[] { Vector3.zero, new Vector3(10f, 0f, 0f), new Vector3(10f, 10f, 0f) })
+			{
+				Transform point = new GameObject("Point").transform;
+				point.SetParent(pathObject.transform, false);
+				point.localPosition = p;
+				points.Points.Add(point);
+			}
+			points.PathLength = 20f;
+			pathObject.SetActive(true);
+			PathFollowerAgent lift = AddFollower("Lift", points, TweenMode.Once, 2f);
+			Blackboard blackboard = lift.gameObject.AddComponent<Blackboard>();
+			blackboard.AddVariable("Progress", 0f);
+			blackboard.AddVariable("Decreasing", false);
+			blackboard.AddVariable("Point", Vector3.zero);
+			blackboard.AddVariable("Index", 0);
+			FSM fsm = new FSM();
+			ActionState half = fsm.AddActionState("Wait half");
+			half.AddAction(new WaitForPathFollowerProgress { TargetProgress = 0.5f });
+			ActionState end = fsm.AddActionState("Wait end");
+			end.AddAction(new WaitForPathFollowerMovementFinish());
+			ActionState back = fsm.AddActionState("Back");
+			back.AddAction(new MoveAlongPath { initProgress = 1f, startDecreasing = true, saveProgressAs = new BBParameter<float> { name = "Progress" }, saveDecreasingAs = new BBParameter<bool> { name = "Decreasing" } });
+			ActionState done = fsm.AddActionState("Done");
+			done.AddAction(new GetPathPoint { path = points, progress = 0.75f, saveAs = new BBParameter<Vector3> { name = "Point" } });
+			done.AddAction(new GetPointsPathIndex { path = points, progress = 0.75f, saveIndexAs = new BBParameter<int> { name = "Index" } });
+			half.AddTransition(end);
+			end.AddTransition(back);
+			back.AddTransition(done);
+			lift.gameObject.AddComponent<FSMOwner>().behaviour = fsm;
+
+			GameObject flight = new GameObject("Bird flight");
+			flight.SetActive(false);
+			flight.AddComponent<BezierSpline>();
+			flight.AddComponent<SplinePath>();
+			SplinePathFollowerMoveToPosition mover = flight.AddComponent<SplinePathFollowerMoveToPosition>();
+			mover.ArcHeight = 2f;
+			GameObject bird = new GameObject("Bird");
+			bird.AddComponent<ObjectEventDispatcher>();
+			mover.PathFollowerAgent = bird.AddComponent<PathFollowerAgent>();
+			mover.PathFollowerAgent.Params.TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 1f };
+			FSM flightFsm = new FSM();
+			ActionState fly = flightFsm.AddActionState("Fly");
+			fly.AddAction(new SplinePathFollowerMoveToPositionAction { TargetPosition = new Vector3(4f, 0f, 0f), Relative = true });
+			ActionState landed = flightFsm.AddActionState("Landed");
+			landed.AddAction(new SplinePathFollowerMoveToPositionAction { TargetPosition = new Vector3(4f, 0f, 0f) });
+			fly.AddTransition(landed);
+			landed.AddTransition(flightFsm.AddActionState("Stayed"));
+			flight.AddComponent<FSMOwner>().behaviour = flightFsm;
+			flight.SetActive(true);
+			List<string> flown = new List<string>();
+			flightFsm.onStateEnter += state => flown.Add(state.name + "@" + Mathf.RoundToInt(bird.transform.position.x));
+
+			Seconds(0.5f);
+			Assert.Equal("Wait half", fsm.currentStateName);
+			Assert.Equal("Fly", flightFsm.currentStateName);
+			Assert.InRange(bird.transform.position.y, 1f, 1.6f);
+			Assert.InRange(bird.transform.position.x, 1.5f, 2.5f);
+			Seconds(0.6f);
+			Assert.Equal("Wait end", fsm.currentStateName);
+			Assert.Equal(new[] { "Fly@0", "Landed@4", "Stayed@4" }, flown);
+			Assert.True(Vector3.Distance(new Vector3(4f, 0f, 0f), bird.transform.position) < 0.01f);
+			Seconds(1f);
+			Assert.Equal("Back", fsm.currentStateName);
+			Seconds(1f);
+			Assert.InRange(blackboard.GetVariable<float>("Progress").value, 0.4f, 0.6f);
+			Assert.True(blackboard.GetVariable<bool>("Decreasing").value);
+			Seconds(1.2f);
+			Assert.True(Vector3.Distance(Vector3.zero, lift.transform.position) < 0.01f);
+			Assert.Equal(new Vector3(10f, 5f, 0f), blackboard.GetVariable<Vector3>("Point").value);
+			Assert.Equal(1, blackboard.GetVariable<int>("Index").value);
+		}
+
+		[Fact]
+		public void LVL_25_BezierItemsSwitchOnAsTheFollowerPassesAndTrailIt()
+		{
+			GameObject coins = new GameObject("Coin trail");
+			coins.SetActive(false);
+			SplinePath coinPath = AddSpline(coins, Vector3.zero);
+			coins.AddComponent<BezierDistributor>().Number = 4;
+			for (int i = 0; i < 4; i++)
+				new GameObject("Coin " + i).transform.SetParent(coins.transform, false);
+			BezierDistributedItemEnabler enabler = coins.AddComponent<BezierDistributedItemEnabler>();
+			enabler.PathFollowerAgent = AddFollower("Coin runner", coinPath, TweenMode.Once);
+			List<int> toggled = new List<int>();
+			enabler.OnDistributedItemActiveToggled += (item, index) => toggled.Add(index);
+			coins.SetActive(true);
+
+			GameObject bubbles = new GameObject("Bubble trail");
+			bubbles.SetActive(false);
+			SplinePath bubblePath = AddSpline(bubbles, new Vector3(0f, 5f, 0f));
+			BezierDistributor distributor = bubbles.AddComponent<BezierDistributor>();
+			distributor.Number = 2;
+			distributor.DistributionEnd = 0.5f;
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject bubble = new GameObject("Bubble " + i);
+				bubble.transform.SetParent(bubbles.transform, false);
+				bubble.AddComponent<Rigidbody>().isKinematic = true;
+				bubble.AddComponent<RigidbodyMover>();
+			}
+			FollowingBezierDistributedItemEnabler trail = bubbles.AddComponent<FollowingBezierDistributedItemEnabler>();
+			trail.PathFollowerAgent = AddFollower("Bubble runner", bubblePath, TweenMode.Once);
+			bubbles.SetActive(true);
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Frames(1);
+			Assert.False(coins.transform.GetChild(0).gameObject.activeSelf);
+			Assert.Equal(3f, coins.transform.GetChild(1).position.x, 2);
+			trail.DetachItemFromPath(1);
+
+			Seconds(0.45f);
+			Assert.Equal(new[] { 0, 1 }, toggled);
+			Assert.True(coins.transform.GetChild(1).gameObject.activeSelf);
+			Assert.False(coins.transform.GetChild(2).gameObject.activeSelf);
+			Assert.False(enabler.FinishedEnabling);
+			Assert.Equal(4.5f, bubbles.transform.GetChild(1).position.x, 2);
+			Seconds(0.5f);
+			Assert.InRange(bubbles.transform.GetChild(0).position.x, 0.3f, 1.2f);
+			Assert.Equal(5f, bubbles.transform.GetChild(0).position.y, 3);
+			Assert.Equal(4.5f, bubbles.transform.GetChild(1).position.x, 2);
+			Seconds(0.2f);
+			Assert.Equal(new[] { 0, 1, 2, 3 }, toggled);
+			Assert.True(enabler.FinishedEnabling);
+		}
+
+		static SplinePath AddSpline(GameObject holder, Vector3 position)
+		{
+			holder.transform.position = position;
+			typeof(BezierSpline).GetField("mPoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(holder.AddComponent<BezierSpline>(), new[] { Vector3.zero, new Vector3(1f, 0f, 0f), new Vector3(2f, 0f, 0f), new Vector3(9f, 0f, 0f) });
+			SplinePath path = holder.AddComponent<SplinePath>();
+			path.Movement = SplinePath.MovementType.Linear;
+			path.PathLength = 9f;
+			return path;
+		}
+
+		static PathFollowerAgent AddFollower(string name, MovementPath path, TweenMode mode, float seconds = 1f)
 		{
 			GameObject follower = new GameObject(name);
 			follower.SetActive(false);
 			follower.AddComponent<ObjectEventDispatcher>();
 			PathFollowerAgent agent = follower.AddComponent<PathFollowerAgent>();
 			agent.Params = new PathFollower.InitialiseParams { Path = path, StartRunning = true,
-				TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 1f },
+				TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = seconds },
 				TweeningParams = new TweenParams { Mode = mode, Ease = ETweens.Linear } };
 			follower.SetActive(true);
 			return agent;
