@@ -86,6 +86,75 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_07_StartStateCacheRestoresObjectsOnResetAndReEnable()
+		{
+			GameObject shelf = new GameObject("Shelf");
+			shelf.transform.position = new Vector3(5f, 0f, 0f);
+			GameObject pot = new GameObject("Pot");
+			pot.SetActive(false);
+			pot.transform.SetParent(shelf.transform, false);
+			pot.transform.localPosition = new Vector3(1f, 2f, 0f);
+			pot.AddComponent<ObjectReset>();
+			pot.AddComponent<GameObjectDataCache>();
+			Blackboard blackboard = pot.AddComponent<Blackboard>();
+			blackboard.AddVariable("Hits", 0);
+			pot.AddComponent<BlackboardStateCache>();
+			PoolableGameObject poolable = pot.AddComponent<PoolableGameObject>();
+			pot.AddComponent<ObjectStateCacheStart>();
+			pot.AddComponent<ResetToStartStateOnEnable>();
+			pot.SetActive(true);
+
+			GameObject railObject = new GameObject("Rail");
+			railObject.SetActive(false);
+			PointsPath rail = railObject.AddComponent<PointsPath>();
+			foreach (float x in new[] { 0f, 10f })
+			{
+				Transform point = new GameObject("Point").transform;
+				point.position = new Vector3(x, 10f, 0f);
+				rail.Points.Add(point);
+			}
+			rail.PathLength = 10f;
+			railObject.SetActive(true);
+			PathFollowerAgent lift = AddFollower("Lift", rail, TweenMode.Once);
+			lift.gameObject.SetActive(false);
+			lift.gameObject.AddComponent<ObjectReset>();
+			lift.gameObject.AddComponent<PathFollowerAgentDataCache>();
+			lift.gameObject.AddComponent<ObjectStateCacheStart>();
+			lift.gameObject.AddComponent<ResetOnEnable>();
+			lift.gameObject.SetActive(true);
+			Frames(1);
+
+			pot.transform.SetParent(null);
+			pot.transform.position = new Vector3(0f, -4f, 0f);
+			blackboard.GetVariable<int>("Hits").value = 3;
+			poolable.ReturnToPool();
+			Seconds(0.5f);
+			Assert.InRange(lift.transform.position.x, 4f, 6f);
+			lift.gameObject.SetActive(false);
+			lift.gameObject.SetActive(true);
+			Assert.Equal(0f, lift.transform.position.x, 3);
+			Seconds(0.3f);
+			Assert.InRange(lift.transform.position.x, 2f, 4f);
+
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Seconds(0.3f);
+			Assert.Same(shelf.transform, pot.transform.parent);
+			Assert.Equal(new Vector3(6f, 2f, 0f), pot.transform.position);
+			Assert.True(pot.activeSelf);
+			Assert.False(poolable.IsCurrentlyPooled);
+			Assert.Equal(0, blackboard.GetVariable<int>("Hits").value);
+			Assert.Equal(0f, lift.transform.position.x, 3);
+			Assert.False(lift.enabled);
+
+			pot.transform.localPosition = Vector3.zero;
+			blackboard.GetVariable<int>("Hits").value = 5;
+			pot.SetActive(false);
+			pot.SetActive(true);
+			Assert.Equal(new Vector3(6f, 2f, 0f), pot.transform.position);
+			Assert.Equal(0, blackboard.GetVariable<int>("Hits").value);
+		}
+
+		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
 			GameObject pathObject = new GameObject("Lift path");
