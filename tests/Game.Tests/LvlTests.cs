@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
@@ -152,6 +153,88 @@ namespace Game.Tests
 			pot.SetActive(true);
 			Assert.Equal(new Vector3(6f, 2f, 0f), pot.transform.position);
 			Assert.Equal(0, blackboard.GetVariable<int>("Hits").value);
+		}
+
+		[Fact]
+		public void LVL_37_BreakingSpawnsAPickupAndEnablesItsRewards()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<PickupManager>("Pickup manager");
+			Add<SceneStartParameters>("Scene start parameters");
+			Add<PlayerManager>("Player manager");
+			Add<AttackDataManager>("AttackDataManager").DefaultAttackData.Damage = 1;
+			GameObject quill = new GameObject("Quill");
+			quill.SetActive(false);
+			BasePickup pickup = quill.AddComponent<BasePickup>();
+			pickup.Static = new GameObject("Static");
+			pickup.Static.transform.SetParent(quill.transform, false);
+			pickup.Dynamic = new GameObject("Dynamic");
+			pickup.Dynamic.transform.SetParent(quill.transform, false);
+			pickup.Dynamic.AddComponent<Rigidbody>().isKinematic = true;
+			pickup.Dynamic.AddComponent<RigidbodyMover>();
+			pickup.Dynamic.AddComponent<SimpleTweenerFixedUpdate>().enabled = false;
+			GameObject collect = new GameObject("Collect trigger");
+			collect.transform.SetParent(quill.transform, false);
+			collect.AddComponent<SphereCollider>().isTrigger = true;
+			collect.AddComponent<BasePickupCollectTriggerEventSender>();
+			quill.AddComponent<PoolableGameObject>();
+			quill.AddComponent<BasePickupSpawnFromBreakable>();
+			Reward reward = ScriptableObject.CreateInstance<Reward>();
+			reward.RewardPrefab = quill;
+
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(4f, 0f, 0f);
+			ObjectEventDispatcher events = crate.AddComponent<ObjectEventDispatcher>();
+			crate.AddComponent<Attackable>().Type = EAttackables.Enemy;
+			crate.AddComponent<SphereCollider>();
+			AttackableCollider hit = crate.AddComponent<AttackableCollider>();
+			GameObject chest = new GameObject("Chest");
+			chest.transform.SetParent(crate.transform, false);
+			GameObject gemSpot = new GameObject("Gem spot");
+			gemSpot.SetActive(false);
+			gemSpot.transform.SetParent(chest.transform, false);
+			gemSpot.transform.localPosition = new Vector3(0f, 3f, 0f);
+			GameObject gem = new GameObject("Gem");
+			gem.SetActive(false);
+			SpawnReward spawnReward = gemSpot.AddComponent<SpawnReward>();
+			spawnReward.RewardToEnable = gem;
+			spawnReward.DisableRewardOnReset = false;
+			gemSpot.AddComponent<SpawnRewardFromBreakableObject>();
+			chest.AddComponent<SpawnFromBreakable>().ChildBreakableSpawnableGameObjects = new[] { gemSpot };
+			BreakableObjectRewardController burst = chest.AddComponent<BreakableObjectRewardController>();
+			burst.Reward = reward;
+			burst.RewardCount = 2;
+			burst.RewardOffset = new Vector3(0f, 1f, 0f);
+			BreakableObject breakable = crate.AddComponent<BreakableObject>();
+			breakable.PrefabToSpawn = quill;
+			breakable.ObjectToEnable = chest;
+			crate.SetActive(true);
+			ObjectBrokenEvent broken = null;
+			events.Subscribe<ObjectBrokenEvent>(e => broken = e);
+			GameObject tailSpin = new GameObject("TailSpin");
+			tailSpin.transform.position = new Vector3(2f, 0f, 0f);
+			tailSpin.AddComponent<BoxCollider>();
+			tailSpin.AddComponent<Attacker>();
+			Attack attack = tailSpin.AddComponent<Attack>();
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Frames(1);
+			Assert.False(chest.activeSelf);
+			Assert.Empty(Object.FindObjectsOfType<BasePickup>());
+
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			Seconds(0.5f);
+			Assert.True(chest.activeSelf);
+			Assert.True(gem.activeSelf);
+			Assert.Equal(new Vector3(4f, 3f, 0f), gem.transform.position);
+			BasePickup spawned = broken.SpawnedPrefab.GetComponent<BasePickup>();
+			Assert.True(spawned.gameObject.activeSelf);
+			Assert.True(spawned.Dynamic.activeSelf);
+			Assert.False(spawned.Static.activeSelf);
+			Assert.Equal(5.5f, spawned.Dynamic.transform.position.x, 2);
+			BasePickup[] quills = Object.FindObjectsOfType<BasePickup>();
+			Assert.Equal(3, quills.Length);
+			Assert.Equal(2, quills.Count(q => q != spawned && q.gameObject.activeSelf));
 		}
 
 		[Fact]
