@@ -238,6 +238,62 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_34_StickyAreaAndWallTrackersFollowThePatchesTheyAreIn()
+		{
+			GameObject floor = new GameObject("Floor");
+			floor.transform.position = new Vector3(0f, -3.5f, 0f);
+			floor.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 4f);
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			StickyAreaTracker areas = StickyTrackerOn<StickyAreaTracker>(player);
+			StickyWallTracker walls = StickyTrackerOn<StickyWallTracker>(player);
+			int entered = 0;
+			player.GetComponent<ObjectEventDispatcher>().Subscribe<StickyAreaEnteredEvent>(e => entered++);
+			GameObject tar = StickyPatch<StickyArea>("Tar", new Vector3(6f, 6f, 2f));
+			GameObject honey = StickyPatch<StickyWall>("Honey wall", new Vector3(1f, 6f, 2f));
+			Frames(30);
+			Assert.False(areas.IsInSticky);
+			Assert.Equal(0f, areas.GetStickyDepth());
+
+			tar.SetActive(true);
+			Frames(2);
+			Assert.True(areas.IsInSticky);
+			Assert.False(walls.IsInSticky);
+			Assert.Equal(1, entered);
+			Assert.Equal(3f - player.transform.position.y, areas.GetStickyDepth(), 3);
+			Assert.Equal(Mathf.Clamp01(areas.GetStickyDepth() / 2.5f), areas.GetNormalizedStickyDepth(), 3);
+
+			honey.SetActive(true);
+			Frames(2);
+			Assert.True(walls.IsInSticky);
+			Assert.Equal(1, entered);
+			tar.SetActive(false);
+			Frames(2);
+			Assert.False(areas.IsInSticky);
+			Assert.Equal(0f, areas.GetStickyDepth());
+			Assert.True(walls.IsInSticky);
+		}
+
+		static T StickyTrackerOn<T>(PlayerLogic player) where T : Component
+		{
+			GameObject tracker = new GameObject(typeof(T).Name);
+			tracker.transform.SetParent(player.transform, false);
+			tracker.AddComponent<SphereCollider>().isTrigger = true;
+			return tracker.AddComponent<T>();
+		}
+
+		static GameObject StickyPatch<T>(string name, Vector3 size) where T : Component
+		{
+			GameObject patch = new GameObject(name);
+			patch.SetActive(false);
+			patch.tag = Tags.TagStickyPatch;
+			BoxCollider area = patch.AddComponent<BoxCollider>();
+			area.size = size;
+			area.isTrigger = true;
+			patch.AddComponent<T>();
+			return patch;
+		}
+
+		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
 			GameObject pathObject = new GameObject("Lift path");
