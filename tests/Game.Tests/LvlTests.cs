@@ -363,6 +363,65 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_19_PlatformMovesWhilePlayerIsInsideThenReturns()
+		{
+			GameObject railObject = new GameObject("Rail");
+			railObject.SetActive(false);
+			PointsPath rail = railObject.AddComponent<PointsPath>();
+			foreach (float x in new[] { 0f, 10f })
+			{
+				Transform point = new GameObject("Point").transform;
+				point.position = new Vector3(x, 0f, 0f);
+				rail.Points.Add(point);
+			}
+			rail.PathLength = 10f;
+			railObject.SetActive(true);
+			GameObject platform = new GameObject("Platform");
+			platform.SetActive(false);
+			ObjectEventDispatcher events = platform.AddComponent<ObjectEventDispatcher>();
+			MoveWithPlayerTriggerPathFollowerAgent agent = platform.AddComponent<MoveWithPlayerTriggerPathFollowerAgent>();
+			agent.DelayReturnToStartSeconds = 0.5f;
+			agent.Params = new PathFollower.InitialiseParams { Path = rail,
+				TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 2f },
+				TweeningParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear } };
+			GameObject trigger = new GameObject("Move trigger");
+			BoxCollider area = trigger.AddComponent<BoxCollider>();
+			area.size = new Vector3(4f, 4f, 4f);
+			area.isTrigger = true;
+			agent.MoveTrigger = trigger.AddComponent<MoveWithPlayerPathFollowerAgentTriggerEventSender>();
+			agent.MoveTrigger.Receivers = new[] { agent };
+			platform.SetActive(true);
+			List<string> heard = new List<string>();
+			events.Subscribe<MoveWithPlayerPathFollowerAgentPlayerEnterEvent>(e => heard.Add("enter"));
+			events.Subscribe<MoveWithPlayerPathFollowerAgentWaitForPlayerEvent>(e => heard.Add("wait"));
+			events.Subscribe<MoveWithPlayerPathFollowerAgentNoPlayerFoundEvent>(e => heard.Add("return"));
+			events.Subscribe<MoveWithPlayerPathFollowerAgentReturnFinishedEvent>(e => heard.Add("back"));
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(0f, 0f, 20f);
+			player.AddComponent<SphereCollider>().radius = 0.5f;
+			player.AddComponent<Rigidbody>().useGravity = false;
+			Seconds(0.5f);
+			Assert.Equal(0f, platform.transform.position.x, 3);
+
+			player.GetComponent<Rigidbody>().position = Vector3.zero;
+			Seconds(1f);
+			Assert.InRange(platform.transform.position.x, 4.5f, 5.5f);
+			player.GetComponent<Rigidbody>().position = new Vector3(0f, 0f, 20f);
+			Seconds(0.3f);
+			float waited = platform.transform.position.x;
+			Assert.InRange(waited, 4.5f, 5.8f);
+			Assert.Equal(new[] { "enter", "wait" }, heard);
+			Seconds(0.3f);
+			Assert.Equal("return", heard[heard.Count - 1]);
+			Assert.True(platform.transform.position.x < waited);
+			Seconds(1.5f);
+			Assert.Equal(0f, platform.transform.position.x, 2);
+			Assert.Equal(new[] { "enter", "wait", "return", "back" }, heard);
+			Assert.False(agent.enabled);
+		}
+
+		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
 			GameObject pathObject = new GameObject("Lift path");
