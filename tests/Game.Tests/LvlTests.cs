@@ -422,6 +422,84 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_33_GrappleCannonCatchesAndFiresItsUser()
+		{
+			GrappleCannonPlantSettings plants = ScriptableObject.CreateInstance<GrappleCannonPlantSettings>();
+			plants.AutoFirePlantMaterial = new Material(Shader.Find("Standard")) { name = "Auto" };
+			plants.ManualFirePlantMaterial = new Material(Shader.Find("Standard")) { name = "Manual" };
+			GrappleCannon auto = GrappleCannonAt(new Vector3(0f, 5f, 0f), GrappleCannon.FireTypeEnum.Auto, plants);
+			GrappleCannon manual = GrappleCannonAt(new Vector3(10f, 5f, 0f), GrappleCannon.FireTypeEnum.Manual, plants);
+			Blackboard blackboard = auto.gameObject.AddComponent<Blackboard>();
+			blackboard.AddVariable("Exit", Quaternion.identity);
+			FSM fsm = new FSM();
+			ActionState empty = fsm.AddActionState("Empty");
+			ActionState loaded = fsm.AddActionState("Loaded");
+			empty.AddTransition(loaded, new CheckUserEnterGrappleCannonEvent { EventDispatcher = EventDispatcherType.Object });
+			loaded.AddTransition(fsm.AddActionState("Fired"), new CheckUserExitGrappleCannonEvent { EventDispatcher = EventDispatcherType.Object, SaveAsExitRotation = new BBParameter<Quaternion> { name = "Exit" } });
+			FSMOwner owner = auto.gameObject.AddComponent<FSMOwner>();
+			owner.behaviour = fsm;
+			List<string> heard = new List<string>();
+			Rigidbody ball = GrappleUser(new Vector3(0f, 0f, 0f), heard);
+			Rigidbody crate = GrappleUser(new Vector3(10f, 0f, 0f), heard);
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Frames(2);
+			Assert.Equal("Auto", auto.GetComponent<GrappleCannonPlant>().PlantRenderer.sharedMaterial.name);
+			Assert.Equal("Manual", manual.GetComponent<GrappleCannonPlant>().PlantRenderer.sharedMaterial.name);
+			auto.transform.rotation = Quaternion.Euler(-50f, 0f, 0f);
+
+			ball.position = new Vector3(0.5f, 4.6f, 0f);
+			crate.position = new Vector3(10.5f, 4.6f, 0f);
+			Seconds(0.3f);
+			Assert.Equal(new[] { "enter", "enter" }, heard);
+			Assert.True(Vector3.Distance(auto.transform.position, ball.position) < 0.01f);
+			Assert.Equal("Loaded", owner.currentRootStateName);
+			Seconds(0.4f);
+			Assert.Equal(3, heard.Count);
+			Assert.Equal(new Vector3(0f, Mathf.Sin(45f * Mathf.Deg2Rad), Mathf.Cos(45f * Mathf.Deg2Rad)).ToString(), heard[2]);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(-45f, 0f, 0f), blackboard.GetVariable<Quaternion>("Exit").value) < 0.1f);
+			Assert.True(Vector3.Distance(manual.transform.position, crate.position) < 0.01f);
+
+			manual.FireUser();
+			Frames(2);
+			Assert.Equal(Vector3.forward.ToString(), heard[3]);
+		}
+
+		static GrappleCannon GrappleCannonAt(Vector3 position, GrappleCannon.FireTypeEnum fireType, GrappleCannonPlantSettings plants)
+		{
+			GameObject cannon = new GameObject(fireType + " grapple cannon");
+			cannon.SetActive(false);
+			cannon.transform.position = position;
+			cannon.AddComponent<SphereCollider>().isTrigger = true;
+			cannon.AddComponent<ObjectEventDispatcher>();
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(cannon.transform, false);
+			GrappleCannon grapple = cannon.AddComponent<GrappleCannon>();
+			grapple.Animator = model.AddComponent<Animator>();
+			grapple.FireType = fireType;
+			GrappleCannonPlant plant = cannon.AddComponent<GrappleCannonPlant>();
+			plant.CommonSettings = plants;
+			plant.PlantRenderer = model.AddComponent<MeshRenderer>();
+			plant.LeavesRenderer = new GameObject("Leaves").AddComponent<MeshRenderer>();
+			cannon.SetActive(true);
+			return grapple;
+		}
+
+		static Rigidbody GrappleUser(Vector3 position, List<string> heard)
+		{
+			GameObject user = new GameObject("Grapple user");
+			user.transform.position = position;
+			user.AddComponent<SphereCollider>().radius = 0.3f;
+			Rigidbody body = user.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			user.AddComponent<RigidbodyMover>();
+			user.AddComponent<OnDisableNotifier>();
+			ObjectEventDispatcher events = user.AddComponent<ObjectEventDispatcher>();
+			events.Subscribe<EnterGrappleCannonEvent>(e => heard.Add("enter"));
+			events.Subscribe<ExitGrappleCannonEvent>(e => heard.Add(e.ExitDirection.ToString()));
+			return body;
+		}
+
+		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
 			GameObject pathObject = new GameObject("Lift path");
