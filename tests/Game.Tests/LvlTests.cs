@@ -500,6 +500,90 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_32_RopesAreTrackedInRangeGrabbedAndWound()
+		{
+			WindingRope winding = Rope<WindingRope>(0f, true);
+			Rope<SegmentedRope>(3f, false);
+			SwingingRope ropeA = winding.GetComponent<SwingingRope>();
+			SwingingRope ropeB = Object.FindObjectsOfType<SegmentedRope>().First(r => r != winding).GetComponent<SwingingRope>();
+			SimpleRotate cog = new GameObject("Cog").AddComponent<SimpleRotate>();
+			cog.spinspeedz = 90f;
+			winding.Cogs = new[] { cog };
+			winding.OnWinding = new AK.Wwise.Event { Name = "Play_Rope_Wind" };
+			winding.OnUnwinding = new AK.Wwise.Event { Name = "Play_Rope_Unwind" };
+			winding.gameObject.SetActive(true);
+			GameObject hands = new GameObject("Rope tracker");
+			hands.transform.position = new Vector3(1f, 8.2f, 0f);
+			hands.AddComponent<Rigidbody>().isKinematic = true;
+			SwingingRopeTracker tracker = hands.AddComponent<SwingingRopeTracker>();
+			GameObject reach = new GameObject("Reach");
+			reach.transform.SetParent(hands.transform, false);
+			reach.AddComponent<SphereCollider>().isTrigger = true;
+			reach.AddComponent<SwingingRopeTrackerCollider>();
+			Frames(2);
+			Animator animator = ropeA.GetComponent<Animator>();
+			Assert.Equal(Animator.StringToHash("Idle"), animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+			Assert.True(ropeB.GetComponent<Animator>().GetBool("IsSwingingEnabled"));
+			Assert.False(cog.enabled);
+			Assert.False(ropeA.Joints[0].gameObject.activeSelf);
+			Assert.True(ropeA.Joints[2].gameObject.activeSelf);
+			Assert.True(ropeB.Joints[0].gameObject.activeSelf);
+
+			SwingingRopeTracker.AllRopesSearchResults found = new SwingingRopeTracker.AllRopesSearchResults { ClosestJointResults = new SwingingRope.FindClosestJointSearch() };
+			Assert.True(tracker.FindClosestRope(new Vector3(0.8f, 8f, 0f), ref found));
+			Assert.Same(ropeA, found.ClosestRope);
+			Assert.Equal(new Vector3(0f, 8f, 0f), found.ClosestJointResults.ClosestJointPosition);
+			Assert.True(tracker.FindClosestRope(new Vector3(0.8f, 8f, 0f), ref found, ropeA.GetInstanceID()));
+			Assert.Same(ropeB, found.ClosestRope);
+			SwingingRope.CalculatePositionOnRopeResults onRope = new SwingingRope.CalculatePositionOnRopeResults();
+			ropeA.CalculatePositionOnRope(1.75f, ref onRope);
+			Assert.Equal(3f, onRope.TotalLength, 3);
+			Assert.Equal(new Vector3(0f, 9.25f, 0f), onRope.PositionOnRope);
+
+			ropeA.SetGrabbedStatus(true);
+			winding.GetComponent<ObjectEventDispatcher>().Dispatch(new MoveWithPlayerPathFollowerAgentPlayerEnterEvent());
+			Assert.Equal(Animator.StringToHash("Swinging"), animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+			Assert.True(cog.enabled);
+			Assert.Equal(90f, cog.spinspeedz);
+			winding.GetComponent<ObjectEventDispatcher>().Dispatch(new MoveWithPlayerPathFollowerAgentNoPlayerFoundEvent());
+			Assert.Equal(-90f, cog.spinspeedz);
+			Assert.Equal(new[] { "Play_Rope_Wind", "Play_Rope_Unwind" }, AkSoundEngine.PostedEvents.Select(e => e.eventName));
+
+			ropeA.gameObject.SetActive(false);
+			Assert.True(tracker.FindClosestRope(new Vector3(0.8f, 8f, 0f), ref found));
+			Assert.Same(ropeB, found.ClosestRope);
+		}
+
+		static T Rope<T>(float x, bool waitForGrab) where T : SegmentedRope
+		{
+			GameObject rope = new GameObject("Rope");
+			rope.SetActive(false);
+			rope.transform.position = new Vector3(x, 10.5f, 0f);
+			rope.AddComponent<Animator>();
+			rope.AddComponent<ObjectEventDispatcher>();
+			SwingingRope swinging = rope.AddComponent<SwingingRope>();
+			swinging.IsWaitingForGrab = waitForGrab;
+			swinging.RopeSwingStartPoint = 0.5f;
+			swinging.RopeTopParent = new GameObject("Top").transform;
+			swinging.RopeTopParent.SetParent(rope.transform, false);
+			swinging.RopeTopParent.position = new Vector3(x, 10f, 0f);
+			for (int i = 1; i <= 3; i++)
+			{
+				Transform joint = new GameObject("Joint " + i).transform;
+				joint.SetParent(swinging.RopeTopParent, false);
+				joint.localPosition = new Vector3(0f, i == 1 ? 1f : 1f - i, 0f);
+			}
+			GameObject reach = new GameObject("Rope collider");
+			reach.transform.SetParent(rope.transform, false);
+			reach.AddComponent<BoxCollider>().isTrigger = true;
+			reach.AddComponent<SwingingRopeCollider>().SwingingRope = swinging;
+			T segmented = rope.AddComponent<T>();
+			if (typeof(T) == typeof(SegmentedRope))
+				rope.SetActive(true);
+			return segmented;
+		}
+
+		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
 			GameObject pathObject = new GameObject("Lift path");
