@@ -584,6 +584,88 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_15_EnemyHolderSpawnsItsPrefabInItsAreaAndAgainAfterRestart()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<TimedCallbackManager>("Timed callbacks");
+			GameObject minion = new GameObject("Minion");
+			minion.SetActive(false);
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(minion.transform, false);
+			model.AddComponent<Animator>();
+			model.AddComponent<ModelHookLookup>();
+			minion.AddComponent<ObjectEventDispatcher>();
+			minion.AddComponent<HealthArmour>();
+			minion.AddComponent<Health>().MaxHealth = 1;
+			minion.AddComponent<Rigidbody>().useGravity = false;
+			minion.AddComponent<PoolableGameObject>();
+			minion.AddComponent<Destroy>();
+			EnemyController controller = minion.AddComponent<EnemyController>();
+			controller.EnemyMain = minion;
+			controller.Colliders = new List<Collider>();
+			controller.DeactivateOnDeath = new List<GameObject>();
+			controller.TriggerableComponents = new List<Behaviour> { minion.AddComponent<SimpleRotate>() };
+
+			GameObject area = new GameObject("Spawn area");
+			area.SetActive(false);
+			BoxCollider box = area.AddComponent<BoxCollider>();
+			box.size = new Vector3(10f, 10f, 10f);
+			box.isTrigger = true;
+			TriggerArea trigger = area.AddComponent<TriggerArea>();
+			area.SetActive(true);
+			GameObject holderObject = new GameObject("Minion holder");
+			holderObject.SetActive(false);
+			holderObject.transform.position = new Vector3(3f, 1f, 0f);
+			holderObject.AddComponent<ObjectEventDispatcher>();
+			holderObject.AddComponent<TriggerAreaObserver>().Trigger = trigger;
+			Enemy2DPrefabHolder holder = holderObject.AddComponent<Enemy2DPrefabHolder>();
+			holder.PrefabReference = minion;
+			holder.CheckDistanceToPlayerBeforeDeactivation = false;
+			holderObject.SetActive(true);
+			List<EnemyController> spawned = new List<EnemyController>();
+			EventDispatcher<EnemySpawnedEvent>.Subscribe(e => spawned.Add(e.Enemy));
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(0f, 0f, 30f);
+			player.AddComponent<SphereCollider>().radius = 0.5f;
+			player.AddComponent<Rigidbody>().useGravity = false;
+			player.AddComponent<OnDisableNotifier>();
+			List<GameObject> instances = new List<GameObject>();
+			Frames(2);
+			Assert.Same(minion, holder.GetPrefab());
+			holder.GetInstances(instances);
+			Assert.Empty(instances);
+
+			player.GetComponent<Rigidbody>().position = Vector3.zero;
+			Frames(3);
+			holder.GetInstances(instances);
+			GameObject first = Assert.Single(instances);
+			Assert.NotSame(minion, first);
+			Assert.True(first.activeSelf);
+			Assert.Equal(new Vector3(3f, 1f, 0f), first.transform.position);
+			Assert.True(first.GetComponent<SimpleRotate>().enabled);
+			Assert.Single(spawned);
+
+			EventDispatcher<GameRestartEvent>.Dispatch();
+			Frames(1);
+			Assert.False(first.activeSelf);
+			holder.GetInstances(instances);
+			Assert.Empty(instances);
+			player.SetActive(false);
+			Frames(2);
+			player.SetActive(true);
+			Frames(3);
+			holder.GetInstances(instances);
+			Assert.True(Assert.Single(instances).activeSelf);
+			Assert.Equal(2, spawned.Count);
+
+			player.SetActive(false);
+			Frames(1);
+			holder.GetInstances(instances);
+			Assert.Empty(instances);
+		}
+
+		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
 			GameObject pathObject = new GameObject("Lift path");
