@@ -666,6 +666,76 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_14_DoorTakesThePlayerToItsExitWhileLockedDoorsRefuse()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			player.MyPlayerThrow = player.gameObject.AddComponent<PlayerThrow>();
+			Door2D entrance = DoorAt("Entrance", 0f);
+			Door2D exit = DoorAt("Exit", 20f);
+			exit.NoEntry = true;
+			GameObject shutter = new GameObject("Shutter");
+			shutter.transform.SetParent(exit.transform, false);
+			shutter.AddComponent<Animator>();
+			DoorDisabler disabler = shutter.AddComponent<DoorDisabler>();
+			disabler.CloseTrigger = "Close";
+			disabler.ClosedBool = "Closed";
+			Door2D vault = DoorAt("Vault", 40f);
+			vault.Lock = new GameObject("Vault lock").AddComponent<Lock>();
+			entrance.EnterDoorAudioEvent = new SerialisedWwiseID { Name = "Play_Door_Enter" };
+			FSMOwner[] graphs = { DoorGraph(entrance, exit), DoorGraph(exit, entrance), DoorGraph(vault, entrance) };
+			List<string> heard = new List<string>();
+			EventDispatcher<Door.EnterDoorEvent>.Subscribe(e => heard.Add("enter"));
+			EventDispatcher<DoorEnterEvent>.Subscribe(e => heard.Add("enter " + e.Door.name));
+			EventDispatcher<DoorExitEvent>.Subscribe(e => heard.Add("exit " + e.Door.name));
+			Frames(3);
+			Assert.Equal("Open", graphs[0].currentRootStateName);
+			Assert.False(player.IsMovementEnabled());
+			Assert.False(player.MyPlayerThrow.PickingEnabled);
+			Assert.Equal(new[] { "enter", "enter Entrance" }, heard);
+			Assert.Equal("Play_Door_Enter", AkSoundEngine.PostedEvents[AkSoundEngine.PostedEvents.Count - 1].eventName);
+			Assert.False(shutter.activeSelf);
+
+			Seconds(0.6f);
+			Assert.Equal(new[] { "enter", "enter Entrance", "exit Exit" }, heard);
+			Assert.True(player.IsMovementEnabled());
+			Assert.True(shutter.activeSelf);
+			Assert.Equal("Knock", graphs[1].currentRootStateName);
+			Assert.Equal("Knock", graphs[2].currentRootStateName);
+		}
+
+		static Door2D DoorAt(string name, float x)
+		{
+			GameObject door = new GameObject(name);
+			door.transform.position = new Vector3(x, 0f, 0f);
+			Door2D door2D = door.AddComponent<Door2D>();
+			door2D.FrontPoint = new GameObject("Front").transform;
+			door2D.FrontPoint.SetParent(door.transform, false);
+			door2D.PlayerTrigger = door.AddComponent<BoxCollider>();
+			door2D.PlayerTrigger.isTrigger = true;
+			return door2D;
+		}
+
+		static FSMOwner DoorGraph(Door2D door, Door exit)
+		{
+			FSM fsm = new FSM();
+			ActionState knock = fsm.AddActionState("Knock");
+			ActionState open = fsm.AddActionState("Open");
+			open.AddAction(new PrePostOpenDoor { Post = false });
+			open.AddAction(new ExecuteFunction_Door_OnEnterDoor());
+			open.AddAction(new DispatchDoorEnterEvent { Door = door });
+			open.AddAction(new PersistedWait { Timer = 0.5f });
+			ActionState through = fsm.AddActionState("Through");
+			through.AddAction(new DispatchDoorExitEvent { Door = exit });
+			through.AddAction(new PrePostOpenDoor { Post = true });
+			knock.AddTransition(open, new CheckProperty_Door2D_IsLocked { value = false });
+			open.AddTransition(through);
+			FSMOwner owner = door.gameObject.AddComponent<FSMOwner>();
+			owner.behaviour = fsm;
+			return owner;
+		}
+
+		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
 			GameObject pathObject = new GameObject("Lift path");
