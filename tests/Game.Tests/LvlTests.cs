@@ -736,6 +736,75 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_05_FurthestDeathAlongTheCheckpointSplinesIsSaved()
+		{
+			SavegameManager saves = TestSaves.Manager();
+			WorldData bossWorld = TestSaves.World(1);
+			bossWorld.challengeType = WorldData.ChallengeType.FinalBoss;
+			saves.WorldSetupFinalBoss = ScriptableObject.CreateInstance<WorldSetup>();
+			saves.WorldSetupFinalBoss.worlds = new[] { bossWorld };
+			saves.NewGame(0);
+			WorldInfo world = Add<WorldInfo>("World info");
+			world.worldID.worldSetup = saves.WorldSetupFinalBoss;
+			world.levelState = LevelState.State1;
+			GameObject floor = new GameObject("Floor");
+			floor.transform.position = new Vector3(10f, -1.5f, 0f);
+			floor.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 4f);
+			PlayerLogic player = TestPlayer.Build(new Vector3(-10f, 0f, 0f));
+			GameObject sequence = new GameObject("Checkpoint sequence");
+			sequence.SetActive(false);
+			BezierCheckpointSplinePathSequence paths = sequence.AddComponent<BezierCheckpointSplinePathSequence>();
+			typeof(BezierCheckpointSplinePathSequence).GetField("mSerialisedSplinePaths", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(paths, new[]
+			{
+				new BezierCheckpointSplinePathSequence.SplinePathSerialised { Spline = CheckpointSpline(0f), ChildPathIndexes = new int[0] },
+				new BezierCheckpointSplinePathSequence.SplinePathSerialised { Spline = CheckpointSpline(20f), ChildPathIndexes = new int[0] }
+			});
+			sequence.AddComponent<PlayerTargetTracker>();
+			sequence.AddComponent<PlayerDeathCheckpointSplineSequenceTracker>();
+			sequence.SetActive(true);
+			saves.IncrementLevelAttempts(world.worldID, world.levelState);
+			Frames(2);
+
+			DieAt(player, new Vector3(3f, 0f, 0f));
+			Savegame.FurthestPointSaveData furthest = saves.GetFurthestPointData(world.worldID, world.levelState);
+			Assert.Equal(0, furthest.SequenceIndex);
+			Assert.InRange(furthest.TimeValue, 0.45f, 0.55f);
+			Assert.InRange(furthest.FurthestPoint.x, 2.8f, 3.2f);
+			Assert.Equal(2, furthest.TotalSequences);
+			DieAt(player, new Vector3(26f, 0f, 0f));
+			Assert.Equal(1, furthest.SequenceIndex);
+			Assert.InRange(furthest.FurthestPoint.x, 25.8f, 26.2f);
+
+			saves.IncrementLevelAttempts(world.worldID, world.levelState);
+			DieAt(player, new Vector3(23f, 0f, 0f));
+			Assert.InRange(furthest.FurthestPoint.x, 25.8f, 26.2f);
+		}
+
+		void DieAt(PlayerLogic player, Vector3 position)
+		{
+			player.GetComponent<Rigidbody>().position = position;
+			Frames(4);
+			EventDispatcher<PlayerKilledEvent>.Dispatch();
+		}
+
+		static BezierCheckpointSpline CheckpointSpline(float x)
+		{
+			GameObject holder = new GameObject("Checkpoint spline");
+			holder.SetActive(false);
+			holder.transform.position = new Vector3(x, 0f, 0f);
+			BezierCheckpointSpline spline = holder.AddComponent<BezierCheckpointSpline>();
+			Vector3[] points = new Vector3[7];
+			for (int i = 0; i < 7; i++)
+				points[i] = new Vector3(i, 0f, 0f);
+			typeof(BezierSpline).GetField("mPoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(spline, points);
+			for (int i = 0; i < 7; i += 3)
+				spline.CreateCheckpoint(i);
+			holder.AddComponent<BezierCheckpointSplineTracker>();
+			holder.SetActive(true);
+			return spline;
+		}
+
+		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
 			GameObject pathObject = new GameObject("Lift path");
