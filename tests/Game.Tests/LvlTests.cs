@@ -805,6 +805,72 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_03_SkipperAppearsAfterEnoughResetsAndPointsPastUnskippableCheckpoints()
+		{
+			Add<LevelCheckpointTracker>("Level checkpoint tracker");
+			IntVariable resets = ScriptableObject.CreateInstance<IntVariable>();
+			resets.Value = 2;
+			LevelCheckpoint first = Checkpoint("Checkpoint 1", 1f, out GameObject firstModel);
+			first.gameObject.SetActive(false);
+			GameObject skipperModel = new GameObject("Skipper model");
+			skipperModel.SetActive(false);
+			skipperModel.transform.SetParent(first.transform, false);
+			skipperModel.AddComponent<ObjectEventDispatcher>();
+			LevelCheckpointModel skipperRoot = skipperModel.AddComponent<LevelCheckpointModel>();
+			skipperRoot.Animator = skipperModel.AddComponent<Animator>();
+			skipperRoot.IsSkipper = true;
+			LevelCheckpointSkipper skipper = first.gameObject.AddComponent<LevelCheckpointSkipper>();
+			skipper.ResetToAmountToEnableSkip = resets;
+			skipper.SkipperModelRoot = skipperRoot;
+			skipper.SkipperFSM = skipperModel.AddComponent<FSMOwner>();
+			skipper.SkipperFSM.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM offer = new FSM();
+			offer.AddActionState("Offer skip").AddAction(new WaitForGemCollected { GemId = 1 });
+			skipper.SkipperFSM.behaviour = offer;
+			first.gameObject.SetActive(true);
+			LevelCheckpoint second = Checkpoint("Checkpoint 2", 2f, out _);
+			second.CanBeSkippedTo = false;
+			LevelCheckpoint third = Checkpoint("Checkpoint 3", 3f, out _);
+			Frames(2);
+			Assert.True(firstModel.activeSelf);
+			Assert.False(skipperModel.activeSelf);
+
+			EventDispatcher<PlayerResetToCheckpointEvent>.Dispatch(new PlayerResetToCheckpointEvent { Checkpoint = first.SpawnPoint, IsResetTo = true });
+			EventDispatcher<PlayerResetToCheckpointEvent>.Dispatch(new PlayerResetToCheckpointEvent { Checkpoint = third.SpawnPoint, IsResetTo = true });
+			Frames(1);
+			Assert.False(skipperModel.activeSelf);
+			EventDispatcher<PlayerResetToCheckpointEvent>.Dispatch(new PlayerResetToCheckpointEvent { Checkpoint = first.SpawnPoint, IsResetTo = true });
+			Frames(1);
+			Assert.True(skipperModel.activeSelf);
+			Assert.False(firstModel.activeSelf);
+			Assert.Same(skipperRoot, first.ModelRoot);
+			Assert.Equal("Offer skip", skipper.SkipperFSM.currentRootStateName);
+			Assert.Same(third, DestroyableMonoBehaviourSingleton<LevelCheckpointTracker>.instance.GetNextSkipToCheckpoint(first));
+			Assert.Null(DestroyableMonoBehaviourSingleton<LevelCheckpointTracker>.instance.GetNextSkipToCheckpoint(third));
+
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Assert.True(firstModel.activeSelf);
+			Assert.False(skipperModel.activeSelf);
+		}
+
+		static LevelCheckpoint Checkpoint(string name, float order, out GameObject model)
+		{
+			GameObject holder = new GameObject(name);
+			holder.SetActive(false);
+			model = new GameObject("Model");
+			model.transform.SetParent(holder.transform, false);
+			model.AddComponent<ObjectEventDispatcher>();
+			LevelCheckpointModel root = model.AddComponent<LevelCheckpointModel>();
+			root.Animator = model.AddComponent<Animator>();
+			LevelCheckpoint checkpoint = holder.AddComponent<LevelCheckpoint>();
+			checkpoint.SpawnPoint = holder.AddComponent<SpawnPoint>();
+			checkpoint.LevelOrder = order;
+			checkpoint.DefaultModelRoot = root;
+			holder.SetActive(true);
+			return checkpoint;
+		}
+
+		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
 			GameObject pathObject = new GameObject("Lift path");
