@@ -871,6 +871,63 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_11_InteractionTriggerPromptsInRangeUntilATaskDisablesIt()
+		{
+			Add<InteractionManager>("Interaction manager");
+			GameObject conversations = new GameObject("Conversations");
+			conversations.SetActive(false);
+			conversations.AddComponent<Canvas>();
+			conversations.AddComponent<UICanvasSortOrderOverride>();
+			ConversationManager talk = conversations.AddComponent<ConversationManager>();
+			talk.reactionSprites = ScriptableObject.CreateInstance<SpriteList>();
+			talk.reactionSprites.data = new Sprite[0];
+			talk.actorSetup = ScriptableObject.CreateInstance<ActorSetup>();
+			talk.actorSetup.data = new ActorSetup.Info[0];
+			conversations.SetActive(true);
+			GameObject hud = new GameObject("HUD silhouette");
+			hud.SetActive(false);
+			Canvas canvas = hud.AddComponent<Canvas>();
+			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
+			hud.AddComponent<HudSilhouetteController>().Canvas = canvas;
+			hud.SetActive(true);
+			PlayerLogic player = TestPlayer.Build(new Vector3(0f, 0f, 20f));
+			player.gameObject.tag = Tags.TagPlayer;
+			player.GetComponent<Rigidbody>().useGravity = false;
+
+			GameObject sign = new GameObject("Sign");
+			sign.SetActive(false);
+			SphereCollider range = sign.AddComponent<SphereCollider>();
+			range.radius = 2f;
+			range.isTrigger = true;
+			sign.AddComponent<ObjectEventDispatcher>();
+			FSMInteractionController controller = sign.AddComponent<FSMInteractionController>();
+			InteractionTrigger trigger = sign.AddComponent<InteractionTrigger>();
+			trigger.Prompt = new GameObject("Prompt").transform;
+			trigger.Highlight = new GameObject("Highlight").transform;
+			FSMOwner owner = sign.AddComponent<FSMOwner>();
+			owner.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM fsm = new FSM();
+			fsm.AddActionState("Close sign").AddAction(new SetInteractionTriggerEnabled { Enabled = false });
+			owner.behaviour = fsm;
+			sign.SetActive(true);
+			Frames(3);
+			Assert.False(trigger.Prompt.gameObject.activeSelf);
+			Assert.False(trigger.Highlight.gameObject.activeSelf);
+
+			player.GetComponent<Rigidbody>().position = new Vector3(1f, 0f, 0f);
+			Frames(3);
+			Assert.True(controller.InteractionEnabled);
+			Assert.True(trigger.Prompt.gameObject.activeSelf);
+			Assert.True(trigger.Highlight.gameObject.activeSelf);
+
+			owner.StartBehaviour();
+			Frames(2);
+			Assert.False(trigger.IsTriggerEnabled());
+			Assert.False(trigger.Prompt.gameObject.activeSelf);
+			Assert.False(trigger.Highlight.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
 			GameObject pathObject = new GameObject("Lift path");
