@@ -871,9 +871,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LVL_11_InteractionTriggerPromptsInRangeUntilATaskDisablesIt()
+		public void LVL_11_InteractionTriggerPromptsAndControllerRunsItsGraph()
 		{
 			Add<InteractionManager>("Interaction manager");
+			Add<CoroutineHelper>("Coroutines");
 			GameObject conversations = new GameObject("Conversations");
 			conversations.SetActive(false);
 			conversations.AddComponent<Canvas>();
@@ -904,11 +905,17 @@ namespace Game.Tests
 			InteractionTrigger trigger = sign.AddComponent<InteractionTrigger>();
 			trigger.Prompt = new GameObject("Prompt").transform;
 			trigger.Highlight = new GameObject("Highlight").transform;
-			FSMOwner owner = sign.AddComponent<FSMOwner>();
-			owner.enableAction = GraphOwner.EnableAction.DoNothing;
 			FSM fsm = new FSM();
-			fsm.AddActionState("Close sign").AddAction(new SetInteractionTriggerEnabled { Enabled = false });
-			owner.behaviour = fsm;
+			ActionState wait = fsm.AddActionState("Wait");
+			wait.AddAction(new PlayerInteraction { Priority = 1 });
+			ActionState close = fsm.AddActionState("Close");
+			close.AddAction(new EndInteraction());
+			close.AddAction(new SetInteractionTriggerEnabled { Enabled = false });
+			wait.AddTransition(close);
+			sign.AddComponent<FSMOwner>().behaviour = fsm;
+			List<string> heard = new List<string>();
+			sign.GetComponent<ObjectEventDispatcher>().Subscribe<InteractionStartedEvent>(e => heard.Add("start"));
+			sign.GetComponent<ObjectEventDispatcher>().Subscribe<InteractionFinishedEvent>(e => heard.Add("end"));
 			sign.SetActive(true);
 			Frames(3);
 			Assert.False(trigger.Prompt.gameObject.activeSelf);
@@ -920,11 +927,20 @@ namespace Game.Tests
 			Assert.True(trigger.Prompt.gameObject.activeSelf);
 			Assert.True(trigger.Highlight.gameObject.activeSelf);
 
-			owner.StartBehaviour();
+			controller.StartInteraction(player);
 			Frames(2);
+			Assert.Equal(new[] { "start", "end" }, heard);
+			Assert.False(controller.InteractionEnabled);
 			Assert.False(trigger.IsTriggerEnabled());
 			Assert.False(trigger.Prompt.gameObject.activeSelf);
 			Assert.False(trigger.Highlight.gameObject.activeSelf);
+			Seconds(1.5f);
+			Assert.False(controller.InteractionEnabled);
+			Seconds(0.6f);
+			Assert.True(controller.InteractionEnabled);
+
+			controller.StartInteraction(player);
+			Assert.Equal(new[] { "start", "end", "start", "end" }, heard);
 		}
 
 		[Fact]
