@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
@@ -83,6 +84,1083 @@ namespace Game.Tests
 			EventDispatcher<LevelResetEvent>.Dispatch();
 			Frames(1);
 			Assert.Equal("Lowered", owner.currentRootStateName);
+		}
+
+		[Fact]
+		public void LVL_07_StartStateCacheRestoresObjectsOnResetAndReEnable()
+		{
+			GameObject shelf = new GameObject("Shelf");
+			shelf.transform.position = new Vector3(5f, 0f, 0f);
+			GameObject pot = new GameObject("Pot");
+			pot.SetActive(false);
+			pot.transform.SetParent(shelf.transform, false);
+			pot.transform.localPosition = new Vector3(1f, 2f, 0f);
+			pot.AddComponent<ObjectReset>();
+			pot.AddComponent<GameObjectDataCache>();
+			Blackboard blackboard = pot.AddComponent<Blackboard>();
+			blackboard.AddVariable("Hits", 0);
+			pot.AddComponent<BlackboardStateCache>();
+			PoolableGameObject poolable = pot.AddComponent<PoolableGameObject>();
+			pot.AddComponent<ObjectStateCacheStart>();
+			pot.AddComponent<ResetToStartStateOnEnable>();
+			pot.SetActive(true);
+
+			GameObject railObject = new GameObject("Rail");
+			railObject.SetActive(false);
+			PointsPath rail = railObject.AddComponent<PointsPath>();
+			foreach (float x in new[] { 0f, 10f })
+			{
+				Transform point = new GameObject("Point").transform;
+				point.position = new Vector3(x, 10f, 0f);
+				rail.Points.Add(point);
+			}
+			rail.PathLength = 10f;
+			railObject.SetActive(true);
+			PathFollowerAgent lift = AddFollower("Lift", rail, TweenMode.Once);
+			lift.gameObject.SetActive(false);
+			lift.gameObject.AddComponent<ObjectReset>();
+			lift.gameObject.AddComponent<PathFollowerAgentDataCache>();
+			lift.gameObject.AddComponent<ObjectStateCacheStart>();
+			lift.gameObject.AddComponent<ResetOnEnable>();
+			lift.gameObject.SetActive(true);
+			Frames(1);
+
+			pot.transform.SetParent(null);
+			pot.transform.position = new Vector3(0f, -4f, 0f);
+			blackboard.GetVariable<int>("Hits").value = 3;
+			poolable.ReturnToPool();
+			Seconds(0.5f);
+			Assert.InRange(lift.transform.position.x, 4f, 6f);
+			lift.gameObject.SetActive(false);
+			lift.gameObject.SetActive(true);
+			Assert.Equal(0f, lift.transform.position.x, 3);
+			Seconds(0.3f);
+			Assert.InRange(lift.transform.position.x, 2f, 4f);
+
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Seconds(0.3f);
+			Assert.Same(shelf.transform, pot.transform.parent);
+			Assert.Equal(new Vector3(6f, 2f, 0f), pot.transform.position);
+			Assert.True(pot.activeSelf);
+			Assert.False(poolable.IsCurrentlyPooled);
+			Assert.Equal(0, blackboard.GetVariable<int>("Hits").value);
+			Assert.Equal(0f, lift.transform.position.x, 3);
+			Assert.False(lift.enabled);
+
+			pot.transform.localPosition = Vector3.zero;
+			blackboard.GetVariable<int>("Hits").value = 5;
+			pot.SetActive(false);
+			pot.SetActive(true);
+			Assert.Equal(new Vector3(6f, 2f, 0f), pot.transform.position);
+			Assert.Equal(0, blackboard.GetVariable<int>("Hits").value);
+		}
+
+		[Fact]
+		public void LVL_37_BreakingSpawnsAPickupAndEnablesItsRewards()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<PickupManager>("Pickup manager");
+			Add<SceneStartParameters>("Scene start parameters");
+			Add<PlayerManager>("Player manager");
+			Add<AttackDataManager>("AttackDataManager").DefaultAttackData.Damage = 1;
+			GameObject quill = new GameObject("Quill");
+			quill.SetActive(false);
+			BasePickup pickup = quill.AddComponent<BasePickup>();
+			pickup.Static = new GameObject("Static");
+			pickup.Static.transform.SetParent(quill.transform, false);
+			pickup.Dynamic = new GameObject("Dynamic");
+			pickup.Dynamic.transform.SetParent(quill.transform, false);
+			pickup.Dynamic.AddComponent<Rigidbody>().isKinematic = true;
+			pickup.Dynamic.AddComponent<RigidbodyMover>();
+			pickup.Dynamic.AddComponent<SimpleTweenerFixedUpdate>().enabled = false;
+			GameObject collect = new GameObject("Collect trigger");
+			collect.transform.SetParent(quill.transform, false);
+			collect.AddComponent<SphereCollider>().isTrigger = true;
+			collect.AddComponent<BasePickupCollectTriggerEventSender>();
+			quill.AddComponent<PoolableGameObject>();
+			quill.AddComponent<BasePickupSpawnFromBreakable>();
+			Reward reward = ScriptableObject.CreateInstance<Reward>();
+			reward.RewardPrefab = quill;
+
+			GameObject crate = new GameObject("Crate");
+			crate.SetActive(false);
+			crate.transform.position = new Vector3(4f, 0f, 0f);
+			ObjectEventDispatcher events = crate.AddComponent<ObjectEventDispatcher>();
+			crate.AddComponent<Attackable>().Type = EAttackables.Enemy;
+			crate.AddComponent<SphereCollider>();
+			AttackableCollider hit = crate.AddComponent<AttackableCollider>();
+			GameObject chest = new GameObject("Chest");
+			chest.transform.SetParent(crate.transform, false);
+			GameObject gemSpot = new GameObject("Gem spot");
+			gemSpot.SetActive(false);
+			gemSpot.transform.SetParent(chest.transform, false);
+			gemSpot.transform.localPosition = new Vector3(0f, 3f, 0f);
+			GameObject gem = new GameObject("Gem");
+			gem.SetActive(false);
+			SpawnReward spawnReward = gemSpot.AddComponent<SpawnReward>();
+			spawnReward.RewardToEnable = gem;
+			spawnReward.DisableRewardOnReset = false;
+			gemSpot.AddComponent<SpawnRewardFromBreakableObject>();
+			chest.AddComponent<SpawnFromBreakable>().ChildBreakableSpawnableGameObjects = new[] { gemSpot };
+			BreakableObjectRewardController burst = chest.AddComponent<BreakableObjectRewardController>();
+			burst.Reward = reward;
+			burst.RewardCount = 2;
+			burst.RewardOffset = new Vector3(0f, 1f, 0f);
+			BreakableObject breakable = crate.AddComponent<BreakableObject>();
+			breakable.PrefabToSpawn = quill;
+			breakable.ObjectToEnable = chest;
+			crate.SetActive(true);
+			ObjectBrokenEvent broken = null;
+			events.Subscribe<ObjectBrokenEvent>(e => broken = e);
+			GameObject tailSpin = new GameObject("TailSpin");
+			tailSpin.transform.position = new Vector3(2f, 0f, 0f);
+			tailSpin.AddComponent<BoxCollider>();
+			tailSpin.AddComponent<Attacker>();
+			Attack attack = tailSpin.AddComponent<Attack>();
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Frames(1);
+			Assert.False(chest.activeSelf);
+			Assert.Empty(Object.FindObjectsOfType<BasePickup>());
+
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			Seconds(0.5f);
+			Assert.True(chest.activeSelf);
+			Assert.True(gem.activeSelf);
+			Assert.Equal(new Vector3(4f, 3f, 0f), gem.transform.position);
+			BasePickup spawned = broken.SpawnedPrefab.GetComponent<BasePickup>();
+			Assert.True(spawned.gameObject.activeSelf);
+			Assert.True(spawned.Dynamic.activeSelf);
+			Assert.False(spawned.Static.activeSelf);
+			Assert.Equal(5.5f, spawned.Dynamic.transform.position.x, 2);
+			BasePickup[] quills = Object.FindObjectsOfType<BasePickup>();
+			Assert.Equal(3, quills.Length);
+			Assert.Equal(2, quills.Count(q => q != spawned && q.gameObject.activeSelf));
+		}
+
+		[Fact]
+		public void LVL_34_StickyAreaAndWallTrackersFollowThePatchesTheyAreIn()
+		{
+			GameObject floor = new GameObject("Floor");
+			floor.transform.position = new Vector3(0f, -3.5f, 0f);
+			floor.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 4f);
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			StickyAreaTracker areas = StickyTrackerOn<StickyAreaTracker>(player);
+			StickyWallTracker walls = StickyTrackerOn<StickyWallTracker>(player);
+			int entered = 0;
+			player.GetComponent<ObjectEventDispatcher>().Subscribe<StickyAreaEnteredEvent>(e => entered++);
+			GameObject tar = StickyPatch<StickyArea>("Tar", new Vector3(6f, 6f, 2f));
+			GameObject honey = StickyPatch<StickyWall>("Honey wall", new Vector3(1f, 6f, 2f));
+			Frames(30);
+			Assert.False(areas.IsInSticky);
+			Assert.Equal(0f, areas.GetStickyDepth());
+
+			tar.SetActive(true);
+			Frames(2);
+			Assert.True(areas.IsInSticky);
+			Assert.False(walls.IsInSticky);
+			Assert.Equal(1, entered);
+			Assert.Equal(3f - player.transform.position.y, areas.GetStickyDepth(), 3);
+			Assert.Equal(Mathf.Clamp01(areas.GetStickyDepth() / 2.5f), areas.GetNormalizedStickyDepth(), 3);
+
+			honey.SetActive(true);
+			Frames(2);
+			Assert.True(walls.IsInSticky);
+			Assert.Equal(1, entered);
+			tar.SetActive(false);
+			Frames(2);
+			Assert.False(areas.IsInSticky);
+			Assert.Equal(0f, areas.GetStickyDepth());
+			Assert.True(walls.IsInSticky);
+		}
+
+		static T StickyTrackerOn<T>(PlayerLogic player) where T : Component
+		{
+			GameObject tracker = new GameObject(typeof(T).Name);
+			tracker.transform.SetParent(player.transform, false);
+			tracker.AddComponent<SphereCollider>().isTrigger = true;
+			return tracker.AddComponent<T>();
+		}
+
+		static GameObject StickyPatch<T>(string name, Vector3 size) where T : Component
+		{
+			GameObject patch = new GameObject(name);
+			patch.SetActive(false);
+			patch.tag = Tags.TagStickyPatch;
+			BoxCollider area = patch.AddComponent<BoxCollider>();
+			area.size = size;
+			area.isTrigger = true;
+			patch.AddComponent<T>();
+			return patch;
+		}
+
+		[Fact]
+		public void LVL_16_PushPullBlocksFallAndSnapIntoMatchingSlots()
+		{
+			GameObject floor = new GameObject("Floor");
+			floor.transform.position = new Vector3(0f, -0.5f, 0f);
+			floor.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 4f);
+			PushPullHandleHolderSnapToPositionTrigger slot = SnapSlot(new Vector3(1f, 0.5f, 0f));
+			PushPullHandleHolderSnapToPositionTrigger turnedSlot = SnapSlot(new Vector3(6f, 0.5f, 0f));
+			turnedSlot.SnapMode = PushPullHandleHolderSnapToPositionTrigger.SnapModes.SpecificRotation;
+			turnedSlot.Rotation90Degrees = true;
+			PushPullHandleHolder block = PushPullBlock(new Vector3(0.6f, 3f, 0f));
+			PushPullHandleHolder crate = PushPullBlock(new Vector3(5.6f, 3f, 0f));
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Frames(10);
+			Assert.False(block.Rigidbody.isKinematic);
+			Assert.True(block.transform.position.y < 2.9f);
+
+			Seconds(2f);
+			Assert.True(Vector3.Distance(new Vector3(1f, 0.5f, 0f), block.transform.position) < 0.05f);
+			Assert.True(block.Rigidbody.isKinematic);
+			Assert.Equal(5.6f, crate.transform.position.x, 2);
+			Assert.Equal(0.5f, crate.transform.position.y, 1);
+			Assert.True(crate.Rigidbody.isKinematic);
+		}
+
+		static PushPullHandleHolderSnapToPositionTrigger SnapSlot(Vector3 position)
+		{
+			GameObject slot = new GameObject("Slot");
+			slot.transform.position = position;
+			BoxCollider area = slot.AddComponent<BoxCollider>();
+			area.size = new Vector3(1.5f, 1f, 1.5f);
+			area.isTrigger = true;
+			return slot.AddComponent<PushPullHandleHolderSnapToPositionTrigger>();
+		}
+
+		static PushPullHandleHolder PushPullBlock(Vector3 position)
+		{
+			GameObject block = new GameObject("Push pull block");
+			block.SetActive(false);
+			block.transform.position = position;
+			block.AddComponent<BoxCollider>();
+			block.AddComponent<Rigidbody>();
+			block.AddComponent<RigidbodyMover>();
+			block.AddComponent<ObjectEventDispatcher>();
+			block.AddComponent<OnDisableNotifier>();
+			SimpleTweenerFixedUpdate snap = block.AddComponent<SimpleTweenerFixedUpdate>();
+			snap.Params = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.3f };
+			PushPullHandleHolder holder = block.AddComponent<PushPullHandleHolder>();
+			holder.HandlesParent = new GameObject("Handles").transform;
+			holder.HandlesParent.SetParent(block.transform, false);
+			holder.GroundTrigger = PushPullPart<PushPullHandleHolderGroundCheckTriggerEventSender>(block, "Ground check", new Vector3(0f, -0.5f, 0f), new Vector3(0.8f, 0.2f, 0.8f));
+			holder.FallingGroundTrigger = PushPullPart<PushPullHandleHolderGroundCheckTriggerEventSender>(block, "Falling ground check", new Vector3(0f, -0.5f, 0f), new Vector3(0.8f, 0.2f, 0.8f));
+			PushPullPart<PushPullHandleHolderSnapToPositionTriggerEventSender>(block, "Snap check", Vector3.zero, new Vector3(0.2f, 0.2f, 0.2f));
+			PushPullPart<PushPullHandleHolderSnapToPositionOccupierTriggerEventSender>(block, "Occupier check", Vector3.zero, new Vector3(0.9f, 0.9f, 0.9f));
+			block.SetActive(true);
+			return holder;
+		}
+
+		static T PushPullPart<T>(GameObject block, string name, Vector3 position, Vector3 size) where T : Component
+		{
+			GameObject part = new GameObject(name);
+			part.transform.SetParent(block.transform, false);
+			part.transform.localPosition = position;
+			BoxCollider area = part.AddComponent<BoxCollider>();
+			area.size = size;
+			area.isTrigger = true;
+			return part.AddComponent<T>();
+		}
+
+		[Fact]
+		public void LVL_19_PlatformMovesWhilePlayerIsInsideThenReturns()
+		{
+			GameObject railObject = new GameObject("Rail");
+			railObject.SetActive(false);
+			PointsPath rail = railObject.AddComponent<PointsPath>();
+			foreach (float x in new[] { 0f, 10f })
+			{
+				Transform point = new GameObject("Point").transform;
+				point.position = new Vector3(x, 0f, 0f);
+				rail.Points.Add(point);
+			}
+			rail.PathLength = 10f;
+			railObject.SetActive(true);
+			GameObject platform = new GameObject("Platform");
+			platform.SetActive(false);
+			ObjectEventDispatcher events = platform.AddComponent<ObjectEventDispatcher>();
+			MoveWithPlayerTriggerPathFollowerAgent agent = platform.AddComponent<MoveWithPlayerTriggerPathFollowerAgent>();
+			agent.DelayReturnToStartSeconds = 0.5f;
+			agent.Params = new PathFollower.InitialiseParams { Path = rail,
+				TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 2f },
+				TweeningParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear } };
+			GameObject trigger = new GameObject("Move trigger");
+			BoxCollider area = trigger.AddComponent<BoxCollider>();
+			area.size = new Vector3(4f, 4f, 4f);
+			area.isTrigger = true;
+			agent.MoveTrigger = trigger.AddComponent<MoveWithPlayerPathFollowerAgentTriggerEventSender>();
+			agent.MoveTrigger.Receivers = new[] { agent };
+			platform.SetActive(true);
+			List<string> heard = new List<string>();
+			events.Subscribe<MoveWithPlayerPathFollowerAgentPlayerEnterEvent>(e => heard.Add("enter"));
+			events.Subscribe<MoveWithPlayerPathFollowerAgentWaitForPlayerEvent>(e => heard.Add("wait"));
+			events.Subscribe<MoveWithPlayerPathFollowerAgentNoPlayerFoundEvent>(e => heard.Add("return"));
+			events.Subscribe<MoveWithPlayerPathFollowerAgentReturnFinishedEvent>(e => heard.Add("back"));
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(0f, 0f, 20f);
+			player.AddComponent<SphereCollider>().radius = 0.5f;
+			player.AddComponent<Rigidbody>().useGravity = false;
+			Seconds(0.5f);
+			Assert.Equal(0f, platform.transform.position.x, 3);
+
+			player.GetComponent<Rigidbody>().position = Vector3.zero;
+			Seconds(1f);
+			Assert.InRange(platform.transform.position.x, 4.5f, 5.5f);
+			player.GetComponent<Rigidbody>().position = new Vector3(0f, 0f, 20f);
+			Seconds(0.3f);
+			float waited = platform.transform.position.x;
+			Assert.InRange(waited, 4.5f, 5.8f);
+			Assert.Equal(new[] { "enter", "wait" }, heard);
+			Seconds(0.3f);
+			Assert.Equal("return", heard[heard.Count - 1]);
+			Assert.True(platform.transform.position.x < waited);
+			Seconds(1.5f);
+			Assert.Equal(0f, platform.transform.position.x, 2);
+			Assert.Equal(new[] { "enter", "wait", "return", "back" }, heard);
+			Assert.False(agent.enabled);
+		}
+
+		[Fact]
+		public void LVL_33_GrappleCannonCatchesAndFiresItsUser()
+		{
+			GrappleCannonPlantSettings plants = ScriptableObject.CreateInstance<GrappleCannonPlantSettings>();
+			plants.AutoFirePlantMaterial = new Material(Shader.Find("Standard")) { name = "Auto" };
+			plants.ManualFirePlantMaterial = new Material(Shader.Find("Standard")) { name = "Manual" };
+			GrappleCannon auto = GrappleCannonAt(new Vector3(0f, 5f, 0f), GrappleCannon.FireTypeEnum.Auto, plants);
+			GrappleCannon manual = GrappleCannonAt(new Vector3(10f, 5f, 0f), GrappleCannon.FireTypeEnum.Manual, plants);
+			Blackboard blackboard = auto.gameObject.AddComponent<Blackboard>();
+			blackboard.AddVariable("Exit", Quaternion.identity);
+			FSM fsm = new FSM();
+			ActionState empty = fsm.AddActionState("Empty");
+			ActionState loaded = fsm.AddActionState("Loaded");
+			empty.AddTransition(loaded, new CheckUserEnterGrappleCannonEvent { EventDispatcher = EventDispatcherType.Object });
+			loaded.AddTransition(fsm.AddActionState("Fired"), new CheckUserExitGrappleCannonEvent { EventDispatcher = EventDispatcherType.Object, SaveAsExitRotation = new BBParameter<Quaternion> { name = "Exit" } });
+			FSMOwner owner = auto.gameObject.AddComponent<FSMOwner>();
+			owner.behaviour = fsm;
+			List<string> heard = new List<string>();
+			Rigidbody ball = GrappleUser(new Vector3(0f, 0f, 0f), heard);
+			Rigidbody crate = GrappleUser(new Vector3(10f, 0f, 0f), heard);
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Frames(2);
+			Assert.Equal("Auto", auto.GetComponent<GrappleCannonPlant>().PlantRenderer.sharedMaterial.name);
+			Assert.Equal("Manual", manual.GetComponent<GrappleCannonPlant>().PlantRenderer.sharedMaterial.name);
+			auto.transform.rotation = Quaternion.Euler(-50f, 0f, 0f);
+
+			ball.position = new Vector3(0.5f, 4.6f, 0f);
+			crate.position = new Vector3(10.5f, 4.6f, 0f);
+			Seconds(0.3f);
+			Assert.Equal(new[] { "enter", "enter" }, heard);
+			Assert.True(Vector3.Distance(auto.transform.position, ball.position) < 0.01f);
+			Assert.Equal("Loaded", owner.currentRootStateName);
+			Seconds(0.4f);
+			Assert.Equal(3, heard.Count);
+			Assert.Equal(new Vector3(0f, Mathf.Sin(45f * Mathf.Deg2Rad), Mathf.Cos(45f * Mathf.Deg2Rad)).ToString(), heard[2]);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(-45f, 0f, 0f), blackboard.GetVariable<Quaternion>("Exit").value) < 0.1f);
+			Assert.True(Vector3.Distance(manual.transform.position, crate.position) < 0.01f);
+
+			manual.FireUser();
+			Frames(2);
+			Assert.Equal(Vector3.forward.ToString(), heard[3]);
+		}
+
+		static GrappleCannon GrappleCannonAt(Vector3 position, GrappleCannon.FireTypeEnum fireType, GrappleCannonPlantSettings plants)
+		{
+			GameObject cannon = new GameObject(fireType + " grapple cannon");
+			cannon.SetActive(false);
+			cannon.transform.position = position;
+			cannon.AddComponent<SphereCollider>().isTrigger = true;
+			cannon.AddComponent<ObjectEventDispatcher>();
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(cannon.transform, false);
+			GrappleCannon grapple = cannon.AddComponent<GrappleCannon>();
+			grapple.Animator = model.AddComponent<Animator>();
+			grapple.FireType = fireType;
+			GrappleCannonPlant plant = cannon.AddComponent<GrappleCannonPlant>();
+			plant.CommonSettings = plants;
+			plant.PlantRenderer = model.AddComponent<MeshRenderer>();
+			plant.LeavesRenderer = new GameObject("Leaves").AddComponent<MeshRenderer>();
+			cannon.SetActive(true);
+			return grapple;
+		}
+
+		static Rigidbody GrappleUser(Vector3 position, List<string> heard)
+		{
+			GameObject user = new GameObject("Grapple user");
+			user.transform.position = position;
+			user.AddComponent<SphereCollider>().radius = 0.3f;
+			Rigidbody body = user.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			user.AddComponent<RigidbodyMover>();
+			user.AddComponent<OnDisableNotifier>();
+			ObjectEventDispatcher events = user.AddComponent<ObjectEventDispatcher>();
+			events.Subscribe<EnterGrappleCannonEvent>(e => heard.Add("enter"));
+			events.Subscribe<ExitGrappleCannonEvent>(e => heard.Add(e.ExitDirection.ToString()));
+			return body;
+		}
+
+		[Fact]
+		public void LVL_32_RopesAreTrackedInRangeGrabbedAndWound()
+		{
+			WindingRope winding = Rope<WindingRope>(0f, true);
+			Rope<SegmentedRope>(3f, false);
+			SwingingRope ropeA = winding.GetComponent<SwingingRope>();
+			SwingingRope ropeB = Object.FindObjectsOfType<SegmentedRope>().First(r => r != winding).GetComponent<SwingingRope>();
+			SimpleRotate cog = new GameObject("Cog").AddComponent<SimpleRotate>();
+			cog.spinspeedz = 90f;
+			winding.Cogs = new[] { cog };
+			winding.OnWinding = new AK.Wwise.Event { Name = "Play_Rope_Wind" };
+			winding.OnUnwinding = new AK.Wwise.Event { Name = "Play_Rope_Unwind" };
+			winding.gameObject.SetActive(true);
+			GameObject hands = new GameObject("Rope tracker");
+			hands.transform.position = new Vector3(1f, 8.2f, 0f);
+			hands.AddComponent<Rigidbody>().isKinematic = true;
+			SwingingRopeTracker tracker = hands.AddComponent<SwingingRopeTracker>();
+			GameObject reach = new GameObject("Reach");
+			reach.transform.SetParent(hands.transform, false);
+			reach.AddComponent<SphereCollider>().isTrigger = true;
+			reach.AddComponent<SwingingRopeTrackerCollider>();
+			Frames(2);
+			Animator animator = ropeA.GetComponent<Animator>();
+			Assert.Equal(Animator.StringToHash("Idle"), animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+			Assert.True(ropeB.GetComponent<Animator>().GetBool("IsSwingingEnabled"));
+			Assert.False(cog.enabled);
+			Assert.False(ropeA.Joints[0].gameObject.activeSelf);
+			Assert.True(ropeA.Joints[2].gameObject.activeSelf);
+			Assert.True(ropeB.Joints[0].gameObject.activeSelf);
+
+			SwingingRopeTracker.AllRopesSearchResults found = new SwingingRopeTracker.AllRopesSearchResults { ClosestJointResults = new SwingingRope.FindClosestJointSearch() };
+			Assert.True(tracker.FindClosestRope(new Vector3(0.8f, 8f, 0f), ref found));
+			Assert.Same(ropeA, found.ClosestRope);
+			Assert.Equal(new Vector3(0f, 8f, 0f), found.ClosestJointResults.ClosestJointPosition);
+			Assert.True(tracker.FindClosestRope(new Vector3(0.8f, 8f, 0f), ref found, ropeA.GetInstanceID()));
+			Assert.Same(ropeB, found.ClosestRope);
+			SwingingRope.CalculatePositionOnRopeResults onRope = new SwingingRope.CalculatePositionOnRopeResults();
+			ropeA.CalculatePositionOnRope(1.75f, ref onRope);
+			Assert.Equal(3f, onRope.TotalLength, 3);
+			Assert.Equal(new Vector3(0f, 9.25f, 0f), onRope.PositionOnRope);
+
+			ropeA.SetGrabbedStatus(true);
+			winding.GetComponent<ObjectEventDispatcher>().Dispatch(new MoveWithPlayerPathFollowerAgentPlayerEnterEvent());
+			Assert.Equal(Animator.StringToHash("Swinging"), animator.GetCurrentAnimatorStateInfo(0).shortNameHash);
+			Assert.True(cog.enabled);
+			Assert.Equal(90f, cog.spinspeedz);
+			winding.GetComponent<ObjectEventDispatcher>().Dispatch(new MoveWithPlayerPathFollowerAgentNoPlayerFoundEvent());
+			Assert.Equal(-90f, cog.spinspeedz);
+			Assert.Equal(new[] { "Play_Rope_Wind", "Play_Rope_Unwind" }, AkSoundEngine.PostedEvents.Select(e => e.eventName));
+
+			ropeA.gameObject.SetActive(false);
+			Assert.True(tracker.FindClosestRope(new Vector3(0.8f, 8f, 0f), ref found));
+			Assert.Same(ropeB, found.ClosestRope);
+		}
+
+		static T Rope<T>(float x, bool waitForGrab) where T : SegmentedRope
+		{
+			GameObject rope = new GameObject("Rope");
+			rope.SetActive(false);
+			rope.transform.position = new Vector3(x, 10.5f, 0f);
+			rope.AddComponent<Animator>();
+			rope.AddComponent<ObjectEventDispatcher>();
+			SwingingRope swinging = rope.AddComponent<SwingingRope>();
+			swinging.IsWaitingForGrab = waitForGrab;
+			swinging.RopeSwingStartPoint = 0.5f;
+			swinging.RopeTopParent = new GameObject("Top").transform;
+			swinging.RopeTopParent.SetParent(rope.transform, false);
+			swinging.RopeTopParent.position = new Vector3(x, 10f, 0f);
+			for (int i = 1; i <= 3; i++)
+			{
+				Transform joint = new GameObject("Joint " + i).transform;
+				joint.SetParent(swinging.RopeTopParent, false);
+				joint.localPosition = new Vector3(0f, i == 1 ? 1f : 1f - i, 0f);
+			}
+			GameObject reach = new GameObject("Rope collider");
+			reach.transform.SetParent(rope.transform, false);
+			reach.AddComponent<BoxCollider>().isTrigger = true;
+			reach.AddComponent<SwingingRopeCollider>().SwingingRope = swinging;
+			T segmented = rope.AddComponent<T>();
+			if (typeof(T) == typeof(SegmentedRope))
+				rope.SetActive(true);
+			return segmented;
+		}
+
+		[Fact]
+		public void LVL_15_EnemyHolderSpawnsItsPrefabInItsAreaAndAgainAfterRestart()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<TimedCallbackManager>("Timed callbacks");
+			GameObject minion = new GameObject("Minion");
+			minion.SetActive(false);
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(minion.transform, false);
+			model.AddComponent<Animator>();
+			model.AddComponent<ModelHookLookup>();
+			minion.AddComponent<ObjectEventDispatcher>();
+			minion.AddComponent<HealthArmour>();
+			minion.AddComponent<Health>().MaxHealth = 1;
+			minion.AddComponent<Rigidbody>().useGravity = false;
+			minion.AddComponent<PoolableGameObject>();
+			minion.AddComponent<Destroy>();
+			EnemyController controller = minion.AddComponent<EnemyController>();
+			controller.EnemyMain = minion;
+			controller.Colliders = new List<Collider>();
+			controller.DeactivateOnDeath = new List<GameObject>();
+			controller.TriggerableComponents = new List<Behaviour> { minion.AddComponent<SimpleRotate>() };
+
+			GameObject area = new GameObject("Spawn area");
+			area.SetActive(false);
+			BoxCollider box = area.AddComponent<BoxCollider>();
+			box.size = new Vector3(10f, 10f, 10f);
+			box.isTrigger = true;
+			TriggerArea trigger = area.AddComponent<TriggerArea>();
+			area.SetActive(true);
+			GameObject holderObject = new GameObject("Minion holder");
+			holderObject.SetActive(false);
+			holderObject.transform.position = new Vector3(3f, 1f, 0f);
+			holderObject.AddComponent<ObjectEventDispatcher>();
+			holderObject.AddComponent<TriggerAreaObserver>().Trigger = trigger;
+			Enemy2DPrefabHolder holder = holderObject.AddComponent<Enemy2DPrefabHolder>();
+			holder.PrefabReference = minion;
+			holder.CheckDistanceToPlayerBeforeDeactivation = false;
+			holderObject.SetActive(true);
+			List<EnemyController> spawned = new List<EnemyController>();
+			EventDispatcher<EnemySpawnedEvent>.Subscribe(e => spawned.Add(e.Enemy));
+			GameObject player = new GameObject("Player");
+			player.tag = Tags.TagPlayer;
+			player.transform.position = new Vector3(0f, 0f, 30f);
+			player.AddComponent<SphereCollider>().radius = 0.5f;
+			player.AddComponent<Rigidbody>().useGravity = false;
+			player.AddComponent<OnDisableNotifier>();
+			List<GameObject> instances = new List<GameObject>();
+			Frames(2);
+			Assert.Same(minion, holder.GetPrefab());
+			holder.GetInstances(instances);
+			Assert.Empty(instances);
+
+			player.GetComponent<Rigidbody>().position = Vector3.zero;
+			Frames(3);
+			holder.GetInstances(instances);
+			GameObject first = Assert.Single(instances);
+			Assert.NotSame(minion, first);
+			Assert.True(first.activeSelf);
+			Assert.Equal(new Vector3(3f, 1f, 0f), first.transform.position);
+			Assert.True(first.GetComponent<SimpleRotate>().enabled);
+			Assert.Single(spawned);
+
+			EventDispatcher<GameRestartEvent>.Dispatch();
+			Frames(1);
+			Assert.False(first.activeSelf);
+			holder.GetInstances(instances);
+			Assert.Empty(instances);
+			player.SetActive(false);
+			Frames(2);
+			player.SetActive(true);
+			Frames(3);
+			holder.GetInstances(instances);
+			Assert.True(Assert.Single(instances).activeSelf);
+			Assert.Equal(2, spawned.Count);
+
+			player.SetActive(false);
+			Frames(1);
+			holder.GetInstances(instances);
+			Assert.Empty(instances);
+		}
+
+		[Fact]
+		public void LVL_14_DoorTakesThePlayerToItsExitWhileLockedDoorsRefuse()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
+			player.MyPlayerThrow = player.gameObject.AddComponent<PlayerThrow>();
+			Door2D entrance = DoorAt("Entrance", 0f);
+			Door2D exit = DoorAt("Exit", 20f);
+			exit.NoEntry = true;
+			GameObject shutter = new GameObject("Shutter");
+			shutter.transform.SetParent(exit.transform, false);
+			shutter.AddComponent<Animator>();
+			DoorDisabler disabler = shutter.AddComponent<DoorDisabler>();
+			disabler.CloseTrigger = "Close";
+			disabler.ClosedBool = "Closed";
+			Door2D vault = DoorAt("Vault", 40f);
+			vault.Lock = new GameObject("Vault lock").AddComponent<Lock>();
+			entrance.EnterDoorAudioEvent = new SerialisedWwiseID { Name = "Play_Door_Enter" };
+			FSMOwner[] graphs = { DoorGraph(entrance, exit), DoorGraph(exit, entrance), DoorGraph(vault, entrance) };
+			List<string> heard = new List<string>();
+			EventDispatcher<Door.EnterDoorEvent>.Subscribe(e => heard.Add("enter"));
+			EventDispatcher<DoorEnterEvent>.Subscribe(e => heard.Add("enter " + e.Door.name));
+			EventDispatcher<DoorExitEvent>.Subscribe(e => heard.Add("exit " + e.Door.name));
+			Frames(3);
+			Assert.Equal("Open", graphs[0].currentRootStateName);
+			Assert.False(player.IsMovementEnabled());
+			Assert.False(player.MyPlayerThrow.PickingEnabled);
+			Assert.Equal(new[] { "enter", "enter Entrance" }, heard);
+			Assert.Equal("Play_Door_Enter", AkSoundEngine.PostedEvents[AkSoundEngine.PostedEvents.Count - 1].eventName);
+			Assert.False(shutter.activeSelf);
+
+			Seconds(0.6f);
+			Assert.Equal(new[] { "enter", "enter Entrance", "exit Exit" }, heard);
+			Assert.True(player.IsMovementEnabled());
+			Assert.True(shutter.activeSelf);
+			Assert.Equal("Knock", graphs[1].currentRootStateName);
+			Assert.Equal("Knock", graphs[2].currentRootStateName);
+		}
+
+		static Door2D DoorAt(string name, float x)
+		{
+			GameObject door = new GameObject(name);
+			door.transform.position = new Vector3(x, 0f, 0f);
+			Door2D door2D = door.AddComponent<Door2D>();
+			door2D.FrontPoint = new GameObject("Front").transform;
+			door2D.FrontPoint.SetParent(door.transform, false);
+			door2D.PlayerTrigger = door.AddComponent<BoxCollider>();
+			door2D.PlayerTrigger.isTrigger = true;
+			return door2D;
+		}
+
+		static FSMOwner DoorGraph(Door2D door, Door exit)
+		{
+			FSM fsm = new FSM();
+			ActionState knock = fsm.AddActionState("Knock");
+			ActionState open = fsm.AddActionState("Open");
+			open.AddAction(new PrePostOpenDoor { Post = false });
+			open.AddAction(new ExecuteFunction_Door_OnEnterDoor());
+			open.AddAction(new DispatchDoorEnterEvent { Door = door });
+			open.AddAction(new PersistedWait { Timer = 0.5f });
+			ActionState through = fsm.AddActionState("Through");
+			through.AddAction(new DispatchDoorExitEvent { Door = exit });
+			through.AddAction(new PrePostOpenDoor { Post = true });
+			knock.AddTransition(open, new CheckProperty_Door2D_IsLocked { value = false });
+			open.AddTransition(through);
+			FSMOwner owner = door.gameObject.AddComponent<FSMOwner>();
+			owner.behaviour = fsm;
+			return owner;
+		}
+
+		[Fact]
+		public void LVL_05_FurthestDeathAlongTheCheckpointSplinesIsSaved()
+		{
+			SavegameManager saves = TestSaves.Manager();
+			WorldData bossWorld = TestSaves.World(1);
+			bossWorld.challengeType = WorldData.ChallengeType.FinalBoss;
+			saves.WorldSetupFinalBoss = ScriptableObject.CreateInstance<WorldSetup>();
+			saves.WorldSetupFinalBoss.worlds = new[] { bossWorld };
+			saves.NewGame(0);
+			WorldInfo world = Add<WorldInfo>("World info");
+			world.worldID.worldSetup = saves.WorldSetupFinalBoss;
+			world.levelState = LevelState.State1;
+			GameObject floor = new GameObject("Floor");
+			floor.transform.position = new Vector3(10f, -1.5f, 0f);
+			floor.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 4f);
+			PlayerLogic player = TestPlayer.Build(new Vector3(-10f, 0f, 0f));
+			GameObject sequence = new GameObject("Checkpoint sequence");
+			sequence.SetActive(false);
+			BezierCheckpointSplinePathSequence paths = sequence.AddComponent<BezierCheckpointSplinePathSequence>();
+			typeof(BezierCheckpointSplinePathSequence).GetField("mSerialisedSplinePaths", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(paths, new[]
+			{
+				new BezierCheckpointSplinePathSequence.SplinePathSerialised { Spline = CheckpointSpline(0f), ChildPathIndexes = new int[0] },
+				new BezierCheckpointSplinePathSequence.SplinePathSerialised { Spline = CheckpointSpline(20f), ChildPathIndexes = new int[0] }
+			});
+			sequence.AddComponent<PlayerTargetTracker>();
+			sequence.AddComponent<PlayerDeathCheckpointSplineSequenceTracker>();
+			sequence.SetActive(true);
+			saves.IncrementLevelAttempts(world.worldID, world.levelState);
+			Frames(2);
+
+			DieAt(player, new Vector3(3f, 0f, 0f));
+			Savegame.FurthestPointSaveData furthest = saves.GetFurthestPointData(world.worldID, world.levelState);
+			Assert.Equal(0, furthest.SequenceIndex);
+			Assert.InRange(furthest.TimeValue, 0.45f, 0.55f);
+			Assert.InRange(furthest.FurthestPoint.x, 2.8f, 3.2f);
+			Assert.Equal(2, furthest.TotalSequences);
+			DieAt(player, new Vector3(26f, 0f, 0f));
+			Assert.Equal(1, furthest.SequenceIndex);
+			Assert.InRange(furthest.FurthestPoint.x, 25.8f, 26.2f);
+
+			saves.IncrementLevelAttempts(world.worldID, world.levelState);
+			DieAt(player, new Vector3(23f, 0f, 0f));
+			Assert.InRange(furthest.FurthestPoint.x, 25.8f, 26.2f);
+		}
+
+		void DieAt(PlayerLogic player, Vector3 position)
+		{
+			player.GetComponent<Rigidbody>().position = position;
+			Frames(4);
+			EventDispatcher<PlayerKilledEvent>.Dispatch();
+		}
+
+		static BezierCheckpointSpline CheckpointSpline(float x)
+		{
+			GameObject holder = new GameObject("Checkpoint spline");
+			holder.SetActive(false);
+			holder.transform.position = new Vector3(x, 0f, 0f);
+			BezierCheckpointSpline spline = holder.AddComponent<BezierCheckpointSpline>();
+			Vector3[] points = new Vector3[7];
+			for (int i = 0; i < 7; i++)
+				points[i] = new Vector3(i, 0f, 0f);
+			typeof(BezierSpline).GetField("mPoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(spline, points);
+			for (int i = 0; i < 7; i += 3)
+				spline.CreateCheckpoint(i);
+			holder.AddComponent<BezierCheckpointSplineTracker>();
+			holder.SetActive(true);
+			return spline;
+		}
+
+		[Fact]
+		public void LVL_03_SkipperAppearsAfterEnoughResetsAndPointsPastUnskippableCheckpoints()
+		{
+			Add<LevelCheckpointTracker>("Level checkpoint tracker");
+			IntVariable resets = ScriptableObject.CreateInstance<IntVariable>();
+			resets.Value = 2;
+			LevelCheckpoint first = Checkpoint("Checkpoint 1", 1f, out GameObject firstModel);
+			first.gameObject.SetActive(false);
+			GameObject skipperModel = new GameObject("Skipper model");
+			skipperModel.SetActive(false);
+			skipperModel.transform.SetParent(first.transform, false);
+			skipperModel.AddComponent<ObjectEventDispatcher>();
+			LevelCheckpointModel skipperRoot = skipperModel.AddComponent<LevelCheckpointModel>();
+			skipperRoot.Animator = skipperModel.AddComponent<Animator>();
+			skipperRoot.IsSkipper = true;
+			LevelCheckpointSkipper skipper = first.gameObject.AddComponent<LevelCheckpointSkipper>();
+			skipper.ResetToAmountToEnableSkip = resets;
+			skipper.SkipperModelRoot = skipperRoot;
+			skipper.SkipperFSM = skipperModel.AddComponent<FSMOwner>();
+			skipper.SkipperFSM.enableAction = GraphOwner.EnableAction.DoNothing;
+			FSM offer = new FSM();
+			offer.AddActionState("Offer skip").AddAction(new WaitForGemCollected { GemId = 1 });
+			skipper.SkipperFSM.behaviour = offer;
+			first.gameObject.SetActive(true);
+			LevelCheckpoint second = Checkpoint("Checkpoint 2", 2f, out _);
+			second.CanBeSkippedTo = false;
+			LevelCheckpoint third = Checkpoint("Checkpoint 3", 3f, out _);
+			Frames(2);
+			Assert.True(firstModel.activeSelf);
+			Assert.False(skipperModel.activeSelf);
+
+			EventDispatcher<PlayerResetToCheckpointEvent>.Dispatch(new PlayerResetToCheckpointEvent { Checkpoint = first.SpawnPoint, IsResetTo = true });
+			EventDispatcher<PlayerResetToCheckpointEvent>.Dispatch(new PlayerResetToCheckpointEvent { Checkpoint = third.SpawnPoint, IsResetTo = true });
+			Frames(1);
+			Assert.False(skipperModel.activeSelf);
+			EventDispatcher<PlayerResetToCheckpointEvent>.Dispatch(new PlayerResetToCheckpointEvent { Checkpoint = first.SpawnPoint, IsResetTo = true });
+			Frames(1);
+			Assert.True(skipperModel.activeSelf);
+			Assert.False(firstModel.activeSelf);
+			Assert.Same(skipperRoot, first.ModelRoot);
+			Assert.Equal("Offer skip", skipper.SkipperFSM.currentRootStateName);
+			Assert.Same(third, DestroyableMonoBehaviourSingleton<LevelCheckpointTracker>.instance.GetNextSkipToCheckpoint(first));
+			Assert.Null(DestroyableMonoBehaviourSingleton<LevelCheckpointTracker>.instance.GetNextSkipToCheckpoint(third));
+
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Assert.True(firstModel.activeSelf);
+			Assert.False(skipperModel.activeSelf);
+		}
+
+		static LevelCheckpoint Checkpoint(string name, float order, out GameObject model)
+		{
+			GameObject holder = new GameObject(name);
+			holder.SetActive(false);
+			model = new GameObject("Model");
+			model.transform.SetParent(holder.transform, false);
+			model.AddComponent<ObjectEventDispatcher>();
+			LevelCheckpointModel root = model.AddComponent<LevelCheckpointModel>();
+			root.Animator = model.AddComponent<Animator>();
+			LevelCheckpoint checkpoint = holder.AddComponent<LevelCheckpoint>();
+			checkpoint.SpawnPoint = holder.AddComponent<SpawnPoint>();
+			checkpoint.LevelOrder = order;
+			checkpoint.DefaultModelRoot = root;
+			holder.SetActive(true);
+			return checkpoint;
+		}
+
+		[Fact]
+		public void LVL_11_InteractionTriggerPromptsAndControllerRunsItsGraph()
+		{
+			Add<InteractionManager>("Interaction manager");
+			Add<CoroutineHelper>("Coroutines");
+			GameObject conversations = new GameObject("Conversations");
+			conversations.SetActive(false);
+			conversations.AddComponent<Canvas>();
+			conversations.AddComponent<UICanvasSortOrderOverride>();
+			ConversationManager talk = conversations.AddComponent<ConversationManager>();
+			talk.reactionSprites = ScriptableObject.CreateInstance<SpriteList>();
+			talk.reactionSprites.data = new Sprite[0];
+			talk.actorSetup = ScriptableObject.CreateInstance<ActorSetup>();
+			talk.actorSetup.data = new ActorSetup.Info[0];
+			conversations.SetActive(true);
+			GameObject hud = new GameObject("HUD silhouette");
+			hud.SetActive(false);
+			Canvas canvas = hud.AddComponent<Canvas>();
+			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
+			hud.AddComponent<HudSilhouetteController>().Canvas = canvas;
+			hud.SetActive(true);
+			PlayerLogic player = TestPlayer.Build(new Vector3(0f, 0f, 20f));
+			player.gameObject.tag = Tags.TagPlayer;
+			player.GetComponent<Rigidbody>().useGravity = false;
+
+			GameObject sign = new GameObject("Sign");
+			sign.SetActive(false);
+			SphereCollider range = sign.AddComponent<SphereCollider>();
+			range.radius = 2f;
+			range.isTrigger = true;
+			sign.AddComponent<ObjectEventDispatcher>();
+			FSMInteractionController controller = sign.AddComponent<FSMInteractionController>();
+			InteractionTrigger trigger = sign.AddComponent<InteractionTrigger>();
+			trigger.Prompt = new GameObject("Prompt").transform;
+			trigger.Highlight = new GameObject("Highlight").transform;
+			FSM fsm = new FSM();
+			ActionState wait = fsm.AddActionState("Wait");
+			wait.AddAction(new PlayerInteraction { Priority = 1 });
+			ActionState close = fsm.AddActionState("Close");
+			close.AddAction(new EndInteraction());
+			close.AddAction(new SetInteractionTriggerEnabled { Enabled = false });
+			wait.AddTransition(close);
+			sign.AddComponent<FSMOwner>().behaviour = fsm;
+			List<string> heard = new List<string>();
+			sign.GetComponent<ObjectEventDispatcher>().Subscribe<InteractionStartedEvent>(e => heard.Add("start"));
+			sign.GetComponent<ObjectEventDispatcher>().Subscribe<InteractionFinishedEvent>(e => heard.Add("end"));
+			sign.SetActive(true);
+			Frames(3);
+			Assert.False(trigger.Prompt.gameObject.activeSelf);
+			Assert.False(trigger.Highlight.gameObject.activeSelf);
+
+			player.GetComponent<Rigidbody>().position = new Vector3(1f, 0f, 0f);
+			Frames(3);
+			Assert.True(controller.InteractionEnabled);
+			Assert.True(trigger.Prompt.gameObject.activeSelf);
+			Assert.True(trigger.Highlight.gameObject.activeSelf);
+
+			controller.StartInteraction(player);
+			Frames(2);
+			Assert.Equal(new[] { "start", "end" }, heard);
+			Assert.False(controller.InteractionEnabled);
+			Assert.False(trigger.IsTriggerEnabled());
+			Assert.False(trigger.Prompt.gameObject.activeSelf);
+			Assert.False(trigger.Highlight.gameObject.activeSelf);
+			Seconds(1.5f);
+			Assert.False(controller.InteractionEnabled);
+			Seconds(0.6f);
+			Assert.True(controller.InteractionEnabled);
+
+			controller.StartInteraction(player);
+			Assert.Equal(new[] { "start", "end", "start", "end" }, heard);
+		}
+
+		[Fact]
+		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
+		{
+			GameObject pathObject = new GameObject("Lift path");
+			pathObject.SetActive(false);
+			PointsPath points = pathObject.AddComponent<PointsPath>();
+			foreach (Vector3 p in new[] { Vector3.zero, new Vector3(10f, 0f, 0f), new Vector3(10f, 10f, 0f) })
+			{
+				Transform point = new GameObject("Point").transform;
+				point.SetParent(pathObject.transform, false);
+				point.localPosition = p;
+				points.Points.Add(point);
+			}
+			points.PathLength = 20f;
+			pathObject.SetActive(true);
+			GameObject lift = new GameObject("Lift");
+			lift.SetActive(false);
+			lift.AddComponent<BoxCollider>();
+			lift.AddComponent<Rigidbody>().isKinematic = true;
+			lift.AddComponent<OnDisableNotifier>();
+			lift.AddComponent<RigidbodyMover>();
+			ObjectEventDispatcher events = lift.AddComponent<ObjectEventDispatcher>();
+			PathFollowerAgent agent = lift.AddComponent<PathFollowerAgent>();
+			agent.Params = new PathFollower.InitialiseParams { Path = points, StartRunning = true,
+				TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.Speed, Speed = 10f },
+				TweeningParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear } };
+			PathFollowerAgentLookAt look = lift.AddComponent<PathFollowerAgentLookAt>();
+			look.UpVector = PathFollowerAgentLookAt.Axis.WorldUp;
+			lift.SetActive(true);
+			int started = 0, finished = 0;
+			events.Subscribe<PathFollowerMovementStartEvent>(e => started++);
+			events.Subscribe<PathFollowerMovementFinishEvent>(e => finished++);
+
+			GameObject wheelCentre = new GameObject("Wheel");
+			wheelCentre.transform.position = new Vector3(0f, 20f, 0f);
+			CircularPath circle = wheelCentre.AddComponent<CircularPath>();
+			circle.Radius = 2f;
+			circle.PathLength = 4f * Mathf.PI;
+			SplinePath rail = AddSpline(new GameObject("Rail"), new Vector3(0f, -5f, 0f));
+			PathFollowerAgent seat = AddFollower("Seat", circle, TweenMode.Loop);
+			PathFollowerAgent cart = AddFollower("Cart", rail, TweenMode.Once);
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+
+			Seconds(0.5f);
+			Assert.InRange(lift.transform.position.x, 4.7f, 5.3f);
+			Assert.True(Vector3.Angle(Vector3.right, lift.transform.forward) < 1f);
+			Assert.Equal(1, started);
+			Assert.InRange(cart.transform.position.x, 4.2f, 4.8f);
+			Assert.Equal(-5f, cart.transform.position.y, 3);
+			Assert.True(Vector3.Distance(new Vector3(-2f, 20f, 0f), seat.transform.position) < 0.2f);
+			Seconds(0.75f);
+			Assert.True(Vector3.Distance(new Vector3(0f, 22f, 0f), seat.transform.position) < 0.2f);
+			Seconds(1.5f);
+			Assert.True(Vector3.Distance(new Vector3(10f, 10f, 0f), lift.transform.position) < 0.01f);
+			Assert.Equal(1, finished);
+			Assert.False(agent.PathFollower.IsRunning);
+			Assert.True(seat.PathFollower.IsRunning);
+
+			agent.PathFollower.InvertMovement();
+			Seconds(1f);
+			Assert.Equal(PathFollower.DirectionType.Backward, agent.Direction);
+			Assert.InRange(lift.transform.position.y, -0.3f, 0.3f);
+			Assert.InRange(lift.transform.position.x, 9.7f, 10.3f);
+			Assert.Equal(2, started);
+		}
+
+		[Fact]
+		public void LVL_24_PathTasksMoveWaitAndSample()
+		{
+			GameObject pathObject = new GameObject("Lift path");
+			pathObject.SetActive(false);
+			PointsPath points = pathObject.AddComponent<PointsPath>();
+			foreach (Vector3 p in new[] { Vector3.zero, new Vector3(10f, 0f, 0f), new Vector3(10f, 10f, 0f) })
+			{
+				Transform point = new GameObject("Point").transform;
+				point.SetParent(pathObject.transform, false);
+				point.localPosition = p;
+				points.Points.Add(point);
+			}
+			points.PathLength = 20f;
+			pathObject.SetActive(true);
+			PathFollowerAgent lift = AddFollower("Lift", points, TweenMode.Once, 2f);
+			Blackboard blackboard = lift.gameObject.AddComponent<Blackboard>();
+			blackboard.AddVariable("Progress", 0f);
+			blackboard.AddVariable("Decreasing", false);
+			blackboard.AddVariable("Point", Vector3.zero);
+			blackboard.AddVariable("Index", 0);
+			FSM fsm = new FSM();
+			ActionState half = fsm.AddActionState("Wait half");
+			half.AddAction(new WaitForPathFollowerProgress { TargetProgress = 0.5f });
+			ActionState end = fsm.AddActionState("Wait end");
+			end.AddAction(new WaitForPathFollowerMovementFinish());
+			ActionState back = fsm.AddActionState("Back");
+			back.AddAction(new MoveAlongPath { initProgress = 1f, startDecreasing = true, saveProgressAs = new BBParameter<float> { name = "Progress" }, saveDecreasingAs = new BBParameter<bool> { name = "Decreasing" } });
+			ActionState done = fsm.AddActionState("Done");
+			done.AddAction(new GetPathPoint { path = points, progress = 0.75f, saveAs = new BBParameter<Vector3> { name = "Point" } });
+			done.AddAction(new GetPointsPathIndex { path = points, progress = 0.75f, saveIndexAs = new BBParameter<int> { name = "Index" } });
+			half.AddTransition(end);
+			end.AddTransition(back);
+			back.AddTransition(done);
+			lift.gameObject.AddComponent<FSMOwner>().behaviour = fsm;
+
+			GameObject flight = new GameObject("Bird flight");
+			flight.SetActive(false);
+			flight.AddComponent<BezierSpline>();
+			flight.AddComponent<SplinePath>();
+			SplinePathFollowerMoveToPosition mover = flight.AddComponent<SplinePathFollowerMoveToPosition>();
+			mover.ArcHeight = 2f;
+			GameObject bird = new GameObject("Bird");
+			bird.AddComponent<ObjectEventDispatcher>();
+			mover.PathFollowerAgent = bird.AddComponent<PathFollowerAgent>();
+			mover.PathFollowerAgent.Params.TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 1f };
+			FSM flightFsm = new FSM();
+			ActionState fly = flightFsm.AddActionState("Fly");
+			fly.AddAction(new SplinePathFollowerMoveToPositionAction { TargetPosition = new Vector3(4f, 0f, 0f), Relative = true });
+			ActionState landed = flightFsm.AddActionState("Landed");
+			landed.AddAction(new SplinePathFollowerMoveToPositionAction { TargetPosition = new Vector3(4f, 0f, 0f) });
+			fly.AddTransition(landed);
+			landed.AddTransition(flightFsm.AddActionState("Stayed"));
+			flight.AddComponent<FSMOwner>().behaviour = flightFsm;
+			flight.SetActive(true);
+			List<string> flown = new List<string>();
+			flightFsm.onStateEnter += state => flown.Add(state.name + "@" + Mathf.RoundToInt(bird.transform.position.x));
+
+			Seconds(0.5f);
+			Assert.Equal("Wait half", fsm.currentStateName);
+			Assert.Equal("Fly", flightFsm.currentStateName);
+			Assert.InRange(bird.transform.position.y, 1f, 1.6f);
+			Assert.InRange(bird.transform.position.x, 1.5f, 2.5f);
+			Seconds(0.6f);
+			Assert.Equal("Wait end", fsm.currentStateName);
+			Assert.Equal(new[] { "Fly@0", "Landed@4", "Stayed@4" }, flown);
+			Assert.True(Vector3.Distance(new Vector3(4f, 0f, 0f), bird.transform.position) < 0.01f);
+			Seconds(1f);
+			Assert.Equal("Back", fsm.currentStateName);
+			Seconds(1f);
+			Assert.InRange(blackboard.GetVariable<float>("Progress").value, 0.4f, 0.6f);
+			Assert.True(blackboard.GetVariable<bool>("Decreasing").value);
+			Seconds(1.2f);
+			Assert.True(Vector3.Distance(Vector3.zero, lift.transform.position) < 0.01f);
+			Assert.Equal(new Vector3(10f, 5f, 0f), blackboard.GetVariable<Vector3>("Point").value);
+			Assert.Equal(1, blackboard.GetVariable<int>("Index").value);
+		}
+
+		[Fact]
+		public void LVL_25_BezierItemsSwitchOnAsTheFollowerPassesAndTrailIt()
+		{
+			GameObject coins = new GameObject("Coin trail");
+			coins.SetActive(false);
+			SplinePath coinPath = AddSpline(coins, Vector3.zero);
+			coins.AddComponent<BezierDistributor>().Number = 4;
+			for (int i = 0; i < 4; i++)
+				new GameObject("Coin " + i).transform.SetParent(coins.transform, false);
+			BezierDistributedItemEnabler enabler = coins.AddComponent<BezierDistributedItemEnabler>();
+			enabler.PathFollowerAgent = AddFollower("Coin runner", coinPath, TweenMode.Once);
+			List<int> toggled = new List<int>();
+			enabler.OnDistributedItemActiveToggled += (item, index) => toggled.Add(index);
+			coins.SetActive(true);
+
+			GameObject bubbles = new GameObject("Bubble trail");
+			bubbles.SetActive(false);
+			SplinePath bubblePath = AddSpline(bubbles, new Vector3(0f, 5f, 0f));
+			BezierDistributor distributor = bubbles.AddComponent<BezierDistributor>();
+			distributor.Number = 2;
+			distributor.DistributionEnd = 0.5f;
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject bubble = new GameObject("Bubble " + i);
+				bubble.transform.SetParent(bubbles.transform, false);
+				bubble.AddComponent<Rigidbody>().isKinematic = true;
+				bubble.AddComponent<RigidbodyMover>();
+			}
+			FollowingBezierDistributedItemEnabler trail = bubbles.AddComponent<FollowingBezierDistributedItemEnabler>();
+			trail.PathFollowerAgent = AddFollower("Bubble runner", bubblePath, TweenMode.Once);
+			bubbles.SetActive(true);
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Frames(1);
+			Assert.False(coins.transform.GetChild(0).gameObject.activeSelf);
+			Assert.Equal(3f, coins.transform.GetChild(1).position.x, 2);
+			trail.DetachItemFromPath(1);
+
+			Seconds(0.45f);
+			Assert.Equal(new[] { 0, 1 }, toggled);
+			Assert.True(coins.transform.GetChild(1).gameObject.activeSelf);
+			Assert.False(coins.transform.GetChild(2).gameObject.activeSelf);
+			Assert.False(enabler.FinishedEnabling);
+			Assert.Equal(4.5f, bubbles.transform.GetChild(1).position.x, 2);
+			Seconds(0.5f);
+			Assert.InRange(bubbles.transform.GetChild(0).position.x, 0.3f, 1.2f);
+			Assert.Equal(5f, bubbles.transform.GetChild(0).position.y, 3);
+			Assert.Equal(4.5f, bubbles.transform.GetChild(1).position.x, 2);
+			Seconds(0.2f);
+			Assert.Equal(new[] { 0, 1, 2, 3 }, toggled);
+			Assert.True(enabler.FinishedEnabling);
+		}
+
+		static SplinePath AddSpline(GameObject holder, Vector3 position)
+		{
+			holder.transform.position = position;
+			typeof(BezierSpline).GetField("mPoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(holder.AddComponent<BezierSpline>(), new[] { Vector3.zero, new Vector3(1f, 0f, 0f), new Vector3(2f, 0f, 0f), new Vector3(9f, 0f, 0f) });
+			SplinePath path = holder.AddComponent<SplinePath>();
+			path.Movement = SplinePath.MovementType.Linear;
+			path.PathLength = 9f;
+			return path;
+		}
+
+		static PathFollowerAgent AddFollower(string name, MovementPath path, TweenMode mode, float seconds = 1f)
+		{
+			GameObject follower = new GameObject(name);
+			follower.SetActive(false);
+			follower.AddComponent<ObjectEventDispatcher>();
+			PathFollowerAgent agent = follower.AddComponent<PathFollowerAgent>();
+			agent.Params = new PathFollower.InitialiseParams { Path = path, StartRunning = true,
+				TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = seconds },
+				TweeningParams = new TweenParams { Mode = mode, Ease = ETweens.Linear } };
+			follower.SetActive(true);
+			return agent;
 		}
 
 		[Fact]
