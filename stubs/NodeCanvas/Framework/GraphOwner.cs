@@ -47,7 +47,7 @@ namespace NodeCanvas.Framework
 
 		public void StartBehaviour()
 		{
-			StartBehaviour(null);
+			StartBehaviour((Action<bool>)null);
 		}
 
 		public void StartBehaviour(Action<bool> callback)
@@ -57,6 +57,11 @@ namespace NodeCanvas.Framework
 				return;
 			mInitialised = true;
 			g.StartGraph(this, blackboard, unscaledTime, fixedUpdate, callback);
+		}
+
+		public void StartBehaviour(Graph newGraph)
+		{
+			SwitchBehaviour(newGraph);
 		}
 
 		public void SwitchBehaviour(Graph newGraph, Action<bool> callback = null)
