@@ -228,7 +228,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BOS_04_GroundPoundSpawnsAShockwaveAndMissilesFireOnTheShootCue()
+		public void BOS_04_GroundPoundShockwaveMissilesOnCueAndPathAttackWithTimedSounds()
 		{
 			Add<GameObjectPooler>("Pooler");
 			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
@@ -266,6 +266,23 @@ namespace Game.Tests
 			BossHomingMissileAttack missiles = boss.gameObject.AddComponent<BossHomingMissileAttack>();
 			missiles.Launcher = launcher;
 			missiles.Params = new ProjectileLauncherParams { Projectile = missile, TimeBetweenShots = 5f };
+			GameObject pathObject = new GameObject("Swoop path");
+			pathObject.SetActive(false);
+			PointsPath swoop = pathObject.AddComponent<PointsPath>();
+			swoop.Points.Add(new GameObject("Swoop start").transform);
+			swoop.Points[0].position = new Vector3(4f, 1.5f, 0f);
+			Transform end = new GameObject("Swoop end").transform;
+			end.position = new Vector3(-6f, 1.5f, 0f);
+			swoop.Points.Add(end);
+			swoop.PathLength = 10f;
+			pathObject.SetActive(true);
+			BossPathAttack path = boss.gameObject.AddComponent<BossPathAttack>();
+			path.PathFollowerAgent = boss.GetComponent<PathFollowerAgent>();
+			path.Params = new PathFollower.InitialiseParams { Path = swoop, TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 1f } };
+			path.AudioEvents = new System.Collections.Generic.List<BossPathAttack.TimedAKEvent> {
+				new BossPathAttack.TimedAKEvent { Time = 0.2f, Event = new AK.Wwise.Event { Name = "Play_Boss_Swoop" } },
+				new BossPathAttack.TimedAKEvent { Time = 0.6f, Event = new AK.Wwise.Event { Name = "Play_Boss_Roar" } } };
+			path.OnStopEvent = new AK.Wwise.Event { Name = "Stop_Boss_Swoop" };
 			int fired = 0;
 			boss.GetComponent<ObjectEventDispatcher>().Subscribe<ProjectileFiredEvent>(e => fired++);
 
@@ -276,6 +293,10 @@ namespace Game.Tests
 			missileState.AddAction(new ExecuteFunction_IEnemyAttackModule_StopAttack { attack = new NodeCanvas.Framework.BBParameter<IEnemyAttackModule> { value = pound } });
 			missileState.AddAction(new ExecuteFunction_IEnemyAttackModule_StartAttack { attack = new NodeCanvas.Framework.BBParameter<IEnemyAttackModule> { value = missiles } });
 			poundState.AddTransition(missileState, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Landed" });
+			ActionState swoopState = encounter.AddActionState("Swoop");
+			swoopState.AddAction(new ExecuteFunction_IEnemyAttackModule_StopAttack { attack = new NodeCanvas.Framework.BBParameter<IEnemyAttackModule> { value = missiles } });
+			swoopState.AddAction(new ExecuteFunction_IEnemyAttackModule_StartAttack { attack = new NodeCanvas.Framework.BBParameter<IEnemyAttackModule> { value = path } });
+			missileState.AddTransition(swoopState, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Swoop" });
 			boss.gameObject.SetActive(true);
 			Frames(2);
 			boss.GetComponent<FSMOwner>().StartBehaviour(encounter);
@@ -298,6 +319,19 @@ namespace Game.Tests
 			Assert.Equal(1, fired);
 			Seconds(1f);
 			Assert.Equal(2, fired);
+
+			AkSoundEngine.ClearRecords();
+			boss.GetComponent<FSMOwner>().SendEvent("Swoop");
+			Seconds(0.3f);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Boss_Swoop"));
+			Assert.Empty(AkSoundEngine.GetPostedEvents("Play_Boss_Roar"));
+			Seconds(0.4f);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Boss_Roar"));
+			Assert.Empty(AkSoundEngine.GetPostedEvents("Stop_Boss_Swoop"));
+			Seconds(0.5f);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Stop_Boss_Swoop"));
+			Assert.True(Vector3.Distance(end.position, boss.transform.position) < 0.5f);
+			Assert.False(path.enabled);
 		}
 
 		[Fact]
