@@ -1434,5 +1434,69 @@ namespace Game.Tests
 			Assert.False(toWall.Moving);
 			Assert.InRange(toWall.transform.position.x, -7.5f, -6.5f);
 		}
+
+		[Fact]
+		public void ENM_18_CrabPatrolsItsPathIsOpenOnlyFromAboveAndPunchesThePlayer()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic player = TestPlayer.Build(new Vector3(-12f, 0.5f, 0f));
+			player.gameObject.tag = Tags.TagPlayer;
+			player.GetComponent<Rigidbody>().useGravity = false;
+			GameObject route = new GameObject("Crab route");
+			route.SetActive(false);
+			PointsPath path = route.AddComponent<PointsPath>();
+			foreach (float x in new[] { -5f, 5f })
+			{
+				Transform point = new GameObject("Route point").transform;
+				point.position = new Vector3(x, 0f, 0f);
+				path.Points.Add(point);
+			}
+			path.PathLength = 10f;
+			route.SetActive(true);
+
+			GameObject enemy = Enemy("Crab", 2);
+			enemy.transform.position = new Vector3(-5f, 0f, 0f);
+			BoxCollider shell = enemy.AddComponent<BoxCollider>();
+			PathFollowerAgent agent = enemy.AddComponent<PathFollowerAgent>();
+			agent.Params = new PathFollower.InitialiseParams { Path = path, TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 2f }, StartRunning = true };
+			GameObject fist = new GameObject("Punch trigger");
+			fist.transform.SetParent(enemy.transform, false);
+			BoxCollider reach = fist.AddComponent<BoxCollider>();
+			reach.isTrigger = true;
+			reach.size = new Vector3(3f, 1f, 2f);
+			CrabPunch punch = enemy.AddComponent<CrabPunch>();
+			punch.PunchTrigger = fist.AddComponent<CrabPunchTriggerEventSender>();
+			GameObject vulnerability = new GameObject("Vulnerability");
+			vulnerability.transform.SetParent(enemy.transform, false);
+			vulnerability.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+			CrabController crab = Controller<CrabController>(enemy);
+			crab.Colliders.Add(shell);
+			crab.Vulnerability = vulnerability.transform;
+			crab.VulnerableAngle = 30f;
+			crab.MinPathInterval = 0.3f;
+			crab.WaitTime = 0.2f;
+			crab.PlayerTracker = enemy.AddComponent<PlayerTargetTracker>();
+			enemy.SetActive(true);
+			Seconds(1f);
+			Assert.InRange(enemy.transform.position.x, -1f, 1f);
+			Assert.True(shell.enabled && punch.Enabled);
+			Seconds(1.2f);
+			Assert.InRange(enemy.transform.position.x, 4.5f, 5.2f);
+			Seconds(1f);
+			Assert.True(enemy.transform.position.x < 4.5f);
+
+			player.transform.position = enemy.transform.position + new Vector3(0.5f, 4f, 0f);
+			Frames(2);
+			Assert.False(shell.enabled);
+			Assert.False(punch.Enabled);
+			Assert.False(punch.HasToPunch);
+
+			player.transform.position = enemy.transform.position + new Vector3(1f, 0.5f, 0f);
+			Frames(3);
+			Assert.True(shell.enabled);
+			Assert.True(punch.HasToPunch);
+			EventDispatcher<PlayerKilledEvent>.Dispatch();
+			Assert.False(punch.HasToPunch);
+		}
 	}
 }
