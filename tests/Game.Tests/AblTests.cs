@@ -207,5 +207,94 @@ namespace Game.Tests
 			Assert.True(tonics.CheckTonicCombinationIsValidWithEquipped(giantLegs));
 			Assert.Equal(1.5f, tonics.QuillMultiplier);
 		}
+
+		// A tonic's logic asset in its bundle, as the build ships it: a list running an FSM graph whose Activate state puts
+		// a marker under the tonic manager and whose Deactivate state removes it.
+		static Tonic BundledTonic(string name, Tonic.TonicType type, int price, GameObject marker)
+		{
+			Tonic tonic = ScriptableObject.CreateAsset<Tonic>(name);
+			tonic.Guid = name;
+			tonic.UnlockPrice = price;
+			tonic.Type = type;
+			GameObject graph = new GameObject(name + " graph");
+			graph.SetActive(false);
+			graph.AddComponent<Blackboard>().AddVariable<GameObject>("Marker", null);
+			FSMOwner owner = graph.AddComponent<FSMOwner>();
+			FSM fsm = new FSM();
+			fsm.AddActionState("Idle").repeatStateActions = true;
+			fsm.AddActionState("Activate").AddAction(new TonicGameObjectInstantiate { Prefab = marker, Parent = new BBParameter<Transform>(), SaveAs = new BBParameter<GameObject> { name = "Marker" } });
+			fsm.AddActionState("Deactivate").AddAction(new TonicGameObjectDestroy { Destroy = new BBParameter<GameObject> { name = "Marker" } });
+			owner.behaviour = fsm;
+			TonicLogicFSM logicFsm = ScriptableObject.CreateInstance<TonicLogicFSM>();
+			logicFsm.FSMOwnerPrefab = owner;
+			TonicLogicList logic = ScriptableObject.CreateInstance<TonicLogicList>();
+			logic.TonicLogics = new TonicLogic[] { logicFsm };
+			AssetBundle bundle = new AssetBundle("tonics/" + name.ToLower());
+			bundle.AddAsset(name + "Logic.asset", logic);
+			AssetBundles.AssetBundleManager.RegisterBuiltBundle("tonics/" + name.ToLower(), bundle);
+			return tonic;
+		}
+
+		[Fact]
+		public void ABL_10_EquippedComboRunsItsOverrideTonicFromItsBundleAndDlcTonicsStayLocked()
+		{
+			SteamSystemManager steam = Add<SteamSystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			Add<GameStatManager>("GameStatManager");
+			GameObject bigHeadMarker = new GameObject("Big head");
+			GameObject tinyLegsMarker = new GameObject("Tiny legs");
+			GameObject comboMarker = new GameObject("Big head tiny legs");
+			Tonic bigHead = BundledTonic("BigHead", Tonic.TonicType.Cosmetic, 10, bigHeadMarker);
+			Tonic tinyLegs = BundledTonic("TinyLegs", Tonic.TonicType.Useful, 5, tinyLegsMarker);
+			Tonic combo = BundledTonic("BigHeadTinyLegs", Tonic.TonicType.Cosmetic, 0, comboMarker);
+			Tonic dlc = TonicAsset("dlc", 5, 0f);
+			dlc.DLC = EDlc.Dlc1;
+			TonicCombo bigHeadTinyLegs = ScriptableObject.CreateInstance<TonicCombo>();
+			bigHeadTinyLegs.Tonics = new[] { bigHead, tinyLegs };
+			bigHeadTinyLegs.Override = combo;
+			AsyncLoader loader = Add<AsyncLoader>("AsyncLoader");
+			SavegameManager saves = TestSaves.Manager();
+			saves.SpecialGameEndingRewardTonic = TonicAsset("reward", 0, 0f);
+			saves.NewGame(0);
+			GameObject go = new GameObject("TonicManager");
+			go.SetActive(false);
+			TonicManager tonics = go.AddComponent<TonicManager>();
+			tonics.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
+			tonics.TonicLookup.Tonics = new[] { bigHead, tinyLegs, combo, dlc };
+			tonics.TonicLookup.TonicCompatibility = ScriptableObject.CreateInstance<TonicCompatibility>();
+			tonics.TonicLookup.TonicComboLookup = ScriptableObject.CreateInstance<TonicComboLookup>();
+			tonics.TonicLookup.TonicComboLookup.TonicCombos = new[] { bigHeadTinyLegs };
+			saves.TonicLookup = tonics.TonicLookup;
+			go.SetActive(true);
+			Frames(10);
+			Assert.True(loader.IsReadyToLoadAssetBundles);
+			Assert.True(tonics.IsTonicAvailable(bigHead));
+			Assert.False(tonics.IsTonicAvailable(dlc));
+
+			tonics.EquipTonic(bigHead, 0);
+			tonics.EquipTonic(tinyLegs, 1);
+			tonics.ActivateAllEquippedTonic();
+			Assert.True(combo.IsActivating);
+			Frames(10);
+			Assert.False(combo.IsActivating);
+			Assert.True(tonics.IsTonicActive(combo));
+			Assert.False(tonics.IsTonicActive(bigHead));
+			Assert.Same(combo, tonics.GetActiveTonicOfType(Tonic.TonicType.Cosmetic));
+			Assert.Null(tonics.GetActiveTonicOfType(Tonic.TonicType.Useful));
+			GameObject worn = GameObject.Find("Big head tiny legs(Clone)");
+			Assert.NotNull(worn);
+
+			tonics.DeactivateAllTonics();
+			Frames(10);
+			Assert.False(tonics.IsTonicActive(combo));
+			Assert.True(worn == null);
+
+			Steamworks.AppId_t dlcApp = new Steamworks.AppId_t(DlcSetup.data[(int)EDlc.Dlc1].steamDepotId);
+			Steamworks.SteamApps.SetDlcInstalledForTest(dlcApp, true);
+			Assert.True(steam.HasDLC(EDlc.Dlc1));
+			Steamworks.SteamApps.SetDlcInstalledForTest(dlcApp, false);
+			Assert.False(steam.HasDLC(EDlc.Dlc1));
+		}
 	}
 }

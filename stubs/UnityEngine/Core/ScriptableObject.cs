@@ -19,6 +19,16 @@ namespace UnityEngine
 			return so;
 		}
 
+		// An asset as the editor saved it and the player loads it: named before it wakes (Awake, OnEnable).
+		public static T CreateAsset<T>(string assetName) where T : ScriptableObject
+		{
+			T so = (T)Activator.CreateInstance(typeof(T), true);
+			Cloner.FillSerializedDefaults(so);
+			so.name = assetName;
+			so.Enable();
+			return so;
+		}
+
 		public static ScriptableObject CreateInstance(string className)
 		{
 			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())

@@ -69,7 +69,7 @@ namespace UnityEngine
 		static AssetBundle Open(string path)
 		{
 			AssetBundle bundle;
-			if (!s_Files.TryGetValue(Normalise(path), out bundle) && !s_Files.TryGetValue(Path.GetFileName(Normalise(path)), out bundle))
+			if (!s_Files.TryGetValue(Normalise(path), out bundle) && !s_Files.TryGetValue(Path.GetFileName(Normalise(path)), out bundle) && !TryGetInFolder(Normalise(path), out bundle))
 			{
 				Debug.LogError("Unable to open archive file: " + path);
 				return null;
@@ -81,6 +81,21 @@ namespace UnityEngine
 			}
 			s_Loaded.Add(bundle);
 			return bundle;
+		}
+
+		// A bundle named with its folder ("tonics/bighead") under the bundles' directory.
+		static bool TryGetInFolder(string path, out AssetBundle bundle)
+		{
+			foreach (KeyValuePair<string, AssetBundle> file in s_Files)
+			{
+				if (path.EndsWith("/" + file.Key, StringComparison.OrdinalIgnoreCase))
+				{
+					bundle = file.Value;
+					return true;
+				}
+			}
+			bundle = null;
+			return false;
 		}
 
 		public static AssetBundle LoadFromFile(string path)

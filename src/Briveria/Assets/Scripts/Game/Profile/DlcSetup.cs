@@ -5,5 +5,6 @@ public static class DlcSetup
 		public uint steamDepotId;
 	}
 
-	public static readonly Setup[] data = new Setup[0];
+	/// <summary>One setup per EDlc value, indexed by it.</summary>
+	public static readonly Setup[] data = new Setup[] { new Setup() };
 }

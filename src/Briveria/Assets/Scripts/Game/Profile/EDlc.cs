@@ -1,4 +1,5 @@
 public enum EDlc
 {
-	Invalid = -1
+	Invalid = -1,
+	Dlc1
 }
