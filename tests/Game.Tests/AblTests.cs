@@ -296,5 +296,123 @@ namespace Game.Tests
 			Steamworks.SteamApps.SetDlcInstalledForTest(dlcApp, false);
 			Assert.False(steam.HasDLC(EDlc.Dlc1));
 		}
+
+		// An enemy as its prefab holds it: pooled, health with armour, a model with hooks, its controller.
+		static EnemyController Enemy(string name, Vector3 position, int maxHealth, ModelHookID headHook = null)
+		{
+			GameObject enemy = new GameObject(name);
+			enemy.SetActive(false);
+			enemy.transform.position = position;
+			enemy.AddComponent<PoolableGameObject>();
+			enemy.AddComponent<ObjectEventDispatcher>();
+			enemy.AddComponent<HealthArmour>();
+			enemy.AddComponent<Health>().MaxHealth = maxHealth;
+			enemy.AddComponent<Rigidbody>().useGravity = false;
+			enemy.AddComponent<RigidbodyMover>();
+			enemy.AddComponent<RewardMultiplier>();
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(enemy.transform, false);
+			model.AddComponent<Animator>();
+			ModelHookLookup hooks = model.AddComponent<ModelHookLookup>();
+			GameObject head = new GameObject("Head");
+			head.transform.SetParent(model.transform, false);
+			head.transform.localPosition = new Vector3(0f, 1f, 0f);
+			hooks.Hooks.Add(new ModelHookLookup.ModelHook { HookID = headHook, Transform = head.transform });
+			EnemyController controller = enemy.AddComponent<EnemyController>();
+			controller.EnemyMain = enemy;
+			controller.Colliders = new List<Collider>();
+			controller.DeactivateOnDeath = new List<GameObject>();
+			controller.TriggerableComponents = new List<Behaviour>();
+			enemy.SetActive(true);
+			return controller;
+		}
+
+		[Fact]
+		public void ABL_11_EachKilledEnemyDropsAPooledRewardFromTheTonicsFew()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			Add<PlayerManager>("PlayerManager");
+			GameObject rewardPrefab = new GameObject("Quill reward");
+			rewardPrefab.SetActive(false);
+			rewardPrefab.AddComponent<PoolableGameObject>();
+			rewardPrefab.AddComponent<RewardController>();
+			GameObject tonic = new GameObject("Reward per kill tonic");
+			tonic.SetActive(false);
+			TonicPoolableGameObjectTracker tracker = tonic.AddComponent<TonicPoolableGameObjectTracker>();
+			tracker.Prefab = rewardPrefab.GetComponent<PoolableGameObject>();
+			tracker.MaxInstances = 2;
+			TonicSpawnRewardOnEnemyKilled spawner = tonic.AddComponent<TonicSpawnRewardOnEnemyKilled>();
+			spawner.Offset = new Vector3(0f, 1f, 0f);
+			spawner.BaseAmount = 3;
+			EnemyController[] enemies = { Enemy("Minion A", new Vector3(2f, 0f, 0f), 1), Enemy("Minion B", new Vector3(6f, 0f, 0f), 1), Enemy("Minion C", new Vector3(9f, 0f, 0f), 1) };
+			enemies[1].GetComponent<RewardMultiplier>().Multiplier = 0f;
+			tonic.SetActive(true);
+			Frames(1);
+
+			List<RewardController> drops = new List<RewardController>();
+			foreach (EnemyController enemy in enemies)
+			{
+				enemy.GetComponent<Health>().SubtractHealth(1);
+				Frames(1);
+				RewardController drop = null;
+				foreach (RewardController reward in Object.FindObjectsOfType<RewardController>())
+				{
+					if (reward.transform.position == enemy.transform.position + new Vector3(0f, 1f, 0f))
+						drop = reward;
+				}
+				Assert.NotNull(drop);
+				Assert.True(drop.gameObject.activeSelf);
+				drops.Add(drop);
+			}
+			Assert.Equal(3, drops[0].RewardCount);
+			Assert.Equal(1, drops[1].RewardCount);
+			Assert.NotSame(drops[0], drops[1]);
+			Assert.Same(drops[0], drops[2]);
+		}
+
+		[Fact]
+		public void ABL_12_GooglyEyesArmourEveryEnemyAndPopOffWhenTheArmourBreaks()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			ModelHookID head = ScriptableObject.CreateInstance<ModelHookID>();
+			GameObject eyesPrefab = new GameObject("Googly eyes");
+			eyesPrefab.SetActive(false);
+			eyesPrefab.AddComponent<Rigidbody>();
+			eyesPrefab.AddComponent<SphereCollider>();
+			eyesPrefab.AddComponent<PoolableGameObject>();
+			eyesPrefab.AddComponent<DestroySelf>();
+			eyesPrefab.AddComponent<EnemyGooglyEyes>().PopForce = new Vector3(0f, 5f, 0f);
+			EnemyController snail = Enemy("Snail", new Vector3(2f, 0f, 0f), 1, head);
+			EnemyController ghost = Enemy("Ghost", new Vector3(6f, 0f, 0f), 1, head);
+			ghost.gameObject.AddComponent<EnemyIgnoreGooglyEyes>();
+			Frames(1);
+			GameObject tonic = new GameObject("Googly eyes tonic");
+			tonic.SetActive(false);
+			TonicPoolableGameObjectTracker tracker = tonic.AddComponent<TonicPoolableGameObjectTracker>();
+			tracker.Prefab = eyesPrefab.GetComponent<PoolableGameObject>();
+			tracker.MaxInstances = 4;
+			tonic.AddComponent<TonicGooglyEyeSpawner>().HookID = head;
+			tonic.SetActive(true);
+			Frames(1);
+
+			EnemyGooglyEyes eyes = snail.GetComponentInChildren<EnemyGooglyEyes>();
+			Assert.NotNull(eyes);
+			Assert.Equal(new Vector3(2f, 1f, 0f), eyes.transform.position);
+			Assert.Equal(1, snail.Armour.CurrentArmour);
+			Assert.Null(ghost.GetComponentInChildren<EnemyGooglyEyes>());
+			Assert.Equal(0, ghost.Armour.CurrentArmour);
+
+			snail.GetComponent<Health>().SubtractHealth(1);
+			Frames(1);
+			Assert.False(snail.IsDead);
+			Assert.Null(eyes.transform.parent);
+			Assert.False(eyes.GetComponent<Rigidbody>().isKinematic);
+			Assert.True(eyes.GetComponent<SphereCollider>().enabled);
+			Assert.True(eyes.GetComponent<DestroySelf>().enabled);
+			snail.GetComponent<Health>().SubtractHealth(1);
+			Assert.True(snail.IsDead);
+		}
 	}
 }
