@@ -150,5 +150,169 @@ namespace Game.Tests
 			Assert.Equal(1, depleted);
 			Assert.Equal(1, armour.SubtractFromArmour(1));
 		}
+
+		static GameObject BeePrefab()
+		{
+			GameObject beePrefab = new GameObject("Bee");
+			beePrefab.SetActive(false);
+			beePrefab.AddComponent<TrailRenderer>();
+			beePrefab.AddComponent<PoolableGameObject>();
+			beePrefab.AddComponent<PathFollowerAgent>();
+			beePrefab.AddComponent<ObjectEventDispatcher>();
+			beePrefab.AddComponent<Bee>();
+			return beePrefab;
+		}
+
+		[Fact]
+		public void LAY_08_BeeGuardSwarmMirrorsTheArmour()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<TimeMachine>("TimeMachine");
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.UseBeeGuards = true;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+			GameObject lossFx = new GameObject("Bee loss FX");
+			lossFx.SetActive(false);
+			lossFx.AddComponent<PoolableGameObject>();
+			GameObject player = new GameObject("Player");
+			player.AddComponent<ObjectEventDispatcher>();
+			HealthArmour armour = player.AddComponent<HealthArmour>();
+			GameObject guard = new GameObject("BeeGuardVisuals");
+			guard.SetActive(false);
+			guard.transform.SetParent(player.transform, false);
+			guard.AddComponent<TransformTargetTracker>().Target = player.transform;
+			BeeGuardVisuals visuals = guard.AddComponent<BeeGuardVisuals>();
+			visuals.Armour = armour;
+			visuals.BeeLossFX = lossFx;
+			visuals.BeesOnArmour = 10;
+			visuals.AudioEventBeeGuardDestroyed = new AK.Wwise.Event { Name = "Play_BeeGuard_Destroyed" };
+			GameObject swarmObject = new GameObject("Armour bees");
+			swarmObject.transform.SetParent(guard.transform, false);
+			BeeGuardArmourVisual swarm = swarmObject.AddComponent<BeeGuardArmourVisual>();
+			swarm.Armour = armour;
+			swarm.BeePrefab = BeePrefab();
+			swarm.MaxInstantiatedBees = 5;
+			GameObject path = new GameObject("Path");
+			path.transform.SetParent(swarmObject.transform, false);
+			path.AddComponent<CircularPath>().Radius = 1f;
+			guard.SetActive(true);
+			Frames(1);
+			Assert.False(guard.activeSelf);
+
+			armour.AddToArmourIncreasingMax(3);
+			Frames(1);
+			Assert.True(guard.activeSelf);
+			Assert.Equal(3, swarm.BeeCount);
+
+			armour.SubtractFromArmour(1);
+			Assert.Equal(2, swarm.BeeCount);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_BeeGuard_Destroyed"));
+			Assert.Single(Object.FindObjectsOfType<PoolableGameObject>(), p => p.name.StartsWith("Bee loss FX") && p.gameObject.activeSelf);
+			Seconds(0.5f);
+			Assert.Equal(1f, Time.timeScale);
+
+			armour.SubtractFromArmour(2);
+			Assert.False(guard.activeSelf);
+		}
+
+		// An explore gem as the level holds it: the pickup, and the gem that follows the player once it is collected.
+		static CollectibleFollowPickup Gem(int identifier, Vector3 position)
+		{
+			GameObject go = new GameObject("Gem " + identifier);
+			go.SetActive(false);
+			go.transform.position = position;
+			CollectibleFollowPickup pickup = go.AddComponent<CollectibleFollowPickup>();
+			pickup.GetComponent<PickupData>().Identifier = identifier;
+			pickup.Static = new GameObject("Static");
+			pickup.Static.transform.SetParent(go.transform, false);
+			GameObject trigger = new GameObject("Collect trigger");
+			trigger.transform.SetParent(go.transform, false);
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
+			GameObject follow = new GameObject("Gem follow " + identifier);
+			follow.SetActive(false);
+			follow.AddComponent<SimpleRotate>();
+			ExploreGemFollow gemFollow = follow.AddComponent<ExploreGemFollow>();
+			gemFollow.GemDeliveryTweenParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.5f };
+			pickup.CollectibleFollow = gemFollow;
+			go.SetActive(true);
+			return pickup;
+		}
+
+		[Fact]
+		public void LAY_09_DeliveredGemsFillThePrisonWhichOpensWhenFull()
+		{
+			Add<WorldInfo>("World info").IsScene2D = false;
+			Add<PickupManager>("Pickup manager");
+			Add<LevelCheckpointTracker>("Checkpoints");
+			PlayerLogic player = TestPlayer.Build(new Vector3(-20f, 0f, 0f));
+			GameObject collector = new GameObject("Pickup collector");
+			collector.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			collector.transform.SetParent(player.transform, false);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<Rigidbody>().isKinematic = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			for (int layer = 0; layer < 32; layer++)
+				Physics.IgnoreLayerCollision(Layers.LayerOnlyCollidesWithPlayer.ID, layer, layer != Layers.LayerPlayer.ID);
+			FollowList followers = player.gameObject.AddComponent<FollowList>();
+			CollectibleFollowPickup[] gems = { Gem(0, new Vector3(-10f, 0f, 0f)), Gem(1, new Vector3(-5f, 0f, 0f)) };
+
+			GameObject prisonObject = new GameObject("Bee prison");
+			prisonObject.SetActive(false);
+			prisonObject.layer = Layers.LayerOnlyCollidesWithPlayer.ID;
+			prisonObject.AddComponent<BoxCollider>().isTrigger = true;
+			BeePrison prison = prisonObject.AddComponent<BeePrison>();
+			prison.Gems = new ObjectToggle[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject slot = new GameObject("Slot " + i);
+				slot.transform.SetParent(prisonObject.transform, false);
+				slot.transform.localPosition = new Vector3(i, 2f, 0f);
+				prison.Gems[i] = slot.AddComponent<ObjectToggle>();
+				prison.Gems[i].ObjectOnByDefault = false;
+				prison.Gems[i].ObjectOn = new GameObject("Slot gem " + i);
+				prison.Gems[i].ObjectOn.transform.SetParent(slot.transform, false);
+			}
+			GameObject cage = new GameObject("Cage");
+			cage.transform.SetParent(prisonObject.transform, false);
+			prison.CageReleaseAnimator = cage.AddComponent<Animator>();
+			cage.AddComponent<AnimationEventHandler>();
+			prison.BeeHiveAttackableCollider = prisonObject.AddComponent<CapsuleCollider>();
+			prison.BeeHiveAttackableCollider.enabled = false;
+			prison.Checkpoint = new GameObject("Prison checkpoint").AddComponent<LevelCheckpoint>();
+			prison.AKGemMusicStates = new[] { new AK.Wwise.State { GroupName = "Gems", Name = "One" }, new AK.Wwise.State { GroupName = "Gems", Name = "Two" } };
+			prison.AkEventExploreGemDelivered = new AK.Wwise.Event { Name = "Play_Gem_Delivered" };
+			prison.AkEventLastExploreGemDelivered = new AK.Wwise.Event { Name = "Play_Last_Gem_Delivered" };
+			prisonObject.SetActive(true);
+			Frames(2);
+			Assert.False(prison.Gems[0].ObjectOn.activeSelf);
+
+			player.transform.position = gems[0].transform.position;
+			Frames(2);
+			player.transform.position = gems[1].transform.position;
+			Frames(2);
+			Assert.False(gems[0].gameObject.activeSelf);
+			Assert.True(gems[1].CollectibleFollow.gameObject.activeSelf);
+			Assert.Equal(1, gems[1].CollectibleFollow.Identifier);
+
+			player.transform.position = prisonObject.transform.position;
+			Frames(2);
+			Assert.Equal(2, prison.MusicStateCounter);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(2, prison.LockCounter);
+			Seconds(1f);
+			Assert.Equal(0, prison.LockCounter);
+			Assert.True(prison.Gems[0].ObjectOn.activeSelf && prison.Gems[1].ObjectOn.activeSelf);
+			Assert.False(gems[0].CollectibleFollow.gameObject.activeSelf);
+			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Gem_Delivered").Count);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Last_Gem_Delivered"));
+			Assert.True(prison.CageReleaseAnimator.GetBool("AllGemsCollected"));
+			Assert.True(prison.BeeHiveAttackableCollider.enabled);
+			Assert.True(prison.enabled);
+		}
 	}
 }
