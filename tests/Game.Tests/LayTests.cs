@@ -314,5 +314,72 @@ namespace Game.Tests
 			Assert.True(prison.BeeHiveAttackableCollider.enabled);
 			Assert.True(prison.enabled);
 		}
+
+		// The player with the pickup collector it carries and Laylee's pickup trigger as the prefab holds them.
+		static PlayerLogic PlayerWithLaylee(Vector3 position)
+		{
+			PlayerLogic logic = TestPlayer.Build(position);
+			GameObject collector = new GameObject("Pickup collector");
+			collector.transform.SetParent(logic.transform, false);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<Rigidbody>().isKinematic = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			DetachedLaylee laylee = logic.MyPlayerLayleeHandler.DetachedLaylee;
+			laylee.PickupTrigger.gameObject.AddComponent<LayleePickupTrigger>();
+			laylee.AnimationBlender = laylee.Animator.gameObject.AddComponent<AnimationBlender>();
+			logic.MyPlayerLayleeHandler.VisualEffects = logic.MyVisualEffects;
+			logic.MyPlayerLayleeHandler.SoundEffects = logic.MySoundEffects;
+			return logic;
+		}
+
+		static Attack Spikes()
+		{
+			GameObject spikes = new GameObject("Spikes");
+			spikes.transform.position = new Vector3(0f, -50f, 0f);
+			spikes.layer = Layers.LayerAttack.ID;
+			spikes.AddComponent<BoxCollider>();
+			spikes.AddComponent<Attacker>();
+			return spikes.AddComponent<Attack>();
+		}
+
+		static void Hit(PlayerLogic logic, Attack attack, int id)
+		{
+			AttackableCollider target = logic.GetComponent<AttackableCollider>();
+			target.OnAttacked(new Attack.AttackHitInfo(attack, target, id));
+		}
+
+		[Fact]
+		public void LAY_01_AHitSendsLayleeOffAndCatchingHerRestoresHealth()
+		{
+			Add<AttackDataManager>("AttackDataManager").DefaultAttackData.Damage = 1;
+			PlayerLogic logic = PlayerWithLaylee(Vector3.zero);
+			PlayerLayleeHandler handler = logic.MyPlayerLayleeHandler;
+			handler.HitFreezeSeconds = 0.2f;
+			DetachedLaylee laylee = handler.DetachedLaylee;
+			Attack spikes = Spikes();
+			List<PlayerLayleeHandler.Status> statuses = new List<PlayerLayleeHandler.Status>();
+			EventDispatcher<PlayerStatusChangedEvent>.Subscribe(e => statuses.Add(e.Status));
+			Frames(1);
+			Assert.Equal(2, logic.MyHealth.CurrentHealth);
+
+			Hit(logic, spikes, 1);
+			Assert.Equal(PlayerLayleeHandler.Status.Yooka, handler.GetCurrentStatus());
+			Assert.False(handler.LayleeSkinnedMeshRenderer.gameObject.activeSelf);
+			Assert.Equal(AkSoundEngine.GetIDFromString("LAYLEE_SEPERATED"), AkSoundEngine.GetState("LAYLEE_REMOVABLE"));
+			Assert.True(laylee.gameObject.activeSelf);
+			Assert.Equal(0f, Time.timeScale);
+			Seconds(0.5f);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(laylee.PickupTrigger.enabled);
+
+			logic.transform.position = laylee.transform.position;
+			Seconds(0.5f);
+			Assert.False(laylee.gameObject.activeSelf);
+			Assert.Equal(2, logic.MyHealth.CurrentHealth);
+			Assert.True(handler.LayleeSkinnedMeshRenderer.gameObject.activeSelf);
+			Assert.Equal(AkSoundEngine.GetIDFromString("LAYLEE_ONBOARD"), AkSoundEngine.GetState("LAYLEE_REMOVABLE"));
+			Assert.Equal(PlayerLayleeHandler.Status.Yooka, statuses[0]);
+			Assert.Equal(PlayerLayleeHandler.Status.YookaAndLaylee, statuses[statuses.Count - 1]);
+		}
 	}
 }
