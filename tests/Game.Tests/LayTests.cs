@@ -381,5 +381,114 @@ namespace Game.Tests
 			Assert.Equal(PlayerLayleeHandler.Status.Yooka, statuses[0]);
 			Assert.Equal(PlayerLayleeHandler.Status.YookaAndLaylee, statuses[statuses.Count - 1]);
 		}
+
+		// Laylee's animator controller: her leave and return animations end in states that tell her object they were entered.
+		static void LayleeAnimator(DetachedLaylee laylee)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("2DLayleeDetachedFly");
+			foreach (string anim in new[] { "2DHitLayleeLeave", "2DLayleeReturn", "2DLayleeReturnHighFive" })
+			{
+				AnimationClip clip = new AnimationClip { name = anim };
+				clip.SetCurve("", typeof(Transform), "m_LocalPosition.x", AnimationCurve.Linear(0f, 0f, 0.3f, 0f));
+				controller.AddState(anim, clip);
+			}
+			controller.AddState("2DLayleeLeaveEnd");
+			controller.AddState("2DLayleeReturnEnd");
+			controller.AddTransition("2DHitLayleeLeave", "2DLayleeLeaveEnd", null, 1f);
+			controller.AddTransition("2DLayleeReturn", "2DLayleeReturnEnd", null, 1f);
+			controller.AddTransition("2DLayleeReturnHighFive", "2DLayleeReturnEnd", null, 1f);
+			laylee.Animator.runtimeAnimatorController = controller;
+			laylee.Animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+			laylee.Animator.AddBehaviour<SendObjectEventForStateEnter>("2DLayleeLeaveEnd");
+			laylee.Animator.AddBehaviour<SendObjectEventForStateEnter>("2DLayleeReturnEnd");
+		}
+
+		static LayleeMovementSettings Flutter(float flyTime)
+		{
+			LayleeMovementSettings settings = ScriptableObject.CreateInstance<LayleeMovementSettings>();
+			settings.FlyTimeSeconds = flyTime;
+			settings.TargetAreaBounds = new Bounds(Vector3.zero, new Vector3(20f, 10f, 2f));
+			return settings;
+		}
+
+		[Fact]
+		public void LAY_02_DetachedLayleeFliesOffUnlessCaughtAndTellsHowLongSheStays()
+		{
+			Add<AttackDataManager>("AttackDataManager").DefaultAttackData.Damage = 1;
+			PlayerLogic logic = PlayerWithLaylee(Vector3.zero);
+			DetachedLaylee laylee = logic.MyPlayerLayleeHandler.DetachedLaylee;
+			((LayleeFlyFromDetach)laylee.LayleeFlyFromRecollectionBehaviour).MovementSettings = new[] { Flutter(1f), Flutter(0.5f) };
+			Attack spikes = Spikes();
+			Blackboard level = new GameObject("Level").AddComponent<Blackboard>();
+			level.AddVariable("FlyTime", 0f);
+			FSMOwner owner = level.gameObject.AddComponent<FSMOwner>();
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState waiting = fsm.AddActionState("Waiting");
+			waiting.repeatStateActions = true;
+			ActionState started = fsm.AddActionState("Started");
+			started.repeatStateActions = true;
+			waiting.AddTransition(started, new CheckLayleeStartedFlyFromEvent { SaveAsFlyTimeSeconds = new BBParameter<float> { name = "FlyTime" } });
+			started.AddTransition(waiting, new CheckLayleeStartedFlyFromEvent { SaveAsFlyTimeSeconds = new BBParameter<float> { name = "FlyTime" } });
+			owner.behaviour = fsm;
+			Frames(1);
+
+			Hit(logic, spikes, 1);
+			Frames(1);
+			Assert.Equal("Started", owner.currentRootStateName);
+			Assert.Equal(1f, level.GetVariable<float>("FlyTime").value);
+			Seconds(0.5f);
+			logic.transform.position = laylee.transform.position;
+			Seconds(0.5f);
+			Assert.Equal(2, logic.MyHealth.CurrentHealth);
+			logic.transform.position = new Vector3(0f, -30f, 0f);
+			Seconds(logic.MyPlayerAttackable.RecoveryWindowModeDefaultDuration + 0.5f);
+
+			Hit(logic, spikes, 2);
+			Frames(1);
+			Assert.Equal("Waiting", owner.currentRootStateName);
+			Assert.Equal(0.5f, level.GetVariable<float>("FlyTime").value);
+			Seconds(1.5f);
+			Assert.True(laylee.gameObject.activeSelf);
+			Assert.False(laylee.PickupTrigger.enabled);
+			Seconds(2f);
+			Assert.False(laylee.gameObject.activeSelf);
+			Assert.Equal(1, logic.MyHealth.CurrentHealth);
+			Assert.Equal(2, laylee.NumberOfTimesUsedFlyFrom);
+		}
+
+		[Fact]
+		public void LAY_03_InstantBehavioursReturnAndDetachLayleeOnHerAnimations()
+		{
+			Add<AttackDataManager>("AttackDataManager").DefaultAttackData.Damage = 1;
+			PlayerLogic logic = PlayerWithLaylee(Vector3.zero);
+			DetachedLaylee laylee = logic.MyPlayerLayleeHandler.DetachedLaylee;
+			LayleeAnimator(laylee);
+			Attack spikes = Spikes();
+			logic.MyPlayerLayleeHandler.SetCurrentStatus(PlayerLayleeHandler.Status.Yooka);
+			FSMOwner owner = laylee.gameObject.AddComponent<FSMOwner>();
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState sendBack = fsm.AddActionState("Send back");
+			sendBack.AddAction(new ExecuteFunction_DetachedLaylee_SetFlyFromRecollectionBehaviour { layleeFlyBehaviourValue = new BBParameter<LayleeFlyBehaviour>(laylee.LayleeFlyFromInstantBehaviour) });
+			sendBack.AddAction(new ExecuteFunction_DetachedLaylee_FlyToPlayer());
+			owner.behaviour = fsm;
+			Frames(1);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.False(logic.MyPlayerLayleeHandler.LayleeSkinnedMeshRenderer.gameObject.activeSelf);
+			Seconds(0.5f);
+			Assert.False(laylee.gameObject.activeSelf);
+			Assert.Equal(2, logic.MyHealth.CurrentHealth);
+			Assert.True(logic.MyPlayerLayleeHandler.LayleeSkinnedMeshRenderer.gameObject.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+
+			Hit(logic, spikes, 1);
+			Frames(1);
+			Assert.True(laylee.gameObject.activeSelf);
+			Assert.False(laylee.PickupTrigger.enabled);
+			Seconds(0.5f);
+			Assert.False(laylee.gameObject.activeSelf);
+			Assert.Equal(1, logic.MyHealth.CurrentHealth);
+			Assert.Equal(0, laylee.NumberOfTimesUsedFlyFrom);
+		}
 	}
 }
