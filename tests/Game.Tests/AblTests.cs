@@ -414,5 +414,58 @@ namespace Game.Tests
 			snail.GetComponent<Health>().SubtractHealth(1);
 			Assert.True(snail.IsDead);
 		}
+
+		[Fact]
+		public void ABL_02_SecretSonarShowsHintsWhileLayleeIsAboardAndTheDetectorPings()
+		{
+			Add<SecretHintTracker>("SecretHintTracker");
+			SecretHint[] hints = { Add<SecretHint>("Hint A"), Add<SecretHint>("Hint B") };
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			GameObject detectorObject = new GameObject("SecretHintDetector");
+			detectorObject.SetActive(false);
+			detectorObject.transform.SetParent(logic.transform, false);
+			detectorObject.AddComponent<SphereCollider>().isTrigger = true;
+			detectorObject.AddComponent<Rigidbody>().isKinematic = true;
+			PlayerSecretHintDetectorTriggerEventSender detectorTrigger = detectorObject.AddComponent<PlayerSecretHintDetectorTriggerEventSender>();
+			PlayerSecretHintDetector detector = detectorObject.AddComponent<PlayerSecretHintDetector>();
+			detector.AudioEventSecretHint = new SerialisedWwiseID { Name = "Play_Secret_Hint" };
+			detector.SecretHintPlayRate = 0.5f;
+			detectorObject.SetActive(true);
+			GameObject secret = new GameObject("Secret area");
+			secret.transform.position = new Vector3(100f, 0f, 0f);
+			SphereCollider secretZone = secret.AddComponent<SphereCollider>();
+			secretZone.radius = 50f;
+			secretZone.isTrigger = true;
+			SecretHintDetectionTrigger secretTrigger = secret.AddComponent<SecretHintDetectionTrigger>();
+			secretTrigger.OnDisableNotifier = secret.AddComponent<OnDisableNotifier>();
+			FSMOwner tonic = Add<FSMOwner>("Secret sonar tonic");
+			FSM fsm = new FSM();
+			fsm.AddActionState("On").AddAction(new ToggleSecretSonarEnabled { Enable = new BBParameter<bool>(true) });
+			tonic.behaviour = fsm;
+			Frames(2);
+			Assert.True(hints[0].gameObject.activeSelf && hints[1].gameObject.activeSelf);
+
+			logic.MyPlayerLayleeHandler.SetCurrentStatus(PlayerLayleeHandler.Status.Yooka);
+			Assert.False(hints[0].gameObject.activeSelf || hints[1].gameObject.activeSelf);
+			logic.MySecretSonar.ShootSecretRevealer();
+			Assert.False(logic.MySecretSonar.Revealer.TonicActiveTrigger.gameObject.activeSelf);
+			logic.MyPlayerLayleeHandler.SetCurrentStatus(PlayerLayleeHandler.Status.YookaAndLaylee);
+			Assert.True(hints[0].gameObject.activeSelf && hints[1].gameObject.activeSelf);
+			logic.MySecretSonar.ShootSecretRevealer();
+			Collider revealer = logic.MySecretSonar.Revealer.TonicActiveTrigger;
+			Assert.True(revealer.gameObject.activeSelf);
+			Assert.Null(revealer.transform.parent);
+			Assert.Equal(logic.MyModelHookLookup.GetModelHookTransform(logic.MySecretSonar.TonicHook).position, revealer.transform.position);
+
+			detectorTrigger.Collider.enabled = true;
+			Frames(2);
+			Assert.Empty(AkSoundEngine.GetPostedEvents("Play_Secret_Hint"));
+			logic.transform.position = secret.transform.position;
+			Seconds(0.8f);
+			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Secret_Hint").Count);
+			secret.SetActive(false);
+			Seconds(1f);
+			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Secret_Hint").Count);
+		}
 	}
 }
