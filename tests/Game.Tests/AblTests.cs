@@ -416,8 +416,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ABL_02_SecretSonarShowsHintsWhileLayleeIsAboardAndTheDetectorPings()
+		public void ABL_02_SonarShowsHintsWithLayleeAboardDetectorPingsAndSuperSonarHitsOnScreenEnemies()
 		{
+			GameObject managers = new GameObject("AttackDataManager");
+			managers.SetActive(false);
+			managers.AddComponent<AttackDataManager>().AttackDataList = new List<AttackDataManager.AttackData>
+			{
+				new AttackDataManager.AttackData { AttackType = AttackTypes.SharpHead, ReceivingAttackerType = EAttackables.Enemy, Damage = 1, AttackedStatusEffectsData = new List<StatusEffectData>(), AttackerStatusEffectsData = new List<StatusEffectData>() }
+			};
+			managers.SetActive(true);
 			Add<SecretHintTracker>("SecretHintTracker");
 			SecretHint[] hints = { Add<SecretHint>("Hint A"), Add<SecretHint>("Hint B") };
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
@@ -466,6 +473,64 @@ namespace Game.Tests
 			secret.SetActive(false);
 			Seconds(1f);
 			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Secret_Hint").Count);
+
+			// Super sonar: the ability attacks every enemy on screen.
+			GameObject main = new GameObject("Main Camera");
+			main.SetActive(false);
+			main.transform.position = new Vector3(0f, 0f, -10f);
+			main.AddComponent<Camera>().fieldOfView = 60f;
+			main.AddComponent<CameraShakeManager>().ShakePresets = new List<CameraShakeManager.CameraShakeParams>();
+			main.AddComponent<CameraScreenScale>();
+			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
+			main.AddComponent<CameraManager>();
+			main.SetActive(true);
+			AttackableCollider onScreen = Baddie("Snail on screen", new Vector3(4f, 1f, 0f));
+			AttackableCollider offScreen = Baddie("Snail off screen", new Vector3(40f, 1f, 0f));
+
+			GameObject sonarPrefab = new GameObject("SuperSonar");
+			sonarPrefab.SetActive(false);
+			PlayerSuperSonar superSonar = sonarPrefab.AddComponent<PlayerSuperSonar>();
+			superSonar.SuperSonarFX = new GameObject("SuperSonarFX");
+			superSonar.SuperSonarFX.transform.SetParent(sonarPrefab.transform, false);
+			GameObject attackObject = new GameObject("SuperSonarAttack");
+			attackObject.layer = Layers.LayerAttack.ID;
+			attackObject.transform.SetParent(sonarPrefab.transform, false);
+			attackObject.AddComponent<BoxCollider>().isTrigger = true;
+			superSonar.SuperSonarAttack = attackObject.AddComponent<Attack>();
+			superSonar.SuperSonarAttack.AttackType = AttackTypes.SharpHead;
+			sonarPrefab.SetActive(true);
+			PlayerAbilitySuperSonar ability = ScriptableObject.CreateInstance<PlayerAbilitySuperSonar>();
+			ability.SuperSonarPrefab = superSonar;
+			PlayerAbilityID abilityID = ScriptableObject.CreateInstance<PlayerAbilityID>();
+			GameObject owner = new GameObject("Abilities");
+			owner.SetActive(false);
+			owner.AddComponent<ObjectEventDispatcher>();
+			owner.AddComponent<PlayerAbilities>().DefaultAbilities = new PlayerAbilities.DefaultAbility[0];
+			owner.SetActive(true);
+			Frames(1);
+			owner.GetComponent<PlayerAbilities>().AddAbility(abilityID, ability);
+			Frames(1);
+
+			owner.GetComponent<PlayerAbilities>().ActivateAbility(abilityID);
+			Frames(2);
+			Assert.Equal(2, onScreen.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(3, offScreen.GetComponent<Health>().CurrentHealth);
 		}
+
+		static AttackableCollider Baddie(string name, Vector3 position)
+		{
+			GameObject target = new GameObject(name);
+			target.SetActive(false);
+			target.layer = Layers.LayerAttackable.ID;
+			target.transform.position = position;
+			target.AddComponent<Health>().MaxHealth = 3;
+			target.AddComponent<Attackable>().Type = EAttackables.Enemy;
+			target.AddComponent<BoxCollider>();
+			target.AddComponent<Rigidbody>().isKinematic = true;
+			AttackableCollider hitbox = target.AddComponent<AttackableCollider>();
+			target.SetActive(true);
+			return hitbox;
+		}
+
 	}
 }
