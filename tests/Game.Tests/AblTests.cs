@@ -209,5 +209,330 @@ namespace Game.Tests
 			Assert.True(tonics.CheckTonicCombinationIsValidWithEquipped(giantLegs));
 			Assert.Equal(1.5f, tonics.QuillMultiplier);
 		}
+
+		// A tonic's logic asset in its bundle, as the build ships it: a list running an FSM graph whose Activate state puts
+		// a marker under the tonic manager and whose Deactivate state removes it.
+		static Tonic BundledTonic(string name, Tonic.TonicType type, int price, GameObject marker)
+		{
+			Tonic tonic = ScriptableObject.CreateAsset<Tonic>(name);
+			tonic.Guid = name;
+			tonic.UnlockPrice = price;
+			tonic.Type = type;
+			GameObject graph = new GameObject(name + " graph");
+			graph.SetActive(false);
+			graph.AddComponent<Blackboard>().AddVariable<GameObject>("Marker", null);
+			FSMOwner owner = graph.AddComponent<FSMOwner>();
+			FSM fsm = new FSM();
+			fsm.AddActionState("Idle").repeatStateActions = true;
+			fsm.AddActionState("Activate").AddAction(new TonicGameObjectInstantiate { Prefab = marker, Parent = new BBParameter<Transform>(), SaveAs = new BBParameter<GameObject> { name = "Marker" } });
+			fsm.AddActionState("Deactivate").AddAction(new TonicGameObjectDestroy { Destroy = new BBParameter<GameObject> { name = "Marker" } });
+			owner.behaviour = fsm;
+			TonicLogicFSM logicFsm = ScriptableObject.CreateInstance<TonicLogicFSM>();
+			logicFsm.FSMOwnerPrefab = owner;
+			TonicLogicList logic = ScriptableObject.CreateInstance<TonicLogicList>();
+			logic.TonicLogics = new TonicLogic[] { logicFsm };
+			AssetBundle bundle = new AssetBundle("tonics/" + name.ToLower());
+			bundle.AddAsset(name + "Logic.asset", logic);
+			AssetBundles.AssetBundleManager.RegisterBuiltBundle("tonics/" + name.ToLower(), bundle);
+			return tonic;
+		}
+
+		[Fact]
+		public void ABL_10_EquippedComboRunsItsOverrideTonicFromItsBundleAndDlcTonicsStayLocked()
+		{
+			SteamSystemManager steam = Add<SteamSystemManager>("SystemManager");
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			Add<GameStatManager>("GameStatManager");
+			GameObject bigHeadMarker = new GameObject("Big head");
+			GameObject tinyLegsMarker = new GameObject("Tiny legs");
+			GameObject comboMarker = new GameObject("Big head tiny legs");
+			Tonic bigHead = BundledTonic("BigHead", Tonic.TonicType.Cosmetic, 10, bigHeadMarker);
+			Tonic tinyLegs = BundledTonic("TinyLegs", Tonic.TonicType.Useful, 5, tinyLegsMarker);
+			Tonic combo = BundledTonic("BigHeadTinyLegs", Tonic.TonicType.Cosmetic, 0, comboMarker);
+			Tonic dlc = TonicAsset("dlc", 5, 0f);
+			dlc.DLC = EDlc.Dlc1;
+			TonicCombo bigHeadTinyLegs = ScriptableObject.CreateInstance<TonicCombo>();
+			bigHeadTinyLegs.Tonics = new[] { bigHead, tinyLegs };
+			bigHeadTinyLegs.Override = combo;
+			AsyncLoader loader = Add<AsyncLoader>("AsyncLoader");
+			SavegameManager saves = TestSaves.Manager();
+			saves.SpecialGameEndingRewardTonic = TonicAsset("reward", 0, 0f);
+			saves.NewGame(0);
+			GameObject go = new GameObject("TonicManager");
+			go.SetActive(false);
+			TonicManager tonics = go.AddComponent<TonicManager>();
+			tonics.TonicLookup = ScriptableObject.CreateInstance<TonicLookup>();
+			tonics.TonicLookup.Tonics = new[] { bigHead, tinyLegs, combo, dlc };
+			tonics.TonicLookup.TonicCompatibility = ScriptableObject.CreateInstance<TonicCompatibility>();
+			tonics.TonicLookup.TonicComboLookup = ScriptableObject.CreateInstance<TonicComboLookup>();
+			tonics.TonicLookup.TonicComboLookup.TonicCombos = new[] { bigHeadTinyLegs };
+			saves.TonicLookup = tonics.TonicLookup;
+			go.SetActive(true);
+			Frames(10);
+			Assert.True(loader.IsReadyToLoadAssetBundles);
+			Assert.True(tonics.IsTonicAvailable(bigHead));
+			Assert.False(tonics.IsTonicAvailable(dlc));
+
+			tonics.EquipTonic(bigHead, 0);
+			tonics.EquipTonic(tinyLegs, 1);
+			tonics.ActivateAllEquippedTonic();
+			Assert.True(combo.IsActivating);
+			Frames(10);
+			Assert.False(combo.IsActivating);
+			Assert.True(tonics.IsTonicActive(combo));
+			Assert.False(tonics.IsTonicActive(bigHead));
+			Assert.Same(combo, tonics.GetActiveTonicOfType(Tonic.TonicType.Cosmetic));
+			Assert.Null(tonics.GetActiveTonicOfType(Tonic.TonicType.Useful));
+			GameObject worn = GameObject.Find("Big head tiny legs(Clone)");
+			Assert.NotNull(worn);
+
+			tonics.DeactivateAllTonics();
+			Frames(10);
+			Assert.False(tonics.IsTonicActive(combo));
+			Assert.True(worn == null);
+
+			Steamworks.AppId_t dlcApp = new Steamworks.AppId_t(DlcSetup.data[(int)EDlc.Dlc1].steamDepotId);
+			Steamworks.SteamApps.SetDlcInstalledForTest(dlcApp, true);
+			Assert.True(steam.HasDLC(EDlc.Dlc1));
+			Steamworks.SteamApps.SetDlcInstalledForTest(dlcApp, false);
+			Assert.False(steam.HasDLC(EDlc.Dlc1));
+		}
+
+		// An enemy as its prefab holds it: pooled, health with armour, a model with hooks, its controller.
+		static EnemyController Enemy(string name, Vector3 position, int maxHealth, ModelHookID headHook = null)
+		{
+			GameObject enemy = new GameObject(name);
+			enemy.SetActive(false);
+			enemy.transform.position = position;
+			enemy.AddComponent<PoolableGameObject>();
+			enemy.AddComponent<ObjectEventDispatcher>();
+			enemy.AddComponent<HealthArmour>();
+			enemy.AddComponent<Health>().MaxHealth = maxHealth;
+			enemy.AddComponent<Rigidbody>().useGravity = false;
+			enemy.AddComponent<RigidbodyMover>();
+			enemy.AddComponent<RewardMultiplier>();
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(enemy.transform, false);
+			model.AddComponent<Animator>();
+			ModelHookLookup hooks = model.AddComponent<ModelHookLookup>();
+			GameObject head = new GameObject("Head");
+			head.transform.SetParent(model.transform, false);
+			head.transform.localPosition = new Vector3(0f, 1f, 0f);
+			hooks.Hooks.Add(new ModelHookLookup.ModelHook { HookID = headHook, Transform = head.transform });
+			EnemyController controller = enemy.AddComponent<EnemyController>();
+			controller.EnemyMain = enemy;
+			controller.Colliders = new List<Collider>();
+			controller.DeactivateOnDeath = new List<GameObject>();
+			controller.TriggerableComponents = new List<Behaviour>();
+			enemy.SetActive(true);
+			return controller;
+		}
+
+		[Fact]
+		public void ABL_11_EachKilledEnemyDropsAPooledRewardFromTheTonicsFew()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			Add<PlayerManager>("PlayerManager");
+			GameObject rewardPrefab = new GameObject("Quill reward");
+			rewardPrefab.SetActive(false);
+			rewardPrefab.AddComponent<PoolableGameObject>();
+			rewardPrefab.AddComponent<RewardController>();
+			GameObject tonic = new GameObject("Reward per kill tonic");
+			tonic.SetActive(false);
+			TonicPoolableGameObjectTracker tracker = tonic.AddComponent<TonicPoolableGameObjectTracker>();
+			tracker.Prefab = rewardPrefab.GetComponent<PoolableGameObject>();
+			tracker.MaxInstances = 2;
+			TonicSpawnRewardOnEnemyKilled spawner = tonic.AddComponent<TonicSpawnRewardOnEnemyKilled>();
+			spawner.Offset = new Vector3(0f, 1f, 0f);
+			spawner.BaseAmount = 3;
+			EnemyController[] enemies = { Enemy("Minion A", new Vector3(2f, 0f, 0f), 1), Enemy("Minion B", new Vector3(6f, 0f, 0f), 1), Enemy("Minion C", new Vector3(9f, 0f, 0f), 1) };
+			enemies[1].GetComponent<RewardMultiplier>().Multiplier = 0f;
+			tonic.SetActive(true);
+			Frames(1);
+
+			List<RewardController> drops = new List<RewardController>();
+			foreach (EnemyController enemy in enemies)
+			{
+				enemy.GetComponent<Health>().SubtractHealth(1);
+				Frames(1);
+				RewardController drop = null;
+				foreach (RewardController reward in Object.FindObjectsOfType<RewardController>())
+				{
+					if (reward.transform.position == enemy.transform.position + new Vector3(0f, 1f, 0f))
+						drop = reward;
+				}
+				Assert.NotNull(drop);
+				Assert.True(drop.gameObject.activeSelf);
+				drops.Add(drop);
+			}
+			Assert.Equal(3, drops[0].RewardCount);
+			Assert.Equal(1, drops[1].RewardCount);
+			Assert.NotSame(drops[0], drops[1]);
+			Assert.Same(drops[0], drops[2]);
+		}
+
+		[Fact]
+		public void ABL_12_GooglyEyesArmourEveryEnemyAndPopOffWhenTheArmourBreaks()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			ModelHookID head = ScriptableObject.CreateInstance<ModelHookID>();
+			GameObject eyesPrefab = new GameObject("Googly eyes");
+			eyesPrefab.SetActive(false);
+			eyesPrefab.AddComponent<Rigidbody>();
+			eyesPrefab.AddComponent<SphereCollider>();
+			eyesPrefab.AddComponent<PoolableGameObject>();
+			eyesPrefab.AddComponent<DestroySelf>();
+			eyesPrefab.AddComponent<EnemyGooglyEyes>().PopForce = new Vector3(0f, 5f, 0f);
+			EnemyController snail = Enemy("Snail", new Vector3(2f, 0f, 0f), 1, head);
+			EnemyController ghost = Enemy("Ghost", new Vector3(6f, 0f, 0f), 1, head);
+			ghost.gameObject.AddComponent<EnemyIgnoreGooglyEyes>();
+			Frames(1);
+			GameObject tonic = new GameObject("Googly eyes tonic");
+			tonic.SetActive(false);
+			TonicPoolableGameObjectTracker tracker = tonic.AddComponent<TonicPoolableGameObjectTracker>();
+			tracker.Prefab = eyesPrefab.GetComponent<PoolableGameObject>();
+			tracker.MaxInstances = 4;
+			tonic.AddComponent<TonicGooglyEyeSpawner>().HookID = head;
+			tonic.SetActive(true);
+			Frames(1);
+
+			EnemyGooglyEyes eyes = snail.GetComponentInChildren<EnemyGooglyEyes>();
+			Assert.NotNull(eyes);
+			Assert.Equal(new Vector3(2f, 1f, 0f), eyes.transform.position);
+			Assert.Equal(1, snail.Armour.CurrentArmour);
+			Assert.Null(ghost.GetComponentInChildren<EnemyGooglyEyes>());
+			Assert.Equal(0, ghost.Armour.CurrentArmour);
+
+			snail.GetComponent<Health>().SubtractHealth(1);
+			Frames(1);
+			Assert.False(snail.IsDead);
+			Assert.Null(eyes.transform.parent);
+			Assert.False(eyes.GetComponent<Rigidbody>().isKinematic);
+			Assert.True(eyes.GetComponent<SphereCollider>().enabled);
+			Assert.True(eyes.GetComponent<DestroySelf>().enabled);
+			snail.GetComponent<Health>().SubtractHealth(1);
+			Assert.True(snail.IsDead);
+		}
+
+		[Fact]
+		public void ABL_02_SonarShowsHintsWithLayleeAboardDetectorPingsAndSuperSonarHitsOnScreenEnemies()
+		{
+			GameObject managers = new GameObject("AttackDataManager");
+			managers.SetActive(false);
+			managers.AddComponent<AttackDataManager>().AttackDataList = new List<AttackDataManager.AttackData>
+			{
+				new AttackDataManager.AttackData { AttackType = AttackTypes.SharpHead, ReceivingAttackerType = EAttackables.Enemy, Damage = 1, AttackedStatusEffectsData = new List<StatusEffectData>(), AttackerStatusEffectsData = new List<StatusEffectData>() }
+			};
+			managers.SetActive(true);
+			Add<SecretHintTracker>("SecretHintTracker");
+			SecretHint[] hints = { Add<SecretHint>("Hint A"), Add<SecretHint>("Hint B") };
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			GameObject detectorObject = new GameObject("SecretHintDetector");
+			detectorObject.SetActive(false);
+			detectorObject.transform.SetParent(logic.transform, false);
+			detectorObject.AddComponent<SphereCollider>().isTrigger = true;
+			detectorObject.AddComponent<Rigidbody>().isKinematic = true;
+			PlayerSecretHintDetectorTriggerEventSender detectorTrigger = detectorObject.AddComponent<PlayerSecretHintDetectorTriggerEventSender>();
+			PlayerSecretHintDetector detector = detectorObject.AddComponent<PlayerSecretHintDetector>();
+			detector.AudioEventSecretHint = new SerialisedWwiseID { Name = "Play_Secret_Hint" };
+			detector.SecretHintPlayRate = 0.5f;
+			detectorObject.SetActive(true);
+			GameObject secret = new GameObject("Secret area");
+			secret.transform.position = new Vector3(100f, 0f, 0f);
+			SphereCollider secretZone = secret.AddComponent<SphereCollider>();
+			secretZone.radius = 50f;
+			secretZone.isTrigger = true;
+			SecretHintDetectionTrigger secretTrigger = secret.AddComponent<SecretHintDetectionTrigger>();
+			secretTrigger.OnDisableNotifier = secret.AddComponent<OnDisableNotifier>();
+			FSMOwner tonic = Add<FSMOwner>("Secret sonar tonic");
+			FSM fsm = new FSM();
+			fsm.AddActionState("On").AddAction(new ToggleSecretSonarEnabled { Enable = new BBParameter<bool>(true) });
+			tonic.behaviour = fsm;
+			Frames(2);
+			Assert.True(hints[0].gameObject.activeSelf && hints[1].gameObject.activeSelf);
+
+			logic.MyPlayerLayleeHandler.SetCurrentStatus(PlayerLayleeHandler.Status.Yooka);
+			Assert.False(hints[0].gameObject.activeSelf || hints[1].gameObject.activeSelf);
+			logic.MySecretSonar.ShootSecretRevealer();
+			Assert.False(logic.MySecretSonar.Revealer.TonicActiveTrigger.gameObject.activeSelf);
+			logic.MyPlayerLayleeHandler.SetCurrentStatus(PlayerLayleeHandler.Status.YookaAndLaylee);
+			Assert.True(hints[0].gameObject.activeSelf && hints[1].gameObject.activeSelf);
+			logic.MySecretSonar.ShootSecretRevealer();
+			Collider revealer = logic.MySecretSonar.Revealer.TonicActiveTrigger;
+			Assert.True(revealer.gameObject.activeSelf);
+			Assert.Null(revealer.transform.parent);
+			Assert.Equal(logic.MyModelHookLookup.GetModelHookTransform(logic.MySecretSonar.TonicHook).position, revealer.transform.position);
+
+			detectorTrigger.Collider.enabled = true;
+			Frames(2);
+			Assert.Empty(AkSoundEngine.GetPostedEvents("Play_Secret_Hint"));
+			logic.transform.position = secret.transform.position;
+			Seconds(0.8f);
+			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Secret_Hint").Count);
+			secret.SetActive(false);
+			Seconds(1f);
+			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Secret_Hint").Count);
+
+			// Super sonar: the ability attacks every enemy on screen.
+			GameObject main = new GameObject("Main Camera");
+			main.SetActive(false);
+			main.transform.position = new Vector3(0f, 0f, -10f);
+			main.AddComponent<Camera>().fieldOfView = 60f;
+			main.AddComponent<CameraShakeManager>().ShakePresets = new List<CameraShakeManager.CameraShakeParams>();
+			main.AddComponent<CameraScreenScale>();
+			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
+			main.AddComponent<CameraManager>();
+			main.SetActive(true);
+			AttackableCollider onScreen = Baddie("Snail on screen", new Vector3(4f, 1f, 0f));
+			AttackableCollider offScreen = Baddie("Snail off screen", new Vector3(40f, 1f, 0f));
+
+			GameObject sonarPrefab = new GameObject("SuperSonar");
+			sonarPrefab.SetActive(false);
+			PlayerSuperSonar superSonar = sonarPrefab.AddComponent<PlayerSuperSonar>();
+			superSonar.SuperSonarFX = new GameObject("SuperSonarFX");
+			superSonar.SuperSonarFX.transform.SetParent(sonarPrefab.transform, false);
+			GameObject attackObject = new GameObject("SuperSonarAttack");
+			attackObject.layer = Layers.LayerAttack.ID;
+			attackObject.transform.SetParent(sonarPrefab.transform, false);
+			attackObject.AddComponent<BoxCollider>().isTrigger = true;
+			superSonar.SuperSonarAttack = attackObject.AddComponent<Attack>();
+			superSonar.SuperSonarAttack.AttackType = AttackTypes.SharpHead;
+			sonarPrefab.SetActive(true);
+			PlayerAbilitySuperSonar ability = ScriptableObject.CreateInstance<PlayerAbilitySuperSonar>();
+			ability.SuperSonarPrefab = superSonar;
+			PlayerAbilityID abilityID = ScriptableObject.CreateInstance<PlayerAbilityID>();
+			GameObject owner = new GameObject("Abilities");
+			owner.SetActive(false);
+			owner.AddComponent<ObjectEventDispatcher>();
+			owner.AddComponent<PlayerAbilities>().DefaultAbilities = new PlayerAbilities.DefaultAbility[0];
+			owner.SetActive(true);
+			Frames(1);
+			owner.GetComponent<PlayerAbilities>().AddAbility(abilityID, ability);
+			Frames(1);
+
+			owner.GetComponent<PlayerAbilities>().ActivateAbility(abilityID);
+			Frames(2);
+			Assert.Equal(2, onScreen.GetComponent<Health>().CurrentHealth);
+			Assert.Equal(3, offScreen.GetComponent<Health>().CurrentHealth);
+		}
+
+		static AttackableCollider Baddie(string name, Vector3 position)
+		{
+			GameObject target = new GameObject(name);
+			target.SetActive(false);
+			target.layer = Layers.LayerAttackable.ID;
+			target.transform.position = position;
+			target.AddComponent<Health>().MaxHealth = 3;
+			target.AddComponent<Attackable>().Type = EAttackables.Enemy;
+			target.AddComponent<BoxCollider>();
+			target.AddComponent<Rigidbody>().isKinematic = true;
+			AttackableCollider hitbox = target.AddComponent<AttackableCollider>();
+			target.SetActive(true);
+			return hitbox;
+		}
+
 	}
 }

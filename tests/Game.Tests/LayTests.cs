@@ -147,5 +147,345 @@ namespace Game.Tests
 			Assert.Equal(1, depleted);
 			Assert.Equal(1, armour.SubtractFromArmour(1));
 		}
+
+		static GameObject BeePrefab()
+		{
+			GameObject beePrefab = new GameObject("Bee");
+			beePrefab.SetActive(false);
+			beePrefab.AddComponent<TrailRenderer>();
+			beePrefab.AddComponent<PoolableGameObject>();
+			beePrefab.AddComponent<PathFollowerAgent>();
+			beePrefab.AddComponent<ObjectEventDispatcher>();
+			beePrefab.AddComponent<Bee>();
+			return beePrefab;
+		}
+
+		[Fact]
+		public void LAY_08_BeeGuardSwarmMirrorsTheArmour()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<TimeMachine>("TimeMachine");
+			GameObject level = new GameObject("WorldInfo");
+			level.SetActive(false);
+			WorldInfo info = level.AddComponent<WorldInfo>();
+			info.UseBeeGuards = true;
+			info.showWorldSplash = false;
+			level.SetActive(true);
+			GameObject lossFx = new GameObject("Bee loss FX");
+			lossFx.SetActive(false);
+			lossFx.AddComponent<PoolableGameObject>();
+			GameObject player = new GameObject("Player");
+			player.AddComponent<ObjectEventDispatcher>();
+			HealthArmour armour = player.AddComponent<HealthArmour>();
+			GameObject guard = new GameObject("BeeGuardVisuals");
+			guard.SetActive(false);
+			guard.transform.SetParent(player.transform, false);
+			guard.AddComponent<TransformTargetTracker>().Target = player.transform;
+			BeeGuardVisuals visuals = guard.AddComponent<BeeGuardVisuals>();
+			visuals.Armour = armour;
+			visuals.BeeLossFX = lossFx;
+			visuals.BeesOnArmour = 10;
+			visuals.AudioEventBeeGuardDestroyed = new AK.Wwise.Event { Name = "Play_BeeGuard_Destroyed" };
+			GameObject swarmObject = new GameObject("Armour bees");
+			swarmObject.transform.SetParent(guard.transform, false);
+			BeeGuardArmourVisual swarm = swarmObject.AddComponent<BeeGuardArmourVisual>();
+			swarm.Armour = armour;
+			swarm.BeePrefab = BeePrefab();
+			swarm.MaxInstantiatedBees = 5;
+			GameObject path = new GameObject("Path");
+			path.transform.SetParent(swarmObject.transform, false);
+			path.AddComponent<CircularPath>().Radius = 1f;
+			guard.SetActive(true);
+			Frames(1);
+			Assert.False(guard.activeSelf);
+
+			armour.AddToArmourIncreasingMax(3);
+			Frames(1);
+			Assert.True(guard.activeSelf);
+			Assert.Equal(3, swarm.BeeCount);
+
+			armour.SubtractFromArmour(1);
+			Assert.Equal(2, swarm.BeeCount);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_BeeGuard_Destroyed"));
+			Assert.Single(Object.FindObjectsOfType<PoolableGameObject>(), p => p.name.StartsWith("Bee loss FX") && p.gameObject.activeSelf);
+			Seconds(0.5f);
+			Assert.Equal(1f, Time.timeScale);
+
+			armour.SubtractFromArmour(2);
+			Assert.False(guard.activeSelf);
+		}
+
+		// An explore gem as the level holds it: the pickup, and the gem that follows the player once it is collected.
+		static CollectibleFollowPickup Gem(int identifier, Vector3 position)
+		{
+			GameObject go = new GameObject("Gem " + identifier);
+			go.SetActive(false);
+			go.transform.position = position;
+			CollectibleFollowPickup pickup = go.AddComponent<CollectibleFollowPickup>();
+			pickup.GetComponent<PickupData>().Identifier = identifier;
+			pickup.Static = new GameObject("Static");
+			pickup.Static.transform.SetParent(go.transform, false);
+			GameObject trigger = new GameObject("Collect trigger");
+			trigger.transform.SetParent(go.transform, false);
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
+			GameObject follow = new GameObject("Gem follow " + identifier);
+			follow.SetActive(false);
+			follow.AddComponent<SimpleRotate>();
+			ExploreGemFollow gemFollow = follow.AddComponent<ExploreGemFollow>();
+			gemFollow.GemDeliveryTweenParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.5f };
+			pickup.CollectibleFollow = gemFollow;
+			go.SetActive(true);
+			return pickup;
+		}
+
+		[Fact]
+		public void LAY_09_DeliveredGemsFillThePrisonWhichOpensWhenFull()
+		{
+			Add<WorldInfo>("World info").IsScene2D = false;
+			Add<PickupManager>("Pickup manager");
+			Add<LevelCheckpointTracker>("Checkpoints");
+			PlayerLogic player = TestPlayer.Build(new Vector3(-20f, 0f, 0f));
+			GameObject collector = new GameObject("Pickup collector");
+			collector.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			collector.transform.SetParent(player.transform, false);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<Rigidbody>().isKinematic = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			for (int layer = 0; layer < 32; layer++)
+				Physics.IgnoreLayerCollision(Layers.LayerOnlyCollidesWithPlayer.ID, layer, layer != Layers.LayerPlayer.ID);
+			FollowList followers = player.gameObject.AddComponent<FollowList>();
+			CollectibleFollowPickup[] gems = { Gem(0, new Vector3(-10f, 0f, 0f)), Gem(1, new Vector3(-5f, 0f, 0f)) };
+
+			GameObject prisonObject = new GameObject("Bee prison");
+			prisonObject.SetActive(false);
+			prisonObject.layer = Layers.LayerOnlyCollidesWithPlayer.ID;
+			prisonObject.AddComponent<BoxCollider>().isTrigger = true;
+			BeePrison prison = prisonObject.AddComponent<BeePrison>();
+			prison.Gems = new ObjectToggle[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject slot = new GameObject("Slot " + i);
+				slot.transform.SetParent(prisonObject.transform, false);
+				slot.transform.localPosition = new Vector3(i, 2f, 0f);
+				prison.Gems[i] = slot.AddComponent<ObjectToggle>();
+				prison.Gems[i].ObjectOnByDefault = false;
+				prison.Gems[i].ObjectOn = new GameObject("Slot gem " + i);
+				prison.Gems[i].ObjectOn.transform.SetParent(slot.transform, false);
+			}
+			GameObject cage = new GameObject("Cage");
+			cage.transform.SetParent(prisonObject.transform, false);
+			prison.CageReleaseAnimator = cage.AddComponent<Animator>();
+			cage.AddComponent<AnimationEventHandler>();
+			prison.BeeHiveAttackableCollider = prisonObject.AddComponent<CapsuleCollider>();
+			prison.BeeHiveAttackableCollider.enabled = false;
+			prison.Checkpoint = new GameObject("Prison checkpoint").AddComponent<LevelCheckpoint>();
+			prison.AKGemMusicStates = new[] { new AK.Wwise.State { GroupName = "Gems", Name = "One" }, new AK.Wwise.State { GroupName = "Gems", Name = "Two" } };
+			prison.AkEventExploreGemDelivered = new AK.Wwise.Event { Name = "Play_Gem_Delivered" };
+			prison.AkEventLastExploreGemDelivered = new AK.Wwise.Event { Name = "Play_Last_Gem_Delivered" };
+			prisonObject.SetActive(true);
+			Frames(2);
+			Assert.False(prison.Gems[0].ObjectOn.activeSelf);
+
+			player.transform.position = gems[0].transform.position;
+			Frames(2);
+			player.transform.position = gems[1].transform.position;
+			Frames(2);
+			Assert.False(gems[0].gameObject.activeSelf);
+			Assert.True(gems[1].CollectibleFollow.gameObject.activeSelf);
+			Assert.Equal(1, gems[1].CollectibleFollow.Identifier);
+
+			player.transform.position = prisonObject.transform.position;
+			Frames(2);
+			Assert.Equal(2, prison.MusicStateCounter);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(2, prison.LockCounter);
+			Seconds(1f);
+			Assert.Equal(0, prison.LockCounter);
+			Assert.True(prison.Gems[0].ObjectOn.activeSelf && prison.Gems[1].ObjectOn.activeSelf);
+			Assert.False(gems[0].CollectibleFollow.gameObject.activeSelf);
+			Assert.Equal(2, AkSoundEngine.GetPostedEvents("Play_Gem_Delivered").Count);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Last_Gem_Delivered"));
+			Assert.True(prison.CageReleaseAnimator.GetBool("AllGemsCollected"));
+			Assert.True(prison.BeeHiveAttackableCollider.enabled);
+			Assert.True(prison.enabled);
+		}
+
+		// The player with the pickup collector it carries and Laylee's pickup trigger as the prefab holds them.
+		static PlayerLogic PlayerWithLaylee(Vector3 position)
+		{
+			PlayerLogic logic = TestPlayer.Build(position);
+			GameObject collector = new GameObject("Pickup collector");
+			collector.transform.SetParent(logic.transform, false);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<Rigidbody>().isKinematic = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			DetachedLaylee laylee = logic.MyPlayerLayleeHandler.DetachedLaylee;
+			laylee.PickupTrigger.gameObject.AddComponent<LayleePickupTrigger>();
+			laylee.AnimationBlender = laylee.Animator.gameObject.AddComponent<AnimationBlender>();
+			logic.MyPlayerLayleeHandler.VisualEffects = logic.MyVisualEffects;
+			logic.MyPlayerLayleeHandler.SoundEffects = logic.MySoundEffects;
+			return logic;
+		}
+
+		static Attack Spikes()
+		{
+			GameObject spikes = new GameObject("Spikes");
+			spikes.transform.position = new Vector3(0f, -50f, 0f);
+			spikes.layer = Layers.LayerAttack.ID;
+			spikes.AddComponent<BoxCollider>();
+			spikes.AddComponent<Attacker>();
+			return spikes.AddComponent<Attack>();
+		}
+
+		static void Hit(PlayerLogic logic, Attack attack, int id)
+		{
+			AttackableCollider target = logic.GetComponent<AttackableCollider>();
+			target.OnAttacked(new Attack.AttackHitInfo(attack, target, id));
+		}
+
+		[Fact]
+		public void LAY_01_AHitSendsLayleeOffAndCatchingHerRestoresHealth()
+		{
+			Add<AttackDataManager>("AttackDataManager").DefaultAttackData.Damage = 1;
+			PlayerLogic logic = PlayerWithLaylee(Vector3.zero);
+			PlayerLayleeHandler handler = logic.MyPlayerLayleeHandler;
+			handler.HitFreezeSeconds = 0.2f;
+			DetachedLaylee laylee = handler.DetachedLaylee;
+			Attack spikes = Spikes();
+			List<PlayerLayleeHandler.Status> statuses = new List<PlayerLayleeHandler.Status>();
+			EventDispatcher<PlayerStatusChangedEvent>.Subscribe(e => statuses.Add(e.Status));
+			Frames(1);
+			Assert.Equal(2, logic.MyHealth.CurrentHealth);
+
+			Hit(logic, spikes, 1);
+			Assert.Equal(PlayerLayleeHandler.Status.Yooka, handler.GetCurrentStatus());
+			Assert.False(handler.LayleeSkinnedMeshRenderer.gameObject.activeSelf);
+			Assert.Equal(AkSoundEngine.GetIDFromString("LAYLEE_SEPERATED"), AkSoundEngine.GetState("LAYLEE_REMOVABLE"));
+			Assert.True(laylee.gameObject.activeSelf);
+			Assert.Equal(0f, Time.timeScale);
+			Seconds(0.5f);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(laylee.PickupTrigger.enabled);
+
+			logic.transform.position = laylee.transform.position;
+			Seconds(0.5f);
+			Assert.False(laylee.gameObject.activeSelf);
+			Assert.Equal(2, logic.MyHealth.CurrentHealth);
+			Assert.True(handler.LayleeSkinnedMeshRenderer.gameObject.activeSelf);
+			Assert.Equal(AkSoundEngine.GetIDFromString("LAYLEE_ONBOARD"), AkSoundEngine.GetState("LAYLEE_REMOVABLE"));
+			Assert.Equal(PlayerLayleeHandler.Status.Yooka, statuses[0]);
+			Assert.Equal(PlayerLayleeHandler.Status.YookaAndLaylee, statuses[statuses.Count - 1]);
+		}
+
+		// Laylee's animator controller: her leave and return animations end in states that tell her object they were entered.
+		static void LayleeAnimator(DetachedLaylee laylee)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("2DLayleeDetachedFly");
+			foreach (string anim in new[] { "2DHitLayleeLeave", "2DLayleeReturn", "2DLayleeReturnHighFive" })
+			{
+				AnimationClip clip = new AnimationClip { name = anim };
+				clip.SetCurve("", typeof(Transform), "m_LocalPosition.x", AnimationCurve.Linear(0f, 0f, 0.3f, 0f));
+				controller.AddState(anim, clip);
+			}
+			controller.AddState("2DLayleeLeaveEnd");
+			controller.AddState("2DLayleeReturnEnd");
+			controller.AddTransition("2DHitLayleeLeave", "2DLayleeLeaveEnd", null, 1f);
+			controller.AddTransition("2DLayleeReturn", "2DLayleeReturnEnd", null, 1f);
+			controller.AddTransition("2DLayleeReturnHighFive", "2DLayleeReturnEnd", null, 1f);
+			laylee.Animator.runtimeAnimatorController = controller;
+			laylee.Animator.updateMode = AnimatorUpdateMode.UnscaledTime;
+			laylee.Animator.AddBehaviour<SendObjectEventForStateEnter>("2DLayleeLeaveEnd");
+			laylee.Animator.AddBehaviour<SendObjectEventForStateEnter>("2DLayleeReturnEnd");
+		}
+
+		static LayleeMovementSettings Flutter(float flyTime)
+		{
+			LayleeMovementSettings settings = ScriptableObject.CreateInstance<LayleeMovementSettings>();
+			settings.FlyTimeSeconds = flyTime;
+			settings.TargetAreaBounds = new Bounds(Vector3.zero, new Vector3(20f, 10f, 2f));
+			return settings;
+		}
+
+		[Fact]
+		public void LAY_02_DetachedLayleeFliesOffUnlessCaughtAndTellsHowLongSheStays()
+		{
+			Add<AttackDataManager>("AttackDataManager").DefaultAttackData.Damage = 1;
+			PlayerLogic logic = PlayerWithLaylee(Vector3.zero);
+			DetachedLaylee laylee = logic.MyPlayerLayleeHandler.DetachedLaylee;
+			((LayleeFlyFromDetach)laylee.LayleeFlyFromRecollectionBehaviour).MovementSettings = new[] { Flutter(1f), Flutter(0.5f) };
+			Attack spikes = Spikes();
+			Blackboard level = new GameObject("Level").AddComponent<Blackboard>();
+			level.AddVariable("FlyTime", 0f);
+			FSMOwner owner = level.gameObject.AddComponent<FSMOwner>();
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState waiting = fsm.AddActionState("Waiting");
+			waiting.repeatStateActions = true;
+			ActionState started = fsm.AddActionState("Started");
+			started.repeatStateActions = true;
+			waiting.AddTransition(started, new CheckLayleeStartedFlyFromEvent { SaveAsFlyTimeSeconds = new BBParameter<float> { name = "FlyTime" } });
+			started.AddTransition(waiting, new CheckLayleeStartedFlyFromEvent { SaveAsFlyTimeSeconds = new BBParameter<float> { name = "FlyTime" } });
+			owner.behaviour = fsm;
+			Frames(1);
+
+			Hit(logic, spikes, 1);
+			Frames(1);
+			Assert.Equal("Started", owner.currentRootStateName);
+			Assert.Equal(1f, level.GetVariable<float>("FlyTime").value);
+			Seconds(0.5f);
+			logic.transform.position = laylee.transform.position;
+			Seconds(0.5f);
+			Assert.Equal(2, logic.MyHealth.CurrentHealth);
+			logic.transform.position = new Vector3(0f, -30f, 0f);
+			Seconds(logic.MyPlayerAttackable.RecoveryWindowModeDefaultDuration + 0.5f);
+
+			Hit(logic, spikes, 2);
+			Frames(1);
+			Assert.Equal("Waiting", owner.currentRootStateName);
+			Assert.Equal(0.5f, level.GetVariable<float>("FlyTime").value);
+			Seconds(1.5f);
+			Assert.True(laylee.gameObject.activeSelf);
+			Assert.False(laylee.PickupTrigger.enabled);
+			Seconds(2f);
+			Assert.False(laylee.gameObject.activeSelf);
+			Assert.Equal(1, logic.MyHealth.CurrentHealth);
+			Assert.Equal(2, laylee.NumberOfTimesUsedFlyFrom);
+		}
+
+		[Fact]
+		public void LAY_03_InstantBehavioursReturnAndDetachLayleeOnHerAnimations()
+		{
+			Add<AttackDataManager>("AttackDataManager").DefaultAttackData.Damage = 1;
+			PlayerLogic logic = PlayerWithLaylee(Vector3.zero);
+			DetachedLaylee laylee = logic.MyPlayerLayleeHandler.DetachedLaylee;
+			LayleeAnimator(laylee);
+			Attack spikes = Spikes();
+			logic.MyPlayerLayleeHandler.SetCurrentStatus(PlayerLayleeHandler.Status.Yooka);
+			FSMOwner owner = laylee.gameObject.AddComponent<FSMOwner>();
+			FSM fsm = ScriptableObject.CreateInstance<FSM>();
+			ActionState sendBack = fsm.AddActionState("Send back");
+			sendBack.AddAction(new ExecuteFunction_DetachedLaylee_SetFlyFromRecollectionBehaviour { layleeFlyBehaviourValue = new BBParameter<LayleeFlyBehaviour>(laylee.LayleeFlyFromInstantBehaviour) });
+			sendBack.AddAction(new ExecuteFunction_DetachedLaylee_FlyToPlayer());
+			owner.behaviour = fsm;
+			Frames(1);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.False(logic.MyPlayerLayleeHandler.LayleeSkinnedMeshRenderer.gameObject.activeSelf);
+			Seconds(0.5f);
+			Assert.False(laylee.gameObject.activeSelf);
+			Assert.Equal(2, logic.MyHealth.CurrentHealth);
+			Assert.True(logic.MyPlayerLayleeHandler.LayleeSkinnedMeshRenderer.gameObject.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+
+			Hit(logic, spikes, 1);
+			Frames(1);
+			Assert.True(laylee.gameObject.activeSelf);
+			Assert.False(laylee.PickupTrigger.enabled);
+			Seconds(0.5f);
+			Assert.False(laylee.gameObject.activeSelf);
+			Assert.Equal(1, logic.MyHealth.CurrentHealth);
+			Assert.Equal(0, laylee.NumberOfTimesUsedFlyFrom);
+		}
 	}
 }
