@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using NodeCanvas.Framework;
+using NodeCanvas.StateMachines;
+using ParadoxNotion;
 using UnityEngine;
 using Xunit;
 
@@ -360,6 +363,216 @@ namespace Game.Tests
 			logic.Motion.MotionY.IsGravityOverriden = false;
 			gravity.ResetDynamicGravitySet();
 			Assert.Equal(-85f, logic.Motion.MotionY.GetGravity());
+		}
+			// A level the player has started in, standing on a wide floor.
+		static PlayerLogic Level(bool scene2D)
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			BoxCollider floor = Add<BoxCollider>("Floor");
+			floor.size = new Vector3(100f, 1f, 100f);
+			floor.center = new Vector3(0f, -0.5f, 0f);
+			TestPlayer.StartLevel(logic, scene2D);
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager.instance.NewGame(0);
+			Frames(2);
+			return logic;
+		}
+
+		// A graph as a cutscene object holds it: an FSMOwner running the tasks in its first state, then "Done".
+		static FSMOwner Run(params ActionTask[] actions)
+		{
+			GameObject holder = new GameObject("Graph");
+			holder.AddComponent<Blackboard>();
+			FSMOwner owner = holder.AddComponent<FSMOwner>();
+			owner.behaviour = ScriptableObject.CreateInstance<FSM>();
+			ActionState run = owner.behaviour.AddActionState("Run");
+			foreach (ActionTask action in actions)
+				run.AddAction(action);
+			ActionState done = owner.behaviour.AddActionState("Done");
+			done.repeatStateActions = true;
+			run.AddTransition(done);
+			Frames(2);
+			return owner;
+		}
+
+		// A graph that goes to "Yes" while its condition holds and back to "No" while it does not.
+		static FSMOwner Watch(GameObject agent, System.Func<ConditionTask> condition)
+		{
+			if (agent.GetComponent<Blackboard>() == null)
+				agent.AddComponent<Blackboard>();
+			FSMOwner owner = agent.AddComponent<FSMOwner>();
+			owner.behaviour = ScriptableObject.CreateInstance<FSM>();
+			ActionState no = owner.behaviour.AddActionState("No");
+			ActionState yes = owner.behaviour.AddActionState("Yes");
+			no.AddTransition(yes, condition());
+			ConditionTask not = condition();
+			not.invert = true;
+			yes.AddTransition(no, not);
+			return owner;
+		}
+
+		[Fact]
+		public void PLC_39_InputRemapTasksRerouteAButtonAndInvertTheStick()
+		{
+			PlayerLogic logic = Level(false);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			InputButton pushPull = logic.InputStore.PushPull;
+
+			Run(new SetPlayerInputActionOverride { OriginalAction = new BBParameter<RewiredActionID>(RewiredConsts.Action.PushPull), OverrideAction = new BBParameter<RewiredActionID>(RewiredConsts.Action.LevelEnter) });
+			Run(new SetPlayerInputActionOverride { OriginalAction = new BBParameter<RewiredActionID>(RewiredConsts.Action.PushPull), OverrideAction = new BBParameter<RewiredActionID>(RewiredConsts.Action.Crouch) });
+			pad.SetButtonState(RewiredConsts.Action.PushPull, true);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(1);
+			Assert.False(pushPull.isHeld);
+			pad.SetButtonState(RewiredConsts.Action.LevelEnter, true);
+			Frames(1);
+			Assert.True(pushPull.isHeld);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Run(new ClearPlayerInputActionOverride { OriginalAction = new BBParameter<RewiredActionID>(RewiredConsts.Action.PushPull) });
+			pad.SetButtonState(RewiredConsts.Action.PushPull, false);
+			Frames(1);
+			Assert.False(pushPull.isHeld);
+			pad.SetButtonState(RewiredConsts.Action.LevelEnter, false);
+
+			Run(new SetInvertPlayerXZStick { SetHorizontal = new BBParameter<bool>(true), InvertHorizontal = new BBParameter<bool>(true), SetVertical = new BBParameter<bool>(false), InvertVertical = new BBParameter<bool>(true) });
+			pad.SetAxisValue(0, 0.8f);
+			pad.SetAxisValue(1, 0.4f);
+			Seconds(0.3f);
+			Assert.Equal(new Vector3(-0.8f, 0.4f, 0f), logic.InputStore.MoveStick.InputRewiredAxis2D);
+			Assert.True(logic.transform.position.x < -0.1f);
+		}
+
+		[Fact]
+		public void PLC_36_PlayerConditionsAnswerFromThePlayersState()
+		{
+			PlayerLogic logic = Level(true);
+			BoxCollider ledge = Add<BoxCollider>("Ledge");
+			ledge.transform.position = new Vector3(20f, 0.5f, 0f);
+			ledge.size = new Vector3(4f, 1f, 4f);
+			GameObject volume = new GameObject("Volume");
+			volume.transform.position = new Vector3(20f, 2f, 0f);
+			volume.AddComponent<BoxCollider>().isTrigger = true;
+			volume.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+			volume.AddComponent<ChildTriggerVolume>();
+			FSMOwner alive = Watch(new GameObject("AliveWatch"), () => new IsPlayerAlive());
+			FSMOwner locked = Watch(new GameObject("LockWatch"), () => new IsPlayerDisableMovementActive());
+			FSMOwner onLedge = Watch(new GameObject("LedgeWatch"), () => new CheckPlayerGroundedOn { Ground = new BBParameter<GameObject>(ledge.gameObject) });
+			FSMOwner inside = Watch(new GameObject("VolumeWatch"), () => new CheckPlayerTriggerVolume { TriggerVolume = new BBParameter<Collider>(volume.GetComponent<BoxCollider>()) });
+			FSMOwner bees = Watch(logic.gameObject, () => new CheckBeeGuardCount { comparison = CompareMethod.GreaterThan, value = new BBParameter<int>(0) });
+			Frames(3);
+			Assert.Equal("Yes", alive.currentRootStateName);
+			Assert.Equal("No", locked.currentRootStateName);
+			Assert.Equal("No", onLedge.currentRootStateName);
+			Assert.Equal("No", inside.currentRootStateName);
+			Assert.Equal("No", bees.currentRootStateName);
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(20f, 1f, 0f));
+			logic.RegisterDisableMovementAndActionsRequest();
+			logic.MyPlayerBeeGuardArmour.SetInfinite(true);
+			Frames(5);
+			Assert.Equal("Yes", locked.currentRootStateName);
+			Assert.Equal("Yes", onLedge.currentRootStateName);
+			Assert.Equal("Yes", inside.currentRootStateName);
+			Assert.Equal("Yes", bees.currentRootStateName);
+
+			logic.UnregisterDisableMovementAndActionsRequest();
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 0f, 0f));
+			logic.MyPlayerBeeGuardArmour.ClearArmour();
+			logic.MyPlayerAsk.KillYourself();
+			Frames(3);
+			Assert.Equal("No", alive.currentRootStateName);
+			Assert.Equal("No", locked.currentRootStateName);
+			Assert.Equal("No", onLedge.currentRootStateName);
+			Assert.Equal("No", inside.currentRootStateName);
+			Assert.Equal("No", bees.currentRootStateName);
+		}
+
+		[Fact]
+		public void PLC_37_CommandTasksWalkLookLockProtectKillAndWait()
+		{
+			PlayerLogic logic = Level(false);
+			TestPlayer.StartMotion(logic, 8f, 30f);
+			FSMOwner walk = Run(new AskPlayerGoToTarget { UsePositionInstead = true, Position = new BBParameter<Vector3>(new Vector3(3f, 0f, 0f)) });
+			Seconds(2f);
+			Assert.Equal("Done", walk.currentRootStateName);
+			Assert.Equal(3f, logic.transform.position.x, 1);
+			Assert.Equal(0f, logic.transform.position.z, 1);
+			FSMOwner look = Run(new AskPlayerLookAtTarget { UsePositionInstead = true, Position = new BBParameter<Vector3>(new Vector3(3f, 0f, -5f)) });
+			Seconds(2f);
+			Assert.Equal("Done", look.currentRootStateName);
+			Assert.True(Vector3.Dot(logic.Rotate.GetForwardVectorDirect().normalized, Vector3.back) > 0.99f);
+
+			Run(new PlayerControlMovement { MoveEnabled = new BBParameter<bool>(false) }, new SetPlayerInvulnerable { IsInvulnerable = new BBParameter<bool>(true) });
+			Assert.False(logic.IsMovementEnabled());
+			Assert.True(logic.MyPlayerAttackable.IsInvulnerable);
+			Run(new PlayerControlMovement { MoveEnabled = new BBParameter<bool>(true) }, new SetPlayerInvulnerable { IsInvulnerable = new BBParameter<bool>(false) });
+			Assert.True(logic.IsMovementEnabled());
+			Assert.False(logic.MyPlayerAttackable.IsInvulnerable);
+			Run(new SetPlayerIntoPlayAnimState());
+			Assert.Same(logic.States.StatePlayAnim, logic.StateLogic.GetState());
+			Run(new SetPlayerIntoIdleState());
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+
+			GameObject volume = new GameObject("Volume");
+			volume.transform.position = new Vector3(-6f, 1f, 0f);
+			volume.AddComponent<BoxCollider>().isTrigger = true;
+			volume.AddComponent<ChildTriggerVolume>();
+			Frames(1);
+			FSMOwner reach = Run(new PlayerTriggerVolume { TriggerVolume = new BBParameter<Collider>(volume.GetComponent<BoxCollider>()) });
+			Assert.Equal("Run", reach.currentRootStateName);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(-6f, 0f, 0f));
+			Frames(3);
+			Assert.Equal("Done", reach.currentRootStateName);
+
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			GameObject[] crates = { Crate("Crate 1"), Crate("Crate 2") };
+			Attack jumpOn = logic.transform.Find("JumpOnAttack").GetComponent<Attack>();
+			FSMOwner smash = Run(new PlayerDestroyObjects { ObjectsToDestroy = new BBParameter<List<GameObject>>(new List<GameObject>(crates)), FinishEarly = new BBParameter<bool>(false), FinishNum = new BBParameter<int>(0) });
+			AttackableCollider first = crates[0].GetComponent<AttackableCollider>();
+			first.OnAttacked(new Attack.AttackHitInfo(jumpOn, first, 1));
+			Frames(2);
+			Assert.Equal("Run", smash.currentRootStateName);
+			AttackableCollider second = crates[1].GetComponent<AttackableCollider>();
+			second.OnAttacked(new Attack.AttackHitInfo(jumpOn, second, 2));
+			Frames(2);
+			Assert.Equal("Done", smash.currentRootStateName);
+
+			Run(new KillPlayer());
+			Assert.True(logic.MyPlayerAsk.IsDead());
+		}
+
+		static GameObject Crate(string name)
+		{
+			GameObject crate = new GameObject(name);
+			crate.layer = Layers.LayerAttackable.ID;
+			crate.AddComponent<BoxCollider>();
+			crate.AddComponent<Destroy>();
+			crate.AddComponent<DestroySelfAttackable>();
+			crate.AddComponent<AttackableCollider>();
+			return crate;
+		}
+
+		[Fact]
+		public void PLC_40_ControlTasksSuspendThePlayerAndWaitForItToLand()
+		{
+			PlayerLogic logic = Level(false);
+			Run(new SetPlayerSuspended { Enabled = new BBParameter<bool>(true) });
+			Assert.True(logic.MyRigidbody.isKinematic);
+			Assert.False(logic.IsMovementEnabled());
+			Run(new SetPlayerSuspended { Enabled = new BBParameter<bool>(false) });
+			Assert.False(logic.MyRigidbody.isKinematic);
+			Assert.True(logic.IsMovementEnabled());
+
+			FSMOwner grounded = Run(new WaitForPlayerToPrepareForWalkIn());
+			Assert.Equal("Done", grounded.currentRootStateName);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 20f, 0f));
+			Frames(1);
+			FSMOwner falling = Run(new WaitForPlayerToPrepareForWalkIn());
+			Assert.Equal("Run", falling.currentRootStateName);
+			Assert.True(logic.StateLogic.GetNewOrCurrentState().Name.Contains("Fall"));
+			Seconds(0.6f);
+			Assert.Equal("Done", falling.currentRootStateName);
 		}
 	}
 }

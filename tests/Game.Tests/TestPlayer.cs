@@ -146,6 +146,7 @@ namespace Game.Tests
 			shadow.SetActive(false);
 			shadow.AddComponent<MeshRenderer>();
 			logic.Objects.PlayerLandingShadow = shadow.AddComponent<PlayerLandingShadow>();
+			AddPrefabParts(player);
 			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
@@ -371,6 +372,12 @@ namespace Game.Tests
 			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
 			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
 			return store;
+		}
+	
+		// The prefab's bee guard armour, its looks and its hit and pickup parts.
+		static void AddPrefabParts(GameObject player)
+		{
+			player.AddComponent<PlayerBeeGuardArmour>();
 		}
 	}
 }
