@@ -574,5 +574,304 @@ namespace Game.Tests
 			Seconds(0.6f);
 			Assert.Equal("Done", falling.currentRootStateName);
 		}
+
+		[Fact]
+		public void PLC_38_LoadoutTasksAddAndRemoveAbilitySkinScaleSpeedAndBeeGuards()
+		{
+			PlayerLogic logic = Level(false);
+			TestPlayer.StartMotion(logic, 8f, 100f);
+			ModelHookLookup.ModelHook yookaHead = logic.MyModelHookLookup.Hooks[0];
+			Transform layleeHead = logic.MyPlayerLayleeHandler.DetachedLaylee.Animator.GetComponent<ModelHookLookup>().Hooks[0].Transform;
+
+			PlayerAbilityID upgradeID = ScriptableObject.CreateInstance<PlayerAbilityID>();
+			PlayerAbilityAttack upgrade = ScriptableObject.CreateInstance<PlayerAbilityAttack>();
+			upgrade.AttackHolder = new GameObject("GroundPoundUpgrade");
+			upgrade.AttackHolder.layer = Layers.LayerAttack.ID;
+			upgrade.AttackHolder.AddComponent<SphereCollider>().isTrigger = true;
+			upgrade.AttackHolder.AddComponent<Attack>().AttackType = AttackTypes.GroundPoundUpgrade;
+			Run(new AddPlayerAbility { PlayerAbilityID = new BBParameter<PlayerAbilityID>(upgradeID), PlayerAbility = new BBParameter<PlayerAbility>(upgrade) });
+			Assert.True(logic.MyPlayerAbilities.HasAbility(upgradeID));
+			Run(new RemovePlayerAbility { PlayerAbilityID = new BBParameter<PlayerAbilityID>(upgradeID) });
+			Assert.False(logic.MyPlayerAbilities.HasAbility(upgradeID));
+
+			CharacterSkinData pirate = ScriptableObject.CreateInstance<CharacterSkinData>();
+			pirate.AdditionalGameObjects = new[] { new CharacterSkinData.AdditionalGameObject { ModelHookID = yookaHead.HookID, Prefab = new GameObject("Hat") } };
+			CharacterSkinData plain = ScriptableObject.CreateInstance<CharacterSkinData>();
+			List<string> skins = new List<string>();
+			EventDispatcher<CharacterSkinPreAppliedEvent>.Subscribe(e => skins.Add("on " + e.CharacterSkins.name));
+			EventDispatcher<CharacterSkinPostRemovedEvent>.Subscribe(e => skins.Add("off " + e.CharacterSkins.name));
+			Run(new ApplyPlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(pirate) });
+			Run(new ApplyPlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(plain) });
+			Run(new RemovePlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(plain) });
+			Assert.Equal(1, yookaHead.Transform.childCount);
+			Assert.Equal("Hat(Clone)", layleeHead.GetChild(0).name);
+			GameObject yookaHat = yookaHead.Transform.GetChild(0).gameObject;
+			GameObject layleeHat = layleeHead.GetChild(0).gameObject;
+			Run(new RemovePlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(pirate) });
+			Assert.True(yookaHat == null);
+			Assert.True(layleeHat == null);
+			Assert.Equal(new[] { "on Model", "on LayleeModel", "off Model", "off LayleeModel" }, skins);
+
+			ModelTransformScale bigHead = ScriptableObject.CreateInstance<ModelTransformScale>();
+			JsonUtility.FromJsonOverwrite("{\"mUniformScale\":2.0}", bigHead);
+			List<string> scaled = new List<string>();
+			EventDispatcher<ModelTransformScaleAddedEvent>.Subscribe(e => scaled.Add("+" + e.ModelTransformScaleOverrrider.name));
+			EventDispatcher<ModelTransformScaleRemovedEvent>.Subscribe(e => scaled.Add("-" + e.ModelTransformScaleOverrrider.name));
+			Run(new AddPlayerModelScaleModifier { ModelHookID = new BBParameter<ModelHookID>(yookaHead.HookID), ModelTransformScale = new BBParameter<ModelTransformScale>(bigHead) });
+			Frames(1);
+			Assert.Equal(new Vector3(2f, 2f, 2f), yookaHead.Transform.localScale);
+			Assert.Equal(new[] { "+Model", "+LayleeModel" }, scaled);
+			Run(new RemovePlayerModelScaleModifier { ModelHookID = new BBParameter<ModelHookID>(yookaHead.HookID), ModelTransformScale = new BBParameter<ModelTransformScale>(bigHead) });
+			Frames(1);
+			Assert.Equal(Vector3.one, yookaHead.Transform.localScale);
+			Assert.Equal(new[] { "+Model", "+LayleeModel", "-Model", "-LayleeModel" }, scaled);
+
+			SystemManager.instance.GetInput(PlayerType.MainPlayer).SetAxisValue(0, 1f);
+			Seconds(1f);
+			Assert.InRange(logic.MyRigidbody.velocity.magnitude, 7.5f, 8.5f);
+			Run(new OperatePlayerMaxSpeed { SpeedSet = new BBParameter<SpeedSet>(logic.SpeedSets.Speed3DDefault), OperateType = OperatePlayerMaxSpeed.OperateTypeEnum.Add, SpeedModifier = new BBParameter<float>(4f) });
+			Seconds(1f);
+			Assert.InRange(logic.MyRigidbody.velocity.magnitude, 11.5f, 12.5f);
+			Run(new OperatePlayerMaxSpeed { SpeedSet = new BBParameter<SpeedSet>(logic.SpeedSets.Speed3DDefault), OperateType = OperatePlayerMaxSpeed.OperateTypeEnum.Subtract, SpeedModifier = new BBParameter<float>(4f) });
+			Seconds(1f);
+			Assert.InRange(logic.MyRigidbody.velocity.magnitude, 7.5f, 8.5f);
+
+			Run(new RemoveBeeGuard());
+			Assert.False(logic.MyPlayerBeeGuardArmour.IsProtecting);
+			Run(new SetPlayerMaxBeeGuards { Infinite = true });
+			Assert.True(logic.MyPlayerBeeGuardArmour.IsProtecting);
+			Run(new RemovePlayerBeeGuards());
+			Assert.False(logic.MyPlayerBeeGuardArmour.IsProtecting);
+		}
+
+		// A rumble asset as loaded: one default config whose strong and weak motors follow the given curves.
+		static RumbleData RumbleAsset(AnimationCurve coarse, AnimationCurve fine)
+		{
+			RumbleData data = ScriptableObject.CreateInstance<RumbleData>();
+			data.Configs = new[] { new RumbleData.ConfigData { Method = RumbleData.RumbleMethod.AnimationCurve, CourseAnimationCurve = coarse, FineAnimationCurve = fine } };
+			return Object.Instantiate(data);
+		}
+
+		[Fact]
+		public void PLC_22_RumblesReachThePadsMotorsUntilTheyEndOrTheLevelResets()
+		{
+			RumbleManager rumbles = Add<RumbleManager>("RumbleManager");
+			Rewired.Joystick pad = Rewired.ReInput.ConnectJoystick("Pad");
+			Rewired.ReInput.players.GetPlayer(0).controllers.AddController(pad, false);
+			RumbleData thud = RumbleAsset(AnimationCurve.Linear(0f, 1f, 0.5f, 0f), AnimationCurve.Linear(0f, 0.5f, 0.5f, 0f));
+			RumbleData engine = RumbleAsset(AnimationCurve.Constant(0f, 0.1f, 0.3f), AnimationCurve.Constant(0f, 0.1f, 0.2f));
+			GameObject model = new GameObject("Model");
+			model.SetActive(false);
+			Animator animator = model.AddComponent<Animator>();
+			AnimationRumble animationRumble = model.AddComponent<AnimationRumble>();
+			animationRumble.Effects.Add(new AnimationRumble.RumbleEffect { Identifier = "Land", Data = thud });
+			animationRumble.Effects.Add(new AnimationRumble.RumbleEffect { Identifier = "Engine", Data = engine });
+			AnimationClip landing = new AnimationClip();
+			landing.AddEvent(new AnimationEvent { functionName = "Rumble", stringParameter = "Land", time = 0.05f });
+			landing.AddEvent(new AnimationEvent { functionName = "StartRumble", stringParameter = "Engine", time = 0.1f });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Land", landing);
+			animator.runtimeAnimatorController = controller;
+			model.SetActive(true);
+			Frames(1);
+			Assert.False(rumbles.enabled);
+
+			Seconds(0.15f);
+			Assert.InRange(pad.GetVibration(0), 0.75f, 0.95f);
+			Assert.InRange(pad.GetVibration(1), 0.35f, 0.5f);
+			Seconds(0.6f);
+			Assert.Equal(0.3f, pad.GetVibration(0), 3);
+			Assert.Equal(0.2f, pad.GetVibration(1), 3);
+
+			RumbleStatusEffectData shake = ScriptableObject.CreateInstance<RumbleStatusEffectData>();
+			shake.RumbleData = thud;
+			shake.StatusEffectType = StatusEffectType.Knockback;
+			Add<StatusEffects>("Crate").ApplyStatusEffect(shake);
+			Frames(2);
+			Assert.True(pad.GetVibration(0) > 0.9f);
+
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Frames(2);
+			Assert.Equal(0f, pad.GetVibration(0));
+			Assert.Equal(0f, pad.GetVibration(1));
+			Assert.False(rumbles.enabled);
+		}
+
+		[Fact]
+		public void PLC_33_CrushedBetweenSolidsKillsThePlayerUnlessInvulnerableOrDisabled()
+		{
+			PlayerLogic logic = Level(true);
+			GameObject crusher = new GameObject("Crusher");
+			crusher.layer = Layers.LayerDynamicGround.ID;
+			crusher.transform.position = new Vector3(0f, 8f, 0f);
+			crusher.AddComponent<BoxCollider>().size = new Vector3(20f, 4f, 20f);
+			Frames(2);
+			System.Action crush = () =>
+			{
+				for (float y = 5f; y >= 3.2f; y -= 0.2f)
+				{
+					crusher.transform.position = new Vector3(0f, y, 0f);
+					Frames(1);
+				}
+				Frames(3);
+			};
+
+			Run(new SetPlayerInvulnerable { IsInvulnerable = new BBParameter<bool>(true) });
+			crush();
+			Assert.False(logic.MyPlayerAsk.IsDead());
+			crusher.transform.position = new Vector3(0f, 8f, 0f);
+			Run(new SetPlayerInvulnerable { IsInvulnerable = new BBParameter<bool>(false) }, new SetPlayerSquishyDeathDisable { IsDisabled = new BBParameter<bool>(true) });
+			crush();
+			Assert.False(logic.MyPlayerAsk.IsDead());
+			crusher.transform.position = new Vector3(0f, 8f, 0f);
+			Run(new SetPlayerSquishyDeathDisable { IsDisabled = new BBParameter<bool>(false) });
+			crush();
+			Assert.True(logic.MyPlayerAsk.IsDead());
+		}
+
+		// The HUD's fade to black and the player's death animation, whose last frame tells the dead state it has ended.
+		static void DeathScene(PlayerLogic logic)
+		{
+			Add<PlayerDeathManager>("PlayerDeathManager");
+			logic.gameObject.AddComponent<ObjectReset>();
+			logic.gameObject.AddComponent<PlayerReset>();
+			GameObject hud = new GameObject("HudSilhouette");
+			hud.SetActive(false);
+			Canvas canvas = hud.AddComponent<Canvas>();
+			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
+			hud.AddComponent<HudSilhouetteController>().Canvas = canvas;
+			hud.SetActive(true);
+			AnimationClip dead = new AnimationClip();
+			dead.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "2DDeadEnd", time = 0.2f });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			controller.AddState("2DDeadStart", dead);
+			logic.MyPlayerXFModels.GetAnimatorCurrent().runtimeAnimatorController = controller;
+			Frames(3);
+		}
+
+		[Fact]
+		public void PLC_34_DeathRunsThePostDeathGraphThenRespawnsBehindAFadeOrEndsTheChallenge()
+		{
+			PlayerLogic logic = Level(true);
+			DeathScene(logic);
+			GameObject taunt = new GameObject("BossTaunt");
+			taunt.SetActive(false);
+			taunt.AddComponent<Blackboard>();
+			FSMOwner tauntGraph = taunt.AddComponent<FSMOwner>();
+			tauntGraph.enableAction = GraphOwner.EnableAction.DoNothing;
+			tauntGraph.behaviour = ScriptableObject.CreateInstance<FSM>();
+			tauntGraph.behaviour.AddActionState("Taunt").AddAction(new NodeCanvas.Tasks.Actions.WaitForEvent { eventName = "Done" });
+			taunt.AddComponent<PostPlayerDeathProcessFSM>();
+			taunt.SetActive(true);
+			int respawned = 0;
+			int challengeEnded = 0;
+			EventDispatcher<PlayerResetToCheckpointEvent>.Subscribe(e => respawned++);
+			EventDispatcher<LevelEndSequenceChallengeFinishedEvent>.Subscribe(e => challengeEnded++);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(-4f, 0f, 0f));
+			Frames(2);
+
+			logic.MyPlayerAsk.KillYourself();
+			Seconds(0.5f);
+			Assert.Equal("Taunt", tauntGraph.currentRootStateName);
+			Assert.False(HudSilhouetteController.instance.IsFadeOut);
+			tauntGraph.SendEvent("Done");
+			Seconds(3f);
+			Assert.Equal(1, respawned);
+			Assert.False(logic.MyPlayerAsk.IsDead());
+			Assert.Equal(0f, logic.transform.position.x, 1);
+			Assert.True(HudSilhouetteController.instance.IsFadeIn);
+
+			WorldInfo.instance.OnPlayerDeath = WorldInfo.OnPlayerDeathType.GameOver;
+			logic.MyPlayerAsk.KillYourself();
+			Seconds(3f);
+			Assert.Equal(1, challengeEnded);
+			Assert.Equal(1, respawned);
+		}
+
+		[Fact]
+		public void PLC_35_ThePlayerRespawnsAtTheRememberedCheckpointReset()
+		{
+			PlayerLogic logic = Level(true);
+			DeathScene(logic);
+			Add<LevelCheckpointTracker>("LevelCheckpointTracker");
+			LevelCheckpoint checkpoint = Add<LevelCheckpoint>("Checkpoint");
+			checkpoint.SpawnPoint = new GameObject("CheckpointSpawn").AddComponent<SpawnPoint>();
+			checkpoint.SpawnPoint.transform.position = new Vector3(6f, 0f, 0f);
+			List<string> heard = new List<string>();
+			EventDispatcher<PlayerSetCheckpointEvent>.Subscribe(e => heard.Add("set " + e.Checkpoint.name));
+			EventDispatcher<PrePlayerResetEvent>.Subscribe(e => heard.Add("reset"));
+			EventDispatcher<PostPlayerResetToCheckpointEvent>.Subscribe(e => heard.Add("at " + e.Checkpoint.name));
+			Run(new SetPlayerRespawnPoint { LevelCheckpoint = new BBParameter<LevelCheckpoint>(checkpoint) });
+			logic.MyPlayerAsk.ForcePosition(new Vector3(-4f, 0f, 0f));
+			int fullHealth = logic.MyHealth.CurrentHealth;
+			logic.MyHealth.SubtractHealth(1);
+			Frames(2);
+
+			logic.MyPlayerAsk.KillYourself();
+			Seconds(3f);
+			Assert.Equal(new[] { "set CheckpointSpawn", "reset", "at CheckpointSpawn" }, heard);
+			Assert.Equal(6f, logic.transform.position.x, 1);
+			Assert.False(logic.MyPlayerAsk.IsDead());
+			Assert.Equal(fullHealth, logic.MyHealth.CurrentHealth);
+		}
+
+		// A trigger part of the player's body, as the prefab holds its hit and pickup volumes.
+		static T BodyPart<T>(Transform holder, string name) where T : Component
+		{
+			GameObject part = new GameObject(name);
+			part.layer = Layers.LayerDetectionTrigger.ID;
+			part.transform.SetParent(holder, false);
+			part.AddComponent<SphereCollider>().isTrigger = true;
+			return part.AddComponent<T>();
+		}
+
+		[Fact]
+		public void PLC_32_BaseHitColliderOnlyWhenGroundedAndPickupTriggersPerDimension()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			GameObject body = new GameObject("BodyColliders");
+			body.SetActive(false);
+			body.transform.SetParent(logic.transform, false);
+			AttackableCollider head = BodyPart<AttackableCollider>(body.transform, "Head");
+			AttackableCollider feet = BodyPart<AttackableCollider>(body.transform, "Base");
+			PlayerAttackableColliders hitColliders = body.AddComponent<PlayerAttackableColliders>();
+			hitColliders.ObjectEventDispatcher = logic.MyObjectEventDispatcher;
+			hitColliders.AttackableColliders = new List<PlayerAttackableColliders.ColliderItem>
+			{
+				new PlayerAttackableColliders.ColliderItem { ColliderType = PlayerAttackableColliders.ColliderType.YookaHead, AttackableCollider = head },
+				new PlayerAttackableColliders.ColliderItem { ColliderType = PlayerAttackableColliders.ColliderType.YookaBase, AttackableCollider = feet },
+			};
+			PickupCollectTrigger pickup2D = BodyPart<PickupCollectTrigger>(body.transform, "Pickup2D");
+			PickupCollectTrigger pickup3D = BodyPart<PickupCollectTrigger>(body.transform, "Pickup3D");
+			PlayerCollectionTriggers pickups = body.AddComponent<PlayerCollectionTriggers>();
+			pickups.CollectionTriggers2D = new[] { new PlayerCollectionTriggers.CollectionTrigger { ColliderType = PlayerCollectionTriggers.ColliderType.YookaChest, Collider = pickup2D.GetComponent<Collider>() } };
+			pickups.CollectionTriggers3D = new[] { new PlayerCollectionTriggers.CollectionTrigger { ColliderType = PlayerCollectionTriggers.ColliderType.YookaOverworld, Collider = pickup3D.GetComponent<Collider>() } };
+			body.SetActive(true);
+			BoxCollider floor = Add<BoxCollider>("Floor");
+			floor.size = new Vector3(100f, 1f, 100f);
+			floor.center = new Vector3(0f, -0.5f, 0f);
+			Frames(1);
+			Assert.False(feet.GetComponent<Collider>().enabled);
+
+			TestPlayer.StartLevel(logic, false);
+			Frames(3);
+			Assert.True(head.GetComponent<Collider>().enabled);
+			Assert.True(feet.GetComponent<Collider>().enabled);
+			Assert.True(pickup3D.gameObject.activeSelf);
+			Assert.False(pickup2D.gameObject.activeSelf);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 4f, 0f));
+			Frames(3);
+			Assert.False(feet.GetComponent<Collider>().enabled);
+			Assert.True(head.GetComponent<Collider>().enabled);
+			Seconds(1.5f);
+			Assert.True(feet.GetComponent<Collider>().enabled);
+
+			Object.Destroy(WorldInfo.instance.gameObject);
+			Frames(1);
+			TestPlayer.StartLevel(logic, true);
+			Assert.True(pickup2D.gameObject.activeSelf);
+			Assert.False(pickup3D.gameObject.activeSelf);
+		}
 	}
 }

@@ -378,6 +378,21 @@ namespace Game.Tests
 		static void AddPrefabParts(GameObject player)
 		{
 			player.AddComponent<PlayerBeeGuardArmour>();
+			ModelHookID head = ScriptableObject.CreateInstance<ModelHookID>();
+			Head(player.transform.Find("Model"), head);
+			Transform layleeModel = player.GetComponent<PlayerLayleeHandler>().DetachedLaylee.Animator.transform;
+			Head(layleeModel, head);
+			layleeModel.gameObject.AddComponent<CharacterSkins>();
+			PlayerStates states = player.GetComponent<PlayerLogic>().States;
+			states.State2DIdle.EdgeCapsuleConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+			states.State2DCrouch.CrouchConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+		}
+
+		static void Head(Transform model, ModelHookID hook)
+		{
+			Transform head = new GameObject("Head").transform;
+			head.SetParent(model, false);
+			model.GetComponent<ModelHookLookup>().Hooks.Add(new ModelHookLookup.ModelHook { HookID = hook, Transform = head });
 		}
 	}
 }
