@@ -873,5 +873,111 @@ namespace Game.Tests
 			Assert.True(pickup2D.gameObject.activeSelf);
 			Assert.False(pickup3D.gameObject.activeSelf);
 		}
+
+		[Fact]
+		public void PLC_21_StickMovesAlongTheCameraPastItsDeadZoneAndReadsSpins()
+		{
+			PlayerLogic logic = Level(false);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			InputStickXZ stick = logic.InputStore.MoveStick;
+			pad.SetAxisValue(1, 0.15f);
+			Frames(2);
+			Assert.Equal(Vector3.zero, stick.InputVectorXZCameraAdjusted);
+			pad.SetAxisValue(1, 1f);
+			Frames(2);
+			Assert.True(Vector3.Dot(stick.InputVectorXZCameraAdjusted.normalized, CameraManager.Instance.transform.forward) > 0.99f);
+			Seconds(0.5f);
+			Assert.True(logic.transform.position.z > 0.5f);
+			Assert.Equal(0f, logic.transform.position.x, 1);
+
+			for (int i = 0; i < 40; i++)
+			{
+				pad.SetAxisValue(0, Mathf.Cos(i * 0.3f));
+				pad.SetAxisValue(1, Mathf.Sin(i * 0.3f));
+				Frames(1);
+			}
+			float anticlockwise = stick.StickHistory.GetRotateDirectionTrendSign();
+			for (int i = 0; i < 40; i++)
+			{
+				pad.SetAxisValue(0, Mathf.Cos(-i * 0.3f));
+				pad.SetAxisValue(1, Mathf.Sin(-i * 0.3f));
+				Frames(1);
+			}
+			Assert.Equal(-1f, anticlockwise);
+			Assert.Equal(1f, stick.StickHistory.GetRotateDirectionTrendSign());
+		}
+
+		[Fact]
+		public void PLC_23_AnimatorParametersFollowTheMotionAndFootstepsRaiseDust()
+		{
+			PlayerLogic logic = Level(false);
+			TestPlayer.StartMotion(logic, 8f, 20f);
+			Add<GameObjectPooler>("Pooler");
+			GameObject dust = new GameObject("Dust");
+			dust.SetActive(false);
+			logic.ObjectSurfaceTracker.SurfaceEffectsSettings.FootstepParticlePrefab = dust;
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			foreach (PlayerAnimationHashItem flag in new[] { PlayerAnimationHash.ParameterIsAccelerating, PlayerAnimationHash.ParameterIsDecelerating, PlayerAnimationHash.ParameterIsGrounded, PlayerAnimationHash.ParameterSurfaceIsSlippery, PlayerAnimationHash.ParameterSurfaceIsSticky })
+				controller.AddParameter(flag.Name, AnimatorControllerParameterType.Bool);
+			foreach (PlayerAnimationHashItem value in new[] { PlayerAnimationHash.ParameterCurrentYSpeed, PlayerAnimationHash.ParameterCurrentXZSpeed, PlayerAnimationHash.ParameterTargetXZSpeed, PlayerAnimationHash.ParameterTargetCurrentXZSpeedDifference, PlayerAnimationHash.ParameterForceVolumeForceDirection, PlayerAnimationHash.ParameterSurfaceSlipperiness, PlayerAnimationHash.ParameterSlopeAngleBlend })
+				controller.AddParameter(value.Name, AnimatorControllerParameterType.Float);
+			AnimationClip run = new AnimationClip();
+			run.AddEvent(new AnimationEvent { functionName = "AkEvent", stringParameter = "Play_Fs_Yooka", time = 0.3f });
+			controller.AddState("Run", run, 0, "", 1f, true);
+			animator.runtimeAnimatorController = controller;
+			animator.gameObject.SetActive(false);
+			animator.gameObject.AddComponent<PlayerAnimatorParameterUpdater>().PlayerLogic = logic;
+			animator.gameObject.SetActive(true);
+			Frames(2);
+			Assert.Equal(0f, animator.GetFloat(PlayerAnimationHash.ParameterCurrentXZSpeed.Hash));
+
+			SystemManager.instance.GetInput(PlayerType.MainPlayer).SetAxisValue(0, 1f);
+			Frames(3);
+			Assert.True(animator.GetBool(PlayerAnimationHash.ParameterIsAccelerating.Hash));
+			Seconds(1f);
+			Assert.Equal(8f, animator.GetFloat(PlayerAnimationHash.ParameterCurrentXZSpeed.Hash), 0);
+			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Dust") && t.gameObject.activeSelf);
+			SystemManager.instance.GetInput(PlayerType.MainPlayer).SetAxisValue(0, 0f);
+			Frames(3);
+			Assert.True(animator.GetBool(PlayerAnimationHash.ParameterIsDecelerating.Hash));
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 4f, 0f));
+			Frames(3);
+			Assert.False(animator.GetBool(PlayerAnimationHash.ParameterIsGrounded.Hash));
+			Assert.True(animator.GetFloat(PlayerAnimationHash.ParameterCurrentYSpeed.Hash) < 0f);
+			Seconds(1.5f);
+			Assert.True(animator.GetBool(PlayerAnimationHash.ParameterIsGrounded.Hash));
+		}
+
+		[Fact]
+		public void PLC_25_LandingPlaysTheSquashOverlayUnlessSquashIsOff()
+		{
+			PlayerLogic logic = Level(false);
+			Animator animator = logic.MyPlayerXFModels.YL.XFAnimator;
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			int squashLayer = controller.AddLayer("YLSquash", 1f);
+			controller.AddState("Empty", null, squashLayer);
+			controller.AddState("YLSquashOverlay", null, squashLayer);
+			animator.runtimeAnimatorController = controller;
+			int squash = Animator.StringToHash("YLSquashOverlay");
+			Seconds(1f);
+			animator.Play("Empty", squashLayer);
+			Frames(2);
+			Assert.NotEqual(squash, animator.GetCurrentAnimatorStateInfo(squashLayer).shortNameHash);
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 20f, 0f));
+			Frames(30);
+			Assert.NotEqual(squash, animator.GetCurrentAnimatorStateInfo(squashLayer).shortNameHash);
+			Seconds(1f);
+			Assert.Equal(squash, animator.GetCurrentAnimatorStateInfo(squashLayer).shortNameHash);
+			animator.Play("Empty", squashLayer);
+
+			logic.Squash.SetSquashMode(PlayerSquash.SquashMode.Off);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 4f, 0f));
+			Seconds(2f);
+			Assert.NotEqual(squash, animator.GetCurrentAnimatorStateInfo(squashLayer).shortNameHash);
+		}
 	}
 }
