@@ -979,5 +979,77 @@ namespace Game.Tests
 			Seconds(2f);
 			Assert.NotEqual(squash, animator.GetCurrentAnimatorStateInfo(squashLayer).shortNameHash);
 		}
+
+		[Fact]
+		public void PLC_28_LandingRaisesItsEffectAndSpawnTasksDissolveThePlayerUnlessASkinIsOn()
+		{
+			PlayerLogic logic = Level(false);
+			Add<GameObjectPooler>("Pooler");
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 4f, 0f));
+			Frames(3);
+			Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("LandDust") && t.gameObject.activeInHierarchy);
+			Seconds(0.6f);
+			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("LandDust") && t.gameObject.activeInHierarchy);
+
+			List<string> heard = new List<string>();
+			logic.MyObjectEventDispatcher.Subscribe<SpawnEffectStartSpawnEvent>(e => heard.Add("in " + e.Duration));
+			logic.MyObjectEventDispatcher.Subscribe<SpawnEffectStartDespawnEvent>(e => heard.Add("out " + e.Duration));
+			PlayerSpawnEffect.SpawnEffectParams dissolve = new PlayerSpawnEffect.SpawnEffectParams { SpawnEffectDuration = 1f };
+			PlayerSpawnEffect spawn = logic.MyPlayerSpawnEffect;
+			Run(new PlayerPlayDespawnEffect { Params = dissolve });
+			Seconds(0.5f);
+			Assert.True(spawn.IsBlending());
+			Assert.InRange(spawn.GetBlendWeight(), 0.3f, 0.7f);
+			Seconds(1f);
+			Assert.Equal(1f, spawn.GetBlendWeight());
+			Run(new PlayerPlaySpawnEffect { Params = dissolve });
+			Seconds(0.5f);
+			Assert.InRange(spawn.GetBlendWeight(), 0.3f, 0.7f);
+			Seconds(1f);
+
+			CharacterSkinData skin = ScriptableObject.CreateInstance<CharacterSkinData>();
+			Run(new ApplyPlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(skin) });
+			Run(new PlayerPlayDespawnEffect { Params = dissolve });
+			Assert.Equal(new[] { "out 1", "in 1" }, heard);
+		}
+
+		[Fact]
+		public void PLC_29_AnotherModelMirrorsPlayerOnesSkinMaterials()
+		{
+			PlayerLogic logic = Level(false);
+			MaterialLookupID bodyID = ScriptableObject.CreateInstance<MaterialLookupID>();
+			Material green = new Material(Shader.Find("Standard"));
+			Material gold = new Material(Shader.Find("Standard"));
+			MaterialManager mirror = Statue("Statue", bodyID, green);
+			MaterialSwapList golden = ScriptableObject.CreateInstance<MaterialSwapList>();
+			golden.MaterialSwaps = new[] { new MaterialSwapList.MaterialSwap(bodyID, gold) };
+			CharacterSkinData goldSkin = ScriptableObject.CreateInstance<CharacterSkinData>();
+			goldSkin.MaterialSwapList = golden;
+			Frames(1);
+
+			Run(new ApplyPlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(goldSkin) });
+			Assert.Same(gold, mirror.sharedMaterials[0]);
+			Run(new RemovePlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(goldSkin) });
+			Assert.Same(green, mirror.sharedMaterials[0]);
+		}
+
+		// A model outside the player that wears player one's skin: its body material is listed for material swaps.
+		static MaterialManager Statue(string name, MaterialLookupID bodyID, Material paint)
+		{
+			GameObject statue = new GameObject(name);
+			statue.SetActive(false);
+			MeshRenderer body = statue.AddComponent<MeshRenderer>();
+			body.sharedMaterials = new[] { paint };
+			MaterialManager materials = statue.AddComponent<MaterialManager>();
+			materials.sharedMaterials = new[] { paint };
+			materials.rendererMaps = new[] { new MaterialManager.RendererMap { renderer = body, materials = new[] { 0 } } };
+			MaterialLookup lookup = statue.AddComponent<MaterialLookup>();
+			lookup.MaterialDatas = new[] { new MaterialLookup.MaterialData { ID = bodyID, MaterialReference = new RendererMaterialReference { MaterialManager = materials, MaterialIndex = 0 } } };
+			statue.AddComponent<MaterialSwapper>();
+			statue.AddComponent<CharacterSkins>();
+			statue.AddComponent<PlayerSkinSyncer>();
+			statue.SetActive(true);
+			return materials;
+		}
 	}
 }

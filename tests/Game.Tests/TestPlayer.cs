@@ -383,6 +383,12 @@ namespace Game.Tests
 			Transform layleeModel = player.GetComponent<PlayerLayleeHandler>().DetachedLaylee.Animator.transform;
 			Head(layleeModel, head);
 			layleeModel.gameObject.AddComponent<CharacterSkins>();
+			player.transform.Find("Model").GetComponent<CharacterSkins>().ObjectEventDispatcher = player.GetComponent<ObjectEventDispatcher>();
+			GameObject landDust = new GameObject("LandDust");
+			landDust.SetActive(false);
+			landDust.AddComponent<Destroy>().Delay = 0.5f;
+			player.transform.Find("Model").GetComponent<VisualEffects>().AnimationEffects.Add(new VisualEffects.AnimationEffect { EffectIdentifier = "Landed", EffectPrefab = landDust });
+			player.GetComponent<PlayerLogic>().PlayerFX.LandedVisualEffect = "Landed";
 			PlayerStates states = player.GetComponent<PlayerLogic>().States;
 			states.State2DIdle.EdgeCapsuleConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
 			states.State2DCrouch.CrouchConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
