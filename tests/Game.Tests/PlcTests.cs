@@ -1051,5 +1051,43 @@ namespace Game.Tests
 			statue.SetActive(true);
 			return materials;
 		}
+
+		[Fact]
+		public void PLC_27_AHitPlayerFlashesUntilItsRecoveryWindowEnds()
+		{
+			PlayerLogic logic = Level(false);
+			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
+			knockback.StatusEffectType = StatusEffectType.Knockback;
+			knockback.Duration = 0.1f;
+			knockback.DoFlash = true;
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			AttackDataManager.instance.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.transform.position = new Vector3(0f, 0f, -2f);
+			spikes.AddComponent<BoxCollider>();
+			spikes.AddComponent<Attacker>();
+			Attack attack = spikes.AddComponent<Attack>();
+			GameObject body = logic.MyPlayerMaterial.Renderers[0].gameObject;
+			Frames(1);
+
+			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			int bodyHidden = 0;
+			for (int frame = 0; frame < 60; frame++)
+			{
+				Frames(1);
+				bodyHidden += body.activeSelf ? 0 : 1;
+			}
+			Assert.InRange(bodyHidden, 20, 40);
+			Seconds(logic.MyPlayerAttackable.RecoveryWindowModeDefaultDuration + 0.5f);
+			Assert.True(body.activeSelf);
+			bodyHidden = 0;
+			for (int frame = 0; frame < 30; frame++)
+			{
+				Frames(1);
+				bodyHidden += body.activeSelf ? 0 : 1;
+			}
+			Assert.Equal(0, bodyHidden);
+		}
 	}
 }

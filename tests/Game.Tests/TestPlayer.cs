@@ -384,6 +384,11 @@ namespace Game.Tests
 			Head(layleeModel, head);
 			layleeModel.gameObject.AddComponent<CharacterSkins>();
 			player.transform.Find("Model").GetComponent<CharacterSkins>().ObjectEventDispatcher = player.GetComponent<ObjectEventDispatcher>();
+			GameObject body = new GameObject("Body");
+			body.transform.SetParent(player.transform.Find("Models").GetComponent<PlayerXFModels>().YL.XFModel.transform, false);
+			PlayerMaterial material = player.GetComponent<PlayerMaterial>();
+			material.Renderers = new Renderer[] { body.AddComponent<SkinnedMeshRenderer>() };
+			material.LayleeRenderers = new Renderer[0];
 			GameObject landDust = new GameObject("LandDust");
 			landDust.SetActive(false);
 			landDust.AddComponent<Destroy>().Delay = 0.5f;
