@@ -1089,5 +1089,26 @@ namespace Game.Tests
 			}
 			Assert.Equal(0, bodyHidden);
 		}
+
+		[Fact]
+		public void PLC_26_OnlyTheYookaLayleeModelIsShownAndItsFaceIsClearedWhenASceneIsLeft()
+		{
+			PlayerLogic logic = Level(false);
+			PlayerXFModels models = logic.MyPlayerXFModels;
+			Assert.Equal(PlayerXFModels.TransformationsID.YL, models.GetCurrentTransformationID());
+			Assert.Same(models.YL.XFAnimator, models.GetAnimatorCurrent());
+			Assert.True(models.YL.XFModel.activeSelf);
+			Assert.False(models.YookaLaylee.XFModel.activeSelf);
+			Assert.False(models.XFBush.XFModel.activeSelf);
+
+			SkinnedMeshRenderer face = models.YL.XFModel.GetComponent<SkinnedMeshRendererLookup>().Renderers[0].Renderer;
+			face.SetBlendShapeWeight(0, 80f);
+			face.SetBlendShapeWeight(1, 30f);
+			Frames(1);
+			Assert.Equal(80f, face.GetBlendShapeWeight(0));
+			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch();
+			Assert.Equal(0f, face.GetBlendShapeWeight(0));
+			Assert.Equal(0f, face.GetBlendShapeWeight(1));
+		}
 	}
 }

@@ -384,8 +384,17 @@ namespace Game.Tests
 			Head(layleeModel, head);
 			layleeModel.gameObject.AddComponent<CharacterSkins>();
 			player.transform.Find("Model").GetComponent<CharacterSkins>().ObjectEventDispatcher = player.GetComponent<ObjectEventDispatcher>();
+			GameObject yl = player.transform.Find("Models").GetComponent<PlayerXFModels>().YL.XFModel;
+			GameObject face = new GameObject("Face");
+			face.transform.SetParent(yl.transform, false);
+			SkinnedMeshRenderer faceRenderer = face.AddComponent<SkinnedMeshRenderer>();
+			faceRenderer.sharedMesh = new Mesh();
+			faceRenderer.sharedMesh.AddBlendShapeFrame("Blink", 100f, new Vector3[0], null, null);
+			faceRenderer.sharedMesh.AddBlendShapeFrame("MouthOpen", 100f, new Vector3[0], null, null);
+			yl.AddComponent<SkinnedMeshRendererLookup>().Renderers = new[] { new SkinnedMeshRendererLookup.RendererData { Renderer = faceRenderer } };
+			yl.AddComponent<ClearPlayerBlendShapesPreReset>();
 			GameObject body = new GameObject("Body");
-			body.transform.SetParent(player.transform.Find("Models").GetComponent<PlayerXFModels>().YL.XFModel.transform, false);
+			body.transform.SetParent(yl.transform, false);
 			PlayerMaterial material = player.GetComponent<PlayerMaterial>();
 			material.Renderers = new Renderer[] { body.AddComponent<SkinnedMeshRenderer>() };
 			material.LayleeRenderers = new Renderer[0];
