@@ -1110,5 +1110,37 @@ namespace Game.Tests
 			Assert.Equal(0f, face.GetBlendShapeWeight(0));
 			Assert.Equal(0f, face.GetBlendShapeWeight(1));
 		}
+
+		[Fact]
+		public void PLC_24_AHitThatKnocksLayleeOffPlaysTheOuchOverrideUntilTheHitFreezeEnds()
+		{
+			PlayerLogic logic = Level(true);
+			logic.MyPlayerLayleeHandler.HitFreezeSeconds = 0.3f;
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			Animator animator = logic.MyPlayerXFModels.YL.XFAnimator;
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			for (int layer = 1; layer <= (int)PlayerAnimationHash.AnimatorLayers.YLOverride; layer++)
+				controller.AddLayer("Layer " + layer);
+			controller.AddParameter(PlayerAnimationHash.ParameterAnimationSubStateOverride.Name, AnimatorControllerParameterType.Int);
+			animator.runtimeAnimatorController = controller;
+			GameObject spikes = new GameObject("Spikes");
+			spikes.transform.position = new Vector3(0f, 0f, -2f);
+			spikes.AddComponent<BoxCollider>();
+			spikes.AddComponent<Attacker>();
+			Attack attack = spikes.AddComponent<Attack>();
+			int overrideLayer = (int)PlayerAnimationHash.AnimatorLayers.YLOverride;
+			Frames(1);
+			Assert.Equal(0f, animator.GetLayerWeight(overrideLayer));
+
+			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			Frames(1);
+			Assert.Equal(PlayerAnimatorLayerOverride.AnimatorSubStates.OuchReaction, animator.GetInteger(PlayerAnimationHash.ParameterAnimationSubStateOverride.Hash));
+			Assert.Equal(1f, animator.GetLayerWeight(overrideLayer));
+			Seconds(logic.MyPlayerLayleeHandler.HitFreezeSeconds + 0.5f);
+			Assert.Equal(PlayerAnimatorLayerOverride.AnimatorSubStates.None, animator.GetInteger(PlayerAnimationHash.ParameterAnimationSubStateOverride.Hash));
+			Assert.Equal(0f, animator.GetLayerWeight(overrideLayer));
+		}
 	}
 }
