@@ -554,7 +554,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PLC_40_ControlTasksSuspendThePlayerAndWaitForItToLand()
+		public void PLC_40_ControlTasksSuspendWaitForLandingAndToggleSonarAndRevealer()
 		{
 			PlayerLogic logic = Level(false);
 			Run(new SetPlayerSuspended { Enabled = new BBParameter<bool>(true) });
@@ -573,6 +573,27 @@ namespace Game.Tests
 			Assert.True(logic.StateLogic.GetNewOrCurrentState().Name.Contains("Fall"));
 			Seconds(0.6f);
 			Assert.Equal("Done", falling.currentRootStateName);
+
+			Add<SecretHintTracker>("SecretHintTracker");
+			SecretHint hint = Add<SecretHint>("Hidden ledge hint");
+			Frames(1);
+			Assert.False(hint.gameObject.activeSelf);
+			Run(new ToggleSecretSonarEnabled { Enable = new BBParameter<bool>(true) });
+			Assert.True(hint.gameObject.activeSelf);
+			Run(new ToggleSecretSonarEnabled { Enable = new BBParameter<bool>(false) });
+			Assert.False(hint.gameObject.activeSelf);
+
+			Collider blast = logic.MySecretSonar.Revealer.TonicActiveTrigger;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetButtonState(RewiredConsts.Action.TonicAction, true);
+			Frames(2);
+			pad.SetButtonState(RewiredConsts.Action.TonicAction, false);
+			Assert.False(blast.gameObject.activeSelf);
+			Run(new ToggleSecretRevealerEnabled { Enable = new BBParameter<bool>(true) });
+			pad.SetButtonState(RewiredConsts.Action.TonicAction, true);
+			Frames(2);
+			Assert.True(blast.gameObject.activeSelf);
+			Assert.Null(blast.transform.parent);
 		}
 
 		[Fact]

@@ -383,6 +383,16 @@ namespace Game.Tests
 			Transform layleeModel = player.GetComponent<PlayerLayleeHandler>().DetachedLaylee.Animator.transform;
 			Head(layleeModel, head);
 			layleeModel.gameObject.AddComponent<CharacterSkins>();
+			GameObject revealer = new GameObject("SecretRevealer");
+			revealer.transform.SetParent(player.transform, false);
+			GameObject tonicBlast = new GameObject("TonicActiveTrigger");
+			tonicBlast.SetActive(false);
+			tonicBlast.transform.SetParent(revealer.transform, false);
+			tonicBlast.AddComponent<SphereCollider>().isTrigger = true;
+			revealer.AddComponent<PlayerHiddenAreaRevealer>().TonicActiveTrigger = tonicBlast.GetComponent<SphereCollider>();
+			PlayerSecretSonar sonar = player.AddComponent<PlayerSecretSonar>();
+			sonar.TonicHook = head;
+			sonar.Revealer = revealer.GetComponent<PlayerHiddenAreaRevealer>();
 			player.transform.Find("Model").GetComponent<CharacterSkins>().ObjectEventDispatcher = player.GetComponent<ObjectEventDispatcher>();
 			GameObject yl = player.transform.Find("Models").GetComponent<PlayerXFModels>().YL.XFModel;
 			GameObject face = new GameObject("Face");
