@@ -926,6 +926,15 @@ namespace Game.Tests
 			}
 			Assert.Equal(-1f, anticlockwise);
 			Assert.Equal(1f, stick.StickHistory.GetRotateDirectionTrendSign());
+
+			Object.Destroy(WorldInfo.instance.gameObject);
+			Frames(1);
+			TestPlayer.StartLevel(logic, true);
+			pad.SetAxisValue(0, 0.3f);
+			pad.SetAxisValue(1, 0.9f);
+			Frames(2);
+			Assert.Equal(0f, stick.InputVectorXZCameraAdjusted.x, 3);
+			Assert.Equal(1f, stick.InputVectorXZCameraAdjusted.z, 3);
 		}
 
 		[Fact]
