@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using NodeCanvas.Framework;
+using NodeCanvas.StateMachines;
+using ParadoxNotion;
 using UnityEngine;
 using Xunit;
 
@@ -357,6 +360,814 @@ namespace Game.Tests
 			logic.Motion.MotionY.IsGravityOverriden = false;
 			gravity.ResetDynamicGravitySet();
 			Assert.Equal(-85f, logic.Motion.MotionY.GetGravity());
+		}
+			// A level the player has started in, standing on a wide floor.
+		static PlayerLogic Level(bool scene2D)
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			BoxCollider floor = Add<BoxCollider>("Floor");
+			floor.size = new Vector3(100f, 1f, 100f);
+			floor.center = new Vector3(0f, -0.5f, 0f);
+			TestPlayer.StartLevel(logic, scene2D);
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			SavegameManager.instance.NewGame(0);
+			Frames(2);
+			return logic;
+		}
+
+		// A graph as a cutscene object holds it: an FSMOwner running the tasks in its first state, then "Done".
+		static FSMOwner Run(params ActionTask[] actions)
+		{
+			GameObject holder = new GameObject("Graph");
+			holder.AddComponent<Blackboard>();
+			FSMOwner owner = holder.AddComponent<FSMOwner>();
+			owner.behaviour = ScriptableObject.CreateInstance<FSM>();
+			ActionState run = owner.behaviour.AddActionState("Run");
+			foreach (ActionTask action in actions)
+				run.AddAction(action);
+			ActionState done = owner.behaviour.AddActionState("Done");
+			done.repeatStateActions = true;
+			run.AddTransition(done);
+			Frames(2);
+			return owner;
+		}
+
+		// A graph that goes to "Yes" while its condition holds and back to "No" while it does not.
+		static FSMOwner Watch(GameObject agent, System.Func<ConditionTask> condition)
+		{
+			if (agent.GetComponent<Blackboard>() == null)
+				agent.AddComponent<Blackboard>();
+			FSMOwner owner = agent.AddComponent<FSMOwner>();
+			owner.behaviour = ScriptableObject.CreateInstance<FSM>();
+			ActionState no = owner.behaviour.AddActionState("No");
+			ActionState yes = owner.behaviour.AddActionState("Yes");
+			no.AddTransition(yes, condition());
+			ConditionTask not = condition();
+			not.invert = true;
+			yes.AddTransition(no, not);
+			return owner;
+		}
+
+		[Fact]
+		public void PLC_39_InputRemapTasksRerouteAButtonAndInvertTheStick()
+		{
+			PlayerLogic logic = Level(false);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			InputButton pushPull = logic.InputStore.PushPull;
+
+			Run(new SetPlayerInputActionOverride { OriginalAction = new BBParameter<RewiredActionID>(RewiredConsts.Action.PushPull), OverrideAction = new BBParameter<RewiredActionID>(RewiredConsts.Action.LevelEnter) });
+			Run(new SetPlayerInputActionOverride { OriginalAction = new BBParameter<RewiredActionID>(RewiredConsts.Action.PushPull), OverrideAction = new BBParameter<RewiredActionID>(RewiredConsts.Action.Crouch) });
+			pad.SetButtonState(RewiredConsts.Action.PushPull, true);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(1);
+			Assert.False(pushPull.isHeld);
+			pad.SetButtonState(RewiredConsts.Action.LevelEnter, true);
+			Frames(1);
+			Assert.True(pushPull.isHeld);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Run(new ClearPlayerInputActionOverride { OriginalAction = new BBParameter<RewiredActionID>(RewiredConsts.Action.PushPull) });
+			pad.SetButtonState(RewiredConsts.Action.PushPull, false);
+			Frames(1);
+			Assert.False(pushPull.isHeld);
+			pad.SetButtonState(RewiredConsts.Action.LevelEnter, false);
+
+			Run(new SetInvertPlayerXZStick { SetHorizontal = new BBParameter<bool>(true), InvertHorizontal = new BBParameter<bool>(true), SetVertical = new BBParameter<bool>(false), InvertVertical = new BBParameter<bool>(true) });
+			pad.SetAxisValue(0, 0.8f);
+			pad.SetAxisValue(1, 0.4f);
+			Seconds(0.3f);
+			Assert.Equal(new Vector3(-0.8f, 0.4f, 0f), logic.InputStore.MoveStick.InputRewiredAxis2D);
+			Assert.True(logic.transform.position.x < -0.1f);
+		}
+
+		[Fact]
+		public void PLC_36_PlayerConditionsAnswerFromThePlayersState()
+		{
+			PlayerLogic logic = Level(true);
+			BoxCollider ledge = Add<BoxCollider>("Ledge");
+			ledge.transform.position = new Vector3(20f, 0.5f, 0f);
+			ledge.size = new Vector3(4f, 1f, 4f);
+			GameObject volume = new GameObject("Volume");
+			volume.transform.position = new Vector3(20f, 2f, 0f);
+			volume.AddComponent<BoxCollider>().isTrigger = true;
+			volume.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+			volume.AddComponent<ChildTriggerVolume>();
+			FSMOwner alive = Watch(new GameObject("AliveWatch"), () => new IsPlayerAlive());
+			FSMOwner locked = Watch(new GameObject("LockWatch"), () => new IsPlayerDisableMovementActive());
+			FSMOwner onLedge = Watch(new GameObject("LedgeWatch"), () => new CheckPlayerGroundedOn { Ground = new BBParameter<GameObject>(ledge.gameObject) });
+			FSMOwner inside = Watch(new GameObject("VolumeWatch"), () => new CheckPlayerTriggerVolume { TriggerVolume = new BBParameter<Collider>(volume.GetComponent<BoxCollider>()) });
+			FSMOwner bees = Watch(logic.gameObject, () => new CheckBeeGuardCount { comparison = CompareMethod.GreaterThan, value = new BBParameter<int>(0) });
+			Frames(3);
+			Assert.Equal("Yes", alive.currentRootStateName);
+			Assert.Equal("No", locked.currentRootStateName);
+			Assert.Equal("No", onLedge.currentRootStateName);
+			Assert.Equal("No", inside.currentRootStateName);
+			Assert.Equal("No", bees.currentRootStateName);
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(20f, 1f, 0f));
+			logic.RegisterDisableMovementAndActionsRequest();
+			logic.MyPlayerBeeGuardArmour.SetInfinite(true);
+			Frames(5);
+			Assert.Equal("Yes", locked.currentRootStateName);
+			Assert.Equal("Yes", onLedge.currentRootStateName);
+			Assert.Equal("Yes", inside.currentRootStateName);
+			Assert.Equal("Yes", bees.currentRootStateName);
+
+			logic.UnregisterDisableMovementAndActionsRequest();
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 0f, 0f));
+			logic.MyPlayerBeeGuardArmour.ClearArmour();
+			logic.MyPlayerAsk.KillYourself();
+			Frames(3);
+			Assert.Equal("No", alive.currentRootStateName);
+			Assert.Equal("No", locked.currentRootStateName);
+			Assert.Equal("No", onLedge.currentRootStateName);
+			Assert.Equal("No", inside.currentRootStateName);
+			Assert.Equal("No", bees.currentRootStateName);
+		}
+
+		[Fact]
+		public void PLC_37_CommandTasksWalkLookLockProtectKillAndWait()
+		{
+			PlayerLogic logic = Level(false);
+			TestPlayer.StartMotion(logic, 8f, 30f);
+			FSMOwner walk = Run(new AskPlayerGoToTarget { UsePositionInstead = true, Position = new BBParameter<Vector3>(new Vector3(3f, 0f, 0f)) });
+			Seconds(2f);
+			Assert.Equal("Done", walk.currentRootStateName);
+			Assert.Equal(3f, logic.transform.position.x, 1);
+			Assert.Equal(0f, logic.transform.position.z, 1);
+			FSMOwner look = Run(new AskPlayerLookAtTarget { UsePositionInstead = true, Position = new BBParameter<Vector3>(new Vector3(3f, 0f, -5f)) });
+			Seconds(2f);
+			Assert.Equal("Done", look.currentRootStateName);
+			Assert.True(Vector3.Dot(logic.Rotate.GetForwardVectorDirect().normalized, Vector3.back) > 0.99f);
+
+			Run(new PlayerControlMovement { MoveEnabled = new BBParameter<bool>(false) }, new SetPlayerInvulnerable { IsInvulnerable = new BBParameter<bool>(true) });
+			Assert.False(logic.IsMovementEnabled());
+			Assert.True(logic.MyPlayerAttackable.IsInvulnerable);
+			Run(new PlayerControlMovement { MoveEnabled = new BBParameter<bool>(true) }, new SetPlayerInvulnerable { IsInvulnerable = new BBParameter<bool>(false) });
+			Assert.True(logic.IsMovementEnabled());
+			Assert.False(logic.MyPlayerAttackable.IsInvulnerable);
+			Run(new SetPlayerIntoPlayAnimState());
+			Assert.Same(logic.States.StatePlayAnim, logic.StateLogic.GetState());
+			Run(new SetPlayerIntoIdleState());
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+
+			GameObject volume = new GameObject("Volume");
+			volume.transform.position = new Vector3(-6f, 1f, 0f);
+			volume.AddComponent<BoxCollider>().isTrigger = true;
+			volume.AddComponent<ChildTriggerVolume>();
+			Frames(1);
+			FSMOwner reach = Run(new PlayerTriggerVolume { TriggerVolume = new BBParameter<Collider>(volume.GetComponent<BoxCollider>()) });
+			Assert.Equal("Run", reach.currentRootStateName);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(-6f, 0f, 0f));
+			Frames(3);
+			Assert.Equal("Done", reach.currentRootStateName);
+
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			GameObject[] crates = { Crate("Crate 1"), Crate("Crate 2") };
+			Attack jumpOn = logic.transform.Find("JumpOnAttack").GetComponent<Attack>();
+			FSMOwner smash = Run(new PlayerDestroyObjects { ObjectsToDestroy = new BBParameter<List<GameObject>>(new List<GameObject>(crates)), FinishEarly = new BBParameter<bool>(false), FinishNum = new BBParameter<int>(0) });
+			AttackableCollider first = crates[0].GetComponent<AttackableCollider>();
+			first.OnAttacked(new Attack.AttackHitInfo(jumpOn, first, 1));
+			Frames(2);
+			Assert.Equal("Run", smash.currentRootStateName);
+			AttackableCollider second = crates[1].GetComponent<AttackableCollider>();
+			second.OnAttacked(new Attack.AttackHitInfo(jumpOn, second, 2));
+			Frames(2);
+			Assert.Equal("Done", smash.currentRootStateName);
+
+			Run(new KillPlayer());
+			Assert.True(logic.MyPlayerAsk.IsDead());
+		}
+
+		static GameObject Crate(string name)
+		{
+			GameObject crate = new GameObject(name);
+			crate.layer = Layers.LayerAttackable.ID;
+			crate.AddComponent<BoxCollider>();
+			crate.AddComponent<Destroy>();
+			crate.AddComponent<DestroySelfAttackable>();
+			crate.AddComponent<AttackableCollider>();
+			return crate;
+		}
+
+		[Fact]
+		public void PLC_40_ControlTasksSuspendWaitForLandingAndToggleSonarAndRevealer()
+		{
+			PlayerLogic logic = Level(false);
+			Run(new SetPlayerSuspended { Enabled = new BBParameter<bool>(true) });
+			Assert.True(logic.MyRigidbody.isKinematic);
+			Assert.False(logic.IsMovementEnabled());
+			Run(new SetPlayerSuspended { Enabled = new BBParameter<bool>(false) });
+			Assert.False(logic.MyRigidbody.isKinematic);
+			Assert.True(logic.IsMovementEnabled());
+
+			FSMOwner grounded = Run(new WaitForPlayerToPrepareForWalkIn());
+			Assert.Equal("Done", grounded.currentRootStateName);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 20f, 0f));
+			Frames(1);
+			FSMOwner falling = Run(new WaitForPlayerToPrepareForWalkIn());
+			Assert.Equal("Run", falling.currentRootStateName);
+			Assert.True(logic.StateLogic.GetNewOrCurrentState().Name.Contains("Fall"));
+			Seconds(0.6f);
+			Assert.Equal("Done", falling.currentRootStateName);
+
+			Add<SecretHintTracker>("SecretHintTracker");
+			SecretHint hint = Add<SecretHint>("Hidden ledge hint");
+			Frames(1);
+			Assert.False(hint.gameObject.activeSelf);
+			Run(new ToggleSecretSonarEnabled { Enable = new BBParameter<bool>(true) });
+			Assert.True(hint.gameObject.activeSelf);
+			Run(new ToggleSecretSonarEnabled { Enable = new BBParameter<bool>(false) });
+			Assert.False(hint.gameObject.activeSelf);
+
+			Collider blast = logic.MySecretSonar.Revealer.TonicActiveTrigger;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetButtonState(RewiredConsts.Action.TonicAction, true);
+			Frames(2);
+			pad.SetButtonState(RewiredConsts.Action.TonicAction, false);
+			Assert.False(blast.gameObject.activeSelf);
+			Run(new ToggleSecretRevealerEnabled { Enable = new BBParameter<bool>(true) });
+			pad.SetButtonState(RewiredConsts.Action.TonicAction, true);
+			Frames(2);
+			Assert.True(blast.gameObject.activeSelf);
+			Assert.Null(blast.transform.parent);
+		}
+
+		[Fact]
+		public void PLC_38_LoadoutTasksAddAndRemoveAbilitySkinScaleSpeedAndBeeGuards()
+		{
+			PlayerLogic logic = Level(false);
+			TestPlayer.StartMotion(logic, 8f, 100f);
+			ModelHookLookup.ModelHook yookaHead = logic.MyModelHookLookup.Hooks[0];
+			Transform layleeHead = logic.MyPlayerLayleeHandler.DetachedLaylee.Animator.GetComponent<ModelHookLookup>().Hooks[0].Transform;
+
+			PlayerAbilityID upgradeID = ScriptableObject.CreateInstance<PlayerAbilityID>();
+			PlayerAbilityAttack upgrade = ScriptableObject.CreateInstance<PlayerAbilityAttack>();
+			upgrade.AttackHolder = new GameObject("GroundPoundUpgrade");
+			upgrade.AttackHolder.layer = Layers.LayerAttack.ID;
+			upgrade.AttackHolder.AddComponent<SphereCollider>().isTrigger = true;
+			upgrade.AttackHolder.AddComponent<Attack>().AttackType = AttackTypes.GroundPoundUpgrade;
+			Run(new AddPlayerAbility { PlayerAbilityID = new BBParameter<PlayerAbilityID>(upgradeID), PlayerAbility = new BBParameter<PlayerAbility>(upgrade) });
+			Assert.True(logic.MyPlayerAbilities.HasAbility(upgradeID));
+			Run(new RemovePlayerAbility { PlayerAbilityID = new BBParameter<PlayerAbilityID>(upgradeID) });
+			Assert.False(logic.MyPlayerAbilities.HasAbility(upgradeID));
+
+			CharacterSkinData pirate = ScriptableObject.CreateInstance<CharacterSkinData>();
+			pirate.AdditionalGameObjects = new[] { new CharacterSkinData.AdditionalGameObject { ModelHookID = yookaHead.HookID, Prefab = new GameObject("Hat") } };
+			CharacterSkinData plain = ScriptableObject.CreateInstance<CharacterSkinData>();
+			List<string> skins = new List<string>();
+			EventDispatcher<CharacterSkinPreAppliedEvent>.Subscribe(e => skins.Add("on " + e.CharacterSkins.name));
+			EventDispatcher<CharacterSkinPostRemovedEvent>.Subscribe(e => skins.Add("off " + e.CharacterSkins.name));
+			Run(new ApplyPlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(pirate) });
+			Run(new ApplyPlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(plain) });
+			Run(new RemovePlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(plain) });
+			Assert.Equal(1, yookaHead.Transform.childCount);
+			Assert.Equal("Hat(Clone)", layleeHead.GetChild(0).name);
+			GameObject yookaHat = yookaHead.Transform.GetChild(0).gameObject;
+			GameObject layleeHat = layleeHead.GetChild(0).gameObject;
+			Run(new RemovePlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(pirate) });
+			Assert.True(yookaHat == null);
+			Assert.True(layleeHat == null);
+			Assert.Equal(new[] { "on Model", "on LayleeModel", "off Model", "off LayleeModel" }, skins);
+
+			ModelTransformScale bigHead = ScriptableObject.CreateInstance<ModelTransformScale>();
+			JsonUtility.FromJsonOverwrite("{\"mUniformScale\":2.0}", bigHead);
+			List<string> scaled = new List<string>();
+			EventDispatcher<ModelTransformScaleAddedEvent>.Subscribe(e => scaled.Add("+" + e.ModelTransformScaleOverrrider.name));
+			EventDispatcher<ModelTransformScaleRemovedEvent>.Subscribe(e => scaled.Add("-" + e.ModelTransformScaleOverrrider.name));
+			Run(new AddPlayerModelScaleModifier { ModelHookID = new BBParameter<ModelHookID>(yookaHead.HookID), ModelTransformScale = new BBParameter<ModelTransformScale>(bigHead) });
+			Frames(1);
+			Assert.Equal(new Vector3(2f, 2f, 2f), yookaHead.Transform.localScale);
+			Assert.Equal(new[] { "+Model", "+LayleeModel" }, scaled);
+			Run(new RemovePlayerModelScaleModifier { ModelHookID = new BBParameter<ModelHookID>(yookaHead.HookID), ModelTransformScale = new BBParameter<ModelTransformScale>(bigHead) });
+			Frames(1);
+			Assert.Equal(Vector3.one, yookaHead.Transform.localScale);
+			Assert.Equal(new[] { "+Model", "+LayleeModel", "-Model", "-LayleeModel" }, scaled);
+
+			SystemManager.instance.GetInput(PlayerType.MainPlayer).SetAxisValue(0, 1f);
+			Seconds(1f);
+			Assert.InRange(logic.MyRigidbody.velocity.magnitude, 7.5f, 8.5f);
+			Run(new OperatePlayerMaxSpeed { SpeedSet = new BBParameter<SpeedSet>(logic.SpeedSets.Speed3DDefault), OperateType = OperatePlayerMaxSpeed.OperateTypeEnum.Add, SpeedModifier = new BBParameter<float>(4f) });
+			Seconds(1f);
+			Assert.InRange(logic.MyRigidbody.velocity.magnitude, 11.5f, 12.5f);
+			Run(new OperatePlayerMaxSpeed { SpeedSet = new BBParameter<SpeedSet>(logic.SpeedSets.Speed3DDefault), OperateType = OperatePlayerMaxSpeed.OperateTypeEnum.Subtract, SpeedModifier = new BBParameter<float>(4f) });
+			Seconds(1f);
+			Assert.InRange(logic.MyRigidbody.velocity.magnitude, 7.5f, 8.5f);
+
+			Run(new RemoveBeeGuard());
+			Assert.False(logic.MyPlayerBeeGuardArmour.IsProtecting);
+			Run(new SetPlayerMaxBeeGuards { Infinite = true });
+			Assert.True(logic.MyPlayerBeeGuardArmour.IsProtecting);
+			Run(new RemovePlayerBeeGuards());
+			Assert.False(logic.MyPlayerBeeGuardArmour.IsProtecting);
+		}
+
+		// A rumble asset as loaded: one default config whose strong and weak motors follow the given curves.
+		static RumbleData RumbleAsset(AnimationCurve coarse, AnimationCurve fine)
+		{
+			RumbleData data = ScriptableObject.CreateInstance<RumbleData>();
+			data.Configs = new[] { new RumbleData.ConfigData { Method = RumbleData.RumbleMethod.AnimationCurve, CourseAnimationCurve = coarse, FineAnimationCurve = fine } };
+			return Object.Instantiate(data);
+		}
+
+		[Fact]
+		public void PLC_22_RumblesReachThePadsMotorsUntilTheyEndOrTheLevelResets()
+		{
+			RumbleManager rumbles = Add<RumbleManager>("RumbleManager");
+			Rewired.Joystick pad = Rewired.ReInput.ConnectJoystick("Pad");
+			Rewired.ReInput.players.GetPlayer(0).controllers.AddController(pad, false);
+			RumbleData thud = RumbleAsset(AnimationCurve.Linear(0f, 1f, 0.5f, 0f), AnimationCurve.Linear(0f, 0.5f, 0.5f, 0f));
+			RumbleData engine = RumbleAsset(AnimationCurve.Constant(0f, 0.1f, 0.3f), AnimationCurve.Constant(0f, 0.1f, 0.2f));
+			GameObject model = new GameObject("Model");
+			model.SetActive(false);
+			Animator animator = model.AddComponent<Animator>();
+			AnimationRumble animationRumble = model.AddComponent<AnimationRumble>();
+			animationRumble.Effects.Add(new AnimationRumble.RumbleEffect { Identifier = "Land", Data = thud });
+			animationRumble.Effects.Add(new AnimationRumble.RumbleEffect { Identifier = "Engine", Data = engine });
+			AnimationClip landing = new AnimationClip();
+			landing.AddEvent(new AnimationEvent { functionName = "Rumble", stringParameter = "Land", time = 0.05f });
+			landing.AddEvent(new AnimationEvent { functionName = "StartRumble", stringParameter = "Engine", time = 0.1f });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Land", landing);
+			animator.runtimeAnimatorController = controller;
+			model.SetActive(true);
+			Frames(1);
+			Assert.False(rumbles.enabled);
+
+			Seconds(0.15f);
+			Assert.InRange(pad.GetVibration(0), 0.75f, 0.95f);
+			Assert.InRange(pad.GetVibration(1), 0.35f, 0.5f);
+			Seconds(0.6f);
+			Assert.Equal(0.3f, pad.GetVibration(0), 3);
+			Assert.Equal(0.2f, pad.GetVibration(1), 3);
+
+			RumbleStatusEffectData shake = ScriptableObject.CreateInstance<RumbleStatusEffectData>();
+			shake.RumbleData = thud;
+			shake.StatusEffectType = StatusEffectType.Knockback;
+			Add<StatusEffects>("Crate").ApplyStatusEffect(shake);
+			Frames(2);
+			Assert.True(pad.GetVibration(0) > 0.9f);
+
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Frames(2);
+			Assert.Equal(0f, pad.GetVibration(0));
+			Assert.Equal(0f, pad.GetVibration(1));
+			Assert.False(rumbles.enabled);
+		}
+
+		[Fact]
+		public void PLC_33_CrushedBetweenSolidsKillsThePlayerUnlessInvulnerableOrDisabled()
+		{
+			PlayerLogic logic = Level(true);
+			GameObject crusher = new GameObject("Crusher");
+			crusher.layer = Layers.LayerDynamicGround.ID;
+			crusher.transform.position = new Vector3(0f, 8f, 0f);
+			crusher.AddComponent<BoxCollider>().size = new Vector3(20f, 4f, 20f);
+			Frames(2);
+			System.Action crush = () =>
+			{
+				for (float y = 5f; y >= 3.2f; y -= 0.2f)
+				{
+					crusher.transform.position = new Vector3(0f, y, 0f);
+					Frames(1);
+				}
+				Frames(3);
+			};
+
+			Run(new SetPlayerInvulnerable { IsInvulnerable = new BBParameter<bool>(true) });
+			crush();
+			Assert.False(logic.MyPlayerAsk.IsDead());
+			crusher.transform.position = new Vector3(0f, 8f, 0f);
+			Run(new SetPlayerInvulnerable { IsInvulnerable = new BBParameter<bool>(false) }, new SetPlayerSquishyDeathDisable { IsDisabled = new BBParameter<bool>(true) });
+			crush();
+			Assert.False(logic.MyPlayerAsk.IsDead());
+			crusher.transform.position = new Vector3(0f, 8f, 0f);
+			Run(new SetPlayerSquishyDeathDisable { IsDisabled = new BBParameter<bool>(false) });
+			crush();
+			Assert.True(logic.MyPlayerAsk.IsDead());
+		}
+
+		// The HUD's fade to black and the player's death animation, whose last frame tells the dead state it has ended.
+		static void DeathScene(PlayerLogic logic)
+		{
+			Add<PlayerDeathManager>("PlayerDeathManager");
+			logic.gameObject.AddComponent<ObjectReset>();
+			logic.gameObject.AddComponent<PlayerReset>();
+			GameObject hud = new GameObject("HudSilhouette");
+			hud.SetActive(false);
+			Canvas canvas = hud.AddComponent<Canvas>();
+			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
+			hud.AddComponent<HudSilhouetteController>().Canvas = canvas;
+			hud.SetActive(true);
+			AnimationClip dead = new AnimationClip();
+			dead.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "2DDeadEnd", time = 0.2f });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			controller.AddState("2DDeadStart", dead);
+			logic.MyPlayerXFModels.GetAnimatorCurrent().runtimeAnimatorController = controller;
+			Frames(3);
+		}
+
+		[Fact]
+		public void PLC_34_DeathRunsThePostDeathGraphThenRespawnsBehindAFadeOrEndsTheChallenge()
+		{
+			PlayerLogic logic = Level(true);
+			DeathScene(logic);
+			GameObject taunt = new GameObject("BossTaunt");
+			taunt.SetActive(false);
+			taunt.AddComponent<Blackboard>();
+			FSMOwner tauntGraph = taunt.AddComponent<FSMOwner>();
+			tauntGraph.enableAction = GraphOwner.EnableAction.DoNothing;
+			tauntGraph.behaviour = ScriptableObject.CreateInstance<FSM>();
+			tauntGraph.behaviour.AddActionState("Taunt").AddAction(new NodeCanvas.Tasks.Actions.WaitForEvent { eventName = "Done" });
+			taunt.AddComponent<PostPlayerDeathProcessFSM>();
+			taunt.SetActive(true);
+			int respawned = 0;
+			int challengeEnded = 0;
+			EventDispatcher<PlayerResetToCheckpointEvent>.Subscribe(e => respawned++);
+			EventDispatcher<LevelEndSequenceChallengeFinishedEvent>.Subscribe(e => challengeEnded++);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(-4f, 0f, 0f));
+			Frames(2);
+
+			logic.MyPlayerAsk.KillYourself();
+			Seconds(0.5f);
+			Assert.Equal("Taunt", tauntGraph.currentRootStateName);
+			Assert.False(HudSilhouetteController.instance.IsFadeOut);
+			tauntGraph.SendEvent("Done");
+			Seconds(3f);
+			Assert.Equal(1, respawned);
+			Assert.False(logic.MyPlayerAsk.IsDead());
+			Assert.Equal(0f, logic.transform.position.x, 1);
+			Assert.True(HudSilhouetteController.instance.IsFadeIn);
+
+			WorldInfo.instance.OnPlayerDeath = WorldInfo.OnPlayerDeathType.GameOver;
+			logic.MyPlayerAsk.KillYourself();
+			Seconds(3f);
+			Assert.Equal(1, challengeEnded);
+			Assert.Equal(1, respawned);
+		}
+
+		[Fact]
+		public void PLC_35_ThePlayerRespawnsAtTheRememberedCheckpointReset()
+		{
+			PlayerLogic logic = Level(true);
+			DeathScene(logic);
+			Add<LevelCheckpointTracker>("LevelCheckpointTracker");
+			LevelCheckpoint checkpoint = Add<LevelCheckpoint>("Checkpoint");
+			checkpoint.SpawnPoint = new GameObject("CheckpointSpawn").AddComponent<SpawnPoint>();
+			checkpoint.SpawnPoint.transform.position = new Vector3(6f, 0f, 0f);
+			List<string> heard = new List<string>();
+			EventDispatcher<PlayerSetCheckpointEvent>.Subscribe(e => heard.Add("set " + e.Checkpoint.name));
+			EventDispatcher<PrePlayerResetEvent>.Subscribe(e => heard.Add("reset"));
+			EventDispatcher<PostPlayerResetToCheckpointEvent>.Subscribe(e => heard.Add("at " + e.Checkpoint.name));
+			Run(new SetPlayerRespawnPoint { LevelCheckpoint = new BBParameter<LevelCheckpoint>(checkpoint) });
+			logic.MyPlayerAsk.ForcePosition(new Vector3(-4f, 0f, 0f));
+			int fullHealth = logic.MyHealth.CurrentHealth;
+			logic.MyHealth.SubtractHealth(1);
+			Frames(2);
+
+			logic.MyPlayerAsk.KillYourself();
+			Seconds(3f);
+			Assert.Equal(new[] { "set CheckpointSpawn", "reset", "at CheckpointSpawn" }, heard);
+			Assert.Equal(6f, logic.transform.position.x, 1);
+			Assert.False(logic.MyPlayerAsk.IsDead());
+			Assert.Equal(fullHealth, logic.MyHealth.CurrentHealth);
+		}
+
+		// A trigger part of the player's body, as the prefab holds its hit and pickup volumes.
+		static T BodyPart<T>(Transform holder, string name) where T : Component
+		{
+			GameObject part = new GameObject(name);
+			part.layer = Layers.LayerDetectionTrigger.ID;
+			part.transform.SetParent(holder, false);
+			part.AddComponent<SphereCollider>().isTrigger = true;
+			return part.AddComponent<T>();
+		}
+
+		[Fact]
+		public void PLC_32_BaseHitColliderOnlyWhenGroundedAndPickupTriggersPerDimension()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			GameObject body = new GameObject("BodyColliders");
+			body.SetActive(false);
+			body.transform.SetParent(logic.transform, false);
+			AttackableCollider head = BodyPart<AttackableCollider>(body.transform, "Head");
+			AttackableCollider feet = BodyPart<AttackableCollider>(body.transform, "Base");
+			PlayerAttackableColliders hitColliders = body.AddComponent<PlayerAttackableColliders>();
+			hitColliders.ObjectEventDispatcher = logic.MyObjectEventDispatcher;
+			hitColliders.AttackableColliders = new List<PlayerAttackableColliders.ColliderItem>
+			{
+				new PlayerAttackableColliders.ColliderItem { ColliderType = PlayerAttackableColliders.ColliderType.YookaHead, AttackableCollider = head },
+				new PlayerAttackableColliders.ColliderItem { ColliderType = PlayerAttackableColliders.ColliderType.YookaBase, AttackableCollider = feet },
+			};
+			PickupCollectTrigger pickup2D = BodyPart<PickupCollectTrigger>(body.transform, "Pickup2D");
+			PickupCollectTrigger pickup3D = BodyPart<PickupCollectTrigger>(body.transform, "Pickup3D");
+			PlayerCollectionTriggers pickups = body.AddComponent<PlayerCollectionTriggers>();
+			pickups.CollectionTriggers2D = new[] { new PlayerCollectionTriggers.CollectionTrigger { ColliderType = PlayerCollectionTriggers.ColliderType.YookaChest, Collider = pickup2D.GetComponent<Collider>() } };
+			pickups.CollectionTriggers3D = new[] { new PlayerCollectionTriggers.CollectionTrigger { ColliderType = PlayerCollectionTriggers.ColliderType.YookaOverworld, Collider = pickup3D.GetComponent<Collider>() } };
+			body.SetActive(true);
+			BoxCollider floor = Add<BoxCollider>("Floor");
+			floor.size = new Vector3(100f, 1f, 100f);
+			floor.center = new Vector3(0f, -0.5f, 0f);
+			Frames(1);
+			Assert.False(feet.GetComponent<Collider>().enabled);
+
+			TestPlayer.StartLevel(logic, false);
+			Frames(3);
+			Assert.True(head.GetComponent<Collider>().enabled);
+			Assert.True(feet.GetComponent<Collider>().enabled);
+			Assert.True(pickup3D.gameObject.activeSelf);
+			Assert.False(pickup2D.gameObject.activeSelf);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 4f, 0f));
+			Frames(3);
+			Assert.False(feet.GetComponent<Collider>().enabled);
+			Assert.True(head.GetComponent<Collider>().enabled);
+			Seconds(1.5f);
+			Assert.True(feet.GetComponent<Collider>().enabled);
+
+			Object.Destroy(WorldInfo.instance.gameObject);
+			Frames(1);
+			TestPlayer.StartLevel(logic, true);
+			Assert.True(pickup2D.gameObject.activeSelf);
+			Assert.False(pickup3D.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void PLC_21_StickMovesAlongTheCameraPastItsDeadZoneAndReadsSpins()
+		{
+			PlayerLogic logic = Level(false);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			InputStickXZ stick = logic.InputStore.MoveStick;
+			pad.SetAxisValue(1, 0.15f);
+			Frames(2);
+			Assert.Equal(Vector3.zero, stick.InputVectorXZCameraAdjusted);
+			pad.SetAxisValue(1, 1f);
+			Frames(2);
+			Assert.True(Vector3.Dot(stick.InputVectorXZCameraAdjusted.normalized, CameraManager.Instance.transform.forward) > 0.99f);
+			Seconds(0.5f);
+			Assert.True(logic.transform.position.z > 0.5f);
+			Assert.Equal(0f, logic.transform.position.x, 1);
+
+			for (int i = 0; i < 40; i++)
+			{
+				pad.SetAxisValue(0, Mathf.Cos(i * 0.3f));
+				pad.SetAxisValue(1, Mathf.Sin(i * 0.3f));
+				Frames(1);
+			}
+			float anticlockwise = stick.StickHistory.GetRotateDirectionTrendSign();
+			for (int i = 0; i < 40; i++)
+			{
+				pad.SetAxisValue(0, Mathf.Cos(-i * 0.3f));
+				pad.SetAxisValue(1, Mathf.Sin(-i * 0.3f));
+				Frames(1);
+			}
+			Assert.Equal(-1f, anticlockwise);
+			Assert.Equal(1f, stick.StickHistory.GetRotateDirectionTrendSign());
+
+			Object.Destroy(WorldInfo.instance.gameObject);
+			Frames(1);
+			TestPlayer.StartLevel(logic, true);
+			pad.SetAxisValue(0, 0.3f);
+			pad.SetAxisValue(1, 0.9f);
+			Frames(2);
+			Assert.Equal(0f, stick.InputVectorXZCameraAdjusted.x, 3);
+			Assert.Equal(1f, stick.InputVectorXZCameraAdjusted.z, 3);
+		}
+
+		[Fact]
+		public void PLC_23_AnimatorParametersFollowTheMotionAndFootstepsRaiseDust()
+		{
+			PlayerLogic logic = Level(false);
+			TestPlayer.StartMotion(logic, 8f, 20f);
+			Add<GameObjectPooler>("Pooler");
+			GameObject dust = new GameObject("Dust");
+			dust.SetActive(false);
+			logic.ObjectSurfaceTracker.SurfaceEffectsSettings.FootstepParticlePrefab = dust;
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			foreach (PlayerAnimationHashItem flag in new[] { PlayerAnimationHash.ParameterIsAccelerating, PlayerAnimationHash.ParameterIsDecelerating, PlayerAnimationHash.ParameterIsGrounded, PlayerAnimationHash.ParameterSurfaceIsSlippery, PlayerAnimationHash.ParameterSurfaceIsSticky })
+				controller.AddParameter(flag.Name, AnimatorControllerParameterType.Bool);
+			foreach (PlayerAnimationHashItem value in new[] { PlayerAnimationHash.ParameterCurrentYSpeed, PlayerAnimationHash.ParameterCurrentXZSpeed, PlayerAnimationHash.ParameterTargetXZSpeed, PlayerAnimationHash.ParameterTargetCurrentXZSpeedDifference, PlayerAnimationHash.ParameterForceVolumeForceDirection, PlayerAnimationHash.ParameterSurfaceSlipperiness, PlayerAnimationHash.ParameterSlopeAngleBlend })
+				controller.AddParameter(value.Name, AnimatorControllerParameterType.Float);
+			AnimationClip run = new AnimationClip();
+			run.AddEvent(new AnimationEvent { functionName = "AkEvent", stringParameter = "Play_Fs_Yooka", time = 0.3f });
+			controller.AddState("Run", run, 0, "", 1f, true);
+			animator.runtimeAnimatorController = controller;
+			animator.gameObject.SetActive(false);
+			animator.gameObject.AddComponent<PlayerAnimatorParameterUpdater>().PlayerLogic = logic;
+			animator.gameObject.SetActive(true);
+			Frames(2);
+			Assert.Equal(0f, animator.GetFloat(PlayerAnimationHash.ParameterCurrentXZSpeed.Hash));
+
+			SystemManager.instance.GetInput(PlayerType.MainPlayer).SetAxisValue(0, 1f);
+			Frames(3);
+			Assert.True(animator.GetBool(PlayerAnimationHash.ParameterIsAccelerating.Hash));
+			Seconds(1f);
+			Assert.Equal(8f, animator.GetFloat(PlayerAnimationHash.ParameterCurrentXZSpeed.Hash), 0);
+			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Dust") && t.gameObject.activeSelf);
+			SystemManager.instance.GetInput(PlayerType.MainPlayer).SetAxisValue(0, 0f);
+			Frames(3);
+			Assert.True(animator.GetBool(PlayerAnimationHash.ParameterIsDecelerating.Hash));
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 4f, 0f));
+			Frames(3);
+			Assert.False(animator.GetBool(PlayerAnimationHash.ParameterIsGrounded.Hash));
+			Assert.True(animator.GetFloat(PlayerAnimationHash.ParameterCurrentYSpeed.Hash) < 0f);
+			Seconds(1.5f);
+			Assert.True(animator.GetBool(PlayerAnimationHash.ParameterIsGrounded.Hash));
+		}
+
+		[Fact]
+		public void PLC_25_LandingPlaysTheSquashOverlayUnlessSquashIsOff()
+		{
+			PlayerLogic logic = Level(false);
+			Animator animator = logic.MyPlayerXFModels.YL.XFAnimator;
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			int squashLayer = controller.AddLayer("YLSquash", 1f);
+			controller.AddState("Empty", null, squashLayer);
+			controller.AddState("YLSquashOverlay", null, squashLayer);
+			animator.runtimeAnimatorController = controller;
+			int squash = Animator.StringToHash("YLSquashOverlay");
+			Seconds(1f);
+			animator.Play("Empty", squashLayer);
+			Frames(2);
+			Assert.NotEqual(squash, animator.GetCurrentAnimatorStateInfo(squashLayer).shortNameHash);
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 20f, 0f));
+			Frames(30);
+			Assert.NotEqual(squash, animator.GetCurrentAnimatorStateInfo(squashLayer).shortNameHash);
+			Seconds(1f);
+			Assert.Equal(squash, animator.GetCurrentAnimatorStateInfo(squashLayer).shortNameHash);
+			animator.Play("Empty", squashLayer);
+
+			logic.Squash.SetSquashMode(PlayerSquash.SquashMode.Off);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 4f, 0f));
+			Seconds(2f);
+			Assert.NotEqual(squash, animator.GetCurrentAnimatorStateInfo(squashLayer).shortNameHash);
+		}
+
+		[Fact]
+		public void PLC_28_LandingRaisesItsEffectAndSpawnTasksDissolveThePlayerUnlessASkinIsOn()
+		{
+			PlayerLogic logic = Level(false);
+			Add<GameObjectPooler>("Pooler");
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 4f, 0f));
+			Frames(3);
+			Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("LandDust") && t.gameObject.activeInHierarchy);
+			Seconds(0.6f);
+			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("LandDust") && t.gameObject.activeInHierarchy);
+
+			List<string> heard = new List<string>();
+			logic.MyObjectEventDispatcher.Subscribe<SpawnEffectStartSpawnEvent>(e => heard.Add("in " + e.Duration));
+			logic.MyObjectEventDispatcher.Subscribe<SpawnEffectStartDespawnEvent>(e => heard.Add("out " + e.Duration));
+			PlayerSpawnEffect.SpawnEffectParams dissolve = new PlayerSpawnEffect.SpawnEffectParams { SpawnEffectDuration = 1f };
+			PlayerSpawnEffect spawn = logic.MyPlayerSpawnEffect;
+			Run(new PlayerPlayDespawnEffect { Params = dissolve });
+			Seconds(0.5f);
+			Assert.True(spawn.IsBlending());
+			Assert.InRange(spawn.GetBlendWeight(), 0.3f, 0.7f);
+			Seconds(1f);
+			Assert.Equal(1f, spawn.GetBlendWeight());
+			Run(new PlayerPlaySpawnEffect { Params = dissolve });
+			Seconds(0.5f);
+			Assert.InRange(spawn.GetBlendWeight(), 0.3f, 0.7f);
+			Seconds(1f);
+
+			CharacterSkinData skin = ScriptableObject.CreateInstance<CharacterSkinData>();
+			Run(new ApplyPlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(skin) });
+			Run(new PlayerPlayDespawnEffect { Params = dissolve });
+			Assert.Equal(new[] { "out 1", "in 1" }, heard);
+		}
+
+		[Fact]
+		public void PLC_29_AnotherModelMirrorsPlayerOnesSkinMaterials()
+		{
+			PlayerLogic logic = Level(false);
+			MaterialLookupID bodyID = ScriptableObject.CreateInstance<MaterialLookupID>();
+			Material green = new Material(Shader.Find("Standard"));
+			Material gold = new Material(Shader.Find("Standard"));
+			MaterialManager mirror = Statue("Statue", bodyID, green);
+			MaterialSwapList golden = ScriptableObject.CreateInstance<MaterialSwapList>();
+			golden.MaterialSwaps = new[] { new MaterialSwapList.MaterialSwap(bodyID, gold) };
+			CharacterSkinData goldSkin = ScriptableObject.CreateInstance<CharacterSkinData>();
+			goldSkin.MaterialSwapList = golden;
+			Frames(1);
+
+			Run(new ApplyPlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(goldSkin) });
+			Assert.Same(gold, mirror.sharedMaterials[0]);
+			Run(new RemovePlayerSkin { CharacterSkin = new BBParameter<CharacterSkinData>(goldSkin) });
+			Assert.Same(green, mirror.sharedMaterials[0]);
+		}
+
+		// A model outside the player that wears player one's skin: its body material is listed for material swaps.
+		static MaterialManager Statue(string name, MaterialLookupID bodyID, Material paint)
+		{
+			GameObject statue = new GameObject(name);
+			statue.SetActive(false);
+			MeshRenderer body = statue.AddComponent<MeshRenderer>();
+			body.sharedMaterials = new[] { paint };
+			MaterialManager materials = statue.AddComponent<MaterialManager>();
+			materials.sharedMaterials = new[] { paint };
+			materials.rendererMaps = new[] { new MaterialManager.RendererMap { renderer = body, materials = new[] { 0 } } };
+			MaterialLookup lookup = statue.AddComponent<MaterialLookup>();
+			lookup.MaterialDatas = new[] { new MaterialLookup.MaterialData { ID = bodyID, MaterialReference = new RendererMaterialReference { MaterialManager = materials, MaterialIndex = 0 } } };
+			statue.AddComponent<MaterialSwapper>();
+			statue.AddComponent<CharacterSkins>();
+			statue.AddComponent<PlayerSkinSyncer>();
+			statue.SetActive(true);
+			return materials;
+		}
+
+		[Fact]
+		public void PLC_27_AHitPlayerFlashesUntilItsRecoveryWindowEnds()
+		{
+			PlayerLogic logic = Level(false);
+			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
+			knockback.StatusEffectType = StatusEffectType.Knockback;
+			knockback.Duration = 0.1f;
+			knockback.DoFlash = true;
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			AttackDataManager.instance.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.transform.position = new Vector3(0f, 0f, -2f);
+			spikes.AddComponent<BoxCollider>();
+			spikes.AddComponent<Attacker>();
+			Attack attack = spikes.AddComponent<Attack>();
+			GameObject body = logic.MyPlayerMaterial.Renderers[0].gameObject;
+			Frames(1);
+
+			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			int bodyHidden = 0;
+			for (int frame = 0; frame < 60; frame++)
+			{
+				Frames(1);
+				bodyHidden += body.activeSelf ? 0 : 1;
+			}
+			Assert.InRange(bodyHidden, 20, 40);
+			Seconds(logic.MyPlayerAttackable.RecoveryWindowModeDefaultDuration + 0.5f);
+			Assert.True(body.activeSelf);
+			bodyHidden = 0;
+			for (int frame = 0; frame < 30; frame++)
+			{
+				Frames(1);
+				bodyHidden += body.activeSelf ? 0 : 1;
+			}
+			Assert.Equal(0, bodyHidden);
+		}
+
+		[Fact]
+		public void PLC_26_OnlyTheYookaLayleeModelIsShownAndItsFaceIsClearedWhenASceneIsLeft()
+		{
+			PlayerLogic logic = Level(false);
+			PlayerXFModels models = logic.MyPlayerXFModels;
+			Assert.Equal(PlayerXFModels.TransformationsID.YL, models.GetCurrentTransformationID());
+			Assert.Same(models.YL.XFAnimator, models.GetAnimatorCurrent());
+			Assert.True(models.YL.XFModel.activeSelf);
+			Assert.False(models.YookaLaylee.XFModel.activeSelf);
+			Assert.False(models.XFBush.XFModel.activeSelf);
+
+			SkinnedMeshRenderer face = models.YL.XFModel.GetComponent<SkinnedMeshRendererLookup>().Renderers[0].Renderer;
+			face.SetBlendShapeWeight(0, 80f);
+			face.SetBlendShapeWeight(1, 30f);
+			Frames(1);
+			Assert.Equal(80f, face.GetBlendShapeWeight(0));
+			EventDispatcher<SceneTransitionExitedHubWorld>.Dispatch();
+			Assert.Equal(0f, face.GetBlendShapeWeight(0));
+			Assert.Equal(0f, face.GetBlendShapeWeight(1));
+		}
+
+		[Fact]
+		public void PLC_24_AHitThatKnocksLayleeOffPlaysTheOuchOverrideUntilTheHitFreezeEnds()
+		{
+			PlayerLogic logic = Level(true);
+			logic.MyPlayerLayleeHandler.HitFreezeSeconds = 0.3f;
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			Animator animator = logic.MyPlayerXFModels.YL.XFAnimator;
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			for (int layer = 1; layer <= (int)PlayerAnimationHash.AnimatorLayers.YLOverride; layer++)
+				controller.AddLayer("Layer " + layer);
+			controller.AddParameter(PlayerAnimationHash.ParameterAnimationSubStateOverride.Name, AnimatorControllerParameterType.Int);
+			animator.runtimeAnimatorController = controller;
+			GameObject spikes = new GameObject("Spikes");
+			spikes.transform.position = new Vector3(0f, 0f, -2f);
+			spikes.AddComponent<BoxCollider>();
+			spikes.AddComponent<Attacker>();
+			Attack attack = spikes.AddComponent<Attack>();
+			int overrideLayer = (int)PlayerAnimationHash.AnimatorLayers.YLOverride;
+			Frames(1);
+			Assert.Equal(0f, animator.GetLayerWeight(overrideLayer));
+
+			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
+			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			Frames(1);
+			Assert.Equal(PlayerAnimatorLayerOverride.AnimatorSubStates.OuchReaction, animator.GetInteger(PlayerAnimationHash.ParameterAnimationSubStateOverride.Hash));
+			Assert.Equal(1f, animator.GetLayerWeight(overrideLayer));
+			Seconds(logic.MyPlayerLayleeHandler.HitFreezeSeconds + 0.5f);
+			Assert.Equal(PlayerAnimatorLayerOverride.AnimatorSubStates.None, animator.GetInteger(PlayerAnimationHash.ParameterAnimationSubStateOverride.Hash));
+			Assert.Equal(0f, animator.GetLayerWeight(overrideLayer));
 		}
 	}
 }

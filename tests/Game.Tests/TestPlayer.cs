@@ -147,6 +147,7 @@ namespace Game.Tests
 			shadow.SetActive(false);
 			shadow.AddComponent<MeshRenderer>();
 			logic.Objects.PlayerLandingShadow = shadow.AddComponent<PlayerLandingShadow>();
+			AddPrefabParts(player);
 			player.AddComponent<PlayerLateUpdater>();
 			SecretSonar(logic, model.GetComponent<ModelHookLookup>());
 			player.SetActive(true);
@@ -409,6 +410,57 @@ namespace Game.Tests
 			trigger.transform.SetParent(revealer.transform, false);
 			sonar.Revealer.TonicActiveTrigger = trigger.AddComponent<SphereCollider>();
 			sonar.Revealer.TonicActiveTrigger.isTrigger = true;
+		}
+	
+		// The prefab's bee guard armour, its looks and its hit and pickup parts.
+		static void AddPrefabParts(GameObject player)
+		{
+			player.AddComponent<PlayerBeeGuardArmour>();
+			ModelHookID head = ScriptableObject.CreateInstance<ModelHookID>();
+			Head(player.transform.Find("Model"), head);
+			Transform layleeModel = player.GetComponent<PlayerLayleeHandler>().DetachedLaylee.Animator.transform;
+			Head(layleeModel, head);
+			layleeModel.gameObject.AddComponent<CharacterSkins>();
+			GameObject revealer = new GameObject("SecretRevealer");
+			revealer.transform.SetParent(player.transform, false);
+			GameObject tonicBlast = new GameObject("TonicActiveTrigger");
+			tonicBlast.SetActive(false);
+			tonicBlast.transform.SetParent(revealer.transform, false);
+			tonicBlast.AddComponent<SphereCollider>().isTrigger = true;
+			revealer.AddComponent<PlayerHiddenAreaRevealer>().TonicActiveTrigger = tonicBlast.GetComponent<SphereCollider>();
+			PlayerSecretSonar sonar = player.AddComponent<PlayerSecretSonar>();
+			sonar.TonicHook = head;
+			sonar.Revealer = revealer.GetComponent<PlayerHiddenAreaRevealer>();
+			player.transform.Find("Model").GetComponent<CharacterSkins>().ObjectEventDispatcher = player.GetComponent<ObjectEventDispatcher>();
+			GameObject yl = player.transform.Find("Models").GetComponent<PlayerXFModels>().YL.XFModel;
+			GameObject face = new GameObject("Face");
+			face.transform.SetParent(yl.transform, false);
+			SkinnedMeshRenderer faceRenderer = face.AddComponent<SkinnedMeshRenderer>();
+			faceRenderer.sharedMesh = new Mesh();
+			faceRenderer.sharedMesh.AddBlendShapeFrame("Blink", 100f, new Vector3[0], null, null);
+			faceRenderer.sharedMesh.AddBlendShapeFrame("MouthOpen", 100f, new Vector3[0], null, null);
+			yl.AddComponent<SkinnedMeshRendererLookup>().Renderers = new[] { new SkinnedMeshRendererLookup.RendererData { Renderer = faceRenderer } };
+			yl.AddComponent<ClearPlayerBlendShapesPreReset>();
+			GameObject body = new GameObject("Body");
+			body.transform.SetParent(yl.transform, false);
+			PlayerMaterial material = player.GetComponent<PlayerMaterial>();
+			material.Renderers = new Renderer[] { body.AddComponent<SkinnedMeshRenderer>() };
+			material.LayleeRenderers = new Renderer[0];
+			GameObject landDust = new GameObject("LandDust");
+			landDust.SetActive(false);
+			landDust.AddComponent<Destroy>().Delay = 0.5f;
+			player.transform.Find("Model").GetComponent<VisualEffects>().AnimationEffects.Add(new VisualEffects.AnimationEffect { EffectIdentifier = "Landed", EffectPrefab = landDust });
+			player.GetComponent<PlayerLogic>().PlayerFX.LandedVisualEffect = "Landed";
+			PlayerStates states = player.GetComponent<PlayerLogic>().States;
+			states.State2DIdle.EdgeCapsuleConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+			states.State2DCrouch.CrouchConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+		}
+
+		static void Head(Transform model, ModelHookID hook)
+		{
+			Transform head = new GameObject("Head").transform;
+			head.SetParent(model, false);
+			model.GetComponent<ModelHookLookup>().Hooks.Add(new ModelHookLookup.ModelHook { HookID = hook, Transform = head });
 		}
 	}
 }
