@@ -273,6 +273,7 @@ namespace Game.Tests
 			HudController controller = hud.AddComponent<HudController>();
 			controller.quillCounterController = HudTests.Counter<HudCounterController>("Quill counter");
 			controller.trowzaTokenCounterController = HudTests.Counter<HudCounterController>("Token counter");
+			controller.bigBeeGuardCounterController = HudTests.Counter<HudCounterController>("Bee guard counter");
 			GameObject icon = new GameObject("Quill tween");
 			icon.SetActive(false);
 			icon.AddComponent<PoolableGameObject>();
@@ -289,7 +290,7 @@ namespace Game.Tests
 			controller.quillTweenController.CollectibleHUDTweenParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.5f };
 			controller.quillTweenController.ReturnToPoolDelay = 0f;
 			tweens.SetActive(true);
-			foreach (HudCounterController counter in new[] { controller.quillCounterController, controller.trowzaTokenCounterController })
+			foreach (HudCounterController counter in new[] { controller.quillCounterController, controller.trowzaTokenCounterController, controller.bigBeeGuardCounterController })
 			{
 				counter.CounterImageRect = counter.gameObject.AddComponent<RectTransform>();
 				counter.transform.SetParent(hud.transform, false);
@@ -760,6 +761,8 @@ namespace Game.Tests
 			HudCounterController counter = HudTests.Counter<HudCounterController>("Butterfly counter");
 			counter.transform.SetParent(hud.transform, false);
 			controller.butterflyCounterController = counter;
+			controller.bigBeeGuardCounterController = HudTests.Counter<HudCounterController>("Bee guard counter");
+			controller.bigBeeGuardCounterController.gameObject.SetActive(true);
 			TMPro.TMP_Text text = counter.GetComponentInChildren<TMPro.TMP_Text>(true);
 			counter.gameObject.SetActive(true);
 			hud.SetActive(true);

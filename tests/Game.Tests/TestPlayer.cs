@@ -149,7 +149,6 @@ namespace Game.Tests
 			logic.Objects.PlayerLandingShadow = shadow.AddComponent<PlayerLandingShadow>();
 			AddPrefabParts(player);
 			player.AddComponent<PlayerLateUpdater>();
-			SecretSonar(logic, model.GetComponent<ModelHookLookup>());
 			player.SetActive(true);
 			Engine.Tick();
 			return logic;
@@ -393,25 +392,6 @@ namespace Game.Tests
 			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
 		}
 
-		// The secret sonar: it shows secret hints and shoots the hidden-area revealer from the tonic hook.
-		static void SecretSonar(PlayerLogic logic, ModelHookLookup hooks)
-		{
-			PlayerSecretSonar sonar = logic.gameObject.AddComponent<PlayerSecretSonar>();
-			sonar.TonicHook = ScriptableObject.CreateInstance<ModelHookID>();
-			GameObject hook = new GameObject("TonicHook");
-			hook.transform.SetParent(hooks.transform, false);
-			hook.transform.localPosition = new Vector3(0f, 1.5f, 0f);
-			hooks.Hooks.Add(new ModelHookLookup.ModelHook { HookID = sonar.TonicHook, Transform = hook.transform });
-			GameObject revealer = new GameObject("PlayerHiddenAreaRevealer");
-			revealer.transform.SetParent(logic.transform, false);
-			sonar.Revealer = revealer.AddComponent<PlayerHiddenAreaRevealer>();
-			GameObject trigger = new GameObject("TonicActiveTrigger");
-			trigger.SetActive(false);
-			trigger.transform.SetParent(revealer.transform, false);
-			sonar.Revealer.TonicActiveTrigger = trigger.AddComponent<SphereCollider>();
-			sonar.Revealer.TonicActiveTrigger.isTrigger = true;
-		}
-	
 		// The prefab's bee guard armour, its looks and its hit and pickup parts.
 		static void AddPrefabParts(GameObject player)
 		{

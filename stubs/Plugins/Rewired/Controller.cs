@@ -117,5 +117,10 @@ namespace Rewired
 				return;
 			mMotors[motorIndex] = UnityEngine.Mathf.Clamp01(motorLevel);
 		}
+
+		public float GetVibration(int motorIndex)
+		{
+			return motorIndex >= 0 && motorIndex < mMotors.Length ? mMotors[motorIndex] : 0f;
+		}
 	}
 }

@@ -198,6 +198,18 @@ namespace UnityEngine
 			return m_Layers.Count - 1;
 		}
 
+		public void AddParameter(string parameterName, AnimatorControllerParameterType type, float defaultValue = 0f)
+		{
+			AnimatorControllerParameter p = new AnimatorControllerParameter();
+			p.name = parameterName;
+			p.type = type;
+			p.defaultFloat = defaultValue;
+			p.defaultInt = (int)defaultValue;
+			p.defaultBool = type == AnimatorControllerParameterType.Bool && defaultValue != 0f;
+			m_Parameters.RemoveAll(x => x.name == parameterName);
+			m_Parameters.Add(p);
+		}
+
 		public void AddState(string stateName, AnimationClip clip = null, int layer = 0, string tag = "", float speed = 1f, bool loop = false)
 		{
 			StateDef s = new StateDef();

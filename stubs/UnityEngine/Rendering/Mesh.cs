@@ -47,6 +47,12 @@ namespace UnityEngine
 		}
 		public int blendShapeCount { get { return m_BlendShapes.Count; } }
 
+		public void AddBlendShapeFrame(string shapeName, float frameWeight, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents)
+		{
+			if (!m_BlendShapes.Contains(shapeName))
+				m_BlendShapes.Add(shapeName);
+		}
+
 		public int subMeshCount
 		{
 			get { return m_SubMeshes.Count; }

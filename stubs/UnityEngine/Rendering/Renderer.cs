@@ -186,6 +186,11 @@ namespace UnityEngine
 			}
 		}
 
+		public float GetBlendShapeWeight(int index)
+		{
+			return index >= 0 && index < m_BlendShapeWeights.Count ? m_BlendShapeWeights[index] : 0f;
+		}
+
 		public void SetBlendShapeWeight(int index, float value)
 		{
 			if (index < 0)
