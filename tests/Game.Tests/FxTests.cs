@@ -554,5 +554,57 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(3f, 1.5f, 0f), vertices[0]);
 			Assert.Equal(new Vector3(-2000f, -2000f, -2000f), vertices[4]);
 		}
-	}
+	
+		// A particle system of the player's water effects, emitting from a flat disc, rotated by the shape to rise or
+		// to spread sideways.
+		static ParticleSystem WaterEffect(string name, Transform parent, Vector3 shapeRotation)
+		{
+			ParticleSystem particles = new GameObject(name).AddComponent<ParticleSystem>();
+			particles.transform.SetParent(parent, false);
+			ParticleSystem.ShapeModule shape = particles.shape;
+			shape.angle = 0f;
+			shape.radius = 0.3f;
+			shape.rotation = shapeRotation;
+			ParticleSystem.MainModule main = particles.main;
+			main.startSpeed = 2f;
+			ParticleSystem.EmissionModule emission = particles.emission;
+			emission.rateOverTime = 20f;
+			return particles;
+		}
+
+		[Fact]
+		public void FX_08_BubblesDieAtTheWaterSurfaceAndSurfaceParticlesFollowIt()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
+			BoxCollider water = Add<BoxCollider>("Water");
+			water.gameObject.layer = Layers.LayerWater.ID;
+			water.isTrigger = true;
+			water.size = new Vector3(20f, 3f, 20f);
+			water.transform.position = new Vector3(0f, -1f, 0f);
+			GameObject effects = new GameObject("WaterEffects");
+			effects.transform.SetParent(logic.transform, false);
+			UnderwaterBubbles bubbles = effects.AddComponent<UnderwaterBubbles>();
+			bubbles.UnderwaterBubblesEffect = WaterEffect("Bubbles", effects.transform, new Vector3(-90f, 0f, 0f));
+			GameObject surface = new GameObject("SurfaceParticles");
+			surface.transform.SetParent(effects.transform, false);
+			surface.AddComponent<WaterSurfaceParticles>();
+			ParticleSystem ripples = WaterEffect("Ripples", surface.transform, Vector3.zero);
+			ParticleSystem splashes = WaterEffect("Splashes", surface.transform, new Vector3(0f, 90f, 0f));
+			Seconds(2f);
+			Assert.Equal(0.5f, logic.MyWaterStateMonitor.GetWaterSurfaceY(), 3);
+
+			ParticleSystem.Particle[] particles = new ParticleSystem.Particle[bubbles.UnderwaterBubblesEffect.particleCount];
+			Assert.True(bubbles.UnderwaterBubblesEffect.GetParticles(particles) > 0);
+			Assert.All(particles, p => Assert.True(p.position.y <= 0.5f));
+			ripples.Stop();
+			splashes.Stop();
+			Frames(1);
+			foreach (ParticleSystem system in new[] { ripples, splashes })
+			{
+				particles = new ParticleSystem.Particle[system.particleCount];
+				Assert.True(system.GetParticles(particles) > 10);
+				Assert.All(particles, p => Assert.Equal(0.6f, p.position.y, 3));
+			}
+		}
+}
 }
