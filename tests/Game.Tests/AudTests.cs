@@ -1,3 +1,4 @@
+using System.Linq;
 using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
@@ -221,5 +222,52 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal(0.4f, AkSoundEngine.GetRTPCValue("Waterfall_Volume", waterfall), 3);
 		}
-	}
+	
+		[Fact]
+		public void AUD_06_PlayerAudioForSpawnLandingAirWaterAndSurface()
+		{
+			AkSoundEngine.ClearRecords();
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			TestPlayer.SetStateAssets(logic.States);
+			TestPlayer.SetStateAssets(logic.LerpSets);
+			logic.Ground.DefaultObjectSurfaceSettings.Effects.AudioSwitchValue.Name = "Grass";
+			PlayerAudio audio = logic.gameObject.AddComponent<PlayerAudio>();
+			audio.StartedSpawnEvent = new AK.Wwise.Event { Name = "Play_Plyr_Spawn" };
+			audio.StartedDespawnEvent = new AK.Wwise.Event { Name = "Play_Plyr_Despawn" };
+			BoxCollider floor = Add<BoxCollider>("Floor");
+			floor.size = new Vector3(100f, 1f, 100f);
+			floor.center = new Vector3(0f, -0.5f, 0f);
+			TestPlayer.StartLevel(logic, true);
+			Frames(2);
+			GameObject player = logic.gameObject;
+			System.Func<uint, int> posted = id => AkSoundEngine.PostedEvents.Count(e => e.eventID == id);
+			Assert.Single(AkSoundEngine.GetPostedEvents("Play_Plyr_Spawn"));
+			Assert.Equal(AK.SWITCHES.GLOBAL_OWX2D.SWITCH.LEVEL_2D, AkSoundEngine.GetSwitch(AK.SWITCHES.GLOBAL_OWX2D.GROUP, player));
+			Assert.Equal(AkSoundEngine.GetIDFromString("Grass"), AkSoundEngine.GetSwitch(AK.SWITCHES.PLYR_FS_2D_TYPE.GROUP, player));
+			Assert.Equal(AK.STATES.PLAYER_POSITION.STATE.ON_GROUND, AkSoundEngine.GetState(AK.STATES.PLAYER_POSITION.GROUP));
+			int landings = posted(AK.EVENTS.PLAY_PLYR_LAND);
+			Assert.True(landings >= 1);
+
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(5);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			Assert.Equal(AK.STATES.PLAYER_POSITION.STATE.IN_AIR, AkSoundEngine.GetState(AK.STATES.PLAYER_POSITION.GROUP));
+			Seconds(2f);
+			Assert.Equal(AK.STATES.PLAYER_POSITION.STATE.ON_GROUND, AkSoundEngine.GetState(AK.STATES.PLAYER_POSITION.GROUP));
+			Assert.Equal(landings + 1, posted(AK.EVENTS.PLAY_PLYR_LAND));
+
+			BoxCollider water = Add<BoxCollider>("Water");
+			water.gameObject.layer = Layers.LayerWater.ID;
+			water.isTrigger = true;
+			water.size = new Vector3(20f, 4f, 20f);
+			water.transform.position = new Vector3(0f, 1f, 0f);
+			Frames(3);
+			Assert.Equal(AK.STATES.PLAYER_POSITION.STATE.UNDERWATER, AkSoundEngine.GetState(AK.STATES.PLAYER_POSITION.GROUP));
+			Assert.Equal(1, posted(AK.EVENTS.PLAY_AMB_UNDERWATER));
+			water.transform.position = new Vector3(0f, -6f, 0f);
+			Seconds(1f);
+			Assert.Equal(1, posted(AK.EVENTS.STOP_AMB_UNDERWATER));
+			Assert.Equal(AK.STATES.PLAYER_POSITION.STATE.ON_GROUND, AkSoundEngine.GetState(AK.STATES.PLAYER_POSITION.GROUP));
+		}
+}
 }

@@ -390,5 +390,30 @@ namespace Game.Tests
 			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
 			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
 		}
+	
+		// The rest of the states' data assets as the prefab holds them (capsule shapes, rotation and move lerps),
+		// each with its asset's default values, the capsule shapes standing on the player's feet.
+		public static void SetStateAssets(object holder, System.Collections.Generic.HashSet<object> seen = null)
+		{
+			seen = seen ?? new System.Collections.Generic.HashSet<object>();
+			if (!seen.Add(holder))
+				return;
+			for (System.Type type = holder.GetType(); type != null && type != typeof(object); type = type.BaseType)
+			{
+				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					object value = field.GetValue(holder);
+					if (System.Array.IndexOf(new[] { typeof(CapsuleControllerConfig), typeof(RotateLerpV2), typeof(MoveLerpV2), typeof(MoveLerp), typeof(RotateLerp) }, field.FieldType) >= 0 && (Object)value == null)
+					{
+						ScriptableObject asset = ScriptableObject.CreateInstance(field.FieldType);
+						if (asset is CapsuleControllerConfig config)
+							config.Center = new Vector3(0f, 1f, 0f);
+						field.SetValue(holder, asset);
+					}
+					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
+						SetStateAssets(value, seen);
+				}
+			}
+		}
 	}
 }
