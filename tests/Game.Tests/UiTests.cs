@@ -1366,6 +1366,7 @@ namespace Game.Tests
 			Seconds(0.6f);
 			Assert.True(menu.IsEmpty());
 			Assert.False(Singleton<PauseController>.instance.IsPaused);
+
 		}
 	
 
@@ -1426,5 +1427,194 @@ namespace Game.Tests
 			Assert.False(screen.LoadingIcon.activeSelf);
 			Assert.Equal(1, finished);
 		}
-	}
+	
+		// A tonic list entry as the menu prefabs hold it: a button with its icon, state icon, equipped icon and price.
+		static UITonicListItemController TonicItem(string name, Transform parent)
+		{
+			GameObject go = Button(name, parent);
+			go.SetActive(false);
+			go.AddComponent<PoolableGameObject>();
+			go.AddComponent<Image>();
+			go.AddComponent<Button>();
+			UITonicListItemController item = go.AddComponent<UITonicListItemController>();
+			item.IconState = Button("State", go.transform).AddComponent<Image>().gameObject.AddComponent<UIImageController>();
+			item.EquippedIcon = Button("Equipped", go.transform).AddComponent<Image>().gameObject.AddComponent<UIImageController>();
+			item.ItemPrice = Label("Price", go.transform);
+			item.MessageBoxPositionLeft = item.transform;
+			item.MessageBoxPositionRight = item.transform;
+			return item;
+		}
+
+		static T Image<T>(string name, Transform parent) where T : Component
+		{
+			GameObject go = Button(name, parent);
+			go.AddComponent<Image>();
+			return go.AddComponent<T>();
+		}
+
+		static void Sounds(Component component)
+		{
+			foreach (FieldInfo f in component.GetType().GetFields())
+			{
+				if (f.FieldType == typeof(AK.Wwise.Event))
+					f.SetValue(component, new AK.Wwise.Event { Name = f.Name });
+			}
+		}
+
+		[Fact]
+		public void UI_13_TonicMenuBuysWithQuillsRefusesTooFewEquipsUnequipsAndRefusesIncompatiblePairs()
+		{
+			English("Buy {0} for {1} quills?", "Not enough quills for {0}", "Quill Up", "Spin", "Slow", "Slot");
+			Add<GameStatManager>("GameStatManager");
+			SystemManager.Stats = new SteamStatsImpl();
+			SystemManager.Storage = new SteamStorageImpl();
+			Rewired.Player pad = Pad();
+			Rewired.Player main = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			SavegameManager saves = TestSaves.Manager();
+			Tonic[] tonics = new Tonic[3];
+			for (int i = 0; i < tonics.Length; i++)
+			{
+				tonics[i] = ScriptableObject.CreateInstance<Tonic>();
+				tonics[i].Guid = "tonic" + i;
+				tonics[i].NameIndex = i;
+				tonics[i].UnlockPrice = 10 + 40 * i;
+			}
+			saves.TonicLookup.Tonics = new[] { tonics[0], tonics[1], tonics[2], saves.SpecialGameEndingRewardTonic };
+			saves.TonicLookup.TonicCompatibility = ScriptableObject.CreateInstance<TonicCompatibility>();
+			Field(saves.TonicLookup.TonicCompatibility, "mInvalidCombinations", new[] { new TonicCompatibility.InvalidCombination { TonicA = tonics[0], TonicB = tonics[2] } });
+			saves.NewGame(0);
+			saves.savegame.player.QuillCount = 30;
+			TonicManager manager = Tonics(saves);
+			GameObject level = new GameObject("World info");
+			level.SetActive(false);
+			level.AddComponent<WorldInfo>().IsScene2D = false;
+			level.SetActive(true);
+			Add<GameObjectPooler>("Pooler");
+			MessageBox();
+			UISaveIconViewController saveIcon = View<UISaveIconViewController>("SaveIcon");
+			saveIcon.gameObject.SetActive(true);
+			PckTests.Hud().savegameIconController = saveIcon;
+			GameObject conversations = new GameObject("ConversationManager");
+			conversations.SetActive(false);
+			conversations.AddComponent<Canvas>();
+			conversations.AddComponent<UICanvasSortOrderOverride>();
+			ConversationManager talk = conversations.AddComponent<ConversationManager>();
+			talk.reactionSprites = ScriptableObject.CreateInstance<SpriteList>();
+			talk.actorSetup = ScriptableObject.CreateInstance<ActorSetup>();
+			conversations.SetActive(true);
+			Frames(1);
+			foreach (Tonic tonic in tonics)
+				manager.UnlockTonic(tonic, false);
+			saves.GetTonicSaveData(tonics[2]).purchased = true;
+
+			UITonicMenuContainer menu = View<UITonicMenuContainer>("TonicMenu");
+			menu.gameObject.AddComponent<Canvas>();
+			menu.gameObject.AddComponent<UICanvasSortOrderOverride>();
+			Sounds(menu);
+			TextData messages = Lines(0, 1);
+			menu.TonicText = Lines(2, 3, 4);
+			menu.PurchasedMessage = new LocalisedTextObject { TextData = messages };
+			menu.PurchaseConfirmMessage = new LocalisedTextObject { TextData = messages, LocalisedTextIndex = 0 };
+			menu.PurchaseFailMessage = new LocalisedTextObject { TextData = messages, LocalisedTextIndex = 1 };
+			menu.QuillResetMessage = new LocalisedTextObject { TextData = messages };
+			menu.Legends = new GameObject[6];
+			for (int i = 0; i < menu.Legends.Length; i++)
+				menu.Legends[i] = Button("Legend" + i, menu.transform);
+			menu.QuillMultiplier = Label("Multiplier", menu.transform);
+			menu.Background = Image<UIImageController>("Background", menu.transform);
+			menu.FullBackground = Image<UIImageController>("FullBackground", menu.transform);
+			menu.TonicIncompatibilityView = View<UITonicIncompatibilityView>("Incompatible", menu.transform);
+			menu.TonicIncompatibilityView.IncompatibleTonicTextControllers = new[] { Label("I0", menu.transform), Label("I1", menu.transform), Label("I2", menu.transform), Label("I3", menu.transform) };
+			menu.TonicIncompatibilityView.IncompatibleTonicListTransform = Rect("IncompatibleList", menu.transform, 10f, 10f);
+
+			UITonicListController list = View<UITonicListController>("List", menu.transform);
+			Sounds(list);
+			list.ScrollContent = Rect("Content", list.transform, 400f, 100f);
+			list.GridLayout = list.ScrollContent.gameObject.AddComponent<GridLayoutGroup>();
+			list.GridLayout.constraintCount = 4;
+			list.CanvasGroup = list.GetComponent<CanvasGroup>();
+			list.ListCenterTransform = list.transform;
+			list.ListItemPrefab = TonicItem("TonicItem", null).gameObject;
+			list.LockedTonic = ScriptableObject.CreateInstance<Tonic>();
+			menu.TonicListController = list;
+			UITonicSlotController slots = View<UITonicSlotController>("Slots", menu.transform);
+			Sounds(slots);
+			slots.Slots = new UITonicListItemController[4];
+			for (int i = 0; i < slots.Slots.Length; i++)
+			{
+				slots.Slots[i] = TonicItem("Slot" + i, slots.transform);
+				slots.Slots[i].ItemName = Label("Name", slots.Slots[i].transform);
+				slots.Slots[i].gameObject.SetActive(true);
+			}
+			slots.SlotTextObject = new LocalisedTextObject { TextData = Lines(5) };
+			menu.TonicSlotController = slots;
+			GameObject descriptionObject = Button("Description", menu.transform);
+			descriptionObject.SetActive(false);
+			TonicDescriptionController description = descriptionObject.AddComponent<TonicDescriptionController>();
+			description.TonicText = menu.TonicText;
+			description.itemTitle = Label("Title", descriptionObject.transform);
+			description.itemDescription = Label("Text", descriptionObject.transform);
+			description.itemPreview = Image<UIImageController>("Preview", descriptionObject.transform);
+			description.ItemPrice = Label("Price", descriptionObject.transform);
+			description.QuillBonus = Label("Bonus", descriptionObject.transform);
+			description.QuillieImage = Image<UIImageController>("Quillie", descriptionObject.transform);
+			description.IncompatibleImage = Image<UIImageController>("IncompatibleIcon", descriptionObject.transform);
+			description.EmptyTonic = ScriptableObject.CreateInstance<Tonic>();
+			description.LockedTonic = list.LockedTonic;
+			menu.TonicDescriptionController = description;
+			foreach (Transform child in menu.transform)
+				child.gameObject.SetActive(true);
+			menu.gameObject.SetActive(true);
+			TonicScreenController screen = View<TonicScreenController>("TonicScreen");
+			screen.TonicListController = list;
+			screen.VisitVendi = Button("VisitVendi", screen.transform);
+			screen.gameObject.SetActive(true);
+			Frames(2);
+
+			EventDispatcher<OpenTonicMenuContainerEvent>.Dispatch(new OpenTonicMenuContainerEvent { EnableBackground = true });
+			Seconds(0.6f);
+			Assert.Equal("Quill Up", Shown(description.itemTitle));
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Seconds(0.6f);
+			Assert.Equal("Buy Quill Up for 10 quills?", Shown(MessageBoxController.instance.m_questionText));
+			Press(main, RewiredConsts.Action.MenuSubmit);
+			Seconds(0.6f);
+			Assert.True(manager.IsTonicPurchased(tonics[0]));
+			Assert.Equal(20, saves.GetAllQuillCount());
+
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.Same(slots.Slots[0].gameObject, EventSystem.current.currentSelectedGameObject);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.Same(tonics[0], manager.GetEquippedTonicAtIndex(0));
+			Assert.Equal("tonic0", saves.savegame.player.EquippedTonicGuids[0]);
+
+			Press(pad, RewiredConsts.Action.MenuMovementHorizontal);
+			Assert.Equal("Spin", Shown(description.itemTitle));
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Seconds(0.6f);
+			Assert.Equal("Not enough quills for Spin", Shown(MessageBoxController.instance.m_questionText));
+			Press(main, RewiredConsts.Action.MenuSubmit);
+			Seconds(0.6f);
+			Assert.False(manager.IsTonicPurchased(tonics[1]));
+			Assert.Equal(20, saves.GetAllQuillCount());
+
+			Press(pad, RewiredConsts.Action.MenuMovementHorizontal);
+			Assert.Equal("Slow", Shown(description.itemTitle));
+			int refused = AkSoundEngine.GetPostedEvents("AKTonicIncompatible").Count;
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.Equal(refused + 1, AkSoundEngine.GetPostedEvents("AKTonicIncompatible").Count);
+			Assert.False(manager.IsTonicEquipped(tonics[2]));
+			Seconds(1f);
+			Assert.Equal("Quill Up", Shown(menu.TonicIncompatibilityView.IncompatibleTonicTextControllers[0]));
+
+			Press(pad, RewiredConsts.Action.MenuMovementHorizontal, -1f);
+			Press(pad, RewiredConsts.Action.MenuMovementHorizontal, -1f);
+			Rewired.Player any = SystemManager.instance.GetInput(PlayerType.AnyInput);
+			any.SetButtonState(84, true);
+			Frames(1);
+			any.SetButtonState(84, false);
+			Frames(1);
+			Assert.False(manager.IsTonicEquipped(tonics[0]));
+		}
+}
 }

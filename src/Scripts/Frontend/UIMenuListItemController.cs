@@ -33,11 +33,6 @@ public class UIMenuListItemController : MonoBehaviour, ISelectHandler, ISubmitHa
 		{
 			ItemName.Text = nameData;
 		}
-
-		if (EventSystem.current && EventSystem.current.currentSelectedGameObject == gameObject)
-		{
-			OnSelect(null);
-		}
 	}
 
 	public void SetIconSize(Vector2 iconSize)
