@@ -1299,7 +1299,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void UI_06_PauseMenuPausesOnInputUnlessDisabledAndSavesAndContinues()
+		public void UI_06_PauseMenuPausesOnInputUnlessDisabledSavesAndContinuesAndRestarts()
 		{
 			PauseMenuControllerBase.ResetPauseDisabledCounter();
 			English();
@@ -1367,6 +1367,18 @@ namespace Game.Tests
 			Assert.True(menu.IsEmpty());
 			Assert.False(Singleton<PauseController>.instance.IsPaused);
 
+			int resets = 0, starts = 0;
+			EventDispatcher<LevelResetEvent>.Subscribe(e => resets++);
+			EventDispatcher<StartLevelEvent>.Subscribe(e => starts++);
+			Press(main, RewiredConsts.Action.Pause);
+			Seconds(0.6f);
+			Assert.Same(restart.gameObject, EventSystem.current.currentSelectedGameObject);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.Equal(0, resets);
+			Seconds(1.5f);
+			Assert.Equal(1, resets);
+			Assert.Equal(1, starts);
+			Assert.False(Singleton<PauseController>.instance.IsPaused);
 		}
 	
 
@@ -1427,7 +1439,7 @@ namespace Game.Tests
 			Assert.False(screen.LoadingIcon.activeSelf);
 			Assert.Equal(1, finished);
 		}
-	
+
 		// A tonic list entry as the menu prefabs hold it: a button with its icon, state icon, equipped icon and price.
 		static UITonicListItemController TonicItem(string name, Transform parent)
 		{
@@ -1616,5 +1628,5 @@ namespace Game.Tests
 			Frames(1);
 			Assert.False(manager.IsTonicEquipped(tonics[0]));
 		}
-}
+	}
 }
