@@ -222,7 +222,7 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal(0.4f, AkSoundEngine.GetRTPCValue("Waterfall_Volume", waterfall), 3);
 		}
-	
+
 		[Fact]
 		public void AUD_06_PlayerAudioForSpawnLandingAirWaterAndSurface()
 		{
@@ -269,5 +269,5 @@ namespace Game.Tests
 			Assert.Equal(1, posted(AK.EVENTS.STOP_AMB_UNDERWATER));
 			Assert.Equal(AK.STATES.PLAYER_POSITION.STATE.ON_GROUND, AkSoundEngine.GetState(AK.STATES.PLAYER_POSITION.GROUP));
 		}
-}
+	}
 }

@@ -554,7 +554,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(3f, 1.5f, 0f), vertices[0]);
 			Assert.Equal(new Vector3(-2000f, -2000f, -2000f), vertices[4]);
 		}
-	
+
 		// A particle system of the player's water effects, emitting from a flat disc, rotated by the shape to rise or
 		// to spread sideways.
 		static ParticleSystem WaterEffect(string name, Transform parent, Vector3 shapeRotation)
@@ -606,5 +606,5 @@ namespace Game.Tests
 				Assert.All(particles, p => Assert.Equal(0.6f, p.position.y, 3));
 			}
 		}
-}
+	}
 }

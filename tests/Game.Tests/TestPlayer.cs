@@ -390,7 +390,7 @@ namespace Game.Tests
 			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
 			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
 		}
-	
+
 		// The rest of the states' data assets as the prefab holds them (capsule shapes, rotation and move lerps),
 		// each with its asset's default values, the capsule shapes standing on the player's feet.
 		public static void SetStateAssets(object holder, System.Collections.Generic.HashSet<object> seen = null)
