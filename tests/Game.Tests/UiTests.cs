@@ -1383,7 +1383,7 @@ namespace Game.Tests
 	
 
 		[Fact]
-		public void UI_17_LoadingScreenShowsTheLevelAndRotatesTipsThenFinishesWithoutVendi()
+		public void UI_17_LoadingScreenShowsTheLevelRotatesTipsFinishesWithoutVendiAndActivatesPickedTonicsOnPlay()
 		{
 			English("Tree Top Hollow", "Stage One", "Jump twice", "Roll under");
 			Add<GameStatManager>("GameStatManager");
@@ -1438,6 +1438,89 @@ namespace Game.Tests
 			Frames(3);
 			Assert.False(screen.LoadingIcon.activeSelf);
 			Assert.Equal(1, finished);
+
+			// Once Vendi is met, the next level's loading screen waits for tonics to be picked and Play, which activates them.
+			Object.Destroy(screenObject);
+			Rewired.Player pad = Pad();
+			GameStatManager.instance.SetGameStat(EGameStats.MetVendi, 1);
+			Tonic asset = ScriptableObject.CreateInstance<Tonic>();
+			asset.name = "Spin";
+			Tonic tonic = Object.Instantiate(asset);
+			tonic.Guid = "spin";
+			tonic.QuillMultiplier = 0.5f;
+			saves.TonicLookup.Tonics = new[] { tonic, saves.SpecialGameEndingRewardTonic };
+			saves.TonicLookup.TonicComboLookup = ScriptableObject.CreateInstance<TonicComboLookup>();
+			saves.TonicLookup.TonicCompatibility = ScriptableObject.CreateInstance<TonicCompatibility>();
+			saves.NewGame(0);
+			saves.EquipTonic(0, "spin");
+			TonicManager manager = Tonics(saves);
+			saves.GetTonicSaveData(tonic).unlocked = true;
+			saves.GetTonicSaveData(tonic).purchased = true;
+			AssetBundle bundle = new AssetBundle("tonics/spin(clone)");
+			bundle.AddAsset("Spin(Clone)Logic.asset", ScriptableObject.CreateInstance<TonicLogicList>());
+			AssetBundles.AssetBundleManager.RegisterBuiltBundle("tonics/spin(clone)", bundle);
+			AsyncLoader loader = Add<AsyncLoader>("AsyncLoader");
+			for (int i = 0; i < 600 && !loader.IsReadyToLoadAssetBundles; i++)
+				Frames(1);
+			screenObject = new GameObject("LoadingScreen");
+			screenObject.SetActive(false);
+			screen = screenObject.AddComponent<BounceLoadingScreenController>();
+			screen.WorldText = Lines(0, 1);
+			screen.DefaultContainer = Button("Default", screenObject.transform);
+			screen.LevelInfoContainer = Button("LevelInfo", screenObject.transform);
+			screen.LevelInfo2d = Button("LevelInfo2d", screen.LevelInfoContainer.transform);
+			screen.LevelInfoBoss = Button("LevelInfoBoss", screen.LevelInfoContainer.transform);
+			screen.WorldDetails = Label("WorldDetails", screen.LevelInfo2d.transform);
+			screen.LoadingScreenInteractables = Button("Interactables", screenObject.transform).AddComponent<CanvasGroup>();
+			screen.LoadingIcon = Button("LoadingIcon", screenObject.transform);
+			tips = Button("Tips", screenObject.transform).AddComponent<LoadingScreenTipController>();
+			tips.TipText = Label("TipText", tips.transform);
+			Field(screen, "m_tipController", tips);
+			screen.MenuViewController = View("Menu", screen.LoadingScreenInteractables.transform);
+			Button play = MenuButton("Play", screen.MenuViewController.transform, screen.PlayLevel);
+			screen.FirstSelectedObject = play.gameObject;
+			UITonicSelectionViewController picked = View<UITonicSelectionViewController>("Tonics", screen.LoadingScreenInteractables.transform);
+			Button pick = MenuButton("PickTonics", screen.MenuViewController.transform, picked.OpenTonicMenu);
+			Column(play, pick);
+			screen.TonicSelectionViewController = picked;
+			picked.QuillMultiplier = Label("Multiplier", picked.transform);
+			picked.EquippedSlotsController = View<UITonicSlotController>("Equipped", picked.transform);
+			picked.EquippedSlotsController.Slots = new UITonicListItemController[4];
+			for (int i = 0; i < 4; i++)
+			{
+				picked.EquippedSlotsController.Slots[i] = TonicItem("Slot" + i, picked.EquippedSlotsController.transform);
+				picked.EquippedSlotsController.Slots[i].gameObject.SetActive(true);
+			}
+			picked.EquippedSlotsController.SlotTextObject = new LocalisedTextObject { TextData = Lines(2) };
+			Sounds(picked.EquippedSlotsController);
+			Sounds(screen);
+			foreach (UIViewController view in new UIViewController[] { screen.MenuViewController, picked.EquippedSlotsController, picked })
+				view.gameObject.SetActive(true);
+			screenObject.SetActive(true);
+			Frames(2);
+			EventDispatcher<SceneLoaderLoadScreenLoaded>.Dispatch();
+			EventDispatcher<SceneLoaderFinishedLoadingEvent>.Dispatch();
+			Seconds(0.6f);
+			Assert.Equal(1, finished);
+			Assert.Same(play.gameObject, EventSystem.current.currentSelectedGameObject);
+			Assert.Same(tonic, picked.EquippedSlotsController.GetTonicOfTonicSlotIndex(0));
+			Assert.Equal("1.5x", Shown(picked.QuillMultiplier));
+			Assert.False(manager.IsTonicActive(tonic));
+			int opened = 0;
+			EventDispatcher<OpenTonicMenuContainerEvent>.Subscribe(e => opened++);
+			Press(pad, RewiredConsts.Action.MenuMovementVertical, -1f);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.Equal(1, opened);
+			Assert.False(screen.LoadingScreenInteractables.interactable);
+			EventDispatcher<CancelTonicMenuContainerEvent>.Dispatch();
+			Assert.True(screen.LoadingScreenInteractables.interactable);
+			Assert.Same(play.gameObject, EventSystem.current.currentSelectedGameObject);
+
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Seconds(0.5f);
+			Assert.True(manager.IsTonicActive(tonic));
+			Assert.False(tonic.IsActivating);
+			Assert.Equal(2, finished);
 		}
 
 		// A tonic list entry as the menu prefabs hold it: a button with its icon, state icon, equipped icon and price.

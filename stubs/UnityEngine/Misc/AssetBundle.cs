@@ -66,6 +66,14 @@ namespace UnityEngine
 			AssetBundle bundle;
 			if (!s_Files.TryGetValue(Normalise(path), out bundle) && !s_Files.TryGetValue(Path.GetFileName(Normalise(path)), out bundle))
 			{
+				foreach (KeyValuePair<string, AssetBundle> file in s_Files)
+				{
+					if (Normalise(path).EndsWith("/" + file.Key, StringComparison.OrdinalIgnoreCase))
+						bundle = file.Value;
+				}
+			}
+			if (bundle == null)
+			{
 				Debug.LogError("Unable to open archive file: " + path);
 				return null;
 			}
