@@ -358,5 +358,289 @@ namespace Game.Tests
 			gravity.ResetDynamicGravitySet();
 			Assert.Equal(-85f, logic.Motion.MotionY.GetGravity());
 		}
+
+		// Motion and sensing
+		[Fact]
+		public void PLC_02_PhysicsStepHooksWrapEachFixedStepAndTheJointAttachesToABody()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			float fixedTime = Time.fixedTime;
+			string before = logic.TickLog.Prefix();
+			Frames(10);
+			int steps = Mathf.RoundToInt((Time.fixedTime - fixedTime) / Time.fixedDeltaTime);
+			Assert.StartsWith("F" + (int.Parse(before.Substring(1, before.IndexOf('-') - 1)) + steps) + "-", logic.TickLog.Prefix());
+
+			Rigidbody crate = Add<Rigidbody>("Crate");
+			crate.isKinematic = true;
+			crate.transform.position = new Vector3(2f, 0f, 0f);
+			Assert.False(logic.ConfigurableJointLogic.IsConnected());
+			logic.ConfigurableJointLogic.ConnectBody(crate);
+			Assert.Equal(ConfigurableJointMotion.Limited, logic.MyConfigurableJoint.xMotion);
+			crate.transform.position = new Vector3(5f, 0f, 3f);
+			Frames(3);
+			Assert.Equal(3f, logic.transform.position.x, 2);
+			Assert.Equal(3f, logic.transform.position.z, 2);
+			Assert.True(logic.ConfigurableJointLogic.IsConnectedBodyActive());
+			crate.gameObject.SetActive(false);
+			Assert.False(logic.ConfigurableJointLogic.IsConnectedBodyActive());
+			logic.ConfigurableJointLogic.DisconnectBody();
+			crate.gameObject.SetActive(true);
+			crate.transform.position = new Vector3(9f, 0f, 0f);
+			Frames(3);
+			Assert.Equal(ConfigurableJointMotion.Free, logic.MyConfigurableJoint.zMotion);
+			Assert.Equal(3f, logic.transform.position.x, 2);
+		}
+
+		[Fact]
+		public void PLC_07_VelocityChangesOfATickApplyOnceAndStayInsideTheClampingBounds()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			VelocityCache cache = logic.VelocityCache;
+			cache.AddToExternalVelocity(new Vector3(0f, 0f, 3f));
+			cache.AddToExternalVelocity(new Vector3(0f, 0f, 2f));
+			Engine.Tick(Time.fixedDeltaTime);
+			Assert.Equal(new Vector3(0f, 0f, 5f), cache.GetPreviouslyAppliedExternalVelocity());
+			Assert.Equal(5f * Time.fixedDeltaTime, logic.transform.position.z, 3);
+			Assert.Equal(0f, cache.GetVelocity().z, 3);
+			Engine.Tick(Time.fixedDeltaTime);
+			Assert.Equal(Vector3.zero, cache.GetPreviouslyAppliedExternalVelocity());
+			Assert.Equal(5f * Time.fixedDeltaTime, logic.transform.position.z, 3);
+
+			BoxCollider bounds = Add<BoxCollider>("CameraBounds");
+			bounds.isTrigger = true;
+			bounds.size = new Vector3(4f, 10f, 4f);
+			cache.SetAxisClampingBounds(bounds);
+			cache.SetAxisClampingMode(VelocityCache.AxisClampingMode.ModeDefault);
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(1.5f);
+			Assert.Equal(2f, logic.transform.position.x, 1);
+			cache.ClearAxisClampingBounds();
+			Seconds(0.5f);
+			Assert.True(logic.transform.position.x > 3f);
+		}
+
+		[Fact]
+		public void PLC_08_HorizontalSpeedLerpsToTheMaxAndFollowsTheSlope()
+		{
+			BoxCollider slope = Add<BoxCollider>("Slope");
+			slope.size = new Vector3(10f, 1f, 10f);
+			slope.transform.position = new Vector3(30f, 0f, 0f);
+			slope.transform.rotation = Quaternion.Euler(0f, 0f, 20f);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			TestPlayer.StartMotion(logic, 8f, 10f);
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(0.3f);
+			float early = logic.VelocityCache.GetVelocityX();
+			Assert.InRange(early, 1f, 6f);
+			Seconds(1f);
+			Assert.Equal(8f, logic.VelocityCache.GetVelocityX(), 3);
+			Assert.Equal(0f, logic.VelocityCache.GetVelocityY(), 3);
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(28f, 0.5f, 0f), 90f);
+			Seconds(0.3f);
+			Vector3 velocity = logic.VelocityCache.GetVelocity();
+			Assert.Equal(Mathf.Tan(20f * Mathf.Deg2Rad), velocity.y / velocity.x, 2);
+			float height = logic.transform.position.y;
+			Seconds(0.5f);
+			Assert.True(logic.transform.position.y > height + 0.3f);
+		}
+
+		[Fact]
+		public void PLC_09_JumpHeightsComeFromTheDesignersHeightsAndLerpSetsStack()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			TestPlayer.StartMotion(logic, 8f, 10f);
+			logic.JumpStatSets.L3DJump.HeightNoBoost = 1f;
+			logic.JumpStatSets.L3DJump.HeightWithBoost = 3f;
+			logic.JumpStatSets.L3DJump.WithBoostMinDuration = 0.05f;
+			float tapped = JumpPeak(logic, 1);
+			float held = JumpPeak(logic, 60);
+			Assert.InRange(tapped, 0.95f, 1.15f);
+			Assert.InRange(held, 2f, 3f);
+
+			PlayerLerpSet quick = Object.Instantiate(logic.LerpSets.DefaultLerpSet);
+			quick.Accel = new PlayerLerpSet.PlayerLerp { Move = ScriptableObject.CreateInstance<MoveLerp>(), Rotate = quick.Accel.Rotate };
+			quick.Accel.Move.Acceleration = 100f;
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Frames(2);
+			logic.LerpSets.Push(quick);
+			Seconds(0.15f);
+			Assert.Equal(8f, logic.VelocityCache.GetVelocityX(), 2);
+			logic.LerpSets.Pop(quick);
+			Assert.Same(logic.LerpSets.DefaultLerpSet, logic.LerpSets.GetCurrentLerpSet());
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Seconds(0.15f);
+			Assert.InRange(logic.VelocityCache.GetVelocityX(), 5f, 7.5f);
+		}
+
+		static float JumpPeak(PlayerLogic logic, int heldFrames)
+		{
+			float start = logic.transform.position.y;
+			float peak = start;
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			for (int i = 0; i < 90; i++)
+			{
+				if (i == heldFrames)
+					TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, false);
+				Frames(1);
+				peak = Mathf.Max(peak, logic.transform.position.y);
+			}
+			return peak - start;
+		}
+
+		[Fact]
+		public void PLC_10_SpeedSetsScaleByTheSurfaceAndThePlayerFacesTheLastStickDirection()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			TestPlayer.StartMotion(logic, 8f, 100f);
+			ObjectSurfaceSettings mud = Object.Instantiate(logic.Ground.DefaultObjectSurfaceSettings);
+			mud.Movement = ScriptableObject.CreateInstance<ObjectSurfaceMovementSettings>();
+			mud.Movement.MoveSpeedScalar = 0.5f;
+			BoxCollider ground = Add<BoxCollider>("Mud");
+			ground.size = new Vector3(100f, 1f, 100f);
+			ground.center = new Vector3(0f, -0.5f, 0f);
+			ground.gameObject.AddComponent<ObjectSurface>().Settings = mud;
+			TestPlayer.StartLevel(logic, false);
+			SpeedSet slow = ScriptableObject.CreateInstance<SpeedSet>();
+			JsonUtility.FromJsonOverwrite("{\"MaxSpeedBase\":3}", slow);
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(0.5f);
+			Assert.Equal(4f, logic.VelocityCache.GetVelocityX(), 2);
+			logic.SpeedSets.Push(slow);
+			Seconds(0.3f);
+			Assert.Equal(1.5f, logic.VelocityCache.GetVelocityX(), 2);
+			logic.SpeedSets.Pop(slow);
+			Seconds(0.3f);
+			Assert.Equal(4f, logic.VelocityCache.GetVelocityX(), 2);
+
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+			TestPlayer.Pad.SetAxisValue(1, -1f);
+			Frames(1);
+			TestPlayer.Pad.SetAxisValue(1, 0f);
+			Seconds(0.5f);
+			Assert.Equal(180f, logic.transform.eulerAngles.y, 1);
+		}
+
+		[Fact]
+		public void PLC_11_RotationFacesTheStickIn2DMirrorsAndTakesAnOverride()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			TestPlayer.Pad.SetAxisValue(0, -1f);
+			Seconds(0.5f);
+			Assert.Equal(270f, logic.transform.eulerAngles.y, 1);
+			Assert.Equal(-1f, PlayerAnimationHash.Parameter2DMirrorDirectionBTBlend.GetFloat(animator), 2);
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(0.5f);
+			Assert.Equal(90f, logic.transform.eulerAngles.y, 1);
+			Assert.Equal(1f, PlayerAnimationHash.Parameter2DMirrorDirectionBTBlend.GetFloat(animator), 2);
+
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Object.Destroy(WorldInfo.instance.gameObject);
+			Frames(1);
+			TestPlayer.StartLevel(logic, false);
+			Assert.Equal(PlayerRotate.Modes.ModeYawRotateTowardsTargetFromXZStick, logic.Rotate.GetMode());
+			TestPlayer.Pad.SetAxisValue(0, -0.7f);
+			TestPlayer.Pad.SetAxisValue(1, -0.7f);
+			Seconds(0.5f);
+			Assert.Equal(225f, logic.transform.eulerAngles.y, 1);
+		}
+
+		[Fact]
+		public void PLC_14_GroundCastsGiveTheSlopeAndThePlayerRidesAMovingPlatform()
+		{
+			BoxCollider slope = Add<BoxCollider>("Slope");
+			slope.size = new Vector3(10f, 1f, 10f);
+			slope.transform.position = new Vector3(30f, 0f, 0f);
+			slope.transform.rotation = Quaternion.Euler(0f, 0f, 20f);
+			BoxCollider platform = Add<BoxCollider>("Platform");
+			platform.size = new Vector3(4f, 1f, 4f);
+			platform.transform.position = new Vector3(-30f, 4.5f, 0f);
+			Rigidbody platformBody = platform.gameObject.AddComponent<Rigidbody>();
+			platformBody.useGravity = false;
+			platformBody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+			platform.gameObject.AddComponent<GroundRigidbodyMover>();
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			Assert.True(logic.Ground.IsGrounded);
+			Assert.Equal("Ground", logic.Ground.GroundObject.name);
+			Assert.Equal(0f, logic.Ground.GetGroundedSlopeAngleDeg(), 2);
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(30f, 1f, 0f), 0f);
+			Frames(20);
+			Assert.Same(slope.gameObject, logic.Ground.GroundObject);
+			Assert.Equal(20f, logic.Ground.GetGroundedSlopeAngleDeg(), 1);
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(-30f, 5f, 0f), 0f);
+			Frames(10);
+			Assert.Same(platform.gameObject, logic.Ground.GroundObject);
+			platformBody.velocity = new Vector3(2f, 0f, 0f);
+			Seconds(1f);
+			Assert.True(platform.transform.position.x > -28.5f);
+			Assert.InRange(logic.transform.position.x - platform.transform.position.x, -0.2f, 0.2f);
+		}
+
+		[Fact]
+		public void PLC_15_GroundedEventsFireOnceAndALowCeilingKeepsTheCrouch()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
+			List<string> events = new List<string>();
+			logic.MyObjectEventDispatcher.Subscribe<EnterGroundedEvent>(e => events.Add("grounded"));
+			logic.MyObjectEventDispatcher.Subscribe<ExitGroundedEvent>(e => events.Add("air"));
+			JumpPeak(logic, 1);
+			Assert.Equal(new[] { "air", "grounded" }, events);
+
+			CapsuleControllerConfig crouchConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+			crouchConfig.Height = 1f;
+			crouchConfig.Center = new Vector3(0f, 0.5f, 0f);
+			logic.States.State2DCrouch.CrouchConfig = crouchConfig;
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DCrouch, logic.StateLogic.GetState());
+			BoxCollider ceiling = Add<BoxCollider>("Ceiling");
+			ceiling.transform.position = new Vector3(0f, 2.3f, 0f);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Frames(5);
+			Assert.True(logic.Headroom.IsAvailableHeadroomLimited());
+			Assert.Same(logic.States.State2DCrouch, logic.StateLogic.GetState());
+			Object.Destroy(ceiling.gameObject);
+			Frames(5);
+			Assert.NotSame(logic.States.State2DCrouch, logic.StateLogic.GetState());
+		}
+
+		[Fact]
+		public void PLC_16_SensingTellsStuckPushingAWallAndInAir()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			PlayerStuckMonitor stuck = logic.GetComponent<PlayerStuckMonitor>();
+			List<string> events = new List<string>();
+			logic.MyObjectEventDispatcher.Subscribe<EnterAirEvent>(e => events.Add("enter"));
+			logic.MyObjectEventDispatcher.Subscribe<ExitAirEvent>(e => events.Add("exit"));
+			Frames(10);
+			Assert.True(stuck.IsStuck());
+			BoxCollider wall = Add<BoxCollider>("Wall");
+			wall.size = new Vector3(1f, 4f, 10f);
+			wall.transform.position = new Vector3(2f, 2f, 0f);
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Frames(3);
+			Assert.False(stuck.IsStuck());
+			Assert.False(logic.Wall.IsPushingAgainstWall());
+			Seconds(1f);
+			Assert.True(logic.Wall.IsPushingAgainstWall());
+			Assert.False(logic.Wall.IsPushingAgainstRollableWall());
+			wall.tag = Tags.TagDontStopGroundPound;
+			Frames(3);
+			Assert.True(logic.Wall.IsPushingAgainstRollableWall());
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Frames(10);
+			Assert.False(logic.Wall.IsPushingAgainstWall());
+
+			Assert.False(logic.AerialTracker.IsInAir);
+			JumpPeak(logic, 1);
+			Assert.Equal(new[] { "enter", "exit" }, events);
+			Assert.False(logic.AerialTracker.IsInAir);
+		}
 	}
 }

@@ -47,7 +47,7 @@ namespace Game.Tests
 				item.XFPlayerAnimationEventHandler = item.XFModel.AddComponent<PlayerAnimationEventHandler>();
 			}
 			player.AddComponent<CapsuleController>();
-			player.AddComponent<RigidbodyMover>();
+			player.AddComponent<PlayerRigidbodyMover>();
 			player.AddComponent<ObjectEventDispatcher>();
 			player.AddComponent<PlayerAsk>();
 			player.AddComponent<Health>();
@@ -147,6 +147,7 @@ namespace Game.Tests
 			shadow.SetActive(false);
 			shadow.AddComponent<MeshRenderer>();
 			logic.Objects.PlayerLandingShadow = shadow.AddComponent<PlayerLandingShadow>();
+			MotionParts(player);
 			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
@@ -389,6 +390,18 @@ namespace Game.Tests
 			store.EnterDoor2D.RewiredAction = RewiredConsts.Action.EnterDoor2D;
 			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
 			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
+		}
+
+		// The prefab's joint for attaching to a body, its stuck monitor and its mover that follows moving ground.
+		static void MotionParts(GameObject player)
+		{
+			player.AddComponent<ConfigurableJoint>();
+			player.AddComponent<PlayerStuckMonitor>();
+			GameObject groundTrigger = new GameObject("GroundMoverTrigger");
+			groundTrigger.layer = Layers.LayerDetectionTrigger.ID;
+			groundTrigger.transform.SetParent(player.transform, false);
+			groundTrigger.AddComponent<SphereCollider>().isTrigger = true;
+			player.AddComponent<PlayerMovableByGroundRigidbodyMover>().ActivateTrigger = groundTrigger.AddComponent<ColliderObserver>();
 		}
 	}
 }

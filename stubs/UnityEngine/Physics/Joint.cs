@@ -276,5 +276,27 @@ namespace UnityEngine
 			get { return m_ZMotion; }
 			set { m_ZMotion = value; }
 		}
+
+		// Limited axes (with no limit distance set) keep the anchor where the connected body's anchor is.
+		internal override void Solve(Rigidbody body)
+		{
+			base.Solve(body);
+			Rigidbody other = connectedBody;
+			if (other == null)
+				return;
+			Vector3 offset = other.transform.TransformPoint(connectedAnchor) - transform.TransformPoint(anchor);
+			Vector3 position = transform.position;
+			Vector3 velocity = body.velocity;
+			ConfigurableJointMotion[] motions = { m_XMotion, m_YMotion, m_ZMotion };
+			for (int i = 0; i < 3; i++)
+			{
+				if (motions[i] == ConfigurableJointMotion.Free)
+					continue;
+				position[i] += offset[i];
+				velocity[i] = other.velocity[i];
+			}
+			transform.position = position;
+			body.SetVelocityFromSolver(velocity);
+		}
 	}
 }
