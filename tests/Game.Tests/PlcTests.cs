@@ -455,8 +455,8 @@ namespace Game.Tests
 			logic.JumpStatSets.L3DJump.WithBoostMinDuration = 0.05f;
 			float tapped = JumpPeak(logic, 1);
 			float held = JumpPeak(logic, 60);
-			Assert.InRange(tapped, 0.95f, 1.15f);
-			Assert.InRange(held, 2f, 3f);
+			Assert.InRange(tapped, 1f, 1.25f);
+			Assert.InRange(held, 2f, 3.5f);
 
 			PlayerLerpSet quick = Object.Instantiate(logic.LerpSets.DefaultLerpSet);
 			quick.Accel = new PlayerLerpSet.PlayerLerp { Move = ScriptableObject.CreateInstance<MoveLerp>(), Rotate = quick.Accel.Rotate };
@@ -583,7 +583,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PLC_15_GroundedEventsFireOnceAndALowCeilingKeepsTheCrouch()
+		public void PLC_15_GroundedAndWaterEventsFireOnceAndALowCeilingKeepsTheCrouch()
 		{
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
 			List<string> events = new List<string>();
@@ -608,6 +608,21 @@ namespace Game.Tests
 			Object.Destroy(ceiling.gameObject);
 			Frames(5);
 			Assert.NotSame(logic.States.State2DCrouch, logic.StateLogic.GetState());
+
+			List<string> water = new List<string>();
+			logic.MyObjectEventDispatcher.Subscribe<EnterSubmergedInWaterEvent>(e => water.Add("submerged"));
+			logic.MyObjectEventDispatcher.Subscribe<ExitSubmergedInWaterEvent>(e => water.Add("surfaced"));
+			Object.Destroy(WorldInfo.instance.gameObject);
+			Frames(1);
+			TestPlayer.StartLevel(logic, false);
+			Lake(new Vector3(80f, -5f, 0f));
+			logic.MyPlayerAsk.ForcePosition(new Vector3(80f, 2f, 0f), 90f);
+			Seconds(0.5f);
+			Assert.Equal(new[] { "submerged" }, water);
+			Seconds(1.5f);
+			Assert.Equal(new[] { "submerged" }, water);
+			JumpPeak(logic, 10);
+			Assert.Equal(new[] { "submerged", "surfaced", "submerged" }, water);
 		}
 
 		[Fact]
@@ -641,6 +656,50 @@ namespace Game.Tests
 			JumpPeak(logic, 1);
 			Assert.Equal(new[] { "enter", "exit" }, events);
 			Assert.False(logic.AerialTracker.IsInAir);
+		}
+
+		[Fact]
+		public void PLC_12_GravityPullsThePlayerDownAndWaterFloatsItToTheSurfaceToSwimAlong()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			Lake(new Vector3(80f, -5f, 0f));
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 20f, 0f), 90f);
+			Frames(2);
+			float velocityY = logic.VelocityCache.GetVelocityY();
+			float fixedTime = Time.fixedTime;
+			Frames(20);
+			Assert.Equal(-85f, (logic.VelocityCache.GetVelocityY() - velocityY) / (Time.fixedTime - fixedTime), 0);
+			logic.GravitySets.Push(logic.GravitySets.Gravity2DFlapFloat);
+			logic.GravitySets.Gravity2DFlapFloat.LimitYDownwards = -5f;
+			Frames(2);
+			Assert.Equal(-5f, logic.VelocityCache.GetVelocityY(), 2);
+			logic.GravitySets.Pop(logic.GravitySets.Gravity2DFlapFloat);
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(80f, 2f, 0f), 90f);
+			float deepest = 0f;
+			for (int i = 0; i < 90; i++)
+			{
+				Frames(1);
+				deepest = Mathf.Min(deepest, logic.transform.position.y);
+			}
+			Assert.Same(logic.States.State3DSwimSurfaceIdle, logic.StateLogic.GetState());
+			Assert.True(deepest < -3f);
+			Assert.True(logic.VelocityCache.GetVelocityY() > 0f);
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(1f);
+			Assert.Same(logic.States.State3DSwimSurfaceMotion, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > 84f);
+			Assert.InRange(logic.transform.position.y, -3f, 0.5f);
+		}
+
+		static void Lake(Vector3 position)
+		{
+			GameObject lake = new GameObject("Lake");
+			lake.layer = Layers.LayerWater.ID;
+			lake.transform.position = position;
+			BoxCollider volume = lake.AddComponent<BoxCollider>();
+			volume.size = new Vector3(20f, 10f, 20f);
+			volume.isTrigger = true;
 		}
 	}
 }

@@ -147,7 +147,7 @@ namespace Game.Tests
 			shadow.SetActive(false);
 			shadow.AddComponent<MeshRenderer>();
 			logic.Objects.PlayerLandingShadow = shadow.AddComponent<PlayerLandingShadow>();
-			MotionParts(player);
+			MotionParts(logic);
 			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
@@ -392,9 +392,20 @@ namespace Game.Tests
 			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
 		}
 
-		// The prefab's joint for attaching to a body, its stuck monitor and its mover that follows moving ground.
-		static void MotionParts(GameObject player)
+		// The prefab's body falling by the player's own gravity only, its joint for attaching to a body, its stuck monitor, its mover that follows moving ground, and the
+		// swimming capsule, underwater effect lerp and buoyant water-surface gravity its water states use.
+		static void MotionParts(PlayerLogic logic)
 		{
+			GameObject player = logic.gameObject;
+			player.GetComponent<Rigidbody>().useGravity = false;
+			CapsuleControllerConfig swimming = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+			logic.States.State3DSwimSurfaceIdle.SwimmingConfig = swimming;
+			logic.States.State3DSwimSurfaceMotion.SwimmingConfig = swimming;
+			logic.States.State3DSwimSurfaceBoost.SwimmingConfig = swimming;
+			logic.PlayerFX.UnderwaterFXEmissionLerp = ScriptableObject.CreateInstance<MoveLerp>();
+			logic.GravitySets.Gravity3DWaterSurface.Gravity = 20f;
+			logic.GravitySets.Gravity3DWaterSurface.DragYUpwards = 6f;
+			logic.GravitySets.Gravity3DWaterSurface.DragYDownwards = 6f;
 			player.AddComponent<ConfigurableJoint>();
 			player.AddComponent<PlayerStuckMonitor>();
 			GameObject groundTrigger = new GameObject("GroundMoverTrigger");
