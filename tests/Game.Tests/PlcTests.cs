@@ -701,5 +701,51 @@ namespace Game.Tests
 			volume.size = new Vector3(20f, 10f, 20f);
 			volume.isTrigger = true;
 		}
+
+		[Fact]
+		public void PLC_18_ASlipperySurfaceKeepsThePlayerSlidingSetsItsFootstepsAndTakesAnOverride()
+		{
+			PlayerLogic logic = TestPlayer.Build(new Vector3(-10f, 0f, 0f));
+			BoxCollider land = Add<BoxCollider>("Land");
+			land.size = new Vector3(40f, 1f, 40f);
+			land.center = new Vector3(-20f, -0.5f, 0f);
+			BoxCollider rink = Add<BoxCollider>("Rink");
+			rink.size = new Vector3(40f, 1f, 40f);
+			rink.center = new Vector3(20f, -0.5f, 0f);
+			ObjectSurfaceSettings ice = ScriptableObject.CreateInstance<ObjectSurfaceSettings>();
+			ice.Movement = ScriptableObject.CreateInstance<ObjectSurfaceMovementSettings>();
+			ice.Movement.SurfaceType = SurfaceType.Slippery;
+			ice.Movement.DecelerationScalar = 0.1f;
+			ice.Effects = ScriptableObject.CreateInstance<ObjectSurfaceEffectsSettings>();
+			ice.Effects.AudioSwitchValue = new SerialisedWwiseID { Name = "Ice" };
+			rink.gameObject.AddComponent<ObjectSurface>().Settings = ice;
+			TestPlayer.StartLevel(logic, false);
+			TestPlayer.StartMotion(logic, 8f, 10f);
+			ObjectSurfaceTracker tracker = logic.ObjectSurfaceTracker;
+			List<ObjectSurfaceMovementSettings> changes = new List<ObjectSurfaceMovementSettings>();
+			logic.MyObjectEventDispatcher.Subscribe<ObjectSurfaceChangedEvent>(e => changes.Add(e.SurfaceMovementSettings));
+			Assert.Same(logic.Ground.DefaultObjectSurfaceSettings.Movement, tracker.SurfaceMovementSettings);
+			Assert.Equal(AkSoundEngine.GetIDFromString("Ground"), AkSoundEngine.GetSwitch(AK.SWITCHES.PLYR_FS_2D_TYPE.GROUP, logic.gameObject));
+
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(2.5f);
+			Assert.Same(ice.Movement, tracker.SurfaceMovementSettings);
+			Assert.Equal(new[] { ice.Movement }, changes);
+			Assert.Equal(AkSoundEngine.GetIDFromString("Ice"), AkSoundEngine.GetSwitch(AK.SWITCHES.PLYR_FS_2D_TYPE.GROUP, logic.gameObject));
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Seconds(0.3f);
+			Assert.True(logic.VelocityCache.GetVelocityX() > 7f);
+
+			ObjectSurfaceMovementSettingsOverride grip = ScriptableObject.CreateInstance<ObjectSurfaceMovementSettingsOverride>();
+			grip.ObjectSurfaceSettings = ice;
+			grip.Override = ScriptableObject.CreateInstance<ObjectSurfaceMovementSettings>();
+			tracker.AddMovementSettingsOverride(grip);
+			Assert.Same(grip.Override, tracker.SurfaceMovementSettings);
+			Seconds(0.3f);
+			Assert.True(logic.VelocityCache.GetVelocityX() < 5.5f);
+			tracker.RemoveMovementSettingsOverride(grip);
+			Assert.Same(ice.Movement, tracker.SurfaceMovementSettings);
+			Assert.Equal(new[] { ice.Movement, grip.Override, ice.Movement }, changes);
+		}
 	}
 }

@@ -393,7 +393,8 @@ namespace Game.Tests
 		}
 
 		// The prefab's body falling by the player's own gravity only, its joint for attaching to a body, its stuck monitor, its mover that follows moving ground, and the
-		// swimming capsule, underwater effect lerp and buoyant water-surface gravity its water states use.
+		// swimming capsule, underwater effect lerp and buoyant water-surface gravity its water states use, its audio with
+		// the footstep switch of each built-in surface.
 		static void MotionParts(PlayerLogic logic)
 		{
 			GameObject player = logic.gameObject;
@@ -403,6 +404,12 @@ namespace Game.Tests
 			logic.States.State3DSwimSurfaceMotion.SwimmingConfig = swimming;
 			logic.States.State3DSwimSurfaceBoost.SwimmingConfig = swimming;
 			logic.PlayerFX.UnderwaterFXEmissionLerp = ScriptableObject.CreateInstance<MoveLerp>();
+			PlayerAudio audio = player.AddComponent<PlayerAudio>();
+			audio.StartedSpawnEvent = new AK.Wwise.Event();
+			audio.StartedDespawnEvent = new AK.Wwise.Event();
+			logic.Ground.DefaultObjectSurfaceSettings.Effects.AudioSwitchValue = new SerialisedWwiseID { Name = "Ground" };
+			logic.Ground.WaterObjectSurfaceSettings.Effects.AudioSwitchValue = new SerialisedWwiseID { Name = "Water" };
+			logic.Ground.StickyObjectSurfaceSettings.Effects.AudioSwitchValue = new SerialisedWwiseID { Name = "Sticky" };
 			logic.GravitySets.Gravity3DWaterSurface.Gravity = 20f;
 			logic.GravitySets.Gravity3DWaterSurface.DragYUpwards = 6f;
 			logic.GravitySets.Gravity3DWaterSurface.DragYDownwards = 6f;
