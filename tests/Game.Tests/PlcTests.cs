@@ -423,7 +423,7 @@ namespace Game.Tests
 		public void PLC_08_HorizontalSpeedLerpsToTheMaxAndFollowsTheSlope()
 		{
 			BoxCollider slope = Add<BoxCollider>("Slope");
-			slope.size = new Vector3(10f, 1f, 10f);
+			slope.size = new Vector3(30f, 1f, 10f);
 			slope.transform.position = new Vector3(30f, 0f, 0f);
 			slope.transform.rotation = Quaternion.Euler(0f, 0f, 20f);
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
@@ -436,13 +436,12 @@ namespace Game.Tests
 			Assert.Equal(8f, logic.VelocityCache.GetVelocityX(), 3);
 			Assert.Equal(0f, logic.VelocityCache.GetVelocityY(), 3);
 
-			logic.MyPlayerAsk.ForcePosition(new Vector3(28f, 0.5f, 0f), 90f);
-			Seconds(0.3f);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(31f, 1.2f, 0f), 90f);
+			Seconds(1.2f);
 			Vector3 velocity = logic.VelocityCache.GetVelocity();
 			Assert.Equal(Mathf.Tan(20f * Mathf.Deg2Rad), velocity.y / velocity.x, 2);
-			float height = logic.transform.position.y;
-			Seconds(0.5f);
-			Assert.True(logic.transform.position.y > height + 0.3f);
+			Assert.Equal(8f, velocity.magnitude, 1);
+			Assert.True(logic.transform.position.y > 2.5f);
 		}
 
 		[Fact]
@@ -524,7 +523,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PLC_11_RotationFacesTheStickIn2DMirrorsAndTakesAnOverride()
+		public void PLC_11_RotationFacesTheStickIn2DWithMirroringAndYawsTowardItIn3D()
 		{
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
 			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
