@@ -393,8 +393,8 @@ namespace Game.Tests
 		}
 
 		// The prefab's body falling by the player's own gravity only, its joint for attaching to a body, its stuck monitor, its mover that follows moving ground, and the
-		// swimming capsule, underwater effect lerp and buoyant water-surface gravity its water states use, its audio with
-		// the footstep switch of each built-in surface.
+		// swimming capsule, underwater effect lerp and buoyant water-surface gravity its water states use, its 2D collision
+		// adjustment curve, its audio with the footstep switch of each built-in surface.
 		static void MotionParts(PlayerLogic logic)
 		{
 			GameObject player = logic.gameObject;
@@ -404,6 +404,7 @@ namespace Game.Tests
 			logic.States.State3DSwimSurfaceMotion.SwimmingConfig = swimming;
 			logic.States.State3DSwimSurfaceBoost.SwimmingConfig = swimming;
 			logic.PlayerFX.UnderwaterFXEmissionLerp = ScriptableObject.CreateInstance<MoveLerp>();
+			logic.CollisionAdjust.ReduceYVelocityAngleVersusScalarCurve = new AnimationCurve();
 			PlayerAudio audio = player.AddComponent<PlayerAudio>();
 			audio.StartedSpawnEvent = new AK.Wwise.Event();
 			audio.StartedDespawnEvent = new AK.Wwise.Event();
