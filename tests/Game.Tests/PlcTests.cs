@@ -548,7 +548,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PLC_14_GroundCastsGiveTheSlopeAndThePlayerRidesAMovingPlatform()
+		public void PLC_14_GroundCastsGiveTheSlopeAndEdgeAndThePlayerRidesAMovingPlatform()
 		{
 			BoxCollider slope = Add<BoxCollider>("Slope");
 			slope.size = new Vector3(10f, 1f, 10f);
@@ -579,6 +579,17 @@ namespace Game.Tests
 			Seconds(1f);
 			Assert.True(platform.transform.position.x > -28.5f);
 			Assert.InRange(logic.transform.position.x - platform.transform.position.x, -0.2f, 0.2f);
+
+			logic.MyPlayerAsk.ForcePosition(new Vector3(49.5f, 0f, 0f), 90f);
+			Object.Destroy(WorldInfo.instance.gameObject);
+			Frames(1);
+			TestPlayer.StartLevel(logic, true);
+			Seconds(0.6f);
+			Assert.True(logic.Ground.IsGrounded);
+			Assert.True(logic.Ground.IsOnAnEdge);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(45f, 0f, 0f), 90f);
+			Seconds(0.6f);
+			Assert.False(logic.Ground.IsOnAnEdge);
 		}
 
 		[Fact]

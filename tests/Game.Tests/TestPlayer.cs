@@ -393,7 +393,7 @@ namespace Game.Tests
 		}
 
 		// The prefab's body falling by the player's own gravity only, its joint for attaching to a body, its stuck monitor, its mover that follows moving ground, and the
-		// swimming capsule, underwater effect lerp and buoyant water-surface gravity its water states use, its 2D collision
+		// capsules of standing on an edge and swimming, the underwater effect lerp and buoyant water-surface gravity its water states use, its 2D collision
 		// adjustment curve, its audio with the footstep switch of each built-in surface.
 		static void MotionParts(PlayerLogic logic)
 		{
@@ -403,6 +403,8 @@ namespace Game.Tests
 			logic.States.State3DSwimSurfaceIdle.SwimmingConfig = swimming;
 			logic.States.State3DSwimSurfaceMotion.SwimmingConfig = swimming;
 			logic.States.State3DSwimSurfaceBoost.SwimmingConfig = swimming;
+			logic.States.State2DIdle.EdgeCapsuleConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+			logic.States.State2DIdle.EdgeCapsuleConfig.Center = new Vector3(0f, 1f, 0f);
 			logic.PlayerFX.UnderwaterFXEmissionLerp = ScriptableObject.CreateInstance<MoveLerp>();
 			logic.CollisionAdjust.ReduceYVelocityAngleVersusScalarCurve = new AnimationCurve();
 			PlayerAudio audio = player.AddComponent<PlayerAudio>();
