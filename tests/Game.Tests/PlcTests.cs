@@ -392,7 +392,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PLC_07_VelocityChangesOfATickApplyOnceAndStayInsideTheClampingBounds()
+		public void PLC_07_VelocityChangesOfATickApplyOnceStayInsideTheClampingBoundsAndSpikesAreLimited()
 		{
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
 			VelocityCache cache = logic.VelocityCache;
@@ -417,6 +417,23 @@ namespace Game.Tests
 			cache.ClearAxisClampingBounds();
 			Seconds(0.5f);
 			Assert.True(logic.transform.position.x > 3f);
+
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Seconds(1f);
+			Rigidbody boulder = Add<Rigidbody>("Boulder");
+			boulder.gameObject.AddComponent<SphereCollider>();
+			boulder.useGravity = false;
+			boulder.mass = 100f;
+			boulder.transform.position = logic.transform.position + new Vector3(3f, 1f, 0f);
+			boulder.velocity = new Vector3(-30f, 0f, 0f);
+			float biggestStep = 0f;
+			for (int i = 0; i < 10; i++)
+			{
+				float before = cache.GetVelocityX();
+				Engine.Tick(Time.fixedDeltaTime);
+				biggestStep = Mathf.Max(biggestStep, before - cache.GetVelocityX());
+			}
+			Assert.InRange(biggestStep, 4f, 5.5f);
 		}
 
 		[Fact]
