@@ -231,7 +231,7 @@ namespace Game.Tests
 			TestPlayer.SetStateAssets(logic.States);
 			TestPlayer.SetStateAssets(logic.LerpSets);
 			logic.Ground.DefaultObjectSurfaceSettings.Effects.AudioSwitchValue.Name = "Grass";
-			PlayerAudio audio = logic.gameObject.AddComponent<PlayerAudio>();
+			PlayerAudio audio = logic.GetComponent<PlayerAudio>();
 			audio.StartedSpawnEvent = new AK.Wwise.Event { Name = "Play_Plyr_Spawn" };
 			audio.StartedDespawnEvent = new AK.Wwise.Event { Name = "Play_Plyr_Despawn" };
 			BoxCollider floor = Add<BoxCollider>("Floor");

@@ -47,7 +47,7 @@ namespace Game.Tests
 				item.XFPlayerAnimationEventHandler = item.XFModel.AddComponent<PlayerAnimationEventHandler>();
 			}
 			player.AddComponent<CapsuleController>();
-			player.AddComponent<RigidbodyMover>();
+			player.AddComponent<PlayerRigidbodyMover>();
 			player.AddComponent<ObjectEventDispatcher>();
 			player.AddComponent<PlayerAsk>();
 			player.AddComponent<Health>();
@@ -148,6 +148,7 @@ namespace Game.Tests
 			shadow.AddComponent<MeshRenderer>();
 			logic.Objects.PlayerLandingShadow = shadow.AddComponent<PlayerLandingShadow>();
 			AddPrefabParts(player);
+			MotionParts(logic);
 			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
@@ -466,6 +467,39 @@ namespace Game.Tests
 						SetStateAssets(value, seen);
 				}
 			}
+		}
+
+		// The prefab's body falling by the player's own gravity only, its joint for attaching to a body, its stuck monitor, its mover that follows moving ground, and the
+		// capsules of standing on an edge and swimming, the underwater effect lerp and buoyant water-surface gravity its water states use, its 2D collision
+		// adjustment curve, its audio with the footstep switch of each built-in surface.
+		static void MotionParts(PlayerLogic logic)
+		{
+			GameObject player = logic.gameObject;
+			player.GetComponent<Rigidbody>().useGravity = false;
+			CapsuleControllerConfig swimming = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+			logic.States.State3DSwimSurfaceIdle.SwimmingConfig = swimming;
+			logic.States.State3DSwimSurfaceMotion.SwimmingConfig = swimming;
+			logic.States.State3DSwimSurfaceBoost.SwimmingConfig = swimming;
+			logic.States.State2DIdle.EdgeCapsuleConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+			logic.States.State2DIdle.EdgeCapsuleConfig.Center = new Vector3(0f, 1f, 0f);
+			logic.PlayerFX.UnderwaterFXEmissionLerp = ScriptableObject.CreateInstance<MoveLerp>();
+			logic.CollisionAdjust.ReduceYVelocityAngleVersusScalarCurve = new AnimationCurve();
+			PlayerAudio audio = player.AddComponent<PlayerAudio>();
+			audio.StartedSpawnEvent = new AK.Wwise.Event();
+			audio.StartedDespawnEvent = new AK.Wwise.Event();
+			logic.Ground.DefaultObjectSurfaceSettings.Effects.AudioSwitchValue = new SerialisedWwiseID { Name = "Ground" };
+			logic.Ground.WaterObjectSurfaceSettings.Effects.AudioSwitchValue = new SerialisedWwiseID { Name = "Water" };
+			logic.Ground.StickyObjectSurfaceSettings.Effects.AudioSwitchValue = new SerialisedWwiseID { Name = "Sticky" };
+			logic.GravitySets.Gravity3DWaterSurface.Gravity = 20f;
+			logic.GravitySets.Gravity3DWaterSurface.DragYUpwards = 6f;
+			logic.GravitySets.Gravity3DWaterSurface.DragYDownwards = 6f;
+			player.AddComponent<ConfigurableJoint>();
+			player.AddComponent<PlayerStuckMonitor>();
+			GameObject groundTrigger = new GameObject("GroundMoverTrigger");
+			groundTrigger.layer = Layers.LayerDetectionTrigger.ID;
+			groundTrigger.transform.SetParent(player.transform, false);
+			groundTrigger.AddComponent<SphereCollider>().isTrigger = true;
+			player.AddComponent<PlayerMovableByGroundRigidbodyMover>().ActivateTrigger = groundTrigger.AddComponent<ColliderObserver>();
 		}
 	}
 }

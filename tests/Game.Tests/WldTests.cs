@@ -276,6 +276,7 @@ namespace Game.Tests
 			Frames(1);
 			Assert.True(test.Animator.GetBool("Scared"));
 			Assert.False(test.Animator.GetBool("Laugh"));
+			player.MyPlayerAsk.ForcePosition(new Vector3(-4f, 1f, 0f));
 
 			test.GetComponent<Health>().SubtractHealth(3);
 			Frames(1);
