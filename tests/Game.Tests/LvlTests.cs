@@ -441,22 +441,22 @@ namespace Game.Tests
 		[Fact]
 		public void LVL_35_FloorSpikePullsThePlayerTowardsIt()
 		{
-			PlayerLogic player = TestPlayer.Build(Vector3.zero);
 			AttractForce spike = Add<AttractForce>("Floor spike");
 			spike.transform.position = new Vector3(3f, 0f, 4f);
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
 			Frames(1);
 			Assert.False(spike.enabled);
 
 			spike.SetForce(5f);
 			Frames(1);
-			Vector3 pull = player.VelocityCache.GetExternalVelocity();
+			Vector3 pull = player.VelocityCache.GetPreviouslyAppliedExternalVelocity();
 			Assert.Equal(3f, pull.x, 3);
 			Assert.Equal(4f, pull.z, 3);
 
 			spike.SetForce(0f);
 			Frames(1);
 			Assert.False(spike.enabled);
-			Assert.Equal(pull, player.VelocityCache.GetExternalVelocity());
+			Assert.Equal(Vector3.zero, player.VelocityCache.GetPreviouslyAppliedExternalVelocity());
 		}
 
 		[Fact]

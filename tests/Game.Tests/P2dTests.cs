@@ -55,5 +55,105 @@ namespace Game.Tests
 			Assert.Equal(standingHeight, capsule.height, 3);
 			Assert.Equal(RigidbodyConstraints.None, logic.MyRigidbody.constraints & RigidbodyConstraints.FreezePositionZ);
 		}
+
+		[Fact]
+		public void P2D_06_FallFlapsWithDiminishingBoostThenDivesIntoWater()
+		{
+			Water("Lake", new Vector3(0f, -10f, 0f), new Vector3(200f, 20f, 10f));
+			PlayerLogic logic = Level2D(new Vector3(0f, 40f, 0f), false);
+			PlayerState2DFlapFall flap = logic.States.State2DFlapFall;
+			flap.IsAbilityEnabled = true;
+			flap.FlapBoostFalloff = AnimationCurve.Linear(0f, 1f, 1f, 0.5f);
+			flap.FlapCooldownFalloff = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+			logic.GravitySets.Gravity2DFlapFloat.LimitYUpwards = 6f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			Frames(5);
+			Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+			Assert.True(logic.VelocityCache.GetVelocityY() < 0f);
+			pad.SetButtonState(RewiredConsts.Action.Flap, true);
+			Frames(1);
+			Assert.Same(flap, logic.StateLogic.GetState());
+			Assert.Equal(6f, logic.VelocityCache.GetVelocityY(), 3);
+			pad.SetButtonState(RewiredConsts.Action.Flap, false);
+			Seconds(0.5f);
+			Assert.True(logic.VelocityCache.GetVelocityY() < 0f);
+			pad.SetButtonState(RewiredConsts.Action.Flap, true);
+			Frames(1);
+			pad.SetButtonState(RewiredConsts.Action.Flap, false);
+			Assert.Equal(6f * 0.875f, logic.VelocityCache.GetVelocityY(), 3);
+
+			while (logic.transform.position.y > 21f)
+				Frames(1);
+			Frames(2);
+			Assert.Same(logic.States.State2DDiveIntoWater, logic.StateLogic.GetState());
+			while (logic.transform.position.y > -4f)
+				Frames(1);
+			Frames(2);
+			Assert.Same(logic.States.State2DSwimUnderwaterV2Motion, logic.StateLogic.GetState());
+		}
+
+		[Fact]
+		public void P2D_08_RunSkidsIntoATurnThenSlowsToIdle()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			JsonUtility.FromJsonOverwrite("{\"MaxSpeedBase\":12}", logic.SpeedSets.Speed2DDefault);
+			logic.LerpSets.DefaultLerpSet.Accel.Move.Acceleration = 40f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Frames(40);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+			Assert.Equal(12f, logic.VelocityCache.GetVelocityX(), 3);
+			Assert.True(logic.transform.position.x > 5f);
+			Assert.Equal(1f, logic.Rotate.GetSignOfFacedDirection2DInX());
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, -1f);
+			Frames(2);
+			Assert.Same(logic.States.State2DMotionSkidTurn, logic.StateLogic.GetState());
+			Frames(20);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+			Assert.True(logic.VelocityCache.GetVelocityX() < 0f);
+			Assert.Equal(-1f, logic.Rotate.GetSignOfFacedDirection2DInX());
+			Frames(40);
+			Assert.Equal(-12f, logic.VelocityCache.GetVelocityX(), 3);
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.Equal(0f, logic.VelocityCache.GetVelocityX(), 3);
+		}
+
+		static void Trace(PlayerLogic logic)
+		{
+			System.Console.WriteLine(Time.frameCount + " state " + logic.StateLogic.GetState().Name + " pos " + logic.transform.position + " v " + logic.MyRigidbody.velocity + " vc " + logic.VelocityCache.GetVelocity() + " grounded " + logic.Ground.IsGrounded + " depth " + logic.MyWaterStateMonitor.GetDepthZone());
+		}
+
+		// A 2D level with a long floor whose top is at y 0, the player started on it by the level's start.
+		static PlayerLogic Level2D(Vector3 position, bool floor = true)
+		{
+			TestSaves.Manager();
+			PlayerLogic logic = TestPlayer.Build(position);
+			if (floor)
+				Solid("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(200f, 1f, 10f));
+			TestPlayer.StartLevel(logic, true);
+			return logic;
+		}
+
+		static BoxCollider Water(string name, Vector3 center, Vector3 size)
+		{
+			BoxCollider box = Solid(name, center, size);
+			box.gameObject.layer = Layers.LayerWater.ID;
+			box.isTrigger = true;
+			return box;
+		}
+
+		static BoxCollider Solid(string name, Vector3 center, Vector3 size)
+		{
+			BoxCollider box = new GameObject(name).AddComponent<BoxCollider>();
+			box.transform.position = center;
+			box.size = size;
+			return box;
+		}
 	}
 }

@@ -26,7 +26,9 @@ namespace Game.Tests
 			player.layer = Layers.LayerPlayer.ID;
 			player.transform.position = position;
 			player.AddComponent<Rigidbody>();
-			player.AddComponent<CapsuleCollider>();
+			CapsuleCollider capsule = player.AddComponent<CapsuleCollider>();
+			capsule.center = new Vector3(0f, 1f, 0f);
+			player.AddComponent<PlayerEarlyUpdater>();
 			PlayerLogic logic = player.AddComponent<PlayerLogic>();
 			SetData(logic);
 			GameObject modelsObject = new GameObject("Models");
@@ -37,6 +39,7 @@ namespace Game.Tests
 				item.XFModel = new GameObject("XFModel");
 				item.XFModel.transform.SetParent(models.transform, false);
 				item.XFAnimator = item.XFModel.AddComponent<Animator>();
+				item.XFPlayerAnimationEventHandler = item.XFModel.AddComponent<PlayerAnimationEventHandler>();
 			}
 			player.AddComponent<CapsuleController>();
 			player.AddComponent<RigidbodyMover>();
@@ -80,8 +83,34 @@ namespace Game.Tests
 			model.AddComponent<ModelHookLookup>();
 			model.AddComponent<ModelTransformScaleOverrider>();
 			model.AddComponent<CharacterSkins>();
+			logic.Rotate.ModelRoot = model.transform;
+			logic.Rotate.PitchRotateSettings = ScriptableObject.CreateInstance<RotateLerp>();
 			model.AddComponent<VisualEffects>();
 			model.AddComponent<SoundEffects>();
+			GameObject sticky = new GameObject("StickyTrackers");
+			sticky.layer = Layers.LayerPlayer.ID;
+			sticky.transform.SetParent(player.transform, false);
+			sticky.AddComponent<SphereCollider>().isTrigger = true;
+			sticky.AddComponent<StickyAreaTracker>();
+			sticky.AddComponent<StickyWallTracker>();
+			logic.Headroom.HeadroomRaycastStart = new GameObject("HeadroomRaycastStart").transform;
+			logic.Headroom.HeadroomRaycastStart.SetParent(player.transform, false);
+			logic.Headroom.HeadroomRaycastStart.localPosition = new Vector3(0f, 1f, 0f);
+			logic.Headroom.HeadroomRaycastEnd = new GameObject("HeadroomRaycastEnd").transform;
+			logic.Headroom.HeadroomRaycastEnd.SetParent(player.transform, false);
+			logic.Headroom.HeadroomRaycastEnd.localPosition = new Vector3(0f, 2f, 0f);
+			player.AddComponent<SwingingRopeTracker>();
+			PlayerThrow playerThrow = player.AddComponent<PlayerThrow>();
+			playerThrow.ItemHookMouth = new GameObject("ItemHookMouth").transform;
+			playerThrow.ItemHookMouth.SetParent(model.transform, false);
+			playerThrow.HeadScaleTransform = playerThrow.ItemHookMouth;
+			SetSerialized(playerThrow, "m2DThrowablePicker", Picker(player, "ThrowablePicker2D"));
+			SetSerialized(playerThrow, "m3DThrowablePicker", Picker(player, "ThrowablePicker3D"));
+			PlayerTongue tongue = player.AddComponent<PlayerTongue>();
+			tongue.TongueVisual = new GameObject("TongueVisual");
+			tongue.TongueVisual.transform.SetParent(model.transform, false);
+			tongue.TongueJoint = tongue.TongueVisual.transform;
+			tongue.ThrowablePickerHolder = playerThrow.ThrowablePicker2D.gameObject;
 			PlayerSpawnEffect spawnEffect = player.AddComponent<PlayerSpawnEffect>();
 			spawnEffect.YookaSpawnEffect = Blend(model, "YookaSpawnEffect");
 			spawnEffect.LayleeSpawnEffect = Blend(model, "LayleeSpawnEffect");
@@ -98,9 +127,59 @@ namespace Game.Tests
 			shadow.SetActive(false);
 			shadow.AddComponent<MeshRenderer>();
 			logic.Objects.PlayerLandingShadow = shadow.AddComponent<PlayerLandingShadow>();
+			Add2DStateParts(logic);
 			player.SetActive(true);
 			Engine.Tick();
 			return logic;
+		}
+
+		// The level's start as the scene transition sends it, with what the level scene holds for the player: its world
+		// info (a 2D level or the hub), the main camera with the player cameras, a spawn point where the player stands.
+		public static void StartLevel(PlayerLogic logic, bool scene2D)
+		{
+			{
+				GameObject level = new GameObject("WorldInfo");
+				level.SetActive(false);
+				WorldInfo info = level.AddComponent<WorldInfo>();
+				info.IsScene2D = scene2D;
+				info.updatePresence = false;
+				info.showWorldSplash = false;
+				if (scene2D)
+				{
+					info.worldID.worldSetup = ScriptableObject.CreateInstance<WorldSetup>();
+					info.worldID.worldSetup.worlds = new[] { ScriptableObject.CreateInstance<WorldData>() };
+				}
+				level.SetActive(true);
+			}
+			if (!SystemManager.exists)
+				new GameObject("SystemManager").AddComponent<SystemManager>();
+			if (!CameraManager.exists)
+			{
+				GameObject main = new GameObject("Main Camera");
+				main.SetActive(false);
+				main.tag = "MainCamera";
+				main.AddComponent<Camera>();
+				main.AddComponent<CameraScreenScale>();
+				main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
+				main.AddComponent<CameraShakeManager>();
+				CameraManager cameras = main.AddComponent<CameraManager>();
+				cameras.DefaultTransitionIn = new GameObject("Cut").AddComponent<TransitionCamera>();
+				foreach (PlayerCameraTypes type in new[] { PlayerCameraTypes.Scene2D, PlayerCameraTypes.Scene3D })
+				{
+					GameObject playerCamera = new GameObject(type + " camera");
+					cameras.PlayerCameras.Add(new CameraManager.PlayerCameraPair { Type = type, Camera = playerCamera.AddComponent<GameCamera>() });
+				}
+				main.SetActive(true);
+			}
+			GameObject spawn = new GameObject("PlayerSpawnPoint");
+			spawn.SetActive(false);
+			spawn.transform.position = logic.transform.position;
+			spawn.AddComponent<SpawnPoint>();
+			spawn.AddComponent<PlayerSpawnPoint>();
+			spawn.SetActive(true);
+			Engine.Tick();
+			EventDispatcher<StartLevelEvent>.Dispatch();
+			Engine.Tick();
 		}
 
 		// The project's layer collision matrix, as far as the player's parts use it.
@@ -108,6 +187,21 @@ namespace Game.Tests
 		{
 			for (int other = 0; other < 32; other++)
 				Physics.IgnoreLayerCollision(layer.ID, other, System.Array.FindIndex(others, o => o.ID == other) < 0);
+		}
+
+		static void SetSerialized(object target, string name, object value)
+		{
+			target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+		}
+
+		static ThrowablePicker Picker(GameObject player, string name)
+		{
+			GameObject pickerObject = new GameObject(name);
+			pickerObject.layer = Layers.LayerPlayer.ID;
+			pickerObject.transform.SetParent(player.transform, false);
+			pickerObject.AddComponent<SphereCollider>().isTrigger = true;
+			pickerObject.AddComponent<PlayerSight2DThrowableTracker>();
+			return pickerObject.AddComponent<ThrowablePicker>();
 		}
 
 		static MaterialBlend Blend(GameObject model, string name)
@@ -180,18 +274,34 @@ namespace Game.Tests
 			lerpSet.Accel = new PlayerLerpSet.PlayerLerp { Move = moveLerp };
 			lerpSet.Decel = new PlayerLerpSet.PlayerLerp { Move = moveLerp };
 			logic.LerpSets.DefaultLerpSet = lerpSet;
-			foreach (System.Reflection.FieldInfo stateField in typeof(PlayerStates).GetFields())
+			lerpSet.Accel.Rotate = ScriptableObject.CreateInstance<RotateLerp>();
+			lerpSet.Decel.Rotate = lerpSet.Accel.Rotate;
+			SetLerpSets(logic.States, lerpSet, new System.Collections.Generic.HashSet<object>());
+			SetInput(logic.InputStore);
+			logic.Ground.CastLayerMask = Layers.LayerDefault.Mask;
+			logic.Ground.DefaultObjectSurfaceSettings = ScriptableObject.CreateInstance<ObjectSurfaceSettings>();
+			logic.Ground.WaterObjectSurfaceSettings = ScriptableObject.CreateInstance<ObjectSurfaceSettings>();
+			logic.Ground.StickyObjectSurfaceSettings = ScriptableObject.CreateInstance<ObjectSurfaceSettings>();
+			logic.Joints.PitchLerp = moveLerp;
+			logic.Joints.RollLerp = moveLerp;
+		}
+
+		// Each state of the table (and the common parts the states share) moves by the default lerp set where it names one.
+		static void SetLerpSets(object holder, PlayerLerpSet lerpSet, System.Collections.Generic.HashSet<object> seen)
+		{
+			if (!seen.Add(holder))
+				return;
+			for (System.Type type = holder.GetType(); type != null && type != typeof(object); type = type.BaseType)
 			{
-				object state = stateField.GetValue(logic.States);
-				if (!(state is PlayerState))
-					continue;
-				foreach (System.Reflection.FieldInfo field in state.GetType().GetFields())
+				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
 				{
-					if (field.FieldType == typeof(PlayerLerpSet) && field.GetValue(state) == null)
-						field.SetValue(state, lerpSet);
+					object value = field.GetValue(holder);
+					if (field.FieldType == typeof(PlayerLerpSet) && value == null)
+						field.SetValue(holder, lerpSet);
+					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
+						SetLerpSets(value, lerpSet, seen);
 				}
 			}
-			SetInput(logic.InputStore);
 		}
 
 		static SpeedSet Speed(float maxSpeed)
@@ -227,6 +337,71 @@ namespace Game.Tests
 			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
 			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
 			return store;
+		}
+
+		// What the prefab holds for the 2D states: the abilities they check, the surfaces the ground reports, the netting and
+		// shallow-water trackers (sensing detection-trigger volumes), the updaters that hand the velocity cache to the
+		// rigidbody around the physics step (gravity is the player's own), and the states' data assets.
+		static void Add2DStateParts(PlayerLogic logic)
+		{
+			logic.gameObject.AddComponent<PlayerAbilities>();
+			foreach (ObjectSurfaceSettings surface in new[] { logic.Ground.DefaultObjectSurfaceSettings, logic.Ground.WaterObjectSurfaceSettings, logic.Ground.StickyObjectSurfaceSettings })
+				surface.Movement = ScriptableObject.CreateInstance<ObjectSurfaceMovementSettings>();
+			logic.Ground.StickyObjectSurfaceSettings.Movement.SurfaceType = SurfaceType.Sticky;
+			logic.GetComponent<Rigidbody>().useGravity = false;
+			CollidesOnlyWith(Layers.LayerOnlyCollidesWithDetectionTrigger, Layers.LayerDetectionTrigger);
+			GameObject netting = new GameObject("NettingTracker");
+			netting.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			netting.transform.SetParent(logic.transform, false);
+			netting.transform.localPosition = new Vector3(0f, 1f, 0f);
+			netting.AddComponent<SphereCollider>().isTrigger = true;
+			netting.AddComponent<NettingTracker>().DefaultObjectSurfaceSettings = logic.Ground.DefaultObjectSurfaceSettings;
+			netting.AddComponent<NettingTrackerCollider>();
+			logic.gameObject.AddComponent<ShallowWaterTracker>();
+			GameObject feet = new GameObject("ShallowWaterTrackerCollider");
+			feet.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			feet.transform.SetParent(logic.transform, false);
+			feet.AddComponent<SphereCollider>().isTrigger = true;
+			feet.AddComponent<ShallowWaterTrackerCollider>();
+			MoveLerp move = logic.LerpSets.DefaultLerpSet.Accel.Move;
+			SetAssets(logic.States, move, new System.Collections.Generic.HashSet<object>());
+			SetAssets(logic.LerpSets, move, new System.Collections.Generic.HashSet<object>());
+			SetAssets(logic.PlayerFX, move, new System.Collections.Generic.HashSet<object>());
+			logic.gameObject.AddComponent<PlayerOnAnimatorMoveReceiver>();
+			logic.gameObject.AddComponent<PlayerLateUpdater>();
+		}
+
+		// The ability ids, speed sets and capsule configs the states name: each id its own asset, the speed sets at the
+		// default speed, the capsules the standing one.
+		static void SetAssets(object holder, MoveLerp move, System.Collections.Generic.HashSet<object> seen)
+		{
+			if (!seen.Add(holder))
+				return;
+			for (System.Type type = holder.GetType(); type != null && type != typeof(object); type = type.BaseType)
+			{
+				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					object value = field.GetValue(holder);
+					if (field.FieldType == typeof(PlayerAbilityID) && value == null)
+						field.SetValue(holder, ScriptableObject.CreateInstance<PlayerAbilityID>());
+					else if (field.FieldType == typeof(SpeedSet) && value == null)
+						field.SetValue(holder, Speed(8f));
+					else if (field.FieldType == typeof(RotateLerpV2) && value == null)
+						field.SetValue(holder, ScriptableObject.CreateInstance<RotateLerpV2>());
+					else if (field.FieldType == typeof(MoveLerpV2) && value == null)
+						field.SetValue(holder, ScriptableObject.CreateInstance<MoveLerpV2>());
+					else if (field.FieldType == typeof(MoveLerp) && value == null)
+						field.SetValue(holder, move);
+					else if (field.FieldType == typeof(CapsuleControllerConfig) && value == null)
+					{
+						CapsuleControllerConfig capsule = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+						capsule.Center = new Vector3(0f, 1f, 0f);
+						field.SetValue(holder, capsule);
+					}
+					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
+						SetAssets(value, move, seen);
+				}
+			}
 		}
 	}
 }
