@@ -124,6 +124,43 @@ namespace Game.Tests
 			Assert.Equal(0f, logic.VelocityCache.GetVelocityX(), 3);
 		}
 
+		[Fact]
+		public void P2D_12_TwirlJumpHangsOncePerJumpUntilLanding()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			logic.JumpStatSets.L2DJump.HeightNoBoost = 6f;
+			logic.GravitySets.Gravity2DTwirlJump.Gravity = -20f;
+			logic.GravitySets.Gravity2DTwirlJump.LimitYDownwards = -2f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			for (int jump = 0; jump < 2; jump++)
+			{
+				pad.SetButtonState(RewiredConsts.Action.Jump, true);
+				Frames(20);
+				pad.SetButtonState(RewiredConsts.Action.Jump, false);
+				Assert.Same(logic.States.State2DJump, logic.StateLogic.GetState());
+				Press(pad, RewiredConsts.Action.TwirlJump);
+				Assert.Same(logic.States.State2DTwirlJump, logic.StateLogic.GetState());
+				Seconds(logic.States.State2DTwirlJump.TwirlDuration - 0.05f);
+				Assert.Same(logic.States.State2DTwirlJump, logic.StateLogic.GetState());
+				Assert.True(logic.VelocityCache.GetVelocityY() >= -2f);
+				Seconds(0.1f);
+				Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+				Assert.True(logic.transform.position.y > 2f);
+				Press(pad, RewiredConsts.Action.TwirlJump);
+				Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+				Seconds(1.5f);
+				Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			}
+		}
+
+		static void Press(Rewired.Player pad, int action)
+		{
+			pad.SetButtonState(action, true);
+			Frames(1);
+			pad.SetButtonState(action, false);
+			Frames(1);
+		}
+
 		static void Trace(PlayerLogic logic)
 		{
 			System.Console.WriteLine(Time.frameCount + " state " + logic.StateLogic.GetState().Name + " pos " + logic.transform.position + " v " + logic.MyRigidbody.velocity + " vc " + logic.VelocityCache.GetVelocity() + " grounded " + logic.Ground.IsGrounded + " depth " + logic.MyWaterStateMonitor.GetDepthZone());

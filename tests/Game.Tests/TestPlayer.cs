@@ -367,6 +367,7 @@ namespace Game.Tests
 			SetAssets(logic.States, move, new System.Collections.Generic.HashSet<object>());
 			SetAssets(logic.LerpSets, move, new System.Collections.Generic.HashSet<object>());
 			SetAssets(logic.PlayerFX, move, new System.Collections.Generic.HashSet<object>());
+			logic.GetComponent<PlayerAsk>().GroundPoundChargedPlayerAbilityID = ScriptableObject.CreateInstance<PlayerAbilityID>();
 			logic.gameObject.AddComponent<PlayerOnAnimatorMoveReceiver>();
 			logic.gameObject.AddComponent<PlayerLateUpdater>();
 		}
