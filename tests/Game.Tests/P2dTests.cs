@@ -153,6 +153,48 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void P2D_11_SpikesKnockThePlayerBackWithoutControlThenItStandsAgain()
+		{
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.Damage = 1;
+			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
+			knockback.StatusEffectType = StatusEffectType.Knockback;
+			knockback.Duration = 0.1f;
+			knockback.Strength = 3f;
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			PlayerLogic logic = Level2D(Vector3.zero);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.layer = Layers.LayerAttack.ID;
+			spikes.transform.position = new Vector3(1.5f, 1.75f, 0f);
+			BoxCollider spikesBox = spikes.AddComponent<BoxCollider>();
+			spikesBox.size = new Vector3(0.5f, 0.5f, 10f);
+			spikesBox.isTrigger = true;
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<Attack>();
+			spikes.SetActive(true);
+			Frames(1);
+			int fullHealth = logic.MyHealth.CurrentHealth;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			for (int i = 0; i < 60 && logic.StateLogic.GetState() != logic.States.State2DKnockback; i++)
+				Frames(1);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			Assert.Same(logic.States.State2DKnockback, logic.StateLogic.GetState());
+			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
+			Assert.True(logic.Motion.IsXZInputDisabled);
+			float hitX = logic.transform.position.x;
+
+			Seconds(0.3f);
+			Assert.Same(logic.States.State2DKnockback, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x < hitX - 0.1f);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.False(logic.Motion.IsXZInputDisabled);
+			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
+		}
+
 		static void Press(Rewired.Player pad, int action)
 		{
 			pad.SetButtonState(action, true);
