@@ -195,6 +195,48 @@ namespace Game.Tests
 			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
 		}
 
+		[Fact]
+		public void P2D_13_LeansOnAWallThenClingsToItsStickyPatchAndJumpsOff()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			logic.JumpStatSets.L2DJump.HeightNoBoost = 3f;
+			logic.GravitySets.Gravity2DStickyWall.Gravity = -4f;
+			logic.GravitySets.Gravity2DStickyWall.LimitYDownwards = -1f;
+			Solid("Wall", new Vector3(3.5f, 4f, 0f), new Vector3(1f, 8f, 10f));
+			BoxCollider patch = Solid("Sticky patch", new Vector3(2.9f, 3f, 0f), new Vector3(0.4f, 2f, 10f));
+			patch.isTrigger = true;
+			patch.tag = Tags.TagStickyPatch;
+			patch.gameObject.AddComponent<StickyWall>();
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(1f);
+			Assert.Same(logic.States.State2DWallLean, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > 2f && logic.transform.position.x < 2.5f);
+
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(20);
+			pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			for (int i = 0; i < 60 && logic.StateLogic.GetState() != logic.States.State2DWallStuck; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DWallStuck, logic.StateLogic.GetState());
+			Seconds(0.2f);
+			float stuckY = logic.transform.position.y;
+			Seconds(0.3f);
+			Assert.Same(logic.States.State2DWallStuck, logic.StateLogic.GetState());
+			Assert.Equal(-1f, logic.VelocityCache.GetVelocityY(), 3);
+			Assert.True(logic.transform.position.y < stuckY && logic.transform.position.y > 2f);
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			Seconds(0.3f);
+			Press(pad, RewiredConsts.Action.Jump);
+			Assert.Same(logic.States.State2DWallStuck, logic.StateLogic.GetState());
+			Seconds(0.3f);
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(4);
+			Assert.Same(logic.States.State2DJump, logic.StateLogic.GetState());
+			Assert.True(logic.VelocityCache.GetVelocityY() > 10f);
+		}
+
 		static void Press(Rewired.Player pad, int action)
 		{
 			pad.SetButtonState(action, true);

@@ -88,6 +88,22 @@ namespace Game.Tests
 			}
 			foreach (FieldInfo f in s_SingletonStatics)
 				f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			// A replaceable singleton's static constructor marks its search done, once per run of the program.
+			foreach (FieldInfo f in s_SingletonStatics)
+			{
+				if (f.Name == "mDoneSearch" && IsReplaceable(f.DeclaringType.GetGenericArguments()[0]))
+					f.SetValue(null, true);
+			}
+		}
+
+		static bool IsReplaceable(Type t)
+		{
+			for (Type b = t.BaseType; b != null; b = b.BaseType)
+			{
+				if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(ReplaceableDestroyableMonoBehaviourSingleton<>))
+					return true;
+			}
+			return false;
 		}
 
 		protected static T Add<T>(string name) where T : Component
