@@ -237,6 +237,44 @@ namespace Game.Tests
 			Assert.True(logic.VelocityCache.GetVelocityY() > 10f);
 		}
 
+		[Fact]
+		public void P2D_20_UpdraftLiftsThePlayerInFreefallAndOutOverItsTopThenItFalls()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic logic = Level2D(new Vector3(-5f, 0f, 0f));
+			GameObject updraft = new GameObject("Updraft");
+			updraft.SetActive(false);
+			updraft.transform.position = new Vector3(0f, 6f, 0f);
+			updraft.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+			BoxCollider volume = updraft.AddComponent<BoxCollider>();
+			volume.size = new Vector3(4f, 10f, 12f);
+			volume.isTrigger = true;
+			AddForceVolume force = updraft.AddComponent<AddForceVolume>();
+			force.StartForce = 20f;
+			force.EndForce = 20f;
+			updraft.SetActive(true);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			for (int i = 0; i < 90 && logic.StateLogic.GetState() != logic.States.State2DFreefall; i++)
+				Frames(1);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			Assert.Same(logic.States.State2DFreefall, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > -3f);
+			Seconds(0.3f);
+			Assert.True(logic.transform.position.y > 2f);
+
+			for (int i = 0; i < 180 && logic.StateLogic.GetState() == logic.States.State2DFreefall; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.y > 12f);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(1f);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			Seconds(2f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > 2.5f);
+		}
+
 		static void Press(Rewired.Player pad, int action)
 		{
 			pad.SetButtonState(action, true);

@@ -42,7 +42,7 @@ namespace Game.Tests
 				item.XFPlayerAnimationEventHandler = item.XFModel.AddComponent<PlayerAnimationEventHandler>();
 			}
 			player.AddComponent<CapsuleController>();
-			player.AddComponent<RigidbodyMover>();
+			player.AddComponent<PlayerRigidbodyMover>();
 			ObjectEventDispatcher events = player.AddComponent<ObjectEventDispatcher>();
 			player.AddComponent<PlayerAsk>();
 			player.AddComponent<Health>();
