@@ -275,6 +275,36 @@ namespace Game.Tests
 			Assert.True(logic.transform.position.x > 2.5f);
 		}
 
+		[Fact]
+		public void P2D_21_WadesThroughShallowWaterAndSwimsUnderDeepWater()
+		{
+			Water("Lake", new Vector3(20f, -10f, 0f), new Vector3(10f, 20f, 10f));
+			BoxCollider shallows = Solid("Shallows", new Vector3(6f, 0.25f, 0f), new Vector3(4f, 0.5f, 10f));
+			shallows.isTrigger = true;
+			shallows.gameObject.layer = Layers.LayerDetectionTrigger.ID;
+			shallows.gameObject.AddComponent<ShallowWater>();
+			Solid("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(30f, 1f, 10f));
+			PlayerLogic logic = Level2D(Vector3.zero, false);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			for (int i = 0; i < 90 && logic.StateLogic.GetState() != logic.States.State2DSwimShallowWater; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DSwimShallowWater, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > 3f && logic.transform.position.x < 4.5f);
+			for (int i = 0; i < 90 && logic.StateLogic.GetState() == logic.States.State2DSwimShallowWater; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > 7.5f);
+
+			for (int i = 0; i < 120 && logic.StateLogic.GetState() != logic.States.State2DSwimUnderwaterV2Motion; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DSwimUnderwaterV2Motion, logic.StateLogic.GetState());
+			Assert.Equal(WaterDepth.DepthZone.SwimUnder, logic.MyWaterStateMonitor.GetDepthZone());
+			Seconds(0.6f);
+			Assert.Equal(0f, logic.VelocityCache.GetVelocityY(), 3);
+			Assert.True(logic.transform.position.y < -2f && logic.transform.position.y > -5f);
+		}
+
 		static void Press(Rewired.Player pad, int action)
 		{
 			pad.SetButtonState(action, true);
