@@ -305,6 +305,37 @@ namespace Game.Tests
 			Assert.True(logic.transform.position.y < -2f && logic.transform.position.y > -5f);
 		}
 
+		[Fact]
+		public void P2D_18_ClingsToANetOnTheClimbButtonClimbsAndJumpsOff()
+		{
+			BoxCollider net = Solid("Net", new Vector3(4f, 4f, 0f), new Vector3(4f, 8f, 10f));
+			net.isTrigger = true;
+			net.gameObject.layer = Layers.LayerDetectionTrigger.ID;
+			net.gameObject.AddComponent<Netting>();
+			PlayerLogic logic = Level2D(new Vector3(4f, 0f, 0f));
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			Frames(10);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			pad.SetButtonState(RewiredConsts.Action.EnterClimb2D, true);
+			Frames(10);
+			pad.SetButtonState(RewiredConsts.Action.EnterClimb2D, false);
+			Assert.Same(logic.States.State2DNettingMotion, logic.StateLogic.GetState());
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementVertical, 1f);
+			Seconds(1f);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementVertical, 0f);
+			Assert.True(logic.transform.position.y > 3f);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DNettingMotion, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.y > 3f);
+			Assert.Equal(4f, logic.transform.position.x, 3);
+
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(4);
+			Assert.Same(logic.States.State2DJump, logic.StateLogic.GetState());
+			Assert.True(logic.VelocityCache.GetVelocityY() > 10f);
+		}
+
 		static void Press(Rewired.Player pad, int action)
 		{
 			pad.SetButtonState(action, true);
