@@ -336,6 +336,42 @@ namespace Game.Tests
 			Assert.True(logic.VelocityCache.GetVelocityY() > 10f);
 		}
 
+		[Fact]
+		public void P2D_10_LandsHeldInStickyGooJumpsOutThenWadesInIt()
+		{
+			BoxCollider goo = Solid("Goo", new Vector3(0f, 0.5f, 0f), new Vector3(4f, 1f, 10f));
+			goo.isTrigger = true;
+			goo.tag = Tags.TagStickyPatch;
+			goo.gameObject.AddComponent<StickyArea>();
+			PlayerLogic logic = Level2D(new Vector3(0f, 4f, 0f));
+			logic.States.State2DMotionSticky.DragOverDepth = AnimationCurve.Linear(0f, 0.1f, 2.5f, 0.5f);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			for (int i = 0; i < 60 && logic.StateLogic.GetState() != logic.States.State2DLandSticky; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DLandSticky, logic.StateLogic.GetState());
+			Assert.True(logic.Motion.IsXZInputDisabled);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DLandSticky, logic.StateLogic.GetState());
+			Assert.Equal(0.9f, logic.transform.position.y, 2);
+			Assert.Equal(0f, logic.VelocityCache.GetVelocityY(), 3);
+
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			Assert.Same(logic.States.State2DJump, logic.StateLogic.GetState());
+			Seconds(0.2f);
+			Assert.True(logic.transform.position.y > 2f);
+			for (int i = 0; i < 90 && logic.StateLogic.GetState() != logic.States.State2DLandSticky; i++)
+				Frames(1);
+			Seconds(1.2f);
+			Assert.Same(logic.States.State2DMotionSticky, logic.StateLogic.GetState());
+			Assert.False(logic.Motion.IsXZInputDisabled);
+			float landedX = logic.transform.position.x;
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(0.5f);
+			Assert.True(logic.transform.position.x > landedX + 0.2f);
+		}
+
 		static void Press(Rewired.Player pad, int action)
 		{
 			pad.SetButtonState(action, true);
