@@ -372,6 +372,40 @@ namespace Game.Tests
 			Assert.True(logic.transform.position.x > landedX + 0.2f);
 		}
 
+		[Fact]
+		public void P2D_14_CrouchAtSpeedSlidesCrouchedUntilReleasedButStandingCrouchOnlyCrouches()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			ObjectSurfaceMovementSettings surface = logic.Ground.DefaultObjectSurfaceSettings.Movement;
+			surface.SlipSlopeMinSpeedTolerance = 6f;
+			surface.SlipSlopeAngleTolerance = 20f;
+			surface.ForceSlipSlopeAtAngle = 40f;
+			logic.LerpSets.DefaultLerpSet.Accel.Move.Acceleration = 40f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(5);
+			Assert.Same(logic.States.State2DCrouch, logic.StateLogic.GetState());
+			pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Seconds(0.5f);
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(3);
+			Assert.Same(logic.States.State2DSlipSlope, logic.StateLogic.GetState());
+			Assert.True(logic.VelocityCache.GetVelocityX() > 6f);
+			float slideStartX = logic.transform.position.x;
+			Seconds(0.7f);
+			Assert.Same(logic.States.State2DSlipSlope, logic.StateLogic.GetState());
+			Assert.Equal(0f, logic.VelocityCache.GetVelocityX(), 3);
+			Assert.True(logic.transform.position.x > slideStartX + 0.3f);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Frames(3);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+		}
+
 		static void Press(Rewired.Player pad, int action)
 		{
 			pad.SetButtonState(action, true);
