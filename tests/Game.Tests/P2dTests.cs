@@ -406,6 +406,44 @@ namespace Game.Tests
 			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
 		}
 
+		[Fact]
+		public void P2D_22_SuperSonarHoversFiresOnItsBlastAndIsSpentUntilTheLevelResets()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			PlayerState2DSuperSonar sonar = logic.States.State2DSuperSonar;
+			sonar.YVelocityOverTime = AnimationCurve.Constant(0f, 1f, 1f);
+			sonar.TimeProgress = AnimationCurve.Constant(0f, 1f, 1f);
+			sonar.TimeOut = 1f;
+			AnimationClip blast = new AnimationClip { name = "2DSuperSonar" };
+			blast.AddEvent(new AnimationEvent { functionName = "UpdateFlag", stringParameter = PlayerState2DSuperSonar.animationEventQualifier2DBlast, time = 0.5f });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("2DIdle");
+			controller.AddState("2DSuperSonar", blast);
+			logic.MyPlayerXFModels.GetAnimatorCurrent().runtimeAnimatorController = controller;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			Press(pad, RewiredConsts.Action.TonicAction);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+
+			logic.MyPlayerAbilities.AddAbility(sonar.AbilityID, ScriptableObject.CreateInstance<PlayerAbility>());
+			Press(pad, RewiredConsts.Action.TonicAction);
+			Assert.Same(sonar, logic.StateLogic.GetState());
+			Assert.True(logic.Motion.IsXZInputDisabled);
+			Seconds(0.3f);
+			Assert.Equal(1f, logic.VelocityCache.GetVelocityY(), 3);
+			Assert.True(logic.transform.position.y > 0.2f);
+			Assert.False(logic.MyPlayerAbilities.IsAbilityActive(sonar.AbilityID));
+			Seconds(0.4f);
+			Assert.True(logic.MyPlayerAbilities.IsAbilityActive(sonar.AbilityID));
+			Seconds(1.5f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+
+			Press(pad, RewiredConsts.Action.TonicAction);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Press(pad, RewiredConsts.Action.TonicAction);
+			Assert.Same(sonar, logic.StateLogic.GetState());
+		}
+
 		static void Press(Rewired.Player pad, int action)
 		{
 			pad.SetButtonState(action, true);
