@@ -452,12 +452,7 @@ namespace Game.Tests
 			Frames(1);
 		}
 
-		static void Trace(PlayerLogic logic)
-		{
-			System.Console.WriteLine(Time.frameCount + " state " + logic.StateLogic.GetState().Name + " pos " + logic.transform.position + " v " + logic.MyRigidbody.velocity + " vc " + logic.VelocityCache.GetVelocity() + " grounded " + logic.Ground.IsGrounded + " depth " + logic.MyWaterStateMonitor.GetDepthZone());
-		}
-
-		// A 2D level with a long floor whose top is at y 0, the player started on it by the level's start.
+		// A 2D level (its save manager, a long floor whose top is at y 0 unless the test lays its own), the player started by the level's start.
 		static PlayerLogic Level2D(Vector3 position, bool floor = true)
 		{
 			TestSaves.Manager();
