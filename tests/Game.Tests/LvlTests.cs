@@ -1519,9 +1519,9 @@ namespace Game.Tests
 		[Fact]
 		public void LVL_35_FloorSpikePullsThePlayerTowardsIt()
 		{
-			PlayerLogic player = TestPlayer.Build(Vector3.zero);
 			AttractForce spike = Add<AttractForce>("Floor spike");
 			spike.transform.position = new Vector3(3f, 0f, 4f);
+			PlayerLogic player = TestPlayer.Build(Vector3.zero);
 			Frames(1);
 			Assert.False(spike.enabled);
 

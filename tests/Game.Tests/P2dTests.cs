@@ -51,5 +51,397 @@ namespace Game.Tests
 			Assert.NotSame(logic.States.State2DCrouch, logic.StateLogic.GetState());
 			Assert.Equal(standingHeight, capsule.height, 2);
 		}
+
+		[Fact]
+		public void P2D_06_FallFlapsWithDiminishingBoostThenDivesIntoWater()
+		{
+			Water("Lake", new Vector3(0f, -10f, 0f), new Vector3(200f, 20f, 10f));
+			PlayerLogic logic = Level2D(new Vector3(0f, 40f, 0f), false);
+			PlayerState2DFlapFall flap = logic.States.State2DFlapFall;
+			flap.IsAbilityEnabled = true;
+			flap.FlapBoostFalloff = AnimationCurve.Linear(0f, 1f, 1f, 0.5f);
+			flap.FlapCooldownFalloff = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+			logic.GravitySets.Gravity2DFlapFloat.LimitYUpwards = 6f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			Frames(5);
+			Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+			Assert.True(logic.VelocityCache.GetVelocityY() < 0f);
+			pad.SetButtonState(RewiredConsts.Action.Flap, true);
+			Frames(1);
+			Assert.Same(flap, logic.StateLogic.GetState());
+			Assert.Equal(6f, logic.VelocityCache.GetVelocityY(), 3);
+			pad.SetButtonState(RewiredConsts.Action.Flap, false);
+			Seconds(0.5f);
+			Assert.True(logic.VelocityCache.GetVelocityY() < 0f);
+			pad.SetButtonState(RewiredConsts.Action.Flap, true);
+			Frames(1);
+			pad.SetButtonState(RewiredConsts.Action.Flap, false);
+			Assert.Equal(6f * 0.875f, logic.VelocityCache.GetVelocityY(), 3);
+
+			while (logic.transform.position.y > 21f)
+				Frames(1);
+			Frames(2);
+			Assert.Same(logic.States.State2DDiveIntoWater, logic.StateLogic.GetState());
+			while (logic.transform.position.y > -4f)
+				Frames(1);
+			Frames(2);
+			Assert.Same(logic.States.State2DSwimUnderwaterV2Motion, logic.StateLogic.GetState());
+		}
+
+		[Fact]
+		public void P2D_08_RunSkidsIntoATurnThenSlowsToIdle()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			JsonUtility.FromJsonOverwrite("{\"MaxSpeedBase\":12}", logic.SpeedSets.Speed2DDefault);
+			logic.LerpSets.DefaultLerpSet.Accel.Move.Acceleration = 40f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Frames(40);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+			Assert.Equal(12f, logic.VelocityCache.GetVelocityX(), 3);
+			Assert.True(logic.transform.position.x > 5f);
+			Assert.Equal(1f, logic.Rotate.GetSignOfFacedDirection2DInX());
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, -1f);
+			Frames(2);
+			Assert.Same(logic.States.State2DMotionSkidTurn, logic.StateLogic.GetState());
+			Frames(20);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+			Assert.True(logic.VelocityCache.GetVelocityX() < 0f);
+			Assert.Equal(-1f, logic.Rotate.GetSignOfFacedDirection2DInX());
+			Frames(40);
+			Assert.Equal(-12f, logic.VelocityCache.GetVelocityX(), 3);
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.Equal(0f, logic.VelocityCache.GetVelocityX(), 3);
+		}
+
+		[Fact]
+		public void P2D_12_TwirlJumpHangsOncePerJumpUntilLanding()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			logic.JumpStatSets.L2DJump.HeightNoBoost = 6f;
+			logic.GravitySets.Gravity2DTwirlJump.Gravity = -20f;
+			logic.GravitySets.Gravity2DTwirlJump.LimitYDownwards = -2f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			for (int jump = 0; jump < 2; jump++)
+			{
+				pad.SetButtonState(RewiredConsts.Action.Jump, true);
+				Frames(20);
+				pad.SetButtonState(RewiredConsts.Action.Jump, false);
+				Assert.Same(logic.States.State2DJump, logic.StateLogic.GetState());
+				Press(pad, RewiredConsts.Action.TwirlJump);
+				Assert.Same(logic.States.State2DTwirlJump, logic.StateLogic.GetState());
+				Seconds(logic.States.State2DTwirlJump.TwirlDuration - 0.05f);
+				Assert.Same(logic.States.State2DTwirlJump, logic.StateLogic.GetState());
+				Assert.True(logic.VelocityCache.GetVelocityY() >= -2f);
+				Seconds(0.1f);
+				Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+				Assert.True(logic.transform.position.y > 2f);
+				Press(pad, RewiredConsts.Action.TwirlJump);
+				Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+				Seconds(1.5f);
+				Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			}
+		}
+
+		[Fact]
+		public void P2D_11_SpikesKnockThePlayerBackWithoutControlThenItStandsAgain()
+		{
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.Damage = 1;
+			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
+			knockback.StatusEffectType = StatusEffectType.Knockback;
+			knockback.Duration = 0.1f;
+			knockback.Strength = 3f;
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			PlayerLogic logic = Level2D(Vector3.zero);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.layer = Layers.LayerAttack.ID;
+			spikes.transform.position = new Vector3(1.5f, 1.75f, 0f);
+			BoxCollider spikesBox = spikes.AddComponent<BoxCollider>();
+			spikesBox.size = new Vector3(0.5f, 0.5f, 10f);
+			spikesBox.isTrigger = true;
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<Attack>();
+			spikes.SetActive(true);
+			Frames(1);
+			int fullHealth = logic.MyHealth.CurrentHealth;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			for (int i = 0; i < 60 && logic.StateLogic.GetState() != logic.States.State2DKnockback; i++)
+				Frames(1);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			Assert.Same(logic.States.State2DKnockback, logic.StateLogic.GetState());
+			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
+			Assert.True(logic.Motion.IsXZInputDisabled);
+			float hitX = logic.transform.position.x;
+
+			Seconds(0.3f);
+			Assert.Same(logic.States.State2DKnockback, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x < hitX - 0.1f);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.False(logic.Motion.IsXZInputDisabled);
+			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
+		}
+
+		[Fact]
+		public void P2D_13_LeansOnAWallThenClingsToItsStickyPatchAndJumpsOff()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			logic.JumpStatSets.L2DJump.HeightNoBoost = 3f;
+			logic.GravitySets.Gravity2DStickyWall.Gravity = -4f;
+			logic.GravitySets.Gravity2DStickyWall.LimitYDownwards = -1f;
+			Solid("Wall", new Vector3(3.5f, 4f, 0f), new Vector3(1f, 8f, 10f));
+			BoxCollider patch = Solid("Sticky patch", new Vector3(2.9f, 3f, 0f), new Vector3(0.4f, 2f, 10f));
+			patch.isTrigger = true;
+			patch.tag = Tags.TagStickyPatch;
+			patch.gameObject.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			patch.gameObject.AddComponent<StickyWall>();
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(1f);
+			Assert.Same(logic.States.State2DWallLean, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > 2f && logic.transform.position.x < 2.5f);
+
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(20);
+			pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			for (int i = 0; i < 60 && logic.StateLogic.GetState() != logic.States.State2DWallStuck; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DWallStuck, logic.StateLogic.GetState());
+			Seconds(0.2f);
+			float stuckY = logic.transform.position.y;
+			Seconds(0.3f);
+			Assert.Same(logic.States.State2DWallStuck, logic.StateLogic.GetState());
+			Assert.Equal(-1f, logic.VelocityCache.GetVelocityY(), 3);
+			Assert.True(logic.transform.position.y < stuckY && logic.transform.position.y > 2f);
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			Seconds(0.3f);
+			Press(pad, RewiredConsts.Action.Jump);
+			Assert.Same(logic.States.State2DWallStuck, logic.StateLogic.GetState());
+			Seconds(0.3f);
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(4);
+			Assert.Same(logic.States.State2DJump, logic.StateLogic.GetState());
+			Assert.True(logic.VelocityCache.GetVelocityY() > 10f);
+		}
+
+		[Fact]
+		public void P2D_20_UpdraftLiftsThePlayerInFreefallAndOutOverItsTopThenItFalls()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic logic = Level2D(new Vector3(-5f, 0f, 0f));
+			GameObject updraft = new GameObject("Updraft");
+			updraft.SetActive(false);
+			updraft.transform.position = new Vector3(0f, 6f, 0f);
+			updraft.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+			BoxCollider volume = updraft.AddComponent<BoxCollider>();
+			volume.size = new Vector3(4f, 10f, 12f);
+			volume.isTrigger = true;
+			AddForceVolume force = updraft.AddComponent<AddForceVolume>();
+			force.StartForce = 20f;
+			force.EndForce = 20f;
+			updraft.SetActive(true);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			for (int i = 0; i < 90 && logic.StateLogic.GetState() != logic.States.State2DFreefall; i++)
+				Frames(1);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			Assert.Same(logic.States.State2DFreefall, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > -3f);
+			Seconds(0.3f);
+			Assert.True(logic.transform.position.y > 2f);
+
+			for (int i = 0; i < 180 && logic.StateLogic.GetState() == logic.States.State2DFreefall; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.y > 12f);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(1f);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);
+			Seconds(2f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > 2.5f);
+		}
+
+		[Fact]
+		public void P2D_21_WadesThroughShallowWaterAndSwimsUnderDeepWater()
+		{
+			Water("Lake", new Vector3(20f, -10f, 0f), new Vector3(10f, 20f, 10f));
+			BoxCollider shallows = Solid("Shallows", new Vector3(6f, 0.25f, 0f), new Vector3(4f, 0.5f, 10f));
+			shallows.isTrigger = true;
+			shallows.gameObject.layer = Layers.LayerDetectionTrigger.ID;
+			shallows.gameObject.AddComponent<ShallowWater>();
+			shallows.gameObject.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			Solid("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(30f, 1f, 10f));
+			PlayerLogic logic = Level2D(Vector3.zero, false);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			for (int i = 0; i < 90 && logic.StateLogic.GetState() != logic.States.State2DSwimShallowWater; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DSwimShallowWater, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > 3f && logic.transform.position.x < 4.5f);
+			for (int i = 0; i < 90 && logic.StateLogic.GetState() == logic.States.State2DSwimShallowWater; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x > 7.5f);
+
+			for (int i = 0; i < 120 && logic.StateLogic.GetState() != logic.States.State2DSwimUnderwaterV2Motion; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DSwimUnderwaterV2Motion, logic.StateLogic.GetState());
+			Assert.Equal(WaterDepth.DepthZone.SwimUnder, logic.MyWaterStateMonitor.GetDepthZone());
+			Seconds(0.6f);
+			Assert.Equal(0f, logic.VelocityCache.GetVelocityY(), 3);
+			Assert.True(logic.transform.position.y < -2f && logic.transform.position.y > -5f);
+		}
+
+		[Fact]
+		public void P2D_18_ClingsToANetOnTheClimbButtonClimbsAndJumpsOff()
+		{
+			BoxCollider net = Solid("Net", new Vector3(4f, 4f, 0f), new Vector3(4f, 8f, 10f));
+			net.isTrigger = true;
+			net.gameObject.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			net.gameObject.AddComponent<Netting>();
+			PlayerLogic logic = Level2D(new Vector3(4f, 0f, 0f));
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			Frames(10);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			pad.SetButtonState(RewiredConsts.Action.EnterClimb2D, true);
+			Frames(10);
+			pad.SetButtonState(RewiredConsts.Action.EnterClimb2D, false);
+			Assert.Same(logic.States.State2DNettingMotion, logic.StateLogic.GetState());
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementVertical, 1f);
+			Seconds(1f);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementVertical, 0f);
+			Assert.True(logic.transform.position.y > 3f);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DNettingMotion, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.y > 3f);
+			Assert.Equal(4f, logic.transform.position.x, 3);
+
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(4);
+			Assert.Same(logic.States.State2DJump, logic.StateLogic.GetState());
+			Assert.True(logic.VelocityCache.GetVelocityY() > 10f);
+		}
+
+		[Fact]
+		public void P2D_10_LandsHeldInStickyGooJumpsOutThenWadesInIt()
+		{
+			BoxCollider goo = Solid("Goo", new Vector3(0f, 0.5f, 0f), new Vector3(4f, 1f, 10f));
+			goo.isTrigger = true;
+			goo.tag = Tags.TagStickyPatch;
+			goo.gameObject.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			goo.gameObject.AddComponent<StickyArea>();
+			PlayerLogic logic = Level2D(new Vector3(0f, 4f, 0f));
+			logic.States.State2DMotionSticky.DragOverDepth = AnimationCurve.Linear(0f, 0.1f, 2.5f, 0.5f);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			for (int i = 0; i < 60 && logic.StateLogic.GetState() != logic.States.State2DLandSticky; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DLandSticky, logic.StateLogic.GetState());
+			Assert.True(logic.Motion.IsXZInputDisabled);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DLandSticky, logic.StateLogic.GetState());
+			Assert.Equal(0.9f, logic.transform.position.y, 2);
+			Assert.Equal(0f, logic.VelocityCache.GetVelocityY(), 3);
+
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			Assert.Same(logic.States.State2DJump, logic.StateLogic.GetState());
+			Seconds(0.2f);
+			Assert.True(logic.transform.position.y > 2f);
+			for (int i = 0; i < 90 && logic.StateLogic.GetState() != logic.States.State2DLandSticky; i++)
+				Frames(1);
+			Seconds(1.2f);
+			Assert.Same(logic.States.State2DMotionSticky, logic.StateLogic.GetState());
+			Assert.False(logic.Motion.IsXZInputDisabled);
+			float landedX = logic.transform.position.x;
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(0.5f);
+			Assert.True(logic.transform.position.x > landedX + 0.2f);
+		}
+
+		[Fact]
+		public void P2D_22_SuperSonarHoversFiresOnItsBlastAndIsSpentUntilTheLevelResets()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			PlayerState2DSuperSonar sonar = logic.States.State2DSuperSonar;
+			sonar.YVelocityOverTime = AnimationCurve.Constant(0f, 1f, 1f);
+			sonar.TimeProgress = AnimationCurve.Constant(0f, 1f, 1f);
+			sonar.TimeOut = 1f;
+			AnimationClip blast = new AnimationClip { name = "2DSuperSonar" };
+			blast.AddEvent(new AnimationEvent { functionName = "UpdateFlag", stringParameter = PlayerState2DSuperSonar.animationEventQualifier2DBlast, time = 0.5f });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("2DIdle");
+			controller.AddState("2DSuperSonar", blast);
+			logic.MyPlayerXFModels.GetAnimatorCurrent().runtimeAnimatorController = controller;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			Press(pad, RewiredConsts.Action.TonicAction);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+
+			logic.MyPlayerAbilities.AddAbility(sonar.AbilityID, ScriptableObject.CreateInstance<PlayerAbility>());
+			Press(pad, RewiredConsts.Action.TonicAction);
+			Assert.Same(sonar, logic.StateLogic.GetState());
+			Assert.True(logic.Motion.IsXZInputDisabled);
+			Seconds(0.3f);
+			Assert.Equal(1f, logic.VelocityCache.GetVelocityY(), 3);
+			Assert.True(logic.transform.position.y > 0.2f);
+			Assert.False(logic.MyPlayerAbilities.IsAbilityActive(sonar.AbilityID));
+			Seconds(0.4f);
+			Assert.True(logic.MyPlayerAbilities.IsAbilityActive(sonar.AbilityID));
+			Seconds(1.5f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+
+			Press(pad, RewiredConsts.Action.TonicAction);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			EventDispatcher<LevelResetEvent>.Dispatch();
+			Press(pad, RewiredConsts.Action.TonicAction);
+			Assert.Same(sonar, logic.StateLogic.GetState());
+		}
+
+		static void Press(Rewired.Player pad, int action)
+		{
+			pad.SetButtonState(action, true);
+			Frames(1);
+			pad.SetButtonState(action, false);
+			Frames(1);
+		}
+
+		// A 2D level (its save manager, a long floor whose top is at y 0 unless the test lays its own), the player started by the level's start.
+		static PlayerLogic Level2D(Vector3 position, bool floor = true)
+		{
+			TestSaves.Manager();
+			PlayerLogic logic = TestPlayer.Build(position);
+			if (floor)
+				Solid("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(200f, 1f, 10f));
+			TestPlayer.StartLevel(logic, true);
+			return logic;
+		}
+
+		static BoxCollider Water(string name, Vector3 center, Vector3 size)
+		{
+			BoxCollider box = Solid(name, center, size);
+			box.gameObject.layer = Layers.LayerWater.ID;
+			box.isTrigger = true;
+			return box;
+		}
+
+		static BoxCollider Solid(string name, Vector3 center, Vector3 size)
+		{
+			BoxCollider box = new GameObject(name).AddComponent<BoxCollider>();
+			box.transform.position = center;
+			box.size = size;
+			return box;
+		}
 	}
 }

@@ -98,7 +98,6 @@ namespace Game.Tests
 			sticky.AddComponent<SphereCollider>().isTrigger = true;
 			sticky.AddComponent<StickyAreaTracker>();
 			sticky.AddComponent<StickyWallTracker>();
-			sticky.AddComponent<NettingTracker>();
 			logic.Headroom.HeadroomRaycastStart = new GameObject("HeadroomRaycastStart").transform;
 			logic.Headroom.HeadroomRaycastStart.SetParent(player.transform, false);
 			logic.Headroom.HeadroomRaycastStart.localPosition = new Vector3(0f, 1f, 0f);
@@ -149,6 +148,7 @@ namespace Game.Tests
 			logic.Objects.PlayerLandingShadow = shadow.AddComponent<PlayerLandingShadow>();
 			AddPrefabParts(player);
 			MotionParts(logic);
+			Add2DStateParts(logic);
 			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
@@ -500,6 +500,58 @@ namespace Game.Tests
 			groundTrigger.transform.SetParent(player.transform, false);
 			groundTrigger.AddComponent<SphereCollider>().isTrigger = true;
 			player.AddComponent<PlayerMovableByGroundRigidbodyMover>().ActivateTrigger = groundTrigger.AddComponent<ColliderObserver>();
+		}
+
+		// What the prefab holds for the 2D states: the sticky surface, the netting tracker (sensing detection-trigger volumes),
+		// and the states' data assets.
+		static void Add2DStateParts(PlayerLogic logic)
+		{
+			logic.Ground.StickyObjectSurfaceSettings.Movement.SurfaceType = SurfaceType.Sticky;
+			GameObject netting = new GameObject("NettingTracker");
+			netting.layer = Layers.LayerDetectionTrigger.ID;
+			netting.transform.SetParent(logic.transform, false);
+			netting.transform.localPosition = new Vector3(0f, 1f, 0f);
+			netting.AddComponent<SphereCollider>().isTrigger = true;
+			netting.AddComponent<NettingTracker>().DefaultObjectSurfaceSettings = logic.Ground.DefaultObjectSurfaceSettings;
+			netting.AddComponent<NettingTrackerCollider>();
+			MoveLerp move = logic.LerpSets.DefaultLerpSet.Accel.Move;
+			SetAssets(logic.States, move, new System.Collections.Generic.HashSet<object>());
+			SetAssets(logic.LerpSets, move, new System.Collections.Generic.HashSet<object>());
+			SetAssets(logic.PlayerFX, move, new System.Collections.Generic.HashSet<object>());
+			logic.GetComponent<PlayerAsk>().GroundPoundChargedPlayerAbilityID = ScriptableObject.CreateInstance<PlayerAbilityID>();
+		}
+
+		// The ability ids, speed sets and capsule configs the states name: each id its own asset, the speed sets at the
+		// default speed, the capsules the standing one.
+		static void SetAssets(object holder, MoveLerp move, System.Collections.Generic.HashSet<object> seen)
+		{
+			if (!seen.Add(holder))
+				return;
+			for (System.Type type = holder.GetType(); type != null && type != typeof(object); type = type.BaseType)
+			{
+				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					object value = field.GetValue(holder);
+					if (field.FieldType == typeof(PlayerAbilityID) && value == null)
+						field.SetValue(holder, ScriptableObject.CreateInstance<PlayerAbilityID>());
+					else if (field.FieldType == typeof(SpeedSet) && value == null)
+						field.SetValue(holder, Speed(8f));
+					else if (field.FieldType == typeof(RotateLerpV2) && value == null)
+						field.SetValue(holder, ScriptableObject.CreateInstance<RotateLerpV2>());
+					else if (field.FieldType == typeof(MoveLerpV2) && value == null)
+						field.SetValue(holder, ScriptableObject.CreateInstance<MoveLerpV2>());
+					else if (field.FieldType == typeof(MoveLerp) && value == null)
+						field.SetValue(holder, move);
+					else if (field.FieldType == typeof(CapsuleControllerConfig) && value == null)
+					{
+						CapsuleControllerConfig capsule = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+						capsule.Center = new Vector3(0f, 1f, 0f);
+						field.SetValue(holder, capsule);
+					}
+					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
+						SetAssets(value, move, seen);
+				}
+			}
 		}
 	}
 }
