@@ -1498,5 +1498,80 @@ namespace Game.Tests
 			EventDispatcher<PlayerKilledEvent>.Dispatch();
 			Assert.False(punch.HasToPunch);
 		}
+
+		[Fact]
+		public void ENM_10_PatrollerTurnsAndWalksToEachPointAndDropDownSpiderSensesThePlayerBelow()
+		{
+			RuntimeAnimatorController legs = new RuntimeAnimatorController();
+			legs.AddState("Idle");
+			legs.AddLayer("Turn", 0f);
+			legs.AddState("Turn", null, 1);
+			GameObject enemy = Enemy("Spider patroller", 1);
+			enemy.GetComponentInChildren<Animator>(true).runtimeAnimatorController = legs;
+			SpiderPatrollerController patroller = Controller<SpiderPatrollerController>(enemy);
+			patroller.PatrolPoints = new Transform[2];
+			for (int i = 0; i < 2; i++)
+			{
+				patroller.PatrolPoints[i] = new GameObject("Patrol point").transform;
+				patroller.PatrolPoints[i].position = new Vector3(0f, i == 0 ? 3f : -3f, 0f);
+			}
+			FSM patrol = new FSM();
+			ActionState next = patrol.AddActionState("Next point");
+			next.AddAction(new ExecuteFunction_SpiderPatrollerController_PrepareToNextMove());
+			ActionState turn = patrol.AddActionState("Turn");
+			turn.repeatStateActions = true;
+			turn.AddAction(new ExecuteFunction_SpiderPatrollerController_LookToNextPoint());
+			ActionState walk = patrol.AddActionState("Walk");
+			walk.AddAction(new ExecuteFunction_SpiderPatrollerController_Move());
+			ActionState walking = patrol.AddActionState("Walking");
+			walking.repeatStateActions = true;
+			walking.AddAction(new ExecuteFunction_SpiderPatrollerController_UpdateMovement());
+			next.AddTransition(turn);
+			turn.AddTransition(walk, new CheckProperty_SpiderPatrollerController_IsRotating { value = false });
+			walk.AddTransition(walking);
+			walking.AddTransition(next, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Next" });
+			enemy.AddComponent<FSMOwner>().behaviour = patrol;
+			enemy.GetComponent<Rigidbody>().isKinematic = true;
+			enemy.SetActive(true);
+			Seconds(2.5f);
+			Assert.True(Vector3.Distance(new Vector3(0f, 3f, 0f), enemy.transform.position) <= 0.05f);
+			Assert.False(patroller.IsMoving);
+			Assert.True(enemy.transform.up.y > 0.99f);
+
+			enemy.GetComponent<FSMOwner>().SendEvent("Next");
+			Seconds(0.3f);
+			Assert.True(enemy.transform.position.y > 2.9f);
+			Assert.True(patroller.IsRotating);
+			Seconds(4f);
+			Assert.True(Vector3.Distance(new Vector3(0f, -3f, 0f), enemy.transform.position) <= 0.05f);
+			Assert.True(enemy.transform.up.y < -0.99f);
+
+			GameObject dropper = Enemy("Drop-down spider", 1);
+			dropper.transform.position = new Vector3(10f, 6f, 0f);
+			GameObject below = new GameObject("Drop trigger");
+			below.transform.SetParent(dropper.transform, false);
+			BoxCollider sense = below.AddComponent<BoxCollider>();
+			sense.isTrigger = true;
+			sense.center = new Vector3(0f, -3f, 0f);
+			sense.size = new Vector3(2f, 6f, 2f);
+			below.AddComponent<EnemyControllerTriggerEventSender>();
+			SpiderDropDownController drop = Controller<SpiderDropDownController>(dropper);
+			drop.Params = new SpiderDropDownController.CustomParams { MaxDropDistance = 4f, UseTrigger = true };
+			dropper.SetActive(true);
+			GameObject player = new GameObject("Player");
+			player.layer = Layers.LayerPlayer.ID;
+			player.transform.position = new Vector3(14f, 1f, 0f);
+			player.AddComponent<CapsuleCollider>();
+			Frames(2);
+			Assert.False(drop.PlayerDetected);
+			player.transform.position = new Vector3(10f, 1f, 0f);
+			Frames(2);
+			Assert.True(drop.PlayerDetected);
+
+			new ExecuteFunction_SpiderDropDownController_PrepareToDrop().ExecuteAction(dropper.transform, null);
+			dropper.transform.position = new Vector3(10f, 2f, 0f);
+			Assert.True(drop.HasReachedMaxDistance);
+			Assert.Equal(new Vector3(0f, 4f, 0f), drop.GetReturnVector());
+		}
 	}
 }

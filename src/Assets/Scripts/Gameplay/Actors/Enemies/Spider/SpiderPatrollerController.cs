@@ -29,7 +29,11 @@ public class SpiderPatrollerController : SpiderController
     public void LookToNextPoint()
     {
         RotateToTarget(RotationSpeed);
-        if (!IsRotating) StopRotationAnim();
+        if (!IsRotating)
+        {
+            StopRotationAnim();
+            mRotationProgress = 1f;
+        }
     }
 
     public void Move()
