@@ -1573,5 +1573,36 @@ namespace Game.Tests
 			Assert.True(drop.HasReachedMaxDistance);
 			Assert.Equal(new Vector3(0f, 4f, 0f), drop.GetReturnVector());
 		}
+
+		[Fact]
+		public void ENM_09_SnailCrawlsAlongTheGroundAndClimbsTheWallAhead()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject ground = new GameObject("Ground");
+			ground.transform.position = new Vector3(0f, -0.5f, 0f);
+			ground.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 4f);
+			GameObject wall = new GameObject("Wall");
+			wall.transform.position = new Vector3(5.5f, 5f, 0f);
+			wall.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 4f);
+			GameObject enemy = Enemy("Snail", 1);
+			enemy.AddComponent<Attackable>();
+			SnailController snail = Controller<SnailController>(enemy);
+			enemy.GetComponent<GroundTracker>().GroundMask = Layers.LayerDefault.Mask;
+			enemy.GetComponent<SnailSurfaceWalk>().Speed = 1.5f;
+			snail.Params.Direction = Level2DDirection.Right;
+			FSM crawl = new FSM();
+			crawl.AddActionState("Crawl").AddAction(new ExecuteFunction_SnailController_Resume());
+			enemy.AddComponent<FSMOwner>().behaviour = crawl;
+			enemy.SetActive(true);
+			Seconds(1f);
+			Assert.True(snail.IsWalking);
+			Assert.InRange(enemy.transform.position.x, 1f, 2f);
+			Assert.Equal(0f, enemy.transform.position.y, 2);
+
+			Seconds(6f);
+			Assert.True(snail.Tracker.WallDetected || enemy.transform.up.x < -0.9f);
+			Assert.InRange(enemy.transform.position.x, 4.8f, 5.1f);
+			Assert.True(enemy.transform.position.y > 1f);
+		}
 	}
 }

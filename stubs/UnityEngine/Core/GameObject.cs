@@ -146,6 +146,9 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
+		// Required components being added in turn, so that two components requiring each other are both added once.
+		static readonly HashSet<Type> s_Adding = new HashSet<Type>();
+
 		public Component AddComponent(Type componentType)
 		{
 			if (typeof(Transform).IsAssignableFrom(componentType))
@@ -157,15 +160,17 @@ namespace UnityEngine
 				t.Attach(this);
 				return t;
 			}
+			s_Adding.Add(componentType);
 			foreach (object attr in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				RequireComponent rc = (RequireComponent)attr;
 				foreach (Type required in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 				{
-					if (required != null && GetComponent(required) == null && !required.IsAbstract)
+					if (required != null && GetComponent(required) == null && !required.IsAbstract && !s_Adding.Contains(required))
 						AddComponent(required);
 				}
 			}
+			s_Adding.Remove(componentType);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Cloner.FillSerializedDefaults(c);
 			c.Attach(this);
