@@ -1604,5 +1604,60 @@ namespace Game.Tests
 			Assert.InRange(enemy.transform.position.x, 4.8f, 5.1f);
 			Assert.True(enemy.transform.position.y > 1f);
 		}
+
+		[Fact]
+		public void ENM_17_ChaserKeepsToItsViewportPointSeesThePlayerInItsAreaAndReturnsHome()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic player = TestPlayer.Build(new Vector3(30f, 0f, 0f));
+			player.GetComponent<Rigidbody>().useGravity = false;
+			GameObject view = new GameObject("Main Camera");
+			view.SetActive(false);
+			view.transform.position = new Vector3(0f, 0f, -20f);
+			view.AddComponent<Camera>();
+			view.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+			view.SetActive(true);
+			GameObject enemy = Enemy("Chaser", 1);
+			PlayerTargetTracker tracker = enemy.AddComponent<PlayerTargetTracker>();
+			KeepOnScreen keep = enemy.AddComponent<KeepOnScreen>();
+			keep.ViewportPosition = new Vector2(0.75f, 0.5f);
+			keep.Speed = 0.1f;
+			keep.PlayerTracker = tracker;
+			GameObject trigger = new GameObject("Player trigger");
+			trigger.transform.SetParent(enemy.transform, false);
+			ChaserController chaser = Controller<ChaserController>(enemy);
+			chaser.PlayerTracker = tracker;
+			chaser.PlayerTrigger = trigger.AddComponent<BoxCollider>();
+			chaser.PlayerTrigger.isTrigger = true;
+			chaser.Speed = 3f;
+			chaser.Params = new ChaserController.CustomParams { MovementAreaW = 20f, MovementAreaH = 10f, ActivationTriggerOffset = new Vector2(2f, 0f), ActivationTriggerSize = new Vector2(4f, 6f) };
+			FSM graph = new FSM();
+			ActionState home = graph.AddActionState("Return home");
+			home.repeatStateActions = true;
+			home.AddAction(new ExecuteFunction_ChaserController_RestorePosition());
+			graph.AddActionState("Chase");
+			graph.states[1].AddTransition(home, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Lost" });
+			graph.startState = graph.states[1];
+			enemy.AddComponent<FSMOwner>().behaviour = graph;
+			enemy.SetActive(true);
+			Frames(1);
+			Assert.Equal(new Vector3(4f, 6f, 5f), trigger.transform.localScale);
+			Assert.False(chaser.DetectsPlayer);
+
+			Seconds(3f);
+			Vector3 point;
+			ViewportUtils.Get2DPositionFromViewportPos(keep.ViewportPosition, out point);
+			Assert.True(point.x > 3f);
+			Assert.True(Vector3.Distance(point, enemy.transform.position) < 0.3f);
+			player.transform.position = new Vector3(5f, 2f, 0f);
+			Assert.True(chaser.DetectsPlayer);
+
+			keep.enabled = false;
+			enemy.GetComponent<FSMOwner>().SendEvent("Lost");
+			Seconds(2f);
+			Assert.InRange(enemy.transform.position.x, 3f, 5f);
+			Seconds(2.5f);
+			Assert.True(enemy.transform.position.magnitude < 0.2f);
+		}
 	}
 }
