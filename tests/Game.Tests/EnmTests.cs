@@ -1501,5 +1501,166 @@ namespace Game.Tests
 			EventDispatcher<PlayerKilledEvent>.Dispatch();
 			Assert.False(punch.HasToPunch);
 		}
+
+		[Fact]
+		public void ENM_10_PatrollerTurnsAndWalksToEachPointAndDropDownSpiderSensesThePlayerBelow()
+		{
+			RuntimeAnimatorController legs = new RuntimeAnimatorController();
+			legs.AddState("Idle");
+			legs.AddLayer("Turn", 0f);
+			legs.AddState("Turn", null, 1);
+			GameObject enemy = Enemy("Spider patroller", 1);
+			enemy.GetComponentInChildren<Animator>(true).runtimeAnimatorController = legs;
+			SpiderPatrollerController patroller = Controller<SpiderPatrollerController>(enemy);
+			patroller.PatrolPoints = new Transform[2];
+			for (int i = 0; i < 2; i++)
+			{
+				patroller.PatrolPoints[i] = new GameObject("Patrol point").transform;
+				patroller.PatrolPoints[i].position = new Vector3(0f, i == 0 ? 3f : -3f, 0f);
+			}
+			FSM patrol = new FSM();
+			ActionState next = patrol.AddActionState("Next point");
+			next.AddAction(new ExecuteFunction_SpiderPatrollerController_PrepareToNextMove());
+			ActionState turn = patrol.AddActionState("Turn");
+			turn.repeatStateActions = true;
+			turn.AddAction(new ExecuteFunction_SpiderPatrollerController_LookToNextPoint());
+			ActionState walk = patrol.AddActionState("Walk");
+			walk.AddAction(new ExecuteFunction_SpiderPatrollerController_Move());
+			ActionState walking = patrol.AddActionState("Walking");
+			walking.repeatStateActions = true;
+			walking.AddAction(new ExecuteFunction_SpiderPatrollerController_UpdateMovement());
+			next.AddTransition(turn);
+			turn.AddTransition(walk, new CheckProperty_SpiderPatrollerController_IsRotating { value = false });
+			walk.AddTransition(walking);
+			walking.AddTransition(next, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Next" });
+			enemy.AddComponent<FSMOwner>().behaviour = patrol;
+			enemy.GetComponent<Rigidbody>().isKinematic = true;
+			enemy.SetActive(true);
+			Seconds(2.5f);
+			Assert.True(Vector3.Distance(new Vector3(0f, 3f, 0f), enemy.transform.position) <= 0.05f);
+			Assert.False(patroller.IsMoving);
+			Assert.True(enemy.transform.up.y > 0.99f);
+
+			enemy.GetComponent<FSMOwner>().SendEvent("Next");
+			Seconds(0.3f);
+			Assert.True(enemy.transform.position.y > 2.9f);
+			Assert.True(patroller.IsRotating);
+			Seconds(4f);
+			Assert.True(Vector3.Distance(new Vector3(0f, -3f, 0f), enemy.transform.position) <= 0.05f);
+			Assert.True(enemy.transform.up.y < -0.99f);
+
+			GameObject dropper = Enemy("Drop-down spider", 1);
+			dropper.transform.position = new Vector3(10f, 6f, 0f);
+			GameObject below = new GameObject("Drop trigger");
+			below.transform.SetParent(dropper.transform, false);
+			BoxCollider sense = below.AddComponent<BoxCollider>();
+			sense.isTrigger = true;
+			sense.center = new Vector3(0f, -3f, 0f);
+			sense.size = new Vector3(2f, 6f, 2f);
+			below.AddComponent<EnemyControllerTriggerEventSender>();
+			SpiderDropDownController drop = Controller<SpiderDropDownController>(dropper);
+			drop.Params = new SpiderDropDownController.CustomParams { MaxDropDistance = 4f, UseTrigger = true };
+			dropper.SetActive(true);
+			GameObject player = new GameObject("Player");
+			player.layer = Layers.LayerPlayer.ID;
+			player.transform.position = new Vector3(14f, 1f, 0f);
+			player.AddComponent<CapsuleCollider>();
+			Frames(2);
+			Assert.False(drop.PlayerDetected);
+			player.transform.position = new Vector3(10f, 1f, 0f);
+			Frames(2);
+			Assert.True(drop.PlayerDetected);
+
+			new ExecuteFunction_SpiderDropDownController_PrepareToDrop().ExecuteAction(dropper.transform, null);
+			dropper.transform.position = new Vector3(10f, 2f, 0f);
+			Assert.True(drop.HasReachedMaxDistance);
+			Assert.Equal(new Vector3(0f, 4f, 0f), drop.GetReturnVector());
+		}
+
+		[Fact]
+		public void ENM_09_SnailCrawlsAlongTheGroundAndClimbsTheWallAhead()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GameObject ground = new GameObject("Ground");
+			ground.transform.position = new Vector3(0f, -0.5f, 0f);
+			ground.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 4f);
+			GameObject wall = new GameObject("Wall");
+			wall.transform.position = new Vector3(5.5f, 5f, 0f);
+			wall.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 4f);
+			GameObject enemy = Enemy("Snail", 1);
+			enemy.AddComponent<Attackable>();
+			SnailController snail = Controller<SnailController>(enemy);
+			enemy.GetComponent<GroundTracker>().GroundMask = Layers.LayerDefault.Mask;
+			enemy.GetComponent<SnailSurfaceWalk>().Speed = 1.5f;
+			snail.Params.Direction = Level2DDirection.Right;
+			FSM crawl = new FSM();
+			crawl.AddActionState("Crawl").AddAction(new ExecuteFunction_SnailController_Resume());
+			enemy.AddComponent<FSMOwner>().behaviour = crawl;
+			enemy.SetActive(true);
+			Seconds(1f);
+			Assert.True(snail.IsWalking);
+			Assert.InRange(enemy.transform.position.x, 1f, 2f);
+			Assert.Equal(0f, enemy.transform.position.y, 2);
+
+			Seconds(6f);
+			Assert.True(snail.Tracker.WallDetected || enemy.transform.up.x < -0.9f);
+			Assert.InRange(enemy.transform.position.x, 4.8f, 5.1f);
+			Assert.True(enemy.transform.position.y > 1f);
+		}
+
+		[Fact]
+		public void ENM_17_ChaserKeepsToItsViewportPointSeesThePlayerInItsAreaAndReturnsHome()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic player = TestPlayer.Build(new Vector3(30f, 0f, 0f));
+			player.GetComponent<Rigidbody>().useGravity = false;
+			GameObject view = new GameObject("Main Camera");
+			view.SetActive(false);
+			view.transform.position = new Vector3(0f, 0f, -20f);
+			view.AddComponent<Camera>();
+			view.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+			view.SetActive(true);
+			GameObject enemy = Enemy("Chaser", 1);
+			PlayerTargetTracker tracker = enemy.AddComponent<PlayerTargetTracker>();
+			KeepOnScreen keep = enemy.AddComponent<KeepOnScreen>();
+			keep.ViewportPosition = new Vector2(0.75f, 0.5f);
+			keep.Speed = 0.1f;
+			keep.PlayerTracker = tracker;
+			GameObject trigger = new GameObject("Player trigger");
+			trigger.transform.SetParent(enemy.transform, false);
+			ChaserController chaser = Controller<ChaserController>(enemy);
+			chaser.PlayerTracker = tracker;
+			chaser.PlayerTrigger = trigger.AddComponent<BoxCollider>();
+			chaser.PlayerTrigger.isTrigger = true;
+			chaser.Speed = 3f;
+			chaser.Params = new ChaserController.CustomParams { MovementAreaW = 20f, MovementAreaH = 10f, ActivationTriggerOffset = new Vector2(2f, 0f), ActivationTriggerSize = new Vector2(4f, 6f) };
+			FSM graph = new FSM();
+			ActionState home = graph.AddActionState("Return home");
+			home.repeatStateActions = true;
+			home.AddAction(new ExecuteFunction_ChaserController_RestorePosition());
+			graph.AddActionState("Chase");
+			graph.states[1].AddTransition(home, new NodeCanvas.Tasks.Conditions.CheckEvent { eventName = "Lost" });
+			graph.startState = graph.states[1];
+			enemy.AddComponent<FSMOwner>().behaviour = graph;
+			enemy.SetActive(true);
+			Frames(1);
+			Assert.Equal(new Vector3(4f, 6f, 5f), trigger.transform.localScale);
+			Assert.False(chaser.DetectsPlayer);
+
+			Seconds(3f);
+			Vector3 point;
+			ViewportUtils.Get2DPositionFromViewportPos(keep.ViewportPosition, out point);
+			Assert.True(point.x > 3f);
+			Assert.True(Vector3.Distance(point, enemy.transform.position) < 0.3f);
+			player.transform.position = new Vector3(5f, 2f, 0f);
+			Assert.True(chaser.DetectsPlayer);
+
+			keep.enabled = false;
+			enemy.GetComponent<FSMOwner>().SendEvent("Lost");
+			Seconds(2f);
+			Assert.InRange(enemy.transform.position.x, 3f, 5f);
+			Seconds(2.5f);
+			Assert.True(enemy.transform.position.magnitude < 0.2f);
+		}
 	}
 }
