@@ -228,8 +228,6 @@ namespace Game.Tests
 		{
 			AkSoundEngine.ClearRecords();
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			TestPlayer.SetStateAssets(logic.States);
-			TestPlayer.SetStateAssets(logic.LerpSets);
 			logic.Ground.DefaultObjectSurfaceSettings.Effects.AudioSwitchValue.Name = "Grass";
 			PlayerAudio audio = logic.GetComponent<PlayerAudio>();
 			audio.StartedSpawnEvent = new AK.Wwise.Event { Name = "Play_Plyr_Spawn" };

@@ -444,31 +444,6 @@ namespace Game.Tests
 			model.GetComponent<ModelHookLookup>().Hooks.Add(new ModelHookLookup.ModelHook { HookID = hook, Transform = head });
 		}
 
-		// The rest of the states' data assets as the prefab holds them (capsule shapes, rotation and move lerps),
-		// each with its asset's default values, the capsule shapes standing on the player's feet.
-		public static void SetStateAssets(object holder, System.Collections.Generic.HashSet<object> seen = null)
-		{
-			seen = seen ?? new System.Collections.Generic.HashSet<object>();
-			if (!seen.Add(holder))
-				return;
-			for (System.Type type = holder.GetType(); type != null && type != typeof(object); type = type.BaseType)
-			{
-				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
-				{
-					object value = field.GetValue(holder);
-					if (System.Array.IndexOf(new[] { typeof(CapsuleControllerConfig), typeof(RotateLerpV2), typeof(MoveLerpV2), typeof(MoveLerp), typeof(RotateLerp) }, field.FieldType) >= 0 && (Object)value == null)
-					{
-						ScriptableObject asset = ScriptableObject.CreateInstance(field.FieldType);
-						if (asset is CapsuleControllerConfig config)
-							config.Center = new Vector3(0f, 1f, 0f);
-						field.SetValue(holder, asset);
-					}
-					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
-						SetStateAssets(value, seen);
-				}
-			}
-		}
-
 		// The prefab's body falling by the player's own gravity only, its joint for attaching to a body, its stuck monitor, its mover that follows moving ground, and the
 		// capsules of standing on an edge and swimming, the underwater effect lerp and buoyant water-surface gravity its water states use, its 2D collision
 		// adjustment curve, its audio with the footstep switch of each built-in surface.
