@@ -943,8 +943,8 @@ namespace Game.Tests
 			Assert.Equal(new[] { "start", "end", "start", "end" }, heard);
 		}
 
-		[Fact]
-		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
+		// A lift's points path: along x, then up.
+		static PointsPath LiftPath()
 		{
 			GameObject pathObject = new GameObject("Lift path");
 			pathObject.SetActive(false);
@@ -958,6 +958,13 @@ namespace Game.Tests
 			}
 			points.PathLength = 20f;
 			pathObject.SetActive(true);
+			return points;
+		}
+
+		[Fact]
+		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
+		{
+			PointsPath points = LiftPath();
 			GameObject lift = new GameObject("Lift");
 			lift.SetActive(false);
 			lift.AddComponent<BoxCollider>();
@@ -1012,18 +1019,7 @@ namespace Game.Tests
 		[Fact]
 		public void LVL_24_PathTasksMoveWaitAndSample()
 		{
-			GameObject pathObject = new GameObject("Lift path");
-			pathObject.SetActive(false);
-			PointsPath points = pathObject.AddComponent<PointsPath>();
-			foreach (Vector3 p in new[] { Vector3.zero, new Vector3(10f, 0f, 0f), new Vector3(10f, 10f, 0f) })
-			{
-				Transform point = new GameObject("Point").transform;
-				point.SetParent(pathObject.transform, false);
-				point.localPosition = p;
-				points.Points.Add(point);
-			}
-			points.PathLength = 20f;
-			pathObject.SetActive(true);
+			PointsPath points = LiftPath();
 			PathFollowerAgent lift = AddFollower("Lift", points, TweenMode.Once, 2f);
 			Blackboard blackboard = lift.gameObject.AddComponent<Blackboard>();
 			blackboard.AddVariable("Progress", 0f);
