@@ -664,9 +664,9 @@ namespace Game.Tests
 		}
 
 		// Scenes the project's data names (the code names only the loading screen and the splash): values without a name in code.
-		static readonly EScenes Hub = (EScenes)10;
+		internal static readonly EScenes Hub = (EScenes)10;
 
-		static readonly EScenes Level = (EScenes)11;
+		internal static readonly EScenes Level = (EScenes)11;
 
 		static GameObject AddListener(string name, bool inHub, bool in2DLevel)
 		{
@@ -679,7 +679,7 @@ namespace Game.Tests
 			return holder;
 		}
 
-		static SceneTransitionController AddSceneTransitionController()
+		internal static SceneTransitionController AddSceneTransitionController()
 		{
 			GameObject holder = new GameObject("SceneTransitionController");
 			holder.SetActive(false);
@@ -823,7 +823,7 @@ namespace Game.Tests
 		}
 
 		// The build's scenes, each in its asset bundle, as ScenesInfo's SceneData lists them; AsyncLoader readies the bundles.
-		static ScenesInfo AddScenes(params (EScenes scene, string name)[] scenes)
+		internal static ScenesInfo AddScenes(params (EScenes scene, string name)[] scenes)
 		{
 			SceneData data = ScriptableObject.CreateInstance<SceneData>();
 			data.LookupTable = new SceneInfo[scenes.Length];
@@ -854,7 +854,7 @@ namespace Game.Tests
 			return data;
 		}
 
-		static void RunUntil(Func<bool> done, int maxFrames = 600)
+		internal static void RunUntil(Func<bool> done, int maxFrames = 600)
 		{
 			for (int i = 0; i < maxFrames && !done(); i++)
 				Engine.Tick();

@@ -542,6 +542,65 @@ namespace Game.Tests
 			Assert.Same(boss.BeatFinalBossLevelFirstAttemptSpawnPoint, levels.GetOverworldSpawnPoint());
 		}
 
+		[Fact]
+		public void WLD_02_HoldingLevelEnterFillsThePromptCountsAnAttemptAndLoadsTheLevel()
+		{
+			BootTests.AddScenes((EScenes._LoadingScreen, "_LoadingScreen"), (BootTests.Hub, "Hub"), (BootTests.Level, "Level_01"));
+			SavegameManager saves = PckTests.Hub();
+			saves.WorldSetup2DLevels.worlds[0].scene = BootTests.Level;
+			Add<SceneLoader>("SceneLoader");
+			Add<CoroutineHelper>("CoroutineHelper");
+			BootTests.AddSceneTransitionController();
+			Add<LevelLoader>("LevelLoader").MainHubScene = BootTests.Hub;
+			GameObject fade = new GameObject("HUD silhouette");
+			fade.SetActive(false);
+			UiTests.View("Silhouette", fade.transform).gameObject.SetActive(true);
+			fade.AddComponent<HudSilhouetteController>().Canvas = fade.AddComponent<Canvas>();
+			fade.SetActive(true);
+			GameObject door = new GameObject("Level entrance");
+			door.SetActive(false);
+			door.transform.position = new Vector3(4f, 0f, 0f);
+			door.AddComponent<BoxCollider>().isTrigger = true;
+			door.AddComponent<ObjectEventDispatcher>();
+			LevelEntrance entrance = door.AddComponent<LevelEntrance>();
+			entrance.WorldID.worldSetup = saves.WorldSetup2DLevels;
+			door.AddComponent<LevelEntranceInteractionController>().EnableEnterLevelAnim = false;
+			GameObject prompt = new GameObject("Prompt");
+			prompt.SetActive(false);
+			prompt.transform.SetParent(door.transform, false);
+			prompt.AddComponent<LevelEntrancePrompt>();
+			door.AddComponent<LevelEntranceInteractionTrigger>().Prompt = prompt.transform;
+			door.SetActive(true);
+			PlayerLogic player = TestPlayer.Spawn(new Vector3(-4f, 0f, 0f), false);
+			float filled = 0f;
+			int entered = 0;
+			EventDispatcher<LevelEntrancePromptUpdated>.Subscribe(e => filled = e.Progress);
+			EventDispatcher<EnterLevelEntranceEvent>.Subscribe(e => entered++);
+			Frames(2);
+			Assert.False(prompt.activeSelf);
+
+			player.transform.position = door.transform.position;
+			Frames(2);
+			Assert.True(prompt.activeSelf);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.LevelEnter, true);
+			Seconds(0.3f);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.LevelEnter, false);
+			Assert.InRange(filled, 0.3f, 0.9f);
+			Seconds(0.5f);
+			Assert.Equal(0f, filled);
+			Assert.Equal(0, entered);
+
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.LevelEnter, true);
+			Seconds(0.7f);
+			Assert.Equal(1, entered);
+			Assert.Equal(1, saves.GetLevelAttempts(entrance.WorldID, LevelState.State1));
+			Assert.Same(saves.WorldSetup2DLevels.worlds[0], SceneStartParameters.instance.WorldData);
+			Assert.True(SceneLoader.instance.IsRunningTasks);
+			int left = 0;
+			EventDispatcher<SceneTransitionExitedHubWorld>.Subscribe(e => left++);
+			BootTests.RunUntil(() => left == 1);
+		}
+
 		// A 2D level scene's world info for the first world of the given setup.
 		internal static WorldInfo LevelInfo(WorldSetup worlds, bool splash = false)
 		{
