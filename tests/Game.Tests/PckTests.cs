@@ -841,5 +841,141 @@ namespace Game.Tests
 			Frames(2);
 			Assert.Same(ghost, again.ModelMaterialTogglesStatic[2].GetComponent<SkinnedMeshRenderer>().material);
 		}
-	}
+	
+
+		// A throwable as its prefab holds it: body and collision, a trigger the player's picker and the tongue find, the attack it
+		// carries while thrown, the projectile that flies it; reset to where it was placed each time it is enabled.
+		internal static T Throwable<T>(string name, Vector3 position) where T : ThrowablePickup
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			go.layer = Layers.LayerThrowable.ID;
+			go.transform.position = position;
+			BoxCollider body = go.AddComponent<BoxCollider>();
+			body.size = new Vector3(0.8f, 0.8f, 0.8f);
+			go.AddComponent<ForceVolumeUserSettings>();
+			go.AddComponent<ResetOnEnable>();
+			GameObject trigger = new GameObject("PickupTrigger");
+			trigger.transform.SetParent(go.transform, false);
+			trigger.tag = Tags.TagThrowable;
+			trigger.layer = Layers.LayerThrowable.ID;
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			trigger.AddComponent<ThrowableTrigger>();
+			GameObject attack = new GameObject("Attack");
+			attack.transform.SetParent(go.transform, false);
+			attack.layer = Layers.LayerAttack.ID;
+			attack.AddComponent<SphereCollider>().isTrigger = true;
+			T pickup = go.AddComponent<T>();
+			pickup.MyAttack = attack.AddComponent<Attack>();
+			pickup.PickupTrigger = trigger.GetComponent<Collider>();
+			pickup.MainCollision = body;
+			pickup.EnableOnPickup = new GameObject[0];
+			pickup.MouthPickedUpOffset = new Vector3(0f, 1.5f, 0f);
+			pickup.GetComponent<ThrowableProjectile>().DestroysOnHit = false;
+			pickup.GetComponent<ThrowableProjectile>().MaxLifeTime = 0f;
+			go.AddComponent<ThrowablePickupReset>();
+			return pickup;
+		}
+
+		// The player model's eat-overlay layer (tongue out and back, its exits reach the player's events) and its throw, whose
+		// event marks the moment of release.
+		internal static void CarryAnimations(PlayerLogic player)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			for (int i = 1; i <= 5; i++)
+				controller.AddLayer(i == 5 ? "EatOverlay" : "Layer" + i, 1f);
+			controller.AddState("EatDefault", null, 5);
+			controller.AddState("EatOut", Clip("EatOut", 0.2f), 5);
+			controller.AddState("EatReturn", Clip("EatReturn", 0.3f), 5);
+			AnimationClip throwClip = Clip("Throw", 0.2f);
+			throwClip.AddEvent(new AnimationEvent { time = 0.1f, functionName = "PermaFlag", stringParameter = "Throw" });
+			controller.AddState("Throw", throwClip, 5);
+			controller.AddTransition("EatDefault", "EatOut", "EatAdditive", layer: 5);
+			controller.AddTransition("EatOut", "EatReturn", null, 1f, layer: 5);
+			controller.AddTransition("EatReturn", "EatDefault", null, 1f, layer: 5);
+			controller.AddTransition(null, "Throw", "ThrowItem", layer: 5);
+			controller.AddTransition(null, "Throw", "ThrowItemUp", layer: 5);
+			controller.AddTransition("Throw", "EatDefault", null, 1f, layer: 5);
+			Animator animator = player.MyPlayerXFModels.GetAnimatorCurrent();
+			animator.runtimeAnimatorController = controller;
+			foreach (string state in new[] { "EatOut", "EatReturn", "Throw" })
+				animator.AddBehaviour<SendObjectEventForStateExit>(state, 5);
+			player.MyPlayerThrow.Params2D = new ProjectileParams { InitialDirection = Vector3.right, Speed = 12f };
+		}
+
+		static AnimationClip Clip(string name, float length)
+		{
+			AnimationClip clip = new AnimationClip { name = name };
+			clip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, length, 1f));
+			return clip;
+		}
+
+		static void Press(int action, int frames = 1)
+		{
+			TestPlayer.Pad.SetButtonState(action, true);
+			Frames(frames);
+			TestPlayer.Pad.SetButtonState(action, false);
+		}
+
+		// A level's ground with a player carrying throwables, the pooler and the movers their flights use.
+		static PlayerLogic Carrier(Vector3 position)
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("Rigidbody mover manager");
+			PlayerLogic player = TestPlayer.Spawn(position, true);
+			CarryAnimations(player);
+			return player;
+		}
+
+		[Fact]
+		public void PCK_16_PlayerPicksUpCarriesThrowsAndDropsAThrowableWhichResetsFromAHazard()
+		{
+			ThrowablePickup crate = Throwable<ThrowablePickup>("Crate", new Vector3(3f, 0.4f, 0f));
+			ResetPositionOnHit reset = crate.gameObject.AddComponent<ResetPositionOnHit>();
+			reset.Mask = Layers.LayerWater.Mask;
+			reset.CheckOnCollisionEnter = true;
+			crate.gameObject.SetActive(true);
+			BoxCollider spikes = Add<BoxCollider>("Spikes");
+			spikes.gameObject.layer = Layers.LayerWater.ID;
+			spikes.size = new Vector3(1f, 6f, 1f);
+			spikes.transform.position = new Vector3(12f, 1f, 0f);
+			PlayerLogic player = Carrier(Vector3.zero);
+			Frames(2);
+			Assert.Null(player.MyPlayerThrow.Item);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, player.MyPlayerThrow.Item);
+			Assert.True(crate.transform.IsChildOf(player.transform));
+			Assert.False(crate.MainCollision.enabled);
+			player.transform.position = new Vector3(1f, 0f, 0f);
+			Frames(2);
+			Assert.Equal(1f, crate.transform.position.x, 1);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(0.3f);
+			Assert.Null(player.MyPlayerThrow.Item);
+			Assert.Null(crate.transform.parent);
+			Assert.True(crate.Projectile.enabled);
+			Assert.True(crate.transform.position.x > 2f);
+			Seconds(1f);
+			Assert.Equal(new Vector3(3f, 0.4f, 0f), crate.transform.position);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, player.MyPlayerThrow.Item);
+			player.States.State2DCrouch.CrouchConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(3);
+			Press(RewiredConsts.Action.Pickup);
+			Frames(3);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Assert.Null(player.MyPlayerThrow.Item);
+			Assert.Null(crate.transform.parent);
+			Assert.False(crate.Projectile.enabled);
+			Assert.True(crate.MainCollision.enabled);
+			Assert.Equal(1f, crate.transform.position.x, 1);
+		}
+}
 }

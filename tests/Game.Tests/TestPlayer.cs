@@ -148,6 +148,7 @@ namespace Game.Tests
 			shadow.AddComponent<MeshRenderer>();
 			logic.Objects.PlayerLandingShadow = shadow.AddComponent<PlayerLandingShadow>();
 			player.AddComponent<PlayerLateUpdater>();
+			CarryParts(player, tongue);
 			player.SetActive(true);
 			Engine.Tick();
 			return logic;
@@ -389,6 +390,33 @@ namespace Game.Tests
 			store.EnterDoor2D.RewiredAction = RewiredConsts.Action.EnterDoor2D;
 			store.TonicAction.RewiredAction = RewiredConsts.Action.TonicAction;
 			store.ScrewThis.RewiredAction = RewiredConsts.Action.ScrewThis;
+		}
+
+		// The prefab's head tracker that looks at carried items and targets, the tongue's reach and timing in 2D and 3D, the
+		// throwable pickers' range as far as the tongue reaches and the head's scale that held items take.
+		static void CarryParts(GameObject player, PlayerTongue tongue)
+		{
+			player.AddComponent<PlayerItemHeadTracker>();
+			PlayerThrow playerThrow = player.GetComponent<PlayerThrow>();
+			playerThrow.ThrowablePicker2D.GetComponent<SphereCollider>().radius = 4.5f;
+			playerThrow.ThrowablePicker3D.GetComponent<SphereCollider>().radius = 4.5f;
+			ModelTransformScale headScale = ScriptableObject.CreateInstance<ModelTransformScale>();
+			JsonUtility.FromJsonOverwrite("{\"mUniformScale\":1}", headScale);
+			player.GetComponent<PlayerLogic>().YookaHeadScale = headScale;
+			tongue.TongueParams2D = TongueReach();
+			tongue.TongueParams3D = TongueReach();
+		}
+
+		static TongueParams TongueReach()
+		{
+			TongueParams reach = ScriptableObject.CreateInstance<TongueParams>();
+			reach.GrabStretchProgressKeys = new[] { new PlayerTongue.GrabStretchProgress { Progress = 0f }, new PlayerTongue.GrabStretchProgress { Progress = 1f } };
+			TweenParams tween = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.15f };
+			reach.TongueOutParams = new PlayerTongue.TongueTweenParams { NearParams = tween, FarParams = tween };
+			reach.TongueReturnParams = new PlayerTongue.TongueTweenParams { NearParams = tween, FarParams = tween };
+			reach.TongueItemClips = new PlayerTongue.TongueClips();
+			reach.TongueNoItemClips = new PlayerTongue.TongueClips();
+			return reach;
 		}
 	}
 }
