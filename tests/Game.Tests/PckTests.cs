@@ -977,5 +977,42 @@ namespace Game.Tests
 			Assert.True(crate.MainCollision.enabled);
 			Assert.Equal(1f, crate.transform.position.x, 1);
 		}
+
+		[Fact]
+		public void PCK_17_AThrownItemHitsTheTargetWhoseGraphSeesItThenStopsAnItemLyingThereIsNoHit()
+		{
+			ThrowablePickup crate = Throwable<ThrowablePickup>("Crate", new Vector3(3f, 0.4f, 0f));
+			ThrowablePickup lying = Throwable<ThrowablePickup>("Lying crate", new Vector3(9.5f, 0.4f, 0f));
+			crate.gameObject.SetActive(true);
+			lying.gameObject.SetActive(true);
+			GameObject target = new GameObject("Target");
+			target.transform.position = new Vector3(10f, 1f, 0f);
+			target.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 1f);
+			NodeCanvas.Tasks.Conditions.IsHitByThrowable hit = new NodeCanvas.Tasks.Conditions.IsHitByThrowable();
+			FSMOwner graph = target.AddComponent<FSMOwner>();
+			FSM fsm = new FSM();
+			ActionState waiting = fsm.AddActionState("Waiting");
+			waiting.repeatStateActions = true;
+			ActionState struck = fsm.AddActionState("Hit");
+			struck.repeatStateActions = true;
+			waiting.AddTransition(struck, hit);
+			graph.behaviour = fsm;
+			PlayerLogic player = Carrier(Vector3.zero);
+			Frames(3);
+			Assert.Equal("Waiting", graph.currentRootStateName);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(0.2f);
+			Assert.True(crate.Projectile.enabled);
+			Seconds(1f);
+			Assert.Equal("Hit", graph.currentRootStateName);
+			Assert.Same(crate, hit.SaveThrowableAs.value);
+			Assert.False(crate.Projectile.enabled);
+			Assert.InRange(crate.transform.position.x, 7f, 9.6f);
+			Assert.True(crate.GetComponent<Rigidbody>().useGravity);
+		}
 }
 }

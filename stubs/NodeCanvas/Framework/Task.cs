@@ -20,6 +20,7 @@ namespace NodeCanvas.Framework
 		bool m_IsActive = true;
 		Graph m_EventGraph;
 		MethodInfo m_OnCustomEvent;
+		Component m_RoutedAgent;
 
 		protected Task()
 		{
@@ -135,6 +136,7 @@ namespace NodeCanvas.Framework
 
 		void RegisterEventReceiver()
 		{
+			RouteAgentMessages();
 			Graph graph = m_OwnerSystem as Graph;
 			if (ReferenceEquals(graph, m_EventGraph))
 				return;
@@ -149,6 +151,31 @@ namespace NodeCanvas.Framework
 				return;
 			m_EventGraph = graph;
 			graph.onCustomEvent += OnGraphEvent;
+		}
+
+		// The engine's messages the task receives (OnTriggerEnter, OnCollisionEnter ...) reach it through its agent's MessageRouter.
+		void RouteAgentMessages()
+		{
+			if (m_Agent == null || ReferenceEquals(m_RoutedAgent, m_Agent))
+				return;
+			EventReceiverAttribute receiver = GetType().GetCustomAttribute<EventReceiverAttribute>(true);
+			if (receiver == null)
+				return;
+			m_RoutedAgent = m_Agent;
+			foreach (string message in receiver.eventMessages)
+			{
+				MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (message == "OnCustomEvent" || method == null || method.GetParameters().Length != 1)
+					continue;
+				MessageRouter router = m_Agent.GetComponent<MessageRouter>();
+				if (router == null)
+					router = m_Agent.gameObject.AddComponent<MessageRouter>();
+				router.Register(message, arg =>
+				{
+					if (isListening)
+						method.Invoke(this, new[] { arg });
+				});
+			}
 		}
 
 		void OnGraphEvent(EventData eventData)

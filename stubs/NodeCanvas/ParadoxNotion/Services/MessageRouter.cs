@@ -21,6 +21,16 @@ namespace ParadoxNotion.Services
 				list.Add(callback);
 		}
 
+		void OnTriggerEnter(Collider other)
+		{
+			Dispatch("OnTriggerEnter", other);
+		}
+
+		void OnCollisionEnter(Collision collision)
+		{
+			Dispatch("OnCollisionEnter", collision);
+		}
+
 		public void Dispatch(string message, object arg)
 		{
 			List<Action<object>> list;
