@@ -1014,5 +1014,57 @@ namespace Game.Tests
 			Assert.InRange(crate.transform.position.x, 7f, 9.6f);
 			Assert.True(crate.GetComponent<Rigidbody>().useGravity);
 		}
+
+		[Fact]
+		public void PCK_18_ASeedGrowsAFlowerWhereItLandsASingleUseRockBreaksAPotForItsKeyAndIsSpent()
+		{
+			BounceFlowerSeedThrowablePickup seed = Throwable<BounceFlowerSeedThrowablePickup>("Seed", new Vector3(3f, 0.4f, 0f));
+			seed.BounceFlower = new GameObject("Bounce flower");
+			seed.gameObject.SetActive(true);
+			Add<BoxCollider>("Wall").transform.position = new Vector3(8f, 1f, 0f);
+			SingleUseThrowablePickup rock = Throwable<SingleUseThrowablePickup>("Rock", new Vector3(-27f, 0.4f, 0f));
+			rock.gameObject.SetActive(true);
+			KeyPickup key = Throwable<KeyPickup>("Key", new Vector3(-20f, 0.4f, 0f));
+			GameObject pot = new GameObject("Pot");
+			pot.SetActive(false);
+			pot.transform.position = new Vector3(-21f, 1f, 0f);
+			pot.AddComponent<BoxCollider>();
+			BreakableObject breakable = pot.AddComponent<BreakableObject>();
+			breakable.Solid = new GameObject("Solid");
+			breakable.Solid.transform.SetParent(pot.transform, false);
+			breakable.ObjectToEnable = key.gameObject;
+			breakable.BreaksOnLayerMask = Layers.LayerThrowable.Mask;
+			pot.SetActive(true);
+			PlayerLogic player = Carrier(Vector3.zero);
+			Frames(2);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(seed, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(2f);
+			PoolableGameObject flower = Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableGameObject>(), p => p.name.StartsWith("Bounce flower"));
+			Assert.InRange(flower.transform.position.x, 5f, 8f);
+			Assert.Equal(-0.15f, flower.transform.position.y, 2);
+			Assert.False(seed.gameObject.activeInHierarchy);
+
+			player.transform.position = new Vector3(-30f, 0f, 0f);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(rock, player.MyPlayerThrow.Item);
+			Assert.False(key.gameObject.activeSelf);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1.5f);
+			Assert.False(breakable.Solid.activeSelf);
+			Assert.True(key.gameObject.activeSelf);
+			Assert.False(rock.PickupTrigger.enabled);
+			Assert.False(rock.MainCollision.enabled);
+			player.transform.position = new Vector3(-23f, 0f, 0f);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(key, player.MyPlayerThrow.Item);
+		}
 }
 }
