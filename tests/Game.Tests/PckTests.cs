@@ -929,7 +929,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PCK_16_PlayerPicksUpCarriesThrowsAndDropsAThrowableWhichResetsFromAHazard()
+		public void PCK_16_PlayerPicksUpCarriesThrowsAndDropsAThrowableAHazardResetsItATimedOneIsDroppedAndDestroyed()
 		{
 			ThrowablePickup crate = Throwable<ThrowablePickup>("Crate", new Vector3(3f, 0.4f, 0f));
 			ResetPositionOnHit reset = crate.gameObject.AddComponent<ResetPositionOnHit>();
@@ -976,6 +976,22 @@ namespace Game.Tests
 			Assert.False(crate.Projectile.enabled);
 			Assert.True(crate.MainCollision.enabled);
 			Assert.Equal(1f, crate.transform.position.x, 1);
+
+			ThrowablePickup melon = Throwable<ThrowablePickup>("Melon", new Vector3(-27f, 0.4f, 0f));
+			melon.GetComponent<ThrowableProjectile>().DestroysOnHit = true;
+			ObjectFlash ripening = melon.gameObject.AddComponent<ObjectFlash>();
+			ripening.FlashInDelay = 2f;
+			ripening.FlashInDuration = 0.2f;
+			melon.gameObject.AddComponent<ThrowablePickupTimedDestroyer>().ObjectFlash = ripening;
+			melon.gameObject.SetActive(true);
+			player.transform.position = new Vector3(-30f, 0f, 0f);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(melon, player.MyPlayerThrow.Item);
+			Seconds(1.5f);
+			Assert.Null(player.MyPlayerThrow.Item);
+			Assert.False(melon.gameObject.activeSelf);
 		}
 
 		[Fact]
