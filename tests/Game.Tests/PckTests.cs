@@ -845,7 +845,7 @@ namespace Game.Tests
 
 		// A throwable as its prefab holds it: body and collision, a trigger the player's picker and the tongue find, the attack it
 		// carries while thrown, the projectile that flies it; reset to where it was placed each time it is enabled.
-		internal static T Throwable<T>(string name, Vector3 position) where T : ThrowablePickup
+		internal static T Throwable<T>(string name, Vector3 position, System.Type projectile = null) where T : ThrowablePickup
 		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);
@@ -855,6 +855,7 @@ namespace Game.Tests
 			body.size = new Vector3(0.8f, 0.8f, 0.8f);
 			go.AddComponent<ForceVolumeUserSettings>();
 			go.AddComponent<ResetOnEnable>();
+			go.AddComponent(projectile ?? typeof(ThrowableProjectile));
 			GameObject trigger = new GameObject("PickupTrigger");
 			trigger.transform.SetParent(go.transform, false);
 			trigger.tag = Tags.TagThrowable;
@@ -1032,7 +1033,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PCK_18_ASeedGrowsAFlowerWhereItLandsASingleUseRockBreaksAPotForItsKeyAndIsSpent()
+		public void PCK_18_SeedGrowsAFlowerWhereItLandsSingleUseRockBreaksAPotForItsKeyWalkingShellBreaksOnItsSecondWall()
 		{
 			BounceFlowerSeedThrowablePickup seed = Throwable<BounceFlowerSeedThrowablePickup>("Seed", new Vector3(3f, 0.4f, 0f));
 			seed.BounceFlower = new GameObject("Bounce flower");
@@ -1081,6 +1082,43 @@ namespace Game.Tests
 			Press(RewiredConsts.Action.Pickup);
 			Seconds(1f);
 			Assert.Same(key, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+
+			ShellThrowablePickup shell = Throwable<ShellThrowablePickup>("Shell", new Vector3(32f, 0.4f, 0f), typeof(WalkingThrowableProjectile));
+			WalkingThrowableProjectile walker = shell.GetComponent<WalkingThrowableProjectile>();
+			walker.GroundChecks = new[] { new WalkingThrowableProjectile.RayData { Length = 0.6f } };
+			walker.GroundNormalCheck = new WalkingThrowableProjectile.RayData { Length = 0.6f };
+			walker.ThrownWallChecks = new[] { new WalkingThrowableProjectile.RayData { Length = 0.6f } };
+			walker.GroundedWallChecks = new[] { new WalkingThrowableProjectile.RayData { Offset = new Vector3(0f, -0.25f, 0f), Length = 0.6f } };
+			walker.GroundLayerMask = walker.WallLayerMask = Layers.LayerDefault.Mask;
+			shell.Rotation = new GameObject("Spin").AddComponent<SimpleRotate>();
+			shell.Rotation.transform.SetParent(shell.transform, false);
+			shell.PickupPromptAnimator = shell.Rotation.gameObject.AddComponent<Animator>();
+			shell.OnDestroyEffect = new GameObject("Shell shards");
+			shell.DestroyAfterWallHits = 2;
+			shell.GetComponent<DestroySelf>().enabled = false;
+			shell.GetComponent<DestroySelf>().Life = 10f;
+			shell.gameObject.SetActive(true);
+			foreach (float x in new[] { 33.5f, 38f })
+			{
+				BoxCollider wall = Add<BoxCollider>("Shell wall");
+				wall.size = x < 35f ? new Vector3(1f, 0.3f, 1f) : new Vector3(1f, 4f, 1f);
+				wall.transform.position = new Vector3(x, x < 35f ? 0.15f : 2f, 0f);
+			}
+			player.transform.position = new Vector3(30f, 0f, 0f);
+			player.MyPlayerThrow.Params2D = new ProjectileParams { InitialDirection = Vector3.right, Speed = 12f, Gravity = 10f };
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(shell, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(0.9f);
+			Assert.True(walker.Walking);
+			Assert.True(shell.gameObject.activeSelf);
+			Seconds(3f);
+			Assert.False(shell.gameObject.activeSelf);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableGameObject>(), p => p.name.StartsWith("Shell shards"));
 		}
 }
 }
