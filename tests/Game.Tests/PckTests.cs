@@ -919,9 +919,11 @@ namespace Game.Tests
 			TestPlayer.Pad.SetButtonState(action, false);
 		}
 
-		// A level's ground with a player carrying throwables, the pooler and the movers their flights use.
+		// A level's ground with a player carrying throwables, the pooler and the movers their flights use, the main camera
+		// that shakes at their blasts.
 		static PlayerLogic Carrier(Vector3 position)
 		{
+			CamTests.MainCamera();
 			Add<GameObjectPooler>("Pooler");
 			Add<RigidbodyMoverManager>("Rigidbody mover manager");
 			PlayerLogic player = TestPlayer.Spawn(position, true);
@@ -1033,7 +1035,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PCK_18_SeedGrowsAFlowerWhereItLandsSingleUseRockBreaksAPotForItsKeyWalkingShellBreaksOnItsSecondWall()
+		public void PCK_18_SeedGrowsAFlowerSingleUseRockFreesAPotsKeyShellBreaksAtItsSecondWallQuackBombExplodes()
 		{
 			BounceFlowerSeedThrowablePickup seed = Throwable<BounceFlowerSeedThrowablePickup>("Seed", new Vector3(3f, 0.4f, 0f));
 			seed.BounceFlower = new GameObject("Bounce flower");
@@ -1086,12 +1088,7 @@ namespace Game.Tests
 			Seconds(1f);
 
 			ShellThrowablePickup shell = Throwable<ShellThrowablePickup>("Shell", new Vector3(32f, 0.4f, 0f), typeof(WalkingThrowableProjectile));
-			WalkingThrowableProjectile walker = shell.GetComponent<WalkingThrowableProjectile>();
-			walker.GroundChecks = new[] { new WalkingThrowableProjectile.RayData { Length = 0.6f } };
-			walker.GroundNormalCheck = new WalkingThrowableProjectile.RayData { Length = 0.6f };
-			walker.ThrownWallChecks = new[] { new WalkingThrowableProjectile.RayData { Length = 0.6f } };
-			walker.GroundedWallChecks = new[] { new WalkingThrowableProjectile.RayData { Offset = new Vector3(0f, -0.25f, 0f), Length = 0.6f } };
-			walker.GroundLayerMask = walker.WallLayerMask = Layers.LayerDefault.Mask;
+			WalkingThrowableProjectile walker = Walker(shell);
 			shell.Rotation = new GameObject("Spin").AddComponent<SimpleRotate>();
 			shell.Rotation.transform.SetParent(shell.transform, false);
 			shell.PickupPromptAnimator = shell.Rotation.gameObject.AddComponent<Animator>();
@@ -1119,6 +1116,51 @@ namespace Game.Tests
 			Seconds(3f);
 			Assert.False(shell.gameObject.activeSelf);
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableGameObject>(), p => p.name.StartsWith("Shell shards"));
+
+			QuackBomb bomb = Throwable<QuackBomb>("Quack bomb", new Vector3(62f, 0.4f, 0f), typeof(WalkingThrowableProjectile));
+			Walker(bomb);
+			bomb.QuackBombAnimator = new GameObject("Duck").AddComponent<Animator>();
+			bomb.QuackBombAnimator.gameObject.AddComponent<AnimationEventHandler>();
+			bomb.QuackBombAnimator.transform.SetParent(bomb.transform, false);
+			bomb.ThrowableTrigger = bomb.GetComponentInChildren<ThrowableTrigger>(true);
+			GameObject owner = new GameObject("Hit owner");
+			owner.transform.SetParent(bomb.transform, false);
+			owner.AddComponent<SphereCollider>().isTrigger = true;
+			bomb.HitOwnerAttack = owner.AddComponent<Attack>();
+			bomb.BombExplodeSeconds = 1f;
+			GameObject blast = new GameObject("Quack blast");
+			blast.SetActive(false);
+			GameObject blastAttack = new GameObject("Blast");
+			blastAttack.transform.SetParent(blast.transform, false);
+			blastAttack.AddComponent<SphereCollider>().isTrigger = true;
+			blastAttack.AddComponent<Attack>();
+			bomb.GetComponent<WalkingThrowableProjectile>().OnHitAttack = blast;
+			bomb.gameObject.SetActive(true);
+			player.transform.position = new Vector3(60f, 0f, 0f);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(bomb, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(0.9f);
+			Assert.True(bomb.gameObject.activeSelf);
+			Assert.False(bomb.ThrowableTrigger.gameObject.activeSelf);
+			Seconds(0.5f);
+			Assert.False(bomb.gameObject.activeSelf);
+			PoolableGameObject exploded = Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableGameObject>(), p => p.name.StartsWith("Quack blast"));
+			Assert.True(exploded.GetComponentInChildren<Attack>().IsActive());
+		}
+
+		// A throwable that walks once landed: its ground and wall checks against the level's ground and walls.
+		static WalkingThrowableProjectile Walker(ThrowablePickup pickup)
+		{
+			WalkingThrowableProjectile walker = pickup.GetComponent<WalkingThrowableProjectile>();
+			walker.GroundChecks = new[] { new WalkingThrowableProjectile.RayData { Length = 0.6f } };
+			walker.GroundNormalCheck = new WalkingThrowableProjectile.RayData { Length = 0.6f };
+			walker.ThrownWallChecks = new[] { new WalkingThrowableProjectile.RayData { Length = 0.6f } };
+			walker.GroundedWallChecks = new[] { new WalkingThrowableProjectile.RayData { Offset = new Vector3(0f, -0.25f, 0f), Length = 0.6f } };
+			walker.GroundLayerMask = walker.WallLayerMask = Layers.LayerDefault.Mask;
+			return walker;
 		}
 }
 }
