@@ -432,6 +432,106 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PCK_07_ExploderAttackedAtEachOfItsPositionsBurstsQuillsAndGivesTheRewardAtTheLast()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			Add<GameObjectPooler>("Pooler");
+			GameObject attackData = new GameObject("AttackDataManager");
+			attackData.SetActive(false);
+			attackData.AddComponent<AttackDataManager>().AttackDataList = new List<AttackDataManager.AttackData>
+			{
+				new AttackDataManager.AttackData { AttackType = AttackTypes.BasicGround, ReceivingAttackerType = EAttackables.Enemy, Damage = 1, AttackedStatusEffectsData = new List<StatusEffectData>(), AttackerStatusEffectsData = new List<StatusEffectData>() }
+			};
+			attackData.SetActive(true);
+			QuillPickup prefab = QuillPrefab<QuillPickup>(1, true);
+			prefab.gameObject.AddComponent<PoolableGameObject>();
+			GameObject burst = new GameObject("Quill burst");
+			burst.SetActive(false);
+			QuillExplosion explosion = burst.AddComponent<QuillExplosion>();
+			explosion.QuillsParentTransform = new GameObject("Quills").transform;
+			explosion.QuillsParentTransform.SetParent(burst.transform, false);
+			QuillieFlash flash = explosion.QuillsParentTransform.gameObject.AddComponent<QuillieFlash>();
+			flash.FlashOutDelay = 5f;
+			flash.FlashOutDuration = 0.5f;
+			explosion.Params = ScriptableObject.CreateInstance<QuillExplosionParams>();
+			explosion.Params.QuillPrefab = prefab.gameObject;
+			explosion.Params.QuillsToSpawn = 2;
+			explosion.Params.StaggeredFireInterval = 0f;
+			burst.SetActive(true);
+			GameObject chest = new GameObject("Reward chest");
+			SpawnReward reward = Add<SpawnReward>("Reward spawner");
+			reward.RewardToEnable = chest;
+			GameObject root = new GameObject("Mega quill exploder");
+			root.SetActive(false);
+			root.AddComponent<ObjectEventDispatcher>();
+			root.AddComponent<Attackable>().Type = EAttackables.Enemy;
+			GameObject quill = new GameObject("Attackable quill");
+			quill.transform.SetParent(root.transform, false);
+			quill.layer = Layers.LayerAttackable.ID;
+			quill.AddComponent<SphereCollider>();
+			quill.AddComponent<AttackableCollider>();
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(root.transform, false);
+			AnimationClip rewardClip = Clip("Reward", 0.4f);
+			rewardClip.AddEvent(new AnimationEvent { time = 0.1f, functionName = "EndFlag", stringParameter = "SpawnReward" });
+			rewardClip.AddEvent(new AnimationEvent { time = 0.3f, functionName = "EndFlag", stringParameter = "RewardEnd" });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			controller.AddState("Reward", rewardClip);
+			controller.AddTransition(null, "Reward", "reward");
+			model.AddComponent<Animator>().runtimeAnimatorController = controller;
+			model.AddComponent<AnimationEventHandler>();
+			GameObject positions = new GameObject("Positions");
+			positions.transform.SetParent(root.transform, false);
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject spot = new GameObject("Position");
+				spot.transform.SetParent(positions.transform, false);
+				spot.transform.localPosition = new Vector3(4f * i, 2f + i % 2, 0f);
+			}
+			MegaQuillExploder exploder = root.AddComponent<MegaQuillExploder>();
+			exploder.AttackableQuill = quill;
+			exploder.AttackSequenceHolder = positions.transform;
+			exploder.OnAttackedExplosionPrefab = explosion;
+			exploder.SpawnRewardOnAttacked = reward;
+			exploder.LastAttackedPosition = new GameObject("Last attacked").transform;
+			exploder.NextAttackPositionIndicator = new GameObject("Next position").transform;
+			exploder.OnAttackedAKEvent = new AK.Wwise.Event();
+			exploder.OnRewardAKEvent = new AK.Wwise.Event();
+			root.SetActive(true);
+			for (int layer = 0; layer < 32; layer++)
+				Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, layer, layer != Layers.LayerAttackable.ID && layer != Layers.LayerPlayer.ID);
+			GameObject swipe = new GameObject("Player swipe");
+			swipe.layer = Layers.LayerAttack.ID;
+			swipe.AddComponent<SphereCollider>().isTrigger = true;
+			swipe.AddComponent<Rigidbody>().isKinematic = true;
+			Attack attack = swipe.AddComponent<Attack>();
+			Frames(2);
+			Assert.Equal(new Vector3(0f, 2f, 0f), quill.transform.position);
+			Assert.Equal(new Vector3(4f, 3f, 0f), exploder.NextAttackPositionIndicator.position);
+
+			for (int hit = 1; hit <= 3; hit++)
+			{
+				swipe.transform.position = quill.transform.position;
+				attack.StartAttack();
+				Frames(2);
+				attack.StopAttack();
+				swipe.transform.position = new Vector3(0f, -20f, 0f);
+				Frames(2);
+				if (hit < 3)
+					Assert.Equal(positions.transform.GetChild(hit).position, quill.transform.position);
+				Assert.Equal(hit < 3 ? 2 * hit : 4, UnityEngine.Object.FindObjectsOfType<QuillPickup>().Length);
+				Assert.False(chest.activeSelf);
+			}
+			Seconds(0.5f);
+			Assert.True(chest.activeSelf);
+			Assert.Equal(new Vector3(8f, 2f, 0f), chest.transform.position);
+			Assert.False(quill.activeSelf);
+			Assert.True(exploder.HasBeenUsed);
+		}
+
+		[Fact]
 		public void PCK_02_PickupsAreCountedAndComeBackOnLevelReset()
 		{
 			Add<WorldInfo>("World info").IsScene2D = true;
