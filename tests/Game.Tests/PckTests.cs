@@ -433,6 +433,106 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PCK_07_ExploderAttackedAtEachOfItsPositionsBurstsQuillsAndGivesTheRewardAtTheLast()
+		{
+			Add<WorldInfo>("World info").IsScene2D = true;
+			Add<PickupManager>("Pickup manager");
+			Add<GameObjectPooler>("Pooler");
+			GameObject attackData = new GameObject("AttackDataManager");
+			attackData.SetActive(false);
+			attackData.AddComponent<AttackDataManager>().AttackDataList = new List<AttackDataManager.AttackData>
+			{
+				new AttackDataManager.AttackData { AttackType = AttackTypes.BasicGround, ReceivingAttackerType = EAttackables.Enemy, Damage = 1, AttackedStatusEffectsData = new List<StatusEffectData>(), AttackerStatusEffectsData = new List<StatusEffectData>() }
+			};
+			attackData.SetActive(true);
+			QuillPickup prefab = QuillPrefab<QuillPickup>(1, true);
+			prefab.gameObject.AddComponent<PoolableGameObject>();
+			GameObject burst = new GameObject("Quill burst");
+			burst.SetActive(false);
+			QuillExplosion explosion = burst.AddComponent<QuillExplosion>();
+			explosion.QuillsParentTransform = new GameObject("Quills").transform;
+			explosion.QuillsParentTransform.SetParent(burst.transform, false);
+			QuillieFlash flash = explosion.QuillsParentTransform.gameObject.AddComponent<QuillieFlash>();
+			flash.FlashOutDelay = 5f;
+			flash.FlashOutDuration = 0.5f;
+			explosion.Params = ScriptableObject.CreateInstance<QuillExplosionParams>();
+			explosion.Params.QuillPrefab = prefab.gameObject;
+			explosion.Params.QuillsToSpawn = 2;
+			explosion.Params.StaggeredFireInterval = 0f;
+			burst.SetActive(true);
+			GameObject chest = new GameObject("Reward chest");
+			SpawnReward reward = Add<SpawnReward>("Reward spawner");
+			reward.RewardToEnable = chest;
+			GameObject root = new GameObject("Mega quill exploder");
+			root.SetActive(false);
+			root.AddComponent<ObjectEventDispatcher>();
+			root.AddComponent<Attackable>().Type = EAttackables.Enemy;
+			GameObject quill = new GameObject("Attackable quill");
+			quill.transform.SetParent(root.transform, false);
+			quill.layer = Layers.LayerAttackable.ID;
+			quill.AddComponent<SphereCollider>();
+			quill.AddComponent<AttackableCollider>();
+			GameObject model = new GameObject("Model");
+			model.transform.SetParent(root.transform, false);
+			AnimationClip rewardClip = Clip("Reward", 0.4f);
+			rewardClip.AddEvent(new AnimationEvent { time = 0.1f, functionName = "EndFlag", stringParameter = "SpawnReward" });
+			rewardClip.AddEvent(new AnimationEvent { time = 0.3f, functionName = "EndFlag", stringParameter = "RewardEnd" });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			controller.AddState("Reward", rewardClip);
+			controller.AddTransition(null, "Reward", "reward");
+			model.AddComponent<Animator>().runtimeAnimatorController = controller;
+			model.AddComponent<AnimationEventHandler>();
+			GameObject positions = new GameObject("Positions");
+			positions.transform.SetParent(root.transform, false);
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject spot = new GameObject("Position");
+				spot.transform.SetParent(positions.transform, false);
+				spot.transform.localPosition = new Vector3(4f * i, 2f + i % 2, 0f);
+			}
+			MegaQuillExploder exploder = root.AddComponent<MegaQuillExploder>();
+			exploder.AttackableQuill = quill;
+			exploder.AttackSequenceHolder = positions.transform;
+			exploder.OnAttackedExplosionPrefab = explosion;
+			exploder.SpawnRewardOnAttacked = reward;
+			exploder.LastAttackedPosition = new GameObject("Last attacked").transform;
+			exploder.NextAttackPositionIndicator = new GameObject("Next position").transform;
+			exploder.OnAttackedAKEvent = new AK.Wwise.Event();
+			exploder.OnRewardAKEvent = new AK.Wwise.Event();
+			root.SetActive(true);
+			for (int layer = 0; layer < 32; layer++)
+				Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, layer, layer != Layers.LayerAttackable.ID && layer != Layers.LayerPlayer.ID);
+			GameObject swipe = new GameObject("Player swipe");
+			swipe.layer = Layers.LayerAttack.ID;
+			swipe.AddComponent<SphereCollider>().isTrigger = true;
+			swipe.AddComponent<Rigidbody>().isKinematic = true;
+			Attack attack = swipe.AddComponent<Attack>();
+			Frames(2);
+			Assert.Equal(new Vector3(0f, 2f, 0f), quill.transform.position);
+			Assert.Equal(new Vector3(4f, 3f, 0f), exploder.NextAttackPositionIndicator.position);
+
+			for (int hit = 1; hit <= 3; hit++)
+			{
+				swipe.transform.position = quill.transform.position;
+				attack.StartAttack();
+				Frames(2);
+				attack.StopAttack();
+				swipe.transform.position = new Vector3(0f, -20f, 0f);
+				Frames(2);
+				if (hit < 3)
+					Assert.Equal(positions.transform.GetChild(hit).position, quill.transform.position);
+				Assert.Equal(hit < 3 ? 2 * hit : 4, UnityEngine.Object.FindObjectsOfType<QuillPickup>().Length);
+				Assert.False(chest.activeSelf);
+			}
+			Seconds(0.5f);
+			Assert.True(chest.activeSelf);
+			Assert.Equal(new Vector3(8f, 2f, 0f), chest.transform.position);
+			Assert.False(quill.activeSelf);
+			Assert.True(exploder.HasBeenUsed);
+		}
+
+		[Fact]
 		public void PCK_02_PickupsAreCountedAndComeBackOnLevelReset()
 		{
 			Add<WorldInfo>("World info").IsScene2D = true;
@@ -844,5 +944,326 @@ namespace Game.Tests
 			Frames(2);
 			Assert.Same(ghost, again.ModelMaterialTogglesStatic[2].GetComponent<SkinnedMeshRenderer>().material);
 		}
-	}
+	
+
+		// A throwable as its prefab holds it: body and collision, a trigger the player's picker and the tongue find, the attack it
+		// carries while thrown, the projectile that flies it; reset to where it was placed each time it is enabled.
+		internal static T Throwable<T>(string name, Vector3 position, System.Type projectile = null) where T : ThrowablePickup
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			go.layer = Layers.LayerThrowable.ID;
+			go.transform.position = position;
+			BoxCollider body = go.AddComponent<BoxCollider>();
+			body.size = new Vector3(0.8f, 0.8f, 0.8f);
+			go.AddComponent<ForceVolumeUserSettings>();
+			go.AddComponent<ResetOnEnable>();
+			go.AddComponent(projectile ?? typeof(ThrowableProjectile));
+			GameObject trigger = new GameObject("PickupTrigger");
+			trigger.transform.SetParent(go.transform, false);
+			trigger.tag = Tags.TagThrowable;
+			trigger.layer = Layers.LayerThrowable.ID;
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			trigger.AddComponent<ThrowableTrigger>();
+			GameObject attack = new GameObject("Attack");
+			attack.transform.SetParent(go.transform, false);
+			attack.layer = Layers.LayerAttack.ID;
+			attack.AddComponent<SphereCollider>().isTrigger = true;
+			T pickup = go.AddComponent<T>();
+			pickup.MyAttack = attack.AddComponent<Attack>();
+			pickup.PickupTrigger = trigger.GetComponent<Collider>();
+			pickup.MainCollision = body;
+			pickup.EnableOnPickup = new GameObject[0];
+			pickup.MouthPickedUpOffset = new Vector3(0f, 1.5f, 0f);
+			pickup.GetComponent<ThrowableProjectile>().DestroysOnHit = false;
+			pickup.GetComponent<ThrowableProjectile>().MaxLifeTime = 0f;
+			go.AddComponent<ThrowablePickupReset>();
+			return pickup;
+		}
+
+		// The player model's eat-overlay layer (tongue out and back, its exits reach the player's events) and its throw, whose
+		// event marks the moment of release.
+		internal static void CarryAnimations(PlayerLogic player)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			for (int i = 1; i <= 5; i++)
+				controller.AddLayer(i == 5 ? "EatOverlay" : "Layer" + i, 1f);
+			controller.AddState("EatDefault", null, 5);
+			controller.AddState("EatOut", Clip("EatOut", 0.2f), 5);
+			controller.AddState("EatReturn", Clip("EatReturn", 0.3f), 5);
+			AnimationClip throwClip = Clip("Throw", 0.2f);
+			throwClip.AddEvent(new AnimationEvent { time = 0.1f, functionName = "PermaFlag", stringParameter = "Throw" });
+			controller.AddState("Throw", throwClip, 5);
+			controller.AddTransition("EatDefault", "EatOut", "EatAdditive", layer: 5);
+			controller.AddTransition("EatOut", "EatReturn", null, 1f, layer: 5);
+			controller.AddTransition("EatReturn", "EatDefault", null, 1f, layer: 5);
+			controller.AddTransition(null, "Throw", "ThrowItem", layer: 5);
+			controller.AddTransition(null, "Throw", "ThrowItemUp", layer: 5);
+			controller.AddTransition("Throw", "EatDefault", null, 1f, layer: 5);
+			Animator animator = player.MyPlayerXFModels.GetAnimatorCurrent();
+			animator.runtimeAnimatorController = controller;
+			foreach (string state in new[] { "EatOut", "EatReturn", "Throw" })
+				animator.AddBehaviour<SendObjectEventForStateExit>(state, 5);
+			player.MyPlayerThrow.Params2D = new ProjectileParams { InitialDirection = Vector3.right, Speed = 12f };
+		}
+
+		static AnimationClip Clip(string name, float length)
+		{
+			AnimationClip clip = new AnimationClip { name = name };
+			clip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, length, 1f));
+			return clip;
+		}
+
+		static void Press(int action, int frames = 1)
+		{
+			TestPlayer.Pad.SetButtonState(action, true);
+			Frames(frames);
+			TestPlayer.Pad.SetButtonState(action, false);
+		}
+
+		// A level's ground with a player carrying throwables, the pooler and the movers their flights use, the main camera
+		// that shakes at their blasts.
+		static PlayerLogic Carrier(Vector3 position)
+		{
+			CamTests.MainCamera();
+			Add<GameObjectPooler>("Pooler");
+			Add<RigidbodyMoverManager>("Rigidbody mover manager");
+			PlayerLogic player = TestPlayer.Spawn(position, true);
+			CarryAnimations(player);
+			return player;
+		}
+
+		[Fact]
+		public void PCK_16_PlayerPicksUpCarriesThrowsAndDropsAThrowableAHazardResetsItATimedOneIsDroppedAndDestroyed()
+		{
+			ThrowablePickup crate = Throwable<ThrowablePickup>("Crate", new Vector3(3f, 0.4f, 0f));
+			ResetPositionOnHit reset = crate.gameObject.AddComponent<ResetPositionOnHit>();
+			reset.Mask = Layers.LayerWater.Mask;
+			reset.CheckOnCollisionEnter = true;
+			crate.gameObject.SetActive(true);
+			BoxCollider spikes = Add<BoxCollider>("Spikes");
+			spikes.gameObject.layer = Layers.LayerWater.ID;
+			spikes.size = new Vector3(1f, 6f, 1f);
+			spikes.transform.position = new Vector3(12f, 1f, 0f);
+			PlayerLogic player = Carrier(Vector3.zero);
+			Frames(2);
+			Assert.Null(player.MyPlayerThrow.Item);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, player.MyPlayerThrow.Item);
+			Assert.True(crate.transform.IsChildOf(player.transform));
+			Assert.False(crate.MainCollision.enabled);
+			player.transform.position = new Vector3(1f, 0f, 0f);
+			Frames(2);
+			Assert.Equal(1f, crate.transform.position.x, 1);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(0.3f);
+			Assert.Null(player.MyPlayerThrow.Item);
+			Assert.Null(crate.transform.parent);
+			Assert.True(crate.Projectile.enabled);
+			Assert.True(crate.transform.position.x > 2f);
+			Seconds(1f);
+			Assert.Equal(new Vector3(3f, 0.4f, 0f), crate.transform.position);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, player.MyPlayerThrow.Item);
+			player.States.State2DCrouch.CrouchConfig = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(3);
+			Press(RewiredConsts.Action.Pickup);
+			Frames(3);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Assert.Null(player.MyPlayerThrow.Item);
+			Assert.Null(crate.transform.parent);
+			Assert.False(crate.Projectile.enabled);
+			Assert.True(crate.MainCollision.enabled);
+			Assert.Equal(1f, crate.transform.position.x, 1);
+
+			ThrowablePickup melon = Throwable<ThrowablePickup>("Melon", new Vector3(-27f, 0.4f, 0f));
+			melon.GetComponent<ThrowableProjectile>().DestroysOnHit = true;
+			ObjectFlash ripening = melon.gameObject.AddComponent<ObjectFlash>();
+			ripening.FlashInDelay = 2f;
+			ripening.FlashInDuration = 0.2f;
+			melon.gameObject.AddComponent<ThrowablePickupTimedDestroyer>().ObjectFlash = ripening;
+			melon.gameObject.SetActive(true);
+			player.transform.position = new Vector3(-30f, 0f, 0f);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(melon, player.MyPlayerThrow.Item);
+			Seconds(1.5f);
+			Assert.Null(player.MyPlayerThrow.Item);
+			Assert.False(melon.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void PCK_17_AThrownItemHitsTheTargetWhoseGraphSeesItThenStopsAnItemLyingThereIsNoHit()
+		{
+			ThrowablePickup crate = Throwable<ThrowablePickup>("Crate", new Vector3(3f, 0.4f, 0f));
+			ThrowablePickup lying = Throwable<ThrowablePickup>("Lying crate", new Vector3(9.5f, 0.4f, 0f));
+			crate.gameObject.SetActive(true);
+			lying.gameObject.SetActive(true);
+			GameObject target = new GameObject("Target");
+			target.transform.position = new Vector3(10f, 1f, 0f);
+			target.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 1f);
+			NodeCanvas.Tasks.Conditions.IsHitByThrowable hit = new NodeCanvas.Tasks.Conditions.IsHitByThrowable();
+			FSMOwner graph = target.AddComponent<FSMOwner>();
+			FSM fsm = new FSM();
+			ActionState waiting = fsm.AddActionState("Waiting");
+			waiting.repeatStateActions = true;
+			ActionState struck = fsm.AddActionState("Hit");
+			struck.repeatStateActions = true;
+			waiting.AddTransition(struck, hit);
+			graph.behaviour = fsm;
+			PlayerLogic player = Carrier(Vector3.zero);
+			Frames(3);
+			Assert.Equal("Waiting", graph.currentRootStateName);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(0.2f);
+			Assert.True(crate.Projectile.enabled);
+			Seconds(1f);
+			Assert.Equal("Hit", graph.currentRootStateName);
+			Assert.Same(crate, hit.SaveThrowableAs.value);
+			Assert.False(crate.Projectile.enabled);
+			Assert.InRange(crate.transform.position.x, 7f, 9.6f);
+			Assert.True(crate.GetComponent<Rigidbody>().useGravity);
+		}
+
+		[Fact]
+		public void PCK_18_SeedGrowsAFlowerSingleUseRockFreesAPotsKeyShellBreaksAtItsSecondWallQuackBombExplodes()
+		{
+			BounceFlowerSeedThrowablePickup seed = Throwable<BounceFlowerSeedThrowablePickup>("Seed", new Vector3(3f, 0.4f, 0f));
+			seed.BounceFlower = new GameObject("Bounce flower");
+			seed.gameObject.SetActive(true);
+			Add<BoxCollider>("Wall").transform.position = new Vector3(8f, 1f, 0f);
+			SingleUseThrowablePickup rock = Throwable<SingleUseThrowablePickup>("Rock", new Vector3(-27f, 0.4f, 0f));
+			rock.gameObject.SetActive(true);
+			KeyPickup key = Throwable<KeyPickup>("Key", new Vector3(-20f, 0.4f, 0f));
+			GameObject pot = new GameObject("Pot");
+			pot.SetActive(false);
+			pot.transform.position = new Vector3(-21f, 1f, 0f);
+			pot.AddComponent<BoxCollider>();
+			BreakableObject breakable = pot.AddComponent<BreakableObject>();
+			breakable.Solid = new GameObject("Solid");
+			breakable.Solid.transform.SetParent(pot.transform, false);
+			breakable.ObjectToEnable = key.gameObject;
+			breakable.BreaksOnLayerMask = Layers.LayerThrowable.Mask;
+			pot.SetActive(true);
+			PlayerLogic player = Carrier(Vector3.zero);
+			Frames(2);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(seed, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(2f);
+			PoolableGameObject flower = Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableGameObject>(), p => p.name.StartsWith("Bounce flower"));
+			Assert.InRange(flower.transform.position.x, 5f, 8f);
+			Assert.Equal(-0.15f, flower.transform.position.y, 2);
+			Assert.False(seed.gameObject.activeInHierarchy);
+
+			player.transform.position = new Vector3(-30f, 0f, 0f);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(rock, player.MyPlayerThrow.Item);
+			Assert.False(key.gameObject.activeSelf);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1.5f);
+			Assert.False(breakable.Solid.activeSelf);
+			Assert.True(key.gameObject.activeSelf);
+			Assert.False(rock.PickupTrigger.enabled);
+			Assert.False(rock.MainCollision.enabled);
+			player.transform.position = new Vector3(-23f, 0f, 0f);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(key, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+
+			ShellThrowablePickup shell = Throwable<ShellThrowablePickup>("Shell", new Vector3(32f, 0.4f, 0f), typeof(WalkingThrowableProjectile));
+			WalkingThrowableProjectile walker = Walker(shell);
+			shell.Rotation = new GameObject("Spin").AddComponent<SimpleRotate>();
+			shell.Rotation.transform.SetParent(shell.transform, false);
+			shell.PickupPromptAnimator = shell.Rotation.gameObject.AddComponent<Animator>();
+			shell.OnDestroyEffect = new GameObject("Shell shards");
+			shell.DestroyAfterWallHits = 2;
+			shell.GetComponent<DestroySelf>().enabled = false;
+			shell.GetComponent<DestroySelf>().Life = 10f;
+			shell.gameObject.SetActive(true);
+			foreach (float x in new[] { 33.5f, 38f })
+			{
+				BoxCollider wall = Add<BoxCollider>("Shell wall");
+				wall.size = x < 35f ? new Vector3(1f, 0.3f, 1f) : new Vector3(1f, 4f, 1f);
+				wall.transform.position = new Vector3(x, x < 35f ? 0.15f : 2f, 0f);
+			}
+			player.transform.position = new Vector3(30f, 0f, 0f);
+			player.MyPlayerThrow.Params2D = new ProjectileParams { InitialDirection = Vector3.right, Speed = 12f, Gravity = 10f };
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(shell, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(0.9f);
+			Assert.True(walker.Walking);
+			Assert.True(shell.gameObject.activeSelf);
+			Seconds(3f);
+			Assert.False(shell.gameObject.activeSelf);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableGameObject>(), p => p.name.StartsWith("Shell shards"));
+
+			QuackBomb bomb = Throwable<QuackBomb>("Quack bomb", new Vector3(62f, 0.4f, 0f), typeof(WalkingThrowableProjectile));
+			Walker(bomb);
+			bomb.QuackBombAnimator = new GameObject("Duck").AddComponent<Animator>();
+			bomb.QuackBombAnimator.gameObject.AddComponent<AnimationEventHandler>();
+			bomb.QuackBombAnimator.transform.SetParent(bomb.transform, false);
+			bomb.ThrowableTrigger = bomb.GetComponentInChildren<ThrowableTrigger>(true);
+			GameObject owner = new GameObject("Hit owner");
+			owner.transform.SetParent(bomb.transform, false);
+			owner.AddComponent<SphereCollider>().isTrigger = true;
+			bomb.HitOwnerAttack = owner.AddComponent<Attack>();
+			bomb.BombExplodeSeconds = 1f;
+			GameObject blast = new GameObject("Quack blast");
+			blast.SetActive(false);
+			GameObject blastAttack = new GameObject("Blast");
+			blastAttack.transform.SetParent(blast.transform, false);
+			blastAttack.AddComponent<SphereCollider>().isTrigger = true;
+			blastAttack.AddComponent<Attack>();
+			bomb.GetComponent<WalkingThrowableProjectile>().OnHitAttack = blast;
+			bomb.gameObject.SetActive(true);
+			player.transform.position = new Vector3(60f, 0f, 0f);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(bomb, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(0.9f);
+			Assert.True(bomb.gameObject.activeSelf);
+			Assert.False(bomb.ThrowableTrigger.gameObject.activeSelf);
+			Seconds(0.5f);
+			Assert.False(bomb.gameObject.activeSelf);
+			PoolableGameObject exploded = Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableGameObject>(), p => p.name.StartsWith("Quack blast"));
+			Assert.True(exploded.GetComponentInChildren<Attack>().IsActive());
+		}
+
+		// A throwable that walks once landed: its ground and wall checks against the level's ground and walls.
+		static WalkingThrowableProjectile Walker(ThrowablePickup pickup)
+		{
+			WalkingThrowableProjectile walker = pickup.GetComponent<WalkingThrowableProjectile>();
+			walker.GroundChecks = new[] { new WalkingThrowableProjectile.RayData { Length = 0.6f } };
+			walker.GroundNormalCheck = new WalkingThrowableProjectile.RayData { Length = 0.6f };
+			walker.ThrownWallChecks = new[] { new WalkingThrowableProjectile.RayData { Length = 0.6f } };
+			walker.GroundedWallChecks = new[] { new WalkingThrowableProjectile.RayData { Offset = new Vector3(0f, -0.25f, 0f), Length = 0.6f } };
+			walker.GroundLayerMask = walker.WallLayerMask = Layers.LayerDefault.Mask;
+			return walker;
+		}
+}
 }
