@@ -215,14 +215,14 @@ namespace Game.Tests
 			GameObject tailSpin = new GameObject("TailSpin");
 			tailSpin.transform.position = new Vector3(2f, 0f, 0f);
 			tailSpin.AddComponent<BoxCollider>();
-			tailSpin.AddComponent<Attacker>();
 			Attack attack = tailSpin.AddComponent<Attack>();
+			tailSpin.AddComponent<Attacker>();
 			Add<RigidbodyMoverManager>("Rigidbody movers");
 			Frames(1);
 			Assert.False(chest.activeSelf);
 			Assert.Empty(Object.FindObjectsOfType<BasePickup>());
 
-			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			attack.PerformAttack(hit);
 			Seconds(0.5f);
 			Assert.True(chest.activeSelf);
 			Assert.True(gem.activeSelf);
@@ -1680,8 +1680,8 @@ namespace Game.Tests
 			tailSpin.SetActive(false);
 			tailSpin.transform.position = new Vector3(2f, 0f, 0f);
 			tailSpin.AddComponent<BoxCollider>();
-			tailSpin.AddComponent<Attacker>();
 			Attack attack = tailSpin.AddComponent<Attack>();
+			tailSpin.AddComponent<Attacker>();
 			tailSpin.SetActive(true);
 			Frames(1);
 			Assert.True(solid.activeSelf);

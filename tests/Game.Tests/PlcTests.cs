@@ -527,11 +527,11 @@ namespace Game.Tests
 			Attack jumpOn = logic.transform.Find("JumpOnAttack").GetComponent<Attack>();
 			FSMOwner smash = Run(new PlayerDestroyObjects { ObjectsToDestroy = new BBParameter<List<GameObject>>(new List<GameObject>(crates)), FinishEarly = new BBParameter<bool>(false), FinishNum = new BBParameter<int>(0) });
 			AttackableCollider first = crates[0].GetComponent<AttackableCollider>();
-			first.OnAttacked(new Attack.AttackHitInfo(jumpOn, first, 1));
+			jumpOn.PerformAttack(first);
 			Frames(2);
 			Assert.Equal("Run", smash.currentRootStateName);
 			AttackableCollider second = crates[1].GetComponent<AttackableCollider>();
-			second.OnAttacked(new Attack.AttackHitInfo(jumpOn, second, 2));
+			jumpOn.PerformAttack(second);
 			Frames(2);
 			Assert.Equal("Done", smash.currentRootStateName);
 
@@ -1092,13 +1092,13 @@ namespace Game.Tests
 			GameObject spikes = new GameObject("Spikes");
 			spikes.transform.position = new Vector3(0f, 0f, -2f);
 			spikes.AddComponent<BoxCollider>();
-			spikes.AddComponent<Attacker>();
 			Attack attack = spikes.AddComponent<Attack>();
+			spikes.AddComponent<Attacker>();
 			GameObject body = logic.MyPlayerMaterial.Renderers[0].gameObject;
 			Frames(1);
 
 			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
-			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			attack.PerformAttack(hit);
 			int bodyHidden = 0;
 			for (int frame = 0; frame < 60; frame++)
 			{
@@ -1154,14 +1154,14 @@ namespace Game.Tests
 			GameObject spikes = new GameObject("Spikes");
 			spikes.transform.position = new Vector3(0f, 0f, -2f);
 			spikes.AddComponent<BoxCollider>();
-			spikes.AddComponent<Attacker>();
 			Attack attack = spikes.AddComponent<Attack>();
+			spikes.AddComponent<Attacker>();
 			int overrideLayer = (int)PlayerAnimationHash.AnimatorLayers.YLOverride;
 			Frames(1);
 			Assert.Equal(0f, animator.GetLayerWeight(overrideLayer));
 
 			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
-			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			attack.PerformAttack(hit);
 			Frames(1);
 			Assert.Equal(PlayerAnimatorLayerOverride.AnimatorSubStates.OuchReaction, animator.GetInteger(PlayerAnimationHash.ParameterAnimationSubStateOverride.Hash));
 			Assert.Equal(1f, animator.GetLayerWeight(overrideLayer));

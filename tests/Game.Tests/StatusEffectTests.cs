@@ -21,12 +21,12 @@ namespace Game.Tests
 			GameObject spikes = new GameObject("Spikes");
 			spikes.transform.position = new Vector3(0f, 0f, -2f);
 			spikes.AddComponent<BoxCollider>();
-			spikes.AddComponent<Attacker>();
 			Attack attack = spikes.AddComponent<Attack>();
+			spikes.AddComponent<Attacker>();
 			Frames(1);
 
 			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
-			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			attack.PerformAttack(hit);
 
 			Assert.True(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Knockback));
 			Assert.Same(logic.States.State3DKnockback, logic.StateLogic.GetNewOrCurrentState());
@@ -152,13 +152,13 @@ namespace Game.Tests
 			GameObject bumper = new GameObject("Bumper");
 			bumper.transform.position = new Vector3(0f, -1f, 0f);
 			bumper.AddComponent<BoxCollider>();
-			bumper.AddComponent<Attacker>();
 			bumper.AddComponent<JumpBounceOffSettings>();
 			Attack attack = bumper.AddComponent<Attack>();
+			bumper.AddComponent<Attacker>();
 			Frames(1);
 
 			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
-			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			attack.PerformAttack(hit);
 
 			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
 			Assert.Same(logic.States.State3DJumpBounceOff, logic.StateLogic.GetNewOrCurrentState());
@@ -233,12 +233,12 @@ namespace Game.Tests
 			GameObject tailSpin = new GameObject("TailSpin");
 			tailSpin.transform.position = new Vector3(-2f, 0f, 0f);
 			tailSpin.AddComponent<BoxCollider>();
-			tailSpin.AddComponent<Attacker>();
 			Attack attack = tailSpin.AddComponent<Attack>();
+			tailSpin.AddComponent<Attacker>();
 			Frames(1);
 
 			AttackableCollider hit = enemy.GetComponent<AttackableCollider>();
-			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			attack.PerformAttack(hit);
 			Assert.True(enemy.GetComponent<StatusEffects>().IsStatusEffectActive(StatusEffectType.Knockback));
 			Frames(2);
 
