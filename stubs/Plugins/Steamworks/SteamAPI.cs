@@ -30,12 +30,6 @@ namespace Steamworks
 			return true;
 		}
 
-		public static bool IsSteamRunning()
-		{
-			SteamSession session = SteamSession.Current;
-			return session != null && session.running;
-		}
-
 		public static void RunCallbacks()
 		{
 			SteamSession session = SteamSession.Initialised;
