@@ -1711,5 +1711,160 @@ namespace Game.Tests
 			Frames(1);
 			Assert.False(manager.IsTonicEquipped(tonics[0]));
 		}
+
+		// A map marker as the map prefab holds it: its scale tween and, for levels, the unlocked look and reveal animator.
+		static T Marker<T>(string name, Transform parent, float x) where T : UIMenuMapItemController
+		{
+			RectTransform rect = Rect(name, parent, 20f, 20f);
+			rect.localPosition = new Vector3(x, 0f, 0f);
+			rect.gameObject.AddComponent<UIElementTween>();
+			rect.gameObject.AddComponent<Animator>();
+			Toggle("Unlocked", rect);
+			T marker = rect.gameObject.AddComponent<T>();
+			marker.MarkerRevealController = rect.gameObject.AddComponent<UIMarkerRevealController>();
+			marker.MarkerRevealController.GlowEffect = Button("Glow", rect);
+			return marker;
+		}
+
+		[Fact]
+		public void UI_14_MapCursorSnapsBetweenLevelMarkersZoomsAndWarpsOnlyToUnlockedLevels()
+		{
+			PauseMenuControllerBase.ResetPauseDisabledCounter();
+			SystemManager system = English("Warp here?", "Yooka", "Tree Top Hollow", "Stage One");
+			Rewired.Player pad = Pad();
+			Rewired.Player main = system.GetInput(PlayerType.MainPlayer);
+			SystemManager.Storage = new SteamStorageImpl();
+			SystemManager.Stats = new SteamStatsImpl();
+			Add<GameStatManager>("GameStatManager");
+			SavegameManager saves = TestSaves.Manager(TestSaves.World(2), TestSaves.World(2));
+			Tonics(saves);
+			saves.NewGame(0);
+			saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[0]);
+			saves.SetWorldLocked(0, WorldData.ChallengeType.None, false);
+			Add<WorldInfo>("Hub world info").IsScene2D = false;
+			CamTests.MainCamera();
+			TestPlayer.Build(Vector3.zero);
+			MessageBoxController box = MessageBox();
+			OverworldAreaData area = WldTests.Area("Play_Amb_Meadow", "Meadow");
+			LevelEntrance[] entrances = { WldTests.Entrance("Entrance0", saves.WorldSetup2DLevels, area), WldTests.Entrance("Entrance1", saves.WorldSetup2DLevels, area) };
+			Field(entrances[1].WorldID, "mWorldIndex", 1);
+			LevelEntranceTracker tracker = Add<LevelEntranceTracker>("Level entrance tracker");
+			tracker.LevelEntranceList = entrances;
+			tracker.LevelEntranceWarpDataList = new[] { entrances[0].GetComponent<LevelEntranceWarpData>(), entrances[1].GetComponent<LevelEntranceWarpData>() };
+
+			GameObject menuObject = new GameObject("PauseMenu");
+			menuObject.SetActive(false);
+			PauseMenuController menu = menuObject.AddComponent<PauseMenuController>();
+			menu.TabControllerObject = Button("Tabs", menuObject.transform);
+			menu.TabControllerObject.AddComponent<CanvasGroup>();
+			UITabController tabs = menu.TabControllerObject.AddComponent<UITabController>();
+			tabs.HideOnStart = false;
+			UITabItemController tab = Button("Map tab", tabs.transform).AddComponent<UITabItemController>();
+			tab.TabSelectImage = TabImage("Selected", tab.transform);
+			tab.TabNotificationImage = TabImage("Badge", tab.transform);
+			tab.Active = true;
+			tabs.UITabs.Add(tab);
+			menu.Background = View("Background", menuObject.transform);
+			menu.Title = View("Title", menuObject.transform);
+			MapScreenController map = View<MapScreenController>("Map", menuObject.transform);
+			menu.ParentMenuScreens.Add(map);
+			menu.m_firstOverworldScreenController = map;
+			Field(map, "mMoveTowardSpeed", 600f);
+			map.MapCam = new GameObject("Map camera").AddComponent<Camera>();
+			map.ScrollRectMap = Rect("Scroll", map.transform, 400f, 400f).gameObject;
+			ScrollRect scroll = map.ScrollRectMap.AddComponent<ScrollRect>();
+			map.ScrollRectMap.AddComponent<UiScrollController>();
+			map.MapView = scroll.transform;
+			map.MapImage = scroll.content = Rect("Image", scroll.transform, 1000f, 1000f);
+			map.MapCursor = Rect("Cursor", map.MapImage, 10f, 10f).gameObject;
+			map.MapCursor.AddComponent<Animator>();
+			map.MapCursor.AddComponent<Image>();
+			map.MapCursor.AddComponent<UIImageController>();
+			map.WarpConfirmMessage = new LocalisedTextObject { TextData = Lines(0), LocalisedTextIndex = 0 };
+			map.LegendTextWarpToggle = Toggle("Warp legend", Button("Legends", map.transform).transform);
+			map.Legends = map.LegendTextWarpToggle.gameObject;
+			map.MapItemsLevels = new[] { Marker<UIMenuMapLevelEntranceController>("Level0", map.MapImage, 150f), Marker<UIMenuMapLevelEntranceController>("Level1", map.MapImage, -150f) };
+			map.MapItemsLevels[1].WorldID = entrances[1].WorldID;
+			map.MapItemBoss = Marker<UIMenuMapLevelEntranceController>("Boss", map.MapImage, 450f);
+			map.MapItemBoss.WorldID = entrances[0].WorldID;
+			map.MapItemsLevels[0].WorldID = entrances[0].WorldID;
+			map.MapItemsPaywalls = new UIMenuMapPaywallController[0];
+			map.MapItemsNPCs = new UIMenuMapNPCController[0];
+			map.PaywallMarkerGroups = new MapScreenController.PaywallMarkerGroup[0];
+			map.MapItemPlayer = Marker<UIMenuMapItemController>("Player", map.MapImage, 0f);
+			map.PlayerMarker = map.QueenBeeTransform = (RectTransform)map.MapItemPlayer.transform;
+			map.HiddenMapItem = Marker<UIMenuMapItemController>("Secret", map.MapImage, -450f);
+			map.BeeTweenStartPositionTransform = Marker<UIMenuMapItemController>("Bee start", map.MapImage, 0f);
+			map.MapItemBee = View<UIMenuMapBeeItemController>("Bee", map.MapImage);
+			map.MapItemBee.gameObject.AddComponent<RectTransform>();
+			map.MapItemBee.gameObject.AddComponent<UIElementTween>();
+			map.MiscMapItems = new[] { map.MapItemBoss.gameObject, map.PlayerMarker.gameObject, map.HiddenMapItem.gameObject, map.BeeTweenStartPositionTransform.gameObject };
+			map.AreaSetup = ScriptableObject.CreateInstance<OverworldAreaSetup>();
+			map.AreaSetup.OverworldAreas = new[] { area };
+			map.MapRevealData = new UIMapRevealData[1];
+			MapItemInfoContainerController info = Button("Info", map.transform).AddComponent<MapItemInfoContainerController>();
+			info.ContainerSectionList = new[] { new UIViewControllerContainer.ContainerSection { Canvas = info.gameObject.AddComponent<Canvas>(), ViewControllers = new UIViewController[3] } };
+			info.LevelInfoContainerController = info.gameObject.AddComponent<LevelInfoContainerController>();
+			LevelInfo2dViewController level = View<LevelInfo2dViewController>("LevelInfo2d", info.transform);
+			level.WorldText = Lines(2, 2);
+			level.LevelName = Label("Name", level.transform);
+			level.State1Group = StateGroup("State1", level.transform);
+			level.State2Group = StateGroup("State2", level.transform);
+			GameObject states = Button("States", level.transform);
+			states.AddComponent<Animator>();
+			level.LevelInfoAnimStateController = states.AddComponent<LevelInfoAnimStateController>();
+			info.LevelInfoContainerController.LevelInfo2dViewController = level;
+			info.PaywallInfoController = View<PaywallInfoController>("Paywall info", info.transform);
+			info.VendiInfoController = View<VendiInfoController>("Vendi info", info.transform);
+			info.QueenBeeInfoController = View<QueenBeeInfoController>("Queen info", info.transform);
+			PlayerInfoController player = info.PlayerInfoController = View<PlayerInfoController>("Player info", info.transform);
+			player.Name = Label("Name", player.transform);
+			player.BeeCount = Label("Bees", player.transform);
+			player.CoinCount = Label("Coins", player.transform);
+			player.TonicsCount = Label("Tonics", player.transform);
+			player.PlayerNameTextObject = new LocalisedTextObject { TextData = Lines(1), LocalisedTextIndex = 0 };
+			player.FullyComplete = Button("Complete", player.transform);
+			map.MapItemInfoContainerController = info;
+			foreach (Component view in info.GetComponentsInChildren<UIViewController>(true))
+				view.gameObject.SetActive(true);
+			foreach (Transform child in menuObject.transform)
+				child.gameObject.SetActive(true);
+			menuObject.SetActive(true);
+			Frames(3);
+			EventDispatcher<StartLevelEvent>.Dispatch(new StartLevelEvent());
+
+			Press(main, RewiredConsts.Action.Pause);
+			Seconds(0.6f);
+			Assert.Same(map, menu.GetTopOfStack());
+			Assert.Same(map.MapItemPlayer.gameObject, EventSystem.current.currentSelectedGameObject);
+			Assert.Equal("Yooka", Shown(player.Name));
+			Assert.Equal("01/" + saves.collectiblesTotals.BeeGuardMaximum.ToString("00"), Shown(player.BeeCount));
+
+			Press(pad, RewiredConsts.Action.MapIconToggleLeft);
+			Seconds(1f);
+			Assert.Same(map.MapItemsLevels[1].gameObject, EventSystem.current.currentSelectedGameObject);
+			Assert.False(map.LegendTextWarpToggle.ObjectOn.activeSelf);
+			Assert.False(map.MapItemsLevels[1].GetComponent<ObjectToggle>().ObjectOn.activeSelf);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Seconds(0.6f);
+			Assert.True(box.isEmpty);
+
+			Press(pad, RewiredConsts.Action.MapIconToggleRight);
+			Seconds(1f);
+			Assert.Same(map.MapItemsLevels[0].gameObject, EventSystem.current.currentSelectedGameObject);
+			Assert.True(level.IsShowing);
+			Assert.Equal("Tree Top Hollow", Shown(level.LevelName));
+			Assert.True(map.LegendTextWarpToggle.ObjectOn.activeSelf);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Assert.Equal("Warp here?", Shown(box.m_questionText));
+			Seconds(0.6f);
+			Press(main, RewiredConsts.Action.MenuCancel);
+			Seconds(0.6f);
+			Assert.True(box.isEmpty);
+
+			Press(pad, RewiredConsts.Action.MapZoom, -1f);
+			Seconds(1f);
+			Assert.Equal(0.33f, map.MapImage.localScale.x, 2);
+		}
 	}
 }

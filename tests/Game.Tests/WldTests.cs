@@ -395,7 +395,7 @@ namespace Game.Tests
 			Assert.Equal("Tents", tents.GetComponent<FSMOwner>().currentRootStateName);
 		}
 
-		static OverworldAreaData Area(string ambience, string music, params int[] paywalls)
+		internal static OverworldAreaData Area(string ambience, string music, params int[] paywalls)
 		{
 			OverworldAreaData area = ScriptableObject.CreateInstance<OverworldAreaData>();
 			area.OverworldAreaAmbience = new AK.Wwise.Event { Name = ambience };
@@ -405,7 +405,7 @@ namespace Game.Tests
 			return area;
 		}
 
-		static LevelEntrance Entrance(string name, WorldSetup worlds, OverworldAreaData area)
+		internal static LevelEntrance Entrance(string name, WorldSetup worlds, OverworldAreaData area)
 		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);
