@@ -1743,8 +1743,13 @@ namespace Game.Tests
 			saves.SetWorldLocked(0, WorldData.ChallengeType.None, false);
 			Add<WorldInfo>("Hub world info").IsScene2D = false;
 			CamTests.MainCamera();
-			TestPlayer.Build(Vector3.zero);
+			PlayerLogic yooka = TestPlayer.Build(Vector3.zero);
 			MessageBoxController box = MessageBox();
+			GameObject fadeObject = new GameObject("HUD silhouette");
+			fadeObject.SetActive(false);
+			View("Silhouette", fadeObject.transform).gameObject.SetActive(true);
+			fadeObject.AddComponent<HudSilhouetteController>().Canvas = fadeObject.AddComponent<Canvas>();
+			fadeObject.SetActive(true);
 			OverworldAreaData area = WldTests.Area("Play_Amb_Meadow", "Meadow");
 			LevelEntrance[] entrances = { WldTests.Entrance("Entrance0", saves.WorldSetup2DLevels, area), WldTests.Entrance("Entrance1", saves.WorldSetup2DLevels, area) };
 			Field(entrances[1].WorldID, "mWorldIndex", 1);
@@ -1755,9 +1760,8 @@ namespace Game.Tests
 			GameObject menuObject = new GameObject("PauseMenu");
 			menuObject.SetActive(false);
 			PauseMenuController menu = menuObject.AddComponent<PauseMenuController>();
-			menu.TabControllerObject = Button("Tabs", menuObject.transform);
-			menu.TabControllerObject.AddComponent<CanvasGroup>();
-			UITabController tabs = menu.TabControllerObject.AddComponent<UITabController>();
+			UITabController tabs = View<UITabController>("Tabs", menuObject.transform);
+			menu.TabControllerObject = tabs.gameObject;
 			tabs.HideOnStart = false;
 			UITabItemController tab = Button("Map tab", tabs.transform).AddComponent<UITabItemController>();
 			tab.TabSelectImage = TabImage("Selected", tab.transform);
@@ -1858,6 +1862,9 @@ namespace Game.Tests
 			Press(pad, RewiredConsts.Action.MenuSubmit);
 			Assert.Equal("Warp here?", Shown(box.m_questionText));
 			Seconds(0.6f);
+			Press(pad, RewiredConsts.Action.MapZoom, -1f);
+			Seconds(1f);
+			Assert.Equal(1f, map.MapImage.localScale.x);
 			Press(main, RewiredConsts.Action.MenuCancel);
 			Seconds(0.6f);
 			Assert.True(box.isEmpty);
@@ -1865,6 +1872,17 @@ namespace Game.Tests
 			Press(pad, RewiredConsts.Action.MapZoom, -1f);
 			Seconds(1f);
 			Assert.Equal(0.33f, map.MapImage.localScale.x, 2);
+			Press(pad, RewiredConsts.Action.MapZoom, 1f);
+			Seconds(1f);
+			Assert.Equal(1f, map.MapImage.localScale.x, 2);
+			Assert.Same(map.MapItemsLevels[0].gameObject, EventSystem.current.currentSelectedGameObject);
+			Press(pad, RewiredConsts.Action.MenuSubmit);
+			Seconds(0.6f);
+			Press(main, RewiredConsts.Action.MenuSubmit);
+			Seconds(3f);
+			Assert.True(box.isEmpty);
+			Assert.True(menu.IsEmpty());
+			Assert.Equal(new Vector2(1f, 4f), new Vector2(yooka.transform.position.x, yooka.transform.position.z));
 		}
 	}
 }
