@@ -313,9 +313,9 @@ namespace Game.Tests
 		}
 
 		// The player with the pickup collector it carries and Laylee's pickup trigger as the prefab holds them.
-		static PlayerLogic PlayerWithLaylee(Vector3 position)
+		static PlayerLogic PlayerWithLaylee(Vector3 position, bool spawn2D = false)
 		{
-			PlayerLogic logic = TestPlayer.Build(position);
+			PlayerLogic logic = spawn2D ? TestPlayer.Spawn(position, true) : TestPlayer.Build(position);
 			GameObject collector = new GameObject("Pickup collector");
 			collector.transform.SetParent(logic.transform, false);
 			collector.AddComponent<SphereCollider>().isTrigger = true;
@@ -486,6 +486,58 @@ namespace Game.Tests
 			Assert.False(laylee.gameObject.activeSelf);
 			Assert.Equal(1, logic.MyHealth.CurrentHealth);
 			Assert.Equal(0, laylee.NumberOfTimesUsedFlyFrom);
+		}
+	
+		[Fact]
+		public void LAY_04_ThrownLayleeCostsHealthAndReturnsAfterHerDistanceOrAHit()
+		{
+			new GameObject("Camera 2D").AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic logic = PlayerWithLaylee(Vector3.zero, true);
+			logic.GetComponentInChildren<PickupCollectTrigger>().transform.localPosition = new Vector3(0f, 1f, 0f);
+			DetachedLaylee laylee = logic.MyPlayerLayleeHandler.DetachedLaylee;
+			LayleeThrow toss = (LayleeThrow)laylee.LayleeThrowBehaviour;
+			toss.ForwardSpeed = 10f;
+			toss.ReturnSpeed = 10f;
+			toss.TurnSpeed = 720f;
+			toss.ForwardSpeedScalarCurve = toss.ReturnSpeedScalarCurve = toss.TurnSpeedScalarCurve = AnimationCurve.Constant(0f, 10f, 1f);
+			toss.ThrowDistance = 2f;
+			Attacker attacker = laylee.GetComponent<Attacker>();
+			logic.MyPlayerAbilities.AddAbility(logic.States.Common.CommonLayleeThrow.PlayerAbilityID, ScriptableObject.CreateInstance<PlayerAbility>());
+			Frames(1);
+
+			float furthest = Throw(logic, laylee, attacker);
+			Assert.InRange(furthest, 3f, 6f);
+			Assert.False(laylee.gameObject.activeSelf);
+			Assert.Equal(2, logic.MyHealth.CurrentHealth);
+
+			toss.ThrowDistance = 5f;
+			BoxCollider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+			wall.transform.position = new Vector3(3f, 1f, 0f);
+			wall.size = new Vector3(1f, 4f, 4f);
+			furthest = Throw(logic, laylee, attacker);
+			Assert.InRange(furthest, 1f, 2.6f);
+			Assert.False(laylee.gameObject.activeSelf);
+			Assert.Equal(2, logic.MyHealth.CurrentHealth);
+		}
+
+		// Laylee thrown by her button: away with her attack at the cost of 1 health, then back to the player; how far she went.
+		static float Throw(PlayerLogic logic, DetachedLaylee laylee, Attacker attacker)
+		{
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.LayleeThrow, true);
+			Frames(2);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.LayleeThrow, false);
+			Assert.True(laylee.gameObject.activeSelf);
+			Assert.True(attacker.IsAttackActive(AttackTypes.LayleeThrow));
+			Assert.Equal(1, logic.MyHealth.CurrentHealth);
+			float furthest = 0f;
+			for (int frame = 0; frame < 150; frame++)
+			{
+				Frames(1);
+				furthest = Mathf.Max(furthest, laylee.transform.position.x);
+			}
+			Assert.False(attacker.IsAttackActive(AttackTypes.LayleeThrow));
+			return furthest;
 		}
 	}
 }

@@ -149,6 +149,7 @@ namespace Game.Tests
 			AddPrefabParts(player);
 			MotionParts(logic);
 			Add2DStateParts(logic);
+			AddThrowParts(logic);
 			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
@@ -552,6 +553,22 @@ namespace Game.Tests
 						SetAssets(value, move, seen);
 				}
 			}
+		}
+
+		// Detached Laylee's attack when she is thrown, off until she is.
+		static void AddThrowParts(PlayerLogic logic)
+		{
+			GameObject laylee = logic.GetComponent<PlayerLayleeHandler>().DetachedLaylee.gameObject;
+			laylee.AddComponent<Attacker>();
+			GameObject attack = new GameObject("LayleeThrowAttack");
+			attack.transform.SetParent(laylee.transform, false);
+			attack.layer = Layers.LayerAttack.ID;
+			SphereCollider attackCollider = attack.AddComponent<SphereCollider>();
+			attackCollider.isTrigger = true;
+			attackCollider.enabled = false;
+			Attack layleeThrow = attack.AddComponent<Attack>();
+			layleeThrow.AttackType = AttackTypes.LayleeThrow;
+			layleeThrow.enabled = false;
 		}
 	}
 }
