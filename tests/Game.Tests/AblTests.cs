@@ -534,5 +534,56 @@ namespace Game.Tests
 			return hitbox;
 		}
 
+	
+		// A throwable as its prefab holds it: body, the trigger the player's pickers find, its attack and projectile.
+		static ThrowablePickup Throwable(string name, Vector3 position)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			go.layer = Layers.LayerThrowable.ID;
+			go.transform.position = position;
+			BoxCollider body = go.AddComponent<BoxCollider>();
+			body.size = new Vector3(0.8f, 0.8f, 0.8f);
+			go.AddComponent<ThrowableProjectile>().DestroysOnHit = false;
+			GameObject trigger = new GameObject("PickupTrigger");
+			trigger.transform.SetParent(go.transform, false);
+			trigger.tag = Tags.TagThrowable;
+			trigger.layer = Layers.LayerThrowable.ID;
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			trigger.AddComponent<ThrowableTrigger>();
+			GameObject attack = new GameObject("Attack");
+			attack.transform.SetParent(go.transform, false);
+			attack.layer = Layers.LayerAttack.ID;
+			attack.AddComponent<SphereCollider>().isTrigger = true;
+			ThrowablePickup pickup = go.AddComponent<ThrowablePickup>();
+			pickup.MyAttack = attack.AddComponent<Attack>();
+			pickup.PickupTrigger = trigger.GetComponent<Collider>();
+			pickup.MainCollision = body;
+			pickup.EnableOnPickup = new GameObject[0];
+			pickup.StartAsKinematic = true;
+			go.SetActive(true);
+			return pickup;
+		}
+
+		[Fact]
+		public void ABL_05_HeadConeTracksTheNearestThrowableAheadUntilNoneIsLeftInSight()
+		{
+			ThrowablePickup near = Throwable("Near", new Vector3(0.5f, 0.4f, 2f));
+			ThrowablePickup far = Throwable("Far", new Vector3(0f, 0.4f, 5f));
+			Throwable("Behind", new Vector3(0f, 0.4f, -1.5f));
+			Throwable("Aside", new Vector3(3f, 0.4f, 0.4f));
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			Frames(2);
+			Assert.Same(near.transform, logic.MyPlayerItemHeadTracker.GetTrackedItemTransform());
+			PlayerSightItemTracker<ThrowablePickup>.TrackedItem seen = logic.MyPlayerThrow.Picker.FindHighlightedItem().Value;
+			Assert.Equal(Mathf.Sqrt(4.25f), seen.DistanceFromPlayer, 2);
+
+			near.gameObject.SetActive(false);
+			Frames(1);
+			Assert.Same(far.transform, logic.MyPlayerItemHeadTracker.GetTrackedItemTransform());
+			far.gameObject.SetActive(false);
+			Frames(1);
+			Assert.Null(logic.MyPlayerItemHeadTracker.GetTrackedItemTransform());
+		}
 	}
 }

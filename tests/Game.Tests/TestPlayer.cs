@@ -124,7 +124,7 @@ namespace Game.Tests
 			playerThrow.ItemHookMouth.SetParent(model.transform, false);
 			playerThrow.HeadScaleTransform = playerThrow.ItemHookMouth;
 			SetSerialized(playerThrow, "m2DThrowablePicker", Picker(player, "ThrowablePicker2D"));
-			SetSerialized(playerThrow, "m3DThrowablePicker", Picker(player, "ThrowablePicker3D"));
+			SetSerialized(playerThrow, "m3DThrowablePicker", Picker<PlayerSight3DThrowableTracker>(player, "ThrowablePicker3D"));
 			PlayerTongue tongue = player.AddComponent<PlayerTongue>();
 			tongue.TongueVisual = new GameObject("TongueVisual");
 			tongue.TongueVisual.transform.SetParent(model.transform, false);
@@ -239,11 +239,16 @@ namespace Game.Tests
 
 		static ThrowablePicker Picker(GameObject player, string name)
 		{
+			return Picker<PlayerSight2DThrowableTracker>(player, name);
+		}
+
+		static ThrowablePicker Picker<T>(GameObject player, string name) where T : Component
+		{
 			GameObject pickerObject = new GameObject(name);
 			pickerObject.layer = Layers.LayerDetectionTrigger.ID;
 			pickerObject.transform.SetParent(player.transform, false);
 			pickerObject.AddComponent<SphereCollider>().isTrigger = true;
-			pickerObject.AddComponent<PlayerSight2DThrowableTracker>();
+			pickerObject.AddComponent<T>();
 			return pickerObject.AddComponent<ThrowablePicker>();
 		}
 
@@ -555,7 +560,8 @@ namespace Game.Tests
 			}
 		}
 
-		// Detached Laylee's attack when she is thrown, off until she is.
+		// Detached Laylee's attack when she is thrown, off until she is; the head that looks at the throwable in sight, the pickers'
+		// reach and the 3D picker's cone preferring the nearest, most ahead.
 		static void AddThrowParts(PlayerLogic logic)
 		{
 			GameObject laylee = logic.GetComponent<PlayerLayleeHandler>().DetachedLaylee.gameObject;
@@ -569,6 +575,13 @@ namespace Game.Tests
 			Attack layleeThrow = attack.AddComponent<Attack>();
 			layleeThrow.AttackType = AttackTypes.LayleeThrow;
 			layleeThrow.enabled = false;
+			logic.gameObject.AddComponent<PlayerItemHeadTracker>();
+			PlayerThrow playerThrow = logic.GetComponent<PlayerThrow>();
+			((SphereCollider)playerThrow.ThrowablePicker2D.GetComponent<Collider>()).radius = 2f;
+			((SphereCollider)playerThrow.ThrowablePicker3D.GetComponent<Collider>()).radius = 7f;
+			PlayerSight3DThrowableTracker cone = playerThrow.ThrowablePicker3D.GetComponent<PlayerSight3DThrowableTracker>();
+			cone.PriorityFalloffForward = AnimationCurve.Linear(0f, 1f, 1f, 0.2f);
+			cone.PriorityFalloffLeftRight = AnimationCurve.Linear(0f, 1f, 1f, 0.2f);
 		}
 	}
 }
