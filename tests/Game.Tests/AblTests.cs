@@ -544,6 +544,7 @@ namespace Game.Tests
 			go.transform.position = position;
 			BoxCollider body = go.AddComponent<BoxCollider>();
 			body.size = new Vector3(0.8f, 0.8f, 0.8f);
+			go.AddComponent<ForceVolumeUserSettings>();
 			go.AddComponent<ThrowableProjectile>().DestroysOnHit = false;
 			GameObject trigger = new GameObject("PickupTrigger");
 			trigger.transform.SetParent(go.transform, false);
@@ -584,6 +585,66 @@ namespace Game.Tests
 			far.gameObject.SetActive(false);
 			Frames(1);
 			Assert.Null(logic.MyPlayerItemHeadTracker.GetTrackedItemTransform());
+		}
+	
+		[Fact]
+		public void ABL_03_TongueGoesOutAndBackEmptyPastAWallAndGrabsTheThrowableInSight()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			ThrowablePickup crate = Throwable("Crate", new Vector3(2f, 0.4f, 0f));
+			BoxCollider wall = Add<BoxCollider>("Wall");
+			wall.size = new Vector3(0.2f, 4f, 4f);
+			wall.transform.position = new Vector3(1f, 2f, 0f);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
+			PlayerTongue tongue = logic.MyPlayerTongue;
+			EatOverlay(logic);
+			Frames(2);
+
+			Press(RewiredConsts.Action.Pickup);
+			Frames(2);
+			Assert.True(tongue.TongueVisual.activeSelf);
+			Assert.True(tongue.IsTonguePickupActive());
+			Seconds(1f);
+			Assert.False(tongue.IsTonguePickupActive());
+			Assert.Null(logic.MyPlayerThrow.Item);
+
+			Object.Destroy(wall.gameObject);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.False(tongue.IsTonguePickupActive());
+			Assert.Same(crate, logic.MyPlayerThrow.Item);
+			Assert.True(crate.transform.IsChildOf(logic.transform));
+			Assert.False(crate.MainCollision.enabled);
+		}
+
+		// The player model's eat-overlay layer: the tongue's out and back animations, whose ends reach the player's events.
+		static void EatOverlay(PlayerLogic logic)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			for (int layer = 1; layer <= 5; layer++)
+				controller.AddLayer(layer == 5 ? "EatOverlay" : "Layer" + layer, 1f);
+			controller.AddState("EatDefault", null, 5);
+			foreach (string anim in new[] { "EatOut", "EatReturn" })
+			{
+				AnimationClip clip = new AnimationClip { name = anim };
+				clip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 0.2f, 1f));
+				controller.AddState(anim, clip, 5);
+			}
+			controller.AddTransition("EatDefault", "EatOut", "EatAdditive", layer: 5);
+			controller.AddTransition("EatOut", "EatReturn", null, 1f, layer: 5);
+			controller.AddTransition("EatReturn", "EatDefault", null, 1f, layer: 5);
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			animator.runtimeAnimatorController = controller;
+			animator.AddBehaviour<SendObjectEventForStateExit>("EatOut", 5);
+			animator.AddBehaviour<SendObjectEventForStateExit>("EatReturn", 5);
+		}
+
+		static void Press(int action)
+		{
+			TestPlayer.Pad.SetButtonState(action, true);
+			Frames(1);
+			TestPlayer.Pad.SetButtonState(action, false);
 		}
 	}
 }

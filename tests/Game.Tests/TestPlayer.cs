@@ -561,7 +561,8 @@ namespace Game.Tests
 		}
 
 		// Detached Laylee's attack when she is thrown, off until she is; the head that looks at the throwable in sight, the pickers'
-		// reach and the 3D picker's cone preferring the nearest, most ahead.
+		// reach and the 3D picker's cone preferring the nearest, most ahead; the tongue's data and the walls it and the throws stop at;
+		// the head's scale.
 		static void AddThrowParts(PlayerLogic logic)
 		{
 			GameObject laylee = logic.GetComponent<PlayerLayleeHandler>().DetachedLaylee.gameObject;
@@ -582,6 +583,30 @@ namespace Game.Tests
 			PlayerSight3DThrowableTracker cone = playerThrow.ThrowablePicker3D.GetComponent<PlayerSight3DThrowableTracker>();
 			cone.PriorityFalloffForward = AnimationCurve.Linear(0f, 1f, 1f, 0.2f);
 			cone.PriorityFalloffLeftRight = AnimationCurve.Linear(0f, 1f, 1f, 0.2f);
+			PlayerTongue tongue = logic.GetComponent<PlayerTongue>();
+			tongue.TongueParams2D = Tongue();
+			tongue.TongueParams3D = Tongue();
+			tongue.TongueParams2DFastReturn = Tongue();
+			tongue.WallLayerMask = Layers.LayerDefault.Mask;
+			playerThrow.WallLayerMask = Layers.LayerDefault.Mask;
+			logic.YookaHeadHookID = logic.transform.Find("Model").GetComponent<ModelHookLookup>().Hooks[0].HookID;
+			logic.YookaHeadScale = ScriptableObject.CreateInstance<ModelTransformScale>();
+			JsonUtility.FromJsonOverwrite("{\"mUniformScale\":1}", logic.YookaHeadScale);
+		}
+
+		// The tongue's data asset: out and back in a fifth of a second each, stretching a little at a grab.
+		static TongueParams Tongue()
+		{
+			TongueParams tongue = ScriptableObject.CreateInstance<TongueParams>();
+			TweenParams tween = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.2f };
+			tongue.TongueOutParams = new PlayerTongue.TongueTweenParams { NearParams = tween, FarParams = tween };
+			tongue.TongueReturnParams = new PlayerTongue.TongueTweenParams { NearParams = tween, FarParams = tween };
+			tongue.TongueOutAnimBlend = tween;
+			tongue.TongueReturnAnimBlend = tween;
+			tongue.GrabStretchProgressKeys = new[] { new PlayerTongue.GrabStretchProgress { Progress = 0f, StretchLength = 0.2f }, new PlayerTongue.GrabStretchProgress { Progress = 1f, StretchLength = 0.2f } };
+			tongue.TongueItemClips = new PlayerTongue.TongueClips();
+			tongue.TongueNoItemClips = new PlayerTongue.TongueClips();
+			return tongue;
 		}
 	}
 }
