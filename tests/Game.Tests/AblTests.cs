@@ -562,6 +562,7 @@ namespace Game.Tests
 			pickup.MainCollision = body;
 			pickup.EnableOnPickup = new GameObject[0];
 			pickup.StartAsKinematic = true;
+			pickup.MouthPickedUpOffset = new Vector3(0f, 1.5f, 0f);
 			go.SetActive(true);
 			return pickup;
 		}
@@ -617,7 +618,8 @@ namespace Game.Tests
 			Assert.False(crate.MainCollision.enabled);
 		}
 
-		// The player model's eat-overlay layer: the tongue's out and back animations, whose ends reach the player's events.
+		// The player model's eat-overlay layer: the tongue's out and back animations, whose ends reach the player's events, and the
+		// throw, whose event marks the release.
 		static void EatOverlay(PlayerLogic logic)
 		{
 			RuntimeAnimatorController controller = new RuntimeAnimatorController();
@@ -634,6 +636,12 @@ namespace Game.Tests
 			controller.AddTransition("EatDefault", "EatOut", "EatAdditive", layer: 5);
 			controller.AddTransition("EatOut", "EatReturn", null, 1f, layer: 5);
 			controller.AddTransition("EatReturn", "EatDefault", null, 1f, layer: 5);
+			AnimationClip throwClip = new AnimationClip { name = "Throw" };
+			throwClip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 0.2f, 1f));
+			throwClip.AddEvent(new AnimationEvent { time = 0.1f, functionName = "PermaFlag", stringParameter = "Throw" });
+			controller.AddState("Throw", throwClip, 5);
+			controller.AddTransition(null, "Throw", "ThrowItem", layer: 5);
+			controller.AddTransition("Throw", "EatDefault", null, 1f, layer: 5);
 			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
 			animator.runtimeAnimatorController = controller;
 			animator.AddBehaviour<SendObjectEventForStateExit>("EatOut", 5);
@@ -645,6 +653,48 @@ namespace Game.Tests
 			TestPlayer.Pad.SetButtonState(action, true);
 			Frames(1);
 			TestPlayer.Pad.SetButtonState(action, false);
+		}
+	
+		[Fact]
+		public void ABL_04_CarriedThrowableDropsWhenThePlayerIsHitAndIsThrownForward()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			Add<GameObjectPooler>("Pooler");
+			ThrowablePickup crate = Throwable("Crate", new Vector3(2f, 0.4f, 0f));
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			EatOverlay(logic);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, logic.MyPlayerThrow.Item);
+
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.layer = Layers.LayerAttack.ID;
+			spikes.transform.position = new Vector3(0f, 1f, 0f);
+			spikes.AddComponent<BoxCollider>().isTrigger = true;
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<Attack>();
+			spikes.SetActive(true);
+			Frames(3);
+			Assert.Null(logic.MyPlayerThrow.Item);
+			Assert.False(crate.transform.IsChildOf(logic.transform));
+			Assert.True(crate.MainCollision.enabled);
+			Object.Destroy(spikes);
+			Seconds(2f);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, logic.MyPlayerThrow.Item);
+			float x = logic.transform.position.x;
+			Press(RewiredConsts.Action.Pickup);
+			Frames(10);
+			Assert.Null(logic.MyPlayerThrow.Item);
+			Assert.Null(crate.transform.parent);
+			Assert.True(crate.Projectile.enabled);
+			Seconds(0.3f);
+			Assert.True(crate.transform.position.x > x + 2f);
 		}
 	}
 }

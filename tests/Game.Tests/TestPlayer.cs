@@ -561,7 +561,7 @@ namespace Game.Tests
 		}
 
 		// Detached Laylee's attack when she is thrown, off until she is; the head that looks at the throwable in sight, the pickers'
-		// reach and the 3D picker's cone preferring the nearest, most ahead; the tongue's data and the walls it and the throws stop at;
+		// reach and the 3D picker's cone preferring the nearest, most ahead; the tongue's data and the walls it and the throws stop at; the 2D throw;
 		// the head's scale.
 		static void AddThrowParts(PlayerLogic logic)
 		{
@@ -589,6 +589,7 @@ namespace Game.Tests
 			tongue.TongueParams2DFastReturn = Tongue();
 			tongue.WallLayerMask = Layers.LayerDefault.Mask;
 			playerThrow.WallLayerMask = Layers.LayerDefault.Mask;
+			playerThrow.Params2D = new ProjectileParams { InitialDirection = Vector3.right, Speed = 12f };
 			logic.YookaHeadHookID = logic.transform.Find("Model").GetComponent<ModelHookLookup>().Hooks[0].HookID;
 			logic.YookaHeadScale = ScriptableObject.CreateInstance<ModelTransformScale>();
 			JsonUtility.FromJsonOverwrite("{\"mUniformScale\":1}", logic.YookaHeadScale);
