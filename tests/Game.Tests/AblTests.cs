@@ -600,6 +600,9 @@ namespace Game.Tests
 			PlayerTongue tongue = logic.MyPlayerTongue;
 			EatOverlay(logic);
 			Frames(2);
+			PlayerSightItemTracker<ThrowablePickup>.TrackedItem seen = logic.MyPlayerThrow.Picker.FindHighlightedItem().Value;
+			Assert.Same(crate, seen.Item);
+			Assert.Equal(Mathf.Abs(2f - tongue.TongueStartPosition.x), seen.DistanceFromPlayer, 3);
 
 			Press(RewiredConsts.Action.Pickup);
 			Frames(2);
