@@ -534,5 +534,170 @@ namespace Game.Tests
 			return hitbox;
 		}
 
+	
+		// A throwable as its prefab holds it: body, the trigger the player's pickers find, its attack and projectile.
+		static ThrowablePickup Throwable(string name, Vector3 position)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			go.layer = Layers.LayerThrowable.ID;
+			go.transform.position = position;
+			BoxCollider body = go.AddComponent<BoxCollider>();
+			body.size = new Vector3(0.8f, 0.8f, 0.8f);
+			go.AddComponent<ForceVolumeUserSettings>();
+			go.AddComponent<ThrowableProjectile>().DestroysOnHit = false;
+			GameObject trigger = new GameObject("PickupTrigger");
+			trigger.transform.SetParent(go.transform, false);
+			trigger.tag = Tags.TagThrowable;
+			trigger.layer = Layers.LayerThrowable.ID;
+			trigger.AddComponent<SphereCollider>().isTrigger = true;
+			trigger.AddComponent<ThrowableTrigger>();
+			GameObject attack = new GameObject("Attack");
+			attack.transform.SetParent(go.transform, false);
+			attack.layer = Layers.LayerAttack.ID;
+			attack.AddComponent<SphereCollider>().isTrigger = true;
+			ThrowablePickup pickup = go.AddComponent<ThrowablePickup>();
+			pickup.MyAttack = attack.AddComponent<Attack>();
+			pickup.PickupTrigger = trigger.GetComponent<Collider>();
+			pickup.MainCollision = body;
+			pickup.EnableOnPickup = new GameObject[0];
+			pickup.StartAsKinematic = true;
+			pickup.MouthPickedUpOffset = new Vector3(0f, 1.5f, 0f);
+			go.SetActive(true);
+			return pickup;
+		}
+
+		[Fact]
+		public void ABL_05_HeadConeTracksTheNearestThrowableAheadUntilNoneIsLeftInSight()
+		{
+			ThrowablePickup near = Throwable("Near", new Vector3(0.5f, 0.4f, 2f));
+			ThrowablePickup far = Throwable("Far", new Vector3(0f, 0.4f, 5f));
+			Throwable("Behind", new Vector3(0f, 0.4f, -1.5f));
+			Throwable("Aside", new Vector3(3f, 0.4f, 0.4f));
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			Frames(2);
+			Assert.Same(near.transform, logic.MyPlayerItemHeadTracker.GetTrackedItemTransform());
+			PlayerSightItemTracker<ThrowablePickup>.TrackedItem seen = logic.MyPlayerThrow.Picker.FindHighlightedItem().Value;
+			Assert.Equal(Mathf.Sqrt(4.25f), seen.DistanceFromPlayer, 2);
+
+			near.gameObject.SetActive(false);
+			Frames(1);
+			Assert.Same(far.transform, logic.MyPlayerItemHeadTracker.GetTrackedItemTransform());
+			far.gameObject.SetActive(false);
+			Frames(1);
+			Assert.Null(logic.MyPlayerItemHeadTracker.GetTrackedItemTransform());
+		}
+	
+		[Fact]
+		public void ABL_03_TongueGoesOutAndBackEmptyPastAWallAndGrabsTheThrowableInSight()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			ThrowablePickup crate = Throwable("Crate", new Vector3(2f, 0.4f, 0f));
+			BoxCollider wall = Add<BoxCollider>("Wall");
+			wall.size = new Vector3(0.2f, 4f, 4f);
+			wall.transform.position = new Vector3(1f, 2f, 0f);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
+			PlayerTongue tongue = logic.MyPlayerTongue;
+			EatOverlay(logic);
+			Frames(2);
+			PlayerSightItemTracker<ThrowablePickup>.TrackedItem seen = logic.MyPlayerThrow.Picker.FindHighlightedItem().Value;
+			Assert.Same(crate, seen.Item);
+			Assert.Equal(Mathf.Abs(2f - tongue.TongueStartPosition.x), seen.DistanceFromPlayer, 3);
+
+			Press(RewiredConsts.Action.Pickup);
+			Frames(2);
+			Assert.True(tongue.TongueVisual.activeSelf);
+			Assert.True(tongue.IsTonguePickupActive());
+			Seconds(1f);
+			Assert.False(tongue.IsTonguePickupActive());
+			Assert.Null(logic.MyPlayerThrow.Item);
+
+			Object.Destroy(wall.gameObject);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.False(tongue.IsTonguePickupActive());
+			Assert.Same(crate, logic.MyPlayerThrow.Item);
+			Assert.True(crate.transform.IsChildOf(logic.transform));
+			Assert.False(crate.MainCollision.enabled);
+		}
+
+		// The player model's eat-overlay layer: the tongue's out and back animations, whose ends reach the player's events, and the
+		// throw, whose event marks the release.
+		static void EatOverlay(PlayerLogic logic)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			for (int layer = 1; layer <= 5; layer++)
+				controller.AddLayer(layer == 5 ? "EatOverlay" : "Layer" + layer, 1f);
+			controller.AddState("EatDefault", null, 5);
+			foreach (string anim in new[] { "EatOut", "EatReturn" })
+			{
+				AnimationClip clip = new AnimationClip { name = anim };
+				clip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 0.2f, 1f));
+				controller.AddState(anim, clip, 5);
+			}
+			controller.AddTransition("EatDefault", "EatOut", "EatAdditive", layer: 5);
+			controller.AddTransition("EatOut", "EatReturn", null, 1f, layer: 5);
+			controller.AddTransition("EatReturn", "EatDefault", null, 1f, layer: 5);
+			AnimationClip throwClip = new AnimationClip { name = "Throw" };
+			throwClip.SetCurve("", typeof(Transform), "m_LocalScale.x", AnimationCurve.Linear(0f, 1f, 0.2f, 1f));
+			throwClip.AddEvent(new AnimationEvent { time = 0.1f, functionName = "PermaFlag", stringParameter = "Throw" });
+			controller.AddState("Throw", throwClip, 5);
+			controller.AddTransition(null, "Throw", "ThrowItem", layer: 5);
+			controller.AddTransition("Throw", "EatDefault", null, 1f, layer: 5);
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			animator.runtimeAnimatorController = controller;
+			animator.AddBehaviour<SendObjectEventForStateExit>("EatOut", 5);
+			animator.AddBehaviour<SendObjectEventForStateExit>("EatReturn", 5);
+		}
+
+		static void Press(int action)
+		{
+			TestPlayer.Pad.SetButtonState(action, true);
+			Frames(1);
+			TestPlayer.Pad.SetButtonState(action, false);
+		}
+	
+		[Fact]
+		public void ABL_04_CarriedThrowableDropsWhenThePlayerIsHitAndIsThrownForward()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			Add<GameObjectPooler>("Pooler");
+			ThrowablePickup crate = Throwable("Crate", new Vector3(2f, 0.4f, 0f));
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			EatOverlay(logic);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, logic.MyPlayerThrow.Item);
+
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.layer = Layers.LayerAttack.ID;
+			spikes.transform.position = new Vector3(0f, 1f, 0f);
+			spikes.AddComponent<BoxCollider>().isTrigger = true;
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<Attack>();
+			spikes.SetActive(true);
+			Frames(3);
+			Assert.Null(logic.MyPlayerThrow.Item);
+			Assert.False(crate.transform.IsChildOf(logic.transform));
+			Assert.True(crate.MainCollision.enabled);
+			Object.Destroy(spikes);
+			Seconds(2f);
+
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, logic.MyPlayerThrow.Item);
+			float x = logic.transform.position.x;
+			Press(RewiredConsts.Action.Pickup);
+			Frames(10);
+			Assert.Null(logic.MyPlayerThrow.Item);
+			Assert.Null(crate.transform.parent);
+			Assert.True(crate.Projectile.enabled);
+			Seconds(0.3f);
+			Assert.True(crate.transform.position.x > x + 2f);
+		}
 	}
 }

@@ -124,7 +124,7 @@ namespace Game.Tests
 			playerThrow.ItemHookMouth.SetParent(model.transform, false);
 			playerThrow.HeadScaleTransform = playerThrow.ItemHookMouth;
 			SetSerialized(playerThrow, "m2DThrowablePicker", Picker(player, "ThrowablePicker2D"));
-			SetSerialized(playerThrow, "m3DThrowablePicker", Picker(player, "ThrowablePicker3D"));
+			SetSerialized(playerThrow, "m3DThrowablePicker", Picker<PlayerSight3DThrowableTracker>(player, "ThrowablePicker3D"));
 			PlayerTongue tongue = player.AddComponent<PlayerTongue>();
 			tongue.TongueVisual = new GameObject("TongueVisual");
 			tongue.TongueVisual.transform.SetParent(model.transform, false);
@@ -149,6 +149,7 @@ namespace Game.Tests
 			AddPrefabParts(player);
 			MotionParts(logic);
 			Add2DStateParts(logic);
+			AddThrowParts(logic);
 			player.AddComponent<PlayerLateUpdater>();
 			CarryParts(player, tongue);
 			player.SetActive(true);
@@ -239,11 +240,16 @@ namespace Game.Tests
 
 		static ThrowablePicker Picker(GameObject player, string name)
 		{
+			return Picker<PlayerSight2DThrowableTracker>(player, name);
+		}
+
+		static ThrowablePicker Picker<T>(GameObject player, string name) where T : Component
+		{
 			GameObject pickerObject = new GameObject(name);
 			pickerObject.layer = Layers.LayerDetectionTrigger.ID;
 			pickerObject.transform.SetParent(player.transform, false);
 			pickerObject.AddComponent<SphereCollider>().isTrigger = true;
-			pickerObject.AddComponent<PlayerSight2DThrowableTracker>();
+			pickerObject.AddComponent<T>();
 			return pickerObject.AddComponent<ThrowablePicker>();
 		}
 
@@ -555,6 +561,33 @@ namespace Game.Tests
 			reach.TongueItemClips = new PlayerTongue.TongueClips();
 			reach.TongueNoItemClips = new PlayerTongue.TongueClips();
 			return reach;
+		}
+
+		// Detached Laylee's attack when she is thrown, off until she is; the 3D picker's cone preferring the nearest, most ahead;
+		// the tongue's fast return and the walls it and the throws stop at; the 2D throw; the head's hook.
+		static void AddThrowParts(PlayerLogic logic)
+		{
+			GameObject laylee = logic.GetComponent<PlayerLayleeHandler>().DetachedLaylee.gameObject;
+			laylee.AddComponent<Attacker>();
+			GameObject attack = new GameObject("LayleeThrowAttack");
+			attack.transform.SetParent(laylee.transform, false);
+			attack.layer = Layers.LayerAttack.ID;
+			SphereCollider attackCollider = attack.AddComponent<SphereCollider>();
+			attackCollider.isTrigger = true;
+			attackCollider.enabled = false;
+			Attack layleeThrow = attack.AddComponent<Attack>();
+			layleeThrow.AttackType = AttackTypes.LayleeThrow;
+			layleeThrow.enabled = false;
+			PlayerThrow playerThrow = logic.GetComponent<PlayerThrow>();
+			PlayerSight3DThrowableTracker cone = playerThrow.ThrowablePicker3D.GetComponent<PlayerSight3DThrowableTracker>();
+			cone.PriorityFalloffForward = AnimationCurve.Linear(0f, 1f, 1f, 0.2f);
+			cone.PriorityFalloffLeftRight = AnimationCurve.Linear(0f, 1f, 1f, 0.2f);
+			PlayerTongue tongue = logic.GetComponent<PlayerTongue>();
+			tongue.TongueParams2DFastReturn = TongueReach();
+			tongue.WallLayerMask = Layers.LayerDefault.Mask;
+			playerThrow.WallLayerMask = Layers.LayerDefault.Mask;
+			playerThrow.Params2D = new ProjectileParams { InitialDirection = Vector3.right, Speed = 12f };
+			logic.YookaHeadHookID = logic.transform.Find("Model").GetComponent<ModelHookLookup>().Hooks[0].HookID;
 		}
 	}
 }
