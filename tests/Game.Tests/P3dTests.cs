@@ -43,6 +43,35 @@ namespace Game.Tests
 			Assert.Equal(270f, logic.transform.eulerAngles.y, 1);
 			Assert.Equal(-8f, logic.VelocityCache.GetVelocityX(), 2);
 		}
+		[Fact]
+		public void P3D_08_OnTheWaterSurfaceThePlayerIdlesSwimsBoostsAndJumpsOut()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			BoxCollider lake = Add<BoxCollider>("Lake");
+			lake.gameObject.layer = Layers.LayerWater.ID;
+			lake.transform.position = new Vector3(80f, -5f, 0f);
+			lake.size = new Vector3(40f, 10f, 40f);
+			lake.isTrigger = true;
+			logic.MyPlayerAsk.ForcePosition(new Vector3(70f, 2f, 0f), 90f);
+			Seconds(1.5f);
+			Assert.Same(logic.States.State3DSwimSurfaceIdle, logic.StateLogic.GetState());
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State3DSwimSurfaceMotion, logic.StateLogic.GetState());
+			float swimSpeed = logic.VelocityCache.GetVelocityX();
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Attack, true);
+			Frames(1);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Attack, false);
+			Assert.Same(logic.States.State3DSwimSurfaceBoost, logic.StateLogic.GetState());
+			Seconds(0.5f);
+			Assert.True(logic.VelocityCache.GetVelocityX() > swimSpeed + 1f);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(1);
+			Assert.Same(logic.States.State3DJump, logic.StateLogic.GetState());
+			Seconds(0.3f);
+			Assert.True(logic.transform.position.y > 0.5f);
+		}
+
 
 	}
 }
