@@ -71,6 +71,36 @@ namespace Game.Tests
 			Seconds(0.3f);
 			Assert.True(logic.transform.position.y > 0.5f);
 		}
+		[Fact]
+		public void P3D_09_ThePlayerSlidesDownASteepSlopeOnlyAndStandsAtItsFoot()
+		{
+			BoxCollider steep = Add<BoxCollider>("SteepSlope");
+			steep.size = new Vector3(10f, 1f, 10f);
+			steep.transform.position = new Vector3(30f, 3f, 0f);
+			steep.transform.rotation = Quaternion.Euler(0f, 0f, 60f);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(30f, 5f, 0f), 0f);
+			bool slid = false;
+			for (int i = 0; i < 60; i++)
+			{
+				Frames(1);
+				slid |= logic.StateLogic.GetState() == logic.States.State3DSteepSlope;
+			}
+			Assert.True(slid);
+			Assert.True(logic.transform.position.x < 28f);
+			Seconds(1f);
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+			Assert.Equal(0f, logic.transform.position.y, 1);
+
+			steep.transform.rotation = Quaternion.Euler(0f, 0f, 40f);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(30f, 5f, 0f), 0f);
+			for (int i = 0; i < 60; i++)
+			{
+				Frames(1);
+				Assert.NotSame(logic.States.State3DSteepSlope, logic.StateLogic.GetState());
+			}
+		}
+
 
 
 	}
