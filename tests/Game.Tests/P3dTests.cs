@@ -100,6 +100,54 @@ namespace Game.Tests
 				Assert.NotSame(logic.States.State3DSteepSlope, logic.StateLogic.GetState());
 			}
 		}
+		[Fact]
+		public void P3D_10_OnIceLayleePullsThePlayerAlongTheChosenAxisAndYookaWobblesAgainstAWall()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			ObjectSurfaceSettings ice = Object.Instantiate(logic.Ground.DefaultObjectSurfaceSettings);
+			ice.Movement = ScriptableObject.CreateInstance<ObjectSurfaceMovementSettings>();
+			ice.Movement.EnterAutoSlide = true;
+			BoxCollider ground = Add<BoxCollider>("Ice");
+			ground.size = new Vector3(100f, 1f, 100f);
+			ground.center = new Vector3(0f, -0.5f, 0f);
+			ground.gameObject.AddComponent<ObjectSurface>().Settings = ice;
+			BoxCollider wall = Add<BoxCollider>("Wall");
+			wall.size = new Vector3(1f, 4f, 20f);
+			wall.transform.position = new Vector3(15.5f, 2f, 0f);
+			PlayerState3DXZAlignedAutoSlide slide = logic.States.State3DXZAlignedAutoSlide;
+			JsonUtility.FromJsonOverwrite("{\"MaxSpeedBase\":16}", slide.LayleePullSpeedSet = ScriptableObject.CreateInstance<SpeedSet>());
+			slide.LerpSet = Object.Instantiate(slide.LerpSet);
+			slide.LerpSet.Accel = new PlayerLerpSet.PlayerLerp { Move = ScriptableObject.CreateInstance<MoveLerp>(), Rotate = slide.LerpSet.Accel.Rotate };
+			slide.LerpSet.Accel.Move.Acceleration = 100f;
+			TestPlayer.StartLevel(logic, false);
+			Frames(2);
+			Assert.Same(logic.States.State3DXZAlignedAutoSlideIdle, logic.StateLogic.GetState());
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Frames(6);
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Assert.Same(logic.States.State3DXZAlignedAutoSlide, logic.StateLogic.GetState());
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			// the first-time-on-ice animation reaching its idle loop raises the animator's flag
+			PlayerAnimationHash.Parameter3DIceIdleIsActiveAnimatorFlag.SetBool(animator, true);
+			Frames(2);
+			TestPlayer.Pad.SetAxisValue(0, 0.8f);
+			TestPlayer.Pad.SetAxisValue(1, 0.4f);
+			Frames(3);
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			TestPlayer.Pad.SetAxisValue(1, 0f);
+			Seconds(3f);
+			Assert.InRange(logic.transform.position.x, 13f, 15f);
+			Assert.Equal(0f, logic.transform.position.z, 2);
+
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Frames(2);
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Assert.True(PlayerAnimationHash.Parameter3DIceYLIsMovingShortDistanceGameFlag.GetBool(animator));
+			Seconds(1f);
+			Assert.InRange(logic.transform.position.x, 13f, 15f);
+			Assert.Same(logic.States.State3DXZAlignedAutoSlide, logic.StateLogic.GetState());
+		}
+
 
 
 
