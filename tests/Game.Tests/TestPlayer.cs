@@ -149,6 +149,7 @@ namespace Game.Tests
 			AddPrefabParts(player);
 			MotionParts(logic);
 			Add2DStateParts(logic);
+			Add3DStateParts(player);
 			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
@@ -551,6 +552,20 @@ namespace Game.Tests
 					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
 						SetAssets(value, move, seen);
 				}
+			}
+		}
+
+		// What the prefab holds for the 3D hub states: the head tracker that turns the head toward a carried item's target, the ground pound's attacks.
+		static void Add3DStateParts(GameObject player)
+		{
+			player.AddComponent<PlayerItemHeadTracker>();
+			foreach (AttackTypes type in new[] { AttackTypes.GroundPound, AttackTypes.GroundPoundProp })
+			{
+				GameObject attack = new GameObject(type + "Attack");
+				attack.transform.SetParent(player.transform, false);
+				attack.layer = Layers.LayerAttack.ID;
+				attack.AddComponent<SphereCollider>().isTrigger = true;
+				attack.AddComponent<Attack>().AttackType = type;
 			}
 		}
 	}
