@@ -185,5 +185,31 @@ namespace Game.Tests
 			Assert.True(main.GetComponent<CameraShakeManager>().IsActive());
 			Assert.Same(logic.States.State3DGroundPound, logic.StateLogic.GetState());
 		}
+		[Fact]
+		public void P3D_11_AWindTunnelCarriesThePlayerAlongItsAxisAndLetsItGoAtItsEnd()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic logic = TestPlayer.Spawn(new Vector3(0.5f, 0f, 0f), false);
+			GameObject tunnel = new GameObject("WindTunnel");
+			tunnel.SetActive(false);
+			tunnel.AddComponent<XZAlignedWindTunnelGroup>().Force = 10f;
+			GameObject part = new GameObject("Part");
+			part.transform.SetParent(tunnel.transform, false);
+			part.transform.position = new Vector3(0f, 2f, 10f);
+			BoxCollider volume = part.AddComponent<BoxCollider>();
+			volume.size = new Vector3(3f, 4f, 24f);
+			volume.isTrigger = true;
+			part.AddComponent<XZAlignedWindTunnel>();
+			tunnel.SetActive(true);
+			Frames(3);
+			Assert.Same(logic.States.State3DInWindTunnel, logic.StateLogic.GetState());
+			Seconds(1f);
+			Assert.Equal(0f, logic.transform.position.x, 2);
+			Assert.InRange(logic.transform.position.z, 5f, 20f);
+			Seconds(3f);
+			Assert.True(logic.transform.position.z > 30f);
+			Assert.NotSame(logic.States.State3DInWindTunnel, logic.StateLogic.GetState());
+		}
+
 	}
 }
