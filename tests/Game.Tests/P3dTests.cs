@@ -210,6 +210,44 @@ namespace Game.Tests
 			Assert.True(logic.transform.position.z > 30f);
 			Assert.NotSame(logic.States.State3DInWindTunnel, logic.StateLogic.GetState());
 		}
+		[Fact]
+		public void P3D_04_SpikesKnockTheHubPlayerBackItLandsAndTheStickEndsTheKnockback()
+		{
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.Damage = 1;
+			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
+			knockback.StatusEffectType = StatusEffectType.Knockback;
+			knockback.Duration = 0.1f;
+			knockback.Strength = 3f;
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.layer = Layers.LayerAttack.ID;
+			spikes.transform.position = new Vector3(1.5f, 1f, 0f);
+			BoxCollider spikesBox = spikes.AddComponent<BoxCollider>();
+			spikesBox.size = new Vector3(0.5f, 2f, 10f);
+			spikesBox.isTrigger = true;
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<Attack>();
+			spikes.SetActive(true);
+			Frames(1);
+			int fullHealth = logic.MyHealth.CurrentHealth;
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			for (int i = 0; i < 60 && logic.StateLogic.GetState() != logic.States.State3DKnockback; i++)
+				Frames(1);
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Assert.Same(logic.States.State3DKnockback, logic.StateLogic.GetState());
+			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
+			float hitX = logic.transform.position.x;
+			Seconds(1f);
+			Assert.Same(logic.States.State3DKnockback, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x < hitX - 0.1f);
+			TestPlayer.Pad.SetAxisValue(0, -1f);
+			Frames(5);
+			Assert.Same(logic.States.State3DMotion, logic.StateLogic.GetState());
+		}
+
 
 	}
 }
