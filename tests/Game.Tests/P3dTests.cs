@@ -247,6 +247,46 @@ namespace Game.Tests
 			Frames(5);
 			Assert.Same(logic.States.State3DMotion, logic.StateLogic.GetState());
 		}
+		[Fact]
+		public void P3D_03_ABumperKeepsBouncingTheHubPlayerOffUntilItIsGoneAndThePlayerLands()
+		{
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(ScriptableObject.CreateInstance<PlayerBounceOffData>());
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			GameObject bumper = new GameObject("Bumper");
+			bumper.SetActive(false);
+			bumper.layer = Layers.LayerAttack.ID;
+			bumper.transform.position = new Vector3(5f, 0.25f, 0f);
+			BoxCollider box = bumper.AddComponent<BoxCollider>();
+			box.size = new Vector3(2f, 0.5f, 2f);
+			box.isTrigger = true;
+			bumper.AddComponent<Attacker>();
+			bumper.AddComponent<JumpBounceOffSettings>();
+			bumper.AddComponent<Attack>();
+			bumper.SetActive(true);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(5f, 4f, 0f), 0f);
+			bool bounced = false;
+			float lowest = 4f;
+			float highest = 0f;
+			for (int i = 0; i < 60; i++)
+			{
+				Frames(1);
+				bounced |= logic.StateLogic.GetState() == logic.States.State3DJumpBounceOff;
+				lowest = Mathf.Min(lowest, logic.transform.position.y);
+				if (bounced)
+					highest = Mathf.Max(highest, logic.transform.position.y);
+			}
+			Assert.True(bounced);
+			Assert.True(highest > lowest + 1f);
+			Seconds(2f);
+			Assert.Same(logic.States.State3DJumpBounceOff, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.y > 1f);
+			bumper.SetActive(false);
+			Seconds(2f);
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+			Assert.Equal(0f, logic.transform.position.y, 2);
+		}
+
 
 
 	}

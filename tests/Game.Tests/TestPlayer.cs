@@ -555,10 +555,11 @@ namespace Game.Tests
 			}
 		}
 
-		// What the prefab holds for the 3D hub states: the head tracker that turns the head toward a carried item's target, the ground pound's attacks.
+		// What the prefab holds for the 3D hub states: the head tracker that turns the head toward a carried item's target, the ground pound's attacks, the bounce-off jump stats.
 		static void Add3DStateParts(GameObject player)
 		{
 			player.AddComponent<PlayerItemHeadTracker>();
+			player.GetComponent<PlayerLogic>().JumpStatSets.L3DDefaultBounceOff = ScriptableObject.CreateInstance<PlayerJumpBounceOffStats>();
 			foreach (AttackTypes type in new[] { AttackTypes.GroundPound, AttackTypes.GroundPoundProp })
 			{
 				GameObject attack = new GameObject(type + "Attack");
