@@ -19,5 +19,275 @@ namespace Game.Tests
 			Assert.True(gravity > 0f);
 			Assert.Equal(Mathf.Sqrt(2f * gravity * 2f) + Time.fixedDeltaTime * gravity * 0.5f, logic.VelocityCache.GetVelocityY(), 3);
 		}
+
+		[Fact]
+		public void P3D_02_TheHubPlayerTurnsOnTheSpotRunsWalksAtHalfStickAndFlipsAround()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			TestPlayer.StartMotion(logic, 8f, 10f);
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Frames(5);
+			Assert.Same(logic.States.State3DMotion, logic.StateLogic.GetState());
+			Seconds(1.5f);
+			Assert.Equal(90f, logic.transform.eulerAngles.y, 1);
+			Assert.Equal(8f, logic.VelocityCache.GetVelocityX(), 2);
+			Assert.Equal(8f, PlayerAnimationHash.Parameter3DMotionDefaultBTBlend.GetFloat(animator), 2);
+			TestPlayer.Pad.SetAxisValue(0, 0.5f);
+			Seconds(1.5f);
+			Assert.InRange(logic.VelocityCache.GetVelocityX(), 3.5f, 5f);
+			Assert.Equal(logic.VelocityCache.GetVelocityX(), PlayerAnimationHash.Parameter3DMotionDefaultBTBlend.GetFloat(animator), 2);
+			TestPlayer.Pad.SetAxisValue(0, -1f);
+			Seconds(1.5f);
+			Assert.Same(logic.States.State3DMotion, logic.StateLogic.GetState());
+			Assert.Equal(270f, logic.transform.eulerAngles.y, 1);
+			Assert.Equal(-8f, logic.VelocityCache.GetVelocityX(), 2);
+		}
+		[Fact]
+		public void P3D_08_OnTheWaterSurfaceThePlayerIdlesSwimsBoostsAndJumpsOut()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			BoxCollider lake = Add<BoxCollider>("Lake");
+			lake.gameObject.layer = Layers.LayerWater.ID;
+			lake.transform.position = new Vector3(80f, -5f, 0f);
+			lake.size = new Vector3(40f, 10f, 40f);
+			lake.isTrigger = true;
+			logic.MyPlayerAsk.ForcePosition(new Vector3(70f, 2f, 0f), 90f);
+			Seconds(1.5f);
+			Assert.Same(logic.States.State3DSwimSurfaceIdle, logic.StateLogic.GetState());
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State3DSwimSurfaceMotion, logic.StateLogic.GetState());
+			float swimSpeed = logic.VelocityCache.GetVelocityX();
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Attack, true);
+			Frames(1);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Attack, false);
+			Assert.Same(logic.States.State3DSwimSurfaceBoost, logic.StateLogic.GetState());
+			Seconds(0.5f);
+			Assert.True(logic.VelocityCache.GetVelocityX() > swimSpeed + 1f);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(1);
+			Assert.Same(logic.States.State3DJump, logic.StateLogic.GetState());
+			Seconds(0.3f);
+			Assert.True(logic.transform.position.y > 0.5f);
+		}
+		[Fact]
+		public void P3D_09_ThePlayerSlidesDownASteepSlopeOnlyAndStandsAtItsFoot()
+		{
+			BoxCollider steep = Add<BoxCollider>("SteepSlope");
+			steep.size = new Vector3(10f, 1f, 10f);
+			steep.transform.position = new Vector3(30f, 3f, 0f);
+			steep.transform.rotation = Quaternion.Euler(0f, 0f, 60f);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(30f, 5f, 0f), 0f);
+			bool slid = false;
+			for (int i = 0; i < 60; i++)
+			{
+				Frames(1);
+				slid |= logic.StateLogic.GetState() == logic.States.State3DSteepSlope;
+			}
+			Assert.True(slid);
+			Assert.True(logic.transform.position.x < 28f);
+			Seconds(1f);
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+			Assert.Equal(0f, logic.transform.position.y, 1);
+
+			steep.transform.rotation = Quaternion.Euler(0f, 0f, 40f);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(30f, 5f, 0f), 0f);
+			for (int i = 0; i < 60; i++)
+			{
+				Frames(1);
+				Assert.NotSame(logic.States.State3DSteepSlope, logic.StateLogic.GetState());
+			}
+		}
+		[Fact]
+		public void P3D_10_OnIceLayleePullsThePlayerAlongTheChosenAxisAndYookaWobblesAgainstAWall()
+		{
+			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			ObjectSurfaceSettings ice = Object.Instantiate(logic.Ground.DefaultObjectSurfaceSettings);
+			ice.Movement = ScriptableObject.CreateInstance<ObjectSurfaceMovementSettings>();
+			ice.Movement.EnterAutoSlide = true;
+			BoxCollider ground = Add<BoxCollider>("Ice");
+			ground.size = new Vector3(100f, 1f, 100f);
+			ground.center = new Vector3(0f, -0.5f, 0f);
+			ground.gameObject.AddComponent<ObjectSurface>().Settings = ice;
+			BoxCollider wall = Add<BoxCollider>("Wall");
+			wall.size = new Vector3(1f, 4f, 20f);
+			wall.transform.position = new Vector3(15.5f, 2f, 0f);
+			PlayerState3DXZAlignedAutoSlide slide = logic.States.State3DXZAlignedAutoSlide;
+			JsonUtility.FromJsonOverwrite("{\"MaxSpeedBase\":16}", slide.LayleePullSpeedSet = ScriptableObject.CreateInstance<SpeedSet>());
+			slide.LerpSet = Object.Instantiate(slide.LerpSet);
+			slide.LerpSet.Accel = new PlayerLerpSet.PlayerLerp { Move = ScriptableObject.CreateInstance<MoveLerp>(), Rotate = slide.LerpSet.Accel.Rotate };
+			slide.LerpSet.Accel.Move.Acceleration = 100f;
+			TestPlayer.StartLevel(logic, false);
+			Frames(2);
+			Assert.Same(logic.States.State3DXZAlignedAutoSlideIdle, logic.StateLogic.GetState());
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Frames(6);
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Assert.Same(logic.States.State3DXZAlignedAutoSlide, logic.StateLogic.GetState());
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			// the first-time-on-ice animation reaching its idle loop raises the animator's flag
+			PlayerAnimationHash.Parameter3DIceIdleIsActiveAnimatorFlag.SetBool(animator, true);
+			Frames(2);
+			TestPlayer.Pad.SetAxisValue(0, 0.8f);
+			TestPlayer.Pad.SetAxisValue(1, 0.4f);
+			Frames(3);
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			TestPlayer.Pad.SetAxisValue(1, 0f);
+			Seconds(3f);
+			Assert.InRange(logic.transform.position.x, 13f, 15f);
+			Assert.Equal(0f, logic.transform.position.z, 2);
+
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Frames(2);
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Assert.True(PlayerAnimationHash.Parameter3DIceYLIsMovingShortDistanceGameFlag.GetBool(animator));
+			Seconds(1f);
+			Assert.InRange(logic.transform.position.x, 13f, 15f);
+			Assert.Same(logic.States.State3DXZAlignedAutoSlide, logic.StateLogic.GetState());
+		}
+		[Fact]
+		public void P3D_05_TheHubPlayerFallsAndGroundPoundsDownToTheGround()
+		{
+			GameObject main = new GameObject("Main Camera");
+			main.SetActive(false);
+			main.tag = "MainCamera";
+			main.AddComponent<Camera>();
+			main.AddComponent<CameraScreenScale>();
+			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
+			CameraShakeManager.CameraShakeParams shake = new CameraShakeManager.CameraShakeParams("Shake", AnimationCurve.Linear(0f, 1f, 1f, 0f), 0.3f, 0.2f);
+			main.AddComponent<CameraShakeManager>().ShakePresets = new System.Collections.Generic.List<CameraShakeManager.CameraShakeParams> { shake, shake, shake };
+			CameraManager cameras = main.AddComponent<CameraManager>();
+			cameras.DefaultTransitionIn = new GameObject("Cut").AddComponent<TransitionCamera>();
+			cameras.PlayerCameras.Add(new CameraManager.PlayerCameraPair { Type = PlayerCameraTypes.Scene3D, Camera = new GameObject("Scene3D camera").AddComponent<GameCamera>() });
+			main.SetActive(true);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 6f, 0f), 0f);
+			Frames(3);
+			Assert.Same(logic.States.State3DFall, logic.StateLogic.GetState());
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.GroundPound, true);
+			Frames(1);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.GroundPound, false);
+			Assert.Same(logic.States.State3DGroundPound, logic.StateLogic.GetState());
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			// the pound's prepare and Laylee's drop animations raise the animator's flags
+			PlayerAnimationHash.ParameterGroundPoundChoseStandardGPAnimatorFlag.SetBool(animator, true);
+			PlayerAnimationHash.ParameterGroundPoundYLDropCommonIsActiveAnimatorFlag.SetBool(animator, true);
+			float fastest = 0f;
+			for (int i = 0; i < 10; i++)
+			{
+				Frames(1);
+				fastest = Mathf.Min(fastest, logic.VelocityCache.GetVelocityY());
+			}
+			Assert.Equal(logic.States.State3DGroundPound.VelocityPoundMoveDown, fastest, 2);
+			Assert.Equal(0f, logic.transform.position.y, 2);
+			Assert.True(main.GetComponent<CameraShakeManager>().IsActive());
+			Assert.Same(logic.States.State3DGroundPound, logic.StateLogic.GetState());
+		}
+		[Fact]
+		public void P3D_11_AWindTunnelCarriesThePlayerAlongItsAxisAndLetsItGoAtItsEnd()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic logic = TestPlayer.Spawn(new Vector3(0.5f, 0f, 0f), false);
+			GameObject tunnel = new GameObject("WindTunnel");
+			tunnel.SetActive(false);
+			tunnel.AddComponent<XZAlignedWindTunnelGroup>().Force = 10f;
+			GameObject part = new GameObject("Part");
+			part.transform.SetParent(tunnel.transform, false);
+			part.transform.position = new Vector3(0f, 2f, 10f);
+			BoxCollider volume = part.AddComponent<BoxCollider>();
+			volume.size = new Vector3(3f, 4f, 24f);
+			volume.isTrigger = true;
+			part.AddComponent<XZAlignedWindTunnel>();
+			tunnel.SetActive(true);
+			Frames(3);
+			Assert.Same(logic.States.State3DInWindTunnel, logic.StateLogic.GetState());
+			Seconds(1f);
+			Assert.Equal(0f, logic.transform.position.x, 2);
+			Assert.InRange(logic.transform.position.z, 5f, 20f);
+			Seconds(3f);
+			Assert.True(logic.transform.position.z > 30f);
+			Assert.NotSame(logic.States.State3DInWindTunnel, logic.StateLogic.GetState());
+		}
+		[Fact]
+		public void P3D_04_SpikesKnockTheHubPlayerBackItLandsAndTheStickEndsTheKnockback()
+		{
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.Damage = 1;
+			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
+			knockback.StatusEffectType = StatusEffectType.Knockback;
+			knockback.Duration = 0.1f;
+			knockback.Strength = 3f;
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.layer = Layers.LayerAttack.ID;
+			spikes.transform.position = new Vector3(1.5f, 1f, 0f);
+			BoxCollider spikesBox = spikes.AddComponent<BoxCollider>();
+			spikesBox.size = new Vector3(0.5f, 2f, 10f);
+			spikesBox.isTrigger = true;
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<Attack>();
+			spikes.SetActive(true);
+			Frames(1);
+			int fullHealth = logic.MyHealth.CurrentHealth;
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			for (int i = 0; i < 60 && logic.StateLogic.GetState() != logic.States.State3DKnockback; i++)
+				Frames(1);
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Assert.Same(logic.States.State3DKnockback, logic.StateLogic.GetState());
+			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
+			float hitX = logic.transform.position.x;
+			Seconds(1f);
+			Assert.Same(logic.States.State3DKnockback, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.x < hitX - 0.1f);
+			TestPlayer.Pad.SetAxisValue(0, -1f);
+			Frames(5);
+			Assert.Same(logic.States.State3DMotion, logic.StateLogic.GetState());
+		}
+		[Fact]
+		public void P3D_03_ABumperKeepsBouncingTheHubPlayerOffUntilItIsGoneAndThePlayerLands()
+		{
+			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(ScriptableObject.CreateInstance<PlayerBounceOffData>());
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			GameObject bumper = new GameObject("Bumper");
+			bumper.SetActive(false);
+			bumper.layer = Layers.LayerAttack.ID;
+			bumper.transform.position = new Vector3(5f, 0.25f, 0f);
+			BoxCollider box = bumper.AddComponent<BoxCollider>();
+			box.size = new Vector3(2f, 0.5f, 2f);
+			box.isTrigger = true;
+			bumper.AddComponent<Attacker>();
+			bumper.AddComponent<JumpBounceOffSettings>();
+			bumper.AddComponent<Attack>();
+			bumper.SetActive(true);
+			logic.MyPlayerAsk.ForcePosition(new Vector3(5f, 4f, 0f), 0f);
+			bool bounced = false;
+			float lowest = 4f;
+			float highest = 0f;
+			for (int i = 0; i < 60; i++)
+			{
+				Frames(1);
+				bounced |= logic.StateLogic.GetState() == logic.States.State3DJumpBounceOff;
+				lowest = Mathf.Min(lowest, logic.transform.position.y);
+				if (bounced)
+					highest = Mathf.Max(highest, logic.transform.position.y);
+			}
+			Assert.True(bounced);
+			Assert.True(highest > lowest + 1f);
+			Seconds(2f);
+			Assert.Same(logic.States.State3DJumpBounceOff, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.y > 1f);
+			bumper.SetActive(false);
+			Seconds(2f);
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+			Assert.Equal(0f, logic.transform.position.y, 2);
+		}
+
+
+
 	}
 }

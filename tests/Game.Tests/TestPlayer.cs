@@ -150,6 +150,7 @@ namespace Game.Tests
 			MotionParts(logic);
 			Add2DStateParts(logic);
 			AddThrowParts(logic);
+			Add3DStateParts(player);
 			player.AddComponent<PlayerLateUpdater>();
 			CarryParts(player, tongue);
 			player.SetActive(true);
@@ -588,6 +589,20 @@ namespace Game.Tests
 			playerThrow.WallLayerMask = Layers.LayerDefault.Mask;
 			playerThrow.Params2D = new ProjectileParams { InitialDirection = Vector3.right, Speed = 12f };
 			logic.YookaHeadHookID = logic.transform.Find("Model").GetComponent<ModelHookLookup>().Hooks[0].HookID;
+		}
+
+		// What the prefab holds for the 3D hub states: the ground pound's attacks, the bounce-off jump stats.
+		static void Add3DStateParts(GameObject player)
+		{
+			player.GetComponent<PlayerLogic>().JumpStatSets.L3DDefaultBounceOff = ScriptableObject.CreateInstance<PlayerJumpBounceOffStats>();
+			foreach (AttackTypes type in new[] { AttackTypes.GroundPound, AttackTypes.GroundPoundProp })
+			{
+				GameObject attack = new GameObject(type + "Attack");
+				attack.transform.SetParent(player.transform, false);
+				attack.layer = Layers.LayerAttack.ID;
+				attack.AddComponent<SphereCollider>().isTrigger = true;
+				attack.AddComponent<Attack>().AttackType = type;
+			}
 		}
 	}
 }
