@@ -409,6 +409,43 @@ namespace Game.Tests
 			Assert.Same(sonar, logic.StateLogic.GetState());
 		}
 
+		[Fact]
+		public void P2D_03_TailAttackStrikesInItsAnimationWindowOnlyWithTheAbility()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			AnimationClip tail = new AnimationClip { name = "2DBasicAttack" };
+			tail.AddEvent(new AnimationEvent { functionName = "UpdateFlag", stringParameter = "2DBasicAttackStartAttack", time = 0.2f });
+			tail.AddEvent(new AnimationEvent { functionName = "UpdateFlag", stringParameter = "2DBasicAttackStopAttack", time = 0.4f });
+			tail.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "2DBasicAttackEnd", time = 0.6f });
+			Animate(logic, tail);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			Press(pad, RewiredConsts.Action.Attack);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+
+			logic.MyPlayerAbilities.AddAbility(logic.States.State2DBasicAttack.BasicAttackAbilityID, ScriptableObject.CreateInstance<PlayerAbility>());
+			Press(pad, RewiredConsts.Action.Attack);
+			Assert.Same(logic.States.State2DBasicAttack, logic.StateLogic.GetState());
+			Assert.False(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.BasicGround));
+			Seconds(0.25f);
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.BasicGround));
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.BasicGroundProp));
+			Seconds(0.2f);
+			Assert.False(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.BasicGround));
+			Assert.Same(logic.States.State2DBasicAttack, logic.StateLogic.GetState());
+			Seconds(0.3f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+		}
+
+		// The player's animator controller with the 2D idle and the given clips as states named after them.
+		static void Animate(PlayerLogic logic, params AnimationClip[] clips)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("2DIdle");
+			foreach (AnimationClip clip in clips)
+				controller.AddState(clip.name, clip);
+			logic.MyPlayerXFModels.GetAnimatorCurrent().runtimeAnimatorController = controller;
+		}
+
 		static void Press(Rewired.Player pad, int action)
 		{
 			pad.SetButtonState(action, true);

@@ -149,6 +149,7 @@ namespace Game.Tests
 			AddPrefabParts(player);
 			MotionParts(logic);
 			Add2DStateParts(logic);
+			AddAttackParts(logic);
 			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
@@ -551,6 +552,21 @@ namespace Game.Tests
 					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
 						SetAssets(value, move, seen);
 				}
+			}
+		}
+
+		// The prefab's attack volumes of the tail, roll, rebound and ground pound attacks, beside its jump-on and sharp-head ones.
+		static void AddAttackParts(PlayerLogic logic)
+		{
+			foreach (AttackTypes type in new[] { AttackTypes.BasicGround, AttackTypes.BasicGroundProp, AttackTypes.RollAttack, AttackTypes.RollRebound, AttackTypes.GroundPound, AttackTypes.GroundPoundProp, AttackTypes.GroundPoundUpgrade, AttackTypes.GroundPoundUpgradeProp })
+			{
+				GameObject attack = new GameObject(type + "Attack");
+				attack.transform.SetParent(logic.transform, false);
+				attack.layer = Layers.LayerAttack.ID;
+				attack.AddComponent<SphereCollider>().isTrigger = true;
+				Attack volume = attack.AddComponent<Attack>();
+				volume.AttackType = type;
+				volume.enabled = false;
 			}
 		}
 	}
