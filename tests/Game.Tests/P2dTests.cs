@@ -436,6 +436,30 @@ namespace Game.Tests
 			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
 		}
 
+		[Fact]
+		public void P2D_01_RollAttackFromARunSpeedsUpThenRollsOutToARun()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			AnimationClip roll = new AnimationClip { name = "2DRollAttack" };
+			roll.AddEvent(new AnimationEvent { functionName = "PermaFlag", stringParameter = "2DRollAttackOutOfEnd", time = 0.8f });
+			Animate(logic, roll);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(1f);
+			Assert.Equal(8f, logic.VelocityCache.GetVelocityX(), 3);
+			Press(pad, RewiredConsts.Action.Attack);
+			Assert.Same(logic.States.State2DRollAttack, logic.StateLogic.GetState());
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.RollAttack));
+			Assert.Equal(12f, logic.VelocityCache.GetVelocityX(), 1);
+			Seconds(0.65f);
+			Assert.Same(logic.States.State2DRollAttack, logic.StateLogic.GetState());
+			Assert.False(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.RollAttack));
+			Seconds(0.2f);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+			Seconds(1f);
+			Assert.Equal(8f, logic.VelocityCache.GetVelocityX(), 3);
+		}
+
 		// The player's animator controller with the 2D idle and the given clips as states named after them.
 		static void Animate(PlayerLogic logic, params AnimationClip[] clips)
 		{

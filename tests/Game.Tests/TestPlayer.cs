@@ -563,11 +563,27 @@ namespace Game.Tests
 				GameObject attack = new GameObject(type + "Attack");
 				attack.transform.SetParent(logic.transform, false);
 				attack.layer = Layers.LayerAttack.ID;
-				attack.AddComponent<SphereCollider>().isTrigger = true;
+				if (type == AttackTypes.RollAttack)
+					attack.AddComponent<BoxCollider>().isTrigger = true;
+				else
+					attack.AddComponent<SphereCollider>().isTrigger = true;
 				Attack volume = attack.AddComponent<Attack>();
 				volume.AttackType = type;
 				volume.enabled = false;
 			}
+			GameObject detector = new GameObject("RollAttackDetector");
+			detector.transform.SetParent(logic.transform, false);
+			detector.layer = Layers.LayerAttack.ID;
+			detector.AddComponent<BoxCollider>().isTrigger = true;
+			AttackDetector rollDetector = detector.AddComponent<AttackDetector>();
+			rollDetector.AttackType = AttackTypes.RollAttack;
+			foreach (PlayerStateRollAttack roll in new PlayerStateRollAttack[] { logic.States.State2DRollAttack, logic.States.State3DRollAttack })
+			{
+				roll.Detector.RollAttackDetector = rollDetector;
+				roll.Detector.RollAttack = logic.transform.Find("RollAttackAttack").GetComponent<Attack>();
+			}
+			logic.States.Common.CommonRollAttack.Speed2DRollYookaSoloRampUp = new System.Collections.Generic.List<SpeedSet> { Speed(12f), Speed(14f) };
+			logic.States.Common.CommonRollAttack.Speed2DRollYLTeamRampUp = new System.Collections.Generic.List<SpeedSet> { Speed(14f), Speed(16f) };
 		}
 	}
 }
