@@ -574,7 +574,9 @@ namespace Game.Tests
 			GameObject detector = new GameObject("RollAttackDetector");
 			detector.transform.SetParent(logic.transform, false);
 			detector.layer = Layers.LayerAttack.ID;
-			detector.AddComponent<BoxCollider>().isTrigger = true;
+			BoxCollider detectorVolume = detector.AddComponent<BoxCollider>();
+			detectorVolume.isTrigger = true;
+			detectorVolume.enabled = false;
 			AttackDetector rollDetector = detector.AddComponent<AttackDetector>();
 			rollDetector.AttackType = AttackTypes.RollAttack;
 			foreach (PlayerStateRollAttack roll in new PlayerStateRollAttack[] { logic.States.State2DRollAttack, logic.States.State3DRollAttack })
