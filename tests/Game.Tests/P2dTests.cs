@@ -460,6 +460,59 @@ namespace Game.Tests
 			Assert.Equal(8f, logic.VelocityCache.GetVelocityX(), 3);
 		}
 
+		[Fact]
+		public void P2D_02_GroundPoundDropsOnItsAnimatorFlagsImpactsAndReboundsOrRolls()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			logic.JumpStatSets.L2DJump.HeightNoBoost = 4f;
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("2DIdle");
+			controller.AddState("2DGroundPoundInto", null, 0, "", 5f);
+			controller.AddState("2DGroundPoundStandard", null, 0, "", 5f);
+			controller.AddState("2DGroundPoundDrop", null, 0, "", 1f, true);
+			controller.AddTransition("2DGroundPoundInto", "2DGroundPoundStandard", null, 1f);
+			controller.AddTransition("2DGroundPoundStandard", "2DGroundPoundDrop", null, 1f);
+			foreach (string flag in new[] { "GroundPoundChoseStandardGPAnimatorFlag", "GroundPoundChoseChargedGPAnimatorFlag", "GroundPoundYLDropCommonIsActiveAnimatorFlag", "GroundPoundChargedIsEnabled" })
+				controller.AddParameter(flag, AnimatorControllerParameterType.Bool);
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			animator.runtimeAnimatorController = controller;
+			SetAnimatorBoolOnStateEnter chose = animator.AddBehaviour<SetAnimatorBoolOnStateEnter>("2DGroundPoundStandard");
+			chose.Parameter = "GroundPoundChoseStandardGPAnimatorFlag";
+			chose.Value = true;
+			SetAnimatorBoolOnStateEnter drop = animator.AddBehaviour<SetAnimatorBoolOnStateEnter>("2DGroundPoundDrop");
+			drop.Parameter = "GroundPoundYLDropCommonIsActiveAnimatorFlag";
+			drop.Value = true;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			for (int pound = 0; pound < 2; pound++)
+			{
+				pad.SetButtonState(RewiredConsts.Action.Jump, true);
+				Frames(25);
+				pad.SetButtonState(RewiredConsts.Action.Jump, false);
+				Press(pad, RewiredConsts.Action.GroundPound);
+				Assert.Same(logic.States.State2DGroundPound, logic.StateLogic.GetState());
+				Seconds(0.3f);
+				Assert.Equal(0f, logic.VelocityCache.GetVelocityY(), 3);
+				Assert.True(logic.transform.position.y > 3f);
+				Assert.False(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.GroundPound));
+				Frames(8);
+				Assert.Equal(-60f, logic.VelocityCache.GetVelocityY(), 3);
+				Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.GroundPound));
+				if (pound == 1)
+					break;
+				for (int i = 0; i < 20 && logic.StateLogic.GetState() == logic.States.State2DGroundPound; i++)
+					Frames(1);
+				Assert.Same(logic.States.State2DGroundPoundRebound, logic.StateLogic.GetState());
+				Assert.True(logic.VelocityCache.GetVelocityY() > 20f);
+				Seconds(1f);
+				Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			}
+			Press(pad, RewiredConsts.Action.Attack);
+			Frames(6);
+			Assert.Same(logic.States.State2DRollAttack, logic.StateLogic.GetState());
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.RollAttack));
+			Assert.True(logic.VelocityCache.GetVelocityY() > 0f);
+		}
+
 		// The player's animator controller with the 2D idle and the given clips as states named after them.
 		static void Animate(PlayerLogic logic, params AnimationClip[] clips)
 		{
