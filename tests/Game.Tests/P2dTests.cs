@@ -1,3 +1,5 @@
+using NodeCanvas.Framework;
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -511,6 +513,41 @@ namespace Game.Tests
 			Assert.Same(logic.States.State2DRollAttack, logic.StateLogic.GetState());
 			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.RollAttack));
 			Assert.True(logic.VelocityCache.GetVelocityY() > 0f);
+		}
+
+		[Fact]
+		public void P2D_24_BeeRescueHoldsThePlayerSuspendedUntilItsPathEndsThenTakesOneArmour()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			logic.MyPlayerBeeGuardArmour.AddToArmourIncreasingMax(2);
+			GameObject flight = new GameObject("Rescue flight");
+			flight.SetActive(false);
+			flight.AddComponent<BezierSpline>();
+			flight.AddComponent<SplinePath>();
+			SplinePathFollowerMoveToPosition mover = flight.AddComponent<SplinePathFollowerMoveToPosition>();
+			logic.MyPathFollowerAgent.Params.TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 1f };
+			flight.SetActive(true);
+			Transform safeSpot = new GameObject("Safe spot").transform;
+			safeSpot.position = new Vector3(-6f, 3f, 0f);
+			FSM fsm = new FSM();
+			ActionState rescue = fsm.AddActionState("Rescue");
+			rescue.AddAction(new SetProperty_PathFollowerAgent_enabled { value = new BBParameter<bool>(true) });
+			rescue.AddAction(new BeeRescue_MoveToSafeSpot { MoveToPosition = new BBParameter<SplinePathFollowerMoveToPosition>(mover), Point = new BBParameter<Transform>(safeSpot), TimeOut = new BBParameter<float>(5f) });
+			rescue.AddTransition(fsm.AddActionState("Rescued"));
+			logic.gameObject.AddComponent<FSMOwner>().behaviour = fsm;
+			Frames(2);
+			Assert.Same(logic.States.State2DBeeRescue, logic.StateLogic.GetState());
+			Assert.True(logic.MyRigidbody.isKinematic);
+			Assert.False(logic.IsMovementEnabled());
+			Assert.Equal(2, logic.MyPlayerBeeGuardArmour.CurrentArmour);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DBeeRescue, logic.StateLogic.GetState());
+			Assert.Equal(2, logic.MyPlayerBeeGuardArmour.CurrentArmour);
+			Seconds(0.7f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.Equal(1, logic.MyPlayerBeeGuardArmour.CurrentArmour);
+			Assert.False(logic.MyRigidbody.isKinematic);
+			Assert.True(logic.IsMovementEnabled());
 		}
 
 		// The player's animator controller with the 2D idle and the given clips as states named after them.
