@@ -550,6 +550,33 @@ namespace Game.Tests
 			Assert.True(logic.IsMovementEnabled());
 		}
 
+		[Fact]
+		public void P2D_14_CrouchAtSpeedSlidesSlowingUntilReleasedCrouchWhenSlowOnlyCrouches()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			ObjectSurfaceMovementSettings surface = logic.Ground.DefaultObjectSurfaceSettings.Movement;
+			surface.SlipSlopeMinSpeedTolerance = 6f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(0.3f);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(2);
+			Assert.Same(logic.States.State2DCrouch, logic.StateLogic.GetState());
+			pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Seconds(1f);
+			Assert.True(logic.VelocityCache.GetVelocityX() > 7f);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(2);
+			Assert.Same(logic.States.State2DSlipSlope, logic.StateLogic.GetState());
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DSlipSlope, logic.StateLogic.GetState());
+			Assert.InRange(logic.VelocityCache.GetVelocityX(), 1f, 5f);
+			Assert.Equal(1f, logic.GetComponent<CapsuleCollider>().height, 2);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Frames(2);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+		}
+
 		// The player's animator controller with the 2D idle and the given clips as states named after them.
 		static void Animate(PlayerLogic logic, params AnimationClip[] clips)
 		{
