@@ -577,6 +577,35 @@ namespace Game.Tests
 			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
 		}
 
+		[Fact]
+		public void P2D_04_FallingOntoACrateBreaksItWithTheJumpOnAttackAndBouncesOff()
+		{
+			PlayerLogic logic = Level2D(new Vector3(0f, 4f, 0f));
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			GameObject crate = new GameObject("Crate");
+			crate.layer = Layers.LayerAttackable.ID;
+			crate.transform.position = new Vector3(0f, 0.5f, 0f);
+			crate.AddComponent<BoxCollider>();
+			crate.AddComponent<Destroy>();
+			crate.AddComponent<DestroySelfAttackable>();
+			crate.AddComponent<AttackableCollider>();
+			Frames(4);
+			Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.JumpOn));
+			for (int i = 0; i < 30 && logic.StateLogic.GetState() == logic.States.State2DFall; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DJumpBounceOff, logic.StateLogic.GetState());
+			Assert.True(crate == null);
+			Assert.True(logic.VelocityCache.GetVelocityY() > 15f);
+			Assert.False(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.JumpOn));
+			Seconds(0.3f);
+			Assert.True(logic.transform.position.y > 4f);
+			Seconds(0.15f);
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.JumpOn));
+			Seconds(0.6f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+		}
+
 		// The player's animator controller with the 2D idle and the given clips as states named after them.
 		static void Animate(PlayerLogic logic, params AnimationClip[] clips)
 		{

@@ -556,7 +556,7 @@ namespace Game.Tests
 		}
 
 		// The prefab's attack volumes of the tail, roll, rebound and ground pound attacks, beside its jump-on and sharp-head ones;
-		// its roll speed ramps and its crouch capsule standing on the feet.
+		// its roll speed ramps, its crouch capsule standing on the feet and its bounce-off stats.
 		static void AddAttackParts(PlayerLogic logic)
 		{
 			foreach (AttackTypes type in new[] { AttackTypes.BasicGround, AttackTypes.BasicGroundProp, AttackTypes.RollAttack, AttackTypes.RollRebound, AttackTypes.GroundPound, AttackTypes.GroundPoundProp, AttackTypes.GroundPoundUpgrade, AttackTypes.GroundPoundUpgradeProp })
@@ -585,6 +585,7 @@ namespace Game.Tests
 				roll.Detector.RollAttackDetector = rollDetector;
 				roll.Detector.RollAttack = logic.transform.Find("RollAttackAttack").GetComponent<Attack>();
 			}
+			logic.JumpStatSets.L2DDefaultBounceOff = ScriptableObject.CreateInstance<PlayerJumpBounceOffStats>();
 			logic.States.State2DCrouch.CrouchConfig.Height = 1f;
 			logic.States.State2DCrouch.CrouchConfig.Center = new Vector3(0f, 0.5f, 0f);
 			logic.States.Common.CommonRollAttack.Speed2DRollYookaSoloRampUp = new System.Collections.Generic.List<SpeedSet> { Speed(12f), Speed(14f) };
