@@ -1,3 +1,5 @@
+using NodeCanvas.Framework;
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -407,6 +409,211 @@ namespace Game.Tests
 			EventDispatcher<LevelResetEvent>.Dispatch();
 			Press(pad, RewiredConsts.Action.TonicAction);
 			Assert.Same(sonar, logic.StateLogic.GetState());
+		}
+
+		[Fact]
+		public void P2D_03_TailAttackStrikesInItsAnimationWindowOnlyWithTheAbility()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			AnimationClip tail = new AnimationClip { name = "2DBasicAttack" };
+			tail.AddEvent(new AnimationEvent { functionName = "UpdateFlag", stringParameter = "2DBasicAttackStartAttack", time = 0.2f });
+			tail.AddEvent(new AnimationEvent { functionName = "UpdateFlag", stringParameter = "2DBasicAttackStopAttack", time = 0.4f });
+			tail.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "2DBasicAttackEnd", time = 0.6f });
+			Animate(logic, tail);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			Press(pad, RewiredConsts.Action.Attack);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+
+			logic.MyPlayerAbilities.AddAbility(logic.States.State2DBasicAttack.BasicAttackAbilityID, ScriptableObject.CreateInstance<PlayerAbility>());
+			Press(pad, RewiredConsts.Action.Attack);
+			Assert.Same(logic.States.State2DBasicAttack, logic.StateLogic.GetState());
+			Assert.False(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.BasicGround));
+			Seconds(0.25f);
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.BasicGround));
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.BasicGroundProp));
+			Seconds(0.2f);
+			Assert.False(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.BasicGround));
+			Assert.Same(logic.States.State2DBasicAttack, logic.StateLogic.GetState());
+			Seconds(0.3f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+		}
+
+		[Fact]
+		public void P2D_01_RollAttackFromARunSpeedsUpThenRollsOutToARun()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			AnimationClip roll = new AnimationClip { name = "2DRollAttack" };
+			roll.AddEvent(new AnimationEvent { functionName = "PermaFlag", stringParameter = "2DRollAttackOutOfEnd", time = 0.8f });
+			Animate(logic, roll);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(1f);
+			Assert.Equal(8f, logic.VelocityCache.GetVelocityX(), 3);
+			Press(pad, RewiredConsts.Action.Attack);
+			Assert.Same(logic.States.State2DRollAttack, logic.StateLogic.GetState());
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.RollAttack));
+			Assert.Equal(12f, logic.VelocityCache.GetVelocityX(), 1);
+			Seconds(0.65f);
+			Assert.Same(logic.States.State2DRollAttack, logic.StateLogic.GetState());
+			Assert.False(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.RollAttack));
+			Seconds(0.2f);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+			Seconds(1f);
+			Assert.Equal(8f, logic.VelocityCache.GetVelocityX(), 3);
+		}
+
+		[Fact]
+		public void P2D_02_GroundPoundDropsOnItsAnimatorFlagsImpactsAndReboundsOrRolls()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			logic.JumpStatSets.L2DJump.HeightNoBoost = 4f;
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("2DIdle");
+			controller.AddState("2DGroundPoundInto", null, 0, "", 5f);
+			controller.AddState("2DGroundPoundStandard", null, 0, "", 5f);
+			controller.AddState("2DGroundPoundDrop", null, 0, "", 1f, true);
+			controller.AddTransition("2DGroundPoundInto", "2DGroundPoundStandard", null, 1f);
+			controller.AddTransition("2DGroundPoundStandard", "2DGroundPoundDrop", null, 1f);
+			foreach (string flag in new[] { "GroundPoundChoseStandardGPAnimatorFlag", "GroundPoundChoseChargedGPAnimatorFlag", "GroundPoundYLDropCommonIsActiveAnimatorFlag", "GroundPoundChargedIsEnabled" })
+				controller.AddParameter(flag, AnimatorControllerParameterType.Bool);
+			Animator animator = logic.MyPlayerXFModels.GetAnimatorCurrent();
+			animator.runtimeAnimatorController = controller;
+			SetAnimatorBoolOnStateEnter chose = animator.AddBehaviour<SetAnimatorBoolOnStateEnter>("2DGroundPoundStandard");
+			chose.Parameter = "GroundPoundChoseStandardGPAnimatorFlag";
+			chose.Value = true;
+			SetAnimatorBoolOnStateEnter drop = animator.AddBehaviour<SetAnimatorBoolOnStateEnter>("2DGroundPoundDrop");
+			drop.Parameter = "GroundPoundYLDropCommonIsActiveAnimatorFlag";
+			drop.Value = true;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			for (int pound = 0; pound < 2; pound++)
+			{
+				pad.SetButtonState(RewiredConsts.Action.Jump, true);
+				Frames(25);
+				pad.SetButtonState(RewiredConsts.Action.Jump, false);
+				Press(pad, RewiredConsts.Action.GroundPound);
+				Assert.Same(logic.States.State2DGroundPound, logic.StateLogic.GetState());
+				Seconds(0.3f);
+				Assert.Equal(0f, logic.VelocityCache.GetVelocityY(), 3);
+				Assert.True(logic.transform.position.y > 3f);
+				Assert.False(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.GroundPound));
+				Frames(8);
+				Assert.Equal(-60f, logic.VelocityCache.GetVelocityY(), 3);
+				Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.GroundPound));
+				if (pound == 1)
+					break;
+				for (int i = 0; i < 20 && logic.StateLogic.GetState() == logic.States.State2DGroundPound; i++)
+					Frames(1);
+				Assert.Same(logic.States.State2DGroundPoundRebound, logic.StateLogic.GetState());
+				Assert.True(logic.VelocityCache.GetVelocityY() > 20f);
+				Seconds(1f);
+				Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			}
+			Press(pad, RewiredConsts.Action.Attack);
+			Frames(6);
+			Assert.Same(logic.States.State2DRollAttack, logic.StateLogic.GetState());
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.RollAttack));
+			Assert.True(logic.VelocityCache.GetVelocityY() > 0f);
+		}
+
+		[Fact]
+		public void P2D_24_BeeRescueHoldsThePlayerSuspendedUntilItsPathEndsThenTakesOneArmour()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			logic.MyPlayerBeeGuardArmour.AddToArmourIncreasingMax(2);
+			GameObject flight = new GameObject("Rescue flight");
+			flight.SetActive(false);
+			flight.AddComponent<BezierSpline>();
+			flight.AddComponent<SplinePath>();
+			SplinePathFollowerMoveToPosition mover = flight.AddComponent<SplinePathFollowerMoveToPosition>();
+			logic.MyPathFollowerAgent.Params.TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 1f };
+			flight.SetActive(true);
+			Transform safeSpot = new GameObject("Safe spot").transform;
+			safeSpot.position = new Vector3(-6f, 3f, 0f);
+			FSM fsm = new FSM();
+			ActionState rescue = fsm.AddActionState("Rescue");
+			rescue.AddAction(new SetProperty_PathFollowerAgent_enabled { value = new BBParameter<bool>(true) });
+			rescue.AddAction(new BeeRescue_MoveToSafeSpot { MoveToPosition = new BBParameter<SplinePathFollowerMoveToPosition>(mover), Point = new BBParameter<Transform>(safeSpot), TimeOut = new BBParameter<float>(5f) });
+			rescue.AddTransition(fsm.AddActionState("Rescued"));
+			logic.gameObject.AddComponent<FSMOwner>().behaviour = fsm;
+			Frames(2);
+			Assert.Same(logic.States.State2DBeeRescue, logic.StateLogic.GetState());
+			Assert.True(logic.MyRigidbody.isKinematic);
+			Assert.False(logic.IsMovementEnabled());
+			Assert.Equal(2, logic.MyPlayerBeeGuardArmour.CurrentArmour);
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DBeeRescue, logic.StateLogic.GetState());
+			Assert.Equal(2, logic.MyPlayerBeeGuardArmour.CurrentArmour);
+			Seconds(0.7f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.Equal(1, logic.MyPlayerBeeGuardArmour.CurrentArmour);
+			Assert.False(logic.MyRigidbody.isKinematic);
+			Assert.True(logic.IsMovementEnabled());
+		}
+
+		[Fact]
+		public void P2D_14_CrouchAtSpeedSlidesSlowingUntilReleasedCrouchWhenSlowOnlyCrouches()
+		{
+			PlayerLogic logic = Level2D(Vector3.zero);
+			ObjectSurfaceMovementSettings surface = logic.Ground.DefaultObjectSurfaceSettings.Movement;
+			surface.SlipSlopeMinSpeedTolerance = 6f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Seconds(0.3f);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(2);
+			Assert.Same(logic.States.State2DCrouch, logic.StateLogic.GetState());
+			pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Seconds(1f);
+			Assert.True(logic.VelocityCache.GetVelocityX() > 7f);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(2);
+			Assert.Same(logic.States.State2DSlipSlope, logic.StateLogic.GetState());
+			Seconds(0.5f);
+			Assert.Same(logic.States.State2DSlipSlope, logic.StateLogic.GetState());
+			Assert.InRange(logic.VelocityCache.GetVelocityX(), 1f, 5f);
+			Assert.Equal(1f, logic.GetComponent<CapsuleCollider>().height, 2);
+			pad.SetButtonState(RewiredConsts.Action.Crouch, false);
+			Frames(2);
+			Assert.Same(logic.States.State2DMotion, logic.StateLogic.GetState());
+		}
+
+		[Fact]
+		public void P2D_04_FallingOntoACrateBreaksItWithTheJumpOnAttackAndBouncesOff()
+		{
+			PlayerLogic logic = Level2D(new Vector3(0f, 4f, 0f));
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			GameObject crate = new GameObject("Crate");
+			crate.layer = Layers.LayerAttackable.ID;
+			crate.transform.position = new Vector3(0f, 0.5f, 0f);
+			crate.AddComponent<BoxCollider>();
+			crate.AddComponent<Destroy>();
+			crate.AddComponent<DestroySelfAttackable>();
+			crate.AddComponent<AttackableCollider>();
+			Frames(4);
+			Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.JumpOn));
+			for (int i = 0; i < 30 && logic.StateLogic.GetState() == logic.States.State2DFall; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DJumpBounceOff, logic.StateLogic.GetState());
+			Assert.True(crate == null);
+			Assert.True(logic.VelocityCache.GetVelocityY() > 15f);
+			Assert.False(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.JumpOn));
+			Seconds(0.3f);
+			Assert.True(logic.transform.position.y > 4f);
+			Seconds(0.15f);
+			Assert.True(logic.MyPlayerAttacker.IsAttackActive(AttackTypes.JumpOn));
+			Seconds(0.6f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+		}
+
+		// The player's animator controller with the 2D idle and the given clips as states named after them.
+		static void Animate(PlayerLogic logic, params AnimationClip[] clips)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("2DIdle");
+			foreach (AnimationClip clip in clips)
+				controller.AddState(clip.name, clip);
+			logic.MyPlayerXFModels.GetAnimatorCurrent().runtimeAnimatorController = controller;
 		}
 
 		static void Press(Rewired.Player pad, int action)

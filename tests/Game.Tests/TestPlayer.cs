@@ -150,7 +150,7 @@ namespace Game.Tests
 			MotionParts(logic);
 			Add2DStateParts(logic);
 			AddThrowParts(logic);
-			Add3DStateParts(player);
+			AddAttackParts(logic);
 			player.AddComponent<PlayerLateUpdater>();
 			CarryParts(player, tongue);
 			player.SetActive(true);
@@ -206,7 +206,7 @@ namespace Game.Tests
 				main.AddComponent<Camera>();
 				main.AddComponent<CameraScreenScale>();
 				main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
-				main.AddComponent<CameraShakeManager>();
+				main.AddComponent<CameraShakeManager>().ShakePresets = new System.Collections.Generic.List<CameraShakeManager.CameraShakeParams> { new CameraShakeManager.CameraShakeParams("Default", AnimationCurve.Constant(0f, 1f, 0f), 0.3f, 0.1f), new CameraShakeManager.CameraShakeParams("GroundPound", AnimationCurve.Constant(0f, 1f, 0f), 0.3f, 0.2f), new CameraShakeManager.CameraShakeParams("GroundPoundCharged", AnimationCurve.Constant(0f, 1f, 0f), 0.5f, 0.4f) };
 				CameraManager cameras = main.AddComponent<CameraManager>();
 				cameras.DefaultTransitionIn = new GameObject("Cut").AddComponent<TransitionCamera>();
 				foreach (PlayerCameraTypes type in new[] { PlayerCameraTypes.Scene2D, PlayerCameraTypes.Scene3D })
@@ -591,18 +591,43 @@ namespace Game.Tests
 			logic.YookaHeadHookID = logic.transform.Find("Model").GetComponent<ModelHookLookup>().Hooks[0].HookID;
 		}
 
-		// What the prefab holds for the 3D hub states: the ground pound's attacks, the bounce-off jump stats.
-		static void Add3DStateParts(GameObject player)
+
+		// The prefab's attack volumes of the tail, roll, rebound and ground pound attacks, beside its jump-on and sharp-head ones;
+		// its roll speed ramps, its crouch capsule standing on the feet and its 2D and 3D bounce-off stats.
+		static void AddAttackParts(PlayerLogic logic)
 		{
-			player.GetComponent<PlayerLogic>().JumpStatSets.L3DDefaultBounceOff = ScriptableObject.CreateInstance<PlayerJumpBounceOffStats>();
-			foreach (AttackTypes type in new[] { AttackTypes.GroundPound, AttackTypes.GroundPoundProp })
+			logic.JumpStatSets.L3DDefaultBounceOff = ScriptableObject.CreateInstance<PlayerJumpBounceOffStats>();
+			foreach (AttackTypes type in new[] { AttackTypes.BasicGround, AttackTypes.BasicGroundProp, AttackTypes.RollAttack, AttackTypes.RollRebound, AttackTypes.GroundPound, AttackTypes.GroundPoundProp, AttackTypes.GroundPoundUpgrade, AttackTypes.GroundPoundUpgradeProp })
 			{
 				GameObject attack = new GameObject(type + "Attack");
-				attack.transform.SetParent(player.transform, false);
+				attack.transform.SetParent(logic.transform, false);
 				attack.layer = Layers.LayerAttack.ID;
-				attack.AddComponent<SphereCollider>().isTrigger = true;
-				attack.AddComponent<Attack>().AttackType = type;
+				if (type == AttackTypes.RollAttack)
+					attack.AddComponent<BoxCollider>().isTrigger = true;
+				else
+					attack.AddComponent<SphereCollider>().isTrigger = true;
+				Attack volume = attack.AddComponent<Attack>();
+				volume.AttackType = type;
+				volume.enabled = false;
 			}
+			GameObject detector = new GameObject("RollAttackDetector");
+			detector.transform.SetParent(logic.transform, false);
+			detector.layer = Layers.LayerAttack.ID;
+			BoxCollider detectorVolume = detector.AddComponent<BoxCollider>();
+			detectorVolume.isTrigger = true;
+			detectorVolume.enabled = false;
+			AttackDetector rollDetector = detector.AddComponent<AttackDetector>();
+			rollDetector.AttackType = AttackTypes.RollAttack;
+			foreach (PlayerStateRollAttack roll in new PlayerStateRollAttack[] { logic.States.State2DRollAttack, logic.States.State3DRollAttack })
+			{
+				roll.Detector.RollAttackDetector = rollDetector;
+				roll.Detector.RollAttack = logic.transform.Find("RollAttackAttack").GetComponent<Attack>();
+			}
+			logic.JumpStatSets.L2DDefaultBounceOff = ScriptableObject.CreateInstance<PlayerJumpBounceOffStats>();
+			logic.States.State2DCrouch.CrouchConfig.Height = 1f;
+			logic.States.State2DCrouch.CrouchConfig.Center = new Vector3(0f, 0.5f, 0f);
+			logic.States.Common.CommonRollAttack.Speed2DRollYookaSoloRampUp = new System.Collections.Generic.List<SpeedSet> { Speed(12f), Speed(14f) };
+			logic.States.Common.CommonRollAttack.Speed2DRollYLTeamRampUp = new System.Collections.Generic.List<SpeedSet> { Speed(14f), Speed(16f) };
 		}
 	}
 }
