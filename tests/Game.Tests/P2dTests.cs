@@ -26,6 +26,69 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void P2D_15_ScrewThisInACheckpointTriggerHoldsThePoseThenStartsTheInteraction()
+		{
+			Add<InteractionManager>("Interaction manager");
+			Add<CoroutineHelper>("Coroutines");
+			GameObject conversations = new GameObject("Conversations");
+			conversations.SetActive(false);
+			conversations.AddComponent<Canvas>();
+			conversations.AddComponent<UICanvasSortOrderOverride>();
+			ConversationManager talk = conversations.AddComponent<ConversationManager>();
+			talk.reactionSprites = ScriptableObject.CreateInstance<SpriteList>();
+			talk.reactionSprites.data = new Sprite[0];
+			talk.actorSetup = ScriptableObject.CreateInstance<ActorSetup>();
+			talk.actorSetup.data = new ActorSetup.Info[0];
+			conversations.SetActive(true);
+			GameObject hud = new GameObject("HUD silhouette");
+			hud.SetActive(false);
+			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
+			hud.AddComponent<HudSilhouetteController>().Canvas = hud.AddComponent<Canvas>();
+			hud.SetActive(true);
+			PlayerLogic logic = Level2D(new Vector3(-6f, 0f, 0f));
+			logic.MyPlayerLevelCheckpointInteractor.SpawnEffectParams.SpawnEffectDuration = 0.5f;
+			GameObject checkpoint = new GameObject("Checkpoint trigger");
+			checkpoint.SetActive(false);
+			checkpoint.transform.position = new Vector3(0f, 1f, 0f);
+			checkpoint.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 10f);
+			checkpoint.GetComponent<BoxCollider>().isTrigger = true;
+			checkpoint.AddComponent<ObjectEventDispatcher>();
+			checkpoint.AddComponent<InteractionController>();
+			checkpoint.AddComponent<LevelCheckpointInteractionTrigger>();
+			System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
+			checkpoint.GetComponent<ObjectEventDispatcher>().Subscribe<CheckpointPreInteractionStart>(e => heard.Add("pre start"));
+			checkpoint.GetComponent<ObjectEventDispatcher>().Subscribe<CheckpointPreInteractionStop>(e => heard.Add("pre stop"));
+			checkpoint.GetComponent<ObjectEventDispatcher>().Subscribe<InteractionStartedEvent>(e => heard.Add("started"));
+			checkpoint.SetActive(true);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, true);
+			Frames(3);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, false);
+
+			logic.MyRigidbody.position = new Vector3(0f, 0f, 0f);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, true);
+			Frames(2);
+			Assert.Same(logic.States.State2DScrewThisInteraction, logic.StateLogic.GetState());
+			Assert.True(logic.MyPlayerLevelCheckpointInteractor.IsInteracting);
+			Assert.Equal(new[] { "pre start" }, heard);
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, false);
+			Frames(2);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.Equal(new[] { "pre start", "pre stop" }, heard);
+
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, true);
+			Seconds(0.3f);
+			Assert.Equal(3, heard.Count);
+			Assert.Same(logic.States.State2DScrewThisInteraction, logic.StateLogic.GetState());
+			Seconds(0.5f);
+			Assert.Equal(new[] { "pre start", "pre stop", "pre start", "started", "pre stop" }, heard);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, false);
+		}
+
+		[Fact]
 		public void P2D_09_CrouchBlendsToTheSmallCapsuleAndBackOnExit()
 		{
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
