@@ -89,6 +89,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void P2D_05_LayleeIsThrownOnTheButtonOnlyWithTheAbilityAndWhileAboard()
+		{
+			GameObject view = new GameObject("Main Camera");
+			view.AddComponent<Camera>();
+			Com.LuisPedroFonseca.ProCamera2D.ProCamera2D camera2D = view.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+			PlayerLogic logic = Level2D(Vector3.zero);
+			LayleeThrow throwing = (LayleeThrow)logic.MyPlayerLayleeHandler.DetachedLaylee.LayleeThrowBehaviour;
+			throwing.ForwardSpeed = 10f;
+			throwing.ForwardSpeedScalarCurve = AnimationCurve.Constant(0f, 10f, 1f);
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			throwing.ThrowDistance = 3f;
+			logic.MyPlayerLayleeHandler.SetCurrentStatus(PlayerLayleeHandler.Status.YookaAndLaylee);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			GameObject laylee = logic.MyPlayerLayleeHandler.DetachedLaylee.gameObject;
+			Press(pad, RewiredConsts.Action.LayleeThrow);
+			Assert.False(laylee.activeSelf);
+
+			logic.MyPlayerAbilities.AddAbility(logic.States.Common.CommonLayleeThrow.PlayerAbilityID, ScriptableObject.CreateInstance<PlayerAbility>());
+			Press(pad, RewiredConsts.Action.LayleeThrow);
+			Assert.True(laylee.activeSelf);
+			Assert.Contains(laylee.transform, camera2D.CameraTargets.ConvertAll(t => t.TargetTransform));
+			Assert.Equal(PlayerLayleeHandler.Status.Yooka, logic.MyPlayerLayleeHandler.GetCurrentStatus());
+			Seconds(0.3f);
+			Assert.True(laylee.transform.position.x > 2f);
+			Assert.Equal(0f, laylee.transform.position.z, 3);
+			int health = logic.MyHealth.CurrentHealth;
+			Press(pad, RewiredConsts.Action.LayleeThrow);
+			Assert.Equal(health, logic.MyHealth.CurrentHealth);
+		}
+
+		[Fact]
 		public void P2D_09_CrouchBlendsToTheSmallCapsuleAndBackOnExit()
 		{
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);

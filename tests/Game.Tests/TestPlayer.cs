@@ -149,6 +149,7 @@ namespace Game.Tests
 			AddPrefabParts(player);
 			MotionParts(logic);
 			Add2DStateParts(logic);
+			AddLayleeThrowParts(laylee.DetachedLaylee);
 			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
@@ -552,6 +553,17 @@ namespace Game.Tests
 						SetAssets(value, move, seen);
 				}
 			}
+		}
+
+		// Detached Laylee's attacker and the attack she carries when thrown.
+		static void AddLayleeThrowParts(DetachedLaylee laylee)
+		{
+			laylee.gameObject.AddComponent<Attacker>();
+			GameObject attack = new GameObject("LayleeThrowAttack");
+			attack.transform.SetParent(laylee.transform, false);
+			attack.layer = Layers.LayerAttack.ID;
+			attack.AddComponent<SphereCollider>().isTrigger = true;
+			attack.AddComponent<Attack>().AttackType = AttackTypes.LayleeThrow;
 		}
 	}
 }
