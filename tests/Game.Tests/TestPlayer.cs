@@ -555,15 +555,19 @@ namespace Game.Tests
 			}
 		}
 
-		// Detached Laylee's attacker and the attack she carries when thrown.
+		// Detached Laylee's attacker and her throw attack, off until she is thrown.
 		static void AddLayleeThrowParts(DetachedLaylee laylee)
 		{
 			laylee.gameObject.AddComponent<Attacker>();
 			GameObject attack = new GameObject("LayleeThrowAttack");
 			attack.transform.SetParent(laylee.transform, false);
 			attack.layer = Layers.LayerAttack.ID;
-			attack.AddComponent<SphereCollider>().isTrigger = true;
-			attack.AddComponent<Attack>().AttackType = AttackTypes.LayleeThrow;
+			SphereCollider trigger = attack.AddComponent<SphereCollider>();
+			trigger.isTrigger = true;
+			trigger.enabled = false;
+			Attack throwAttack = attack.AddComponent<Attack>();
+			throwAttack.AttackType = AttackTypes.LayleeThrow;
+			throwAttack.enabled = false;
 		}
 	}
 }
