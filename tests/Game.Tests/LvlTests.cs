@@ -464,7 +464,7 @@ namespace Game.Tests
 			Assert.Equal(Vector3.forward.ToString(), heard[3]);
 		}
 
-		static GrappleCannon GrappleCannonAt(Vector3 position, GrappleCannon.FireTypeEnum fireType, GrappleCannonPlantSettings plants)
+		internal static GrappleCannon GrappleCannonAt(Vector3 position, GrappleCannon.FireTypeEnum fireType, GrappleCannonPlantSettings plants)
 		{
 			GameObject cannon = new GameObject(fireType + " grapple cannon");
 			cannon.SetActive(false);

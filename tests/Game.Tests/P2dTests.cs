@@ -120,6 +120,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void P2D_19_GrappleCannonCatchesTheJumpingPlayerHoldsItUntilJumpThenLaunchesIt()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GrappleCannonPlantSettings plants = ScriptableObject.CreateInstance<GrappleCannonPlantSettings>();
+			GrappleCannon cannon = LvlTests.GrappleCannonAt(new Vector3(0f, 4f, 0f), GrappleCannon.FireTypeEnum.Manual, plants);
+			cannon.transform.rotation = Quaternion.Euler(-45f, 90f, 0f);
+			PlayerLogic logic = Level2D(Vector3.zero);
+			logic.JumpStatSets.L2DJump.HeightNoBoost = 6f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			for (int i = 0; i < 60 && logic.StateLogic.GetState() != logic.States.State2DGrappleCannonStationary; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DGrappleCannonStationary, logic.StateLogic.GetState());
+			Seconds(1f);
+			Assert.Same(logic.States.State2DGrappleCannonStationary, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.y >= 3.99f);
+
+			Press(pad, RewiredConsts.Action.Jump);
+			Assert.Same(logic.States.State2DGrappleCannonMotion, logic.StateLogic.GetState());
+		}
+
+		[Fact]
 		public void P2D_09_CrouchBlendsToTheSmallCapsuleAndBackOnExit()
 		{
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);

@@ -150,6 +150,7 @@ namespace Game.Tests
 			MotionParts(logic);
 			Add2DStateParts(logic);
 			AddLayleeThrowParts(laylee.DetachedLaylee);
+			AddAttackableColliders(logic);
 			player.AddComponent<PlayerLateUpdater>();
 			player.SetActive(true);
 			Engine.Tick();
@@ -568,6 +569,25 @@ namespace Game.Tests
 			Attack throwAttack = attack.AddComponent<Attack>();
 			throwAttack.AttackType = AttackTypes.LayleeThrow;
 			throwAttack.enabled = false;
+		}
+
+		// The head's attackable collider, listed by type for the states that switch it off.
+		static void AddAttackableColliders(PlayerLogic logic)
+		{
+			CollidesOnlyWith(Layers.LayerAttackable, Layers.LayerAttack);
+			GameObject head = new GameObject("YookaHeadAttackable");
+			head.layer = Layers.LayerAttackable.ID;
+			head.transform.SetParent(logic.transform, false);
+			head.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+			SphereCollider headCollider = head.AddComponent<SphereCollider>();
+			headCollider.radius = 0.3f;
+			headCollider.isTrigger = true;
+			PlayerAttackableColliders colliders = logic.gameObject.AddComponent<PlayerAttackableColliders>();
+			colliders.ObjectEventDispatcher = logic.GetComponent<ObjectEventDispatcher>();
+			colliders.AttackableColliders = new System.Collections.Generic.List<PlayerAttackableColliders.ColliderItem>
+			{
+				new PlayerAttackableColliders.ColliderItem { ColliderType = PlayerAttackableColliders.ColliderType.YookaHead, AttackableCollider = head.AddComponent<AttackableCollider>() }
+			};
 		}
 	}
 }
