@@ -28,6 +28,124 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void P2D_15_ScrewThisInACheckpointTriggerHoldsThePoseThenStartsTheInteraction()
+		{
+			Add<InteractionManager>("Interaction manager");
+			Add<CoroutineHelper>("Coroutines");
+			GameObject conversations = new GameObject("Conversations");
+			conversations.SetActive(false);
+			conversations.AddComponent<Canvas>();
+			conversations.AddComponent<UICanvasSortOrderOverride>();
+			ConversationManager talk = conversations.AddComponent<ConversationManager>();
+			talk.reactionSprites = ScriptableObject.CreateInstance<SpriteList>();
+			talk.reactionSprites.data = new Sprite[0];
+			talk.actorSetup = ScriptableObject.CreateInstance<ActorSetup>();
+			talk.actorSetup.data = new ActorSetup.Info[0];
+			conversations.SetActive(true);
+			GameObject hud = new GameObject("HUD silhouette");
+			hud.SetActive(false);
+			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
+			hud.AddComponent<HudSilhouetteController>().Canvas = hud.AddComponent<Canvas>();
+			hud.SetActive(true);
+			PlayerLogic logic = Level2D(new Vector3(-6f, 0f, 0f));
+			logic.MyPlayerLevelCheckpointInteractor.SpawnEffectParams.SpawnEffectDuration = 0.5f;
+			GameObject checkpoint = new GameObject("Checkpoint trigger");
+			checkpoint.SetActive(false);
+			checkpoint.transform.position = new Vector3(0f, 1f, 0f);
+			checkpoint.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 10f);
+			checkpoint.GetComponent<BoxCollider>().isTrigger = true;
+			checkpoint.AddComponent<ObjectEventDispatcher>();
+			checkpoint.AddComponent<InteractionController>();
+			checkpoint.AddComponent<LevelCheckpointInteractionTrigger>();
+			System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
+			checkpoint.GetComponent<ObjectEventDispatcher>().Subscribe<CheckpointPreInteractionStart>(e => heard.Add("pre start"));
+			checkpoint.GetComponent<ObjectEventDispatcher>().Subscribe<CheckpointPreInteractionStop>(e => heard.Add("pre stop"));
+			checkpoint.GetComponent<ObjectEventDispatcher>().Subscribe<InteractionStartedEvent>(e => heard.Add("started"));
+			checkpoint.SetActive(true);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, true);
+			Frames(3);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, false);
+
+			logic.MyRigidbody.position = new Vector3(0f, 0f, 0f);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, true);
+			Frames(2);
+			Assert.Same(logic.States.State2DScrewThisInteraction, logic.StateLogic.GetState());
+			Assert.True(logic.MyPlayerLevelCheckpointInteractor.IsInteracting);
+			Assert.Equal(new[] { "pre start" }, heard);
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, false);
+			Frames(2);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			Assert.Equal(new[] { "pre start", "pre stop" }, heard);
+
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, true);
+			Seconds(0.3f);
+			Assert.Equal(3, heard.Count);
+			Assert.Same(logic.States.State2DScrewThisInteraction, logic.StateLogic.GetState());
+			Seconds(0.5f);
+			Assert.Equal(new[] { "pre start", "pre stop", "pre start", "started", "pre stop" }, heard);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			pad.SetButtonState(RewiredConsts.Action.ScrewThis, false);
+		}
+
+		[Fact]
+		public void P2D_05_LayleeIsThrownOnTheButtonOnlyWithTheAbilityAndWhileAboard()
+		{
+			GameObject view = new GameObject("Main Camera");
+			view.AddComponent<Camera>();
+			Com.LuisPedroFonseca.ProCamera2D.ProCamera2D camera2D = view.AddComponent<Com.LuisPedroFonseca.ProCamera2D.ProCamera2D>();
+			PlayerLogic logic = Level2D(Vector3.zero);
+			LayleeThrow throwing = (LayleeThrow)logic.MyPlayerLayleeHandler.DetachedLaylee.LayleeThrowBehaviour;
+			throwing.ForwardSpeed = 10f;
+			throwing.ForwardSpeedScalarCurve = AnimationCurve.Constant(0f, 10f, 1f);
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			throwing.ThrowDistance = 3f;
+			logic.MyPlayerLayleeHandler.SetCurrentStatus(PlayerLayleeHandler.Status.YookaAndLaylee);
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			GameObject laylee = logic.MyPlayerLayleeHandler.DetachedLaylee.gameObject;
+			Press(pad, RewiredConsts.Action.LayleeThrow);
+			Assert.False(laylee.activeSelf);
+
+			logic.MyPlayerAbilities.AddAbility(logic.States.Common.CommonLayleeThrow.PlayerAbilityID, ScriptableObject.CreateInstance<PlayerAbility>());
+			Press(pad, RewiredConsts.Action.LayleeThrow);
+			Assert.True(laylee.activeSelf);
+			Assert.Contains(laylee.transform, camera2D.CameraTargets.ConvertAll(t => t.TargetTransform));
+			Assert.Equal(PlayerLayleeHandler.Status.Yooka, logic.MyPlayerLayleeHandler.GetCurrentStatus());
+			Seconds(0.3f);
+			Assert.True(laylee.transform.position.x > 2f);
+			Assert.Equal(0f, laylee.transform.position.z, 3);
+			int health = logic.MyHealth.CurrentHealth;
+			Press(pad, RewiredConsts.Action.LayleeThrow);
+			Assert.Equal(health, logic.MyHealth.CurrentHealth);
+		}
+
+		[Fact]
+		public void P2D_19_GrappleCannonCatchesTheJumpingPlayerHoldsItUntilJumpThenLaunchesIt()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			GrappleCannonPlantSettings plants = ScriptableObject.CreateInstance<GrappleCannonPlantSettings>();
+			GrappleCannon cannon = LvlTests.GrappleCannonAt(new Vector3(0f, 4f, 0f), GrappleCannon.FireTypeEnum.Manual, plants);
+			cannon.transform.rotation = Quaternion.Euler(-45f, 90f, 0f);
+			PlayerLogic logic = Level2D(Vector3.zero);
+			logic.JumpStatSets.L2DJump.HeightNoBoost = 6f;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			for (int i = 0; i < 60 && logic.StateLogic.GetState() != logic.States.State2DGrappleCannonStationary; i++)
+				Frames(1);
+			Assert.Same(logic.States.State2DGrappleCannonStationary, logic.StateLogic.GetState());
+			Seconds(1f);
+			Assert.Same(logic.States.State2DGrappleCannonStationary, logic.StateLogic.GetState());
+			Assert.True(logic.transform.position.y >= 3.99f);
+
+			Press(pad, RewiredConsts.Action.Jump);
+			Assert.Same(logic.States.State2DGrappleCannonMotion, logic.StateLogic.GetState());
+		}
+
+		[Fact]
 		public void P2D_09_CrouchBlendsToTheSmallCapsuleAndBackOnExit()
 		{
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);

@@ -151,6 +151,7 @@ namespace Game.Tests
 			Add2DStateParts(logic);
 			AddThrowParts(logic);
 			AddAttackParts(logic);
+			AddAttackableColliders(logic);
 			player.AddComponent<PlayerLateUpdater>();
 			CarryParts(player, tongue);
 			player.SetActive(true);
@@ -628,6 +629,25 @@ namespace Game.Tests
 			logic.States.State2DCrouch.CrouchConfig.Center = new Vector3(0f, 0.5f, 0f);
 			logic.States.Common.CommonRollAttack.Speed2DRollYookaSoloRampUp = new System.Collections.Generic.List<SpeedSet> { Speed(12f), Speed(14f) };
 			logic.States.Common.CommonRollAttack.Speed2DRollYLTeamRampUp = new System.Collections.Generic.List<SpeedSet> { Speed(14f), Speed(16f) };
+		}
+
+		// The head's attackable collider, listed by type for the states that switch it off.
+		static void AddAttackableColliders(PlayerLogic logic)
+		{
+			CollidesOnlyWith(Layers.LayerAttackable, Layers.LayerAttack);
+			GameObject head = new GameObject("YookaHeadAttackable");
+			head.layer = Layers.LayerAttackable.ID;
+			head.transform.SetParent(logic.transform, false);
+			head.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+			SphereCollider headCollider = head.AddComponent<SphereCollider>();
+			headCollider.radius = 0.3f;
+			headCollider.isTrigger = true;
+			PlayerAttackableColliders colliders = logic.gameObject.AddComponent<PlayerAttackableColliders>();
+			colliders.ObjectEventDispatcher = logic.GetComponent<ObjectEventDispatcher>();
+			colliders.AttackableColliders = new System.Collections.Generic.List<PlayerAttackableColliders.ColliderItem>
+			{
+				new PlayerAttackableColliders.ColliderItem { ColliderType = PlayerAttackableColliders.ColliderType.YookaHead, AttackableCollider = head.AddComponent<AttackableCollider>() }
+			};
 		}
 	}
 }
