@@ -743,6 +743,48 @@ namespace Game.Tests
 		}
 
 		// A 2D level (its save manager, a long floor whose top is at y 0 unless the test lays its own), the player started by the level's start.
+		[Fact]
+		public void P2D_23_DeathDropsTheQuillsSinceTheCheckpointThenStartsThePostDeathSequence()
+		{
+			Add<GameObjectPooler>("Pooler");
+			Add<PlayerDeathManager>("PlayerDeathManager");
+			PlayerLogic logic = Level2D(Vector3.zero);
+			TestPlayer.AddDeathDrop(logic);
+			GameObject taunt = new GameObject("PostDeath");
+			taunt.SetActive(false);
+			taunt.AddComponent<Blackboard>();
+			FSMOwner graph = taunt.AddComponent<FSMOwner>();
+			graph.enableAction = GraphOwner.EnableAction.DoNothing;
+			graph.behaviour = ScriptableObject.CreateInstance<FSM>();
+			graph.behaviour.AddActionState("PostDeath").AddAction(new NodeCanvas.Tasks.Actions.WaitForEvent { eventName = "Done" });
+			taunt.AddComponent<PostPlayerDeathProcessFSM>();
+			taunt.SetActive(true);
+			foreach (float x in new[] { 2f, 4f })
+			{
+				BasePickup quill = PckTests.QuillPrefab<BasePickup>(x == 2f ? 2 : 3, false);
+				quill.transform.position = new Vector3(x, 0.5f, 0f);
+				quill.gameObject.SetActive(true);
+			}
+			Frames(2);
+			logic.MyRigidbody.position = new Vector3(2f, 0f, 0f);
+			Frames(2);
+			EventDispatcher<PlayerSetCheckpointEvent>.Dispatch(new PlayerSetCheckpointEvent());
+			logic.MyRigidbody.position = new Vector3(4f, 0f, 0f);
+			Frames(2);
+			Assert.Equal(5, PickupManager.instance.GetAmountCollected(PickupType.Quill));
+			Assert.Null(Object.FindObjectOfType<RewardBurstController>());
+
+			logic.MyHealth.SubtractHealth(logic.MyHealth.CurrentHealth);
+			Frames(1);
+			Assert.Same(logic.States.State2DDead, logic.StateLogic.GetState());
+			RewardBurstController burst = Object.FindObjectOfType<RewardBurstController>();
+			Assert.True(burst.gameObject.activeSelf);
+			Assert.Equal(3, burst.RewardCount);
+			Assert.Null(graph.currentRootStateName);
+			Seconds(0.5f);
+			Assert.Equal("PostDeath", graph.currentRootStateName);
+		}
+
 		static PlayerLogic Level2D(Vector3 position, bool floor = true)
 		{
 			TestSaves.Manager();

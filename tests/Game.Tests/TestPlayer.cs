@@ -649,5 +649,35 @@ namespace Game.Tests
 				new PlayerAttackableColliders.ColliderItem { ColliderType = PlayerAttackableColliders.ColliderType.YookaHead, AttackableCollider = head.AddComponent<AttackableCollider>() }
 			};
 		}
+
+		// The quill burst the player's QuillDropper spawns on death, the pickup collector, and the 2D death animation whose
+		// last frame tells the dead state it has ended.
+		public static void AddDeathDrop(PlayerLogic logic)
+		{
+			QuillDropper dropper = logic.GetComponent<QuillDropper>();
+			Reward quills = ScriptableObject.CreateInstance<Reward>();
+			quills.RewardPrefab = PckTests.QuillPrefab<BasePickup>(1, true).gameObject;
+			quills.RewardPrefab.AddComponent<PoolableGameObject>();
+			foreach (string name in new[] { "QuillBurst2D", "QuillBurstOW" })
+			{
+				GameObject prefab = new GameObject(name);
+				prefab.SetActive(false);
+				prefab.AddComponent<PoolableGameObject>();
+				prefab.AddComponent<RewardBurstController>().Reward = quills;
+				if (name == "QuillBurst2D") dropper.DropPrefab2D = prefab; else dropper.DropPrefabOW = prefab;
+			}
+			GameObject collector = new GameObject("Pickup collector");
+			collector.layer = Layers.LayerPlayer.ID;
+			collector.transform.SetParent(logic.transform, false);
+			collector.AddComponent<SphereCollider>().isTrigger = true;
+			collector.AddComponent<Rigidbody>().isKinematic = true;
+			collector.AddComponent<PickupCollectTrigger>();
+			AnimationClip dead = new AnimationClip();
+			dead.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "2DDeadEnd", time = 0.2f });
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.AddState("Idle");
+			controller.AddState("2DDeadStart", dead);
+			logic.MyPlayerXFModels.GetAnimatorCurrent().runtimeAnimatorController = controller;
+		}
 	}
 }
