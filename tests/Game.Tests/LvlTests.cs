@@ -554,7 +554,7 @@ namespace Game.Tests
 			Assert.Same(ropeB, found.ClosestRope);
 		}
 
-		static T Rope<T>(float x, bool waitForGrab) where T : SegmentedRope
+		internal static T Rope<T>(float x, bool waitForGrab) where T : SegmentedRope
 		{
 			GameObject rope = new GameObject("Rope");
 			rope.SetActive(false);

@@ -28,6 +28,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void P2D_16_GrabsASwingingRopeClimbsItAndJumpsOffKeepingItsSwingSpeed()
+		{
+			SwingingRope rope = LvlTests.Rope<SegmentedRope>(0f, false).GetComponent<SwingingRope>();
+			BoxCollider reach = rope.GetComponentInChildren<SwingingRopeCollider>().GetComponent<BoxCollider>();
+			reach.gameObject.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			reach.size = new Vector3(2f, 6f, 10f);
+			rope.transform.position = new Vector3(0f, 2.5f, 0f);
+			PlayerLogic logic = Level2D(Vector3.zero);
+			TestPlayer.AddRopeHands(logic);
+			Seconds(1f);
+			Assert.Same(logic.States.State2DIdle, logic.StateLogic.GetState());
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(1);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			Frames(10);
+			Assert.Same(logic.States.State2DSwingingRopeMotion, logic.StateLogic.GetState());
+			Assert.True(logic.SwingingRope.IsGrabbingRope());
+			float grabbedY = logic.transform.position.y;
+
+			TestPlayer.Pad.SetAxisValue(RewiredConsts.Action.PlayerMovementVertical, 1f);
+			Seconds(0.3f);
+			Assert.True(logic.transform.position.y > grabbedY + 0.3f);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(2);
+			Assert.Same(logic.States.State2DJump, logic.StateLogic.GetState());
+			Assert.False(logic.SwingingRope.IsGrabbingRope());
+			Assert.True(logic.States.Common.Common2DSwingingRope.SwingingExitVelocity.y > 1f);
+		}
+
+		[Fact]
 		public void P2D_15_ScrewThisInACheckpointTriggerHoldsThePoseThenStartsTheInteraction()
 		{
 			Add<InteractionManager>("Interaction manager");

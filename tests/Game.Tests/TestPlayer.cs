@@ -649,5 +649,25 @@ namespace Game.Tests
 				new PlayerAttackableColliders.ColliderItem { ColliderType = PlayerAttackableColliders.ColliderType.YookaHead, AttackableCollider = head.AddComponent<AttackableCollider>() }
 			};
 		}
+
+		// The hands' rope-tracker trigger and the rope climbing and jump-off settings.
+		internal static void AddRopeHands(PlayerLogic logic)
+		{
+			GameObject hands = new GameObject("SwingingRopeTrackerCollider");
+			hands.layer = Layers.LayerDetectionTrigger.ID;
+			hands.transform.SetParent(logic.transform, false);
+			hands.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+			hands.AddComponent<SphereCollider>().isTrigger = true;
+			hands.AddComponent<SwingingRopeTrackerCollider>();
+			foreach (PlayerState2DSwingingRopeMotion.ClimbRopeSettings climb in new[] { logic.States.State2DSwingingRopeMotion.ClimbStaticRopeSettings, logic.States.State2DSwingingRopeMotion.ClimbNonStaticRopeSettings })
+			{
+				climb.ClimbSpeedUpwards = Speed(3f);
+				climb.ClimbSpeedDownwards = Speed(5f);
+			}
+			logic.Motion.MotionLinear.DefaultMoveLerp = ScriptableObject.CreateInstance<MoveLerp>();
+			logic.Motion.MotionLinear.DefaultMoveLerp.Acceleration = 20f;
+			logic.States.Common.Common2DSwingingRope.JumpFromStaticRopeSettings.RetainVelocityMultiplier = 1f;
+			logic.States.Common.Common2DSwingingRope.JumpFromNonStaticRopeSettings.RetainVelocityMultiplier = 1f;
+		}
 	}
 }
