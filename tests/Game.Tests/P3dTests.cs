@@ -289,5 +289,34 @@ namespace Game.Tests
 
 
 
+	
+		[Fact]
+		public void P3D_07_HoldingPushPullAtAHandleGrabsTheBlockDragsItWithTheStickAndLetsGo()
+		{
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			TestPlayer.StartMotion(logic, 8f, 20f);
+			PushPullHandleHolder block = TestPlayer.PushPullBlockWithHandle(new Vector3(1.6f, 0.5f, 0f));
+			Add<RigidbodyMoverManager>("Rigidbody movers");
+			Seconds(0.5f);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.PushPull, true);
+			Seconds(1f);
+			Assert.Contains(logic.StateLogic.GetState(), new CharState[] { logic.States.State3DPushPullIdle, logic.States.State3DPushPullMotion });
+			TestPlayer.Pad.SetAxisValue(0, 1f);
+			Seconds(0.5f);
+			float pushedX = block.transform.position.x;
+			Assert.True(pushedX > 2.1f);
+			TestPlayer.Pad.SetAxisValue(0, -1f);
+			Seconds(1.5f);
+			Assert.True(block.transform.position.x < pushedX - 0.3f);
+			TestPlayer.Pad.SetAxisValue(0, 0f);
+			Seconds(0.5f);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.PushPull, false);
+			Frames(2);
+			Assert.DoesNotContain(logic.StateLogic.GetState(), new CharState[] { logic.States.State3DPushPullIdle, logic.States.State3DPushPullMotion });
+			float releasedX = block.transform.position.x;
+			TestPlayer.Pad.SetAxisValue(0, -1f);
+			Seconds(0.5f);
+			Assert.Equal(releasedX, block.transform.position.x, 2);
+		}
 	}
 }

@@ -649,5 +649,46 @@ namespace Game.Tests
 				new PlayerAttackableColliders.ColliderItem { ColliderType = PlayerAttackableColliders.ColliderType.YookaHead, AttackableCollider = head.AddComponent<AttackableCollider>() }
 			};
 		}
+	
+
+		// A push/pull block on the ground with one handle on its -X face (as the prefab holds it).
+		public static PushPullHandleHolder PushPullBlockWithHandle(Vector3 position)
+		{
+			GameObject block = new GameObject("Push pull block");
+			block.SetActive(false);
+			block.transform.position = position;
+			block.AddComponent<BoxCollider>();
+			block.AddComponent<Rigidbody>();
+			block.AddComponent<RigidbodyMover>();
+			block.AddComponent<ObjectEventDispatcher>();
+			block.AddComponent<OnDisableNotifier>();
+			block.AddComponent<SimpleTweenerFixedUpdate>();
+			PushPullHandleHolder holder = block.AddComponent<PushPullHandleHolder>();
+			holder.HandlesParent = new GameObject("Handles").transform;
+			holder.HandlesParent.SetParent(block.transform, false);
+			GameObject handle = new GameObject("Handle");
+			handle.transform.SetParent(holder.HandlesParent, false);
+			BoxCollider handleArea = handle.AddComponent<BoxCollider>();
+			handleArea.center = new Vector3(-0.75f, 0f, 0f);
+			handleArea.size = new Vector3(0.5f, 1f, 1f);
+			handleArea.isTrigger = true;
+			handle.AddComponent<PushPullHandleHolderHandleTriggerEventSender>();
+			new GameObject("Grab prompt").AddComponent<StartConversationOnTriggerEnter>().transform.SetParent(handle.transform, false);
+			holder.GroundTrigger = BlockTrigger<PushPullHandleHolderGroundCheckTriggerEventSender>(block, "Ground check");
+			holder.FallingGroundTrigger = BlockTrigger<PushPullHandleHolderGroundCheckTriggerEventSender>(block, "Falling ground check");
+			block.SetActive(true);
+			return holder;
+		}
+
+		static T BlockTrigger<T>(GameObject block, string name) where T : Component
+		{
+			GameObject part = new GameObject(name);
+			part.transform.SetParent(block.transform, false);
+			part.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+			BoxCollider area = part.AddComponent<BoxCollider>();
+			area.size = new Vector3(0.8f, 0.2f, 0.8f);
+			area.isTrigger = true;
+			return part.AddComponent<T>();
+		}
 	}
 }
