@@ -1,3 +1,4 @@
+using NodeCanvas.StateMachines;
 using UnityEngine;
 using Xunit;
 
@@ -184,6 +185,76 @@ namespace Game.Tests
 			Assert.Equal(0f, logic.transform.position.y, 2);
 			Assert.True(main.GetComponent<CameraShakeManager>().IsActive());
 			Assert.Same(logic.States.State3DGroundPound, logic.StateLogic.GetState());
+		}
+		[Fact]
+		public void P3D_06_TheEntranceJumpsThePlayerInAlongAPathAndWalksItOutFacingAwayOrBack()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			Add<LevelInstanceInfo>("LevelInstanceInfo");
+			GameObject pagie = new GameObject("Pagie entrance");
+			pagie.SetActive(false);
+			pagie.transform.position = new Vector3(0f, 0f, 6f);
+			pagie.AddComponent<SpawnPoint>();
+			LevelEntrance entrance = pagie.AddComponent<LevelEntrance>();
+			entrance.WorldID.worldSetup = ScriptableObject.CreateInstance<WorldSetup>();
+			entrance.WorldID.worldSetup.worlds = new[] { TestSaves.World(1) };
+			entrance.DisableBehavioursOnLevelEnter = new MonoBehaviour[0];
+			entrance.DisableCollidersOnLevelEnter = new Collider[0];
+			entrance.DisableObjectsOnLevelEnter = new GameObject[0];
+			FSMOwner jump = TestPlayer.Graph(pagie, new ExecuteFunction_LevelEntranceEnemyPagieInteractionController_SetPlayerJumpIntoLevelPath());
+			LevelEntranceEnemyPagieInteractionController controller = pagie.AddComponent<LevelEntranceEnemyPagieInteractionController>();
+			controller.PlayerJumpParams = TestPlayer.EntrancePath(Vector3.zero, new Vector3(0f, 3f, 3f), new Vector3(0f, 0f, 6f));
+			controller.PlayerEnterPagieFSM = TestPlayer.Graph(new GameObject("Mouth"));
+			pagie.AddComponent<LevelStatsHelper>().LevelEntrance = entrance;
+			EnemyPagieChallengeLevelCompleteHandler handler = pagie.AddComponent<EnemyPagieChallengeLevelCompleteHandler>();
+			handler.LevelCompleteVisual = new GameObject("Dead Pagie", typeof(Animator));
+			handler.ChallengeLevelVisual = new GameObject("Pagie");
+			handler.LevelEntranceTrigger = pagie.AddComponent<BoxCollider>();
+			handler.LevelEntranceTrigger.isTrigger = true;
+			handler.DisableBehavioursOnLevelComplete = new MonoBehaviour[0];
+			handler.DisableObjectsOnLevelComplete = new GameObject[0];
+			handler.PostLevelCompleteStartFSM = new FSMOwner[0];
+			handler.LevelCompletePathParams = TestPlayer.EntrancePath(new Vector3(0f, 0f, 6f), new Vector3(0f, 0f, 2f));
+			handler.LevelFailPathParams = TestPlayer.EntrancePath(new Vector3(0f, 0f, 6f), new Vector3(0f, 0f, 3f));
+			handler.LevelCompleteFSM = TestPlayer.Graph(pagie, new ExecuteFunction_EnemyPagieChallengeLevelCompleteHandler_SetPlayerLevelCompletePath());
+			handler.LevelFailedFSM = TestPlayer.Graph(pagie, new ExecuteFunction_EnemyPagieChallengeLevelCompleteHandler_SetPlayerLevelFailedPath());
+			pagie.SetActive(true);
+			Frames(2);
+
+			jump.StartBehaviour();
+			Frames(1);
+			Assert.Same(logic.States.State3DJumpIntoLevel, logic.StateLogic.GetState());
+			Seconds(0.45f);
+			Assert.InRange(logic.transform.position.y, 1f, 3.1f);
+			Seconds(0.7f);
+			Assert.InRange(logic.transform.position.z, 5.9f, 6.4f);
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+
+			// back from the level, failed: the entrance walks the player out facing back at it
+			EventDispatcher<EnterLevelEntranceEvent>.Dispatch(new EnterLevelEntranceEvent { LevelEntrance = entrance });
+			EventDispatcher<PlayerSpawnedEvent>.Dispatch(new PlayerSpawnedEvent());
+			Frames(2);
+			Assert.Same(logic.States.State3DExitLevelFail, logic.StateLogic.GetState());
+			Assert.True(Vector3.Angle(Vector3.back, logic.transform.forward) < 1f);
+			Seconds(1.2f);
+			Assert.InRange(logic.transform.position.z, 2.6f, 3.1f);
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+
+			// beaten: the walk-out faces the entrance's forward, and the beaten entrance stays done
+			EventDispatcher<EnterLevelEntranceEvent>.Dispatch(new EnterLevelEntranceEvent { LevelEntrance = entrance });
+			WorldInfo.instance.levelState = LevelState.State1;
+			EventDispatcher<LevelEndSequenceChallengeFinishedEvent>.Dispatch(new LevelEndSequenceChallengeFinishedEvent { Success = true });
+			logic.MyPlayerAsk.ForcePosition(pagie.transform.position, 0f);
+			Frames(1);
+			EventDispatcher<PlayerSpawnedEvent>.Dispatch(new PlayerSpawnedEvent());
+			Frames(2);
+			Assert.Same(logic.States.State3DExitLevelSuccess, logic.StateLogic.GetState());
+			Assert.True(Vector3.Angle(Vector3.forward, logic.transform.forward) < 1f);
+			Seconds(1.2f);
+			Assert.InRange(logic.transform.position.z, 1.7f, 2.1f);
+			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
+			Assert.True(handler.LevelCompleteVisual.activeSelf);
 		}
 		[Fact]
 		public void P3D_11_AWindTunnelCarriesThePlayerAlongItsAxisAndLetsItGoAtItsEnd()

@@ -649,5 +649,37 @@ namespace Game.Tests
 				new PlayerAttackableColliders.ColliderItem { ColliderType = PlayerAttackableColliders.ColliderType.YookaHead, AttackableCollider = head.AddComponent<AttackableCollider>() }
 			};
 		}
+
+		// An entrance's path for the player (points in world space, 1 second each way) and a graph running the given actions.
+		public static PathFollower.InitialiseParams EntrancePath(params Vector3[] points)
+		{
+			GameObject holder = new GameObject("Entrance path");
+			holder.SetActive(false);
+			PointsPath path = holder.AddComponent<PointsPath>();
+			foreach (Vector3 p in points)
+			{
+				Transform point = new GameObject("Point").transform;
+				point.position = p;
+				if (path.Points.Count > 0)
+					path.PathLength += Vector3.Distance(path.Points[path.Points.Count - 1].position, p);
+				path.Points.Add(point);
+			}
+			holder.SetActive(true);
+			return new PathFollower.InitialiseParams { Path = path, StartRunning = true,
+				TraversalParams = new PathTraversalParams { Type = PathTraversalParams.TypeEnum.TimeSeconds, TimeSeconds = 1f },
+				TweeningParams = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear } };
+		}
+
+		public static NodeCanvas.StateMachines.FSMOwner Graph(GameObject holder, params NodeCanvas.Framework.ActionTask[] actions)
+		{
+			NodeCanvas.StateMachines.FSM fsm = new NodeCanvas.StateMachines.FSM();
+			NodeCanvas.StateMachines.ActionState state = fsm.AddActionState("Run");
+			foreach (NodeCanvas.Framework.ActionTask action in actions)
+				state.AddAction(action);
+			NodeCanvas.StateMachines.FSMOwner owner = holder.AddComponent<NodeCanvas.StateMachines.FSMOwner>();
+			owner.enableAction = NodeCanvas.Framework.GraphOwner.EnableAction.DoNothing;
+			owner.behaviour = fsm;
+			return owner;
+		}
 	}
 }
