@@ -58,6 +58,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void P2D_17_JumpsOntoAZipwireGrindsSwitchesToHangOnCrouchAndDropsOffOnJump()
+		{
+			GameObject wire = new GameObject("Zipwire");
+			wire.SetActive(false);
+			wire.transform.position = new Vector3(0f, 2.5f, 0f);
+			wire.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			BoxCollider reach = wire.AddComponent<BoxCollider>();
+			reach.isTrigger = true;
+			reach.size = new Vector3(1f, 1f, 10f);
+			Zipwire zipwire = wire.AddComponent<Zipwire>();
+			zipwire.StartObject = new GameObject("Start");
+			zipwire.StartObject.transform.SetParent(wire.transform, false);
+			zipwire.StartObject.transform.localPosition = new Vector3(-8f, 0f, 0f);
+			zipwire.EndObject = new GameObject("End");
+			zipwire.EndObject.transform.SetParent(wire.transform, false);
+			zipwire.EndObject.transform.localPosition = new Vector3(8f, 0f, 0f);
+			wire.SetActive(true);
+			PlayerLogic logic = Level2D(Vector3.zero);
+			Seconds(1f);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(1);
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, false);
+			Frames(30);
+			Assert.Same(logic.States.State2DZipwireGrind, logic.StateLogic.GetState());
+			Assert.Same(zipwire, logic.States.Common.Common2DZipwire.TouchingZipwire);
+			Assert.Equal(2.5f, logic.transform.position.y, 1);
+
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Crouch, true);
+			Frames(3);
+			Assert.Same(logic.States.State2DZipwireHang, logic.StateLogic.GetState());
+			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.Jump, true);
+			Frames(2);
+			Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
+			Assert.Null(logic.States.Common.Common2DZipwire.TouchingZipwire);
+		}
+
+		[Fact]
 		public void P2D_15_ScrewThisInACheckpointTriggerHoldsThePoseThenStartsTheInteraction()
 		{
 			Add<InteractionManager>("Interaction manager");
