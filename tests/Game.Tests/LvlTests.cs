@@ -105,17 +105,7 @@ namespace Game.Tests
 			pot.AddComponent<ResetToStartStateOnEnable>();
 			pot.SetActive(true);
 
-			GameObject railObject = new GameObject("Rail");
-			railObject.SetActive(false);
-			PointsPath rail = railObject.AddComponent<PointsPath>();
-			foreach (float x in new[] { 0f, 10f })
-			{
-				Transform point = new GameObject("Point").transform;
-				point.position = new Vector3(x, 10f, 0f);
-				rail.Points.Add(point);
-			}
-			rail.PathLength = 10f;
-			railObject.SetActive(true);
+			PointsPath rail = Path("Rail", 10f, new Vector3(0f, 10f, 0f), new Vector3(10f, 10f, 0f));
 			PathFollowerAgent lift = AddFollower("Lift", rail, TweenMode.Once);
 			lift.gameObject.SetActive(false);
 			lift.gameObject.AddComponent<ObjectReset>();
@@ -365,17 +355,7 @@ namespace Game.Tests
 		[Fact]
 		public void LVL_19_PlatformMovesWhilePlayerIsInsideThenReturns()
 		{
-			GameObject railObject = new GameObject("Rail");
-			railObject.SetActive(false);
-			PointsPath rail = railObject.AddComponent<PointsPath>();
-			foreach (float x in new[] { 0f, 10f })
-			{
-				Transform point = new GameObject("Point").transform;
-				point.position = new Vector3(x, 0f, 0f);
-				rail.Points.Add(point);
-			}
-			rail.PathLength = 10f;
-			railObject.SetActive(true);
+			PointsPath rail = Path("Rail", 10f, Vector3.zero, new Vector3(10f, 0f, 0f));
 			GameObject platform = new GameObject("Platform");
 			platform.SetActive(false);
 			ObjectEventDispatcher events = platform.AddComponent<ObjectEventDispatcher>();
@@ -943,28 +923,28 @@ namespace Game.Tests
 			Assert.Equal(new[] { "start", "end", "start", "end" }, heard);
 		}
 
-		// A lift's points path: along x, then up.
-		static PointsPath LiftPath()
+		// A points path through the given points, with the length its editor would have measured.
+		static PointsPath Path(string name, float length, params Vector3[] positions)
 		{
-			GameObject pathObject = new GameObject("Lift path");
+			GameObject pathObject = new GameObject(name);
 			pathObject.SetActive(false);
-			PointsPath points = pathObject.AddComponent<PointsPath>();
-			foreach (Vector3 p in new[] { Vector3.zero, new Vector3(10f, 0f, 0f), new Vector3(10f, 10f, 0f) })
+			PointsPath path = pathObject.AddComponent<PointsPath>();
+			foreach (Vector3 position in positions)
 			{
 				Transform point = new GameObject("Point").transform;
 				point.SetParent(pathObject.transform, false);
-				point.localPosition = p;
-				points.Points.Add(point);
+				point.localPosition = position;
+				path.Points.Add(point);
 			}
-			points.PathLength = 20f;
+			path.PathLength = length;
 			pathObject.SetActive(true);
-			return points;
+			return path;
 		}
 
 		[Fact]
 		public void LVL_23_PathFollowersOnPointBezierAndCircularPaths()
 		{
-			PointsPath points = LiftPath();
+			PointsPath points = Path("Lift path", 20f, Vector3.zero, new Vector3(10f, 0f, 0f), new Vector3(10f, 10f, 0f));
 			GameObject lift = new GameObject("Lift");
 			lift.SetActive(false);
 			lift.AddComponent<BoxCollider>();
@@ -1019,7 +999,7 @@ namespace Game.Tests
 		[Fact]
 		public void LVL_24_PathTasksMoveWaitAndSample()
 		{
-			PointsPath points = LiftPath();
+			PointsPath points = Path("Lift path", 20f, Vector3.zero, new Vector3(10f, 0f, 0f), new Vector3(10f, 10f, 0f));
 			PathFollowerAgent lift = AddFollower("Lift", points, TweenMode.Once, 2f);
 			Blackboard blackboard = lift.gameObject.AddComponent<Blackboard>();
 			blackboard.AddVariable("Progress", 0f);
