@@ -339,24 +339,9 @@ namespace Game.Tests
 		[Fact]
 		public void P2D_11_SpikesKnockThePlayerBackWithoutControlThenItStandsAgain()
 		{
-			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
-			attackData.DefaultAttackData.Damage = 1;
-			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
-			knockback.StatusEffectType = StatusEffectType.Knockback;
-			knockback.Duration = 0.1f;
-			knockback.Strength = 3f;
-			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			KnockbackOnHit();
 			PlayerLogic logic = Level2D(Vector3.zero);
-			GameObject spikes = new GameObject("Spikes");
-			spikes.SetActive(false);
-			spikes.layer = Layers.LayerAttack.ID;
-			spikes.transform.position = new Vector3(1.5f, 1.75f, 0f);
-			BoxCollider spikesBox = spikes.AddComponent<BoxCollider>();
-			spikesBox.size = new Vector3(0.5f, 0.5f, 10f);
-			spikesBox.isTrigger = true;
-			spikes.AddComponent<Attacker>();
-			spikes.AddComponent<Attack>();
-			spikes.SetActive(true);
+			Spikes(new Vector3(1.5f, 1.75f, 0f), new Vector3(0.5f, 0.5f, 10f));
 			Frames(1);
 			int fullHealth = logic.MyHealth.CurrentHealth;
 			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
@@ -850,6 +835,33 @@ namespace Game.Tests
 			Assert.Null(graph.currentRootStateName);
 			Seconds(0.5f);
 			Assert.Equal("PostDeath", graph.currentRootStateName);
+		}
+
+		// The attack data of a hit that costs one health and knocks the player back.
+		internal static void KnockbackOnHit()
+		{
+			AttackDataManager attackData = new GameObject("AttackDataManager").AddComponent<AttackDataManager>();
+			attackData.DefaultAttackData.Damage = 1;
+			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
+			knockback.StatusEffectType = StatusEffectType.Knockback;
+			knockback.Duration = 0.1f;
+			knockback.Strength = 3f;
+			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+		}
+
+		// Spikes on the attack layer that hit whatever walks into them.
+		internal static void Spikes(Vector3 position, Vector3 size)
+		{
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.layer = Layers.LayerAttack.ID;
+			spikes.transform.position = position;
+			BoxCollider spikesBox = spikes.AddComponent<BoxCollider>();
+			spikesBox.size = size;
+			spikesBox.isTrigger = true;
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<Attack>();
+			spikes.SetActive(true);
 		}
 
 		static PlayerLogic Level2D(Vector3 position, bool floor = true)

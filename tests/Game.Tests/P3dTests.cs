@@ -281,27 +281,13 @@ namespace Game.Tests
 			Assert.True(logic.transform.position.z > 30f);
 			Assert.NotSame(logic.States.State3DInWindTunnel, logic.StateLogic.GetState());
 		}
+
 		[Fact]
 		public void P3D_04_SpikesKnockTheHubPlayerBackItLandsAndTheStickEndsTheKnockback()
 		{
-			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
-			attackData.DefaultAttackData.Damage = 1;
-			PlayerKnockbackData knockback = ScriptableObject.CreateInstance<PlayerKnockbackData>();
-			knockback.StatusEffectType = StatusEffectType.Knockback;
-			knockback.Duration = 0.1f;
-			knockback.Strength = 3f;
-			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
+			P2dTests.KnockbackOnHit();
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
-			GameObject spikes = new GameObject("Spikes");
-			spikes.SetActive(false);
-			spikes.layer = Layers.LayerAttack.ID;
-			spikes.transform.position = new Vector3(1.5f, 1f, 0f);
-			BoxCollider spikesBox = spikes.AddComponent<BoxCollider>();
-			spikesBox.size = new Vector3(0.5f, 2f, 10f);
-			spikesBox.isTrigger = true;
-			spikes.AddComponent<Attacker>();
-			spikes.AddComponent<Attack>();
-			spikes.SetActive(true);
+			P2dTests.Spikes(new Vector3(1.5f, 1f, 0f), new Vector3(0.5f, 2f, 10f));
 			Frames(1);
 			int fullHealth = logic.MyHealth.CurrentHealth;
 			TestPlayer.Pad.SetAxisValue(0, 1f);
