@@ -850,11 +850,11 @@ namespace Game.Tests
 			return checkpoint;
 		}
 
-		[Fact]
-		public void LVL_11_InteractionTriggerPromptsAndControllerRunsItsGraph()
+		// What a level holds for interactions: the interaction manager, the conversation manager and the HUD silhouette.
+		internal static void InteractionScene()
 		{
-			Add<InteractionManager>("Interaction manager");
-			Add<CoroutineHelper>("Coroutines");
+			new GameObject("Interaction manager").AddComponent<InteractionManager>();
+			new GameObject("Coroutines").AddComponent<CoroutineHelper>();
 			GameObject conversations = new GameObject("Conversations");
 			conversations.SetActive(false);
 			conversations.AddComponent<Canvas>();
@@ -871,6 +871,12 @@ namespace Game.Tests
 			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
 			hud.AddComponent<HudSilhouetteController>().Canvas = canvas;
 			hud.SetActive(true);
+		}
+
+		[Fact]
+		public void LVL_11_InteractionTriggerPromptsAndControllerRunsItsGraph()
+		{
+			InteractionScene();
 			PlayerLogic player = TestPlayer.Build(new Vector3(0f, 0f, 20f));
 			player.gameObject.tag = Tags.TagPlayer;
 			player.GetComponent<Rigidbody>().useGravity = false;

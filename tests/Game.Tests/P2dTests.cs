@@ -97,23 +97,7 @@ namespace Game.Tests
 		[Fact]
 		public void P2D_15_ScrewThisInACheckpointTriggerHoldsThePoseThenStartsTheInteraction()
 		{
-			Add<InteractionManager>("Interaction manager");
-			Add<CoroutineHelper>("Coroutines");
-			GameObject conversations = new GameObject("Conversations");
-			conversations.SetActive(false);
-			conversations.AddComponent<Canvas>();
-			conversations.AddComponent<UICanvasSortOrderOverride>();
-			ConversationManager talk = conversations.AddComponent<ConversationManager>();
-			talk.reactionSprites = ScriptableObject.CreateInstance<SpriteList>();
-			talk.reactionSprites.data = new Sprite[0];
-			talk.actorSetup = ScriptableObject.CreateInstance<ActorSetup>();
-			talk.actorSetup.data = new ActorSetup.Info[0];
-			conversations.SetActive(true);
-			GameObject hud = new GameObject("HUD silhouette");
-			hud.SetActive(false);
-			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
-			hud.AddComponent<HudSilhouetteController>().Canvas = hud.AddComponent<Canvas>();
-			hud.SetActive(true);
+			LvlTests.InteractionScene();
 			PlayerLogic logic = Level2D(new Vector3(-6f, 0f, 0f));
 			logic.MyPlayerLevelCheckpointInteractor.SpawnEffectParams.SpawnEffectDuration = 0.5f;
 			GameObject checkpoint = new GameObject("Checkpoint trigger");
