@@ -335,14 +335,9 @@ namespace Game.Tests
 			spikes.transform.position = new Vector3(0f, -50f, 0f);
 			spikes.layer = Layers.LayerAttack.ID;
 			spikes.AddComponent<BoxCollider>();
+			Attack attack = spikes.AddComponent<Attack>();
 			spikes.AddComponent<Attacker>();
-			return spikes.AddComponent<Attack>();
-		}
-
-		static void Hit(PlayerLogic logic, Attack attack, int id)
-		{
-			AttackableCollider target = logic.GetComponent<AttackableCollider>();
-			target.OnAttacked(new Attack.AttackHitInfo(attack, target, id));
+			return attack;
 		}
 
 		[Fact]
@@ -359,7 +354,7 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal(2, logic.MyHealth.CurrentHealth);
 
-			Hit(logic, spikes, 1);
+			spikes.PerformAttack(logic.GetComponent<AttackableCollider>());
 			Assert.Equal(PlayerLayleeHandler.Status.Yooka, handler.GetCurrentStatus());
 			Assert.False(handler.LayleeSkinnedMeshRenderer.gameObject.activeSelf);
 			Assert.Equal(AkSoundEngine.GetIDFromString("LAYLEE_SEPERATED"), AkSoundEngine.GetState("LAYLEE_REMOVABLE"));
@@ -430,7 +425,7 @@ namespace Game.Tests
 			owner.behaviour = fsm;
 			Frames(1);
 
-			Hit(logic, spikes, 1);
+			spikes.PerformAttack(logic.GetComponent<AttackableCollider>());
 			Frames(1);
 			Assert.Equal("Started", owner.currentRootStateName);
 			Assert.Equal(1f, level.GetVariable<float>("FlyTime").value);
@@ -441,7 +436,7 @@ namespace Game.Tests
 			logic.transform.position = new Vector3(0f, -30f, 0f);
 			Seconds(logic.MyPlayerAttackable.RecoveryWindowModeDefaultDuration + 0.5f);
 
-			Hit(logic, spikes, 2);
+			spikes.PerformAttack(logic.GetComponent<AttackableCollider>());
 			Frames(1);
 			Assert.Equal("Waiting", owner.currentRootStateName);
 			Assert.Equal(0.5f, level.GetVariable<float>("FlyTime").value);
@@ -478,7 +473,7 @@ namespace Game.Tests
 			Assert.True(logic.MyPlayerLayleeHandler.LayleeSkinnedMeshRenderer.gameObject.activeSelf);
 			Assert.Equal(1f, Time.timeScale);
 
-			Hit(logic, spikes, 1);
+			spikes.PerformAttack(logic.GetComponent<AttackableCollider>());
 			Frames(1);
 			Assert.True(laylee.gameObject.activeSelf);
 			Assert.False(laylee.PickupTrigger.enabled);

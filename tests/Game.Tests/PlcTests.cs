@@ -313,26 +313,24 @@ namespace Game.Tests
 			AttackDataManager attackData = Add<AttackDataManager>("AttackDataManager");
 			attackData.DefaultAttackData.Damage = 1;
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
-			GameObject spikes = new GameObject("Spikes");
-			spikes.layer = Layers.LayerAttack.ID;
-			spikes.AddComponent<BoxCollider>();
-			spikes.AddComponent<Attacker>();
-			Attack attack = spikes.AddComponent<Attack>();
+			BoxCollider floor = Add<BoxCollider>("Floor");
+			floor.size = new Vector3(100f, 1f, 100f);
+			floor.center = new Vector3(0f, -0.5f, 0f);
 			PlayerAttackable attackable = logic.GetComponent<PlayerAttackable>();
-			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
 			int attacked = 0;
 			logic.MyObjectEventDispatcher.Subscribe<PlayerAttackedEvent>(e => attacked++);
-			Frames(1);
 			int fullHealth = logic.MyHealth.CurrentHealth;
 
-			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 1));
+			P2dTests.Spikes(Vector3.zero, new Vector3(4f, 4f, 4f));
+			Frames(1);
 			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
 			Assert.True(attackable.RecoveryWindowIsActive);
-			hit.OnAttacked(new Attack.AttackHitInfo(attack, hit, 2));
+			Seconds(attackable.RecoveryWindowModeDefaultDuration - 0.25f);
+			P2dTests.Spikes(Vector3.zero, new Vector3(4f, 4f, 4f));
+			Frames(1);
 			Assert.Equal(fullHealth - 1, logic.MyHealth.CurrentHealth);
 			Assert.Equal(1, attacked);
-
-			Seconds(attackable.RecoveryWindowModeDefaultDuration + 0.5f);
+			Seconds(0.4f);
 			Assert.Equal(fullHealth - 2, logic.MyHealth.CurrentHealth);
 			Assert.Equal(2, attacked);
 			Assert.True(attackable.RecoveryWindowIsActive);
