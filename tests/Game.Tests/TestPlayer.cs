@@ -327,7 +327,7 @@ namespace Game.Tests
 			logic.LerpSets.DefaultLerpSet = lerpSet;
 			lerpSet.Accel.Rotate = ScriptableObject.CreateInstance<RotateLerp>();
 			lerpSet.Decel.Rotate = lerpSet.Accel.Rotate;
-			SetStateData(logic.States, lerpSet, new System.Collections.Generic.HashSet<object>());
+			FillEmptyFields(logic.States, type => StateData(type, lerpSet), new System.Collections.Generic.HashSet<object>());
 			SetInput(logic.InputStore);
 			logic.Ground.CastLayerMask = Layers.LayerDefault.Mask;
 			logic.Ground.DefaultObjectSurfaceSettings = Surface();
@@ -339,7 +339,20 @@ namespace Game.Tests
 
 		// Each state of the table (and the common parts the states share) moves by the default lerp set where it names one,
 		// has its own speed set and ability where it names one.
-		static void SetStateData(object holder, PlayerLerpSet lerpSet, System.Collections.Generic.HashSet<object> seen)
+		static object StateData(System.Type type, PlayerLerpSet lerpSet)
+		{
+			if (type == typeof(PlayerLerpSet))
+				return lerpSet;
+			if (type == typeof(SpeedSet))
+				return Speed(8f);
+			if (type == typeof(PlayerAbilityID))
+				return ScriptableObject.CreateInstance<PlayerAbilityID>();
+			return null;
+		}
+
+		// Sets each empty field of the holder, and of the game's serializable classes it holds, to the asset made for
+		// the field's type, where one is made.
+		static void FillEmptyFields(object holder, System.Func<System.Type, object> asset, System.Collections.Generic.HashSet<object> seen)
 		{
 			if (!seen.Add(holder))
 				return;
@@ -348,14 +361,14 @@ namespace Game.Tests
 				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
 				{
 					object value = field.GetValue(holder);
-					if (field.FieldType == typeof(PlayerLerpSet) && value == null)
-						field.SetValue(holder, lerpSet);
-					else if (field.FieldType == typeof(SpeedSet) && value == null)
-						field.SetValue(holder, Speed(8f));
-					else if (field.FieldType == typeof(PlayerAbilityID) && value == null)
-						field.SetValue(holder, ScriptableObject.CreateInstance<PlayerAbilityID>());
-					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
-						SetStateData(value, lerpSet, seen);
+					if (value == null)
+					{
+						object made = asset(field.FieldType);
+						if (made != null)
+							field.SetValue(holder, made);
+					}
+					else if (!(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
+						FillEmptyFields(value, asset, seen);
 				}
 			}
 		}
@@ -499,43 +512,31 @@ namespace Game.Tests
 			netting.AddComponent<NettingTracker>().DefaultObjectSurfaceSettings = logic.Ground.DefaultObjectSurfaceSettings;
 			netting.AddComponent<NettingTrackerCollider>();
 			MoveLerp move = logic.LerpSets.DefaultLerpSet.Accel.Move;
-			SetAssets(logic.States, move, new System.Collections.Generic.HashSet<object>());
-			SetAssets(logic.LerpSets, move, new System.Collections.Generic.HashSet<object>());
-			SetAssets(logic.PlayerFX, move, new System.Collections.Generic.HashSet<object>());
+			FillEmptyFields(logic.States, type => StateAsset(type, move), new System.Collections.Generic.HashSet<object>());
+			FillEmptyFields(logic.LerpSets, type => StateAsset(type, move), new System.Collections.Generic.HashSet<object>());
+			FillEmptyFields(logic.PlayerFX, type => StateAsset(type, move), new System.Collections.Generic.HashSet<object>());
 			logic.GetComponent<PlayerAsk>().GroundPoundChargedPlayerAbilityID = ScriptableObject.CreateInstance<PlayerAbilityID>();
 		}
 
 		// The ability ids, speed sets and capsule configs the states name: each id its own asset, the speed sets at the
 		// default speed, the capsules the standing one.
-		static void SetAssets(object holder, MoveLerp move, System.Collections.Generic.HashSet<object> seen)
+		static object StateAsset(System.Type type, MoveLerp move)
 		{
-			if (!seen.Add(holder))
-				return;
-			for (System.Type type = holder.GetType(); type != null && type != typeof(object); type = type.BaseType)
-			{
-				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
-				{
-					object value = field.GetValue(holder);
-					if (field.FieldType == typeof(PlayerAbilityID) && value == null)
-						field.SetValue(holder, ScriptableObject.CreateInstance<PlayerAbilityID>());
-					else if (field.FieldType == typeof(SpeedSet) && value == null)
-						field.SetValue(holder, Speed(8f));
-					else if (field.FieldType == typeof(RotateLerpV2) && value == null)
-						field.SetValue(holder, ScriptableObject.CreateInstance<RotateLerpV2>());
-					else if (field.FieldType == typeof(MoveLerpV2) && value == null)
-						field.SetValue(holder, ScriptableObject.CreateInstance<MoveLerpV2>());
-					else if (field.FieldType == typeof(MoveLerp) && value == null)
-						field.SetValue(holder, move);
-					else if (field.FieldType == typeof(CapsuleControllerConfig) && value == null)
-					{
-						CapsuleControllerConfig capsule = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
-						capsule.Center = new Vector3(0f, 1f, 0f);
-						field.SetValue(holder, capsule);
-					}
-					else if (value != null && !(value is Object) && field.FieldType.IsClass && field.FieldType.Assembly == typeof(PlayerStates).Assembly && field.FieldType.IsSerializable)
-						SetAssets(value, move, seen);
-				}
-			}
+			if (type == typeof(PlayerAbilityID))
+				return ScriptableObject.CreateInstance<PlayerAbilityID>();
+			if (type == typeof(SpeedSet))
+				return Speed(8f);
+			if (type == typeof(RotateLerpV2))
+				return ScriptableObject.CreateInstance<RotateLerpV2>();
+			if (type == typeof(MoveLerpV2))
+				return ScriptableObject.CreateInstance<MoveLerpV2>();
+			if (type == typeof(MoveLerp))
+				return move;
+			if (type != typeof(CapsuleControllerConfig))
+				return null;
+			CapsuleControllerConfig capsule = ScriptableObject.CreateInstance<CapsuleControllerConfig>();
+			capsule.Center = new Vector3(0f, 1f, 0f);
+			return capsule;
 		}
 
 		// The prefab's head tracker that looks at carried items and targets, the tongue's reach and timing in 2D and 3D, the
