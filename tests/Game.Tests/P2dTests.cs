@@ -786,15 +786,7 @@ namespace Game.Tests
 			Add<PlayerDeathManager>("PlayerDeathManager");
 			PlayerLogic logic = Level2D(Vector3.zero);
 			TestPlayer.AddDeathDrop(logic);
-			GameObject taunt = new GameObject("PostDeath");
-			taunt.SetActive(false);
-			taunt.AddComponent<Blackboard>();
-			FSMOwner graph = taunt.AddComponent<FSMOwner>();
-			graph.enableAction = GraphOwner.EnableAction.DoNothing;
-			graph.behaviour = ScriptableObject.CreateInstance<FSM>();
-			graph.behaviour.AddActionState("PostDeath").AddAction(new NodeCanvas.Tasks.Actions.WaitForEvent { eventName = "Done" });
-			taunt.AddComponent<PostPlayerDeathProcessFSM>();
-			taunt.SetActive(true);
+			FSMOwner graph = PlcTests.PostDeathGraph("PostDeath", "PostDeath");
 			foreach (float x in new[] { 2f, 4f })
 			{
 				BasePickup quill = PckTests.QuillPrefab<BasePickup>(x == 2f ? 2 : 3, false);

@@ -766,20 +766,27 @@ namespace Game.Tests
 			Frames(3);
 		}
 
+		// A post-death graph (as a boss taunt) that waits in its one state for the "Done" event.
+		internal static FSMOwner PostDeathGraph(string name, string state)
+		{
+			GameObject holder = new GameObject(name);
+			holder.SetActive(false);
+			holder.AddComponent<Blackboard>();
+			FSMOwner graph = holder.AddComponent<FSMOwner>();
+			graph.enableAction = GraphOwner.EnableAction.DoNothing;
+			graph.behaviour = ScriptableObject.CreateInstance<FSM>();
+			graph.behaviour.AddActionState(state).AddAction(new NodeCanvas.Tasks.Actions.WaitForEvent { eventName = "Done" });
+			holder.AddComponent<PostPlayerDeathProcessFSM>();
+			holder.SetActive(true);
+			return graph;
+		}
+
 		[Fact]
 		public void PLC_34_DeathRunsThePostDeathGraphThenRespawnsBehindAFadeOrEndsTheChallenge()
 		{
 			PlayerLogic logic = Level(true);
 			DeathScene(logic);
-			GameObject taunt = new GameObject("BossTaunt");
-			taunt.SetActive(false);
-			taunt.AddComponent<Blackboard>();
-			FSMOwner tauntGraph = taunt.AddComponent<FSMOwner>();
-			tauntGraph.enableAction = GraphOwner.EnableAction.DoNothing;
-			tauntGraph.behaviour = ScriptableObject.CreateInstance<FSM>();
-			tauntGraph.behaviour.AddActionState("Taunt").AddAction(new NodeCanvas.Tasks.Actions.WaitForEvent { eventName = "Done" });
-			taunt.AddComponent<PostPlayerDeathProcessFSM>();
-			taunt.SetActive(true);
+			FSMOwner tauntGraph = PostDeathGraph("BossTaunt", "Taunt");
 			int respawned = 0;
 			int challengeEnded = 0;
 			EventDispatcher<PlayerResetToCheckpointEvent>.Subscribe(e => respawned++);
