@@ -293,8 +293,8 @@ namespace Game.Tests
 			PushPullHandleHolderSnapToPositionTrigger turnedSlot = SnapSlot(new Vector3(6f, 0.5f, 0f));
 			turnedSlot.SnapMode = PushPullHandleHolderSnapToPositionTrigger.SnapModes.SpecificRotation;
 			turnedSlot.Rotation90Degrees = true;
-			PushPullHandleHolder block = PushPullBlock(new Vector3(0.6f, 3f, 0f));
-			PushPullHandleHolder crate = PushPullBlock(new Vector3(5.6f, 3f, 0f));
+			PushPullHandleHolder block = TestPlayer.PushPullBlock(new Vector3(0.6f, 3f, 0f), false);
+			PushPullHandleHolder crate = TestPlayer.PushPullBlock(new Vector3(5.6f, 3f, 0f), false);
 			Add<RigidbodyMoverManager>("Rigidbody movers");
 			Frames(10);
 			Assert.False(block.Rigidbody.isKinematic);
@@ -316,40 +316,6 @@ namespace Game.Tests
 			area.size = new Vector3(1.5f, 1f, 1.5f);
 			area.isTrigger = true;
 			return slot.AddComponent<PushPullHandleHolderSnapToPositionTrigger>();
-		}
-
-		static PushPullHandleHolder PushPullBlock(Vector3 position)
-		{
-			GameObject block = new GameObject("Push pull block");
-			block.SetActive(false);
-			block.transform.position = position;
-			block.AddComponent<BoxCollider>();
-			block.AddComponent<Rigidbody>();
-			block.AddComponent<RigidbodyMover>();
-			block.AddComponent<ObjectEventDispatcher>();
-			block.AddComponent<OnDisableNotifier>();
-			SimpleTweenerFixedUpdate snap = block.AddComponent<SimpleTweenerFixedUpdate>();
-			snap.Params = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.3f };
-			PushPullHandleHolder holder = block.AddComponent<PushPullHandleHolder>();
-			holder.HandlesParent = new GameObject("Handles").transform;
-			holder.HandlesParent.SetParent(block.transform, false);
-			holder.GroundTrigger = PushPullPart<PushPullHandleHolderGroundCheckTriggerEventSender>(block, "Ground check", new Vector3(0f, -0.5f, 0f), new Vector3(0.8f, 0.2f, 0.8f));
-			holder.FallingGroundTrigger = PushPullPart<PushPullHandleHolderGroundCheckTriggerEventSender>(block, "Falling ground check", new Vector3(0f, -0.5f, 0f), new Vector3(0.8f, 0.2f, 0.8f));
-			PushPullPart<PushPullHandleHolderSnapToPositionTriggerEventSender>(block, "Snap check", Vector3.zero, new Vector3(0.2f, 0.2f, 0.2f));
-			PushPullPart<PushPullHandleHolderSnapToPositionOccupierTriggerEventSender>(block, "Occupier check", Vector3.zero, new Vector3(0.9f, 0.9f, 0.9f));
-			block.SetActive(true);
-			return holder;
-		}
-
-		static T PushPullPart<T>(GameObject block, string name, Vector3 position, Vector3 size) where T : Component
-		{
-			GameObject part = new GameObject(name);
-			part.transform.SetParent(block.transform, false);
-			part.transform.localPosition = position;
-			BoxCollider area = part.AddComponent<BoxCollider>();
-			area.size = size;
-			area.isTrigger = true;
-			return part.AddComponent<T>();
 		}
 
 		[Fact]

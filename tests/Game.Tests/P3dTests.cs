@@ -352,7 +352,7 @@ namespace Game.Tests
 		{
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
 			TestPlayer.StartMotion(logic, 8f, 20f);
-			PushPullHandleHolder block = TestPlayer.PushPullBlockWithHandle(new Vector3(1.6f, 0.5f, 0f));
+			PushPullHandleHolder block = TestPlayer.PushPullBlock(new Vector3(1.6f, 0.5f, 0f), true);
 			Add<RigidbodyMoverManager>("Rigidbody movers");
 			Seconds(0.5f);
 			TestPlayer.Pad.SetButtonState(RewiredConsts.Action.PushPull, true);

@@ -703,8 +703,9 @@ namespace Game.Tests
 
 	
 
-		// A push/pull block on the ground with one handle on its -X face (as the prefab holds it).
-		public static PushPullHandleHolder PushPullBlockWithHandle(Vector3 position)
+		// A push/pull block with its ground, falling-ground, snap and occupier checks, and with one handle on its -X face
+		// where asked (as the prefab holds it).
+		public static PushPullHandleHolder PushPullBlock(Vector3 position, bool withHandle)
 		{
 			GameObject block = new GameObject("Push pull block");
 			block.SetActive(false);
@@ -714,31 +715,37 @@ namespace Game.Tests
 			block.AddComponent<RigidbodyMover>();
 			block.AddComponent<ObjectEventDispatcher>();
 			block.AddComponent<OnDisableNotifier>();
-			block.AddComponent<SimpleTweenerFixedUpdate>();
+			SimpleTweenerFixedUpdate snap = block.AddComponent<SimpleTweenerFixedUpdate>();
+			snap.Params = new TweenParams { Mode = TweenMode.Once, Ease = ETweens.Linear, Duration = 0.3f };
 			PushPullHandleHolder holder = block.AddComponent<PushPullHandleHolder>();
 			holder.HandlesParent = new GameObject("Handles").transform;
 			holder.HandlesParent.SetParent(block.transform, false);
-			GameObject handle = new GameObject("Handle");
-			handle.transform.SetParent(holder.HandlesParent, false);
-			BoxCollider handleArea = handle.AddComponent<BoxCollider>();
-			handleArea.center = new Vector3(-0.75f, 0f, 0f);
-			handleArea.size = new Vector3(0.5f, 1f, 1f);
-			handleArea.isTrigger = true;
-			handle.AddComponent<PushPullHandleHolderHandleTriggerEventSender>();
-			new GameObject("Grab prompt").AddComponent<StartConversationOnTriggerEnter>().transform.SetParent(handle.transform, false);
-			holder.GroundTrigger = BlockTrigger<PushPullHandleHolderGroundCheckTriggerEventSender>(block, "Ground check");
-			holder.FallingGroundTrigger = BlockTrigger<PushPullHandleHolderGroundCheckTriggerEventSender>(block, "Falling ground check");
+			if (withHandle)
+			{
+				GameObject handle = new GameObject("Handle");
+				handle.transform.SetParent(holder.HandlesParent, false);
+				BoxCollider handleArea = handle.AddComponent<BoxCollider>();
+				handleArea.center = new Vector3(-0.75f, 0f, 0f);
+				handleArea.size = new Vector3(0.5f, 1f, 1f);
+				handleArea.isTrigger = true;
+				handle.AddComponent<PushPullHandleHolderHandleTriggerEventSender>();
+				new GameObject("Grab prompt").AddComponent<StartConversationOnTriggerEnter>().transform.SetParent(handle.transform, false);
+			}
+			holder.GroundTrigger = PushPullPart<PushPullHandleHolderGroundCheckTriggerEventSender>(block, "Ground check", new Vector3(0f, -0.5f, 0f), new Vector3(0.8f, 0.2f, 0.8f));
+			holder.FallingGroundTrigger = PushPullPart<PushPullHandleHolderGroundCheckTriggerEventSender>(block, "Falling ground check", new Vector3(0f, -0.5f, 0f), new Vector3(0.8f, 0.2f, 0.8f));
+			PushPullPart<PushPullHandleHolderSnapToPositionTriggerEventSender>(block, "Snap check", Vector3.zero, new Vector3(0.2f, 0.2f, 0.2f));
+			PushPullPart<PushPullHandleHolderSnapToPositionOccupierTriggerEventSender>(block, "Occupier check", Vector3.zero, new Vector3(0.9f, 0.9f, 0.9f));
 			block.SetActive(true);
 			return holder;
 		}
 
-		static T BlockTrigger<T>(GameObject block, string name) where T : Component
+		static T PushPullPart<T>(GameObject block, string name, Vector3 position, Vector3 size) where T : Component
 		{
 			GameObject part = new GameObject(name);
 			part.transform.SetParent(block.transform, false);
-			part.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+			part.transform.localPosition = position;
 			BoxCollider area = part.AddComponent<BoxCollider>();
-			area.size = new Vector3(0.8f, 0.2f, 0.8f);
+			area.size = size;
 			area.isTrigger = true;
 			return part.AddComponent<T>();
 		}
