@@ -247,12 +247,7 @@ namespace Game.Tests
 			Add<PickupManager>("Pickup manager");
 			Add<LevelCheckpointTracker>("Checkpoints");
 			PlayerLogic player = TestPlayer.Build(new Vector3(-20f, 0f, 0f));
-			GameObject collector = new GameObject("Pickup collector");
-			collector.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
-			collector.transform.SetParent(player.transform, false);
-			collector.AddComponent<SphereCollider>().isTrigger = true;
-			collector.AddComponent<Rigidbody>().isKinematic = true;
-			collector.AddComponent<PickupCollectTrigger>();
+			TestPlayer.AddPickupCollector(player, Layers.LayerOnlyCollidesWithDetectionTrigger.ID);
 			for (int layer = 0; layer < 32; layer++)
 				Physics.IgnoreLayerCollision(Layers.LayerOnlyCollidesWithPlayer.ID, layer, layer != Layers.LayerPlayer.ID);
 			FollowList followers = player.gameObject.AddComponent<FollowList>();
@@ -316,11 +311,7 @@ namespace Game.Tests
 		static PlayerLogic PlayerWithLaylee(Vector3 position, bool spawn2D = false)
 		{
 			PlayerLogic logic = spawn2D ? TestPlayer.Spawn(position, true) : TestPlayer.Build(position);
-			GameObject collector = new GameObject("Pickup collector");
-			collector.transform.SetParent(logic.transform, false);
-			collector.AddComponent<SphereCollider>().isTrigger = true;
-			collector.AddComponent<Rigidbody>().isKinematic = true;
-			collector.AddComponent<PickupCollectTrigger>();
+			TestPlayer.AddPickupCollector(logic, Layers.LayerDefault.ID);
 			DetachedLaylee laylee = logic.MyPlayerLayleeHandler.DetachedLaylee;
 			laylee.PickupTrigger.gameObject.AddComponent<LayleePickupTrigger>();
 			laylee.AnimationBlender = laylee.Animator.gameObject.AddComponent<AnimationBlender>();

@@ -13,12 +13,7 @@ namespace Game.Tests
 		static PlayerLogic AwakePlayer(Vector3 position)
 		{
 			PlayerLogic logic = TestPlayer.Build(position);
-			GameObject collector = new GameObject("Pickup collector");
-			collector.layer = Layers.LayerPlayer.ID;
-			collector.transform.SetParent(logic.transform, false);
-			collector.AddComponent<SphereCollider>().isTrigger = true;
-			collector.AddComponent<Rigidbody>().isKinematic = true;
-			collector.AddComponent<PickupCollectTrigger>();
+			TestPlayer.AddPickupCollector(logic, Layers.LayerPlayer.ID);
 			return logic;
 		}
 

@@ -757,12 +757,7 @@ namespace Game.Tests
 			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
 			hud.AddComponent<HudSilhouetteController>().Canvas = canvas;
 			hud.SetActive(true);
-			AnimationClip dead = new AnimationClip();
-			dead.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "2DDeadEnd", time = 0.2f });
-			RuntimeAnimatorController controller = new RuntimeAnimatorController();
-			controller.AddState("Idle");
-			controller.AddState("2DDeadStart", dead);
-			logic.MyPlayerXFModels.GetAnimatorCurrent().runtimeAnimatorController = controller;
+			TestPlayer.AddDeathAnimation(logic);
 			Frames(3);
 		}
 

@@ -667,12 +667,24 @@ namespace Game.Tests
 				prefab.AddComponent<RewardBurstController>().Reward = quills;
 				if (name == "QuillBurst2D") dropper.DropPrefab2D = prefab; else dropper.DropPrefabOW = prefab;
 			}
+			AddPickupCollector(logic, Layers.LayerPlayer.ID);
+			AddDeathAnimation(logic);
+		}
+
+		// The pickup collector the prefab carries, on the given layer.
+		public static void AddPickupCollector(PlayerLogic logic, int layer)
+		{
 			GameObject collector = new GameObject("Pickup collector");
-			collector.layer = Layers.LayerPlayer.ID;
+			collector.layer = layer;
 			collector.transform.SetParent(logic.transform, false);
 			collector.AddComponent<SphereCollider>().isTrigger = true;
 			collector.AddComponent<Rigidbody>().isKinematic = true;
 			collector.AddComponent<PickupCollectTrigger>();
+		}
+
+		// The 2D death animation, whose last frame tells the dead state it has ended.
+		public static void AddDeathAnimation(PlayerLogic logic)
+		{
 			AnimationClip dead = new AnimationClip();
 			dead.AddEvent(new AnimationEvent { functionName = "EndFlag", stringParameter = "2DDeadEnd", time = 0.2f });
 			RuntimeAnimatorController controller = new RuntimeAnimatorController();

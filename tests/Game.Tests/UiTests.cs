@@ -1228,10 +1228,7 @@ namespace Game.Tests
 				go.SetActive(true);
 			}
 			PlayerLogic player = TestPlayer.Build(new Vector3(-5f, 0f, 0f));
-			GameObject collector = Button("Pickup collector", player.transform);
-			collector.AddComponent<SphereCollider>().isTrigger = true;
-			collector.AddComponent<Rigidbody>().isKinematic = true;
-			collector.AddComponent<PickupCollectTrigger>();
+			TestPlayer.AddPickupCollector(player, Layers.LayerDefault.ID);
 			Frames(2);
 			player.transform.position = quills[0].transform.position;
 			Frames(2);
