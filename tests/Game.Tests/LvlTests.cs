@@ -271,6 +271,19 @@ namespace Game.Tests
 			return tracker.AddComponent<T>();
 		}
 
+		// An area of the given size around the origin with the component that hears what enters it.
+		static T TriggerBox<T>(string name, Vector3 size) where T : Component
+		{
+			GameObject area = new GameObject(name);
+			area.SetActive(false);
+			BoxCollider box = area.AddComponent<BoxCollider>();
+			box.size = size;
+			box.isTrigger = true;
+			T component = area.AddComponent<T>();
+			area.SetActive(true);
+			return component;
+		}
+
 		static GameObject StickyPatch<T>(string name, Vector3 size) where T : Component
 		{
 			GameObject patch = new GameObject(name);
@@ -552,13 +565,7 @@ namespace Game.Tests
 			controller.DeactivateOnDeath = new List<GameObject>();
 			controller.TriggerableComponents = new List<Behaviour> { minion.AddComponent<SimpleRotate>() };
 
-			GameObject area = new GameObject("Spawn area");
-			area.SetActive(false);
-			BoxCollider box = area.AddComponent<BoxCollider>();
-			box.size = new Vector3(10f, 10f, 10f);
-			box.isTrigger = true;
-			TriggerArea trigger = area.AddComponent<TriggerArea>();
-			area.SetActive(true);
+			TriggerArea trigger = TriggerBox<TriggerArea>("Spawn area", new Vector3(10f, 10f, 10f));
 			GameObject holderObject = new GameObject("Minion holder");
 			holderObject.SetActive(false);
 			holderObject.transform.position = new Vector3(3f, 1f, 0f);
@@ -1657,13 +1664,7 @@ namespace Game.Tests
 			PlayerLogic player = TestPlayer.Build(new Vector3(50f, 0f, 0f));
 			player.tag = Tags.TagPlayer;
 			player.MyRigidbody.useGravity = false;
-			GameObject areaObject = new GameObject("Proximity area");
-			areaObject.SetActive(false);
-			BoxCollider box = areaObject.AddComponent<BoxCollider>();
-			box.size = new Vector3(20f, 10f, 10f);
-			box.isTrigger = true;
-			ProximityTriggerArea area = areaObject.AddComponent<ProximityTriggerArea>();
-			areaObject.SetActive(true);
+			ProximityTriggerArea area = TriggerBox<ProximityTriggerArea>("Proximity area", new Vector3(20f, 10f, 10f));
 			GameObject content = new GameObject("Enemies");
 			content.SetActive(false);
 			ObjectEventDispatcher events = content.AddComponent<ObjectEventDispatcher>();
@@ -1748,11 +1749,7 @@ namespace Game.Tests
 		[Fact]
 		public void LVL_21_WeightScaleSumsWeightsResting()
 		{
-			GameObject scale = new GameObject("Scale");
-			BoxCollider pan = scale.AddComponent<BoxCollider>();
-			pan.size = new Vector3(4f, 1f, 4f);
-			pan.isTrigger = true;
-			WeightScale weightScale = scale.AddComponent<WeightScale>();
+			WeightScale weightScale = TriggerBox<WeightScale>("Scale", new Vector3(4f, 1f, 4f));
 			Weight heavy = AddWeight("Heavy crate", 3f, new Vector3(-1f, 0f, 0f));
 			Weight light = AddWeight("Light crate", 1.5f, new Vector3(1f, 0f, 0f));
 			GameObject untagged = new GameObject("Untagged crate");
@@ -1979,16 +1976,8 @@ namespace Game.Tests
 			player.tag = Tags.TagPlayer;
 			player.gameObject.layer = LayerMask.NameToLayer("Player");
 			player.MyRigidbody.useGravity = false;
-			GameObject volumeObject = new GameObject("Child trigger");
-			BoxCollider box = volumeObject.AddComponent<BoxCollider>();
-			box.size = new Vector3(4f, 4f, 4f);
-			box.isTrigger = true;
-			ChildTriggerVolume volume = volumeObject.AddComponent<ChildTriggerVolume>();
-			GameObject areaObject = new GameObject("Player area");
-			BoxCollider areaBox = areaObject.AddComponent<BoxCollider>();
-			areaBox.size = new Vector3(4f, 4f, 4f);
-			areaBox.isTrigger = true;
-			PlayerArea area = areaObject.AddComponent<PlayerArea>();
+			ChildTriggerVolume volume = TriggerBox<ChildTriggerVolume>("Child trigger", new Vector3(4f, 4f, 4f));
+			PlayerArea area = TriggerBox<PlayerArea>("Player area", new Vector3(4f, 4f, 4f));
 			List<TriggerHitInfo> entered = new List<TriggerHitInfo>();
 			List<TriggerHitInfo> exited = new List<TriggerHitInfo>();
 			EventDispatcher<ChildTriggerEnteredEvent>.Subscribe(e => entered.Add(e.mInfo));
@@ -2002,7 +1991,7 @@ namespace Game.Tests
 			Assert.True(volume.IsPlayerInside());
 			Assert.True(area.isInside);
 			Assert.Single(entered);
-			Assert.Same(box, entered[0].trigger);
+			Assert.Same(volume.GetComponent<BoxCollider>(), entered[0].trigger);
 			Assert.Same(player.GetComponent<CapsuleCollider>(), entered[0].other);
 
 			player.transform.position = new Vector3(20f, 0f, 0f);
@@ -2015,9 +2004,9 @@ namespace Game.Tests
 			player.gameObject.SetActive(false);
 			Assert.False(volume.IsPlayerInside());
 			Assert.Single(exited);
-			volumeObject.SetActive(false);
+			volume.gameObject.SetActive(false);
 			player.gameObject.SetActive(true);
-			volumeObject.SetActive(true);
+			volume.gameObject.SetActive(true);
 			Assert.True(volume.IsPlayerInside());
 		}
 
