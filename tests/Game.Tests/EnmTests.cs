@@ -365,7 +365,6 @@ namespace Game.Tests
 			Add<GameObjectPooler>("Pooler");
 			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
 			PlayerLogic player = TestPlayer.Build(new Vector3(30f, 0f, 0f));
-			player.gameObject.tag = Tags.TagPlayer;
 			player.GetComponent<Rigidbody>().useGravity = false;
 			GameObject enemy = Enemy("Gun", 1);
 			enemy.AddComponent<DynamicMaterial>();
@@ -795,7 +794,6 @@ namespace Game.Tests
 			Add<GameObjectPooler>("Pooler");
 			Add<TimedCallbackManager>("TimedCallbackManager");
 			PlayerLogic player = TestPlayer.Build(new Vector3(100f, 0f, 0f));
-			player.gameObject.tag = Tags.TagPlayer;
 			player.GetComponent<Rigidbody>().useGravity = false;
 			GameObject prefab = Enemy("Beetle", 1);
 			prefab.AddComponent<PoolableGameObject>();
@@ -1443,7 +1441,6 @@ namespace Game.Tests
 		{
 			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
 			PlayerLogic player = TestPlayer.Build(new Vector3(-12f, 0.5f, 0f));
-			player.gameObject.tag = Tags.TagPlayer;
 			player.GetComponent<Rigidbody>().useGravity = false;
 			GameObject route = new GameObject("Crab route");
 			route.SetActive(false);

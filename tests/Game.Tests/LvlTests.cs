@@ -851,7 +851,6 @@ namespace Game.Tests
 		{
 			InteractionScene();
 			PlayerLogic player = TestPlayer.Build(new Vector3(0f, 0f, 20f));
-			player.gameObject.tag = Tags.TagPlayer;
 			player.GetComponent<Rigidbody>().useGravity = false;
 
 			GameObject sign = new GameObject("Sign");
@@ -1662,7 +1661,6 @@ namespace Game.Tests
 		public void LVL_09_ProximityAreaEnablesContentUntilPlayerIsOutAndFar()
 		{
 			PlayerLogic player = TestPlayer.Build(new Vector3(50f, 0f, 0f));
-			player.tag = Tags.TagPlayer;
 			player.MyRigidbody.useGravity = false;
 			ProximityTriggerArea area = TriggerBox<ProximityTriggerArea>("Proximity area", new Vector3(20f, 10f, 10f));
 			GameObject content = new GameObject("Enemies");
@@ -1945,7 +1943,6 @@ namespace Game.Tests
 			checkpointObject.SetActive(true);
 
 			PlayerLogic player = TestPlayer.Build(Vector3.zero);
-			player.tag = Tags.TagPlayer;
 			player.MyRigidbody.useGravity = false;
 			SpawnPoint respawn = null;
 			EventDispatcher<PlayerSetCheckpointEvent>.Subscribe(e => respawn = e.Checkpoint);
@@ -1973,7 +1970,6 @@ namespace Game.Tests
 		public void LVL_10_TriggerVolumesTrackThePlayerInside()
 		{
 			PlayerLogic player = TestPlayer.Build(new Vector3(20f, 0f, 0f));
-			player.tag = Tags.TagPlayer;
 			player.gameObject.layer = LayerMask.NameToLayer("Player");
 			player.MyRigidbody.useGravity = false;
 			ChildTriggerVolume volume = TriggerBox<ChildTriggerVolume>("Child trigger", new Vector3(4f, 4f, 4f));
