@@ -738,7 +738,7 @@ namespace Game.Tests
 		}
 
 		// The boot scene's text manager: its language setup and each locale's lines.
-		static void AddTextManager(params (SystemLanguage language, string locale, string[] lines)[] tables)
+		internal static void AddTextManager(params (SystemLanguage language, string locale, string[] lines)[] tables)
 		{
 			GameObject textObject = new GameObject("TextManager");
 			textObject.SetActive(false);

@@ -449,16 +449,7 @@ namespace Game.Tests
 			SystemManager system = new GameObject("SystemManager").AddComponent<SystemManager>();
 			system.NewProfile();
 			system.SetProfileLanguage(SystemLanguage.English);
-			GameObject textObject = new GameObject("TextManager");
-			textObject.SetActive(false);
-			TextManager text = textObject.AddComponent<TextManager>();
-			text.languageSetup = ScriptableObject.CreateInstance<LanguageSetup>();
-			text.languageSetup.data = new[] { new LanguageSetup.Setup { language = SystemLanguage.English, locale = "en_gb" } };
-			text.locStringsForPlatform = ScriptableObject.CreateInstance<TextLocaleTable>();
-			StringData strings = ScriptableObject.CreateInstance<StringData>();
-			strings.data = lines;
-			text.locStringsForPlatform.localeData = new[] { new TextLocaleData { Locale = "en_gb", StringData = strings } };
-			textObject.SetActive(true);
+			BootTests.AddTextManager((SystemLanguage.English, "en_gb", lines));
 			return system;
 		}
 

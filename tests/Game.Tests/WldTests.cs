@@ -628,16 +628,7 @@ namespace Game.Tests
 		{
 			PckTests.Hub();
 			WorldInfo hub = WorldInfo.instance;
-			GameObject textObject = new GameObject("TextManager");
-			textObject.SetActive(false);
-			TextManager text = textObject.AddComponent<TextManager>();
-			text.languageSetup = ScriptableObject.CreateInstance<LanguageSetup>();
-			text.languageSetup.data = new[] { new LanguageSetup.Setup { language = SystemLanguage.English, locale = "en_gb" } };
-			text.locStringsForPlatform = ScriptableObject.CreateInstance<TextLocaleTable>();
-			StringData strings = ScriptableObject.CreateInstance<StringData>();
-			strings.data = new[] { "Hivory Towers", "Glitterglaze Glacier" };
-			text.locStringsForPlatform.localeData = new[] { new TextLocaleData { Locale = "en_gb", StringData = strings } };
-			textObject.SetActive(true);
+			BootTests.AddTextManager((SystemLanguage.English, "en_gb", new[] { "Hivory Towers", "Glitterglaze Glacier" }));
 			HudController hud = PckTests.Hud();
 			GameObject splashObject = new GameObject("Level splash");
 			splashObject.SetActive(false);
