@@ -151,18 +151,6 @@ namespace Game.Tests
 		[Fact]
 		public void P3D_05_TheHubPlayerFallsAndGroundPoundsDownToTheGround()
 		{
-			GameObject main = new GameObject("Main Camera");
-			main.SetActive(false);
-			main.tag = "MainCamera";
-			main.AddComponent<Camera>();
-			main.AddComponent<CameraScreenScale>();
-			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
-			CameraShakeManager.CameraShakeParams shake = new CameraShakeManager.CameraShakeParams("Shake", AnimationCurve.Linear(0f, 1f, 1f, 0f), 0.3f, 0.2f);
-			main.AddComponent<CameraShakeManager>().ShakePresets = new System.Collections.Generic.List<CameraShakeManager.CameraShakeParams> { shake, shake, shake };
-			CameraManager cameras = main.AddComponent<CameraManager>();
-			cameras.DefaultTransitionIn = new GameObject("Cut").AddComponent<TransitionCamera>();
-			cameras.PlayerCameras.Add(new CameraManager.PlayerCameraPair { Type = PlayerCameraTypes.Scene3D, Camera = new GameObject("Scene3D camera").AddComponent<GameCamera>() });
-			main.SetActive(true);
 			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
 			logic.MyPlayerAsk.ForcePosition(new Vector3(0f, 6f, 0f), 0f);
 			Frames(3);
@@ -183,7 +171,7 @@ namespace Game.Tests
 			}
 			Assert.Equal(logic.States.State3DGroundPound.VelocityPoundMoveDown, fastest, 2);
 			Assert.Equal(0f, logic.transform.position.y, 2);
-			Assert.True(main.GetComponent<CameraShakeManager>().IsActive());
+			Assert.True(Object.FindObjectOfType<CameraShakeManager>().IsActive());
 			Assert.Same(logic.States.State3DGroundPound, logic.StateLogic.GetState());
 		}
 		[Fact]
