@@ -538,32 +538,9 @@ namespace Game.Tests
 		// A throwable as its prefab holds it: body, the trigger the player's pickers find, its attack and projectile.
 		static ThrowablePickup Throwable(string name, Vector3 position)
 		{
-			GameObject go = new GameObject(name);
-			go.SetActive(false);
-			go.layer = Layers.LayerThrowable.ID;
-			go.transform.position = position;
-			BoxCollider body = go.AddComponent<BoxCollider>();
-			body.size = new Vector3(0.8f, 0.8f, 0.8f);
-			go.AddComponent<ForceVolumeUserSettings>();
-			go.AddComponent<ThrowableProjectile>().DestroysOnHit = false;
-			GameObject trigger = new GameObject("PickupTrigger");
-			trigger.transform.SetParent(go.transform, false);
-			trigger.tag = Tags.TagThrowable;
-			trigger.layer = Layers.LayerThrowable.ID;
-			trigger.AddComponent<SphereCollider>().isTrigger = true;
-			trigger.AddComponent<ThrowableTrigger>();
-			GameObject attack = new GameObject("Attack");
-			attack.transform.SetParent(go.transform, false);
-			attack.layer = Layers.LayerAttack.ID;
-			attack.AddComponent<SphereCollider>().isTrigger = true;
-			ThrowablePickup pickup = go.AddComponent<ThrowablePickup>();
-			pickup.MyAttack = attack.AddComponent<Attack>();
-			pickup.PickupTrigger = trigger.GetComponent<Collider>();
-			pickup.MainCollision = body;
-			pickup.EnableOnPickup = new GameObject[0];
+			ThrowablePickup pickup = PckTests.ThrowableBody<ThrowablePickup>(name, position, null, false);
 			pickup.StartAsKinematic = true;
-			pickup.MouthPickedUpOffset = new Vector3(0f, 1.5f, 0f);
-			go.SetActive(true);
+			pickup.gameObject.SetActive(true);
 			return pickup;
 		}
 

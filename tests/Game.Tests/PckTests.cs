@@ -945,6 +945,15 @@ namespace Game.Tests
 		// carries while thrown, the projectile that flies it; reset to where it was placed each time it is enabled.
 		internal static T Throwable<T>(string name, Vector3 position, System.Type projectile = null) where T : ThrowablePickup
 		{
+			T pickup = ThrowableBody<T>(name, position, projectile, true);
+			pickup.GetComponent<ThrowableProjectile>().MaxLifeTime = 0f;
+			pickup.gameObject.AddComponent<ThrowablePickupReset>();
+			return pickup;
+		}
+
+		// The throwable's body, pickup trigger, attack and projectile, left inactive.
+		internal static T ThrowableBody<T>(string name, Vector3 position, System.Type projectile, bool resetOnEnable) where T : ThrowablePickup
+		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);
 			go.layer = Layers.LayerThrowable.ID;
@@ -952,7 +961,8 @@ namespace Game.Tests
 			BoxCollider body = go.AddComponent<BoxCollider>();
 			body.size = new Vector3(0.8f, 0.8f, 0.8f);
 			go.AddComponent<ForceVolumeUserSettings>();
-			go.AddComponent<ResetOnEnable>();
+			if (resetOnEnable)
+				go.AddComponent<ResetOnEnable>();
 			go.AddComponent(projectile ?? typeof(ThrowableProjectile));
 			GameObject trigger = new GameObject("PickupTrigger");
 			trigger.transform.SetParent(go.transform, false);
@@ -971,8 +981,6 @@ namespace Game.Tests
 			pickup.EnableOnPickup = new GameObject[0];
 			pickup.MouthPickedUpOffset = new Vector3(0f, 1.5f, 0f);
 			pickup.GetComponent<ThrowableProjectile>().DestroysOnHit = false;
-			pickup.GetComponent<ThrowableProjectile>().MaxLifeTime = 0f;
-			go.AddComponent<ThrowablePickupReset>();
 			return pickup;
 		}
 
