@@ -81,12 +81,7 @@ namespace Game.Tests
 			controller.AddState("Showing", new AnimationClip { name = "FadeIn" });
 			controller.AddState("Shown");
 			controller.AddState("Hiding");
-			controller.AddTransition(null, "Hidden", "hideImmediate");
-			controller.AddTransition(null, "Shown", "showImmediate");
-			controller.AddTransition(null, "Showing", "show");
-			controller.AddTransition(null, "Hiding", "hide");
-			controller.AddTransition("Showing", "Shown", null, 1f);
-			controller.AddTransition("Hiding", "Hidden", null, 1f);
+			UiTests.ShowHideTransitions(controller);
 			int update = controller.AddLayer("Update", 1f);
 			controller.AddState("UpdateIdle", null, update);
 			controller.AddState("Updating", updating, update);

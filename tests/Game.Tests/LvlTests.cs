@@ -1330,8 +1330,8 @@ namespace Game.Tests
 			Frames(3);
 			Assert.Equal("Deactivate", owner.currentRootStateName);
 		}
-		[Fact]
-		public void LVL_06_LevelResetRestoresStartStateAndDestroysSpawned()
+		// A crate that caches its start state and restores it on a level reset, with the given parts.
+		static GameObject ResettableCrate(params System.Type[] parts)
 		{
 			GameObject crate = new GameObject("Crate");
 			crate.SetActive(false);
@@ -1339,7 +1339,16 @@ namespace Game.Tests
 			crate.AddComponent<ObjectReset>();
 			crate.AddComponent<GameObjectDataCache>();
 			crate.AddComponent<ObjectStateCacheStart>();
+			foreach (System.Type part in parts)
+				crate.AddComponent(part);
 			crate.SetActive(true);
+			return crate;
+		}
+
+		[Fact]
+		public void LVL_06_LevelResetRestoresStartStateAndDestroysSpawned()
+		{
+			GameObject crate = ResettableCrate();
 			GameObject spawned = new GameObject("Spawned bomb");
 			spawned.SetActive(false);
 			spawned.AddComponent<Destroy>();
@@ -1767,14 +1776,7 @@ namespace Game.Tests
 		[Fact]
 		public void LVL_08_ResetHelpersOnExitWorldAndCheckpointRespawn()
 		{
-			GameObject crate = new GameObject("Crate");
-			crate.SetActive(false);
-			crate.transform.position = new Vector3(2f, 1f, 0f);
-			crate.AddComponent<ObjectReset>();
-			crate.AddComponent<GameObjectDataCache>();
-			crate.AddComponent<ObjectStateCacheStart>();
-			crate.AddComponent<ResetToStartStateOnExitWorld>();
-			crate.SetActive(true);
+			GameObject crate = ResettableCrate(typeof(ResetToStartStateOnExitWorld));
 			SpawnPoint first = Add<SpawnPoint>("Checkpoint 1");
 			SpawnPoint second = Add<SpawnPoint>("Checkpoint 2");
 			GameObject mark = new GameObject("Boss start");

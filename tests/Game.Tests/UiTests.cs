@@ -19,6 +19,17 @@ namespace Game.Tests
 			return View<UIViewController>(name, parent);
 		}
 
+		// A view's show/hide triggers into its states, and the fades on to the shown and hidden states.
+		internal static void ShowHideTransitions(RuntimeAnimatorController controller)
+		{
+			controller.AddTransition(null, "Hidden", "hideImmediate");
+			controller.AddTransition(null, "Shown", "showImmediate");
+			controller.AddTransition(null, "Showing", "show");
+			controller.AddTransition(null, "Hiding", "hide");
+			controller.AddTransition("Showing", "Shown", null, 1f);
+			controller.AddTransition("Hiding", "Hidden", null, 1f);
+		}
+
 		internal static T View<T>(string name, Transform parent = null) where T : UIViewController
 		{
 			GameObject go = new GameObject(name);
@@ -35,12 +46,7 @@ namespace Game.Tests
 			controller.AddState("Showing", fadeIn);
 			controller.AddState("Shown");
 			controller.AddState("Hiding", fadeOut);
-			controller.AddTransition(null, "Hidden", "hideImmediate");
-			controller.AddTransition(null, "Shown", "showImmediate");
-			controller.AddTransition(null, "Showing", "show");
-			controller.AddTransition(null, "Hiding", "hide");
-			controller.AddTransition("Showing", "Shown", null, 1f);
-			controller.AddTransition("Hiding", "Hidden", null, 1f);
+			ShowHideTransitions(controller);
 			Animator animator = go.AddComponent<Animator>();
 			animator.runtimeAnimatorController = controller;
 			animator.AddBehaviour<UIAnimStateHiddenBehaviour>("Hidden");
