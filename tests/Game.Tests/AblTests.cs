@@ -649,14 +649,7 @@ namespace Game.Tests
 			Seconds(1f);
 			Assert.Same(crate, logic.MyPlayerThrow.Item);
 
-			GameObject spikes = new GameObject("Spikes");
-			spikes.SetActive(false);
-			spikes.layer = Layers.LayerAttack.ID;
-			spikes.transform.position = new Vector3(0f, 1f, 0f);
-			spikes.AddComponent<BoxCollider>().isTrigger = true;
-			spikes.AddComponent<Attacker>();
-			spikes.AddComponent<Attack>();
-			spikes.SetActive(true);
+			GameObject spikes = P2dTests.Spikes(new Vector3(0f, 1f, 0f), Vector3.one);
 			Frames(3);
 			Assert.Null(logic.MyPlayerThrow.Item);
 			Assert.False(crate.transform.IsChildOf(logic.transform));

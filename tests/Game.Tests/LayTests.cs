@@ -322,12 +322,8 @@ namespace Game.Tests
 
 		static Attack Spikes()
 		{
-			GameObject spikes = new GameObject("Spikes");
-			spikes.transform.position = new Vector3(0f, -50f, 0f);
-			spikes.layer = Layers.LayerAttack.ID;
-			spikes.AddComponent<BoxCollider>();
-			Attack attack = spikes.AddComponent<Attack>();
-			spikes.AddComponent<Attacker>();
+			Attack attack = AttackAt("Spikes", new Vector3(0f, -50f, 0f));
+			attack.gameObject.layer = Layers.LayerAttack.ID;
 			return attack;
 		}
 

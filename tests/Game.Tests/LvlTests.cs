@@ -202,11 +202,7 @@ namespace Game.Tests
 			crate.SetActive(true);
 			ObjectBrokenEvent broken = null;
 			events.Subscribe<ObjectBrokenEvent>(e => broken = e);
-			GameObject tailSpin = new GameObject("TailSpin");
-			tailSpin.transform.position = new Vector3(2f, 0f, 0f);
-			tailSpin.AddComponent<BoxCollider>();
-			Attack attack = tailSpin.AddComponent<Attack>();
-			tailSpin.AddComponent<Attacker>();
+			Attack attack = AttackAt("TailSpin", new Vector3(2f, 0f, 0f));
 			Add<RigidbodyMoverManager>("Rigidbody movers");
 			Frames(1);
 			Assert.False(chest.activeSelf);
@@ -1643,13 +1639,7 @@ namespace Game.Tests
 			crate.SetActive(true);
 			ObjectBrokenEvent broken = null;
 			events.Subscribe<ObjectBrokenEvent>(e => broken = e);
-			GameObject tailSpin = new GameObject("TailSpin");
-			tailSpin.SetActive(false);
-			tailSpin.transform.position = new Vector3(2f, 0f, 0f);
-			tailSpin.AddComponent<BoxCollider>();
-			Attack attack = tailSpin.AddComponent<Attack>();
-			tailSpin.AddComponent<Attacker>();
-			tailSpin.SetActive(true);
+			Attack attack = AttackAt("TailSpin", new Vector3(2f, 0f, 0f));
 			Frames(1);
 			Assert.True(solid.activeSelf);
 			Assert.False(reward.activeSelf);

@@ -826,7 +826,7 @@ namespace Game.Tests
 		}
 
 		// Spikes on the attack layer that hit whatever walks into them.
-		internal static void Spikes(Vector3 position, Vector3 size)
+		internal static GameObject Spikes(Vector3 position, Vector3 size)
 		{
 			GameObject spikes = new GameObject("Spikes");
 			spikes.SetActive(false);
@@ -838,6 +838,7 @@ namespace Game.Tests
 			spikes.AddComponent<Attacker>();
 			spikes.AddComponent<Attack>();
 			spikes.SetActive(true);
+			return spikes;
 		}
 
 		static PlayerLogic Level2D(Vector3 position, bool floor = true)

@@ -1089,11 +1089,7 @@ namespace Game.Tests
 			knockback.DoFlash = true;
 			AttackDataManager.instance.DefaultAttackData.Damage = 1;
 			AttackDataManager.instance.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
-			GameObject spikes = new GameObject("Spikes");
-			spikes.transform.position = new Vector3(0f, 0f, -2f);
-			spikes.AddComponent<BoxCollider>();
-			Attack attack = spikes.AddComponent<Attack>();
-			spikes.AddComponent<Attacker>();
+			Attack attack = AttackAt("Spikes", new Vector3(0f, 0f, -2f));
 			GameObject body = logic.MyPlayerMaterial.Renderers[0].gameObject;
 			Frames(1);
 
@@ -1151,11 +1147,7 @@ namespace Game.Tests
 				controller.AddLayer("Layer " + layer);
 			controller.AddParameter(PlayerAnimationHash.ParameterAnimationSubStateOverride.Name, AnimatorControllerParameterType.Int);
 			animator.runtimeAnimatorController = controller;
-			GameObject spikes = new GameObject("Spikes");
-			spikes.transform.position = new Vector3(0f, 0f, -2f);
-			spikes.AddComponent<BoxCollider>();
-			Attack attack = spikes.AddComponent<Attack>();
-			spikes.AddComponent<Attacker>();
+			Attack attack = AttackAt("Spikes", new Vector3(0f, 0f, -2f));
 			int overrideLayer = (int)PlayerAnimationHash.AnimatorLayers.YLOverride;
 			Frames(1);
 			Assert.Equal(0f, animator.GetLayerWeight(overrideLayer));

@@ -18,11 +18,7 @@ namespace Game.Tests
 			knockback.Duration = 0.1f;
 			knockback.VelocityYAddition = 4f;
 			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(knockback);
-			GameObject spikes = new GameObject("Spikes");
-			spikes.transform.position = new Vector3(0f, 0f, -2f);
-			spikes.AddComponent<BoxCollider>();
-			Attack attack = spikes.AddComponent<Attack>();
-			spikes.AddComponent<Attacker>();
+			Attack attack = AttackAt("Spikes", new Vector3(0f, 0f, -2f));
 			Frames(1);
 
 			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
@@ -149,12 +145,8 @@ namespace Game.Tests
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
 			PlayerBounceOffData bounceOff = ScriptableObject.CreateInstance<PlayerBounceOffData>();
 			attackData.DefaultAttackData.AttackedStatusEffectsData.Add(bounceOff);
-			GameObject bumper = new GameObject("Bumper");
-			bumper.transform.position = new Vector3(0f, -1f, 0f);
-			bumper.AddComponent<BoxCollider>();
-			bumper.AddComponent<JumpBounceOffSettings>();
-			Attack attack = bumper.AddComponent<Attack>();
-			bumper.AddComponent<Attacker>();
+			Attack attack = AttackAt("Bumper", new Vector3(0f, -1f, 0f));
+			attack.gameObject.AddComponent<JumpBounceOffSettings>();
 			Frames(1);
 
 			AttackableCollider hit = logic.GetComponent<AttackableCollider>();
@@ -230,11 +222,7 @@ namespace Game.Tests
 			controller.Colliders = new System.Collections.Generic.List<Collider>();
 			controller.DeactivateOnDeath = new System.Collections.Generic.List<GameObject>();
 			enemy.SetActive(true);
-			GameObject tailSpin = new GameObject("TailSpin");
-			tailSpin.transform.position = new Vector3(-2f, 0f, 0f);
-			tailSpin.AddComponent<BoxCollider>();
-			Attack attack = tailSpin.AddComponent<Attack>();
-			tailSpin.AddComponent<Attacker>();
+			Attack attack = AttackAt("TailSpin", new Vector3(-2f, 0f, 0f));
 			Frames(1);
 
 			AttackableCollider hit = enemy.GetComponent<AttackableCollider>();

@@ -102,6 +102,19 @@ namespace Game.Tests
 			return new GameObject(name).AddComponent<T>();
 		}
 
+		// An attack volume at the position, started by its attacker; a test fires it with PerformAttack.
+		protected static Attack AttackAt(string name, Vector3 position)
+		{
+			GameObject holder = new GameObject(name);
+			holder.SetActive(false);
+			holder.transform.position = position;
+			holder.AddComponent<BoxCollider>();
+			Attack attack = holder.AddComponent<Attack>();
+			holder.AddComponent<Attacker>();
+			holder.SetActive(true);
+			return attack;
+		}
+
 		protected static void Frames(int count)
 		{
 			for (int i = 0; i < count; i++)
