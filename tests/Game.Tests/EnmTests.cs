@@ -63,12 +63,26 @@ namespace Game.Tests
 		{
 			GameObject target = new GameObject(name);
 			target.SetActive(false);
+			target.AddComponent<ObjectEventDispatcher>();
 			target.AddComponent<Health>().MaxHealth = maxHealth;
 			target.AddComponent<Attackable>().Type = EAttackables.Player;
 			target.AddComponent<BoxCollider>();
 			AttackableCollider hitbox = target.AddComponent<AttackableCollider>();
 			target.SetActive(true);
 			return hitbox;
+		}
+
+		// A spikey snail's spikes, a trigger its attacker starts.
+		static Attack SnailSpikes()
+		{
+			GameObject spikes = new GameObject("Spikes");
+			spikes.SetActive(false);
+			spikes.AddComponent<Attacker>();
+			spikes.AddComponent<BoxCollider>().isTrigger = true;
+			Attack attack = spikes.AddComponent<Attack>();
+			attack.AttackType = AttackTypes.SpikeySnailNoRoll;
+			spikes.SetActive(true);
+			return attack;
 		}
 		[Fact]
 		public void ENM_28_ArmourAbsorbsFirstAndDeathSpawnsItsPrefab()
@@ -482,14 +496,8 @@ namespace Game.Tests
 		{
 			AttackData(AttackTypes.SpikeySnailNoRoll, EAttackables.Player, 1);
 			AttackableCollider player = Target("Player", 5);
-			GameObject spikes = new GameObject("Spikes");
-			spikes.SetActive(false);
-			spikes.AddComponent<Attacker>();
-			spikes.AddComponent<BoxCollider>().isTrigger = true;
-			Attack attack = spikes.AddComponent<Attack>();
-			attack.AttackType = AttackTypes.SpikeySnailNoRoll;
+			Attack attack = SnailSpikes();
 			attack.AttackCooldown = 0.5f;
-			spikes.SetActive(true);
 			Frames(1);
 			Health health = player.GetComponent<Health>();
 
@@ -513,21 +521,8 @@ namespace Game.Tests
 		public void ENM_27_CombatConditionsSeeTheAttackAndTheHealthLeft()
 		{
 			AttackData(AttackTypes.SpikeySnailNoRoll, EAttackables.Player, 1);
-			GameObject target = new GameObject("Player");
-			target.SetActive(false);
-			target.AddComponent<ObjectEventDispatcher>();
-			target.AddComponent<Health>().MaxHealth = 3;
-			target.AddComponent<Attackable>().Type = EAttackables.Player;
-			target.AddComponent<BoxCollider>();
-			target.AddComponent<AttackableCollider>();
-			target.SetActive(true);
-			GameObject spikes = new GameObject("Spikes");
-			spikes.SetActive(false);
-			spikes.AddComponent<Attacker>();
-			spikes.AddComponent<BoxCollider>().isTrigger = true;
-			Attack attack = spikes.AddComponent<Attack>();
-			attack.AttackType = AttackTypes.SpikeySnailNoRoll;
-			spikes.SetActive(true);
+			GameObject target = Target("Player", 3).gameObject;
+			Attack attack = SnailSpikes();
 			Frames(1);
 			Health health = target.GetComponent<Health>();
 			CheckAttackedEventBy bySpikes = new CheckAttackedEventBy { EventDispatcher = EventDispatcherType.Object, Types = new List<AttackTypes> { AttackTypes.SpikeySnailNoRoll } };
