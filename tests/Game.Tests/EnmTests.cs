@@ -801,6 +801,7 @@ namespace Game.Tests
 			GameObject holderObject = new GameObject("Beetle holder");
 			holderObject.SetActive(false);
 			holderObject.transform.position = new Vector3(3f, 1f, 0f);
+			holderObject.AddComponent<Rigidbody>().isKinematic = true;
 			holderObject.AddComponent<ObjectEventDispatcher>();
 			holderObject.AddComponent<TriggerAreaObserver>().Trigger = Area(holderObject.transform);
 			Enemy2DPrefabHolder holder = holderObject.AddComponent<Enemy2DPrefabHolder>();
@@ -821,6 +822,7 @@ namespace Game.Tests
 			Frames(3);
 			Assert.Single(spawned);
 			Assert.Equal(new Vector3(3f, 1f, 0f), spawned[0].transform.position);
+			Assert.Same(holderObject.transform, spawned[0].transform.parent);
 			Assert.True(spawned[0].GetComponent<EnemyLeaning>().enabled);
 
 			spawned[0].Kill();

@@ -864,9 +864,18 @@ namespace Game.Tests
 			ButterflyPickup prefab = QuillPrefab<ButterflyPickup>(2, false);
 			prefab.name = "Butterfly";
 			prefab.PoolableObject = prefab.gameObject.AddComponent<PoolableGameObject>();
-			PoolableGameObject butterfly = pooler.GetPooledGameObject(prefab.gameObject, new Vector3(3f, 0f, 0f), Quaternion.identity);
+			prefab.gameObject.AddComponent<Blackboard>();
+			GameObject spawnerPrefab = new GameObject("Butterfly spawner");
+			spawnerPrefab.SetActive(false);
+			ButterflySpawner spawner = spawnerPrefab.AddComponent<ButterflySpawner>();
+			spawner.Butterflies = new[] { new ButterflySpawner.Butterfly { ButterflyPrefab = prefab.gameObject, SpawnChance = 1f } };
+			spawner.SpawnChanceOverTime = AnimationCurve.Constant(0f, 1f, 1f);
+			spawner.NonMoving = true;
+			pooler.GetPooledGameObject(spawnerPrefab, new Vector3(3f, 0f, 0f), Quaternion.identity);
 			PlayerLogic player = AwakePlayer(new Vector3(-5f, 0f, 0f));
 			Frames(3);
+			ButterflyPickup butterfly = Array.Find(UnityEngine.Object.FindObjectsOfType<ButterflyPickup>(), b => b.transform.position == new Vector3(3f, 0f, 0f));
+			Assert.True(butterfly.GetComponent<Blackboard>().GetValue<bool>("nonMoving"));
 			Assert.True(butterfly.gameObject.activeSelf);
 			Assert.False(counter.gameObject.activeSelf);
 

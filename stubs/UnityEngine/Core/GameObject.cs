@@ -226,15 +226,15 @@ namespace UnityEngine
 
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
-			if (includeInactive || activeInHierarchy)
-			{
-				Component c = GetComponent(type);
-				if (c != null)
-					return c;
-			}
+			Component found = GetComponent(type);
+			if (found != null)
+				return found;
 			for (int i = 0; i < m_Transform.childCount; i++)
 			{
-				Component c = m_Transform.GetChild(i).gameObject.GetComponentInChildren(type, includeInactive);
+				GameObject child = m_Transform.GetChild(i).gameObject;
+				if (!includeInactive && !child.activeInHierarchy)
+					continue;
+				Component c = child.GetComponentInChildren(type, includeInactive);
 				if (c != null)
 					return c;
 			}

@@ -311,7 +311,7 @@ namespace UnityEngine
 			s_Contacts = current;
 			foreach (KeyValuePair<PairKey, Contact> pair in previousContacts)
 			{
-				if (!current.ContainsKey(pair.Key) && !(pair.Value.trigger && (pair.Value.a.m_Destroyed || pair.Value.b.m_Destroyed)))
+				if (!current.ContainsKey(pair.Key) && !(pair.Value.trigger && (!pair.Value.a.isActiveInWorld || !pair.Value.b.isActiveInWorld)))
 					Send(pair.Value, "Exit", true);
 			}
 			foreach (KeyValuePair<PairKey, Contact> pair in current)
