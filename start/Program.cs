@@ -13,6 +13,7 @@ static class Program
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
 		Engine.Reset();
+		ProjectSettings.Apply();
 		SceneManager.SetBuildScenes("Boot", EScenes._LoadingScreen.ToString(), EScenes._Bounce_Frontend_Splash.ToString());
 		SceneData scenes = ScriptableObject.CreateInstance<SceneData>();
 		scenes.LookupTable = Array.ConvertAll(new[] { EScenes._LoadingScreen, EScenes._Bounce_Frontend_Splash }, BundledScene);

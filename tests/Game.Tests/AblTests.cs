@@ -669,5 +669,26 @@ namespace Game.Tests
 			Seconds(0.3f);
 			Assert.True(crate.transform.position.x > x + 2f);
 		}
+
+		[Fact]
+		public void ABL_04_In3DTheThrownItemFliesClearOfThePlayer()
+		{
+			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			Add<GameObjectPooler>("Pooler");
+			ThrowablePickup crate = Throwable("Crate", new Vector3(0f, 0.4f, 2f));
+			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
+			EatOverlay(logic);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(crate, logic.MyPlayerThrow.Item);
+
+			Press(RewiredConsts.Action.Pickup);
+			Frames(10);
+			Assert.Null(crate.transform.parent);
+			Assert.True(crate.Projectile.enabled);
+			Seconds(0.3f);
+			Assert.True(crate.transform.position.z > logic.transform.position.z + 2f);
+		}
 	}
 }

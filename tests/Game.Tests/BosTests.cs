@@ -230,7 +230,6 @@ namespace Game.Tests
 		{
 			Add<GameObjectPooler>("Pooler");
 			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
-			Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, Layers.LayerDefault.ID);
 			PlayerLogic player = TestPlayer.Build(new Vector3(0f, 0f, 0f));
 			player.GetComponent<Rigidbody>().useGravity = false;
 			AnimationClip volley = new AnimationClip();

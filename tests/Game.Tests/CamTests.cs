@@ -222,6 +222,7 @@ namespace Game.Tests
 			GameObject shrine = new GameObject("Shrine camera volume");
 			shrine.SetActive(false);
 			shrine.transform.position = new Vector3(30f, 0f, 0f);
+			shrine.layer = Layers.LayerOnlyCollidesWithPlayer.ID;
 			BoxCollider volume = shrine.AddComponent<BoxCollider>();
 			volume.isTrigger = true;
 			volume.size = new Vector3(10f, 4f, 10f);

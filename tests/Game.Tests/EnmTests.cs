@@ -1030,7 +1030,6 @@ namespace Game.Tests
 			face.TransformToRotate = animator.transform;
 			face.RotationSpeed = 720f;
 			face.ForwardInfluece = 0f;
-			Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, Layers.LayerDefault.ID);
 			GameObject belly = new GameObject("Belly slam");
 			belly.layer = Layers.LayerAttack.ID;
 			belly.transform.SetParent(enemy.transform, false);
@@ -1101,7 +1100,6 @@ namespace Game.Tests
 			main.AddComponent<CameraShakeManager>();
 			main.AddComponent<CameraManager>();
 			main.SetActive(true);
-			Physics.IgnoreLayerCollision(Layers.LayerDetectionTrigger.ID, Layers.LayerDefault.ID);
 			GameObject ground = new GameObject("Ground");
 			ground.transform.position = new Vector3(0f, -0.5f, 0f);
 			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 4f);
@@ -1127,7 +1125,7 @@ namespace Game.Tests
 				hold.transform.SetParent(enemy.transform, false);
 				hold.transform.localPosition = new Vector3(0f, -0.6f, 0f);
 				GameObject below = new GameObject("Spike trigger");
-				below.layer = Layers.LayerDetectionTrigger.ID;
+				below.layer = Layers.LayerOnlyCollidesWithPlayer.ID;
 				below.transform.SetParent(enemy.transform, false);
 				BoxCollider area = below.AddComponent<BoxCollider>();
 				area.isTrigger = true;
@@ -1211,7 +1209,6 @@ namespace Game.Tests
 			GameObject fists = new GameObject("Fists");
 			fists.transform.SetParent(enemy.transform, false);
 			fists.layer = Layers.LayerAttack.ID;
-			Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, Layers.LayerDefault.ID);
 			fists.AddComponent<SphereCollider>().isTrigger = true;
 			minion.Attack = fists.AddComponent<Attack>();
 			minion.Attack.AttackType = AttackTypes.BossGeneric;

@@ -227,6 +227,7 @@ namespace Game.Tests
 			pickup.Static = new GameObject("Static");
 			pickup.Static.transform.SetParent(go.transform, false);
 			GameObject trigger = new GameObject("Collect trigger");
+			trigger.layer = Layers.LayerDetectionTrigger.ID;
 			trigger.transform.SetParent(go.transform, false);
 			trigger.AddComponent<SphereCollider>().isTrigger = true;
 			trigger.AddComponent<BasePickupCollectTriggerEventSender>();
@@ -248,8 +249,6 @@ namespace Game.Tests
 			Add<LevelCheckpointTracker>("Checkpoints");
 			PlayerLogic player = TestPlayer.Build(new Vector3(-20f, 0f, 0f));
 			TestPlayer.AddPickupCollector(player, Layers.LayerOnlyCollidesWithDetectionTrigger.ID);
-			for (int layer = 0; layer < 32; layer++)
-				Physics.IgnoreLayerCollision(Layers.LayerOnlyCollidesWithPlayer.ID, layer, layer != Layers.LayerPlayer.ID);
 			FollowList followers = player.gameObject.AddComponent<FollowList>();
 			CollectibleFollowPickup[] gems = { Gem(0, new Vector3(-10f, 0f, 0f)), Gem(1, new Vector3(-5f, 0f, 0f)) };
 

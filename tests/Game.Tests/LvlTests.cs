@@ -230,8 +230,8 @@ namespace Game.Tests
 			floor.transform.position = new Vector3(0f, -3.5f, 0f);
 			floor.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 4f);
 			PlayerLogic player = TestPlayer.Build(Vector3.zero);
-			StickyAreaTracker areas = StickyTrackerOn<StickyAreaTracker>(player);
-			StickyWallTracker walls = StickyTrackerOn<StickyWallTracker>(player);
+			StickyAreaTracker areas = player.GetComponentInChildren<StickyAreaTracker>();
+			StickyWallTracker walls = player.GetComponentInChildren<StickyWallTracker>();
 			int entered = 0;
 			player.GetComponent<ObjectEventDispatcher>().Subscribe<StickyAreaEnteredEvent>(e => entered++);
 			GameObject tar = StickyPatch<StickyArea>("Tar", new Vector3(6f, 6f, 2f));
@@ -257,14 +257,6 @@ namespace Game.Tests
 			Assert.False(areas.IsInSticky);
 			Assert.Equal(0f, areas.GetStickyDepth());
 			Assert.True(walls.IsInSticky);
-		}
-
-		static T StickyTrackerOn<T>(PlayerLogic player) where T : Component
-		{
-			GameObject tracker = new GameObject(typeof(T).Name);
-			tracker.transform.SetParent(player.transform, false);
-			tracker.AddComponent<SphereCollider>().isTrigger = true;
-			return tracker.AddComponent<T>();
 		}
 
 		// An area of the given size around the origin with the component that hears what enters it.
@@ -1962,9 +1954,9 @@ namespace Game.Tests
 		public void LVL_10_TriggerVolumesTrackThePlayerInside()
 		{
 			PlayerLogic player = TestPlayer.Build(new Vector3(20f, 0f, 0f));
-			player.gameObject.layer = LayerMask.NameToLayer("Player");
 			player.MyRigidbody.useGravity = false;
 			ChildTriggerVolume volume = TriggerBox<ChildTriggerVolume>("Child trigger", new Vector3(4f, 4f, 4f));
+			volume.gameObject.layer = Layers.LayerOnlyCollidesWithPlayer.ID;
 			PlayerArea area = TriggerBox<PlayerArea>("Player area", new Vector3(4f, 4f, 4f));
 			List<TriggerHitInfo> entered = new List<TriggerHitInfo>();
 			List<TriggerHitInfo> exited = new List<TriggerHitInfo>();

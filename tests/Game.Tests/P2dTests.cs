@@ -63,7 +63,7 @@ namespace Game.Tests
 			GameObject wire = new GameObject("Zipwire");
 			wire.SetActive(false);
 			wire.transform.position = new Vector3(0f, 2.5f, 0f);
-			wire.layer = Layers.LayerOnlyCollidesWithDetectionTrigger.ID;
+			wire.layer = Layers.LayerOnlyCollidesWithPlayer.ID;
 			BoxCollider reach = wire.AddComponent<BoxCollider>();
 			reach.isTrigger = true;
 			reach.size = new Vector3(1f, 1f, 10f);
@@ -194,6 +194,14 @@ namespace Game.Tests
 
 			Press(pad, RewiredConsts.Action.Jump);
 			Assert.Same(logic.States.State2DGrappleCannonMotion, logic.StateLogic.GetState());
+			System.Collections.Generic.List<CharState> states = new System.Collections.Generic.List<CharState>();
+			for (int i = 0; i < 120; i++)
+			{
+				Frames(1);
+				states.Add(logic.StateLogic.GetState());
+			}
+			Assert.Contains(logic.States.State2DGrappleCannonFall, states);
+			Assert.DoesNotContain(logic.States.State2DGrappleCannonStationary, states);
 		}
 
 		[Fact]

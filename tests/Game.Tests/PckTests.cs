@@ -496,8 +496,6 @@ namespace Game.Tests
 			exploder.OnAttackedAKEvent = new AK.Wwise.Event();
 			exploder.OnRewardAKEvent = new AK.Wwise.Event();
 			root.SetActive(true);
-			for (int layer = 0; layer < 32; layer++)
-				Physics.IgnoreLayerCollision(Layers.LayerAttack.ID, layer, layer != Layers.LayerAttackable.ID && layer != Layers.LayerPlayer.ID);
 			GameObject swipe = new GameObject("Player swipe");
 			swipe.layer = Layers.LayerAttack.ID;
 			swipe.AddComponent<SphereCollider>().isTrigger = true;

@@ -17,12 +17,6 @@ namespace Game.Tests
 				new GameObject("TimeMachine").AddComponent<TimeMachine>();
 			if (!AttackDataManager.exists)
 				new GameObject("AttackDataManager").AddComponent<AttackDataManager>();
-			CollidesOnlyWith(Layers.LayerCollidesWithBackgroundAndItself, Layers.LayerDefault, Layers.LayerCollidesWithBackgroundAndItself);
-			CollidesOnlyWith(Layers.LayerOnlyCollidesWithDynamicGround, Layers.LayerDynamicGround);
-			CollidesOnlyWith(Layers.LayerAttack, Layers.LayerAttackable, Layers.LayerPlayer);
-			Physics.IgnoreLayerCollision(Layers.LayerDetectionTrigger.ID, Layers.LayerDefault.ID);
-			Physics.IgnoreLayerCollision(Layers.LayerDetectionTrigger.ID, Layers.LayerPlayer.ID);
-			Physics.IgnoreLayerCollision(Layers.LayerDetectionTrigger.ID, Layers.LayerDetectionTrigger.ID);
 			GameObject player = new GameObject("Player");
 			player.SetActive(false);
 			player.tag = Tags.TagPlayer;
@@ -31,8 +25,6 @@ namespace Game.Tests
 			player.AddComponent<Rigidbody>();
 			CapsuleCollider capsule = player.AddComponent<CapsuleCollider>();
 			capsule.center = new Vector3(0f, 1f, 0f);
-			Engine.SetExecutionOrder(typeof(PlayerEarlyUpdater), -100);
-			Engine.SetExecutionOrder(typeof(PlayerLateUpdater), 100);
 			player.AddComponent<PlayerEarlyUpdater>();
 			PlayerLogic logic = player.AddComponent<PlayerLogic>();
 			SetData(logic);
@@ -226,13 +218,6 @@ namespace Game.Tests
 			Engine.Tick();
 			EventDispatcher<StartLevelEvent>.Dispatch();
 			Engine.Tick();
-		}
-
-		// The project's layer collision matrix, as far as the player's parts use it.
-		static void CollidesOnlyWith(Layers.LayerItem layer, params Layers.LayerItem[] others)
-		{
-			for (int other = 0; other < 32; other++)
-				Physics.IgnoreLayerCollision(layer.ID, other, System.Array.FindIndex(others, o => o.ID == other) < 0);
 		}
 
 		static void SetSerialized(object target, string name, object value)
@@ -590,6 +575,11 @@ namespace Game.Tests
 			tongue.WallLayerMask = Layers.LayerDefault.Mask;
 			playerThrow.WallLayerMask = Layers.LayerDefault.Mask;
 			playerThrow.Params2D = new ProjectileParams { InitialDirection = Vector3.right, Speed = 12f };
+			playerThrow.Params3D = new ProjectileParams { Gravity = 20f };
+			playerThrow.ThrowHeightOverDistance = AnimationCurve.Linear(0f, 0.5f, 10f, 2f);
+			playerThrow.ThrowableDefaultTarget3D = new GameObject("ThrowableDefaultTarget3D").transform;
+			playerThrow.ThrowableDefaultTarget3D.SetParent(logic.transform.Find("Model"), false);
+			playerThrow.ThrowableDefaultTarget3D.localPosition = new Vector3(0f, 0f, 6f);
 			logic.YookaHeadHookID = logic.transform.Find("Model").GetComponent<ModelHookLookup>().Hooks[0].HookID;
 		}
 
@@ -635,7 +625,6 @@ namespace Game.Tests
 		// The head's attackable collider, listed by type for the states that switch it off.
 		static void AddAttackableColliders(PlayerLogic logic)
 		{
-			CollidesOnlyWith(Layers.LayerAttackable, Layers.LayerAttack);
 			GameObject head = new GameObject("YookaHeadAttackable");
 			head.layer = Layers.LayerAttackable.ID;
 			head.transform.SetParent(logic.transform, false);

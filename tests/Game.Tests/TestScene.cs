@@ -20,6 +20,7 @@ namespace Game.Tests
 		protected TestScene()
 		{
 			Engine.Reset();
+			ProjectSettings.Apply();
 			ResetSingletonStatics();
 			ResetGlobalEvents();
 			s_Errors.Clear();
@@ -108,6 +109,7 @@ namespace Game.Tests
 			GameObject holder = new GameObject(name);
 			holder.SetActive(false);
 			holder.transform.position = position;
+			holder.layer = Layers.LayerAttack.ID;
 			holder.AddComponent<BoxCollider>();
 			Attack attack = holder.AddComponent<Attack>();
 			holder.AddComponent<Attacker>();

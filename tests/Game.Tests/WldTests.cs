@@ -233,6 +233,7 @@ namespace Game.Tests
 			test.Animator = go.AddComponent<Animator>();
 			test.HitPointCollider = go.AddComponent<BoxCollider>();
 			GameObject hitFloor = new GameObject("Hit floor");
+			hitFloor.layer = Layers.LayerOnlyCollidesWithDefault.ID;
 			hitFloor.transform.SetParent(go.transform, false);
 			BoxCollider hitFloorBox = hitFloor.AddComponent<BoxCollider>();
 			hitFloorBox.isTrigger = true;
@@ -246,8 +247,6 @@ namespace Game.Tests
 			alertBox.size = new Vector3(12f, 10f, 4f);
 			alert.AddComponent<StrengthTestAlertArea>();
 			alert.layer = Layers.LayerOnlyCollidesWithPlayer.ID;
-			for (int layer = 0; layer < 32; layer++)
-				Physics.IgnoreLayerCollision(alert.layer, layer, layer != Layers.LayerPlayer.ID);
 			test.SecretHintDetectionTrigger = new GameObject("Secret hint").AddComponent<SecretHintDetectionTrigger>();
 			test.SecretHintDetectionTrigger.transform.SetParent(go.transform, false);
 			test.PickupPrefab = PckTests.QuillPrefab<BasePickup>(5, false);
@@ -268,7 +267,6 @@ namespace Game.Tests
 			ground.transform.position = new Vector3(0f, -0.5f, 0f);
 			StrengthTest test = StrengthTest(new Vector3(0f, 4f, 0f));
 			PlayerLogic player = TestPlayer.Build(new Vector3(-4f, 1f, 0f));
-			player.gameObject.layer = Layers.LayerPlayer.ID;
 			Frames(3);
 			Assert.True(test.Animator.GetBool("Laugh"));
 			Assert.False(test.Animator.GetBool("Scared"));
@@ -431,6 +429,7 @@ namespace Game.Tests
 			{
 				OverworldAreaEntrance gate = Add<OverworldAreaEntrance>(area.OverworldAreaMusic.Name + " gate");
 				gate.OverworldArea = area;
+				gate.gameObject.layer = Layers.LayerOnlyCollidesWithPlayer.ID;
 				gate.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 				gate.transform.position = area == meadow ? new Vector3(5f, 0f, 0f) : new Vector3(10f, 0f, 0f);
 			}

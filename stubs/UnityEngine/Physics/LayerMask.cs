@@ -72,6 +72,14 @@ namespace UnityEngine
 			return mask;
 		}
 
+		/// <summary>Names a user layer (8 to 31), as the project's Tags and Layers settings do.</summary>
+		public static void SetLayerName(int layer, string layerName)
+		{
+			if (layer < 8 || layer >= s_Names.Length)
+				throw new ArgumentOutOfRangeException("layer", "Only user layers 8 to 31 can be named.");
+			s_Names[layer] = layerName ?? "";
+		}
+
 		public override string ToString()
 		{
 			return m_Mask.ToString();
