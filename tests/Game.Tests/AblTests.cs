@@ -635,19 +635,40 @@ namespace Game.Tests
 			TestPlayer.Pad.SetButtonState(action, false);
 		}
 	
-		[Fact]
-		public void ABL_04_CarriedThrowableDropsWhenThePlayerIsHitAndIsThrownForward()
+		// A player on the ground that picks up the crate two metres ahead of it.
+		static ThrowablePickup PickUpCrateAhead(Vector3 ahead, bool scene2D, out PlayerLogic logic)
 		{
 			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
 			Add<GameObjectPooler>("Pooler");
-			ThrowablePickup crate = Throwable("Crate", new Vector3(2f, 0.4f, 0f));
-			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, true);
-			AttackDataManager.instance.DefaultAttackData.Damage = 1;
+			ThrowablePickup crate = Throwable("Crate", ahead * 2f + new Vector3(0f, 0.4f, 0f));
+			logic = TestPlayer.Spawn(Vector3.zero, scene2D);
 			EatOverlay(logic);
 			Frames(2);
 			Press(RewiredConsts.Action.Pickup);
 			Seconds(1f);
 			Assert.Same(crate, logic.MyPlayerThrow.Item);
+			return crate;
+		}
+
+		// The carried crate thrown: released, in flight, and more than two metres ahead of where the player threw it.
+		static void ThrowClear(PlayerLogic logic, ThrowablePickup crate, Vector3 ahead)
+		{
+			Vector3 from = logic.transform.position;
+			Press(RewiredConsts.Action.Pickup);
+			Frames(10);
+			Assert.Null(logic.MyPlayerThrow.Item);
+			Assert.Null(crate.transform.parent);
+			Assert.True(crate.Projectile.enabled);
+			Seconds(0.3f);
+			Assert.True(Vector3.Dot(crate.transform.position - from, ahead) > 2f);
+		}
+
+		[Fact]
+		public void ABL_04_CarriedThrowableDropsWhenThePlayerIsHitAndIsThrownForward()
+		{
+			PlayerLogic logic;
+			ThrowablePickup crate = PickUpCrateAhead(Vector3.right, true, out logic);
+			AttackDataManager.instance.DefaultAttackData.Damage = 1;
 
 			GameObject spikes = P2dTests.Spikes(new Vector3(0f, 1f, 0f), Vector3.one);
 			Frames(3);
@@ -660,35 +681,15 @@ namespace Game.Tests
 			Press(RewiredConsts.Action.Pickup);
 			Seconds(1f);
 			Assert.Same(crate, logic.MyPlayerThrow.Item);
-			float x = logic.transform.position.x;
-			Press(RewiredConsts.Action.Pickup);
-			Frames(10);
-			Assert.Null(logic.MyPlayerThrow.Item);
-			Assert.Null(crate.transform.parent);
-			Assert.True(crate.Projectile.enabled);
-			Seconds(0.3f);
-			Assert.True(crate.transform.position.x > x + 2f);
+			ThrowClear(logic, crate, Vector3.right);
 		}
 
 		[Fact]
 		public void ABL_04_In3DTheThrownItemFliesClearOfThePlayer()
 		{
-			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
-			Add<GameObjectPooler>("Pooler");
-			ThrowablePickup crate = Throwable("Crate", new Vector3(0f, 0.4f, 2f));
-			PlayerLogic logic = TestPlayer.Spawn(Vector3.zero, false);
-			EatOverlay(logic);
-			Frames(2);
-			Press(RewiredConsts.Action.Pickup);
-			Seconds(1f);
-			Assert.Same(crate, logic.MyPlayerThrow.Item);
-
-			Press(RewiredConsts.Action.Pickup);
-			Frames(10);
-			Assert.Null(crate.transform.parent);
-			Assert.True(crate.Projectile.enabled);
-			Seconds(0.3f);
-			Assert.True(crate.transform.position.z > logic.transform.position.z + 2f);
+			PlayerLogic logic;
+			ThrowablePickup crate = PickUpCrateAhead(Vector3.forward, false, out logic);
+			ThrowClear(logic, crate, Vector3.forward);
 		}
 	}
 }
