@@ -140,6 +140,10 @@ namespace Game.Tests
 			Assert.Equal(new[] { false }, changes);
 
 			stun.Duration = -1f;
+			StatusEffectData shield = ScriptableObject.CreateInstance<StatusEffectData>();
+			shield.StatusEffectType = StatusEffectType.Shield;
+			shield.Duration = 2f;
+			Assert.True(statusEffects.ApplyStatusEffect(shield));
 			Assert.True(statusEffects.ApplyStatusEffect(stun));
 			Seconds(0.5f);
 			Assert.True(statusEffects.IsStatusEffectActive(StatusEffectType.Stun));
@@ -148,6 +152,8 @@ namespace Game.Tests
 			Assert.False(statusEffects.IsStatusEffectActive(StatusEffectType.Stun));
 			Assert.False(statusEffects.IsOwnerIncapacitated());
 			Assert.Equal(new[] { false, false }, changes);
+			Assert.True(statusEffects.ApplyStatusEffect(stun));
+			Assert.True(statusEffects.IsOwnerIncapacitated());
 		}
 
 		static Tonic TonicAsset(string guid, int price, float quillMultiplier)
@@ -291,6 +297,7 @@ namespace Game.Tests
 			Frames(10);
 			Assert.False(tonics.IsTonicActive(combo));
 			Assert.True(worn == null);
+			Assert.Equal(0, go.transform.childCount);
 
 			Steamworks.AppId_t dlcApp = new Steamworks.AppId_t(DlcSetup.data[(int)EDlc.Dlc1].steamDepotId);
 			Steamworks.SteamApps.SetDlcInstalledForTest(dlcApp, true);

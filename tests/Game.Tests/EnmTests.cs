@@ -109,19 +109,23 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal(3, health.CurrentHealth);
 			Assert.Equal(2, armour.CurrentArmour);
+			health.SetMaxHealth(4);
+			Assert.Equal(4, health.CurrentHealth);
 
 			health.SubtractHealth(3);
 			Assert.Equal(0, armour.CurrentArmour);
 			Assert.Equal(1, armourDepleted);
-			Assert.Equal(2, health.CurrentHealth);
+			Assert.Equal(3, health.CurrentHealth);
+			health.SetMaxHealth(5);
+			Assert.Equal(3, health.CurrentHealth);
 
 			health.Invulnerable = true;
 			health.SubtractHealth(5);
-			Assert.Equal(2, health.CurrentHealth);
+			Assert.Equal(3, health.CurrentHealth);
 			health.Invulnerable = false;
 			health.SubtractHealth(5);
 			Assert.True(health.IsDead());
-			Assert.Equal(new[] { 3, 2, 0 }, healthChanges);
+			Assert.Equal(new[] { 3, 4, 3, 0 }, healthChanges);
 			Assert.Equal(1, depleted);
 			GameObject[] copies = System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), g => g != reward && g.name.StartsWith("Quill reward"));
 			Assert.Single(copies);

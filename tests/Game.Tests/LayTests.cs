@@ -488,7 +488,7 @@ namespace Game.Tests
 			Frames(1);
 
 			float furthest = Throw(logic, laylee, attacker);
-			Assert.InRange(furthest, 3f, 6f);
+			Assert.InRange(furthest, 2f, 3.2f);
 			Assert.False(laylee.gameObject.activeSelf);
 			Assert.Equal(2, logic.MyHealth.CurrentHealth);
 

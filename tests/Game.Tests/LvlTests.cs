@@ -1854,7 +1854,7 @@ namespace Game.Tests
 			platform.AddForceVolume = volume.AddComponent<AddForceVolume>();
 			platform.AddForceVolume.Interpolator = new TweenCurve { TweenType = ETweens.Linear };
 			platform.TopTweenCurve = new TweenCurve { TweenType = ETweens.Linear };
-			platform.BaseTweenCurve = new TweenCurve { TweenType = ETweens.Linear };
+			platform.BaseTweenCurve = new TweenCurve { TweenType = ETweens.InQuad };
 			platform.InitialWaitSeconds = 0.5f;
 			platform.DormantSeconds = 1f;
 			platform.EruptionSeconds = 0.5f;
@@ -1879,7 +1879,9 @@ namespace Game.Tests
 			Seconds(1f);
 			Assert.Equal(5f, top.position.y, 2);
 			Assert.True(platform.TopObjectBob.enabled);
-			Seconds(2f);
+			Seconds(1f);
+			Assert.InRange(platform.BaseTweener.transform.position.y, 0.8f, 1.8f);
+			Seconds(1f);
 			Assert.False(volume.activeSelf);
 			Assert.False(platform.TopObjectBob.enabled);
 			Assert.Equal(1f, top.position.y, 3);

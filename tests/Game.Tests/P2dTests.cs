@@ -152,7 +152,7 @@ namespace Game.Tests
 			throwing.ForwardSpeed = 10f;
 			throwing.ForwardSpeedScalarCurve = AnimationCurve.Constant(0f, 10f, 1f);
 			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
-			throwing.ThrowDistance = 3f;
+			throwing.ThrowDistance = 9f;
 			logic.MyPlayerLayleeHandler.SetCurrentStatus(PlayerLayleeHandler.Status.YookaAndLaylee);
 			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
 			GameObject laylee = logic.MyPlayerLayleeHandler.DetachedLaylee.gameObject;
@@ -414,6 +414,11 @@ namespace Game.Tests
 			force.StartForce = 20f;
 			force.EndForce = 20f;
 			updraft.SetActive(true);
+			logic.States.State2DFreefall.MaxVelocityBoostUp = 4f;
+			logic.States.State2DFreefall.BoostUpAcceleration = 1f;
+			logic.States.State2DFreefall.DecelerationRate = 1f;
+			int entered = 0;
+			logic.MyObjectEventDispatcher.Subscribe<PlayerEnterFreefallEvent>(e => entered++);
 			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
 			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
 			for (int i = 0; i < 90 && logic.StateLogic.GetState() != logic.States.State2DFreefall; i++)
@@ -423,11 +428,17 @@ namespace Game.Tests
 			Assert.True(logic.transform.position.x > -3f);
 			Seconds(0.3f);
 			Assert.True(logic.transform.position.y > 2f);
+			float y = logic.transform.position.y;
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementVertical, 1f);
+			Seconds(0.2f);
+			Assert.True(logic.transform.position.y - y > 0.2f * 22f);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementVertical, 0f);
 
 			for (int i = 0; i < 180 && logic.StateLogic.GetState() == logic.States.State2DFreefall; i++)
 				Frames(1);
 			Assert.Same(logic.States.State2DFall, logic.StateLogic.GetState());
 			Assert.True(logic.transform.position.y > 12f);
+			Assert.Equal(1, entered);
 			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
 			Seconds(1f);
 			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 0f);

@@ -149,8 +149,8 @@ public class WaterPlatform : MonoBehaviour
 			Duration			= BaseMovingSeconds,
 			StartDelay			= 0.0f,
 			EndDelay			= 0.0f,
-			Ease				= TopTweenCurve.TweenType,
-			AnimationCurve		= TopTweenCurve.AnimationCurve
+			Ease				= BaseTweenCurve.TweenType,
+			AnimationCurve		= BaseTweenCurve.AnimationCurve
 		};
 		BaseTweener.Params	= baseTweenParams;
 		BaseTweener.Target	= TopTweener.Target + (mTopStartPosition - mBaseStartPosition);

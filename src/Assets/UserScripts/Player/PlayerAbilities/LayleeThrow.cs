@@ -90,7 +90,7 @@ public class LayleeThrow : LayleeFlyBehaviour
 		switch (mState)
 		{
 			case State.Flying:
-				if (mDistanceMoved >= Mathf.Pow(ThrowDistance, 2f))
+				if (mDistanceMoved >= ThrowDistance)
 					StartReturning();
 				break;
 

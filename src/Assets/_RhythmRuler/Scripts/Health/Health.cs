@@ -82,11 +82,12 @@ public class Health : MonoBehaviour, IResettable
 
     public void SetMaxHealth(int newMaxHealth)
     {
-        if (CurrentHealth == MaxHealth)
+        bool wasFull = CurrentHealth == MaxHealth;
+        MaxHealth = newMaxHealth;
+        if (wasFull)
         {
             CurrentHealth = newMaxHealth;
         }
-        MaxHealth = newMaxHealth;
         CurrentHealth = Mathf.Min(CurrentHealth, MaxHealth);
     }
 

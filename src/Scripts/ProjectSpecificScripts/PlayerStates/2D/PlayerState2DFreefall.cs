@@ -97,7 +97,7 @@ public class PlayerState2DFreefall : PlayerState
 		logic.MyObjectEventDispatcher.Subscribe<ForceVolumeAddedToTracker>(OnForceVolumeAddedToTracker);
 		logic.MyObjectEventDispatcher.Subscribe<ForceVolumeRemovedFromTracker>(OnForceVolumeRemovedFromTracker);
 
-		mFallUpdateFlagsFalling = PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D;
+		mFallUpdateFlagsFalling = PlayerStateFallCommon.UpdateFlags.GetFlags(PlayerStateFallCommon.UpdateFlags.UpdateFlagsDefault2D, PlayerStateFallCommon.UpdateFlags.Flags.ENTER_FREEFALL);
 		mFallUpdateFlagsInUpdraft = PlayerStateFallCommon.UpdateFlags.GetFlags(mFallUpdateFlagsFalling,
 			PlayerStateFallCommon.UpdateFlags.Flags.SkipInitJumpOnFromGround |
 			PlayerStateFallCommon.UpdateFlags.Flags.SkipLandOnTryEnter |

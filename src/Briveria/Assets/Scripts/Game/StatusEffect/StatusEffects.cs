@@ -178,6 +178,7 @@ public class StatusEffects : MonoBehaviour, IPoolableResponder
 				}
 				statusEffect.Interrupted = true;
 				statusEffect.Deactivate();
+				mStatusEffects.RemoveAt(i);
 				break;
 			}
 		}
