@@ -321,9 +321,7 @@ namespace Game.Tests
 
 		static Attack Spikes()
 		{
-			Attack attack = AttackAt("Spikes", new Vector3(0f, -50f, 0f));
-			attack.gameObject.layer = Layers.LayerAttack.ID;
-			return attack;
+			return AttackAt("Spikes", new Vector3(0f, -50f, 0f));
 		}
 
 		[Fact]
