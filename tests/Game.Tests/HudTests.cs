@@ -9,14 +9,8 @@ namespace Game.Tests
 		[Fact]
 		public void HUD_02_ScreenFadeToBlack()
 		{
-			GameObject hud = new GameObject("HUD silhouette");
-			hud.SetActive(false);
-			Canvas canvas = hud.AddComponent<Canvas>();
-			UIViewController silhouette = UiTests.View("Silhouette", hud.transform);
-			silhouette.gameObject.SetActive(true);
-			HudSilhouetteController fade = hud.AddComponent<HudSilhouetteController>();
-			fade.Canvas = canvas;
-			hud.SetActive(true);
+			HudSilhouetteController fade = UiTests.HudSilhouette();
+			Canvas canvas = fade.Canvas;
 			Frames(3);
 			Assert.False(canvas.enabled);
 			Assert.True(fade.IsFadeIn);

@@ -826,12 +826,7 @@ namespace Game.Tests
 			talk.actorSetup = ScriptableObject.CreateInstance<ActorSetup>();
 			talk.actorSetup.data = new ActorSetup.Info[0];
 			conversations.SetActive(true);
-			GameObject hud = new GameObject("HUD silhouette");
-			hud.SetActive(false);
-			Canvas canvas = hud.AddComponent<Canvas>();
-			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
-			hud.AddComponent<HudSilhouetteController>().Canvas = canvas;
-			hud.SetActive(true);
+			UiTests.HudSilhouette();
 		}
 
 		[Fact]

@@ -751,12 +751,7 @@ namespace Game.Tests
 			Add<PlayerDeathManager>("PlayerDeathManager");
 			logic.gameObject.AddComponent<ObjectReset>();
 			logic.gameObject.AddComponent<PlayerReset>();
-			GameObject hud = new GameObject("HudSilhouette");
-			hud.SetActive(false);
-			Canvas canvas = hud.AddComponent<Canvas>();
-			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
-			hud.AddComponent<HudSilhouetteController>().Canvas = canvas;
-			hud.SetActive(true);
+			UiTests.HudSilhouette();
 			TestPlayer.AddDeathAnimation(logic);
 			Frames(3);
 		}

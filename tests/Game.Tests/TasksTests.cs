@@ -559,13 +559,8 @@ namespace Game.Tests
 		[Fact]
 		public void TSK_12_SceneToBlackWaitsForTheFade()
 		{
-			GameObject hud = new GameObject("HUD silhouette");
-			hud.SetActive(false);
-			Canvas canvas = hud.AddComponent<Canvas>();
-			UiTests.View("Silhouette", hud.transform).gameObject.SetActive(true);
-			HudSilhouetteController fade = hud.AddComponent<HudSilhouetteController>();
-			fade.Canvas = canvas;
-			hud.SetActive(true);
+			HudSilhouetteController fade = UiTests.HudSilhouette();
+			Canvas canvas = fade.Canvas;
 			Frames(3);
 
 			FSMOwner owner = Graph(new GameObject("Cutscene"), new SceneToBlack { Animation = SceneToBlack.EAnimations.SceneToBlack });

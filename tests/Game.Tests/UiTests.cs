@@ -19,6 +19,19 @@ namespace Game.Tests
 			return View<UIViewController>(name, parent);
 		}
 
+		// The HUD's silhouette that fades the screen to black and back: its canvas and its shown silhouette view.
+		internal static HudSilhouetteController HudSilhouette()
+		{
+			GameObject hud = new GameObject("HUD silhouette");
+			hud.SetActive(false);
+			Canvas canvas = hud.AddComponent<Canvas>();
+			View("Silhouette", hud.transform).gameObject.SetActive(true);
+			HudSilhouetteController fade = hud.AddComponent<HudSilhouetteController>();
+			fade.Canvas = canvas;
+			hud.SetActive(true);
+			return fade;
+		}
+
 		// A view's show/hide triggers into its states, and the fades on to the shown and hidden states.
 		internal static void ShowHideTransitions(RuntimeAnimatorController controller)
 		{
@@ -1310,12 +1323,7 @@ namespace Game.Tests
 			level.SetActive(false);
 			level.AddComponent<WorldInfo>().worldID.worldSetup = saves.WorldSetup2DLevels;
 			level.SetActive(true);
-			GameObject fadeObject = new GameObject("HUD silhouette");
-			fadeObject.SetActive(false);
-			Canvas fadeCanvas = fadeObject.AddComponent<Canvas>();
-			View("Silhouette", fadeObject.transform).gameObject.SetActive(true);
-			fadeObject.AddComponent<HudSilhouetteController>().Canvas = fadeCanvas;
-			fadeObject.SetActive(true);
+			HudSilhouette();
 			TestPlayer.Build(Vector3.zero);
 
 			GameObject menuObject = new GameObject("PauseMenu");
@@ -1739,11 +1747,7 @@ namespace Game.Tests
 			CamTests.MainCamera();
 			PlayerLogic yooka = TestPlayer.Build(Vector3.zero);
 			MessageBoxController box = MessageBox();
-			GameObject fadeObject = new GameObject("HUD silhouette");
-			fadeObject.SetActive(false);
-			View("Silhouette", fadeObject.transform).gameObject.SetActive(true);
-			fadeObject.AddComponent<HudSilhouetteController>().Canvas = fadeObject.AddComponent<Canvas>();
-			fadeObject.SetActive(true);
+			HudSilhouette();
 			OverworldAreaData area = WldTests.Area("Play_Amb_Meadow", "Meadow");
 			LevelEntrance[] entrances = { WldTests.Entrance("Entrance0", saves.WorldSetup2DLevels, area), WldTests.Entrance("Entrance1", saves.WorldSetup2DLevels, area) };
 			Field(entrances[1].WorldID, "mWorldIndex", 1);

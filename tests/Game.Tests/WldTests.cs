@@ -552,11 +552,7 @@ namespace Game.Tests
 			Add<CoroutineHelper>("CoroutineHelper");
 			BootTests.AddSceneTransitionController();
 			Add<LevelLoader>("LevelLoader").MainHubScene = BootTests.Hub;
-			GameObject fade = new GameObject("HUD silhouette");
-			fade.SetActive(false);
-			UiTests.View("Silhouette", fade.transform).gameObject.SetActive(true);
-			fade.AddComponent<HudSilhouetteController>().Canvas = fade.AddComponent<Canvas>();
-			fade.SetActive(true);
+			UiTests.HudSilhouette();
 			GameObject door = new GameObject("Level entrance");
 			door.SetActive(false);
 			door.transform.position = new Vector3(4f, 0f, 0f);
