@@ -427,6 +427,11 @@ namespace Game.Tests
 
 			Assert.True(Layers.IsInLayerMask(Layers.LayerEnemy.ID, Layers.LayerPlayer.Mask | Layers.LayerEnemy.Mask));
 			Assert.False(Layers.IsInLayerMask(Layers.LayerWater.ID, Layers.LayerPlayer.Mask | Layers.LayerEnemy.Mask));
+			Assert.True(Layers.IsInLayerMask(Layers.LayerEnemy.ID, Layers.LayerPlayer.MaskInverse));
+			Assert.False(Layers.IsInLayerMask(Layers.LayerPlayer.ID, Layers.LayerPlayer.MaskInverse));
+			Transform child = new GameObject("Child").transform;
+			child.SetParent(new GameObject("Root").transform);
+			Assert.Equal("/Root/Child", child.GetHierarchyName());
 			LevelLightTag cave = ScriptableObject.CreateInstance<LevelLightTag>();
 			LevelLightTag boss = ScriptableObject.CreateInstance<LevelLightTag>();
 			Assert.True(new[] { cave, boss }.HasTag(boss));

@@ -23,6 +23,8 @@ namespace Game.Tests
 			Assert.Equal(0.25f, TweenInterpolator.CreateInterpolator(ETweens.InQuad).GetT(1f, 2f, ETweens.InQuad), 4);
 			Assert.Equal(0.75f, TweenInterpolator.CreateInterpolator(ETweens.OutQuad).GetT(1f, 2f, ETweens.OutQuad), 4);
 			Assert.Equal(ETweens.OutBounce, TweenInterpolator.CreateInterpolator(ETweens.InBounce).GetInvert(ETweens.InBounce));
+			TweenFloat elastic = new TweenFloat(2f, 4f, new TweenParams { Mode = TweenMode.Once, Ease = ETweens.InElastic, Duration = 0.5f });
+			Assert.Equal(4f, elastic.TweenValue(0.6f));
 
 			TweenCurve curve = new TweenCurve { TweenType = ETweens.AnimationCurve, AnimationCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f) };
 			Assert.Equal(0.75f, TweenInterpolator.CreateInterpolator(curve).GetT(0.5f, 2f, ETweens.AnimationCurve), 4);

@@ -38,13 +38,20 @@ namespace Game.Tests
 		public void ABL_08_PlayerStun_PutsThePlayerInTheFallStunState()
 		{
 			PlayerLogic logic = TestPlayer.Build(Vector3.zero);
+			Add<BoxCollider>("Floor").center = new Vector3(0f, -0.5f, 0f);
+			TestPlayer.StartLevel(logic, false);
 			PlayerStunData stun = ScriptableObject.CreateInstance<PlayerStunData>();
+			stun.Duration = 0.5f;
 
 			Assert.True(logic.MyStatusEffects.ApplyStatusEffect(stun));
 
 			Assert.Same(logic.States.State3DIdle, logic.StateLogic.GetState());
 			Assert.Same(logic.States.State3DFallStun, logic.StateLogic.GetNewOrCurrentState());
-			Assert.False(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+			Assert.True(logic.MyStatusEffects.IsStatusEffectActive(StatusEffectType.Stun));
+			Seconds(0.3f);
+			Assert.Same(logic.States.State3DFallStun, logic.StateLogic.GetState());
+			Seconds(0.4f);
+			Assert.NotSame(logic.States.State3DFallStun, logic.StateLogic.GetState());
 		}
 
 		[Fact]

@@ -343,6 +343,24 @@ namespace Game.Tests
 			Assert.Equal(9, root.layer);
 			Assert.Equal(exit.position, traveller.transform.position);
 			Assert.Single(Value<List<BoxCollider>>(owner, "Boxes"));
+
+			Add<GameObjectPooler>("Pooler");
+			GameObject egg = new GameObject("Egg");
+			egg.AddComponent<PoolableGameObject>();
+			egg.SetActive(false);
+			List<Transform> points = new List<Transform>();
+			for (int i = 0; i < 3; i++)
+			{
+				points.Add(new GameObject("Point").transform);
+				points[i].position = new Vector3(i, 0f, 0f);
+			}
+			GameObject nest = new GameObject("Nest");
+			nest.AddComponent<Blackboard>().AddVariable("Eggs", new List<GameObject>());
+			FSMOwner spawner = Graph(nest, new SpawnXofY { NumToSpawn = 2, WhatToSpawn = egg, SpawnAtRandomPoints = false, SpawnPoints = points, StoreResultInList = Var<List<GameObject>>("Eggs") });
+			Frames(1);
+			List<GameObject> eggs = Value<List<GameObject>>(spawner, "Eggs");
+			Assert.Equal(points[0].position, eggs[0].transform.position);
+			Assert.Equal(points[1].position, eggs[1].transform.position);
 		}
 
 		[Fact]
@@ -374,6 +392,10 @@ namespace Game.Tests
 			Seconds(0.75f);
 			Assert.False(walk.isRunning);
 			Assert.InRange(walker.transform.position.z, 0.95f, 1.1f);
+			walk.StopBehaviour();
+			walk.StartBehaviour();
+			Seconds(0.75f);
+			Assert.InRange(walker.transform.position.z, 1.95f, 2.2f);
 
 			GameObject tilted = new GameObject("Tilted");
 			Graph(tilted, new SetAxisRotation { RotateZ = true, ZRotation = 45f, Local = true });

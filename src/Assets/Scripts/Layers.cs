@@ -14,7 +14,7 @@ public class Layers
             Name = layerName;
             ID = layerID;
             Mask = (1 << ID);
-            MaskInverse = -1 + Mask;
+            MaskInverse = -1 ^ Mask;
         }
     }
 

@@ -9,7 +9,7 @@ public static class TransformExtensions
     {
         if (t == null)
         {
-            return "/";
+            return "";
         }
         return t.parent.GetHierarchyName() + "/" + t.name;
     }

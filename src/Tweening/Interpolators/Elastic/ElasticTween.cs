@@ -14,6 +14,8 @@ public class ElasticTween : TweenInterpolator
             }
             case ETweens.InElastic:
             {
+                if( time == 1.0f )
+                    return 1.0f;
                 float temp = 0.04f * time;
                 time = time - 1;
                 return temp / time * Mathf.Sin( 25 * time );

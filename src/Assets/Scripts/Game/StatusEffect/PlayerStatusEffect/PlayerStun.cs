@@ -20,6 +20,7 @@ public class PlayerStun : PlayerStatusEffect
 				return false;
 			}
 			mPlayerLogic.StateLogic.SetState(mPlayerLogic.States.State3DFallStun);
+			return true;
 		}
 		return false;
 	}

@@ -30,12 +30,11 @@ public class MoveInDirection : ActionTask<Transform>
 
 	protected override void OnExecute()
 	{
+		mElapsedTime = 0;
 		Move();
 
 		if (Duration.value > 0)
 		{
-			mElapsedTime = 0;
-
 			if (mRigidBody)
 			{
 				MonoManager.AddFixedUpdateMethod(OnFixedUpdate);

@@ -23,7 +23,7 @@ public class SpawnXofY : ActionTask
     {
         base.OnExecute();
 
-        mSpawnPointIndex = 0;
+        mSpawnPointIndex = -1;
         Spawn(NumToSpawn.value);
         EndAction();
     }
