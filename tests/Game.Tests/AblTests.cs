@@ -489,7 +489,7 @@ namespace Game.Tests
 			main.transform.position = new Vector3(0f, 0f, -10f);
 			main.AddComponent<Camera>().fieldOfView = 60f;
 			main.AddComponent<CameraShakeManager>().ShakePresets = new List<CameraShakeManager.CameraShakeParams>();
-			main.AddComponent<CameraScreenScale>();
+			main.AddComponent<CameraScreenScale>().enabled = false;
 			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
 			main.AddComponent<CameraManager>();
 			main.SetActive(true);

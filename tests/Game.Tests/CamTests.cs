@@ -54,7 +54,7 @@ namespace Game.Tests
 			GameObject main = new GameObject("Main Camera");
 			main.SetActive(false);
 			main.AddComponent<Camera>();
-			main.AddComponent<CameraScreenScale>();
+			main.AddComponent<CameraScreenScale>().enabled = false;
 			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
 			CameraShakeManager shake = main.AddComponent<CameraShakeManager>();
 			shake.ShakePresets = new System.Collections.Generic.List<CameraShakeManager.CameraShakeParams> {

@@ -604,7 +604,7 @@ namespace Game.Tests
 			Camera camera = go.AddComponent<Camera>();
 			camera.fieldOfView = 60f;
 			go.AddComponent<CameraShakeManager>().ShakePresets = new System.Collections.Generic.List<CameraShakeManager.CameraShakeParams>();
-			go.AddComponent<CameraScreenScale>();
+			go.AddComponent<CameraScreenScale>().enabled = false;
 			go.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
 			CameraManager manager = go.AddComponent<CameraManager>();
 			go.SetActive(true);

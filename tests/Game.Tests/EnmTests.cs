@@ -1018,6 +1018,7 @@ namespace Game.Tests
 		public void ENM_16_FrogHopsInArcsFallsWithItsAttackAndTurnsAtAWall()
 		{
 			Add<RigidbodyMoverManager>("RigidbodyMoverManager");
+			Add<AttackDataManager>("AttackDataManager");
 			GameObject ground = new GameObject("Ground");
 			ground.transform.position = new Vector3(0f, -0.5f, 0f);
 			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 4f);
@@ -1099,7 +1100,7 @@ namespace Game.Tests
 			main.SetActive(false);
 			main.transform.position = new Vector3(0f, 3f, -20f);
 			main.AddComponent<Camera>();
-			main.AddComponent<CameraScreenScale>();
+			main.AddComponent<CameraScreenScale>().enabled = false;
 			main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
 			main.AddComponent<CameraShakeManager>();
 			main.AddComponent<CameraManager>();

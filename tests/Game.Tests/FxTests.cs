@@ -159,6 +159,21 @@ namespace Game.Tests
 			Assert.True(stand.GetCurrentAnimatorStateInfo(0).IsName("Run"));
 			Assert.Equal(player.GetCurrentAnimatorStateInfo(0).normalizedTime, stand.GetCurrentAnimatorStateInfo(0).normalizedTime, 3);
 			Assert.Equal(player.transform.localPosition, stand.transform.localPosition);
+
+			RootMotionReceiver receiver = Add<RootMotionReceiver>("Rider");
+			player.gameObject.AddComponent<OnAnimatorMoveNotifier>().Receiver = receiver;
+			Frames(1);
+			Assert.Equal(new Vector3(2f, 1f, 0f), receiver.RootPosition);
+		}
+
+		class RootMotionReceiver : OnAnimatorMoveReceiver
+		{
+			public Vector3 RootPosition;
+
+			public override void ReceiveOnAnimatorMove(Vector3 rootMotionPosition, Quaternion rootMotionRotation)
+			{
+				RootPosition = rootMotionPosition;
+			}
 		}
 
 		[Fact]
@@ -262,25 +277,29 @@ namespace Game.Tests
 		public void FX_09_MeshShownBetweenFixedSteps()
 		{
 			Add<InterpolationController>("InterpolationController");
+			Add<Camera>("Camera");
 			GameObject ball = new GameObject("Ball");
 			ball.SetActive(false);
 			Rigidbody body = ball.AddComponent<Rigidbody>();
 			body.useGravity = false;
+			MeshRenderer shown = ball.AddComponent<MeshRenderer>();
 			InterpolatedMesh mesh = ball.AddComponent<InterpolatedMesh>();
 			ball.SetActive(true);
 			body.velocity = new Vector3(10f, 0f, 0f);
 			for (int i = 0; i < 3; i++)
-			{
 				Engine.Tick(Time.fixedDeltaTime);
-				mesh.WillRenderObject();
-			}
 			float stepped = ball.transform.position.x;
 			Engine.Tick(Time.fixedDeltaTime * 0.5f);
-			mesh.WillRenderObject();
 			Assert.Equal(stepped + 10f * Time.fixedDeltaTime * 0.5f, ball.transform.position.x, 3);
 			Engine.Tick(Time.fixedDeltaTime * 0.5f);
-			mesh.WillRenderObject();
 			Assert.Equal(stepped + 10f * Time.fixedDeltaTime, ball.transform.position.x, 3);
+
+			shown.enabled = false;
+			Frames(2);
+			Assert.False(mesh.enabled);
+			shown.enabled = true;
+			Frames(1);
+			Assert.True(mesh.enabled);
 		}
 
 		[Fact]
@@ -467,6 +486,22 @@ namespace Game.Tests
 			Assert.True(RenderSettings.fog);
 			Assert.Equal(Color.grey, RenderSettings.fogColor);
 			Assert.Equal(ambient, RenderSettings.ambientIntensity);
+
+			Camera main = Add<Camera>("Main Camera");
+			main.tag = "MainCamera";
+			main.clearFlags = CameraClearFlags.SolidColor;
+			main.backgroundColor = Color.red;
+			main.gameObject.AddComponent<MainCameraRenderTexture>();
+			Camera composite = Add<Camera>("Composite Camera");
+			composite.depth = 1f;
+			composite.targetTexture = new RenderTexture(16, 9, 0);
+			composite.gameObject.AddComponent<CompositeCameraRenderTexture>();
+			Frames(2);
+			Assert.Equal("HighResolution", main.targetTexture.name);
+			RenderTexture.active = composite.targetTexture;
+			Texture2D screen = new Texture2D(1, 1);
+			screen.ReadPixels(new Rect(0f, 0f, 1f, 1f), 0, 0);
+			Assert.Equal((Color32)Color.red, screen.GetPixels32()[0]);
 		}
 
 		[Fact]
@@ -541,7 +576,6 @@ namespace Game.Tests
 			Mesh mesh = (Mesh)typeof(QuillieRenderer).GetField("quillieMesh", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(quillies);
 			Assert.Equal(QuillieRenderer.quillieMaxCount * 6, mesh.triangles.Length);
 
-			camera.Render();
 			Vector3[] vertices = mesh.vertices;
 			List<Vector3> drawn = new List<Vector3> { vertices[0], vertices[4] };
 			Assert.Contains(new Vector3(0f, 1.5f, 0f), drawn);
@@ -551,7 +585,6 @@ namespace Game.Tests
 
 			quills[0].SetVisible(false);
 			Frames(1);
-			camera.Render();
 			vertices = mesh.vertices;
 			Assert.Equal(new Vector3(3f, 1.5f, 0f), vertices[0]);
 			Assert.Equal(new Vector3(-2000f, -2000f, -2000f), vertices[4]);

@@ -1130,6 +1130,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PLC_26_ATurnIn2DFollowsTheYawOfTheModelsRootMotion()
+		{
+			PlayerLogic logic = Level(true);
+			Animator animator = logic.MyPlayerXFModels.YL.XFAnimator;
+			animator.gameObject.AddComponent<OnAnimatorMoveNotifier>().Receiver = logic.MyPlayerOnAnimatorMoveReceiver;
+			Rewired.Player pad = SystemManager.instance.GetInput(PlayerType.MainPlayer);
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, 1f);
+			Frames(30);
+			Assert.Equal(90f, logic.Rotate.GetCurrentYawDeg(), 2);
+			animator.transform.localRotation = Quaternion.Euler(0f, 60f, 0f);
+
+			pad.SetAxisValue(RewiredConsts.Action.PlayerMovementHorizontal, -1f);
+			Frames(1);
+			Assert.Equal(150f, logic.Rotate.GetCurrentYawDeg(), 2);
+			Frames(1);
+			Assert.Equal(270f, logic.Rotate.GetCurrentYawDeg(), 2);
+		}
+
+		[Fact]
 		public void PLC_24_AHitThatKnocksLayleeOffPlaysTheOuchOverrideUntilTheHitFreezeEnds()
 		{
 			PlayerLogic logic = Level(true);

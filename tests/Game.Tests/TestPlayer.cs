@@ -197,7 +197,7 @@ namespace Game.Tests
 				main.SetActive(false);
 				main.tag = "MainCamera";
 				main.AddComponent<Camera>();
-				main.AddComponent<CameraScreenScale>();
+				main.AddComponent<CameraScreenScale>().enabled = false;
 				main.AddComponent<ThreeEyedGames.DecaliciousRenderer>();
 				main.AddComponent<CameraShakeManager>().ShakePresets = new System.Collections.Generic.List<CameraShakeManager.CameraShakeParams> { new CameraShakeManager.CameraShakeParams("Default", AnimationCurve.Constant(0f, 1f, 0f), 0.3f, 0.1f), new CameraShakeManager.CameraShakeParams("GroundPound", AnimationCurve.Constant(0f, 1f, 0f), 0.3f, 0.2f), new CameraShakeManager.CameraShakeParams("GroundPoundCharged", AnimationCurve.Constant(0f, 1f, 0f), 0.5f, 0.4f) };
 				CameraManager cameras = main.AddComponent<CameraManager>();

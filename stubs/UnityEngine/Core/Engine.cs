@@ -69,6 +69,8 @@ namespace UnityEngine
 
 		static partial void UILateUpdate();
 
+		static partial void Render();
+
 		public static void Tick()
 		{
 			Tick(1f / 60f);
@@ -104,6 +106,7 @@ namespace UnityEngine
 			AnimationUpdate();
 			SendToAll("LateUpdate");
 			UILateUpdate();
+			Render();
 			Coroutines.ResumeEndOfFrame();
 			ProcessDestroys();
 		}

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: the animation and rendering part of the player loop (animators, particles, trails) and its reset.
+// Stand-in of the Unity engine: the animation and rendering part of the player loop (animators, particles, trails, cameras) and its reset.
 namespace UnityEngine
 {
 	public static partial class Engine
@@ -8,6 +8,11 @@ namespace UnityEngine
 			Animator.UpdateAll();
 			ParticleSystem.UpdateAll();
 			TrailRenderer.UpdateAll();
+		}
+
+		static partial void Render()
+		{
+			Camera.RenderAll();
 		}
 
 		static partial void AnimationReset()

@@ -1,6 +1,8 @@
-// Stand-in of the Unity engine: Camera, with real projection maths and no drawing.
+// Stand-in of the Unity engine: Camera, with real projection maths; drawing fills the target with the clear colour.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine.Rendering;
 
 namespace UnityEngine
@@ -53,6 +55,15 @@ namespace UnityEngine
 			onPreCull = null;
 			onPreRender = null;
 			onPostRender = null;
+		}
+
+		internal static void RenderAll()
+		{
+			foreach (Camera c in s_Cameras.Where(c => !c.m_Destroyed && c.isActiveAndEnabled).OrderBy(c => c.depth).ToArray())
+			{
+				if (!c.m_Destroyed && c.isActiveAndEnabled)
+					c.Render();
+			}
 		}
 
 		public static Camera main
@@ -236,17 +247,58 @@ namespace UnityEngine
 
 		public void Render()
 		{
-			if (targetTexture != null && (clearFlags == CameraClearFlags.SolidColor || clearFlags == CameraClearFlags.Skybox))
-				targetTexture.m_Clear = clearFlags == CameraClearFlags.Skybox && RenderSettings.skybox == null ? Color.gray : backgroundColor;
+			List<MonoBehaviour> imageEffects = new List<MonoBehaviour>();
+			foreach (Component c in gameObject.m_Components)
+			{
+				if (c is MonoBehaviour && !c.m_Destroyed && ((MonoBehaviour)c).isActiveAndEnabled && RenderImageMethod(c) != null)
+					imageEffects.Add((MonoBehaviour)c);
+			}
+			RenderTexture drawn = imageEffects.Count > 0 ? RenderTexture.GetTemporary(pixelWidth, pixelHeight) : targetTexture;
+			if (drawn != null && (clearFlags == CameraClearFlags.SolidColor || clearFlags == CameraClearFlags.Skybox))
+				drawn.m_Clear = clearFlags == CameraClearFlags.Skybox && RenderSettings.skybox == null ? Color.gray : backgroundColor;
 			if (onPreCull != null)
 				onPreCull(this);
 			SendRenderMessage("OnPreCull");
+			SendWillRenderObject();
 			if (onPreRender != null)
 				onPreRender(this);
 			SendRenderMessage("OnPreRender");
 			if (onPostRender != null)
 				onPostRender(this);
 			SendRenderMessage("OnPostRender");
+			for (int i = 0; i < imageEffects.Count; i++)
+			{
+				RenderTexture destination = i == imageEffects.Count - 1 ? targetTexture : RenderTexture.GetTemporary(pixelWidth, pixelHeight);
+				try
+				{
+					RenderImageMethod(imageEffects[i]).Invoke(imageEffects[i], new object[] { drawn, destination });
+				}
+				catch (TargetInvocationException e)
+				{
+					Debug.LogException(e.InnerException);
+				}
+				RenderTexture.ReleaseTemporary(drawn);
+				drawn = destination;
+			}
+		}
+
+		static MethodInfo RenderImageMethod(Component c)
+		{
+			return c.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+		}
+
+		void SendWillRenderObject()
+		{
+			foreach (GameObject go in Engine.AllGameObjects())
+			{
+				if (!go.activeInHierarchy || (cullingMask & (1 << go.layer)) == 0 || !go.m_Components.Any(c => c is Renderer && !c.m_Destroyed && ((Renderer)c).enabled))
+					continue;
+				foreach (Component c in go.m_Components.ToArray())
+				{
+					if (c is MonoBehaviour && !c.m_Destroyed && c.m_Awoken)
+						Engine.InvokeMessage(c, "OnWillRenderObject", null, false);
+				}
+			}
 		}
 
 		void SendRenderMessage(string message)
