@@ -348,6 +348,64 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ENM_29_FlamesHurtWhatTheirStreamReachesAndALaserFiredAgainHurtsWhatCrossesIt()
+		{
+			AttackData(AttackTypes.BossGeneric, EAttackables.Player, 1);
+			AttackableCollider reached = Target("Reached", 3);
+			reached.transform.position = new Vector3(10f, 0f, 4f);
+			AttackableCollider aside = Target("Aside", 3);
+			aside.transform.position = new Vector3(0f, 0f, 4f);
+			GameObject flamethrower = new GameObject("Flamethrower");
+			flamethrower.transform.position = new Vector3(10f, 0f, 0f);
+			flamethrower.SetActive(false);
+			ParticleSystem flames = new GameObject("Flames").AddComponent<ParticleSystem>();
+			flames.transform.SetParent(flamethrower.transform, false);
+			ParticleSystem.ShapeModule nozzle = flames.shape;
+			nozzle.radius = 0.1f;
+			nozzle.angle = 0f;
+			ParticleSystem.CollisionModule collision = flames.collision;
+			collision.enabled = true;
+			flames.gameObject.AddComponent<AttackParticles>();
+			flamethrower.AddComponent<SphereCollider>().isTrigger = true;
+			ParticleAttack stream = flamethrower.AddComponent<ParticleAttack>();
+			stream.AttackType = AttackTypes.BossGeneric;
+			stream.AlwaysFullPower = true;
+			stream.ParticleSystems = new[] { flames };
+			flamethrower.SetActive(true);
+			stream.StartAttack();
+			Seconds(1f);
+			Assert.True(reached.GetComponent<Health>().CurrentHealth < 3);
+			Assert.Equal(3, aside.GetComponent<Health>().CurrentHealth);
+
+			AttackableCollider crossing = Target("Crossing", 3);
+			crossing.transform.position = new Vector3(-5f, 0f, 6f);
+			GameObject turret = new GameObject("Laser turret");
+			turret.transform.position = new Vector3(0f, 0f, -20f);
+			turret.SetActive(false);
+			Laser laser = new GameObject("Laser").AddComponent<Laser>();
+			laser.transform.SetParent(turret.transform, false);
+			laser.Trails = new[] { laser.gameObject.AddComponent<LineRenderer>() };
+			turret.AddComponent<SphereCollider>().isTrigger = true;
+			RayAttack beam = turret.AddComponent<RayAttack>();
+			beam.AttackType = AttackTypes.BossGeneric;
+			beam.InfiniteSpeed = true;
+			beam.Range = 10f;
+			beam.LayersAffected = -1;
+			beam.Lasers = new[] { new RayAttack.LaserInfo { LaserBehaviour = laser } };
+			beam.HitEffect = new GameObject("Hit effect");
+			turret.SetActive(true);
+			beam.StartAttack();
+			Frames(2);
+			beam.StopAttack();
+			Frames(2);
+			beam.StartAttack();
+			Frames(2);
+			crossing.transform.position = new Vector3(0f, 0f, -14f);
+			Frames(2);
+			Assert.Equal(2, crossing.GetComponent<Health>().CurrentHealth);
+		}
+
+		[Fact]
 		public void ENM_20_IneptipusSensesThePlayerOnlyWithinItsRadius()
 		{
 			GameObject enemy = Enemy("Ineptipus", 1);

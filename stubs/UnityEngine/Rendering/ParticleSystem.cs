@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: ParticleSystem with its modules and a plain simulation (emission, lifetime, motion), ParticleSystemRenderer.
+// Stand-in of the Unity engine: ParticleSystem with its modules and a plain simulation (emission, lifetime, motion, collision that kills the particle), ParticleSystemRenderer.
 using System;
 using System.Collections.Generic;
 
@@ -569,6 +569,8 @@ namespace UnityEngine
 				m_DelayLeft = 0f;
 			}
 			float gravity = Physics_gravityY;
+			List<GameObject> hitObjects = new List<GameObject>();
+			bool world = m_Main.simulationSpace == ParticleSystemSimulationSpace.World;
 			for (int i = m_Particles.Count - 1; i >= 0; i--)
 			{
 				Particle p = m_Particles[i];
@@ -585,9 +587,26 @@ namespace UnityEngine
 				Vector3 move = v;
 				if (m_VelocityOverLifetime.enabled)
 					move += new Vector3(m_VelocityOverLifetime.x.Evaluate(life, 0.5f), m_VelocityOverLifetime.y.Evaluate(life, 0.5f), m_VelocityOverLifetime.z.Evaluate(life, 0.5f));
+				Vector3 from = world ? p.position : transform.TransformPoint(p.position);
 				p.position += move * dt;
+				Vector3 to = world ? p.position : transform.TransformPoint(p.position);
+				RaycastHit hit;
+				if (m_Collision.enabled && to != from && Physics.Raycast(from, to - from, out hit, (to - from).magnitude, Physics.AllLayers, QueryTriggerInteraction.Ignore))
+				{
+					m_Particles.RemoveAt(i);
+					hitObjects.Add(hit.collider.gameObject);
+					continue;
+				}
 				p.rotation3D += p.angularVelocity3D * dt;
 				m_Particles[i] = p;
+			}
+			foreach (GameObject other in hitObjects)
+			{
+				foreach (Component c in gameObject.m_Components.ToArray())
+				{
+					if (c is MonoBehaviour && !c.m_Destroyed && gameObject.activeInHierarchy)
+						Engine.InvokeMessage(c, "OnParticleCollision", other, false);
+				}
 			}
 			float previous = m_Time;
 			m_Time += dt;

@@ -190,6 +190,7 @@ public class Attack : MonoBehaviour
         }
         AttackInstanceID = mAttackInstanceIDCounter++;
         mAttackActive = true;
+        enabled = true;
     }
 
     public virtual void StopAttack()
