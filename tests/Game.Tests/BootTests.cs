@@ -801,7 +801,7 @@ namespace Game.Tests
 		}
 
 		// Steam running with the game launched through it, in the given language; then the boot scene's system manager.
-		static SteamSystemManager AddSteamSystemManager(string steamLanguage)
+		internal static SteamSystemManager AddSteamSystemManager(string steamLanguage)
 		{
 			SteamAPI.SetRunningForTest(SteamSystemManager.AppID, steamLanguage);
 			Add<CoroutineHelper>("CoroutineHelper");

@@ -417,6 +417,33 @@ namespace Game.Tests
 			Assert.Same(localised.westernImage, image.sprite);
 		}
 
+		[Fact]
+		public void UI_03_ButtonGlyphFollowsThePadPluggedIn()
+		{
+			GameObject rewired = new GameObject("Rewired Input Manager");
+			rewired.SetActive(false);
+			Rewired.InputManager input = rewired.AddComponent<Rewired.InputManager>();
+			input.userData.keyboardMaps.Add(new Rewired.Data.Mapping.ControllerMap_Editor { actionElementMaps = { new Rewired.ActionElementMap { actionId = 35, elementIdentifierId = (int)KeyCode.Space } } });
+			input.userData.joystickMaps.Add(new Rewired.Data.Mapping.ControllerMap_Editor { joystickGuid = Rewired.GamepadTemplate.TypeGuid, actionElementMaps = { new Rewired.ActionElementMap { actionId = 35, elementIdentifierId = 4 } } });
+			rewired.SetActive(true);
+			BootTests.AddSteamSystemManager("english");
+			BootTests.AddTextManager((SystemLanguage.English, "en_gb", new[] { "Jump" }));
+			Sprite key = Art();
+			Sprite button = Art();
+			ButtonMapper glyphs = ScriptableObject.CreateInstance<ButtonMapper>();
+			glyphs.controller = new[] {
+				new ButtonMapper.Controller { type = ButtonMapper.Controller.Type.Keyboard, spriteAsset = new TMP_SpriteAsset { spriteInfoList = { new TMP_Sprite { sprite = key } } }, mappings = new[] { new ButtonMapper.Mapping { elementName = "space" } } },
+				new ButtonMapper.Controller { type = ButtonMapper.Controller.Type.Controller, spriteAsset = new TMP_SpriteAsset { spriteInfoList = { new TMP_Sprite { sprite = button } } }, mappings = new[] { new ButtonMapper.Mapping { elementName = "Action Bottom Row 1" } } } };
+			TextManager.instance.buttonMapper = glyphs;
+			SpriteRenderer prompt = Add<SpriteRenderer>("Jump prompt");
+			prompt.gameObject.AddComponent<ControllerButtonSpriteHelper>();
+			Frames(1);
+			Assert.Same(key, prompt.sprite);
+
+			Rewired.ReInput.ConnectJoystick("Pad");
+			Assert.Same(button, prompt.sprite);
+		}
+
 		internal static UITextController Label(string name, Transform parent)
 		{
 			GameObject go = new GameObject(name);

@@ -94,7 +94,7 @@ namespace Rewired
 
 	public sealed class Joystick : Controller
 	{
-		readonly Guid mHardwareTypeGuid;
+		internal readonly Guid mHardwareTypeGuid;
 		readonly float[] mMotors = new float[2];
 
 		internal Joystick(int id, string name, Guid hardwareTypeGuid, bool supportsVibration) : base(id, name, ControllerType.Joystick)

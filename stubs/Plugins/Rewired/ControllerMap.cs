@@ -41,6 +41,12 @@ namespace Rewired
 			get { return mElementMaps.AsReadOnly(); }
 		}
 
+		internal void Add(ActionElementMap element)
+		{
+			element.controllerMap = this;
+			mElementMaps.Add(element);
+		}
+
 		public bool ContainsAction(int actionId)
 		{
 			foreach (ActionElementMap map in mElementMaps)

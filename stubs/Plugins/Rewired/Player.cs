@@ -292,7 +292,33 @@ namespace Rewired
 		public sealed class MapHelper
 		{
 			readonly Player mPlayer;
-			internal readonly List<ControllerMap> m_Maps = new List<ControllerMap>();
+			readonly List<ControllerMap> mMaps = new List<ControllerMap>();
+			readonly List<Controller> mMapsLoaded = new List<Controller>();
+
+			// The player's maps, with those the input manager's user data holds for each controller the player has (the
+			// keyboard maps, and a joystick's maps by its hardware or template guid), loaded once for each controller.
+			internal List<ControllerMap> m_Maps
+			{
+				get
+				{
+					Rewired.Data.UserData data = ReInput.s_UserData;
+					foreach (Controller controller in data == null ? new Controller[0] : mPlayer.controllers.All())
+					{
+						if (mMapsLoaded.Contains(controller))
+							continue;
+						mMapsLoaded.Add(controller);
+						List<Rewired.Data.Mapping.ControllerMap_Editor> defaults = controller is Joystick ? data.GetJoystickMaps(((Joystick)controller).mHardwareTypeGuid) : controller.type == ControllerType.Keyboard ? data.keyboardMaps : null;
+						foreach (Rewired.Data.Mapping.ControllerMap_Editor editorMap in defaults ?? new List<Rewired.Data.Mapping.ControllerMap_Editor>())
+						{
+							ControllerMap map = new ControllerMap(controller.type, controller.id, editorMap.categoryId, editorMap.layoutId);
+							foreach (ActionElementMap element in editorMap.actionElementMaps)
+								map.Add(new ActionElementMap { actionId = element.actionId, elementIdentifierId = element.elementIdentifierId, axisContribution = element.axisContribution, invert = element.invert, enabled = element.enabled });
+							mMaps.Add(map);
+						}
+					}
+					return mMaps;
+				}
+			}
 
 			internal MapHelper(Player player)
 			{

@@ -16,6 +16,7 @@ namespace Rewired
 		static PlayerHelper s_Players;
 		static ControllerHelper s_Controllers;
 		static MappingHelper s_Mapping;
+		internal static Rewired.Data.UserData s_UserData;
 		internal static long s_ActivityCounter;
 
 		public static event Action<ControllerStatusChangedEventArgs> ControllerConnectedEvent;
@@ -84,6 +85,7 @@ namespace Rewired
 		{
 			Ensure();
 			s_Mapping.Load(manager.userData);
+			s_UserData = manager.userData;
 			if (manager.userData.playerNames.Count > 0)
 			{
 				s_PlayerNames = new List<string>(manager.userData.playerNames);
@@ -111,6 +113,7 @@ namespace Rewired
 			s_Players = new PlayerHelper(s_PlayerNames);
 			s_Controllers = new ControllerHelper();
 			s_Mapping = new MappingHelper();
+			s_UserData = null;
 		}
 
 		public sealed class PlayerHelper

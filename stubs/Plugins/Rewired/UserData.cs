@@ -13,6 +13,7 @@ namespace Rewired.Data
 		public List<InputMapCategory> mapCategories = new List<InputMapCategory>();
 		public List<InputLayout> layouts = new List<InputLayout>();
 		public List<ControllerMap_Editor> joystickMaps = new List<ControllerMap_Editor>();
+		public List<ControllerMap_Editor> keyboardMaps = new List<ControllerMap_Editor>();
 
 		public List<ControllerMap_Editor> GetJoystickMaps(Guid joystickGuid)
 		{

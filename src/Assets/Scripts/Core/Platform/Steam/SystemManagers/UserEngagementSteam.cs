@@ -78,6 +78,7 @@ public class UserEngagementSteam : UserEngagement
                 {
                     systemPlayer.controllers.AddController(joystick, false);
                 }
+                EventDispatcher<DesktopControllersUpdatedEvent>.Dispatch();
             }
         }
     }
@@ -91,6 +92,7 @@ public class UserEngagementSteam : UserEngagement
             {
                 // disassociate the controller from all players, but don't clear binding info
                 ReInput.controllers.RemoveJoystickFromAllPlayers(args.controllerId, true);
+                EventDispatcher<DesktopControllersUpdatedEvent>.Dispatch();
             }
         }
     }
