@@ -194,6 +194,7 @@ namespace Rewired
 				if (controller.type == ControllerType.Keyboard)
 				{
 					hasKeyboard = true;
+					maps.LoadDefaultMaps();
 					return;
 				}
 				if (controller.type == ControllerType.Mouse)
@@ -215,6 +216,7 @@ namespace Rewired
 					mJoysticks.Add((Joystick)controller);
 				else
 					mCustom.Add(controller);
+				maps.LoadDefaultMaps();
 			}
 
 			public void RemoveController(Controller controller)
@@ -292,31 +294,31 @@ namespace Rewired
 		public sealed class MapHelper
 		{
 			readonly Player mPlayer;
-			readonly List<ControllerMap> mMaps = new List<ControllerMap>();
+			internal readonly List<ControllerMap> m_Maps = new List<ControllerMap>();
 			readonly List<Controller> mMapsLoaded = new List<Controller>();
 
-			// The player's maps, with those the input manager's user data holds for each controller the player has (the
-			// keyboard maps, and a joystick's maps by its hardware or template guid), loaded once for each controller.
-			internal List<ControllerMap> m_Maps
+			// Loads the maps the input manager's user data holds for each controller the player has (the keyboard maps, and
+			// a joystick's maps by its hardware or template guid), once for each controller, as Rewired does on assignment.
+			internal void LoadDefaultMaps()
 			{
-				get
+				Rewired.Data.UserData data = ReInput.s_UserData;
+				if (data == null)
+					return;
+				foreach (Controller controller in mPlayer.controllers.All())
 				{
-					Rewired.Data.UserData data = ReInput.s_UserData;
-					foreach (Controller controller in data == null ? new Controller[0] : mPlayer.controllers.All())
+					if (mMapsLoaded.Contains(controller))
+						continue;
+					mMapsLoaded.Add(controller);
+					List<Rewired.Data.Mapping.ControllerMap_Editor> defaults = controller is Joystick ? data.GetJoystickMaps(((Joystick)controller).mHardwareTypeGuid) : controller.type == ControllerType.Keyboard ? data.keyboardMaps : null;
+					if (defaults == null)
+						continue;
+					foreach (Rewired.Data.Mapping.ControllerMap_Editor editorMap in defaults)
 					{
-						if (mMapsLoaded.Contains(controller))
-							continue;
-						mMapsLoaded.Add(controller);
-						List<Rewired.Data.Mapping.ControllerMap_Editor> defaults = controller is Joystick ? data.GetJoystickMaps(((Joystick)controller).mHardwareTypeGuid) : controller.type == ControllerType.Keyboard ? data.keyboardMaps : null;
-						foreach (Rewired.Data.Mapping.ControllerMap_Editor editorMap in defaults ?? new List<Rewired.Data.Mapping.ControllerMap_Editor>())
-						{
-							ControllerMap map = new ControllerMap(controller.type, controller.id, editorMap.categoryId, editorMap.layoutId);
-							foreach (ActionElementMap element in editorMap.actionElementMaps)
-								map.Add(new ActionElementMap { actionId = element.actionId, elementIdentifierId = element.elementIdentifierId, axisContribution = element.axisContribution, invert = element.invert, enabled = element.enabled });
-							mMaps.Add(map);
-						}
+						ControllerMap map = new ControllerMap(controller.type, controller.id, editorMap.categoryId, editorMap.layoutId);
+						foreach (ActionElementMap element in editorMap.actionElementMaps)
+							map.Add(new ActionElementMap { actionId = element.actionId, elementIdentifierId = element.elementIdentifierId, axisContribution = element.axisContribution, invert = element.invert, enabled = element.enabled });
+						m_Maps.Add(map);
 					}
-					return mMaps;
 				}
 			}
 

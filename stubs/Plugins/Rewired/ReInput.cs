@@ -91,6 +91,8 @@ namespace Rewired
 				s_PlayerNames = new List<string>(manager.userData.playerNames);
 				s_Players = new PlayerHelper(s_PlayerNames);
 			}
+			foreach (Player player in s_Players.AllPlayers)
+				player.controllers.maps.LoadDefaultMaps();
 		}
 
 		static void Ensure()

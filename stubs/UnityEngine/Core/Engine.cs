@@ -138,6 +138,16 @@ namespace UnityEngine
 			}
 		}
 
+		// A message to the enabled scripts on one object, as a camera's render messages and an animator's OnAnimatorMove go.
+		internal static void SendToEnabledScripts(GameObject go, string message)
+		{
+			foreach (Component c in go.m_Components.ToArray())
+			{
+				if (c is MonoBehaviour && !c.m_Destroyed && ((MonoBehaviour)c).isActiveAndEnabled)
+					InvokeMessage(c, message, null, false);
+			}
+		}
+
 		internal static void RegisterObject(Object o)
 		{
 			if (o is GameObject)
@@ -371,7 +381,7 @@ namespace UnityEngine
 			}
 		}
 
-		static MethodInfo[] FindMethods(Type type, string name)
+		internal static MethodInfo[] FindMethods(Type type, string name)
 		{
 			Dictionary<string, MethodInfo[]> byName;
 			if (!s_Methods.TryGetValue(type, out byName))
@@ -387,7 +397,7 @@ namespace UnityEngine
 			{
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsAbstract && !m.ContainsGenericParameters)
+					if (m.Name == name && m.GetParameters().Length <= 2 && !m.IsAbstract && !m.ContainsGenericParameters)
 						list.Add(m);
 				}
 				if (list.Count > 0)

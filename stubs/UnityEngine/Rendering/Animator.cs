@@ -200,11 +200,7 @@ namespace UnityEngine
 					continue;
 				float dt = a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
 				a.Update(dt);
-				foreach (Component c in a.gameObject.m_Components.ToArray())
-				{
-					if (c is MonoBehaviour && !c.m_Destroyed && ((MonoBehaviour)c).isActiveAndEnabled)
-						Engine.InvokeMessage(c, "OnAnimatorMove", null, false);
-				}
+				Engine.SendToEnabledScripts(a.gameObject, "OnAnimatorMove");
 			}
 		}
 

@@ -59,7 +59,7 @@ namespace UnityEngine
 
 		internal static void RenderAll()
 		{
-			foreach (Camera c in s_Cameras.Where(c => !c.m_Destroyed && c.isActiveAndEnabled).OrderBy(c => c.depth).ToArray())
+			foreach (Camera c in s_Cameras.OrderBy(c => c.depth).ToArray())
 			{
 				if (!c.m_Destroyed && c.isActiveAndEnabled)
 					c.Render();
@@ -284,7 +284,7 @@ namespace UnityEngine
 
 		static MethodInfo RenderImageMethod(Component c)
 		{
-			return c.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+			return Array.Find(Engine.FindMethods(c.GetType(), "OnRenderImage"), m => m.GetParameters().Length == 2);
 		}
 
 		void SendWillRenderObject()
@@ -303,11 +303,7 @@ namespace UnityEngine
 
 		void SendRenderMessage(string message)
 		{
-			foreach (Component c in gameObject.m_Components.ToArray())
-			{
-				if (c is MonoBehaviour && !c.m_Destroyed && ((MonoBehaviour)c).isActiveAndEnabled)
-					Engine.InvokeMessage(c, message, null, false);
-			}
+			Engine.SendToEnabledScripts(gameObject, message);
 		}
 
 		public void CopyFrom(Camera other)

@@ -587,26 +587,27 @@ namespace UnityEngine
 				Vector3 move = v;
 				if (m_VelocityOverLifetime.enabled)
 					move += new Vector3(m_VelocityOverLifetime.x.Evaluate(life, 0.5f), m_VelocityOverLifetime.y.Evaluate(life, 0.5f), m_VelocityOverLifetime.z.Evaluate(life, 0.5f));
-				Vector3 from = world ? p.position : transform.TransformPoint(p.position);
+				Vector3 start = p.position;
 				p.position += move * dt;
-				Vector3 to = world ? p.position : transform.TransformPoint(p.position);
-				RaycastHit hit;
-				if (m_Collision.enabled && to != from && Physics.Raycast(from, to - from, out hit, (to - from).magnitude, Physics.AllLayers, QueryTriggerInteraction.Ignore))
+				if (m_Collision.enabled)
 				{
-					m_Particles.RemoveAt(i);
-					hitObjects.Add(hit.collider.gameObject);
-					continue;
+					Vector3 from = world ? start : transform.TransformPoint(start);
+					Vector3 to = world ? p.position : transform.TransformPoint(p.position);
+					RaycastHit hit;
+					if (to != from && Physics.Raycast(from, to - from, out hit, (to - from).magnitude, Physics.AllLayers, QueryTriggerInteraction.Ignore))
+					{
+						m_Particles.RemoveAt(i);
+						hitObjects.Add(hit.collider.gameObject);
+						continue;
+					}
 				}
 				p.rotation3D += p.angularVelocity3D * dt;
 				m_Particles[i] = p;
 			}
 			foreach (GameObject other in hitObjects)
 			{
-				foreach (Component c in gameObject.m_Components.ToArray())
-				{
-					if (c is MonoBehaviour && !c.m_Destroyed && gameObject.activeInHierarchy)
-						Engine.InvokeMessage(c, "OnParticleCollision", other, false);
-				}
+				if (gameObject.activeInHierarchy)
+					gameObject.SendMessage("OnParticleCollision", other, SendMessageOptions.DontRequireReceiver);
 			}
 			float previous = m_Time;
 			m_Time += dt;
