@@ -215,7 +215,7 @@ public class MinionController : EnemyController, ISpawnableFromBreakableObject, 
 
             case State.Returning:
 
-                if (mNavMeshAgent.desiredVelocity.IsZero())
+                if (!mNavMeshAgent.pathPending && mNavMeshAgent.desiredVelocity.IsZero())
                 {
                     SetState(Params.Guard ? State.Guard : State.Wander);
                 }
