@@ -861,7 +861,7 @@ public class PlayerRotate
 	// Function: IsRotating
 	public bool IsRotating()
 	{
-		return Mathf.Abs(GetCurrentYawDeg() - GetTargetYawDeg()) >= 0.01f;
+		return Mathf.Abs(Mathf.DeltaAngle(GetCurrentYawDeg(), GetTargetYawDeg())) >= 0.01f;
 	}
 
 	// Function: GetCurrentYaw
