@@ -186,7 +186,8 @@ public class ThrowablePickup : MonoBehaviour, IResettable {
             mResetPositionOnHit.CheckOnTriggerEnter = false;
             mResetPositionOnHit.CheckOnCollisionEnter = false;
         }
-        mForceVolumeUserSettings.IsAffectedByForce = false;
+        if (mForceVolumeUserSettings)
+            mForceVolumeUserSettings.IsAffectedByForce = false;
     }
 
     public void ResetToStartScale()
@@ -322,7 +323,8 @@ public class ThrowablePickup : MonoBehaviour, IResettable {
 
     public void OnPlayerDropped()
     {
-        mForceVolumeUserSettings.IsAffectedByForce = true;
+        if (mForceVolumeUserSettings)
+            mForceVolumeUserSettings.IsAffectedByForce = true;
     }
 
     public void OnAttacked()
@@ -410,7 +412,8 @@ public class ThrowablePickup : MonoBehaviour, IResettable {
         if (PickupPromptAnimator && PickupPromptAnimator.isActiveAndEnabled)
             PickupPromptAnimator.SetBool(sPickedUpHash, false);
 
-        mForceVolumeUserSettings.IsAffectedByForce = true;
+        if (mForceVolumeUserSettings)
+            mForceVolumeUserSettings.IsAffectedByForce = true;
     }
 
     public void SetCollectableModel(bool collectable)
