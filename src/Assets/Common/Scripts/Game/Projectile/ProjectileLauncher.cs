@@ -43,6 +43,7 @@ public class ProjectileLauncher : MonoBehaviour, IResettable
 
 	private bool			mShooting				= false;
 	private int				mCurrentBurstProjectile = 0;
+	private bool			mSkipBurstAdvance		= false;
 	private ProjectileFiredEvent mFireEvent = new ProjectileFiredEvent();
 
 	public virtual void SetSpeed(float speed)
@@ -95,7 +96,11 @@ public class ProjectileLauncher : MonoBehaviour, IResettable
 				if (FireMultipleProjectiles)
 				{
 					for (int i=0; i<AttachmentPoints.Length; i++)
+					{
+						mSkipBurstAdvance = i > 0;
 						FireProjectile (AttachmentPoints[i], timeOffset);
+					}
+					mSkipBurstAdvance = false;
 				}
 				else
 					FireProjectile(transform, timeOffset);
@@ -150,7 +155,8 @@ public class ProjectileLauncher : MonoBehaviour, IResettable
 		// Burst type firings
 		else
 		{
-			FireBurstProjectile (projectile);
+			if (!mSkipBurstAdvance)
+				FireBurstProjectile (projectile);
 			mShooting = mCurrentBurstProjectile != 0 || ShootContinuously;
 		}
 
