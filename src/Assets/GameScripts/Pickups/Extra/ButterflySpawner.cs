@@ -103,6 +103,7 @@ public class ButterflySpawner : MonoBehaviour
 
         while (remainingButterflies >= mSmallestButterflyValue)
         {
+            bool canSpawn = false;
             for (int i = 0; i < Butterflies.Length; i++)
             {
                 if (Butterflies[i] != null && Butterflies[i].ButterflyPrefab != null)
@@ -112,6 +113,8 @@ public class ButterflySpawner : MonoBehaviour
                         continue;
                     }
 
+                    canSpawn |= Butterflies[i].SpawnChance > 0f && Butterflies[i].Value > 0;
+
                     if (Butterflies[i].SpawnChance < UnityEngine.Random.Range(0f, 1f))
                     {
                         continue;
@@ -120,6 +123,11 @@ public class ButterflySpawner : MonoBehaviour
                     SpawnButterfly(Butterflies[i].ButterflyPrefab, mSpawnPosHit.position);
                     remainingButterflies -= Butterflies[i].Value;
                 }
+            }
+
+            if (!canSpawn)
+            {
+                break;
             }
         }
 
