@@ -16,7 +16,7 @@ namespace NodeCanvas.Tasks.Conditions{
 		protected override bool OnCheck(){
 			if (agent.Infinite)
 			{
-				if (checkType == CompareMethod.LessThan || checkType == CompareMethod.LessOrEqualTo)
+				if (checkType == CompareMethod.GreaterThan || checkType == CompareMethod.GreaterOrEqualTo)
 				{
 					return true;
 				}
