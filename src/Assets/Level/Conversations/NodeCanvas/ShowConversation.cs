@@ -40,7 +40,7 @@ public class ShowConversation : ActionTask
         if(UseRectTransform.value != null)
         {
             GameObject container = GameObject.Find(UseRectTransform.value);
-            RectTransform rectTransform = container.transform as RectTransform;
+            RectTransform rectTransform = container != null ? container.transform as RectTransform : null;
             conversationProgress = manager.StartConversation(data, mActorControllerManager, ProgressLinesAutomatically.value ? ConversationManager.Conversation.Progression.Automatic : ConversationManager.Conversation.Progression.Button, priority.value, KeepDialogVisible.value, rectTransform);
         }
         else
