@@ -37,7 +37,7 @@ public class RumbleData : ScriptableObject
 
         public void CacheDuration()
         {
-            Duration = Mathf.Max(CourseAnimationCurve.keys[CourseAnimationCurve.length - 1].time, FineAnimationCurve.keys[FineAnimationCurve.length - 1].time);
+            Duration = Mathf.Max(CourseAnimationCurve.length > 0 ? CourseAnimationCurve.keys[CourseAnimationCurve.length - 1].time : 0f, FineAnimationCurve.length > 0 ? FineAnimationCurve.keys[FineAnimationCurve.length - 1].time : 0f);
         }
     }
 
