@@ -202,6 +202,7 @@ public class UserEngagementSteam : UserEngagement
             yield return WaitForButtonPress(PlayerType.MainPlayer);
             if (m_cancelled)
             {
+                m_isDiscovering = false;
                 TriggerEngagementCompleteEvent(EngagementResult.Failed);
                 yield break;
             }
