@@ -29,7 +29,7 @@ public class BossAttackPatternSequence : ScriptableObject
     {
         CurrentPattern = (CurrentPattern + 1) % AttackPatterns.Length;
 
-        if(IsInterrupted && AttackPatterns[CurrentPattern].GetStateWithName(sOnInterruptStateName) != null)
+        if(IsInterrupted && AttackPatterns[CurrentPattern].GetStateWithName(sOnInterruptStateName) == null)
         {
             StartNextAttackPattern();
         }
