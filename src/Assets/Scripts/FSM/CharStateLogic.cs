@@ -93,13 +93,14 @@ public class CharStateLogic
             {
             }
 
-            newState.StateEnter(oldState);
-            mStateChangedEvent.FromState = oldState;
-            mStateChangedEvent.ToState = newState;
-            mObjEventDispatcher.Dispatch(mStateChangedEvent);
-
-            currentState = newState;
+            CharState enteredState = newState;
+            currentState = enteredState;
             newState = null;
+
+            enteredState.StateEnter(oldState);
+            mStateChangedEvent.FromState = oldState;
+            mStateChangedEvent.ToState = enteredState;
+            mObjEventDispatcher.Dispatch(mStateChangedEvent);
         }
 
         Inspect.currentStateName = currentState.Name;
