@@ -73,7 +73,7 @@ public class RigidbodyMover : MonoBehaviour, IResettable
         }
         return Quaternion.Euler(NewAngularVelocityDegrees * Time.fixedDeltaTime);
       }
-      return Quaternion.Euler(Rigidbody.angularVelocity * Time.fixedDeltaTime);
+      return Quaternion.Euler(Rigidbody.angularVelocity * Mathf.Rad2Deg * Time.fixedDeltaTime);
     }
   }
 
