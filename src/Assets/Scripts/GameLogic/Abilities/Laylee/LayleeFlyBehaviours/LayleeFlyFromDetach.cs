@@ -470,7 +470,7 @@ public class LayleeFlyFromDetach : LayleeFlyBehaviour
         {
             if(angle < mMovementSettings.MinReflectionDegrees)
             {
-                candidate = Vector3.RotateTowards(candidate, contactNormal, Mathf.Deg2Rad * mMovementSettings.MinReflectionDegrees, 0.0f);
+                reflectedDir = Vector3.RotateTowards(candidate, contactNormal, Mathf.Deg2Rad * mMovementSettings.MinReflectionDegrees, 0.0f);
             }
         }
 
