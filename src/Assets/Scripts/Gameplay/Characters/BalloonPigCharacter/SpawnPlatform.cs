@@ -69,9 +69,9 @@ public class SpawnPlatform : MonoBehaviour
             angle += direction * speed * Time.deltaTime;
             angle *= Mathf.Rad2Deg;
 
-            //make sure angle is not negative
+            //keep angle within half a turn of the middle of the swing
 
-            for (; angle < 0.0f; angle += 360.0f) ;
+            angle = (startAngle + endAngle) * 0.5f + Mathf.DeltaAngle((startAngle + endAngle) * 0.5f, angle);
 
             //wrap angles
 
