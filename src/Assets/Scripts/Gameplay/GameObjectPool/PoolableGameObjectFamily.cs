@@ -60,6 +60,7 @@ public class PoolableGameObjectFamily: PoolableGameObject
 			{
 				TransformsToReset[i].position = mOriginalPositions[i];
 				TransformsToReset[i].rotation = mOriginalRotations[i];
+				TransformsToReset[i].localScale = mOriginalScales[i];
 			}
 		}
 
