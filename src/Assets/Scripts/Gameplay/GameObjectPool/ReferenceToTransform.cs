@@ -22,7 +22,7 @@ public class TransformReference
 		{
 			if (_RunTimeTransformReference == null)
 			{
-				_RunTimeTransformReference = IndirectTransformReference.transform;
+				_RunTimeTransformReference = IndirectTransformReference.ReferencedTransform;
 			}
 			return _RunTimeTransformReference;
 		}
