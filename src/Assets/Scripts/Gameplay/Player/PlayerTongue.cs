@@ -349,12 +349,12 @@ public class PlayerTongue : MonoBehaviour, IResettable
     {
         Quaternion visualRotation = Quaternion.LookRotation(ItemDirection);
         TongueVisual.transform.rotation = visualRotation;
-        mTonguePositon = new Vector3(
+        Vector3 scaledTonguePosition = new Vector3(
             mTonguePositon.x / mLastTongueScale.x,
             mTonguePositon.y / mLastTongueScale.y,
             mTonguePositon.z / mLastTongueScale.z);
 
-        TongueJoint.localPosition = mTonguePositon;
+        TongueJoint.localPosition = scaledTonguePosition;
     }
 
     private void UpdateWaitForPreventTongueOutInactive()
