@@ -88,6 +88,7 @@ public class UISimpleTonicSelectionViewController : UIViewController, IUIListSel
             GetTonicIndexesByType(i);
         }
 
+        mCurrentTonicListIndex = 0;
         UpdateTonicDescription(-1);
         UpdateListSelection(0);
 
