@@ -72,6 +72,7 @@ public class ExplosionAttack : Attack
 
     private void DestroySelf()
     {
+        mExplosionActive = false;
         mEffectiveRadius = 0f;
         Range.radius = 0;
         mDamagedEnemies.Clear();
