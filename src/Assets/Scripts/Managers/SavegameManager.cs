@@ -930,6 +930,11 @@ public class SavegameManager : SavegameManagerBase<SavegameManager>
 			}
 		}
 
+		if (beeGuardsRescued >= 25)
+		{
+			stats.SetAchievement(EAchievements.ACHIEVEMENT_RESCUE_25);
+		}
+
 		if (beeGuardsRescued >= BeeGuardData.MaxBeeGuards)
 		{
 			stats.SetAchievement(EAchievements.ACHIEVEMENT_RESCUE_ALL);
