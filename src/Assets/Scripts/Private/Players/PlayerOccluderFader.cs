@@ -125,5 +125,15 @@ public class PlayerOccluderFader : MonoBehaviour
     private void StopCheckingOccluders()
     {
         CancelInvoke();
+
+        for (int iFader = 0; iFader < mFaders.Count; ++iFader)
+        {
+            FadeableGroup fader = mFaders[iFader];
+            if (fader != null)
+            {
+                fader.StartFadeToAlpha(1.0f, FadeInDuration);
+            }
+        }
+        mFaders.Clear();
     }
 }
