@@ -126,6 +126,10 @@ public class RaycastHitResults {
         objectSurface = hit.collider.GetComponent<ObjectSurface>();
       }
     }
+    else {
+      attachedRigidbody = null;
+      attachedGroundRigidbodyMover = null;
+    }
   }
 
   /// <summary>
