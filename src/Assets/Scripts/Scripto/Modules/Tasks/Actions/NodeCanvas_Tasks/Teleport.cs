@@ -25,6 +25,7 @@ public class Teleport : ActionTask
         base.OnUpdate();
 
         NavMeshAgent agent = ObjectToTeleport.value.GetComponent<NavMeshAgent>();
+        mObjectEventDispatcher = ObjectToTeleport.value.GetComponent<ObjectEventDispatcher>();
 
         bool wasAgentEnabled = false;
         if (agent && agent.enabled)
