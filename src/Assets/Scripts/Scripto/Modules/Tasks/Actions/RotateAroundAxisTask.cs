@@ -78,7 +78,7 @@ namespace NodeCanvas.Tasks.Actions
 
                     agent.rotation = Quaternion.Slerp(agent.rotation, newRotation, speed.value * Time.deltaTime);
 
-                    if (orientateWithSurface && objectBody != null)
+                    if (orientateWithSurface && objectBody != null && objectBody.value != null)
                     {
                         objectBody.value.rotation = MoveMath.GetRotationAlignedToSurface(objectBody.value);
                     }
