@@ -21,7 +21,7 @@ namespace NodeCanvas.Tasks.Conditions{
 			if(ListToCheck.value != null){
 				var num = 0;
 				for(var i = 0; i < ListToCheck.value.Count; i++){
-					if(ListToCheck.value[i].activeInHierarchy){
+					if(ListToCheck.value[i] != null && ListToCheck.value[i].activeInHierarchy){
 						num++;
 					}
 				}

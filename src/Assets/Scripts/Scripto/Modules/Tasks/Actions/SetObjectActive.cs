@@ -38,7 +38,8 @@ public class SetObjectsActive : ActionTask
         base.OnExecute();
         for (int gameObjectIndex = 0; gameObjectIndex < ObjectsToSetActive.value.Count; gameObjectIndex++)
         {
-            ObjectsToSetActive.value[gameObjectIndex].SetActive(Active.value);
+            if (ObjectsToSetActive.value[gameObjectIndex] != null)
+                ObjectsToSetActive.value[gameObjectIndex].SetActive(Active.value);
         }
 
         EndAction();
