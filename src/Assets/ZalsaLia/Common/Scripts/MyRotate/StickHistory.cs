@@ -493,6 +493,23 @@ public class StickHistory
                         currentDeltaDuration = 0f;
                     }
 
+                    if (previousDeltaAngle > 0f && item.DeltaAngleSigned < 0f)
+                    {
+                        ++historyRotateSummary.PositiveSumDeltaAngle.Transitions;
+                        historyRotateSummary.PositiveSumDeltaAngle.Duration += currentDeltaDuration;
+                        historyRotateSummary.PositiveSumDeltaAngle.Deg += previousDeltaAngle;
+                        previousDeltaAngle = 0f;
+                        currentDeltaDuration = 0f;
+                    }
+                    else if (previousDeltaAngle < 0f && item.DeltaAngleSigned > 0f)
+                    {
+                        ++historyRotateSummary.NegativeSumDeltaAngle.Transitions;
+                        historyRotateSummary.NegativeSumDeltaAngle.Duration += currentDeltaDuration;
+                        historyRotateSummary.NegativeSumDeltaAngle.Deg += previousDeltaAngle;
+                        previousDeltaAngle = 0f;
+                        currentDeltaDuration = 0f;
+                    }
+
                     if (item.DeltaAngleSigned > 0f)
                     {
                         ++historyRotateSummary.PositiveSumDeltaAngle.Transitions;
