@@ -73,6 +73,10 @@ public class LevelInfoContainerController : MonoBehaviour
 
         if (newViewController != mCurrentLevelInfoViewController)
         {
+            if (mCurrentLevelInfoViewController)
+            {
+                mCurrentLevelInfoViewController.Hide();
+            }
             mCurrentLevelInfoViewController = newViewController;
         }
     }
