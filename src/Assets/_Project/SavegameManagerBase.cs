@@ -394,6 +394,7 @@ public abstract class SavegameManagerBase<T> : MonoBehaviourSingleton<T> where T
 
 		if(result == true)
 		{
+			mCachedSaveSlotsState[CurrentSlot] = true;
 			if(mCachedSaveSlotsStateBase[CurrentSlot])
 			{
 				yield return SystemManager.Storage.DeleteData(CurrentSlot, true, (_result) => { result = _result; });
