@@ -133,7 +133,7 @@ public class ParticleAttack : Attack
             {
                 ps.Stop();
             }
-            else
+            else if (em.enabled || ps.isPlaying || ps.particleCount > 0)
             {
                 mActive = true;
             }
