@@ -35,6 +35,12 @@ public class SplinePath : MovementPath
 
     public override Vector3 GetDirection(float progress)
     {
+        CacheSpline();
+
+        if (Movement == MovementType.Linear) {
+            progress = mSpline.GetLinearTForProgress(progress);
+        }
+
         return mSpline.GetDirection(progress);
     }
 
