@@ -124,6 +124,7 @@ public class PlayerFX
         if (emissionRate == 0.0f)
         {
             UnderwaterFXEmissionCurrent = 0.0f;
+            UnderwaterFXEmissionTarget = 0.0f;
             UpdateUnderwaterFX();
         }
         else
