@@ -400,6 +400,14 @@ public class PlayerStateCarryCommon
 		if(mThrowingRoutine != null)
 		{
 			mPlayerLogic.StopCoroutine(mThrowingRoutine);
+			mThrowingRoutine = null;
+
+			if(IsThrowing())
+			{
+				mThrowBehaviour = ThrowBehaviour.None;
+				PlayerState currentState = (PlayerState)mPlayerLogic.StateLogic.GetState();
+				currentState.rotate.SetRotationWriteEnabled(currentState.GetRotationWriteEnabled());
+			}
 		}
 	}
 
