@@ -24,6 +24,10 @@ public class FloaterMultipoint : MonoBehaviour
 
     private void Start()
     {
+        if (bPoints.Length == 0)
+        {
+            bPoints = new Transform[1];
+        }
         if (bPoints[0] == null)
         {
             bPoints[0] = base.transform;
