@@ -169,7 +169,7 @@ public class VelocityCache
     //Used by air control and roll, which I think are the only places this class isn't the only thing that alters the r.b lin velocity
     public void SetSpeedX(float speedX)
     {
-        SetVelocityX(Mathf.Sign(speedX) * speedX);
+        SetVelocityX(Mathf.Sign(mVelocity.x) * speedX);
     }
 
     public void ScaleVelocityX(float scale, float limit)
