@@ -40,6 +40,7 @@ public class Attacker : MonoBehaviour, IResettable
                 bool   isActive = attack.IsActive();
                 if(isActive && !attack.StartedActive)
                 {
+                    mActiveAttacks.Remove(attack.AttackType);
                     attack.StopAttack();
                 }
                 else if(!isActive && attack.StartedActive)
@@ -162,6 +163,7 @@ public class Attacker : MonoBehaviour, IResettable
 
         if (attacks.Count == 0)
         {
+            mActiveAttacks.Remove(attack.AttackType);
             mAttacks.Remove(attack.AttackType);
         }
 
