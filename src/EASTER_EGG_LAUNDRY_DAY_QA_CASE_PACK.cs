@@ -464,6 +464,7 @@ public class PathFollower
 	private Transform		mTargetTransform;
 	private bool			mUseTransform;
 	private float			mTweenMaxSlopePerFixedUpdate;
+	private float			mFullDuration;
 
 	TweenFloat mTween = new TweenFloat(0, 0, new TweenParams() { Ease = ETweens.Linear, Mode = TweenMode.Once });
 
@@ -531,6 +532,7 @@ public class PathFollower
 		}
 
 		initialiseParams.TweeningParams.Duration = initialiseParams.TraversalParams.GetDuration(initialiseParams.Path.PathLength);
+		mFullDuration = initialiseParams.TweeningParams.Duration;
 		mTween.ChangeTweenParameters(0, 1, initialiseParams.TweeningParams);
 
 		mTweenMaxSlopePerFixedUpdate = mTween.GetMaxValueSlope();
@@ -595,7 +597,7 @@ public class PathFollower
 
 	public void RunSection(float from, float to)
 	{
-		float duration = Mathf.Abs(to - from) * mTween.Duration;
+		float duration = Mathf.Abs(to - from) * mFullDuration;
 
 		RunSection(from, to, duration);
 	}
