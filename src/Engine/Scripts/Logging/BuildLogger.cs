@@ -57,7 +57,7 @@ public class BuildLogger : Singleton<BuildLogger>
 			string[] lines = stackTrace.Trim().Split('\n');
 			for (int i = 0; i < lines.Length; i++)
 			{
-				lines[i] = "\"" + lines[i].Trim() + "\"";
+				lines[i] = "\"" + lines[i].Trim().Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 			}
 
 			stackAsJsonString = string.Join(",", lines);
