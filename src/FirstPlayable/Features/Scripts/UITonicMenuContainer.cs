@@ -468,6 +468,12 @@ public class UITonicMenuContainer : UIViewController, IUITonicSelectionDelegate,
     {
         if (AreEquippedTonicsSameAsTonicsOnOpen())
         {
+            if (mPauseCancel)
+            {
+                EventDispatcher<AcceptTonicMenuContainerCloseEvent>.Dispatch();
+                mPauseCancel = false;
+            }
+
             OnCancel(false);
             return;
         }
@@ -482,6 +488,7 @@ public class UITonicMenuContainer : UIViewController, IUITonicSelectionDelegate,
             if (mPauseCancel)
             {
                 EventDispatcher<AcceptTonicMenuContainerCloseEvent>.Dispatch();
+                mPauseCancel = false;
             }
 
             OnCancel(true);
