@@ -112,6 +112,8 @@ public class AddForceVolume : MonoBehaviour
         for (int userIndex = 0; userIndex < mUsers.Count; ++userIndex)
         {
             User user = mUsers[userIndex];
+            if (FindUserIndex(user.RigidbodyMover) != userIndex)
+                continue;
             if (user.UserSettings != null && user.UserSettings.IsAffectedByForce == false)
                 continue; 
             Vector3 force = GetForce(user.RigidbodyMover);
