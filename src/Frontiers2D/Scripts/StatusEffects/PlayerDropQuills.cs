@@ -23,16 +23,17 @@ public class PlayerDropQuills : PlayerStatusEffect
 				Random.Range(((PlayerDropQuillsData)mBaseData).QuillsDroppedMin * quillsPerPoint, quillsPerPoint * ((PlayerDropQuillsData)mBaseData).QuillsDroppedMax + 1)));
 		
 		// Calculate the number of quills the player has.
-		int num = (int)((float)MonoBehaviourSingleton<SavegameManager>.instance.savegamePlayer.stats.collectibles / quillsPerPoint);
+		int num = (int)MonoBehaviourSingleton<SavegameManager>.instance.savegamePlayer.stats.collectibles;
 		if (num < quillsLoss.NumberOfQuillsToLose)
 		{
 			// Subtract the points.
-			MonoBehaviourSingleton<PersistentUIViewController>.instance.CollectibleController.AddCollectibles(-num * quillsPerPoint);
+			quillsLoss.NumberOfQuillsToLose = num;
+			MonoBehaviourSingleton<PersistentUIViewController>.instance.CollectibleController.AddCollectibles(-num);
 		}
 		else
 		{
 			// Subtract the points.
-			MonoBehaviourSingleton<PersistentUIViewController>.instance.CollectibleController.AddCollectibles(quillsLoss.NumberOfQuillsToLose * -quillsPerPoint);
+			MonoBehaviourSingleton<PersistentUIViewController>.instance.CollectibleController.AddCollectibles(-quillsLoss.NumberOfQuillsToLose);
 		}
 
 		return true;
