@@ -52,7 +52,7 @@ public class PlayerABTest : MonoBehaviour
             {
                 if (SettingModifications[Index].PropertyPath == SettingModifications[Index - 1].PropertyPath)
                 {
-                    SettingModifications.RemoveAt(Index);
+                    SettingModifications.RemoveAt(Index - 1);
                 }
             }
         }
@@ -97,13 +97,22 @@ public class PlayerABTest : MonoBehaviour
         bool IsArrayOrGenericListValue = IsValueArrayOrGenericListElement(PropertyPathSplit, PropertyPathSplit.Length - 1);
 
         int LoopEndIndex = PropertyPathSplit.Length - (IsArrayOrGenericListValue ? 2 : 1);          // Deal with int value after array or list field i.e. ".Array.data[0]"
+        List<object> PathParents = new List<object>();
+        List<System.Reflection.FieldInfo> PathFields = new List<System.Reflection.FieldInfo>();
+        List<int> PathElementIndices = new List<int>();
+        List<object> PathObjects = new List<object>();
         for (int PathIndex = 0; PathIndex < LoopEndIndex; PathIndex++)      // Stop at the end of the path by 1 so we can still get the object handle so we can SetValue on it
         {
             Field = FieldType.GetField(PropertyPathSplit[PathIndex]);
+            object ParentObject = FieldObject;
             if(Field == null)
             {
                 if(TraverseModificationPathForArrayOrGenericList(PropertyPathSplit, PathIndex, ref FieldType, ref FieldObject))
                 {
+                    PathParents.Add(ParentObject);
+                    PathFields.Add(null);
+                    PathElementIndices.Add(GetArrayOrGenericListElementIndex(PropertyPathSplit, PathIndex));
+                    PathObjects.Add(FieldObject);
                     ++PathIndex;        // Was an array and the element at Array.data[ARRAY_ELEMENT_INDEX] should be at PathIndex now in the case of a single dimensional array or list
                 }
             }
@@ -111,6 +120,10 @@ public class PlayerABTest : MonoBehaviour
             {
                 FieldObject = Field.GetValue(FieldObject);
                 FieldType = Field.FieldType;
+                PathParents.Add(ParentObject);
+                PathFields.Add(Field);
+                PathElementIndices.Add(-1);
+                PathObjects.Add(FieldObject);
             }
         }
 
@@ -148,6 +161,19 @@ public class PlayerABTest : MonoBehaviour
         else
         {
             Field.SetValue(FieldObject, ValueToApply);
+        }
+
+        // Write boxed struct copies back up the path so the change reaches the player logic
+        for (int StepIndex = PathObjects.Count - 1; StepIndex >= 0 && PathObjects[StepIndex] != null && PathObjects[StepIndex].GetType().IsValueType; StepIndex--)
+        {
+            if (PathFields[StepIndex] != null)
+            {
+                PathFields[StepIndex].SetValue(PathParents[StepIndex], PathObjects[StepIndex]);
+            }
+            else
+            {
+                ((IList)PathParents[StepIndex])[PathElementIndices[StepIndex]] = PathObjects[StepIndex];
+            }
         }
     }
 
