@@ -37,7 +37,7 @@ public class PlayerState2DSwingingRopeCommon
         {
             mRetainedSwingingVelocity = SwingingExitVelocity = SwingingVelocity = UnityEngine.Vector3.zero;
             mPlayerLogic.MyPlayerTongue.InterruptTongue();
-            sourcePlayerState.logic.MyObjectEventDispatcher.Dispatch<EnterSwingingRopeEvent>();
+            mPlayerLogic.MyObjectEventDispatcher.Dispatch<EnterSwingingRopeEvent>();
         }
     }
 
@@ -45,11 +45,11 @@ public class PlayerState2DSwingingRopeCommon
     {
         var destPlayerState = destinationCharState as PlayerState;
 
-        if (destinationCharState != null && !destPlayerState.StateFlags.IsMaskFlagAllSet(StateFlagMask.Flags.Is2DSwingingRopeState))
+        if (destinationCharState != null && (destPlayerState == null || !destPlayerState.StateFlags.IsMaskFlagAllSet(StateFlagMask.Flags.Is2DSwingingRopeState)))
         {
             SwingingExitVelocity = SwingingVelocity;
             SwingingVelocity = UnityEngine.Vector3.zero;
-            destPlayerState.logic.MyObjectEventDispatcher.Dispatch<ExitSwingingRopeEvent>();
+            mPlayerLogic.MyObjectEventDispatcher.Dispatch<ExitSwingingRopeEvent>();
         }
     }
 
