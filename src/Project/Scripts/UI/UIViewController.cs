@@ -30,6 +30,7 @@ public class UIViewController : MonoBehaviour, IUIAnimEventHandler
 	public bool IsVisible { get { return IsShowing || IsTransitioning; } }
 
 	private Coroutine mShowHideCoroutine;
+	private bool mHasShowHideRoutineEnded;
 	private bool mIsShowHideAnimationComplete;
 
 	private Coroutine mUpdateContentCoroutine;
@@ -101,11 +102,15 @@ public class UIViewController : MonoBehaviour, IUIAnimEventHandler
 		if (mIsShowing)
 		{
 			gameObject.SetActive(true);
-			mShowHideCoroutine = StartCoroutine(DoShow(immediate));
+			mHasShowHideRoutineEnded = false;
+			Coroutine routine = StartCoroutine(DoShow(immediate));
+			mShowHideCoroutine = mHasShowHideRoutineEnded ? null : routine;
 		}
 		else
 		{
-			mShowHideCoroutine = StartCoroutine(DoHide(immediate));
+			mHasShowHideRoutineEnded = false;
+			Coroutine routine = StartCoroutine(DoHide(immediate));
+			mShowHideCoroutine = mHasShowHideRoutineEnded ? null : routine;
 		}
 	}
 
@@ -155,6 +160,7 @@ public class UIViewController : MonoBehaviour, IUIAnimEventHandler
 		}
 
 		mShowHideCoroutine = null;
+		mHasShowHideRoutineEnded = true;
 		OnUIViewShown();
 	}
 
@@ -185,6 +191,7 @@ public class UIViewController : MonoBehaviour, IUIAnimEventHandler
 		}
 
 		mShowHideCoroutine = null;
+		mHasShowHideRoutineEnded = true;
 		OnUIViewHidden();
 		gameObject.SetActive(false);
 	}
