@@ -7,7 +7,7 @@ public class CameraScreenScale : MonoBehaviour
     private Camera mCam;
     private List<CameraScreenScaleModifier> mScaleModifiers = new List<CameraScreenScaleModifier>();
     private bool mInvertCulling;
-    private Vector3 mBakedScale;
+    private Vector3 mBakedScale = Vector3.one;
 
     private void Start()
     {
@@ -45,6 +45,11 @@ public class CameraScreenScale : MonoBehaviour
         {
             enabled = mScaleModifiers.Count > 0;
             UpdateScale();
+            if (!enabled && mCam != null)
+            {
+                mCam.ResetWorldToCameraMatrix();
+                mCam.ResetProjectionMatrix();
+            }
         }
     }
 
