@@ -25,6 +25,7 @@ public class AskPlayerPlayAnimWhenIdle : PlayerActionTask
 		if (mReadyToPlayAnim)
 		{
 			mPlayerLogic.MyPlayerXFModels.GetAnimatorCurrent().CrossFadeInFixedTime(mAnimHash, BlendTime.value);
+			mReadyToPlayAnim = false;
 			EndAction();
 		}
 		else
