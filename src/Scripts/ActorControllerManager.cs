@@ -83,7 +83,7 @@ public class ActorControllerManager : MonoBehaviour
 		for (int i = 0; i < this.overrides.Length; i++)
 		{
 			if (this.overrides[i].transform != null)
-				m_overrideLookup[this.overrides[i].actor] = this.overrides[i].transform;
+				m_overrideLookup[this.overrides[i].actor.ToUpperInvariant()] = this.overrides[i].transform;
 		}
 
 		mActorComponentLOD = GetComponent<ComponentLOD>();
