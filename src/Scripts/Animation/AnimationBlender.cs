@@ -65,6 +65,9 @@ public class AnimationBlender : MonoBehaviour, IResettable
 
 	public void DoReset()
 	{
+		mIsMatchingLocalTransform = false;
+		mMatchingAnimator = null;
+		mLocalPositionOffset = null;
 		enabled = false;
 	}
 
