@@ -83,7 +83,7 @@ public class AchievementScreenController : UiMenuScreenController, IUIListSelect
         Sprite achievementIcon = LockedIcon;
         for (int i = 0; i < mListItems.Length; ++i)
         {
-            ProfileBase.Achievement achievement = profile.achievements[(int)AchievementUIOrderLookUp[i]];
+            ProfileBase.Achievement achievement = profile.achievements[(int)AchievementDataList.data[AchievementUIOrderLookUp[i]].AchievementType];
             
             if (achievement.unlocked)
             {
@@ -117,7 +117,7 @@ public class AchievementScreenController : UiMenuScreenController, IUIListSelect
         var data = AchievementDataList.data[AchievementUIOrderLookUp[listIndex]];
 
         var profile = SystemManager.instance.profile;
-        var achievement = profile.achievements[AchievementUIOrderLookUp[listIndex]];
+        var achievement = profile.achievements[(int)data.AchievementType];
 
         string title = mAchievementLocalisationGameUtility.GetText(data.NameIndex, PlayerType.MainPlayer);
         string description = mAchievementLocalisationGameUtility.GetText(data.DescriptionIndex, PlayerType.MainPlayer);
