@@ -73,9 +73,9 @@ public class ChoiceItemController : MonoBehaviour
 
     public void Remove()
     {
-        while (nextChoicePos.childCount > 0)
+        for (int i = nextChoicePos.childCount - 1; i >= 0; i--)
         {
-            ChoiceItemController child = nextChoicePos.GetChild(0).GetComponent<ChoiceItemController>();
+            ChoiceItemController child = nextChoicePos.GetChild(i).GetComponent<ChoiceItemController>();
             if (child != null)
                 child.Remove();
         }

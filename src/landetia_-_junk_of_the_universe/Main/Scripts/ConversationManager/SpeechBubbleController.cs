@@ -275,18 +275,18 @@ public class SpeechBubbleController : MonoBehaviour
 
     public void Remove()
     {
-        while (choicePosRight.childCount > 0)
+        for (int i = choicePosRight.childCount - 1; i >= 0; i--)
         {
-            ChoiceItemController choiceItemController = choicePosRight.GetChild(0).GetComponent<ChoiceItemController>();
+            ChoiceItemController choiceItemController = choicePosRight.GetChild(i).GetComponent<ChoiceItemController>();
             if (choiceItemController != null)
             {
                 choiceItemController.Remove();
             }
         }
 
-        while (choicePosLeft.childCount > 0)
+        for (int i = choicePosLeft.childCount - 1; i >= 0; i--)
         {
-            ChoiceItemController choiceItemController = choicePosLeft.GetChild(0).GetComponent<ChoiceItemController>();
+            ChoiceItemController choiceItemController = choicePosLeft.GetChild(i).GetComponent<ChoiceItemController>();
             if (choiceItemController != null)
             {
                 choiceItemController.Remove();
