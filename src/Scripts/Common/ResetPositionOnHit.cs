@@ -63,6 +63,7 @@ class ResetPositionOnHit : MonoBehaviour
         if (effectPrefab)
         {
             GameObject o = DestroyableMonoBehaviourSingleton<GameObjectPooler>.instance.GetPooledGameObject(effectPrefab, position, transform.rotation, activate: false).gameObject;
+            o.SetActive(true);
         }
         
         if (audioEvent.IsValid())
