@@ -73,6 +73,7 @@ public class SimpleScale : MonoBehaviour
             mTween.ChangeTweenParameters(start, mOriginalScale);
             mTween.RestartTween();
             mIsScaling = true;
+            Stop();
             if (StartDelay > 0.0f)
             {
                 mTimedCallbackData = MonoBehaviourSingleton<TimedCallbackManager>.instance.AddUpdateAction(mStartDelayAction, StartDelay);
@@ -92,6 +93,7 @@ public class SimpleScale : MonoBehaviour
             mTween.ChangeTweenParameters(start, Vector3Extensions.smallestRigidbodyScale);
             mTween.RestartTween();
             mIsScaling = true;
+            Stop();
 
             if (StartDelay > 0.0f)
             {
