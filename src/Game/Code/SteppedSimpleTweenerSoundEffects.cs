@@ -11,7 +11,8 @@ public class SteppedSimpleTweenerSoundEffects : TweenSoundEffects
     {
         base.Awake();
 
-        SimpleTweener = SimpleTweener ?? this.GetComponentWithAssert<SteppedSimpleTweenerBase>();
+        if (SimpleTweener == null)
+            SimpleTweener = this.GetComponentWithAssert<SteppedSimpleTweenerBase>();
 
         ObjectEventDispatcher.Subscribe<SimpleTweenerTweenStartEvent>(OnTweenStartEvent);
         ObjectEventDispatcher.Subscribe<SimpleTweenerTweenFinishEvent>(OnTweenFinishEvent);

@@ -11,7 +11,8 @@ public class SimpleTweenerSoundEffects : TweenSoundEffects
     {
         base.Awake();
 
-        SimpleTweener = SimpleTweener ?? this.GetComponentWithAssert<SimpleTweenerBase>();
+        if (SimpleTweener == null)
+            SimpleTweener = this.GetComponentWithAssert<SimpleTweenerBase>();
 
         ObjectEventDispatcher.Subscribe<SimpleTweenerTweenStartEvent>(OnTweenStartEvent);
         ObjectEventDispatcher.Subscribe<SimpleTweenerTweenFinishEvent>(OnTweenFinishEvent);
