@@ -205,7 +205,10 @@ public class HudController : HudControllerBase<HudController>
 
 	public void UpdateBeeGuardCounter(bool shouldShow)
 	{
-		this.beeGuardCounterController.SetCounter(MonoBehaviourSingleton<SavegameManager>.instance.GetAllBeeGuardCount(), shouldShow);
+		if (this.beeGuardCounterController != null)
+		{
+			this.beeGuardCounterController.SetCounter(MonoBehaviourSingleton<SavegameManager>.instance.GetAllBeeGuardCount(), shouldShow);
+		}
 	}
 
 	public void UpdateBigBeeGuardCounter(bool shouldShow)
