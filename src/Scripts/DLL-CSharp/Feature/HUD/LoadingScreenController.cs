@@ -55,8 +55,10 @@ public class LoadingScreenController : MonoBehaviour
 			m_tipController.TransitionToNextTip(m_tipConversationUtility.GetText(m_tipIndex, PlayerType.MainPlayer), shouldAnimateTransition);
 
 			bool isValidToolTip = false;
-			while(!isValidToolTip)
+			int tipAttempts = 0;
+			while(!isValidToolTip && tipAttempts < m_tipConversationUtility.Count)
 			{
+				++tipAttempts;
 				++m_tipIndex; // make sure you are choosing a new tip to display
 
 				if (m_tipIndex >= m_tipConversationUtility.Count)
