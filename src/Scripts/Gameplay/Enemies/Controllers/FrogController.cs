@@ -95,7 +95,7 @@ public class FrogController : EnemyController, ICustomizableComponent
         mRigidbodyMover = RigidBody.GetComponentWithAssert<RigidbodyMover>();
         mFallAnimLength = Animator.GetClipLength(sFallAnimClipName);
 
-        if(mJumpForce.x != 0)
+        if(JumpDistance.x != 0)
         {
             Animator.SetLayerWeight(sAnimatorLayerLean, 1);
         }
