@@ -59,6 +59,7 @@ public class FloorDetection : MonoBehaviour
         else
         {
             HazardDetected = HasHitMask(raycastHit, HazardCheckLayerMask);
+            EdgeDetected = ChecksForEdge && !raycastHit.collider;
         }
     }
 
