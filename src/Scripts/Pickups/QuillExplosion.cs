@@ -102,7 +102,7 @@ public class QuillExplosion : MonoBehaviour, IResettable {
         mQuills[index].QuillPickup.EnableGravity(true);
         mQuills[index].Rigidbody.AddForce(impulse, ForceMode.Impulse);
 
-        if (index == mQuills.Count - 1) {
+        if (index == Params.QuillsToSpawn - 1) {
             mQuillFlash.StartFlashOut();   
         }
 
