@@ -9,6 +9,7 @@ public static class Targeting {
 		float time = 0;
 		if(a == 0f) { // if speeds are equal
 			time = -d.sqrMagnitude / (2 * b);
+			if(time < 0f || float.IsInfinity(time)) return false;
 		} else {
 			float bOverA = b/a;
 			float dMagOverA = d.sqrMagnitude/a;
