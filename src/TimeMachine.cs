@@ -32,6 +32,7 @@ public class TimedCallbackManager : MonoBehaviourSingleton<TimedCallbackManager>
     HashSet<TimedCallbackData> mFixedUpdateActions = new HashSet<TimedCallbackData>();
 
     HashSet<TimedCallbackData> mActionsToAdd = new HashSet<TimedCallbackData>();
+    HashSet<TimedCallbackData> mFixedActionsToAdd = new HashSet<TimedCallbackData>();
     HashSet<TimedCallbackData> mActionsToRemove = new HashSet<TimedCallbackData>();
 
     ObjectPool<TimedCallbackData>   mTimedCallbackDataPool = new ObjectPool<TimedCallbackData>(150, x => { x.Reset(); });
@@ -93,7 +94,7 @@ public class TimedCallbackManager : MonoBehaviourSingleton<TimedCallbackManager>
         // Add it to list of callbacks
         if (mUpdateInProgress)
         {
-            mActionsToAdd.Add(data);
+            mFixedActionsToAdd.Add(data);
         }
         else
         {
@@ -108,7 +109,7 @@ public class TimedCallbackManager : MonoBehaviourSingleton<TimedCallbackManager>
         if (mUpdateInProgress)
         {
             // Remove from add list if possible (save adding it, then removing it)
-            if (!mActionsToAdd.Remove(data))
+            if (!mFixedActionsToAdd.Remove(data))
             {
                 // Otherwise remove it from the main list
                 mActionsToRemove.Add(data);
@@ -163,17 +164,24 @@ public class TimedCallbackManager : MonoBehaviourSingleton<TimedCallbackManager>
         // Add and remove the changes from this frame
         foreach (TimedCallbackData data in mActionsToRemove)
         {
-            listToUpdate.Remove(data);
+            mUpdateActions.Remove(data);
+            mFixedUpdateActions.Remove(data);
             mTimedCallbackDataPool.ReturnToPool(data);
         }
 
         foreach (TimedCallbackData data in mActionsToAdd)
         {
-            listToUpdate.Add(data);
+            mUpdateActions.Add(data);
+        }
+
+        foreach (TimedCallbackData data in mFixedActionsToAdd)
+        {
+            mFixedUpdateActions.Add(data);
         }
 
         mActionsToRemove.Clear();
         mActionsToAdd.Clear();
+        mFixedActionsToAdd.Clear();
 
         mUpdateInProgress = false;
     }
