@@ -10,6 +10,8 @@ public class ElasticTween : TweenInterpolator
         {
             case ETweens.OutElastic:
             {
+                if( time == 0.0f )
+                    return 0.0f;
                 return (0.04f - 0.04f / time) * Mathf.Sin( 25 * time ) + 1.0f;
             }
             case ETweens.InElastic:
