@@ -105,7 +105,8 @@ public class UISkinnedMesh : MaskableGraphic, ILayoutElement
     {
 		base.Start();
 
-		Init();
+		if (m_mesh != null)
+			Init();
     }
     
 	/// <summary>
