@@ -31,8 +31,13 @@ public class AnimatorTriggerMixerBehaviour : PlayableBehaviour
 
         if (mainParameterId != -1 && mainParameterId != lastParameterId)
         {
-            lastParameterId = mainParameterId;
             trackBinding.SetTrigger(mainParameterId);
         }
+        lastParameterId = mainParameterId;
+    }
+
+    public override void OnGraphStart(Playable playable)
+    {
+        lastParameterId = -1;
     }
 }
