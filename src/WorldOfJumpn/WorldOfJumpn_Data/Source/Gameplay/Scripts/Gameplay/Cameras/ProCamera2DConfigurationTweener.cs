@@ -50,6 +50,8 @@ public class ProCamera2DConfigurationTweener : BasePC2D
 
         config.FollowX         = this.ProCamera2D.FollowHorizontal;
         config.FollowY         = this.ProCamera2D.FollowVertical;
+        config.SmoothnessX     = this.ProCamera2D.HorizontalFollowSmoothness;
+        config.SmoothnessY     = this.ProCamera2D.VerticalFollowSmoothness;
 
         config.ChangeCameraFollow           = true;
         config.ChangeCameraWindow           = true;
@@ -73,6 +75,7 @@ public class ProCamera2DConfigurationTweener : BasePC2D
     public void SetActiveConfiguration(CameraConfiguration config,float transition_duration)
     {
         mActiveConfiguration = config;
+        StopAllCoroutines();
         StartCoroutine(Transition(mActiveConfiguration, transition_duration));
     }
 
@@ -246,7 +249,10 @@ public class ProCamera2DConfigurationTweener : BasePC2D
             BottomFocus = ffocus.BottomFocus,
             TopFocus    = ffocus.TopFocus,
             LeftFocus   = ffocus.LeftFocus,
-            RightFocus  = ffocus.RightFocus
+            RightFocus  = ffocus.RightFocus,
+            TransitionSmoothness = ffocus.TransitionSmoothness,
+            SpeedMultiplier = ffocus.SpeedMultiplier,
+            Progressive = ffocus.Progressive
         };
     }
 
