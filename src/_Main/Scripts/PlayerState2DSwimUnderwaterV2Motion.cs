@@ -1501,6 +1501,7 @@ public class PlayerState2DSwimUnderwaterV2Motion : PlayerState
             case SubStates.BoostForwards:
                 PlayerAnimationHash.ParameterIsSwimBoostAttackActive.SetBool(mAnimator, false);
                 DeactivateAttack();
+                mIsBoostTurnBackTriggered = false;
                 break;
         }
 
