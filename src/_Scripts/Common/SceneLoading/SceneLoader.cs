@@ -6,6 +6,7 @@ using UnityEngine.SceneManagement;
 public class SceneLoader : MonoBehaviourSingleton<SceneLoader>
 {
 	private Coroutine mCoroutine;
+	private Coroutine mTasksCoroutine;
 	private bool mIsRunningTasks;
 	private bool mIsLoadingScene;
 	private bool mIsInteractable;
@@ -29,16 +30,22 @@ public class SceneLoader : MonoBehaviourSingleton<SceneLoader>
 
 	public void RunTasks(List<SceneLoaderTask> tasks)
 	{
-		StartCoroutine(RunTasksCoroutine(tasks));
+		mTasksCoroutine = StartCoroutine(RunTasksCoroutine(tasks));
 	}
 
 	public void TerminateTasks()
 	{
 		if(mIsRunningTasks)
 		{
+			if(mTasksCoroutine != null)
+			{
+				StopCoroutine(mTasksCoroutine);
+				mTasksCoroutine = null;
+			}
 			if(mCoroutine != null)
 			{
 				StopCoroutine(mCoroutine);
+				mCoroutine = null;
 			}
 			mIsLoadingScene = false;
 			mIsInteractable = false;
