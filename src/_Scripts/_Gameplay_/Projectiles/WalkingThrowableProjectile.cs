@@ -177,6 +177,7 @@ public class WalkingThrowableProjectile : ThrowableProjectile
 		bool wasGrounded = Grounded;
 		RaycastHit hitInfo = new RaycastHit();
 		int count = GroundChecks.Length;
+		Grounded = false;
 		for (int i = 0; i < count; ++i)
 		{
 			if (Physics.Raycast(transform.position + GroundChecks[i].Offset, -Vector3.up, out hitInfo, GroundChecks[i].Length, GroundLayerMask, QueryTriggerInteraction.Ignore))
