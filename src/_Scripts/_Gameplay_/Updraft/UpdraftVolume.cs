@@ -110,6 +110,7 @@ public class UpdraftVolume : MonoBehaviour
 			UpdraftVolumeMover updraftVolumeMover = mUsers[i];
 			OnDisableNotifier onDisableNotifier = updraftVolumeMover.GetComponentWithAssert<OnDisableNotifier>();
 			onDisableNotifier.Unsubscribe(mOnDisableNotifierCallback);
+			updraftVolumeMover.UnregisterController();
 		}
 
 		// Clear all movers
