@@ -241,6 +241,10 @@ public class MessageBoxController : DestroyableMonoBehaviourSingleton<MessageBox
 		}
 		if (message.parameters.autoDismiss)
 		{
+			if (m_messageStack.Remove(message))
+			{
+				m_messageStack.Add(message);
+			}
 			Hide();
 		}
 	}
@@ -258,6 +262,10 @@ public class MessageBoxController : DestroyableMonoBehaviourSingleton<MessageBox
 		}
 		if (message.parameters.autoDismiss)
 		{
+			if (m_messageStack.Remove(message))
+			{
+				m_messageStack.Add(message);
+			}
 			Hide();
 		}
 	}
