@@ -60,6 +60,6 @@ public class UIAnimStateUpdatingBehaviour : UIAnimStateBehaviourBase
 	{
         base.OnStateExit(animator, animatorStateInfo, layerIndex);
 
-		mUIAnimEventHandler.OnUIAnimEventStateUpdatingExit();
+		animator.GetComponent<IUIAnimEventHandler>().OnUIAnimEventStateUpdatingExit();
 	}
 }
