@@ -114,10 +114,16 @@ public class MaterialManager : MonoBehaviour {
 				m_materials[index].Lerp(sharedMaterials[index], m_blendMaterials[index], m_blendWeights[index]);
 			} else {
 				m_materials[index].CopyPropertiesFromMaterial(m_blendMaterials[index]);
+				m_blendMode[index] = GetMode(m_blendMaterials[index]);
+				if (m_fadeWeigths[index] < 1f)
+					SetBlendMode(index, 2);
 				UpdateRenderQueue(index);
 			}
 		} else {
 			m_materials[index].CopyPropertiesFromMaterial(sharedMaterials[index]);
+			m_blendMode[index] = GetMode(sharedMaterials[index]);
+			if (m_fadeWeigths[index] < 1f)
+				SetBlendMode(index, 2);
 			UpdateRenderQueue(index);
 		}
 		m_colors[index] = m_materials[index].color;
