@@ -50,6 +50,7 @@ public class ObjectFade : MonoBehaviour
 
     public void StartFadeIn()
     {
+        StopAllCoroutines();
         if(FadeInDuration > 0)
         {
             mFading = true;
@@ -78,6 +79,7 @@ public class ObjectFade : MonoBehaviour
 
     public void StartFadeOut()
     {
+        StopAllCoroutines();
         if(FadeOutDuration > 0)
         {
             mFading = true;
@@ -117,6 +119,7 @@ public class ObjectFade : MonoBehaviour
         mStartAlpha = fromAlpha;
         mDesiredAlpha = desiredAlpha;
         mFadeToAlphaDuration = duration;
+        StopAllCoroutines();
         if(mFadeToAlphaDuration > 0.0f) {
             mFading = true;
             mElapsedTime = 0.0f;
