@@ -39,7 +39,7 @@ public class PlayerArea : MonoBehaviour
 
     private void ValidatePlayerCollider()
     {
-        int numResults = Physics.OverlapBoxNonAlloc(m_boxColldier.bounds.center, m_boxColldier.bounds.extents, s_results, m_boxColldier.transform.rotation, m_layerMask, QueryTriggerInteraction.Ignore);
+        int numResults = Physics.OverlapBoxNonAlloc(m_boxColldier.transform.TransformPoint(m_boxColldier.center), Vector3.Scale(m_boxColldier.size, m_boxColldier.transform.lossyScale) * 0.5f, s_results, m_boxColldier.transform.rotation, m_layerMask, QueryTriggerInteraction.Ignore);
         m_inside = numResults > 0;
     }
 
