@@ -31,6 +31,10 @@ public class Laser : MonoBehaviour
     {
         if (instantly)
         {
+            if (mStoppingCoroutine != null)
+            {
+                StopCoroutine(mStoppingCoroutine);
+            }
             mStoppingCoroutine = null;
             for (int i = 0; i < Trails.Length; i++)
             {
