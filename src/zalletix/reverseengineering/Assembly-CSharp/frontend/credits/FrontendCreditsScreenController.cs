@@ -628,7 +628,7 @@ public class FrontendCreditsScreenController : UiMenuScreenController
 
                 if (newSectionIndex >= 0)
                 {
-                    int numberOfColumnsInSection = m_creditsData.m_sections[newSectionIndex].m_numberOfColumns - ((newNameIndex + 1) % m_creditsData.m_sections[newSectionIndex].m_numberOfColumns);
+                    int numberOfColumnsInSection = (newNameIndex % m_creditsData.m_sections[newSectionIndex].m_numberOfColumns) + 1;
                     for (int i = (numberOfColumnsInSection - 1); i >= 0; i--) 
                     {
                         NameItem newItem = CreateName(rowPosition, i, newSectionIndex, newNameIndex, 0.0f);
