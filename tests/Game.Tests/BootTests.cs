@@ -339,6 +339,16 @@ namespace Game.Tests
 			RunOnEngine(saves.LoadSlot(1));
 			Assert.False(saves.CheckCachedSlot(1));
 			Assert.Equal(0, saves.GetAllQuillCount());
+
+			SteamRemoteStorage.FileWriteAsync("slot1.dat", slot, (uint)slot.Length);
+			RunOnEngine(saves.CacheSaveSlotsState());
+			RunOnEngine(saves.LoadSlot(1));
+			Assert.Equal(40, saves.GetAllQuillCount());
+			RunOnEngine(saves.SaveSlot());
+			Assert.True(saves.CheckCachedSlot(1));
+			Assert.False(SteamRemoteStorage.FileExists("slot1.dat"));
+			RunOnEngine(saves.DeleteSlot(1));
+			Assert.False(SteamRemoteStorage.FileExists("slot-patch-1.dat"));
 		}
 
 		[Fact]
@@ -568,6 +578,18 @@ namespace Game.Tests
 			Assert.Equal(2, bees);
 			Assert.Equal(2, system.profile.globalStats[(int)EStats.STAT_BEES]);
 			Assert.Equal("#Hub", SteamFriends.GetRichPresenceForTest("steam_display"));
+
+			WorldData world = TestSaves.World(17);
+			foreach (LevelData level in world.levels)
+				level.beeGuardData = ScriptableObject.CreateInstance<BeeGuardData>();
+			saves.WorldSetup2DLevels.worlds = new[] { world };
+			saves.savegame.Worlds2D = new[] { new Savegame.World2D(17) };
+			foreach (Savegame.Level2D level in saves.savegame.Worlds2D[0].Levels)
+				level.CommonData.SuccessfulAttempts = 1;
+			for (int i = 2; i < BeeGuardData.MaxOverworldBees; i++)
+				saves.SetOverworldBeeGuardRescued(saves.BeeGuardDataListOverworld.beeGuards[i]);
+			RunUntil(() => system.profile.globalStats[(int)EStats.STAT_BEES] == 25);
+			Assert.True(SteamUserStats.GetAchievement("RESCUE_25", out rescue25) && rescue25);
 		}
 
 		[Fact]

@@ -48,6 +48,12 @@ namespace Game.Tests
 
 			Assert.Equal(2, NextPattern(sequence));
 			Assert.Equal(0, NextPattern(sequence));
+
+			sequence.SetInterruptable(true);
+			Assert.True(sequence.Interrupt());
+			Frames(3);
+			Assert.Equal(1, sequence.CurrentPattern);
+			Assert.Equal("Interrupted", owner.currentRootStateName);
 		}
 
 		[Fact]

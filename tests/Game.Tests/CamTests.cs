@@ -35,6 +35,9 @@ namespace Game.Tests
 			Assert.True(screenScale.enabled);
 			screenScale.Remove(zoom);
 			Assert.False(screenScale.enabled);
+			view.Render();
+			Assert.Equal(plain.m00, view.projectionMatrix.m00, 4);
+			Assert.Equal(plain.m11, view.projectionMatrix.m11, 4);
 		}
 
 		[Fact]

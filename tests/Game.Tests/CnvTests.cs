@@ -182,6 +182,14 @@ namespace Game.Tests
 			bubble.SetVerticesDirty();
 			Frames(1);
 			Assert.Equal(Vector3.zero, probe.Vertices[11].position);
+
+			GameObject emptyObject = new GameObject("Empty bubble");
+			emptyObject.SetActive(false);
+			emptyObject.transform.SetParent(canvas.transform, false);
+			emptyObject.AddComponent<RectTransform>();
+			emptyObject.AddComponent<UISkinnedMesh>();
+			emptyObject.SetActive(true);
+			Frames(2);
 		}
 	
 
@@ -275,6 +283,35 @@ namespace Game.Tests
 			Assert.Empty(managerObject.GetComponentsInChildren<SpeechBubbleController>());
 			Assert.False(conversations.IsMidConversation());
 			Assert.False(canvas.enabled);
+
+			GameObject guideObject = new GameObject("Guide");
+			guideObject.SetActive(false);
+			FSMOwner guide = guideObject.AddComponent<FSMOwner>();
+			guideObject.AddComponent<ActorControllerManager>();
+			FSM guideFsm = ScriptableObject.CreateInstance<FSM>();
+			guideFsm.AddActionState("Talk").AddAction(new ShowConversation { Data = lines, ProgressLinesAutomatically = true, UseRectTransform = "Missing", priority = ConversationManager.Conversation.Priority.Conversation });
+			guide.behaviour = guideFsm;
+			guideObject.SetActive(true);
+			Seconds(0.5f);
+			Assert.Equal("Hello there!", managerObject.GetComponentInChildren<SpeechBubbleController>().textMesh.text);
+		}
+
+		[Fact]
+		public void CNV_01_ChoiceRemovalLeavesAPlainChildOfItsNextChoiceAnchor()
+		{
+			GameObject choiceObject = new GameObject("Choice");
+			choiceObject.SetActive(false);
+			choiceObject.AddComponent<PoolableGameObject>();
+			ChoiceItemController choice = choiceObject.AddComponent<ChoiceItemController>();
+			choice.textMesh = choiceObject.AddComponent<TMPro.TextMeshProUGUI>();
+			choice.textMesh.fontMaterial = new Material(Shader.Find("TextMeshPro/Distance Field"));
+			choice.nextChoicePos = new GameObject("Next choice").AddComponent<RectTransform>();
+			choice.nextChoicePos.SetParent(choiceObject.transform, false);
+			new GameObject("Arrow").transform.SetParent(choice.nextChoicePos, false);
+			choiceObject.SetActive(true);
+			choice.Remove();
+			Assert.Equal(1, choice.nextChoicePos.childCount);
+			Assert.False(choiceObject.activeSelf);
 		}
 	}
 }

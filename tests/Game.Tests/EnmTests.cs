@@ -175,6 +175,16 @@ namespace Game.Tests
 			Assert.Equal(3, fired.Count);
 			Assert.All(fired, p => Assert.False(p.gameObject.activeSelf));
 			Assert.True(fired[0].PoolableGameObject.IsCurrentlyPooled);
+
+			fired.Clear();
+			launcher.FireMultipleProjectiles = true;
+			launcher.AttachmentPoints = new[] { new GameObject("Left").transform, new GameObject("Right").transform };
+			launcher.StartShooting();
+			Seconds(1f);
+			Assert.Equal(6, fired.Count);
+			Assert.Equal(2, starts);
+			Assert.Equal(2, ends);
+			Assert.False(launcher.IsShooting);
 		}
 
 		[Fact]
@@ -309,6 +319,33 @@ namespace Game.Tests
 			GameObject[] puffs = System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), g => g != puff && g.name.StartsWith("Puff"));
 			Assert.Single(puffs);
 			Assert.Equal(new Vector3(2f, 1f, 0f), puffs[0].transform.position);
+		}
+
+		[Fact]
+		public void ENM_25_ResetStopsAnAttackStartedLaterAndAnAttackTypeUnregisteredWhileActiveStops()
+		{
+			AttackData(AttackTypes.SpikeySnailNoRoll, EAttackables.Player, 1);
+			GameObject snapper = new GameObject("Snapper");
+			snapper.SetActive(false);
+			Attacker attacker = snapper.AddComponent<Attacker>();
+			snapper.AddComponent<BoxCollider>().isTrigger = true;
+			Attack attack = snapper.AddComponent<Attack>();
+			attack.AttackType = AttackTypes.SpikeySnailNoRoll;
+			attack.enabled = false;
+			snapper.SetActive(true);
+			Frames(1);
+
+			attacker.StartAttack(AttackTypes.SpikeySnailNoRoll);
+			Assert.True(attack.IsActive());
+			attacker.DoReset();
+			Assert.False(attack.IsActive());
+			Assert.False(attacker.IsAttacking);
+			attacker.StartAttack(AttackTypes.SpikeySnailNoRoll);
+			Assert.True(attack.IsActive());
+
+			attacker.UnregisterAttack(attack);
+			Assert.False(attacker.IsAttacking);
+			attacker.StopAttack(AttackTypes.SpikeySnailNoRoll);
 		}
 
 		[Fact]
@@ -1423,6 +1460,7 @@ namespace Game.Tests
 			Block("Ground", new Vector3(-2f, -0.5f, 0f), new Vector3(16f, 1f, 4f));
 			Block("Pit floor", new Vector3(12f, -2.5f, 0f), new Vector3(12f, 1f, 4f));
 			Block("Wall", new Vector3(-8.5f, 2f, 0f), new Vector3(1f, 4f, 4f));
+			Block("Ledge", new Vector3(40f, -0.5f, 0f), new Vector3(6f, 1f, 4f));
 			MiniminionDirectionalController Minion(MiniminionTypeBehaviour type, float x, Level2DDirection direction)
 			{
 				GameObject enemy = Enemy("Miniminion", 1);
@@ -1473,6 +1511,7 @@ namespace Game.Tests
 			jumperType.JumpForceCurve = AnimationCurve.Linear(0f, 1f, 0.5f, 0f);
 			jumperType.JumpForce = 10f;
 			MiniminionDirectionalController jumper = Minion(jumperType, -2f, Level2DDirection.Right);
+			MiniminionDirectionalController toDrop = Minion(ScriptableObject.CreateInstance<MiniminionTypeBehaviourRegular>(), 40f, Level2DDirection.Right);
 			Seconds(1f);
 			Assert.True(toEdge.Moving && toEdge.Grounded);
 			Assert.True(toEdge.transform.position.x > 3f);
@@ -1491,6 +1530,9 @@ namespace Game.Tests
 			Assert.InRange(toEdge.transform.position.x, 4.5f, 6f);
 			Assert.False(toWall.Moving);
 			Assert.InRange(toWall.transform.position.x, -7.5f, -6.5f);
+			Assert.False(toDrop.Moving);
+			Assert.InRange(toDrop.transform.position.x, 41.5f, 43f);
+			Assert.InRange(toDrop.transform.position.y, -0.1f, 0.1f);
 		}
 
 		[Fact]

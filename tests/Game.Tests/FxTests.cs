@@ -25,6 +25,7 @@ namespace Game.Tests
 			Assert.Equal(ETweens.OutBounce, TweenInterpolator.CreateInterpolator(ETweens.InBounce).GetInvert(ETweens.InBounce));
 			TweenFloat elastic = new TweenFloat(2f, 4f, new TweenParams { Mode = TweenMode.Once, Ease = ETweens.InElastic, Duration = 0.5f });
 			Assert.Equal(4f, elastic.TweenValue(0.6f));
+			Assert.Equal(0f, TweenInterpolator.CreateInterpolator(ETweens.OutElastic).GetT(0f, 2f, ETweens.OutElastic));
 
 			TweenCurve curve = new TweenCurve { TweenType = ETweens.AnimationCurve, AnimationCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f) };
 			Assert.Equal(0.75f, TweenInterpolator.CreateInterpolator(curve).GetT(0.5f, 2f, ETweens.AnimationCurve), 4);
@@ -358,6 +359,15 @@ namespace Game.Tests
 			Seconds(0.6f);
 			Assert.Equal(0f, body.sharedMaterial.color.a);
 			Assert.Equal(1, finished);
+
+			fade.StartFadeIn();
+			Seconds(0.5f);
+			fade.StartFadeOut();
+			Seconds(0.5f);
+			Assert.Equal(0.5f, body.sharedMaterial.color.a, 1);
+			Seconds(0.6f);
+			Assert.Equal(0f, body.sharedMaterial.color.a);
+			Assert.Equal(2, finished);
 		}
 
 		[Fact]

@@ -345,6 +345,9 @@ namespace Game.Tests
 			Assert.Equal("1", coins.GetComponentInChildren<TMPro.TMP_Text>(true).text);
 			EventDispatcher<TrowzaTokenPickupResetEvent>.Dispatch(new TrowzaTokenPickupResetEvent { Identifier = 2, HasBeenCollected = true });
 			Assert.Same(slots.CoinSprites[2], slots.CoinSlots[2].GetComponent<UnityEngine.UI.Image>().sprite);
+			controller.beeGuardCounterController = null;
+			EventDispatcher<StartLevelEvent>.Dispatch(new StartLevelEvent());
+			Assert.Same(slots.EmptySlotSprite, slots.CoinSlots[2].GetComponent<UnityEngine.UI.Image>().sprite);
 
 			Assert.False(quills.gameObject.activeSelf);
 			EventDispatcher<QuillHUDShow>.Dispatch(new QuillHUDShow { Display = true });

@@ -1448,6 +1448,12 @@ namespace Game.Tests
 			Assert.Equal(1f, pushed.position.y, 3);
 			Assert.Equal(0f, pushed.position.z, 3);
 			Assert.Equal(new Vector3(0f, 1f, -1f), optedOut.position);
+
+			float singlePush = pushed.position.x;
+			pushed.position = new Vector3(1f, 1f, 0f);
+			pushed.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
+			Seconds(1f);
+			Assert.Equal(singlePush, pushed.position.x, 2);
 		}
 
 		static Rigidbody AddMover(string name, Vector3 position)
@@ -1563,6 +1569,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LVL_17_FloaterWithoutPointsFloatsOnItsOwnTransform()
+		{
+			Rigidbody crate = AddBall("Floating crate", new Vector3(0f, 2f, 0f), Vector3.zero);
+			crate.gameObject.AddComponent<FloaterMultipoint>().bPoints = new Transform[0];
+			Seconds(1f);
+			Assert.InRange(crate.position.y, 1.9f, 2.8f);
+		}
+
+		[Fact]
 		public void LVL_28_UpdraftBoostIsInterpolatedOverHeight()
 		{
 			GameObject updraft = new GameObject("Updraft");
@@ -1584,6 +1599,13 @@ namespace Game.Tests
 			Assert.Equal(15f, mover.UpdraftVolumeSettings.BoostStart, 3);
 			Assert.Equal(15f, mover.UpdraftVolumeSettings.BoostEnd, 3);
 			Assert.Equal(-12f, mover.UpdraftVolumeSettings.Gravity);
+
+			updraft.SetActive(false);
+			Frames(1);
+			Assert.False(mover.IsUpdraftActive());
+			updraft.SetActive(true);
+			Frames(2);
+			Assert.True(mover.IsUpdraftActive());
 
 			body.position = new Vector3(0f, -2.5f, 0f);
 			Frames(4);
@@ -1985,6 +2007,15 @@ namespace Game.Tests
 			player.gameObject.SetActive(true);
 			volume.gameObject.SetActive(true);
 			Assert.True(volume.IsPlayerInside());
+
+			PlayerArea upright = TriggerBox<PlayerArea>("Upright area", new Vector3(10f, 1f, 4f));
+			upright.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+			player.transform.position = new Vector3(0f, 2f, 0f);
+			EventDispatcher<PlayerTeleportedEvent>.Dispatch(new PlayerTeleportedEvent());
+			Assert.True(upright.isInside);
+			player.transform.position = new Vector3(4f, 0f, 0f);
+			EventDispatcher<PlayerTeleportedEvent>.Dispatch(new PlayerTeleportedEvent());
+			Assert.False(upright.isInside);
 		}
 
 		[Fact]

@@ -723,6 +723,18 @@ namespace Game.Tests
 			Seconds(2f);
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType<QuillPickup>());
 			Assert.All(fired, q => Assert.True(q.GetComponent<PoolableGameObject>().IsCurrentlyPooled));
+
+			explosion.DoReset();
+			explosion.Params.QuillsToSpawn = 15;
+			explosion.Params.StaggeredFireInterval = 0f;
+			flash.FlashOutDelay = 0f;
+			flash.FlashOutDuration = 0f;
+			explosion.SpawnQuillExplosion();
+			Frames(1);
+			Assert.Equal(10, UnityEngine.Object.FindObjectsOfType<QuillPickup>().Length);
+			Frames(2);
+			Assert.False(explosion.enabled);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<QuillPickup>());
 		}
 
 		[Fact]
@@ -884,6 +896,14 @@ namespace Game.Tests
 			Assert.True(counter.gameObject.activeSelf);
 			Seconds(2f);
 			Assert.Equal("2", text.text);
+
+			GameObject rareSpawner = new GameObject("Rare butterfly spawner");
+			rareSpawner.SetActive(false);
+			ButterflySpawner rare = rareSpawner.AddComponent<ButterflySpawner>();
+			rare.Butterflies = new[] { new ButterflySpawner.Butterfly { ButterflyPrefab = prefab.gameObject, SpawnChance = 0f } };
+			rare.SpawnOnEnable = false;
+			rareSpawner.SetActive(true);
+			Assert.Equal(0, rare.SpawnButterfliesFromValue(4));
 		}
 
 		static TrowzaTokenPickup Token(Vector3 position, int identifier, Material on, Material off)
@@ -1052,6 +1072,9 @@ namespace Game.Tests
 			reset.Mask = Layers.LayerWater.Mask;
 			reset.CheckOnCollisionEnter = true;
 			crate.gameObject.SetActive(true);
+			ThrowablePickup plain = Throwable<ThrowablePickup>("Plain crate", new Vector3(-15f, 0.4f, 0f));
+			UnityEngine.Object.DestroyImmediate(plain.GetComponent<ForceVolumeUserSettings>());
+			plain.gameObject.SetActive(true);
 			BoxCollider spikes = Add<BoxCollider>("Spikes");
 			spikes.gameObject.layer = Layers.LayerWater.ID;
 			spikes.size = new Vector3(1f, 6f, 1f);
@@ -1262,6 +1285,24 @@ namespace Game.Tests
 			Assert.False(bomb.gameObject.activeSelf);
 			PoolableGameObject exploded = Assert.Single(UnityEngine.Object.FindObjectsOfType<PoolableGameObject>(), p => p.name.StartsWith("Quack blast"));
 			Assert.True(exploded.GetComponentInChildren<Attack>().IsActive());
+
+			BoxCollider ledge = Add<BoxCollider>("Ledge");
+			ledge.size = new Vector3(20f, 1f, 4f);
+			ledge.transform.position = new Vector3(-80f, -0.5f, 0f);
+			ThrowablePickup pebble = Throwable<ThrowablePickup>("Pebble", new Vector3(-86f, 0.4f, 0f), typeof(WalkingThrowableProjectile));
+			WalkingThrowableProjectile rolling = Walker(pebble);
+			pebble.gameObject.SetActive(true);
+			player.transform.position = new Vector3(-88f, 0f, 0f);
+			Frames(2);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(1f);
+			Assert.Same(pebble, player.MyPlayerThrow.Item);
+			Press(RewiredConsts.Action.Pickup);
+			Seconds(0.9f);
+			Assert.True(rolling.Walking && rolling.Grounded);
+			Seconds(3f);
+			Assert.False(rolling.Grounded);
+			Assert.True(pebble.transform.position.y < -1f);
 		}
 
 		// A throwable that walks once landed: its ground and wall checks against the level's ground and walls.

@@ -711,6 +711,12 @@ namespace Game.Tests
 			Assert.Equal(0f, pad.GetVibration(0));
 			Assert.Equal(0f, pad.GetVibration(1));
 			Assert.False(rumbles.enabled);
+
+			RumbleData mixed = ScriptableObject.CreateInstance<RumbleData>();
+			mixed.Configs = new[] {
+				new RumbleData.ConfigData { Method = RumbleData.RumbleMethod.Tween, TweenParams = new TweenParams { Duration = 0.2f } },
+				new RumbleData.ConfigData { Method = RumbleData.RumbleMethod.AnimationCurve, CourseAnimationCurve = AnimationCurve.Linear(0f, 1f, 0.5f, 0f), FineAnimationCurve = AnimationCurve.Linear(0f, 0.5f, 0.5f, 0f) } };
+			Assert.Equal(0.5f, Object.Instantiate(mixed).Configs[1].Duration);
 		}
 
 		[Fact]
@@ -1146,6 +1152,9 @@ namespace Game.Tests
 			Assert.Equal(150f, logic.Rotate.GetCurrentYawDeg(), 2);
 			Frames(1);
 			Assert.Equal(270f, logic.Rotate.GetCurrentYawDeg(), 2);
+			logic.Rotate.SetTargetAndCurrentYawFromDirection2D(-1f);
+			Assert.Equal(270f, logic.Rotate.GetCurrentYawDeg(), 2);
+			Assert.False(logic.Rotate.IsRotating());
 		}
 
 		[Fact]

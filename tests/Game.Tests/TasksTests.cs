@@ -50,7 +50,7 @@ namespace Game.Tests
 			GameObject lamp = new GameObject("Lamp");
 			GameObject mover = new GameObject("Mover");
 			FSMOwner owner = Graph(mover, new WaitForCondition { Condition = new CheckDistanceToPosition { CheckTarget = new Vector3(5f, 0f, 0f), Distance = 1f } });
-			owner.blackboard.AddVariable("Lamps", new List<GameObject> { lamp });
+			owner.blackboard.AddVariable("Lamps", new List<GameObject> { lamp, null });
 			ActionState arrived = State(owner, "Arrived", new WaitForEvent { eventName = "Go" });
 			ActionState gone = State(owner, "Gone", new WaitForNextFrame());
 			ActionState dark = State(owner, "Dark");
@@ -94,6 +94,25 @@ namespace Game.Tests
 			stats.IncrementGameStat(EGameStats.MetVendi);
 			Frames(2);
 			Assert.Equal("Open", owner.currentRootStateName);
+		}
+
+		[Fact]
+		public void TSK_01_CheckArmourCountsInfiniteArmourAsAboveAnyValue()
+		{
+			GameObject knight = new GameObject("Knight");
+			knight.AddComponent<ObjectEventDispatcher>();
+			knight.AddComponent<HealthArmour>().Infinite = true;
+			FSMOwner owner = Graph(knight);
+			((ActionState)owner.behaviour.startState).repeatStateActions = true;
+			ActionState exposed = State(owner, "Exposed");
+			exposed.repeatStateActions = true;
+			ActionState shielded = State(owner, "Shielded");
+			shielded.repeatStateActions = true;
+			owner.behaviour.startState.AddTransition(exposed, new CheckArmour { checkType = CompareMethod.LessThan, value = 2 });
+			owner.behaviour.startState.AddTransition(shielded, new CheckArmour { checkType = CompareMethod.GreaterThan, value = 2 });
+
+			Frames(2);
+			Assert.Equal("Shielded", owner.currentRootStateName);
 		}
 
 		[Fact]
@@ -328,7 +347,7 @@ namespace Game.Tests
 			root.AddComponent<Blackboard>().AddVariable("Boxes", new List<BoxCollider>());
 
 			FSMOwner owner = Graph(root,
-				new SetObjectsActive { ObjectsToSetActive = new List<GameObject> { a, c }, Active = false },
+				new SetObjectsActive { ObjectsToSetActive = new List<GameObject> { a, null, c }, Active = false },
 				new GetActiveObjectCount { Objects = new List<GameObject> { a, b, c }, ObjectCount = Var<int>("ActiveCount") },
 				new SetGameObjectLayer { Layer = 9 },
 				new Teleport { ObjectToTeleport = traveller, Destination = exit });
@@ -339,6 +358,7 @@ namespace Game.Tests
 
 			Assert.False(a.activeSelf);
 			Assert.True(b.activeSelf);
+			Assert.False(c.activeSelf);
 			Assert.Equal(1, Value<int>(owner, "ActiveCount"));
 			Assert.Equal(9, root.layer);
 			Assert.Equal(exit.position, traveller.transform.position);
@@ -401,6 +421,13 @@ namespace Game.Tests
 			Graph(tilted, new SetAxisRotation { RotateZ = true, ZRotation = 45f, Local = true });
 			Frames(1);
 			Assert.Equal(45f, tilted.transform.localEulerAngles.z, 2);
+
+			GameObject turret = new GameObject("Turret");
+			GameObject mark = new GameObject("Mark");
+			mark.transform.position = new Vector3(5f, 0f, 0f);
+			Graph(turret, new RotateAroundAxis { target = mark, orientateWithSurface = true, speed = 20f });
+			Frames(3);
+			Assert.InRange(turret.transform.eulerAngles.y, 10f, 90f);
 		}
 
 		[Fact]

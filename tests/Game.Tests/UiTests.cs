@@ -102,6 +102,16 @@ namespace Game.Tests
 			Assert.False(credits.IsVisible);
 			Assert.False(canvas.enabled);
 
+			GameObject plainObject = new GameObject("Plain view");
+			plainObject.AddComponent<CanvasGroup>();
+			UIViewController plain = plainObject.AddComponent<UIViewController>();
+			Frames(1);
+			plain.Show();
+			Assert.False(plain.IsTransitioning);
+			Assert.True(plain.IsShowing);
+			plain.Hide();
+			Assert.False(plain.IsVisible);
+
 			GameObject pause = new GameObject("Pause");
 			pause.AddComponent<Canvas>().sortingOrder = 7;
 			UICanvasSortOrderOverride sortOrder = menu.GetComponent<UICanvasSortOrderOverride>();
@@ -190,6 +200,19 @@ namespace Game.Tests
 			Assert.Equal(1, hidden);
 			Assert.False(canvas.enabled);
 			Assert.False(view.gameObject.activeSelf);
+
+			box.Show("Delete save?", () => box.Show("Save deleted", () => answers += "ok"));
+			Seconds(0.6f);
+			pad.SetButtonState(RewiredConsts.Action.MenuSubmit, true);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.MenuSubmit, false);
+			Frames(1);
+			Assert.False(box.isEmpty);
+			pad.SetButtonState(RewiredConsts.Action.MenuSubmit, true);
+			Frames(3);
+			pad.SetButtonState(RewiredConsts.Action.MenuSubmit, false);
+			Assert.Equal("stayrestartok", answers);
+			Assert.True(box.isEmpty);
 		}
 
 		static UIImageController TabImage(string name, Transform parent)
@@ -1414,7 +1437,7 @@ namespace Game.Tests
 		[Fact]
 		public void UI_17_LoadingScreenShowsTheLevelRotatesTipsFinishesWithoutVendiAndActivatesPickedTonicsOnPlay()
 		{
-			English("Tree Top Hollow", "Stage One", "Jump twice", "Roll under");
+			English("Tree Top Hollow", "Stage One", "Jump twice", "Roll under", "");
 			Add<GameStatManager>("GameStatManager");
 			WorldData world = TestSaves.World(1);
 			world.levels[0].nameIndex = 1;
@@ -1491,6 +1514,8 @@ namespace Game.Tests
 			AsyncLoader loader = Add<AsyncLoader>("AsyncLoader");
 			for (int i = 0; i < 600 && !loader.IsReadyToLoadAssetBundles; i++)
 				Frames(1);
+			// This level's tips are all blank in English, so none is shown.
+			world.LoadingScreenLevelToolTips = Lines(4, 4);
 			screenObject = new GameObject("LoadingScreen");
 			screenObject.SetActive(false);
 			screen = screenObject.AddComponent<BounceLoadingScreenController>();
@@ -1531,6 +1556,7 @@ namespace Game.Tests
 			EventDispatcher<SceneLoaderFinishedLoadingEvent>.Dispatch();
 			Seconds(0.6f);
 			Assert.Equal(1, finished);
+			Assert.Equal("", Shown(tips.TipText));
 			Assert.Same(play.gameObject, EventSystem.current.currentSelectedGameObject);
 			Assert.Same(tonic, picked.EquippedSlotsController.GetTonicOfTonicSlotIndex(0));
 			Assert.Equal("1.5x", Shown(picked.QuillMultiplier));
