@@ -114,19 +114,22 @@ public class MaterialManager : MonoBehaviour {
 				m_materials[index].Lerp(sharedMaterials[index], m_blendMaterials[index], m_blendWeights[index]);
 			} else {
 				m_materials[index].CopyPropertiesFromMaterial(m_blendMaterials[index]);
-				m_blendMode[index] = GetMode(m_blendMaterials[index]);
-				if (m_fadeWeigths[index] < 1f)
-					SetBlendMode(index, 2);
+				SyncBlendMode(index, m_blendMaterials[index]);
 				UpdateRenderQueue(index);
 			}
 		} else {
 			m_materials[index].CopyPropertiesFromMaterial(sharedMaterials[index]);
-			m_blendMode[index] = GetMode(sharedMaterials[index]);
-			if (m_fadeWeigths[index] < 1f)
-				SetBlendMode(index, 2);
+			SyncBlendMode(index, sharedMaterials[index]);
 			UpdateRenderQueue(index);
 		}
 		m_colors[index] = m_materials[index].color;
+	}
+
+	// Copying a material's properties resets the blend mode to that material's own; a fade below one keeps it transparent.
+	private void SyncBlendMode(int index, Material source) {
+		m_blendMode[index] = GetMode(source);
+		if (m_fadeWeigths[index] < 1f)
+			SetBlendMode(index, 2);
 	}
 
 	private void FadeMaterial(int index) {
