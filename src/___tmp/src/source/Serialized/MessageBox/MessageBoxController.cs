@@ -227,6 +227,16 @@ public class MessageBoxController : DestroyableMonoBehaviourSingleton<MessageBox
 		}
 	}
 
+	// An answer's action may show a follow-up message on top; the answered message is the one hidden.
+	private void HideAnswered(MessageData message)
+	{
+		if (m_messageStack.Remove(message))
+		{
+			m_messageStack.Add(message);
+		}
+		Hide();
+	}
+
 	private void OnCancel(MessageData message)
 	{
 		m_cancelPressed = false;
@@ -241,11 +251,7 @@ public class MessageBoxController : DestroyableMonoBehaviourSingleton<MessageBox
 		}
 		if (message.parameters.autoDismiss)
 		{
-			if (m_messageStack.Remove(message))
-			{
-				m_messageStack.Add(message);
-			}
-			Hide();
+			HideAnswered(message);
 		}
 	}
 
@@ -262,11 +268,7 @@ public class MessageBoxController : DestroyableMonoBehaviourSingleton<MessageBox
 		}
 		if (message.parameters.autoDismiss)
 		{
-			if (m_messageStack.Remove(message))
-			{
-				m_messageStack.Add(message);
-			}
-			Hide();
+			HideAnswered(message);
 		}
 	}
 
