@@ -221,6 +221,19 @@ namespace Game.Tests
 			player.position = new Vector3(0f, 0f, 8f);
 			Frames(1);
 			Assert.Equal(0.4f, AkSoundEngine.GetRTPCValue("Waterfall_Volume", waterfall), 3);
+
+			GameObject cart = new GameObject("Cart");
+			Rigidbody body = cart.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			AudioVelocityController rolling = cart.AddComponent<AudioVelocityController>();
+			UiTests.Field(rolling, "m_rigidBody", body);
+			UiTests.Field(rolling, "m_volumeRtpc", "Cart_Speed");
+			UiTests.Field(rolling, "m_maximumSpeed", 4f);
+			body.velocity = new Vector3(1f, 0f, 0f);
+			Frames(1);
+			body.velocity = new Vector3(3f, 0f, 0f);
+			Frames(1);
+			Assert.Equal(0.75f, AkSoundEngine.GetRTPCValue("Cart_Speed", cart), 3);
 		}
 
 		[Fact]

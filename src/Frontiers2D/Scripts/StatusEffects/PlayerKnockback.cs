@@ -40,14 +40,14 @@ public class PlayerKnockback : PlayerStatusEffect
 		if (knockbackData.DoRandomDirections && mElapsedTime > KnockbackTimeNeededForRandomDirection && mElapsedTime <= knockbackData.Duration - KnockbackTimeNeededForRandomDirection)
 		{
 			mDirection = new Vector3(UnityEngine.Random.Range(-1f, 1f), 0, UnityEngine.Random.Range(-1f, 1f)).normalized;
+			mVelocity = knockbackData.Strength;
 		}
 		else
 		{
 			mDirection = knockbackData.GetKnockbackForce(hitInfo.Value);
-			        
+			mVelocity = mDirection.magnitude;
 			mDirection.Normalize();
 		}
-		mVelocity = knockbackData.Strength;
 		
 		return true;
 	}

@@ -49,10 +49,10 @@ public class AudioVelocityController : MonoBehaviour
 				AudioEngine.PostEvent(m_playEvent, this.gameObject);
 				m_isSoundPlaying = true;
 			}
-
-			float rtpcValue = Mathf.InverseLerp(m_minimumSpeed, m_maximumSpeed, velocity);
-			rtpcValue = Mathf.Clamp01(rtpcValue);
-			AudioEngine.SetRTPCValue(m_volumeRtpc, rtpcValue, this.gameObject);
 		}
+
+		float rtpcValue = Mathf.InverseLerp(m_minimumSpeed, m_maximumSpeed, velocity);
+		rtpcValue = Mathf.Clamp01(rtpcValue);
+		AudioEngine.SetRTPCValue(m_volumeRtpc, rtpcValue, this.gameObject);
 	}
 }
